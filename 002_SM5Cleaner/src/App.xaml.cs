@@ -1,0 +1,8 @@
+namespace SM5Cleaner
+{
+    using System.Windows;
+
+    public partial class App : Application
+    {
+    }
+}

@@ -1,0 +1,89 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Forms;
+using System.Windows.Media;
+using PresentationCustomControls;
+using System.Windows.Threading;
+using Microsoft.Win32;
+using TelriTix.Models;
+using System.Diagnostics;
+using System.Web;
+using System.Net.Http;
+using TelriTix.Models.ViewModel;
+using TelriTix.Properties;
+using System.Windows.Interop;
+using WpfScreenHelper;
+using WpfScreenHelper.Enum;
+
+namespace TelriTix
+{
+    static public class ScreenInfoTools
+    {
+        static public void GetScreenDpiRatio(MainWindow _win, out double _ratioX, out double _ratioY)
+        {
+
+            MainWindow window = _win;
+            double rx = 1; // 초기값
+            double ry = 1; // 초기값
+
+            //  인치당 픽셀 수 가져오기
+            try
+            {
+                // The result is null until the window has a presentation source. The values then
+                // stay at 1, as they do when an error is caught.
+                var source = PresentationSource.FromVisual(window);
+
+                if (source != null)
+                {
+                    // M11 is the device scale, for example 1.5 at 144 DPI. In that case wtd is 144
+                    // and the ratio is 96 / 144 ≈ 0.667.
+                    double wtd = 96 * source.CompositionTarget.TransformToDevice.M11;
+                    double htd = 96 * source.CompositionTarget.TransformToDevice.M22;
+
+                    rx = 96 / wtd;
+                    ry = 96 / htd;
+                }
+            }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Trace.WriteLine(ex.Message);
+            }
+
+            _ratioX = rx;
+            _ratioY = ry;
+        }
+
+
+        static public void GetScreenDpi(MainWindow _win, out double _ratioX, out double _ratioY)
+        {
+            MainWindow window = _win;
+            double rx = 96; // 초기값
+            double ry = 96; // 초기값
+
+            //  인치당 픽셀 수 가져오기
+            try
+            {
+                var source = PresentationSource.FromVisual(window);
+
+                if (source != null)
+                {
+                    // Gives pixels per inch, for example 96 × 1.25 = 120. It falls back to 96 when
+                    // there is no source.
+                    rx = 96 * source.CompositionTarget.TransformToDevice.M11;
+                    ry = 96 * source.CompositionTarget.TransformToDevice.M22;
+                }
+            }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Trace.WriteLine(ex.Message);
+            }
+
+            _ratioX = rx;
+            _ratioY = ry;
+        }
+
+
+
+    }
+}
