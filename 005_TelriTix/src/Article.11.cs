@@ -82,7 +82,7 @@ namespace TelriTix
             {
                 // Only plain or cropped paper articles are looked up, and serials containing "_UC"
                 // are skipped.
-                if (_nArticleMode != ArticleMode.None && _nArticleMode != ArticleMode.CropPaperArticle)
+                if (_nArticleMode != ArticleMode.PaperArticle && _nArticleMode != ArticleMode.CropPaperArticle)
                     return false;
 
                 if (strSerial.IndexOf("_UC") != -1)
@@ -250,7 +250,7 @@ namespace TelriTix
                 {
                     bLoop = false;
 
-                    if (_nArticleMode != ArticleMode.None && _nArticleMode != ArticleMode.CropPaperArticle)
+                    if (_nArticleMode != ArticleMode.PaperArticle && _nArticleMode != ArticleMode.CropPaperArticle)
                         return false;
 
                     bDownloadSearchArticleEnd = false;
@@ -308,7 +308,7 @@ namespace TelriTix
                     #region [..........On Shared Folder ver ..........]
 
                     
-                    if (window.setting.UseSharedNetworkFolder && window.SharedNetworkFolderConnection == true && (_nArticleMode == ArticleMode.None))
+                    if (window.setting.UseSharedNetworkFolder && window.SharedNetworkFolderConnection == true && (_nArticleMode == ArticleMode.PaperArticle))
                     {
                     
                         // Only 18-character serials dated today are looked up in the shared folder

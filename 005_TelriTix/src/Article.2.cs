@@ -522,7 +522,7 @@ namespace TelriTix
         async void _backgroundWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             var worker = sender as BackgroundWorker;
-            if (nArticleMode == ArticleMode.File)
+            if (nArticleMode == ArticleMode.PaperArticle)
             {
                 if (await DownloadArticleFile())
                 {
@@ -556,7 +556,7 @@ namespace TelriTix
 
             // nMakerCnt equal to -1 is taken to mean the keyword markers have not been made yet.
             // The text regions are loaded before the markers are built from them.
-            if (strKeyword != "" && nArticleMode == ArticleMode.File && nMakerCnt == -1)
+            if (strKeyword != "" && nArticleMode == ArticleMode.PaperArticle && nMakerCnt == -1)
             {
                 this.DownloadTextRegionData();
                 this.MakeKeywordMarker(System.Drawing.Color.Empty, "");
@@ -774,7 +774,7 @@ namespace TelriTix
                     _strSerial = value;
                     OnPropertyChanged("strSerial");
 
-                    if (nArticleMode == ArticleMode.File || nArticleMode == ArticleMode.CropPaperArticle)
+                    if (nArticleMode == ArticleMode.PaperArticle || nArticleMode == ArticleMode.CropPaperArticle)
                     {
                         string strYear, strMonth, strDay;
                         // File and crop serials begin with yyyyMMdd, and characters 8 to 11 are
@@ -786,7 +786,7 @@ namespace TelriTix
                         this.strMediaDate = strYear + "-" + strMonth + "-" + strDay;
                     }
 
-                    if (nArticleMode == ArticleMode.File)
+                    if (nArticleMode == ArticleMode.PaperArticle)
                     {
                         this.strArticleLogoImageLocalPath = window.li.strLogoPath + System.IO.Path.DirectorySeparatorChar + _strSerial.Substring(8, 4) + ".png";
                         this.strArticleImageLocalPath = window.li.strArticlePath + System.IO.Path.DirectorySeparatorChar + _strSerial + ".png";
@@ -1084,9 +1084,9 @@ namespace TelriTix
             set
             {
                 // The logo is looked up again only when the media name changes from a value that
-                // was already set. The first assignment, covers, page templates and paper-file
+                // was already set. The first assignment, covers, page templates and paper
                 // articles keep their logo.
-                if (_strMediaData != "" && _strMediaData != value && isCover == false && isPageTemplate == false && nArticleMode != ArticleMode.File)
+                if (_strMediaData != "" && _strMediaData != value && isCover == false && isPageTemplate == false && nArticleMode != ArticleMode.PaperArticle)
                 {
                     strArticleLogoImageLocalPath = window.exlogoinfo.GetMediaLogoFilePath(nArticleMode, value);
                 }

@@ -347,7 +347,7 @@ namespace TelriTix
 
             try
             {
-                if (this._nArticleMode != ArticleMode.SearchArticle && this._nArticleMode != ArticleMode.CropPaperArticle)
+                if (this._nArticleMode != ArticleMode.PaperArticle && this._nArticleMode != ArticleMode.CropPaperArticle)
                     return result;
 
                 this.bDownloadSearchArticleEnd = false;
@@ -536,7 +536,7 @@ namespace TelriTix
             try
             {
 
-                if ((this._nArticleMode != ArticleMode.SearchArticle && this._nArticleMode != ArticleMode.CropPaperArticle) || strSerial.IndexOf("_UC") != -1)
+                if ((this._nArticleMode != ArticleMode.PaperArticle && this._nArticleMode != ArticleMode.CropPaperArticle) || strSerial.IndexOf("_UC") != -1)
                 {
                     return false;
                 }
@@ -684,7 +684,7 @@ namespace TelriTix
         {
             try
             {
-                if ((this._nArticleMode != ArticleMode.SearchArticle && this._nArticleMode != ArticleMode.CropPaperArticle) || strSerial.IndexOf("_UC") != -1)
+                if ((this._nArticleMode != ArticleMode.PaperArticle && this._nArticleMode != ArticleMode.CropPaperArticle) || strSerial.IndexOf("_UC") != -1)
                 {
                     return false;
                 }

@@ -291,9 +291,9 @@ namespace TelriTix
 
         public void DownloadTextRegionData()
         {
-            // Text regions are only fetched for normal-mode articles. Other modes report zero
+            // Text regions are only fetched for paper articles. Other modes report zero
             // markers.
-            if (_nArticleMode != ArticleMode.Normal)
+            if (_nArticleMode != ArticleMode.PaperArticle)
             {
                 nMakerCnt = 0;
                 return;
@@ -660,8 +660,8 @@ namespace TelriTix
         /* 특집기사 보기창에서 쓰이는 저장 함수 */
         public async void SaveToImageFileWithSaveWindow()
         {
-            // Normal-mode articles use the general save path. This method handles the other modes.
-            if (nArticleMode == ArticleMode.Normal)
+            // Paper articles use the general save path. This method handles the other modes.
+            if (nArticleMode == ArticleMode.PaperArticle)
             {
                 SaveToFileWithSaveWindow();
 

@@ -508,7 +508,7 @@ namespace TelriTix
                     var papercode = "";
                     if (curArticle != null)
                     {
-                        if (curArticle.nArticleMode == ArticleMode.HTMLPaperArticle
+                        if (curArticle.nArticleMode == ArticleMode.PaperArticle
                             || curArticle.nArticleMode == ArticleMode.CropPaperArticle)
                         {
                             // Paper articles carry their paper code in the serial, as characters 9

@@ -51,7 +51,7 @@ namespace TelriTix
                     loading.Visibility = Visibility.Hidden;
                     // These modes always use the scrollable image, even if no local image file
                     // exists yet.
-                    if (article.nArticleMode == ArticleMode.None || article.nArticleMode == ArticleMode.ImageArticle || article.nArticleMode == ArticleMode.TextBoxArticle || article.nArticleMode == ArticleMode.CropPaperArticle || article.nArticleMode == ArticleMode.AefCompatibleArticle)
+                    if (article.nArticleMode == ArticleMode.PaperArticle || article.nArticleMode == ArticleMode.ImageArticle || article.nArticleMode == ArticleMode.TextBoxArticle || article.nArticleMode == ArticleMode.CropPaperArticle || article.nArticleMode == ArticleMode.AefCompatibleArticle)
                     {
                         ArticleViewRatioVisible = true;
 
@@ -81,9 +81,9 @@ namespace TelriTix
                             bHasData = false;
                         }
 
-                        // ArticleMode.None cannot reach this branch because the outer if catches
+                        // A paper article cannot reach this branch because the outer if catches
                         // it first, so in practice only bHasData selects the image view here.
-                        if (bHasData ||  article.nArticleMode == ArticleMode.None)
+                        if (bHasData ||  article.nArticleMode == ArticleMode.PaperArticle)
                         {
                             ArticleViewRatioVisible = true;
 
@@ -148,9 +148,9 @@ namespace TelriTix
                     return;
                 }
 
-                // A None-mode article without the context view is always shown at scale 1 by
+                // A paper article without the context view is always shown at scale 1 by
                 // CalcArticleViewRatio, so it needs no table.
-                if (_article.nArticleMode == ArticleMode.None && !_article.ShowPaperSearchArticleContextViewEnable)
+                if (_article.nArticleMode == ArticleMode.PaperArticle && !_article.ShowPaperSearchArticleContextViewEnable)
                 {
                     return;
                 }
@@ -166,11 +166,11 @@ namespace TelriTix
                     }
                     else
                     {
-                        // For None-mode articles the image file may still be in the process of
+                        // For paper articles the image file may still be in the process of
                         // being written. This waits for it by polling about eleven times at 100
                         // ms, which blocks the calling thread for roughly 1.1 s when the file
                         // never appears.
-                        if (article.nArticleMode == ArticleMode.None)
+                        if (article.nArticleMode == ArticleMode.PaperArticle)
                         { 
                             for(int i = 0; ; i++)
                             {
@@ -189,9 +189,9 @@ namespace TelriTix
                     }
                 }
 
-                // Online and other non-None articles with no local image are shown in the web
+                // Online and other non-paper articles with no local image are shown in the web
                 // browser, so the image zoom table is left as it was.
-                if (!bHasData && article.nArticleMode != ArticleMode.None)
+                if (!bHasData && article.nArticleMode != ArticleMode.PaperArticle)
                 {
                     return;
                 }
@@ -294,9 +294,9 @@ namespace TelriTix
                 }
                 else
                 {
-                    // This is the same wait for a None-mode image file as in
+                    // This is the same wait for a paper article image file as in
                     // SetcolDoubleArticleViewRatio. It runs on the UI thread during a resize.
-                    if (article.nArticleMode == ArticleMode.None)
+                    if (article.nArticleMode == ArticleMode.PaperArticle)
                     {
                         for (int i = 0; ; i++)
                         {
@@ -314,7 +314,7 @@ namespace TelriTix
                     }
                 }
             }
-            if (!bHasData && article.nArticleMode != ArticleMode.None)
+            if (!bHasData && article.nArticleMode != ArticleMode.PaperArticle)
             {
                 return;
             }
@@ -348,7 +348,7 @@ namespace TelriTix
                     bHasData = true;
                 }
 
-                if (!bHasData && article.nArticleMode != ArticleMode.None)
+                if (!bHasData && article.nArticleMode != ArticleMode.PaperArticle)
                 {
                     return;
                 }
@@ -376,7 +376,7 @@ namespace TelriTix
                 double y;
                 double x;
 
-                if (_article.nArticleMode == ArticleMode.None && !_article.ShowPaperSearchArticleContextViewEnable)
+                if (_article.nArticleMode == ArticleMode.PaperArticle && !_article.ShowPaperSearchArticleContextViewEnable)
                 {
                     dRate = 1;
                 }
@@ -953,9 +953,9 @@ namespace TelriTix
                     break;
             }
 
-            // None-mode articles and articles showing an image print directly. Web articles are
+            // Paper articles and articles showing an image print directly. Web articles are
             // first rendered to a PNG in the temp folder.
-            if (article.nArticleMode == ArticleMode.None)
+            if (article.nArticleMode == ArticleMode.PaperArticle)
             {
                 article.PrintSingleArticle();
             }

@@ -46,7 +46,7 @@ namespace TelriTix
             }
 
             // 스크린 신문기사
-            if (article.nArticleMode == ArticleMode.ScreenArticle)
+            if (article.nArticleMode == ArticleMode.PaperArticle)
             {
                 article.SaveToImageFileWithSaveWindow();
                 return;
@@ -319,7 +319,7 @@ namespace TelriTix
             if (article == null)
                 return;
 
-            if (article.nArticleMode == ArticleMode.ScreenArticle)
+            if (article.nArticleMode == ArticleMode.PaperArticle)
             {
                 // Before opening the page the medium tree row is collapsed to zero height and the
                 // article tree row takes all remaining space, matching the list visibilities set

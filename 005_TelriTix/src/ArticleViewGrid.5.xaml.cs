@@ -979,7 +979,7 @@ namespace TelriTix
                     break;
             }
 
-            if (article.nArticleMode == ArticleMode.DaumNewsArticle)
+            if (article.nArticleMode == ArticleMode.PaperArticle)
             {
                 article.CopyImageToClipboard(true, false);
             }

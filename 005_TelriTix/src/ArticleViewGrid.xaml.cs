@@ -128,7 +128,7 @@ namespace TelriTix
             {
                 ScrapButtonGrid.Visibility = Visibility.Hidden;
             }
-            if (article.nArticleMode == ArticleMode.PaperScrapArticle || article.strMatchingPaperArticleSerial != "")
+            if (article.nArticleMode == ArticleMode.PaperArticle || article.strMatchingPaperArticleSerial != "")
             {
                 ArticleToPagePanel.Visibility = Visibility.Visible;
             }
@@ -279,13 +279,13 @@ namespace TelriTix
 
             // Paper scrap articles always keep the paper control panel, even without an image. In
             // search mode it is shown only for paper scrap articles.
-            if (IsValidImage == false && article.nArticleMode != ArticleMode.PaperScrapArticle)
+            if (IsValidImage == false && article.nArticleMode != ArticleMode.PaperArticle)
             {
                 PaperArticleControlPanel.Visibility = Visibility.Hidden;
             }
             else
             {
-                if (window.nMode == ViewMode.SearchMode && article.nArticleMode != ArticleMode.PaperScrapArticle)
+                if (window.nMode == ViewMode.SearchMode && article.nArticleMode != ArticleMode.PaperArticle)
                 {
                     PaperArticleControlPanel.Visibility = Visibility.Hidden;
                 }

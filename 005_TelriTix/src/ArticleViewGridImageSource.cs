@@ -42,7 +42,7 @@ namespace TelriTix
 			// For paper search articles in search mode, the image already on screen is reused when
 			// it is tagged with this article and the marker count is unchanged. This avoids
 			// decoding and redrawing on every binding refresh.
-			if(article.nArticleMode == ArticleMode.PaperSearchArticle
+			if(article.nArticleMode == ArticleMode.PaperArticle
 				&& grid.window.nMode == ViewMode.SearchMode
 				&& grid.ArticleImage.Tag == article && grid.MarkerCount == article.colMarker.Count && grid.ArticleImage.Source != null
 				&& grid.ArticleImage.Source.Width != double.NaN && grid.ArticleImage.Source.Height != double.NaN)
@@ -80,7 +80,7 @@ namespace TelriTix
 
             // Only paper search articles continue without a local file; they may get the notice
             // image below.
-            if(!IsExistLocalPath && article.nArticleMode != ArticleMode.PaperSearchArticle)
+            if(!IsExistLocalPath && article.nArticleMode != ArticleMode.PaperArticle)
             {
                 return null;
             }
@@ -93,7 +93,7 @@ namespace TelriTix
             }
 			// Paper search articles whose context view is disabled show the skin's notice image at
 			// ratio 1 instead of the clipping.
-			if (article.nArticleMode == ArticleMode.PaperSearchArticle && !article.ShowPaperSearchArticleContextViewEnable)
+			if (article.nArticleMode == ArticleMode.PaperArticle && !article.ShowPaperSearchArticleContextViewEnable)
 			{
 
 				string sourcePath = grid.window.li.strSkinPath;

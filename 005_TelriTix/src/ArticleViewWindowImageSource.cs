@@ -35,7 +35,7 @@ namespace TelriTix
 
 			// Reuses the displayed image for paper search articles when both the tag and the
 			// marker count still match.
-			if (article.nArticleMode == ArticleMode.PaperSearchArticle
+			if (article.nArticleMode == ArticleMode.PaperArticle
 				&& window.ArticleImage.Tag == article && window.MarkerCount == article.colMarker.Count && window.ArticleImage.Source != null
 				&& window.ArticleImage.Source.Width != double.NaN && window.ArticleImage.Source.Height != double.NaN)
 			{
@@ -56,7 +56,7 @@ namespace TelriTix
 			}
 
 
-			if (!IsExistLocalPath && article.nArticleMode != ArticleMode.PaperSearchArticle)
+			if (!IsExistLocalPath && article.nArticleMode != ArticleMode.PaperArticle)
 			{
 				return null;
 			}

@@ -77,7 +77,7 @@ namespace TelriTix
                 {
                     // This condition holds for every mode, since no mode equals both values, so
                     // bOriImage is always cleared when an article is bound.
-                    if (article.ParentArticle.nArticleMode != ArticleMode.CropScrapArticle || article.ParentArticle.nArticleMode != ArticleMode.CropPaperArticle)
+                    if (article.ParentArticle.nArticleMode != ArticleMode.PaperArticle || article.ParentArticle.nArticleMode != ArticleMode.CropPaperArticle)
                     {
                         bOriImage = false;
                     }

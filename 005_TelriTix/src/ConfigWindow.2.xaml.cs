@@ -440,7 +440,7 @@ namespace TelriTix
 
             // An alignment value other than the three listed leaves that group with no button
             // checked.
-            if (mainWindow.setting.DefaultArticleVAlignMode == ArticleVAlignMode.None)
+            if (mainWindow.setting.DefaultArticleVAlignMode == ArticleVAlignMode.Top)
             {
                 radioDefaultArticleVAlignMode0.IsChecked = true;
             }
@@ -453,7 +453,7 @@ namespace TelriTix
                 radioDefaultArticleVAlignMode2.IsChecked = true;
             }
 
-            if (mainWindow.setting.DefaultArticleHAlignMode == ArticleHAlignMode.None)
+            if (mainWindow.setting.DefaultArticleHAlignMode == ArticleHAlignMode.Left)
             {
                 radioDefaultArticleHAlignMode0.IsChecked = true;
             }
@@ -484,7 +484,7 @@ namespace TelriTix
                 radioDefaultOnlineArticleVAlignMode1.IsEnabled = false;
                 radioDefaultOnlineArticleVAlignMode2.IsEnabled = false;
             }
-            if (mainWindow.setting.DefaultOnlineArticleVAlignMode == ArticleVAlignMode.None)
+            if (mainWindow.setting.DefaultOnlineArticleVAlignMode == ArticleVAlignMode.Top)
             {
                 radioDefaultOnlineArticleVAlignMode0.IsChecked = true;
             }

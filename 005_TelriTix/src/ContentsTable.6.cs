@@ -70,7 +70,7 @@ namespace TelriTix
 
                 // Edition detection looks only at paper articles. Online, broadcast and other
                 // modes never change the edition flags.
-                if (articleOnScrap.ParentArticle.nArticleMode != ArticleMode.Paper)
+                if (articleOnScrap.ParentArticle.nArticleMode != ArticleMode.PaperArticle)
                     continue;
 
                 // Characters 10–11 of the serial mark the early edition with "01". The serial must
@@ -671,7 +671,7 @@ namespace TelriTix
                         string strMediaType = "";
                         // Cropped paper articles are labelled the same as paper articles, and
                         // user-made articles the same as online articles.
-                        if ((prArticleOnScrap.ParentArticle.nArticleMode == ArticleMode.Paper) ||
+                        if ((prArticleOnScrap.ParentArticle.nArticleMode == ArticleMode.PaperArticle) ||
                              (prArticleOnScrap.ParentArticle.nArticleMode == ArticleMode.CropPaperArticle))
                             strMediaType = this.MediaTypeNameOption.paperArticleName;
 
@@ -687,7 +687,7 @@ namespace TelriTix
                     else
                     {
                         string strMediaType = "";
-                        if ((prArticleOnScrap.ParentArticle.nArticleMode == ArticleMode.Paper) ||
+                        if ((prArticleOnScrap.ParentArticle.nArticleMode == ArticleMode.PaperArticle) ||
                          (prArticleOnScrap.ParentArticle.nArticleMode == ArticleMode.CropPaperArticle))
                             strMediaType = "지면";
                         else if ((prArticleOnScrap.ParentArticle.nArticleMode == ArticleMode.OnlineArticle) ||

@@ -870,7 +870,7 @@ namespace TelriTix
                     if (MediaTypeNameOption != null)
                     {
                         string strtemp = "";
-                        if (da.ParentArticle.nArticleMode == ArticleMode.PageArticle || da.ParentArticle.nArticleMode == ArticleMode.CropPaperArticle)
+                        if (da.ParentArticle.nArticleMode == ArticleMode.PaperArticle || da.ParentArticle.nArticleMode == ArticleMode.CropPaperArticle)
                         {
                             strtemp = MediaTypeNameOption.paperArticleName;
                         }
@@ -887,7 +887,7 @@ namespace TelriTix
                     else
                     {
                         string strtemp = "";
-                        if (da.ParentArticle.nArticleMode == ArticleMode.PageArticle || da.ParentArticle.nArticleMode == ArticleMode.CropPaperArticle)
+                        if (da.ParentArticle.nArticleMode == ArticleMode.PaperArticle || da.ParentArticle.nArticleMode == ArticleMode.CropPaperArticle)
                         {
                             strtemp = "지면";
                         }
@@ -1131,7 +1131,7 @@ namespace TelriTix
                             if (MediaTypeNameOption != null)
                             {
                                 string strtemp = "";
-                                if (da.ParentArticle.nArticleMode == ArticleMode.PageArticle || da.ParentArticle.nArticleMode == ArticleMode.CropPaperArticle)
+                                if (da.ParentArticle.nArticleMode == ArticleMode.PaperArticle || da.ParentArticle.nArticleMode == ArticleMode.CropPaperArticle)
                                 {
                                     strtemp = MediaTypeNameOption.paperArticleName;
                                 }
@@ -1148,7 +1148,7 @@ namespace TelriTix
                             else
                             {
                                 string strtemp = "";
-                                if (da.ParentArticle.nArticleMode == ArticleMode.PageArticle || da.ParentArticle.nArticleMode == ArticleMode.CropPaperArticle)
+                                if (da.ParentArticle.nArticleMode == ArticleMode.PaperArticle || da.ParentArticle.nArticleMode == ArticleMode.CropPaperArticle)
                                 {
                                     strtemp = "지면";
                                 }
@@ -1365,7 +1365,7 @@ namespace TelriTix
                             if (MediaTypeNameOption != null)
                             {
                                 string strtemp = "";
-                                if (da.ParentArticle.nArticleMode == ArticleMode.PageArticle || da.ParentArticle.nArticleMode == ArticleMode.CropPaperArticle)
+                                if (da.ParentArticle.nArticleMode == ArticleMode.PaperArticle || da.ParentArticle.nArticleMode == ArticleMode.CropPaperArticle)
                                 {
                                     strtemp = MediaTypeNameOption.paperArticleName;
                                 }
@@ -1382,7 +1382,7 @@ namespace TelriTix
                             else
                             {
                                 string strtemp = "";
-                                if (da.ParentArticle.nArticleMode == ArticleMode.PageArticle || da.ParentArticle.nArticleMode == ArticleMode.CropPaperArticle)
+                                if (da.ParentArticle.nArticleMode == ArticleMode.PaperArticle || da.ParentArticle.nArticleMode == ArticleMode.CropPaperArticle)
                                 {
                                     strtemp = "지면";
                                 }

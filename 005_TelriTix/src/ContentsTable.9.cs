@@ -1069,7 +1069,7 @@ namespace TelriTix
                             if (MediaTypeNameOption != null)
                             {
                                 string ChangedName = "";
-                                if (pOPA.ParentArticle.nArticleMode.Equals(ArticleMode.Original) || pOPA.ParentArticle.nArticleMode.Equals(ArticleMode.CropPaperArticle))
+                                if (pOPA.ParentArticle.nArticleMode.Equals(ArticleMode.PaperArticle) || pOPA.ParentArticle.nArticleMode.Equals(ArticleMode.CropPaperArticle))
                                 {
                                     ChangedName = MediaTypeNameOption.paperArticleName;
                                 }
@@ -1086,7 +1086,7 @@ namespace TelriTix
                             else
                             {
                                 string ChangedName = "";
-                                if (pOPA.ParentArticle.nArticleMode.Equals(ArticleMode.Original) || pOPA.ParentArticle.nArticleMode.Equals(ArticleMode.CropPaperArticle))
+                                if (pOPA.ParentArticle.nArticleMode.Equals(ArticleMode.PaperArticle) || pOPA.ParentArticle.nArticleMode.Equals(ArticleMode.CropPaperArticle))
                                 {
                                     ChangedName = "지면";
                                 }
@@ -1403,7 +1403,7 @@ namespace TelriTix
                                 if (MediaTypeNameOption != null)
                                 {
                                     string ChangedName = "";
-                                    if (pOPA.ParentArticle.nArticleMode.Equals(ArticleMode.Original) || pOPA.ParentArticle.nArticleMode.Equals(ArticleMode.CropPaperArticle))
+                                    if (pOPA.ParentArticle.nArticleMode.Equals(ArticleMode.PaperArticle) || pOPA.ParentArticle.nArticleMode.Equals(ArticleMode.CropPaperArticle))
                                     {
                                         ChangedName = MediaTypeNameOption.paperArticleName;
                                     }
@@ -1420,7 +1420,7 @@ namespace TelriTix
                                 else
                                 {
                                     string ChangedName = "";
-                                    if (pOPA.ParentArticle.nArticleMode.Equals(ArticleMode.Original) || pOPA.ParentArticle.nArticleMode.Equals(ArticleMode.CropPaperArticle))
+                                    if (pOPA.ParentArticle.nArticleMode.Equals(ArticleMode.PaperArticle) || pOPA.ParentArticle.nArticleMode.Equals(ArticleMode.CropPaperArticle))
                                     {
                                         ChangedName = "지면";
                                     }
@@ -1686,7 +1686,7 @@ namespace TelriTix
                                 if (MediaTypeNameOption != null)
                                 {
                                     string ChangedName = "";
-                                    if (pOPA.ParentArticle.nArticleMode.Equals(ArticleMode.Original) || pOPA.ParentArticle.nArticleMode.Equals(ArticleMode.CropPaperArticle))
+                                    if (pOPA.ParentArticle.nArticleMode.Equals(ArticleMode.PaperArticle) || pOPA.ParentArticle.nArticleMode.Equals(ArticleMode.CropPaperArticle))
                                     {
                                         ChangedName = MediaTypeNameOption.paperArticleName;
                                     }
@@ -1703,7 +1703,7 @@ namespace TelriTix
                                 else
                                 {
                                     string ChangedName = "";
-                                    if (pOPA.ParentArticle.nArticleMode.Equals(ArticleMode.Original) || pOPA.ParentArticle.nArticleMode.Equals(ArticleMode.CropPaperArticle))
+                                    if (pOPA.ParentArticle.nArticleMode.Equals(ArticleMode.PaperArticle) || pOPA.ParentArticle.nArticleMode.Equals(ArticleMode.CropPaperArticle))
                                     {
                                         ChangedName = "지면";
                                     }

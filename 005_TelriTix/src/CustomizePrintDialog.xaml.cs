@@ -290,7 +290,7 @@ namespace TelriTix {
             bool bPossibleChangingPrinter = false;
             if (pntDlg.PrinterSettings.IsValid) {
                 try {
-                    PaperSize size = pntDlg.PrinterSettings.DefaultPageSettings.PaperSize;
+                    System.Drawing.Printing.PaperSize size = pntDlg.PrinterSettings.DefaultPageSettings.PaperSize;
                     bPossibleChangingPrinter = true;
                 } catch (Exception ex) {
                     bPossibleChangingPrinter = false;
@@ -302,7 +302,7 @@ namespace TelriTix {
                 pntDlg.PrinterSettings.PrinterName = sPrintInfo[1];
                 if (pntDlg.PrinterSettings.IsValid) {
                     try {
-                        PaperSize size = pntDlg.PrinterSettings.DefaultPageSettings.PaperSize;
+                        System.Drawing.Printing.PaperSize size = pntDlg.PrinterSettings.DefaultPageSettings.PaperSize;
                         bPossibleChangingPrinter = true;
                     } catch (Exception ex) {
                         bPossibleChangingPrinter = false;

@@ -14,6 +14,8 @@ using TelriTix.ViewModels;
 
 using DevExpress.Xpf.RichEdit;
 using ComboBox = System.Windows.Controls.ComboBox;
+using Base = TelriTix;
+using UtilResources = TelriTix.Properties;
 using DevExpress.XtraRichEdit.API.Native;
 
 namespace TelriTix

@@ -1238,7 +1238,7 @@ namespace TelriTix
 
         public void EditFennevelArticleData()
         {
-            var newwin = new FennevelArticleInfoEditWindow(mainWindow, this, null, ArticleInfoViewMode.Edit);
+            var newwin = new FennevelArticleInfoEditWindow(mainWindow, this, null, ArticleInfoViewMode.Modify);
 
             try
             {

@@ -29,7 +29,7 @@ namespace TelriTix
 
                 DrawingContext drawingContext = drawingVisual.RenderOpen();
 
-                if (ParentArticle.nArticleMode != ArticleMode.BookMarkArticle && ParentArticle.nArticleMode != ArticleMode.CropPaperArticle)
+                if (ParentArticle.nArticleMode != ArticleMode.PaperArticle && ParentArticle.nArticleMode != ArticleMode.CropPaperArticle)
                 {
                     string articlefilurl = "";
 
@@ -315,7 +315,7 @@ namespace TelriTix
         {
             bool rettwo = false;
 
-            if (ParentArticle.nArticleMode != ArticleMode.BookMarkArticle)
+            if (ParentArticle.nArticleMode != ArticleMode.PaperArticle)
             {
                 return false;
             }
@@ -522,7 +522,7 @@ namespace TelriTix
 
             string pss;
 
-            if (ParentArticle.nArticleMode == ArticleMode.BookMarkArticle || ParentArticle.nArticleMode == ArticleMode.CropPaperArticle)
+            if (ParentArticle.nArticleMode == ArticleMode.PaperArticle || ParentArticle.nArticleMode == ArticleMode.CropPaperArticle)
             {
                 pss = "&header_size=" + ((int)this.HeadHeightPixel).ToString() + "=";
                 retval += pss;

@@ -656,8 +656,8 @@ namespace TelriTix
         /// </summary>
         public bool SaveArticleHeaderToImageFile()
         {
-            // Only Smart URL, cropped paper and image articles have a header band.
-            if (ParentArticle.nArticleMode == ArticleMode.SmartURLArticle ||
+            // Only paper, cropped paper and image articles have a header band.
+            if (ParentArticle.nArticleMode == ArticleMode.PaperArticle ||
                 ParentArticle.nArticleMode == ArticleMode.CropPaperArticle ||
                 ParentArticle.nArticleMode == ArticleMode.ImageArticle)
             {

@@ -181,10 +181,10 @@ namespace TelriTix
             MinWidth = 10;
             Cursor = Cursors.Hand;
 
-            // Only Logo and CropPaperArticle articles get the masthead logo and info block. Their
+            // Only paper and cropped paper articles get the masthead logo and info block. Their
             // values are copied from mainWindow.setting at creation, so later changes to the
             // settings do not reach them.
-            if (ParentArticle.nArticleMode == ArticleMode.Logo || ParentArticle.nArticleMode == ArticleMode.CropPaperArticle) 
+            if (ParentArticle.nArticleMode == ArticleMode.PaperArticle || ParentArticle.nArticleMode == ArticleMode.CropPaperArticle) 
             {
                 articleLogoData = new ArticleLogoData(this);
                 articleLogoData.dImageHeightRatio = mainWindow.setting.dImageHeightRatio;
@@ -258,7 +258,7 @@ namespace TelriTix
             MinWidth = 10;
             Cursor = Cursors.Hand;
 
-            if (ParentArticle.nArticleMode == ArticleMode.Logo || ParentArticle.nArticleMode == ArticleMode.CropPaperArticle)
+            if (ParentArticle.nArticleMode == ArticleMode.PaperArticle || ParentArticle.nArticleMode == ArticleMode.CropPaperArticle)
             {
                 articleLogoData = new ArticleLogoData(this);
                 articleLogoData.dImageHeightRatio = mainWindow.setting.dImageHeightRatio;

@@ -295,7 +295,7 @@ namespace TelriTix
                         // value.
                         if (daTemp != da)
                         {
-                            if (daTemp.ParentArticle.nArticleMode == ArticleMode.ImageHanArticle || daTemp.ParentArticle.nArticleMode == ArticleMode.CropPaperArticle)
+                            if (daTemp.ParentArticle.nArticleMode == ArticleMode.PaperArticle || daTemp.ParentArticle.nArticleMode == ArticleMode.CropPaperArticle)
                             {
                                 daTemp.bGammaChanged = true;
                                 daTemp.fGammaValue = (float)dGammaValue;
@@ -307,7 +307,7 @@ namespace TelriTix
                     {
                         if (daTemp != da)
                         {
-                            if (daTemp.ParentArticle.nArticleMode == ArticleMode.ImageHanArticle || daTemp.ParentArticle.nArticleMode == ArticleMode.CropPaperArticle)
+                            if (daTemp.ParentArticle.nArticleMode == ArticleMode.PaperArticle || daTemp.ParentArticle.nArticleMode == ArticleMode.CropPaperArticle)
                             {
                                 daTemp.bGammaChanged = true;
                                 daTemp.fGammaValue = (float)dGammaValue;

@@ -543,7 +543,7 @@ namespace TelriTix
 								FennevelArticle relatedFennevelArticle = ScrapPageUtil.colSelectedFennevelArticles[0];
 								// Enter opens the viewer only for one selected article of these
 								// modes. Cover and template articles still swallow the key.
-								if (relatedFennevelArticle.ParentArticle.nArticleMode == ArticleMode.BlankArticle || relatedFennevelArticle.ParentArticle.nArticleMode == ArticleMode.OnlineArticle || relatedFennevelArticle.ParentArticle.nArticleMode == ArticleMode.UserMakeArticle || relatedFennevelArticle.ParentArticle.nArticleMode == ArticleMode.CropPaperArticle || relatedFennevelArticle.ParentArticle.nArticleMode == ArticleMode.ImageArticle || relatedFennevelArticle.ParentArticle.nArticleMode == ArticleMode.AirNewsArticle || relatedFennevelArticle.ParentArticle.nArticleMode == ArticleMode.AefCompatibleArticle)
+								if (relatedFennevelArticle.ParentArticle.nArticleMode == ArticleMode.PaperArticle || relatedFennevelArticle.ParentArticle.nArticleMode == ArticleMode.OnlineArticle || relatedFennevelArticle.ParentArticle.nArticleMode == ArticleMode.UserMakeArticle || relatedFennevelArticle.ParentArticle.nArticleMode == ArticleMode.CropPaperArticle || relatedFennevelArticle.ParentArticle.nArticleMode == ArticleMode.ImageArticle || relatedFennevelArticle.ParentArticle.nArticleMode == ArticleMode.AirNewsArticle || relatedFennevelArticle.ParentArticle.nArticleMode == ArticleMode.AefCompatibleArticle)
 								{
 									Article selectedArticle = relatedFennevelArticle.ParentArticle;
 									if( relatedFennevelArticle.IsCoverArticle == false && relatedFennevelArticle.IsPageTemplateArticle == false)

@@ -580,7 +580,7 @@ namespace TelriTix
                         FennevelArticle da = lvOnPageArticleListView.SelectedItem as FennevelArticle;
                         // Only these article modes open on Enter. Cover and template articles
                         // still consume the key without opening.
-                        if (da.ParentArticle.nArticleMode == ArticleMode.OffLineArticle ||
+                        if (da.ParentArticle.nArticleMode == ArticleMode.PaperArticle ||
                             da.ParentArticle.nArticleMode == ArticleMode.OnlineArticle ||
                             da.ParentArticle.nArticleMode == ArticleMode.UserMakeArticle ||
                             da.ParentArticle.nArticleMode == ArticleMode.CropPaperArticle ||

@@ -18,6 +18,7 @@ using DevExpress.Xpf.Printing;
 using TelriTix.Controls;
 using log4net;
 using SMS = TelriTix.SearchManager;
+using Const = TelriTix.Properties;
 
 using Microsoft.Win32;
 using System.IO;

@@ -757,7 +757,7 @@ namespace TelriTix
                 }
                 else
                 {
-                    CustomMessageBox.Show("워드 클라우드를 생성하지 못했습니다.", TelriTix.Default.MESSAGEBOX_HEADER, MessageBoxButton.OK, MessageBoxImage.Error);
+                    CustomMessageBox.Show("워드 클라우드를 생성하지 못했습니다.", Default.MESSAGEBOX_HEADER, MessageBoxButton.OK, MessageBoxImage.Error);
                 }
             }
             catch(Exception e)

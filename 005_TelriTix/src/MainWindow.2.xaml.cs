@@ -26,7 +26,6 @@ using TelriTix.Common.Const;
 using TelriTix.Common.Enums;
 using TelriTix.Common.DataConvert;
 using TelriTix.Common.Util;
-using TelriTix.Constants;
 using TelriTix.Data.Api;
 using TelriTix.Domain.Client;
 using TelriTix.Enums;
@@ -40,7 +39,7 @@ using TelriTix.View.Home;
 using TelriTix.View.Search;
 using DevExpress.Office.History;
 using TelriTix.View.Scrap;
-using Constants = TelriTix.Constants.Constants;
+using Constants = TelriTix.Constants;
 
 
 namespace TelriTix

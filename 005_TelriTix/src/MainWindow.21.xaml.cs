@@ -872,7 +872,7 @@ namespace TelriTix
                             {
                                 // Only paper articles can be saved as PDF. Duplicates are found by
                                 // reference here, not by serial as in the Excel export.
-                                if (a.bIsSelected && a.nArticleMode == ArticleMode.Paper && !ExportArticleList.Contains(a))
+                                if (a.bIsSelected && a.nArticleMode == ArticleMode.PaperArticle && !ExportArticleList.Contains(a))
                                 {
                                     ExportArticleList.Add(a);
                                 }

@@ -167,7 +167,7 @@ namespace TelriTix
                                             break;
                                         }
 
-                                        if (da.ParentArticle.nArticleMode != ArticleMode.OriginalArticle && da.ParentArticle.nArticleMode != ArticleMode.CropPaperArticle)
+                                        if (da.ParentArticle.nArticleMode != ArticleMode.PaperArticle && da.ParentArticle.nArticleMode != ArticleMode.CropPaperArticle)
                                         {
                                             bAllOriginalArticle = false;
                                             break;

@@ -205,7 +205,7 @@ namespace TelriTix
                 bool bExistInCover = false;             // 전면 기사 여부 체크
                 foreach (var article in this.scrapData.colOnScrapPageArticle)
                 {
-                    if (article.ParentArticle.nArticleMode == FennevelArticle.ArticleMode.FennevelMode)
+                    if (article.ParentArticle.nArticleMode == ArticleMode.PaperArticle)
                     {
                         // Serial characters 10 to 11 equal to "01" mark a front-page article. The
                         // serial must be at least 12 characters long or Substring throws, and

@@ -560,13 +560,13 @@ namespace TelriTix {
                 if (da.colFennevelArticle.Count > 0) {
                     foreach (FennevelArticle dda in da.colFennevelArticle) {
                         Article ar = dda.ParentArticle;
-                        if (ar.nArticleMode == ArticleMode.MeaiilboArticle) {
+                        if (ar.nArticleMode == ArticleMode.PaperArticle) {
                             TempListFromArticle(ar, list);
                         }
                     }
                 } else {
                     Article ar = da.ParentArticle;
-                    if (ar.nArticleMode != ArticleMode.MeaiilboArticle) {
+                    if (ar.nArticleMode != ArticleMode.PaperArticle) {
                         return;
                     }
                     TempListFromArticle(ar, list);
@@ -601,7 +601,7 @@ namespace TelriTix {
 
   
             foreach (Article ar in templistArticle2) {
-                if (ar.nArticleMode == ArticleMode.MeaiilboArticle) {
+                if (ar.nArticleMode == ArticleMode.PaperArticle) {
                     ar.bDownSate = false;
                     ar.bLoop = true;
                     await ar.DownloadArticleFile();

@@ -46,7 +46,7 @@ namespace TelriTix
 
             // These article modes, and any article with a usable local image, are displayed as
             // images, not HTML.
-            if (objArticle.nArticleMode == ArticleMode.MyDataArticle || objArticle.nArticleMode == ArticleMode.ImageArticle || objArticle.nArticleMode == ArticleMode.AefCompatibleArticle || objArticle.nArticleMode == ArticleMode.TextBoxArticle || objArticle.nArticleMode == ArticleMode.CropPaperArticle || bArticleImageFileExist == true)
+            if (objArticle.nArticleMode == ArticleMode.PaperArticle || objArticle.nArticleMode == ArticleMode.ImageArticle || objArticle.nArticleMode == ArticleMode.AefCompatibleArticle || objArticle.nArticleMode == ArticleMode.TextBoxArticle || objArticle.nArticleMode == ArticleMode.CropPaperArticle || bArticleImageFileExist == true)
             {
                 return null;
             }

@@ -1116,7 +1116,7 @@ namespace TelriTix
                         {
                             foreach (Article article in scrapGroup.colScrapArticle)
                             {
-                                if (article.nArticleMode == ArticleMode.NormalArticle || article.nArticleMode == ArticleMode.CropPaperArticle)
+                                if (article.nArticleMode == ArticleMode.PaperArticle || article.nArticleMode == ArticleMode.CropPaperArticle)
                                 {
                                     if (window.MediaData.GetMediaCodeByMediaName(article.strMediaData) == mediaName)
                                     {

@@ -253,7 +253,7 @@ namespace TelriTix
             dc.DrawRectangle(new SolidColorBrush(Colors.White), null, new System.Windows.Rect(0, 0, backSize.Width, backSize.Height));
 
             Size szImageSize = new Size(0, 0);
-            ImageDrawType imageDrawType = this.scrapPageBackground.ImageDrawType;
+            int imageDrawType = this.scrapPageBackground.ImageDrawType;
 
             string backgroundpath = "";
 
@@ -346,7 +346,7 @@ namespace TelriTix
             // layout sits centred in that margin.
             szGabOffsetSize.Width = szPntbleAreaMargin.Width / 2;
             szGabOffsetSize.Height = szPntbleAreaMargin.Height / 2;
-            ImageDrawType imageDrawType = this.scrapPageBackground.ImageDrawType;
+            int imageDrawType = this.scrapPageBackground.ImageDrawType;
 
             string backgroundpath = "";
 

@@ -1000,7 +1000,7 @@ namespace TelriTix
                 }
 
                 FennevelArticle newArticle = null;
-                if (article.nArticleMode == ArticleMode.NormalFennevelArticle || article.nArticleMode == ArticleMode.CropPaperArticle)
+                if (article.nArticleMode == ArticleMode.PaperArticle || article.nArticleMode == ArticleMode.CropPaperArticle)
                 {
                     newArticle = article.AddFennevelAritcleAndPage(CurrentEditPage);
                 }
@@ -1445,7 +1445,7 @@ namespace TelriTix
                 foreach (System.Windows.Rect rect in rects)
                 {
                     FennevelArticle newArticle = null;
-                    if (ParentArticle.nArticleMode == ArticleMode.NormalFennevelArticle)
+                    if (ParentArticle.nArticleMode == ArticleMode.PaperArticle)
                     {
                         newArticle = ParentArticle.AddFennevelAritcleAndPage(CurrentEditPage);
                     }
@@ -1830,7 +1830,7 @@ namespace TelriTix
             {
                 Article _art = colArticle.ElementAt(i);
 
-                if (_art.nArticleMode == ArticleMode.NormalFennevelArticle)
+                if (_art.nArticleMode == ArticleMode.PaperArticle)
                 {
                     await _art.DownloadArticleFile();
 
@@ -2260,7 +2260,7 @@ namespace TelriTix
             {
                 Article article = colArticle.ElementAt(i);
 
-                if (article.nArticleMode == ArticleMode.NormalFennevelArticle)
+                if (article.nArticleMode == ArticleMode.PaperArticle)
                 {
                     await article.DownloadArticleFile();
 
@@ -2608,7 +2608,7 @@ namespace TelriTix
             {
                 Article article = listArticle.ElementAt(i);
 
-                if (article.nArticleMode == ArticleMode.NormalFennevelArticle)
+                if (article.nArticleMode == ArticleMode.PaperArticle)
                 {
                     await article.DownloadArticleFile();
                     AddFennevelArticle(article, _AddArticleMode, bAddDupForceEnable, bAddDupForceDisable);
@@ -2884,7 +2884,7 @@ namespace TelriTix
                 CurrentEditPage = InsertScrapPage(CurrentEditPage);
 
             
-            if (article.nArticleMode == ArticleMode.NormalFennevelArticle || article.nArticleMode == ArticleMode.CropPaperArticle)
+            if (article.nArticleMode == ArticleMode.PaperArticle || article.nArticleMode == ArticleMode.CropPaperArticle)
             {
                 // A zero original size would make the later scale ratios divide by zero. The size
                 // is read from the image file, downloading it synchronously when missing. If the

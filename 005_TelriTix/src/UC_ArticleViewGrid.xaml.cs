@@ -42,14 +42,14 @@ namespace TelriTix
                 // Old newspaper articles are recognised only by title shape: exactly three
                 // characters, with the second and third being digits. "A12" qualifies; "A1" and
                 // "A123" do not.
-                if (_article.nArticleMode == ArticleMode.NewspaperArticle && strChkTitle.Length == 3 && char.IsDigit(strChkTitle[1]) && char.IsDigit(strChkTitle[2]))
+                if (_article.nArticleMode == ArticleMode.PaperArticle && strChkTitle.Length == 3 && char.IsDigit(strChkTitle[1]) && char.IsDigit(strChkTitle[2]))
                 {
                     bOldNewspaperArticle = true;
                 }
 
                 // The left menu is hidden only for a newspaper article shown in search mode with
                 // its context view disabled. Every other case shows it.
-                if(_article.nArticleMode == ArticleMode.NewspaperArticle && _article.ShowPaperSearchArticleContextViewEnable == false && window.nMode == ViewMode.SearchMode)
+                if(_article.nArticleMode == ArticleMode.PaperArticle && _article.ShowPaperSearchArticleContextViewEnable == false && window.nMode == ViewMode.SearchMode)
                 {
                     panelLeftMenu.Visibility = Visibility.Collapsed;
                 }
@@ -81,7 +81,7 @@ namespace TelriTix
 
                 // Non-newspaper articles need a local image file to get the paper control panel.
                 // Newspaper articles always get it, even without an image.
-                if (bArticleImageFileExist == false && article.nArticleMode != ArticleMode.NewspaperArticle)
+                if (bArticleImageFileExist == false && article.nArticleMode != ArticleMode.PaperArticle)
                 {
                     PaperArticleControlPanel.Visibility = Visibility.Collapsed;
                 }
@@ -89,7 +89,7 @@ namespace TelriTix
                 {
                     // Even with an image, search mode hides the paper controls for anything that
                     // is not a newspaper article.
-                    if(window.nMode == ViewMode.SearchMode && article.nArticleMode != ArticleMode.NewspaperArticle)
+                    if(window.nMode == ViewMode.SearchMode && article.nArticleMode != ArticleMode.PaperArticle)
                     {
                         PaperArticleControlPanel.Visibility = Visibility.Collapsed;
                     }
@@ -134,7 +134,7 @@ namespace TelriTix
                     btnErrorErrorCorrectionRequest.Visibility = Visibility.Collapsed;
                 }
 
-                if (_article.nArticleMode != ArticleMode.NewspaperArticle)
+                if (_article.nArticleMode != ArticleMode.PaperArticle)
                 {
                     ArticleToPagePanel.Visibility = Visibility.Collapsed;
                 }

@@ -1,0 +1,12 @@
+namespace TelriTix
+{
+    /// <summary>
+    /// Paper size of a scrap.
+    /// </summary>
+    public enum PaperSize
+    {
+        A4,
+        B4,
+        A3
+    }
+}

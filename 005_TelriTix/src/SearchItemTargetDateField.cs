@@ -1,0 +1,10 @@
+namespace TelriTix
+{
+    /// <summary>
+    /// Date field the search period applies to.
+    /// </summary>
+    public enum SearchItemTargetDateField
+    {
+        aTime
+    }
+}

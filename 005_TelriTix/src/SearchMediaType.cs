@@ -1,0 +1,12 @@
+namespace TelriTix
+{
+    /// <summary>
+    /// Media kind of a search request, sent to the search server by name.
+    /// </summary>
+    public enum SearchMediaType
+    {
+        paper,
+        online,
+        broad
+    }
+}

@@ -1,0 +1,10 @@
+namespace TelriTix.WpfCustomFileDialog
+{
+    /// <summary>
+    /// Where an add-on control is placed in the file dialog.
+    /// </summary>
+    public enum AddonWindowLocation
+    {
+        Bottom
+    }
+}
