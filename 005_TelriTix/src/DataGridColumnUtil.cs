@@ -17,13 +17,13 @@ namespace TelriTix
         /// </summary>
         public static void ColumnInit(DataGrid dg, string strDisplayIndexKey, string strWidthKey)
         {
-            int[] arrIndex = ParseList(Properties.Settings.Default[strDisplayIndexKey] as string, dg.Columns.Count)?.Select(d => (int)d).ToArray();
-            if (arrIndex != null && arrIndex.Distinct().Count() == arrIndex.Length && arrIndex.All(n => n >= 0 && n < arrIndex.Length))
+            double[] arrIndex = ParseList(Properties.Settings.Default[strDisplayIndexKey] as string, dg.Columns.Count);
+            // Only a full order 0..n-1 is applied. The columns are placed from the front, so
+            // each lands at its index without moving the ones already placed.
+            if (arrIndex != null && arrIndex.OrderBy(d => d).SequenceEqual(Enumerable.Range(0, arrIndex.Length).Select(n => (double)n)))
             {
-                // Assigned from the front, so each column lands at its place and pushes none
-                // of the columns already placed.
                 foreach (int nColumn in Enumerable.Range(0, arrIndex.Length).OrderBy(n => arrIndex[n]))
-                    dg.Columns[nColumn].DisplayIndex = arrIndex[nColumn];
+                    dg.Columns[nColumn].DisplayIndex = (int)arrIndex[nColumn];
             }
 
             double[] arrWidth = ParseList(Properties.Settings.Default[strWidthKey] as string, dg.Columns.Count);

@@ -4,8 +4,8 @@ using System.Windows.Controls;
 namespace TelriTix
 {
     /// <summary>
-    /// Attached flags that the drag managers set on data grid rows during a drag, for item styles to
-    /// trigger on: the item being dragged and the item under the drag cursor.
+    /// Attached flags that the drag managers set on data grid rows during a drag, for item styles
+    /// to trigger on: the item being dragged and the item under the drag cursor.
     /// </summary>
     public static class DataGridRowDragState
     {
