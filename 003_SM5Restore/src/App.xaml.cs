@@ -13,6 +13,9 @@ namespace SM5Restore
 	{
 		public string TargetVersion = "";
 
+		// Held for the whole run: the name stays taken only while the mutex is open.
+		private Mutex mutex;
+
 		private void OnAppStartup_UpdateThemeName(object sender, StartupEventArgs e)
 		{
 		}
@@ -22,13 +25,11 @@ namespace SM5Restore
 			string AppName = "TelriTix Restore Program";
 			bool isNew;
 
-			using (Mutex mutex = new Mutex(true, AppName, out isNew))
+			mutex = new Mutex(true, AppName, out isNew);
+			if (isNew == false)
 			{
-				if (isNew == false)
-				{
-					Application.Current.Shutdown();
-					return;
-				}
+				Application.Current.Shutdown();
+				return;
 			}
 
 			string param = "";

@@ -185,7 +185,11 @@ namespace SM5Restore
 			param = "";
 
 			LogUtil.LogMessageToFile("업데이트 버전 체크 시작");
-			CheckNewVersion();
+			// No version info or no file from the server: nothing is restored, so it can't end as a success.
+			if (!CheckNewVersion())
+			{
+				ErrCount++;
+			}
 
 			LogUtil.LogMessageToFile("유효성 검사 프로세스 시작");
 
@@ -413,6 +417,8 @@ namespace SM5Restore
 				catch(Exception ex)
 				{
 					System.Diagnostics.Trace.WriteLine(ex.Message);
+					LogUtil.LogMessageToFile(ex.Message);
+					ErrCount++;
 				}
 
 				procEntryCount++;

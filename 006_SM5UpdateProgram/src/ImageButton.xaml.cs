@@ -78,9 +78,9 @@ namespace SM5UpdateProgram
                     BitmapImage bitImage = ImageTools.BitmapFromUri(new Uri(_AbsPath));
                     for (int i = 0; i < cut; i++)
                     {
-                        // Only the slice's left edge is tested against the image width. The height
-                        // is clamped to the image height just below.
-                        if (x + (w * i) <= bitImage.PixelWidth)
+                        // Only slices that lie wholly inside the image are cut. The height is
+                        // clamped to the image height just below.
+                        if (x + (w * (i + 1)) <= bitImage.PixelWidth)
                         {
                             if (h > bitImage.PixelHeight) { h = bitImage.PixelHeight; }
                             int ix = x + (w * i);
@@ -108,6 +108,24 @@ namespace SM5UpdateProgram
 
                     bitImage = null;
 
+                }
+            }
+        }
+
+        /// <summary>
+        /// Shows the state image in the template's Image: disabled, pressed, mouse over or enabled,
+        /// falling back to the enabled image where the strip has no slice for the state.
+        /// </summary>
+        protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
+        {
+            base.OnPropertyChanged(e);
+
+            if (bitEnable != null && (e.Property == IsEnabledProperty || e.Property == IsMouseOverProperty || e.Property == IsPressedProperty))
+            {
+                Image image = FennevelTools.FindVisualChild<Image>(this, 0);
+                if (image != null)
+                {
+                    image.Source = (!IsEnabled ? bitDisable : IsPressed ? bitPressed : IsMouseOver ? bitOver : null) ?? bitEnable;
                 }
             }
         }
