@@ -46,7 +46,8 @@ namespace TelriTix
         public string GetString(string strSection, string strKey, string strDefault = "")
         {
             List<string> lines = ReadLines(_strFileName);
-            int nLine = FindKey(lines, strSection, strKey, out int nEnd);
+            int nEnd;
+            int nLine = FindKey(lines, strSection, strKey, out nEnd);
 
             return nLine == -1 ? strDefault : lines[nLine].Substring(lines[nLine].IndexOf('=') + 1).Trim();
         }
@@ -187,8 +188,11 @@ namespace TelriTix
         {
             try
             {
-                if (File.Exists(strPath))
-                    return new List<string>(File.ReadAllLines(strPath, Encoding.Default));
+                lock (lockFile)
+                {
+                    if (File.Exists(strPath))
+                        return new List<string>(File.ReadAllLines(strPath, Encoding.Default));
+                }
             }
             catch (Exception ex)
             {
