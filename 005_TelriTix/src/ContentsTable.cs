@@ -1693,8 +1693,6 @@ namespace TelriTix
             }
         }
 
-        private bool _PageNumberVisible;
-
         // 페이지번호 visible
         public bool PageNumberVisible
         {

@@ -224,6 +224,7 @@ namespace TelriTix
             }
         }
 
+        //신문보기 이미지 박스 위치, 마진값 매체별&호별 표시
         private Dictionary<string, int[]> dicCodeMargin = new Dictionary<string, int[]>();
         public Dictionary<string, int[]> DicCodeMargin
         {

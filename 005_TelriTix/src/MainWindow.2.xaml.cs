@@ -203,7 +203,6 @@ namespace TelriTix
             }
         }
 
-        public delegate void OnKeyUpSignalInputHandler(object sender, KeyEventArgs e);
         public event OnKeyUpSignalInputHandler OnKeyUpSignalInputEvent;
 
         public ViewMode nMode

@@ -91,18 +91,6 @@ namespace TelriTix
         }
 
 
-        public ServerInfo si;
-        public UserInfo ui;
-        private Media mediaData;
-
-        private bool ScrapStarButtonClicked;
-        private DispatcherTimer RepeatPressReleaseSearchCloseTimer;
-
-        public PressReleaseViewGrid PressReleaseViewGrid;
-        public PressRelease CurPressRelease;
-        public List<PressReleaseCategory> ListPressReleaseCategory ;
-        public ArticleViewGrid PressReleaseSearchArticleViewGrid;
-        public PressReleaseSearch SearchPressRelease;
         private void im_help_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
 

@@ -371,8 +371,6 @@ namespace TelriTix {
         // ///////////////////////////////////////////////////////////////
         private OnlineMedium _CurOnlineMedium = null;
         // ///////////////////////////////////////////////////////////////
-        //신문보기 이미지 박스 위치, 마진값 매체별&호별 표시
-        private System.Collections.Generic.Dictionary<string, int[]> dicCodeMargin;
         private bool bRefreshPage;
         //신문사 호별 스크랩 기능
         private System.ComponentModel.BackgroundWorker allPageSaveWorker;

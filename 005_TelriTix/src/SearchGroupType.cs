@@ -15,7 +15,7 @@ namespace TelriTix
     /// One result view per article kind within a SearchGroup. Most sort, count and filter settings
     /// live on the shared SearchGroup, so views of the same group see each other's changes.
     /// </summary>
-    public class SearchGroupType : INotifyPropertyChanged
+    public partial class SearchGroupType : INotifyPropertyChanged
     {
         private bool _ShowArticleContentsEnable;
         private int _SearchPageIndex;
