@@ -18,8 +18,6 @@ using System.Windows.Controls;
 
 using System.Web;
 
-using TelriTix.HelperClass;
-using TelriTix.com.w3;
 
 
 

@@ -1,5 +1,3 @@
-using ScreenMouse;
-using TelriTix.Event;
 using System;
 using System.ComponentModel;
 using System.Diagnostics;
@@ -8,6 +6,7 @@ using System.IO;
 using System.Net;
 using System.Windows.Media;
 using System.Xml;
+using static TelriTix.MainWindow;
 
 namespace TelriTix
 {

@@ -14,7 +14,6 @@ using System.Xml;
 using System.Runtime.Serialization.Json;
 using System.Text;
 using System.ComponentModel;
-using PropertyChanged;
 using System.Diagnostics;
 using Color = System.Drawing.Color;
 

@@ -16,7 +16,6 @@ using System.Xml.Linq;
 using System.Net.Http;
 using System.Security.Cryptography;
 using System.Windows.Media.Animation;
-using Ralvefen.MediaArchive;
 using System.Web;
 namespace TelriTix
 {

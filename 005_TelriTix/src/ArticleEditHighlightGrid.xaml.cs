@@ -13,7 +13,6 @@ namespace TelriTix
     using System.Windows.Shapes;
     using System.Collections.ObjectModel;
     using System.Windows.Media.Effects;
-    using DevExpress.XtraRichEdit.Interfaces;
     using System.Diagnostics;
 
     /// <summary>

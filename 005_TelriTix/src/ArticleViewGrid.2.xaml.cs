@@ -10,8 +10,8 @@ using System.Windows.Threading;
 using System.ComponentModel;
 using System.Printing;
 using Xceed.Wpf.Toolkit;
-using NReco.ImageGenerator;
 using DevExpress.Xpf.Core;
+using static TelriTix.MainWindow;
 
 namespace TelriTix
 {

@@ -11,7 +11,7 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using System.Windows.Interop;
-using static TelriTix.ExtendedArticleClippingWindow;
+using static TelriTix.MainWindow;
 using System.Windows.Media.Animation;
 
 namespace TelriTix

@@ -15,11 +15,9 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 using System.Xml;
 using mshtml;
-using TelriTix.Utility;
-using TelriTix.Utility.SocketUtil;
-using TelriTix.Utility.WPFTips;
 using Point = System.Windows.Point;
 using Size = System.Windows.Size;
+using static TelriTix.MainWindow;
 
 namespace TelriTix
 {

@@ -14,6 +14,7 @@ using System.Threading;
 using System.Web;
 using Xceed.Wpf.Toolkit;
 using Microsoft.Web.WebView2.Core;
+using static TelriTix.MainWindow;
 
 ///
 /// ScrapMaster - 기사 정보 뷰어

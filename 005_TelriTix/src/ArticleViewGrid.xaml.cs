@@ -12,15 +12,12 @@ using System.Windows.Data;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using DevExpress.Office.Utils;
-using DevExpress.Xpf.Core.Native;
 using Microsoft.Web.WebView2.Core;
 using Microsoft.Web.WebView2.Wpf;
-using TelriTix.webserver;
-using TelriTix.webserver.clip;
-using TelriTix.webserver.onlineArticle;
 using Spire.Pdf;
 using Spire.Pdf.Graphics;
 using Size = System.Windows.Size;
+using static TelriTix.MainWindow;
 
 namespace TelriTix
 {

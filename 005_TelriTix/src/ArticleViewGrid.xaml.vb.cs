@@ -10,10 +10,10 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Xml.Linq;
 using TelriTix.Properties;
-using LibScrapX;
-using LibScrapX.Scrap;
 using System.Diagnostics;
 using System.Text;
+using static TelriTix.MainWindow;
+using MultipeBindingConverters = TelriTix;
 
 namespace TelriTix
 {

@@ -3,6 +3,7 @@ using System.Text;
 using System.Windows.Data;
 using System.Windows.Media.Imaging;
 using System.Windows;
+using static TelriTix.MainWindow;
 
 namespace TelriTix
 {

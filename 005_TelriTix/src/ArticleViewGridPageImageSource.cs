@@ -1,4 +1,3 @@
-using TelriTix.UserControls;
 using System;
 using System.Drawing.Imaging;
 using System.IO;

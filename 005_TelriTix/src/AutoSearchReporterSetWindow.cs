@@ -1,4 +1,3 @@
-using TelriTix.Properties;
 using System;
 using System.ComponentModel;
 using System.Linq;

@@ -13,10 +13,8 @@ using System.Windows.Media;
 
 using DevExpress.Xpf.Core;
 
-using TelriTix.Common;
 using System.Windows;
 using Spire.Pdf;
-using NReco.ImageGenerator;
 using Spire.Pdf.Graphics;
 using System.Printing;
 using System.Windows.Xps.Packaging;

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Windows;
 using System.Windows.Controls;
-using TelriTix.FileGenerator.PresentationGenerator;
+using static TelriTix.FileGenerator.PresentationGenerator;
 
 namespace TelriTix
 {

@@ -10,7 +10,6 @@ using System.Linq;
 using System.Windows.Xps.Packaging;
 using System.Windows.Xps;
 using System.Windows.Documents;
-using TelriTix.MessageBox;
 using DevExpress.Xpf.Core;
 using System.Windows.Shell;
 

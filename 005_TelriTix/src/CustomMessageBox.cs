@@ -1,4 +1,5 @@
 using System.Windows;
+using SM5Restore;
 
 
 namespace TelriTix

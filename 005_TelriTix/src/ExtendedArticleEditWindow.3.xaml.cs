@@ -14,7 +14,6 @@ using DevExpress.Xpf.Editors;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Media;
-using NReco.ImageGenerator;
 using System.Linq;
 using Path = System.IO.Path;
 using DevExpress.Office.Services;

@@ -9,12 +9,11 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 
-using TelriTix.UserControls;
-using TelriTix.ViewModels;
 
 using DevExpress.Xpf.RichEdit;
 using ComboBox = System.Windows.Controls.ComboBox;
 using DevExpress.XtraRichEdit.API.Native;
+using Base = TelriTix;
 
 namespace TelriTix
 {

@@ -11,24 +11,15 @@ using System.Windows.Input;
 using System.ComponentModel;
 using Microsoft.Win32;
 using DevExpress.XtraRichEdit.API.Native;
-using DevExpress.Xpf.RichEdit.Localization;
 using System.Windows.Interop;
 using System.Windows.Threading;
 
-using DevExpress.Data.Filtering;
-using DevExpress.Xpf.Ribbon;
-using DevExpress.Xpf.Printing;
 using DevExpress.Xpf.RichEdit;
-using DevExpress.Xpf.RichEdit.Controls;
 using DevExpress.XtraRichEdit;
-using DevExpress.XtraRichEdit.Model;
-using DevExpress.Xpf.RichEdit.Dialogs;
-using DevExpress.Xpf.RichEdit.Dialogs.Internal;
 using DevExpress.XtraRichEdit.Commands;
 using DevExpress.XtraRichEdit.Services;
 
 using DevExpress.Office;
-using DevExpress.XtraRichEdit.Layout;
 
 namespace TelriTix
 {

@@ -2,7 +2,6 @@ namespace TelriTix
 {
     #region using
 
-    using DevExpress.Xpf.Grid;
     using DevExpress.Xpf.RichEdit;
     using log4net;
     using System;

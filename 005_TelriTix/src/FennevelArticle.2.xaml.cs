@@ -16,7 +16,6 @@ using System.Windows.Documents;
 using DevExpress.Office.Utils;
 using System.Collections.ObjectModel;
 using Spire.Pdf;
-using DevExpress.XtraSpreadsheet;
 
 namespace TelriTix
 {

@@ -47,7 +47,7 @@ namespace TelriTix
                         if (ParentArticle.nArticleMode == ArticleMode.UserMakeArticle || ParentArticle.nArticleMode == ArticleMode.OnlineArticle || ParentArticle.nArticleMode == ArticleMode.AirNewsArticle)
                         {
 
-                            string localstrpath = ImageTools.ArticleHtmlToImageFile(this);
+                            string localstrpath = ImageTools.ArticleHtmlToImageFile(ParentArticle);
                             if (localstrpath != "")
                             {
                                 ParentArticle.strArticleImageLocalPath = localstrpath;

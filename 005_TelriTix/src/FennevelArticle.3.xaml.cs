@@ -1,4 +1,3 @@
-using TelriTix.Resources.Tutorial;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

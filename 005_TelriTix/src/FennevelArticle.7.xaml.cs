@@ -1,5 +1,4 @@
 using log4net;
-using NReco.ImageGenerator;
 using System;
 using System.ComponentModel;
 using System.Diagnostics;

@@ -1,5 +1,4 @@
 using DevExpress.Xpf.Core;
-using TelriTix.Util;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

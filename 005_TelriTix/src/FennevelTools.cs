@@ -3,22 +3,17 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media;
-using PresentationCustomControls;
 using System.IO;
 using System.Windows.Threading;
 using Microsoft.Win32;
-using TelriTix.Models;
 using System.Diagnostics;
 using System.Web;
 using System.Net.Http;
-using TelriTix.Models.ViewModel;
-using TelriTix.Properties;
 using System.Windows.Interop;
 using WpfScreenHelper;
 using WpfScreenHelper.Enum;
 using System.Xml;
 
-using TelriTix.TelriTix;
 
 
 namespace TelriTix

@@ -20,7 +20,6 @@ using DevExpress.Xpf.RichEdit;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Runtime.InteropServices;
-using NReco.ImageGenerator;
 using DevExpress.Xpf.Core;
 using System.Timers;
 using System.Windows.Interop;

@@ -1,6 +1,3 @@
-using TelriTix.Worker.PaperMap;
-using TelriTix.Worker.Scrap;
-using TelriTix.Worker.User;
 using Spire.Pdf;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,3 @@
-using FennevelLib;
-using DevExpress.Xpf.Bars;
 using System;
 using System.Diagnostics;
 using System.Printing;
@@ -11,10 +9,6 @@ using System.Windows.Controls.Primitives;
 using TelriTix;
 using Spire.License;
 using DevExpress.Xpf.RichEdit;
-using DevExpress.XtraRichEdit.Model;
-using DevExpress.RichEdit.Export;
-using DevExpress.Spreadsheet.Export.OpenXml;
-using DevExpress.Xpf.RichEdit.Export;
 using System.Runtime.Serialization.Json;
 using System.Runtime.Serialization.Formatters;
 using System.Net.Http;
@@ -24,12 +18,9 @@ using System.Reflection;
 using System.Linq.Expressions;
 using System.Windows.Resources;
 using System.Resources;
-using DevExpress.Xpf.Bars.Native;
-using DevExpress.Office.Model;
 using Xceed.Wpf.Toolkit.Core.Input;
 using System.Windows.Markup;
 using System.Windows.Shell;
-using DevExpress.Mvvm.UI;
 
 namespace TelriTix
 {

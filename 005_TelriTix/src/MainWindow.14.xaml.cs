@@ -1,4 +1,3 @@
-using TelriTix.PharmReporter;
 using System;
 using System.ComponentModel;
 using System.Collections.Generic;
@@ -13,7 +12,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Media;
-using TelriTix.bsaeNuriVerService;
 using static TelriTix.ScrapPageUtil;
 
 namespace TelriTix

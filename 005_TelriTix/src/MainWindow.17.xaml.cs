@@ -15,23 +15,12 @@ using System.Windows.Media;
 using Spire.Pdf;
 using Spire.Pdf.Graphics;
 
-using Microsoft.Shell;
 
-using WPFAppUpdater;
 
 using DevExpress.XtraRichEdit;
 
-using Tutorials.MVVM.Models;
-using Tutorials.MVVM.ScrapData;
-using Tutorials.MVVM.ViewModels;
-using Tutorials.MVVM.Services;
-using Tutorials.MVVM.SIDeviceService;
 
-using Dramevo.ScrapMaster.AtriaSrv.Dto;
-using Dramevo.ScrapMaster.AtriaSrv.IService;
 
-using Tutorials.MVVM.Views.Common;
-using DevExpress.Xpf.Editors.Popups;
 
 using System.Windows.Threading;
 using System.Net.Http;
@@ -42,15 +31,11 @@ using System.Windows.Interop;
 
 using System.Windows.Media.Effects;
 using System.Windows.Controls.Primitives;
-using Dramevo.ScrapMaster.AtriaSrv.Dto.AtriaSrv;
-using Dramevo.ScrapMaster.AtriaSrv.Server.AtriaImpl;
 using System.Dynamic;
-using Dramevo.ScrapMaster.AtriaSrv.Proxy;
 using System.Drawing.Printing;
 using System.Net.NetworkInformation;
 using System.Printing;
 using System.Media;
-using TelriTix.Common;
 using static System.Windows.Forms.VisualStyles.VisualStyleElement.TextBox;
 using WpfScreenHelper;
 using System.Drawing;

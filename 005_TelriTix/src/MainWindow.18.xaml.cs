@@ -13,11 +13,7 @@ using FontFamily = System.Windows.Media.FontFamily;
 using Size = System.Windows.Size;
 using System.Net.Http;
 
-using DevExpress.Xpf.LayoutControl;
-using DevExpress.Xpf.Printing;
-using TelriTix.Controls;
 using log4net;
-using SMS = TelriTix.SearchManager;
 
 using Microsoft.Win32;
 using System.IO;
@@ -28,23 +24,15 @@ using Spire.Pdf;
 using System.Drawing;
 using System.Drawing.Imaging;
 using Spire.Pdf.Graphics;
-using NReco.ImageGenerator;
 using Xceed.Wpf.Toolkit;
 using DevExpress.Xpf.RichEdit;
 using DevExpress.XtraRichEdit.API.Native;
-using DevExpress.XtraRichEdit.Export.Rtf;
-using DevExpress.XtraRichEdit.Model;
-using DevExpress.XtraPrinting;
 using System.Data;
 using DevExpress.Office.Utils;
-using DevExpress.Xpf.Docking;
-using DevExpress.XtraPrinting.Page;
 using System.Windows.Interop;
 using MouseEventArgs = System.Windows.Input.MouseEventArgs;
 using RichEditControl = DevExpress.Xpf.RichEdit.RichEditControl;
 using DevExpress.Spreadsheet;
-using DevExpress.Spreadsheet.Export;
-using DevExpress.Data.Mask;
 using System.Windows.Media.Animation;
 using System.Printing;
 using System.Linq;
@@ -52,11 +40,8 @@ using CornerRadius = System.Windows.CornerRadius;
 using Microsoft.Web.WebView2.Wpf;
 using Microsoft.Web.WebView2.Core;
 using System.Management;
-using ClipboardMonitor = TelriTix.Class.ClipboardMonitor;
-using ClipboardMonitorEventHandler = TelriTix.Class.ClipboardMonitorEventHandler;
 using Application = System.Windows.Application;
 using System.Security.Permissions;
-using DevExpress.Charts.Native;
 
 namespace TelriTix
 {

@@ -23,7 +23,6 @@ using System.Web;
 using DevExpress.Xpf.RichEdit;
 using DevExpress.Xpf.Core;
 using DevExpress.XtraRichEdit;
-using DevExpress.XtraRichEdit.Model;
 using DevExpress.XtraRichEdit.API.Native;
 
 using Spire.Pdf.Annotations;

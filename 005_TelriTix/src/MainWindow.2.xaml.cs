@@ -21,25 +21,9 @@ using Microsoft.Win32;
 using log4net;
 using System.Net.Http.Headers;
 using log4net.Util;
-using TelriTix.Class;
-using TelriTix.Common.Const;
-using TelriTix.Common.Enums;
-using TelriTix.Common.DataConvert;
-using TelriTix.Common.Util;
 using TelriTix.Constants;
-using TelriTix.Data.Api;
-using TelriTix.Domain.Client;
-using TelriTix.Enums;
-using TelriTix.Exceptions;
-using TelriTix.Properties;
-using TelriTix.Services;
-using TelriTix.Util;
 using System.ComponentModel.Design;
 using System.Windows.Automation;
-using TelriTix.View.Home;
-using TelriTix.View.Search;
-using DevExpress.Office.History;
-using TelriTix.View.Scrap;
 using Constants = TelriTix.Constants.Constants;
 
 

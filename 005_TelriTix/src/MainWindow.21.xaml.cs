@@ -12,13 +12,11 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Interop;
 using TelriTix.WpfCustomFileDialog;
-using DataGridColumnVisibility;
 
 using System.Management;
 using System.Net.Http;
 using System.Collections.Concurrent;
 using System.Windows.Media.Effects;
-using CheckedComboBox;
 
 namespace TelriTix
 {

@@ -13,7 +13,6 @@ using System.Windows.Forms.Integration;
 using Spire.Pdf;
 using Microsoft.Web.WebView2.Core;
 using System.Net.Http;
-using TelriTix.SM4Format;
 using System.Windows.Media.TextFormatting;
 
 namespace TelriTix

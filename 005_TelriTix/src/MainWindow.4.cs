@@ -12,8 +12,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
-using DevExpress.Xpf.Bars;
-using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Editors.DateNavigator;
 using String = System.String;
 

@@ -11,9 +11,6 @@ using System.Windows.Data;
 using System.Xml;
 using WinForms = System.Windows.Forms;
 using Settings = TelriTix.Properties.Settings;
-using TelriTix.Controls;
-using TelriTix.Views.Controls;
-using TelriTix.Month;
 
 namespace TelriTix
 {

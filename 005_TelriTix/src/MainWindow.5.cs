@@ -1,4 +1,3 @@
-using DevExpress.Docs;
 using DevExpress.XtraRichEdit.API.Native;
 using Spire.Pdf.Annotations;
 using System;

@@ -1,11 +1,3 @@
-using TelriTix.Controls;
-using TelriTix.Controls.ScrapBooks_Controls;
-using TelriTix.DataUtil;
-using TelriTix.Extensions;
-using TelriTix.Print;
-using TelriTix.Properties;
-using TelriTix.OCR;
-using TelriTix.ServiceLibrary.DAO;
 using System;
 using System.ComponentModel;
 using System.Windows;
@@ -15,19 +7,12 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Shapes;
 using System.IO;
-using TelriTix.PaperViewControl;
 using System.Drawing;
 using Microsoft.Web.WebView2.Wpf;
-using static TelriTix.WinApi.WinAPI;
-using TelriTix.ScrapSync;
 using Microsoft.Web.WebView2.Core;
 using System.Drawing.Printing;
-using TelriTix.Controls_MSWord;
 using log4net.Plugin;
 using System.Runtime.Remoting.Messaging;
-using DevExpress.Data.Mask;
-using TelriTix.DownloadThreadPoolApi;
-using TelriTix.Utils;
 using System.Net.Http;
 using System.Runtime.Serialization.Json;
 using Application = System.Windows.Application;
@@ -35,7 +20,6 @@ using FlowDirection = System.Windows.FlowDirection;
 using MessageBox = System.Windows.MessageBox;
 using MessageBoxButton = System.Windows.MessageBoxButton;
 using MessageBoxImage = System.Windows.MessageBoxImage;
-using TelriTix.Logger;
 
 namespace TelriTix
 {

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using DictionaryExtension;
 using System.IO;
 using Ionic.Zip;
 using System.IO.Packaging;

@@ -25,12 +25,9 @@ using WpfScreenHelper;
 
 using DevExpress.Office;
 
-using DevExpress.XtraSpreadsheet;
 using DevExpress.Xpf.RichEdit;
 using DevExpress.XtraRichEdit;
 using DevExpress.XtraRichEdit.API.Native;
-using DevExpress.XtraSpreadsheet.Model;
-using DevExpress.XtraRichEdit.Export.OpenXml;
 
 namespace TelriTix
 {

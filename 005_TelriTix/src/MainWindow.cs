@@ -111,7 +111,19 @@ namespace TelriTix {
             /// <summary>
             /// 단일 기사
             /// </summary>
-            Single
+            Single,
+            // 화면 모드 (nMode, OpenScrapMasterMode)
+            HomeMode,
+            MainMode,
+            NewspaperMode,
+            NewspaperView,
+            PaperViewMode,
+            SearchMode,
+            ScrapEditMode,
+            PressReleaseMode,
+            AssementMode,
+            PremiumMode,
+            AIAnalysisMode
         };
 
         /// <summary>

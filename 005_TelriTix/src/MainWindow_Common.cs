@@ -18,13 +18,7 @@ using System.Windows.Shapes;
 using System.Windows.Threading;
 using Spire.Pdf;
 using System.Runtime.Serialization.Json;
-using NReco.ImageGenerator;
 
-using Core;
-using Media;
-using Client;
-using Client.Class;
-using Client.ViewGrid;
 using System.Diagnostics;
 using System.Security.Cryptography;
 

@@ -1,4 +1,3 @@
-using DevExpress.Data.Helpers;
 using DevExpress.Xpf.Core;
 using log4net;
 using System;

@@ -1,5 +1,4 @@
 using System;
-using DevExpress.Office.History;
 using DevExpress.Xpf.Core;
 using Microsoft.Win32;
 using System.IO;

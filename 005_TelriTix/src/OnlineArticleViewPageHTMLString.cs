@@ -4,6 +4,7 @@ namespace TelriTix
     using System.Globalization;
     using System.IO;
     using System.Windows.Data;
+    using static TelriTix.MainWindow;
 
     /// <summary>
     /// Produces the HTML for an article's online view. Null means the HTML view is not used. An

@@ -18,7 +18,6 @@ using System.Runtime.InteropServices;
 using System.Printing;
 using System.Diagnostics;
 using System.Windows.Documents;
-using NReco.ImageGenerator;
 
 using System.Security.Cryptography;
 using System.Text;

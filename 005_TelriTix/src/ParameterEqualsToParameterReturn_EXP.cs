@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Text;
 using System.Windows.Data;
-using TelriTix.ClassUtil;
 
 namespace TelriTix
 {

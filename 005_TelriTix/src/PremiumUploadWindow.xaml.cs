@@ -18,7 +18,6 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using System.Xml;
 using DevExpress.Xpf.Editors.DateNavigator;
-using TelriTix.ViewModel;
 using System.Linq;
 using System.Printing;
 using System.Web;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;using DevExpress.Spreadsheet;
 using System.Text;
 using System.Collections.ObjectModel;
-using DevExpress.Pdf;
 using System.Windows;
 using System.Windows.Controls;
 using System.Net;
@@ -12,17 +11,13 @@ using System.IO;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Printing;
-using DevExpress.Xpf.Bars;
-using DevExpress.Xpf.Ribbon;
 using DevExpress.Xpf.Editors;
 using System.Web;
 using System.Xml;
 using DevExpress.XtraRichEdit;
 using System.Windows.Forms;
 using System.Windows.Input;
-using TelriTix.Properties;
 using Ionic.Zip;
-using DevExpress.Xpf.Utils;
 
 namespace TelriTix
 {

@@ -13,6 +13,7 @@ using System.Management;
 using System.Net.Http.Headers;
 using System.Net.Http;
 using System.Security.Authentication;
+using static TelriTix.MainWindow;
 
 namespace TelriTix
 {

@@ -1,4 +1,3 @@
-using DevExpress.Office.History;
 using log4net.Repository.Hierarchy;
 using System;
 using System.Diagnostics;

@@ -18,7 +18,6 @@ using System.Printing;
 using System.Xml.Linq;
 using Microsoft.Win32;
 using WpfScreenHelper;
-using TelriTix.Classes;
 using System.Windows.Resources;
 
 namespace TelriTix

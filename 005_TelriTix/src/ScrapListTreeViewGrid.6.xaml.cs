@@ -11,9 +11,7 @@ using Spire.Pdf;
 using Microsoft.Win32;
 using System.Media;
 using static TelriTix.MainWindow;
-using static TelriTix.NForm;
 using System.Runtime;
-using WPFDevComponents;
 
 namespace TelriTix
 {

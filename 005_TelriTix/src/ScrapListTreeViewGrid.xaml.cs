@@ -13,6 +13,7 @@ using System.Windows.Data;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
+using static TelriTix.MainWindow;
 
 namespace TelriTix
 {

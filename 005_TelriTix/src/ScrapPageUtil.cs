@@ -20,6 +20,7 @@ using System.IO;
 using System.Runtime.InteropServices;
 using Size = System.Windows.Size;
 using Point = System.Windows.Point;
+using static TelriTix.MainWindow;
 
 namespace TelriTix
 {

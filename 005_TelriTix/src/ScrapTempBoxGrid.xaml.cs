@@ -16,6 +16,8 @@ using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
+using static TelriTix.MainWindow;
+using FennevelClass = TelriTix;
 
 namespace TelriTix
 {

@@ -8,6 +8,7 @@ namespace TelriTix
     using System.Text.RegularExpressions;
     using System.Threading.Tasks;
     using System.Windows.Media;
+    using static TelriTix.MainWindow;
 
     public class SearchGroup : INotifyPropertyChanged
     {

@@ -1,15 +1,10 @@
-using ApplicationSetting;
-using Logger;
 using System;
 using System.Diagnostics;
 using System.Xml;
 using System.Dynamic;
 using System.Management;
 using System.Windows;
-using Clip;
-using DevExpress.Office.Model;
 using DevExpress.Xpf.RichEdit;
-using PdfData;
 using System.ComponentModel;
 
 namespace TelriTix

@@ -1,13 +1,8 @@
-using ExpandableListBox;
-using NoticeNewsMedia.CheckOperationRange;
-using TelriTix.Class;
-using SearchMaster;
 using System;
 using System.ComponentModel;
 using System.Xml.Serialization;
 using System.Xml;
 using System.Windows;
-using static TelriTix.MyWebBrowser;
 
 namespace TelriTix
 {

@@ -17,7 +17,6 @@ namespace TelriTix
     using System.Windows.Input;
     using System.Windows.Media;
     using System.Xml;
-    using NReco.ImageGenerator;
     using Spire.Pdf;
     using Spire.Pdf.Annotations;
     using Spire.Pdf.Fields;

@@ -1,4 +1,3 @@
-using TelriTix.Common;
 using System;
 using System.Globalization;
 using System.IO;

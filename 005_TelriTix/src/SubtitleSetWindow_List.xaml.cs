@@ -22,11 +22,6 @@ namespace TelriTix
     using DevExpress.Xpf.Core;
     using Ionic.Zip;
     using Microsoft.Win32;
-    using TelriTix.Class;
-    using TelriTix.GlobalHotKeyUtil.HotkeyMapping;
-    using TelriTix.RichTargetTag.XML;
-    using TelriTix.Windows;
-    using TelriTix.Windows.RichTargetTag;
     using ListBox = System.Windows.Controls.ListBox;
 
     /// <summary>

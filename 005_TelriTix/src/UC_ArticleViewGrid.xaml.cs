@@ -13,6 +13,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media.TextFormatting;
+using static TelriTix.MainWindow;
 
 namespace TelriTix
 {

@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Windows;
 using System.Windows.Controls;
 
-using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Core;
 
 namespace TelriTix {

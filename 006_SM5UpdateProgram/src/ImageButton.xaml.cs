@@ -40,7 +40,7 @@ namespace SM5UpdateProgram
         /// disable. Slices beyond the fourth are ignored. Nothing changes if the file does not
         /// exist.
         /// </summary>
-        public void SetImage(int x, int y, int w, int h, string strImagePath, int cut)
+        public void SetImage(int x, int y, int w, int h, string strImagePath, int cut = 4)
         {
             Util theUtil = new Util();
             bitEnable = bitPressed = bitOver = bitDisable = null;
@@ -55,7 +55,7 @@ namespace SM5UpdateProgram
                     try
                     {
                         m_oSrcImage = System.Drawing.Image.FromFile(_AbsPath);
-                        bImage = ImageTools.BitmapFromUri(new Uri(_AbsPath));
+                        bImage = ImageTools.BitmapImageFromUri(new Uri(_AbsPath));
                     }
                     catch (Exception e)
                     {
@@ -75,7 +75,7 @@ namespace SM5UpdateProgram
                 }
                 else
                 {
-                    BitmapImage bitImage = ImageTools.BitmapFromUri(new Uri(_AbsPath));
+                    BitmapImage bitImage = ImageTools.BitmapImageFromUri(new Uri(_AbsPath));
                     for (int i = 0; i < cut; i++)
                     {
                         // Only the slice's left edge is tested against the image width. The height

@@ -9,12 +9,12 @@ using System.Drawing;
 
 namespace SM5UpdateProgram
 {
-    public static class ImageTools
+    public static partial class ImageTools
     {
         /// <summary>
         /// The result is not frozen, so it stays bound to the thread that created it.
         /// </summary>
-        public static BitmapImage BitmapFromUri(Uri source)
+        public static BitmapImage BitmapImageFromUri(Uri source)
         {
             var bitmap = new BitmapImage();
             bitmap.BeginInit();
@@ -46,7 +46,7 @@ namespace SM5UpdateProgram
         /// <summary>
         /// The MIME type must match exactly, including case. Returns null when no encoder matches.
         /// </summary>
-        private static ImageCodecInfo GetEncoderInfo(string mimeType)
+        public static ImageCodecInfo GetEncoderInfo(string mimeType)
         {
             int j;
             ImageCodecInfo[] encoders;

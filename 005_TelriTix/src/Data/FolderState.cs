@@ -1,5 +1,3 @@
-using TelriTix.Filters;
-using TelriTix.Module;
 using System.ComponentModel;
 using System.IO;
 using System.Windows;

@@ -63,7 +63,7 @@ namespace TelriTix.Data
     /// The page is created from the default size, so the size fields must be initialised before
     /// this constructor body runs.
     /// </summary>
-    public PageTemplateScrap( Data.PageTemplateCanvas _ptCanvas )
+    public PageTemplateScrap( PageTemplateCanvas _ptCanvas )
     {
       sp = new PageTemplatePage( nDefaultPageTemplateSizeWidth, nDefaultPageTemplateSizeHeight, _ptCanvas, this );
     }

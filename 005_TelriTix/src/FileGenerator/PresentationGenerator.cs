@@ -7,8 +7,6 @@ using System.Windows;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Collections.Generic;
-using TelriTix.ViewModel;
-using TelriTix.Common;
 using Microsoft.Office.Interop.PowerPoint;
 using Microsoft.Office.Core;
 using TelriTix;

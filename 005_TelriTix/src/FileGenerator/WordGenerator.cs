@@ -1,6 +1,5 @@
 using DevExpress.Xpf.RichEdit;
 using Microsoft.Office.Interop.Word;
-using TelriTix.MainUserControls;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
