@@ -79,7 +79,8 @@ namespace DevExpress.XtraRichEdit.Import
                     Match control = controlRegex.Match(rtf, i);
                     i += Math.Max(control.Length, 1);
                     string word = control.Groups[1].Value;
-                    int nParam = control.Groups[2].Success ? int.Parse(control.Groups[2].Value) : 0;
+                    int nParam;
+                    int.TryParse(control.Groups[2].Value, out nParam);
                     if (word.Length == 0)
                     {
                         char symbol = control.Groups[3].Success ? control.Groups[3].Value[0] : ' ';

@@ -234,7 +234,7 @@ namespace DevExpress.XtraRichEdit.API.Native
         internal void Select(int start, int end)
         {
             SelectionStart = ClampPosition(Math.Min(start, end));
-            SelectionEnd = Math.Min(Math.Max(start, end), Chars.Count);
+            SelectionEnd = start == end ? SelectionStart : Math.Max(SelectionStart, Math.Min(Math.Max(start, end), Chars.Count));
             EventHandler handler = SelectionChanged;
             if (handler != null) handler(this, EventArgs.Empty);
         }
