@@ -1,0 +1,34 @@
+// Stand-in for Microsoft.Office.Interop.PowerPoint.Presentation (the PowerPoint COM interop, which no
+// package serves). PowerPoint is a host program: a plain stand-in that keeps in memory what the
+// code puts in. A presentation: page setup, slide master and slides.
+// SaveAs writes no file: it records the name and format asked for.
+using Microsoft.Office.Core;
+
+namespace Microsoft.Office.Interop.PowerPoint
+{
+    public class Presentation
+    {
+        public PageSetup PageSetup { get; } = new PageSetup();
+
+        public Master SlideMaster { get; } = new Master();
+
+        public Slides Slides { get; } = new Slides();
+
+        internal string SavedFileName { get; private set; }
+
+        internal PpSaveAsFileType SavedFormat { get; private set; }
+
+        internal bool Closed { get; private set; }
+
+        public void SaveAs(string fileName, PpSaveAsFileType fileFormat, MsoTriState embedTrueTypeFonts)
+        {
+            SavedFileName = fileName;
+            SavedFormat = fileFormat;
+        }
+
+        public void Close()
+        {
+            Closed = true;
+        }
+    }
+}

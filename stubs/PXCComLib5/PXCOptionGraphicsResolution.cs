@@ -1,0 +1,12 @@
+// Stand-in for PXCComLib5.PXCOptionGraphicsResolution, option values of the PDF-XChange printer driver
+// (a device driver that no package serves). Only the members 005_TelriTix uses. The numbers
+// are the stand-in's own: the driver's are not documented here, and only CPXCPrinter's option
+// table holds them.
+namespace PXCComLib5
+{
+    public enum PXCOptionGraphicsResolution
+    {
+        capsGraphicsResolution300dpi,
+        capsGraphicsResolution600dpi
+    }
+}
