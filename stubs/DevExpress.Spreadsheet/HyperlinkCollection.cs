@@ -1,6 +1,8 @@
 // Stand-in for DevExpress.Spreadsheet.HyperlinkCollection (DevExpress Spreadsheet, not served by a registry).
 // A worksheet's hyperlinks, each on a range, to a web address
 // (external) or a place in the workbook.
+using System;
+
 namespace DevExpress.Spreadsheet
 {
     public class HyperlinkCollection
@@ -12,8 +14,11 @@ namespace DevExpress.Spreadsheet
             this.sheet = sheet;
         }
 
+        // An external address that is not a valid URI is refused here, as the caller expects.
         public void Add(Range range, string uri, bool isExternal)
         {
+            if (isExternal)
+                new Uri(uri, UriKind.RelativeOrAbsolute);
             sheet.hyperlinks.Add(new HyperlinkData(range, uri, isExternal));
         }
 

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
 using System.Linq;
+using System.Text;
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Spreadsheet;
@@ -174,9 +175,38 @@ namespace DevExpress.Spreadsheet
             else if (cell.Value != null)
             {
                 element.DataType = CellValues.InlineString;
-                element.InlineString = new InlineString(new Text((string)cell.Value) { Space = SpaceProcessingModeValues.Preserve });
+                element.InlineString = new InlineString(new Text(Escape((string)cell.Value)) { Space = SpaceProcessingModeValues.Preserve });
             }
             return element;
+        }
+
+        // Characters that XML cannot hold are written as _xHHHH_, the .xlsx escape, and a literal
+        // "_x" that would read as one is escaped itself.
+        private static string Escape(string text)
+        {
+            StringBuilder escaped = new StringBuilder(text.Length);
+            for (int i = 0; i < text.Length; i++)
+            {
+                char c = text[i];
+                bool pair = char.IsHighSurrogate(c) && i + 1 < text.Length && char.IsLowSurrogate(text[i + 1]);
+                if (pair)
+                {
+                    escaped.Append(c).Append(text[++i]);
+                }
+                else if ((c < 0x20 && c != '\t' && c != '\n' && c != '\r') || char.IsSurrogate(c) || c == '\uFFFE' || c == '\uFFFF')
+                {
+                    escaped.Append("_x").Append(((int)c).ToString("X4")).Append('_');
+                }
+                else if (c == '_' && i + 6 < text.Length && text[i + 1] == 'x' && text[i + 6] == '_')
+                {
+                    escaped.Append("_x005F_");
+                }
+                else
+                {
+                    escaped.Append(c);
+                }
+            }
+            return escaped.ToString();
         }
 
         private static string PrintArea(Worksheet sheet)
