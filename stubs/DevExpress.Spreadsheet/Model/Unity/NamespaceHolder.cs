@@ -1,9 +1,0 @@
-// Stand-in for the DevExpress.Spreadsheet.Model.Unity namespace (DevExpress Spreadsheet, not served by a
-// registry). 005_TelriTix imports it and uses nothing from it; this holder only makes the
-// namespace exist.
-namespace DevExpress.Spreadsheet.Model.Unity
-{
-    internal static class NamespaceHolder
-    {
-    }
-}
