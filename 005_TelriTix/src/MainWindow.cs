@@ -111,7 +111,19 @@ namespace TelriTix {
             /// <summary>
             /// 단일 기사
             /// </summary>
-            Single
+            Single,
+            // 화면 모드 (nMode, OpenScrapMasterMode)
+            HomeMode,
+            MainMode,
+            NewspaperMode,
+            NewspaperView,
+            PaperViewMode,
+            SearchMode,
+            ScrapEditMode,
+            PressReleaseMode,
+            AssementMode,
+            PremiumMode,
+            AIAnalysisMode
         };
 
         /// <summary>
@@ -371,8 +383,6 @@ namespace TelriTix {
         // ///////////////////////////////////////////////////////////////
         private OnlineMedium _CurOnlineMedium = null;
         // ///////////////////////////////////////////////////////////////
-        //신문보기 이미지 박스 위치, 마진값 매체별&호별 표시
-        private System.Collections.Generic.Dictionary<string, int[]> dicCodeMargin;
         private bool bRefreshPage;
         //신문사 호별 스크랩 기능
         private System.ComponentModel.BackgroundWorker allPageSaveWorker;

@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 namespace TelriTix
 {
     /// <summary>
-    /// Win32 RECT, as filled by GetWindowRect: screen pixels of the window's edges.
+    /// The Win32 RECT that Util.GetWindowRect fills, in screen pixels.
     /// </summary>
     [StructLayout(LayoutKind.Sequential)]
     public struct RECT
