@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Threading;
+using SM5Restore;
 
 namespace TelriTix
 {

@@ -12,7 +12,6 @@ using System.Windows.Media.Imaging;
 
 using DevExpress.Xpf.RichEdit;
 using ComboBox = System.Windows.Controls.ComboBox;
-using Base = TelriTix;
 using UtilResources = TelriTix.Properties;
 using DevExpress.XtraRichEdit.API.Native;
 using Base = TelriTix;
