@@ -11,6 +11,7 @@ using System.Windows.Media;
 using Spire.License;
 using Spire.Pdf;
 using Spire.Pdf.Graphics;
+using LicenseProvider = Spire.License.LicenseProvider;
 
 namespace MergePDF_WPF
 {
