@@ -17,6 +17,7 @@ namespace Spire.Pdf.General
         public PdfDestination(PdfNewPage page, PointF location)
         {
             this.page = page;
+            pageNumber = -1;
             Location = location;
         }
 

@@ -9,6 +9,7 @@ namespace Spire.Pdf.Graphics
     /// <summary>A TrueType font, embedded by PDFsharp; also lays text out into lines.</summary>
     public class PdfTrueTypeFont
     {
+        private static readonly object measureLock = new object();
         private static XGraphics measure;
 
         internal readonly XFont XFont;
@@ -53,7 +54,7 @@ namespace Spire.Pdf.Graphics
 
         internal float Width(string text)
         {
-            lock (typeof(PdfTrueTypeFont))
+            lock (measureLock)
             {
                 if (measure == null)
                     measure = XGraphics.CreateMeasureContext(new XSize(2000, 2000), XGraphicsUnit.Point, XPageDirection.Downwards);

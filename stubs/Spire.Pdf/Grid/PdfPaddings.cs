@@ -16,8 +16,8 @@ namespace Spire.Pdf.Grid
 
         public float Right { get; private set; }
 
-        public float Top { get; private set; }
+        internal float Top { get; private set; }
 
-        public float Bottom { get; private set; }
+        internal float Bottom { get; private set; }
     }
 }

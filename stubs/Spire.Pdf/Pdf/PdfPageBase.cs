@@ -35,8 +35,8 @@ namespace Spire.Pdf
         }
 
         /// <summary>
-        /// The page's images, in the order ReplaceImage counts them: the image XObjects of the
-        /// page's resources that are JPEG (DCT) or 8-bit Flate RGB or grey. Others are left out.
+        /// The page's images, in the order ReplaceImage counts them: the RGB or grey image XObjects
+        /// of the page's resources that are JPEG (DCT) or 8-bit Flate. Others are left out.
         /// </summary>
         public Image[] ExtractImages()
         {
@@ -82,11 +82,12 @@ namespace Spire.Pdf
             PdfItem filter = xobject.Elements["/Filter"];
             PdfArray filters = filter as PdfArray;
             string name = filters != null && filters.Elements.Count == 1 ? filters.Elements.GetName(0) : (filter as PdfName)?.Value;
+            int components = Components(xobject.Elements["/ColorSpace"]);
+            if (components == 0)
+                return null;
             if (name == "/DCTDecode")
                 return Image.FromStream(new MemoryStream(xobject.Stream.Value));
-
-            int components = Components(xobject.Elements["/ColorSpace"]);
-            if (name != "/FlateDecode" || components == 0 || xobject.Elements.GetInteger("/BitsPerComponent") != 8)
+            if (name != "/FlateDecode" || xobject.Elements.GetInteger("/BitsPerComponent") != 8)
                 return null;
             int width = xobject.Elements.GetInteger("/Width");
             int height = xobject.Elements.GetInteger("/Height");
