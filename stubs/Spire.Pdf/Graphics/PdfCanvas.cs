@@ -65,7 +65,8 @@ namespace Spire.Pdf.Graphics
                 else if (r.Width > 0 && format.Alignment == PdfTextAlignment.Right)
                     x += r.Width - font.Width(line);
                 XRect lineRect = new XRect(x, y, Math.Max(font.Width(line), 1), lineHeight);
-                drawing.Add(g => g.DrawString(line, font.XFont, xbrush, lineRect, XStringFormats.TopLeft));
+                if (line.Length > 0)
+                    drawing.Add(g => g.DrawString(line, font.XFont, xbrush, lineRect, XStringFormats.TopLeft));
                 y += lineHeight;
             }
         }
