@@ -3,71 +3,25 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media;
-using PresentationCustomControls;
 using System.IO;
 using System.Windows.Threading;
 using Microsoft.Win32;
-using TelriTix.Models;
 using System.Diagnostics;
 using System.Web;
 using System.Net.Http;
-using TelriTix.Models.ViewModel;
-using TelriTix.Properties;
 using System.Windows.Interop;
 using WpfScreenHelper;
 using WpfScreenHelper.Enum;
 using System.Xml;
 
-using TelriTix.TelriTix;
 
 
 namespace TelriTix
 {
-    public static class FennevelTools
+    public static partial class FennevelTools
     {
 
 
-        /// <summary>
-        /// Depth-first, pre-order search for the first descendant of type T. obj itself is never
-        /// returned.
-        /// </summary>
-        public static T FindVisualChild<T>(DependencyObject obj, int count = 0) where T : DependencyObject
-        {
-            if (obj == null)
-            {
-                return null;
-            }
-
-            // Stops below 100 levels, and that branch then counts as not found.
-            if(count > 100)
-            {
-                return null;
-            }
-
-            try
-            {
-                for (int i = 0; i < VisualTreeHelper.GetChildrenCount(obj); i++)
-                {
-                    DependencyObject child = VisualTreeHelper.GetChild(obj, i);
-                    if (child != null && child is T)
-                    {
-                        return (T)child;
-                    }
-                    else
-                    {
-                        T childOfChild = FindVisualChild<T>(child, count + 1);
-                        if (childOfChild != null)
-                            return childOfChild;
-                    }
-                }
-            }
-            catch (System.Exception ex)
-            {
-                System.Diagnostics.Trace.WriteLine(ex.Message);
-            }
-
-            return null;
-        }
 
 
 

@@ -40,7 +40,7 @@ namespace SM5UpdateProgram
         /// disable. Slices beyond the fourth are ignored. Nothing changes if the file does not
         /// exist.
         /// </summary>
-        public void SetImage(int x, int y, int w, int h, string strImagePath, int cut)
+        public void SetImage(int x, int y, int w, int h, string strImagePath, int cut = 4)
         {
             Util theUtil = new Util();
             bitEnable = bitPressed = bitOver = bitDisable = null;
@@ -55,7 +55,7 @@ namespace SM5UpdateProgram
                     try
                     {
                         m_oSrcImage = System.Drawing.Image.FromFile(_AbsPath);
-                        bImage = ImageTools.BitmapFromUri(new Uri(_AbsPath));
+                        bImage = ImageTools.BitmapImageFromUri(new Uri(_AbsPath));
                     }
                     catch (Exception e)
                     {
@@ -75,12 +75,12 @@ namespace SM5UpdateProgram
                 }
                 else
                 {
-                    BitmapImage bitImage = ImageTools.BitmapFromUri(new Uri(_AbsPath));
+                    BitmapImage bitImage = ImageTools.BitmapImageFromUri(new Uri(_AbsPath));
                     for (int i = 0; i < cut; i++)
                     {
-                        // Only the slice's left edge is tested against the image width. The height
-                        // is clamped to the image height just below.
-                        if (x + (w * i) <= bitImage.PixelWidth)
+                        // Only slices that lie wholly inside the image are cut. The height is
+                        // clamped to the image height just below.
+                        if (x + (w * (i + 1)) <= bitImage.PixelWidth)
                         {
                             if (h > bitImage.PixelHeight) { h = bitImage.PixelHeight; }
                             int ix = x + (w * i);
@@ -108,6 +108,24 @@ namespace SM5UpdateProgram
 
                     bitImage = null;
 
+                }
+            }
+        }
+
+        /// <summary>
+        /// Shows the state image in the template's Image: disabled, pressed, mouse over or enabled,
+        /// falling back to the enabled image where the strip has no slice for the state.
+        /// </summary>
+        protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
+        {
+            base.OnPropertyChanged(e);
+
+            if (bitEnable != null && (e.Property == IsEnabledProperty || e.Property == IsMouseOverProperty || e.Property == IsPressedProperty))
+            {
+                Image image = FennevelTools.FindVisualChild<Image>(this, 0);
+                if (image != null)
+                {
+                    image.Source = (!IsEnabled ? bitDisable : IsPressed ? bitPressed : IsMouseOver ? bitOver : null) ?? bitEnable;
                 }
             }
         }
