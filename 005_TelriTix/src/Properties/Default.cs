@@ -13,7 +13,7 @@ namespace TelriTix.Properties
         /// <summary>
         /// Caption of the program's message boxes.
         /// </summary>
-        public const string MESSAGEBOX_HEADER = "스크랩마스터 5";
+        public const string MESSAGEBOX_HEADER = "TelriTix";
 
         /// <summary>
         /// Name of the scrap group every scrap has.
