@@ -24,8 +24,22 @@ namespace TelriTix
         public Rectangle OutLine;
         private VisualCollection visualChildren;
         FennevelArticle fennevelArticle;
-        PageTemplateCanvas fennevelCanvas;      
+        Canvas fennevelCanvas;      
         #endregion
+
+        /// <summary>
+        /// Zoom of the canvas the article sits on: a page template canvas, or a cover canvas when
+        /// this is a ResizingCoverAdorner.
+        /// </summary>
+        double ScrapEditViewRatio
+        {
+            get
+            {
+                if (fennevelCanvas is CoverCanvas)
+                    return (fennevelCanvas as CoverCanvas).ScrapEditViewRatio;
+                return (fennevelCanvas as PageTemplateCanvas).ScrapEditViewRatio;
+            }
+        }
 
         #region Size change Adorner Controll Var
         Rectangle SizeChangeObject=null;
@@ -147,27 +161,27 @@ namespace TelriTix
             // Extension bands around the article body, converted from page pixels to screen units.
             // ArrangeOverride uses them to shift the thumbs and previews inward from the adorner
             // origin.
-            get { return (fennevelArticle.dHeadHeightPixel *  fennevelCanvas.ScrapEditViewRatio); }
+            get { return (fennevelArticle.dHeadHeightPixel *  ScrapEditViewRatio); }
         }
 
         public double TailHeightOnPage
         {
-            get { return (fennevelArticle.dTailHeightPixel * fennevelCanvas.ScrapEditViewRatio); }
+            get { return (fennevelArticle.dTailHeightPixel * ScrapEditViewRatio); }
         }
 
         public double LeftWidthOnPage
         {
-            get { return (fennevelArticle.dLeftWidthPixel * fennevelCanvas.ScrapEditViewRatio); }
+            get { return (fennevelArticle.dLeftWidthPixel * ScrapEditViewRatio); }
         }
 
         public double RightWidthOnPage
         {
-            get { return (fennevelArticle.dRightWidthPixel * fennevelCanvas.ScrapEditViewRatio); }
+            get { return (fennevelArticle.dRightWidthPixel * ScrapEditViewRatio); }
         }
         #endregion
 
 
-        public ResizingPageTemplateAdorner(FennevelArticle adornedElement, PageTemplateCanvas _fennevelCanvas) : base(adornedElement)
+        public ResizingPageTemplateAdorner(FennevelArticle adornedElement, Canvas _fennevelCanvas) : base(adornedElement)
         {
             // visualChildren must exist before BuildAdornerCorner runs, because each thumb adds
             // itself to it.
@@ -467,8 +481,8 @@ namespace TelriTix
                 w = SizeCutObject.Width;
                 h = SizeCutObject.Height;
 
-                w /= fennevelCanvas.ScrapEditViewRatio;
-                h /= fennevelCanvas.ScrapEditViewRatio;
+                w /= ScrapEditViewRatio;
+                h /= ScrapEditViewRatio;
                 double ratioWidth = fennevelArticle.ParentArticle.sizeOrgArticlePixel.Width/ fennevelArticle.sizeOnPagePixel.Width;
                 double ratioHeight = fennevelArticle.ParentArticle.sizeOrgArticlePixel.Height / fennevelArticle.sizeOnPagePixel.Height;
                 w *= ratioWidth;
@@ -480,8 +494,8 @@ namespace TelriTix
                 // The new left and top margins are the old crop origin plus the preview offset,
                 // converted to original pixels. Right and bottom are what is left of the original
                 // width and height.
-                double left = rArticleCut.X + (SizeCutObject.RenderTransform.Value.OffsetX / fennevelCanvas.ScrapEditViewRatio * ratioWidth);
-                double top = rArticleCut.Y + (SizeCutObject.RenderTransform.Value.OffsetY / fennevelCanvas.ScrapEditViewRatio * ratioHeight);
+                double left = rArticleCut.X + (SizeCutObject.RenderTransform.Value.OffsetX / ScrapEditViewRatio * ratioWidth);
+                double top = rArticleCut.Y + (SizeCutObject.RenderTransform.Value.OffsetY / ScrapEditViewRatio * ratioHeight);
                 double right = fennevelArticle.ParentArticle.sizeOrgArticlePixel.Width - left - w;
                 double bottom = fennevelArticle.ParentArticle.sizeOrgArticlePixel.Height - top - h;
 
@@ -532,8 +546,8 @@ namespace TelriTix
 
                 // The preview is in screen units. Dividing by ScrapEditViewRatio gives the on-page
                 // pixel size stored on the article.
-                SizeChangeObject.Width /= fennevelCanvas.ScrapEditViewRatio;
-                SizeChangeObject.Height /= fennevelCanvas.ScrapEditViewRatio;
+                SizeChangeObject.Width /= ScrapEditViewRatio;
+                SizeChangeObject.Height /= ScrapEditViewRatio;
 
                 fennevelArticle.sizeArticleOnPagePixel = new Size(SizeChangeObject.Width, SizeChangeObject.Height);
 
@@ -573,7 +587,7 @@ namespace TelriTix
         {
             // The start size comes from the article, which stays unchanged for the whole drag. The
             // thumb's drag change is therefore taken against the size at the start of the drag.
-            Size s = new Size(fennevelArticle.ArticleWidthOnPage * fennevelCanvas.ScrapEditViewRatio,fennevelArticle.ArticleHeightOnPage * fennevelCanvas.ScrapEditViewRatio);
+            Size s = new Size(fennevelArticle.ArticleWidthOnPage * ScrapEditViewRatio,fennevelArticle.ArticleHeightOnPage * ScrapEditViewRatio);
             CreateSizeChangeGrid(s);
 
             Point r = new Point(args.HorizontalChange, args.VerticalChange);
@@ -586,7 +600,7 @@ namespace TelriTix
         /// <remarks>우 변</remarks>
         private void HandleRight(object sender, DragDeltaEventArgs args)
         {            
-            Size s = new Size(fennevelArticle.ArticleWidthOnPage * fennevelCanvas.ScrapEditViewRatio, fennevelArticle.ArticleHeightOnPage * fennevelCanvas.ScrapEditViewRatio);
+            Size s = new Size(fennevelArticle.ArticleWidthOnPage * ScrapEditViewRatio, fennevelArticle.ArticleHeightOnPage * ScrapEditViewRatio);
             CreateSizeChangeGrid(s);
             Point r = new Point(args.HorizontalChange, args.VerticalChange);
 
@@ -599,7 +613,7 @@ namespace TelriTix
         private void HandleTop(object sender, DragDeltaEventArgs args)
         {
 
-            Size s = new Size(fennevelArticle.ArticleWidthOnPage * fennevelCanvas.ScrapEditViewRatio, fennevelArticle.ArticleHeightOnPage * fennevelCanvas.ScrapEditViewRatio);
+            Size s = new Size(fennevelArticle.ArticleWidthOnPage * ScrapEditViewRatio, fennevelArticle.ArticleHeightOnPage * ScrapEditViewRatio);
             CreateSizeChangeGrid(s);
             Point r = new Point(args.HorizontalChange, args.VerticalChange);
 
@@ -612,7 +626,7 @@ namespace TelriTix
         private void HandleBottom(object sender, DragDeltaEventArgs args)
         {
 
-            Size s = new Size(fennevelArticle.ArticleWidthOnPage * fennevelCanvas.ScrapEditViewRatio, fennevelArticle.ArticleHeightOnPage * fennevelCanvas.ScrapEditViewRatio);
+            Size s = new Size(fennevelArticle.ArticleWidthOnPage * ScrapEditViewRatio, fennevelArticle.ArticleHeightOnPage * ScrapEditViewRatio);
             CreateSizeChangeGrid(s);
             Point r = new Point(args.HorizontalChange, args.VerticalChange);
             
@@ -624,7 +638,7 @@ namespace TelriTix
         /// <remarks>우하단 모서리</remarks>
         private void HandleBottomRight(object sender, DragDeltaEventArgs args)
         {
-            Size s = new Size(fennevelArticle.ArticleWidthOnPage * fennevelCanvas.ScrapEditViewRatio, fennevelArticle.ArticleHeightOnPage * fennevelCanvas.ScrapEditViewRatio);
+            Size s = new Size(fennevelArticle.ArticleWidthOnPage * ScrapEditViewRatio, fennevelArticle.ArticleHeightOnPage * ScrapEditViewRatio);
             CreateSizeChangeGrid(s);
             Point r = new Point(args.HorizontalChange, args.VerticalChange);
 
@@ -637,7 +651,7 @@ namespace TelriTix
         private void HandleTopRight(object sender, DragDeltaEventArgs args)
         {
 
-            Size s = new Size(fennevelArticle.ArticleWidthOnPage * fennevelCanvas.ScrapEditViewRatio, fennevelArticle.ArticleHeightOnPage * fennevelCanvas.ScrapEditViewRatio);
+            Size s = new Size(fennevelArticle.ArticleWidthOnPage * ScrapEditViewRatio, fennevelArticle.ArticleHeightOnPage * ScrapEditViewRatio);
             CreateSizeChangeGrid(s);
             Point r = new Point(args.HorizontalChange, args.VerticalChange);
 
@@ -650,7 +664,7 @@ namespace TelriTix
         private void HandleTopLeft(object sender, DragDeltaEventArgs args)
         {
 
-            Size s = new Size(fennevelArticle.ArticleWidthOnPage * fennevelCanvas.ScrapEditViewRatio, fennevelArticle.ArticleHeightOnPage * fennevelCanvas.ScrapEditViewRatio);
+            Size s = new Size(fennevelArticle.ArticleWidthOnPage * ScrapEditViewRatio, fennevelArticle.ArticleHeightOnPage * ScrapEditViewRatio);
             CreateSizeChangeGrid(s);
             Point r = new Point(args.HorizontalChange, args.VerticalChange);
 
@@ -662,7 +676,7 @@ namespace TelriTix
         /// <remarks>좌하단 모서리</remarks>
         private void HandleBottomLeft(object sender, DragDeltaEventArgs args)
         {
-            Size s = new Size(fennevelArticle.ArticleWidthOnPage * fennevelCanvas.ScrapEditViewRatio, fennevelArticle.ArticleHeightOnPage * fennevelCanvas.ScrapEditViewRatio);
+            Size s = new Size(fennevelArticle.ArticleWidthOnPage * ScrapEditViewRatio, fennevelArticle.ArticleHeightOnPage * ScrapEditViewRatio);
             CreateSizeChangeGrid(s);
             Point r = new Point(args.HorizontalChange, args.VerticalChange);
 
@@ -687,15 +701,15 @@ namespace TelriTix
             if ((Keyboard.Modifiers & ModifierKeys.Shift) == 0) return;
             //Bug3298 ctrl + shift가 아닌 shift로 자르도록 변경
 
-            if ((fennevelArticle.ArticleCutLeftOnPage + fennevelArticle.ArticleCutRightOnPage + ChangeSize.X / fennevelCanvas.ScrapEditViewRatio) < 0)
+            if ((fennevelArticle.ArticleCutLeftOnPage + fennevelArticle.ArticleCutRightOnPage + ChangeSize.X / ScrapEditViewRatio) < 0)
             {
-                ChangeSize.X = -(fennevelArticle.ArticleCutLeftOnPage + fennevelArticle.ArticleCutRightOnPage) * fennevelCanvas.ScrapEditViewRatio;
+                ChangeSize.X = -(fennevelArticle.ArticleCutLeftOnPage + fennevelArticle.ArticleCutRightOnPage) * ScrapEditViewRatio;
             }
 
-            if ((fennevelArticle.ArticleCutLeftOnPage + fennevelArticle.ArticleCutRightOnPage + ChangeSize.X / fennevelCanvas.ScrapEditViewRatio) >
+            if ((fennevelArticle.ArticleCutLeftOnPage + fennevelArticle.ArticleCutRightOnPage + ChangeSize.X / ScrapEditViewRatio) >
                 (fennevelArticle.sizeOnPagePixel.Width - (Default.ARTICLE_CUTMINSIZE * fennevelArticle.ParentArticle.sizeOrgArticlePixel.Width / fennevelArticle.sizeOnPagePixel.Width)))
             {
-                ChangeSize.X = (fennevelArticle.sizeOnPagePixel.Width - (Default.ARTICLE_CUTMINSIZE * fennevelArticle.ParentArticle.sizeOrgArticlePixel.Width / fennevelArticle.sizeOnPagePixel.Width) - fennevelArticle.ArticleCutLeftOnPage - fennevelArticle.ArticleCutRightOnPage) * fennevelCanvas.ScrapEditViewRatio;
+                ChangeSize.X = (fennevelArticle.sizeOnPagePixel.Width - (Default.ARTICLE_CUTMINSIZE * fennevelArticle.ParentArticle.sizeOrgArticlePixel.Width / fennevelArticle.sizeOnPagePixel.Width) - fennevelArticle.ArticleCutLeftOnPage - fennevelArticle.ArticleCutRightOnPage) * ScrapEditViewRatio;
 
             }
         }
@@ -708,15 +722,15 @@ namespace TelriTix
         {
             if ((Keyboard.Modifiers & ModifierKeys.Shift) == 0) return;
             //Bug3298 ctrl + shift가 아닌 shift로 자르도록 변경
-            if ((fennevelArticle.ArticleCutLeftOnPage + fennevelArticle.ArticleCutRightOnPage - ChangeSize.X / fennevelCanvas.ScrapEditViewRatio) < 0)
-                ChangeSize.X = (fennevelArticle.ArticleCutLeftOnPage + fennevelArticle.ArticleCutRightOnPage) * fennevelCanvas.ScrapEditViewRatio;
+            if ((fennevelArticle.ArticleCutLeftOnPage + fennevelArticle.ArticleCutRightOnPage - ChangeSize.X / ScrapEditViewRatio) < 0)
+                ChangeSize.X = (fennevelArticle.ArticleCutLeftOnPage + fennevelArticle.ArticleCutRightOnPage) * ScrapEditViewRatio;
 
             
-            if ((fennevelArticle.ArticleCutLeftOnPage + fennevelArticle.ArticleCutRightOnPage - ChangeSize.X / fennevelCanvas.ScrapEditViewRatio) > 
+            if ((fennevelArticle.ArticleCutLeftOnPage + fennevelArticle.ArticleCutRightOnPage - ChangeSize.X / ScrapEditViewRatio) > 
                 fennevelArticle.sizeOnPagePixel.Width - (Default.ARTICLE_CUTMINSIZE * fennevelArticle.ParentArticle.sizeOrgArticlePixel.Width / fennevelArticle.sizeOnPagePixel.Width))
             {
                 ChangeSize.X = ((Default.ARTICLE_CUTMINSIZE * fennevelArticle.ParentArticle.sizeOrgArticlePixel.Width / fennevelArticle.sizeOnPagePixel.Width) + fennevelArticle.ArticleCutLeftOnPage + fennevelArticle.ArticleCutRightOnPage - fennevelArticle.sizeOnPagePixel.Width)
-                    * fennevelCanvas.ScrapEditViewRatio;
+                    * ScrapEditViewRatio;
             }
 
         }
@@ -728,15 +742,15 @@ namespace TelriTix
         {
             if ((Keyboard.Modifiers & ModifierKeys.Shift) == 0) return;
             //Bug3298 ctrl + shift가 아닌 shift로 자르도록 변경
-            if ((fennevelArticle.ArticleCutTopOnPage + fennevelArticle.ArticleCutBottomOnPage + ChangeSize.Y / fennevelCanvas.ScrapEditViewRatio) < 0)
+            if ((fennevelArticle.ArticleCutTopOnPage + fennevelArticle.ArticleCutBottomOnPage + ChangeSize.Y / ScrapEditViewRatio) < 0)
             {
-                ChangeSize.Y = -(fennevelArticle.ArticleCutTopOnPage + fennevelArticle.ArticleCutBottomOnPage) * fennevelCanvas.ScrapEditViewRatio;
+                ChangeSize.Y = -(fennevelArticle.ArticleCutTopOnPage + fennevelArticle.ArticleCutBottomOnPage) * ScrapEditViewRatio;
             }
 
-            if ((fennevelArticle.ArticleCutTopOnPage + fennevelArticle.ArticleCutBottomOnPage + ChangeSize.Y / fennevelCanvas.ScrapEditViewRatio) >
+            if ((fennevelArticle.ArticleCutTopOnPage + fennevelArticle.ArticleCutBottomOnPage + ChangeSize.Y / ScrapEditViewRatio) >
     (fennevelArticle.sizeOnPagePixel.Height - (Default.ARTICLE_CUTMINSIZE * fennevelArticle.ParentArticle.sizeOrgArticlePixel.Height / fennevelArticle.sizeOnPagePixel.Height)))
             {
-                ChangeSize.Y = (fennevelArticle.sizeOnPagePixel.Height - (Default.ARTICLE_CUTMINSIZE * fennevelArticle.ParentArticle.sizeOrgArticlePixel.Height / fennevelArticle.sizeOnPagePixel.Height) - fennevelArticle.ArticleCutTopOnPage - fennevelArticle.ArticleCutBottomOnPage) * fennevelCanvas.ScrapEditViewRatio;
+                ChangeSize.Y = (fennevelArticle.sizeOnPagePixel.Height - (Default.ARTICLE_CUTMINSIZE * fennevelArticle.ParentArticle.sizeOrgArticlePixel.Height / fennevelArticle.sizeOnPagePixel.Height) - fennevelArticle.ArticleCutTopOnPage - fennevelArticle.ArticleCutBottomOnPage) * ScrapEditViewRatio;
 
             }
         }
@@ -749,16 +763,16 @@ namespace TelriTix
 
             if ((Keyboard.Modifiers & ModifierKeys.Shift) == 0) return;
             //Bug3298 ctrl + shift가 아닌 shift로 자르도록 변경
-            if ((fennevelArticle.ArticleCutTopOnPage + fennevelArticle.ArticleCutBottomOnPage - ChangeSize.Y / fennevelCanvas.ScrapEditViewRatio) < 0)
+            if ((fennevelArticle.ArticleCutTopOnPage + fennevelArticle.ArticleCutBottomOnPage - ChangeSize.Y / ScrapEditViewRatio) < 0)
             {
-                ChangeSize.Y = (fennevelArticle.ArticleCutTopOnPage + fennevelArticle.ArticleCutBottomOnPage) * fennevelCanvas.ScrapEditViewRatio;
+                ChangeSize.Y = (fennevelArticle.ArticleCutTopOnPage + fennevelArticle.ArticleCutBottomOnPage) * ScrapEditViewRatio;
             }
 
-            if ((fennevelArticle.ArticleCutTopOnPage + fennevelArticle.ArticleCutBottomOnPage - ChangeSize.Y / fennevelCanvas.ScrapEditViewRatio) >
+            if ((fennevelArticle.ArticleCutTopOnPage + fennevelArticle.ArticleCutBottomOnPage - ChangeSize.Y / ScrapEditViewRatio) >
     (fennevelArticle.sizeOnPagePixel.Height - (Default.ARTICLE_CUTMINSIZE * fennevelArticle.ParentArticle.sizeOrgArticlePixel.Height / fennevelArticle.sizeOnPagePixel.Height)))
             {
                 ChangeSize.Y = ((Default.ARTICLE_CUTMINSIZE * fennevelArticle.ParentArticle.sizeOrgArticlePixel.Height / fennevelArticle.sizeOnPagePixel.Height) + fennevelArticle.ArticleCutTopOnPage + fennevelArticle.ArticleCutBottomOnPage - fennevelArticle.sizeOnPagePixel.Height)
-                    * fennevelCanvas.ScrapEditViewRatio;
+                    * ScrapEditViewRatio;
 
             }
         }
@@ -840,7 +854,7 @@ namespace TelriTix
             double desiredWidth = this.DesiredSize.Width;
             double desiredHeight = this.DesiredSize.Height;
 
-            Size s = new Size(fennevelArticle.ArticleWidthOnPage * fennevelCanvas.ScrapEditViewRatio, fennevelArticle.ArticleHeightOnPage * fennevelCanvas.ScrapEditViewRatio);
+            Size s = new Size(fennevelArticle.ArticleWidthOnPage * ScrapEditViewRatio, fennevelArticle.ArticleHeightOnPage * ScrapEditViewRatio);
             topLeft.Arrange(new Rect(-desiredWidth / 2 + LeftWidthOnPage, -desiredHeight / 2 + HeadHeightOnPage, desiredWidth, desiredHeight));
             topRight.Arrange(new Rect(s.Width + LeftWidthOnPage - desiredWidth / 2, -desiredHeight / 2 + HeadHeightOnPage, desiredWidth, desiredHeight));
             bottomLeft.Arrange(new Rect(-desiredWidth / 2 + LeftWidthOnPage, s.Height + HeadHeightOnPage - desiredHeight / 2, desiredWidth, desiredHeight));
