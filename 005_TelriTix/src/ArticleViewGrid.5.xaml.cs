@@ -977,7 +977,7 @@ namespace TelriTix
                     break;
             }
 
-            if (article.nArticleMode == ArticleMode.DaumNewsArticle)
+            if (article.nArticleMode == ArticleMode.PaperArticle)
             {
                 article.CopyImageToClipboard(true, false);
             }

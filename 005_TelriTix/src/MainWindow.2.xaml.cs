@@ -21,10 +21,9 @@ using Microsoft.Win32;
 using log4net;
 using System.Net.Http.Headers;
 using log4net.Util;
-using TelriTix.Constants;
 using System.ComponentModel.Design;
 using System.Windows.Automation;
-using Constants = TelriTix.Constants.Constants;
+using Constants = TelriTix.Constants;
 
 
 namespace TelriTix
