@@ -1,3 +1,6 @@
+// Plain working form of the save dialog with an option add-on (the WpfCustomFileDialog library, which
+// hosts the add-on inside the Win32 dialog, is not served): the add-on window is the dialog, and the
+// system save dialog picks the file.
 using System;
 using System.Windows;
 using System.Windows.Controls;
