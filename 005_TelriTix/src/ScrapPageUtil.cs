@@ -1001,7 +1001,7 @@ namespace TelriTix
                 }
 
                 FennevelArticle newArticle = null;
-                if (article.nArticleMode == ArticleMode.NormalFennevelArticle || article.nArticleMode == ArticleMode.CropPaperArticle)
+                if (article.nArticleMode == ArticleMode.PaperArticle || article.nArticleMode == ArticleMode.CropPaperArticle)
                 {
                     newArticle = article.AddFennevelAritcleAndPage(CurrentEditPage);
                 }
@@ -1446,7 +1446,7 @@ namespace TelriTix
                 foreach (System.Windows.Rect rect in rects)
                 {
                     FennevelArticle newArticle = null;
-                    if (ParentArticle.nArticleMode == ArticleMode.NormalFennevelArticle)
+                    if (ParentArticle.nArticleMode == ArticleMode.PaperArticle)
                     {
                         newArticle = ParentArticle.AddFennevelAritcleAndPage(CurrentEditPage);
                     }
@@ -1831,7 +1831,7 @@ namespace TelriTix
             {
                 Article _art = colArticle.ElementAt(i);
 
-                if (_art.nArticleMode == ArticleMode.NormalFennevelArticle)
+                if (_art.nArticleMode == ArticleMode.PaperArticle)
                 {
                     await _art.DownloadArticleFile();
 
@@ -2261,7 +2261,7 @@ namespace TelriTix
             {
                 Article article = colArticle.ElementAt(i);
 
-                if (article.nArticleMode == ArticleMode.NormalFennevelArticle)
+                if (article.nArticleMode == ArticleMode.PaperArticle)
                 {
                     await article.DownloadArticleFile();
 
@@ -2609,7 +2609,7 @@ namespace TelriTix
             {
                 Article article = listArticle.ElementAt(i);
 
-                if (article.nArticleMode == ArticleMode.NormalFennevelArticle)
+                if (article.nArticleMode == ArticleMode.PaperArticle)
                 {
                     await article.DownloadArticleFile();
                     AddFennevelArticle(article, _AddArticleMode, bAddDupForceEnable, bAddDupForceDisable);
@@ -2885,7 +2885,7 @@ namespace TelriTix
                 CurrentEditPage = InsertScrapPage(CurrentEditPage);
 
             
-            if (article.nArticleMode == ArticleMode.NormalFennevelArticle || article.nArticleMode == ArticleMode.CropPaperArticle)
+            if (article.nArticleMode == ArticleMode.PaperArticle || article.nArticleMode == ArticleMode.CropPaperArticle)
             {
                 // A zero original size would make the later scale ratios divide by zero. The size
                 // is read from the image file, downloading it synchronously when missing. If the
