@@ -12,7 +12,7 @@ namespace TelriTix
         /*
         * XML Loader
         */
-        public void LoadFromXML(string xmlFilePath, bool unlodZeroWidthCell)
+        public void LoadFromXML(string xmlFilePath, bool unlodZeroWidthCell = false)
         {
             // ClassFunction
             Util ut = new Util();

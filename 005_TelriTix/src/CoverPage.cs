@@ -225,7 +225,7 @@ namespace TelriTix
         /// 스크랩 트리뷰 목록에 표시될 스크랩북의 요약 이미지 그려주는 함수
         /// </summary>
         /// <param name="finalSize"></param>
-        public void DrawPreview(System.Windows.Size? finalSize)
+        public void DrawPreview(System.Windows.Size? finalSize = null)
         {
             // The brush renders the live canvas, so only the page currently shown on it can be
             // captured.

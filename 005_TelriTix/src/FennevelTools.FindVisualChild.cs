@@ -13,7 +13,7 @@ namespace TelriTix
         /// Depth-first, pre-order search for the first descendant of type T. obj itself is never
         /// returned.
         /// </summary>
-        public static T FindVisualChild<T>(DependencyObject obj, int count = 0) where T : DependencyObject
+        public static T FindVisualChild<T>(this DependencyObject obj, int count = 0) where T : DependencyObject
         {
             if (obj == null)
             {

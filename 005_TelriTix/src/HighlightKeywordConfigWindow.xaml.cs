@@ -20,7 +20,7 @@ namespace TelriTix
         private MainWindow window;
         private bool bIsSingleArticleMode;
 
-        public HighlightKeywordConfigWindow(MainWindow _window, bool _bIsSingleArticleMode)
+        public HighlightKeywordConfigWindow(MainWindow _window, bool _bIsSingleArticleMode = false)
         {
             InitializeComponent();
 

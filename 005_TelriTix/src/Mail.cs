@@ -242,7 +242,7 @@ namespace TelriTix
 			return rt;
 		}
 
-        public bool DelMailAddr(MailAddr _ma, bool _remove)
+        public bool DelMailAddr(MailAddr _ma, bool _remove = true)
 		{
 			bool rt = false;
 			string url = "https://api.mailservice.example/sm5/delEmail.email.emailPush";

@@ -50,7 +50,7 @@ namespace TelriTix
         /// prefix of a page name, and `_article`, if given, is focused once loading succeeds. Code
         /// "1111" is the banner medium, which gets a page context menu and a reduced toolbar.
         /// </summary>
-        public void OpenPaper(string _code, string _date, string _page, Article _article)
+        public void OpenPaper(string _code, string _date, string _page = "", Article _article = null)
         {
             #region 기사 데이터 자동 전송
             // The offer to send the previous paper's inspection data comes first, before any

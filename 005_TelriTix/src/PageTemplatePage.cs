@@ -206,7 +206,7 @@ namespace TelriTix
         }
 
 
-        public void DrawPreview(Size? finalSize)
+        public void DrawPreview(Size? finalSize = null)
         {
 
             if (!this.Equals(this.scrapCanvas.CurPage))

@@ -92,7 +92,7 @@ namespace TelriTix
         /// _mode picks one of three busy indicators: 0 single-line, 1 two-line, 2 progress with a
         /// button; other values leave the XAML defaults.
         /// </summary>
-        public ProgressWindow(int _mode, String _msg1, String _msg2, MainWindow _window)
+        public ProgressWindow(int _mode, String _msg1, String _msg2 = "", MainWindow _window = null)
         {
             try
             {

@@ -262,7 +262,7 @@ namespace TelriTix
 		/// Called by the editor dialog after a save. A new table is appended and selected;
 		/// otherwise the current item is scrolled into view.
 		/// </summary>
-		public void EditSaveRefreshFunc(ContentsTable newTable, bool isNew)
+		public void EditSaveRefreshFunc(ContentsTable newTable = null, bool isNew = false)
 		{
 			if (isNew)
 			{
