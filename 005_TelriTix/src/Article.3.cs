@@ -57,6 +57,16 @@ namespace TelriTix
             }
         }
 
+        /// <summary>
+        /// Sets bTreeSelected without the parent-page recount, for the page that marks all of
+        /// its articles itself.
+        /// </summary>
+        public void SetTreeSelect(bool bSelect)
+        {
+            bTreeCheckWait = true;
+            bTreeSelected = bSelect;
+        }
+
         public bool bArticleFocus
         {
             get { return _bArticleFocus; }
@@ -1211,6 +1221,20 @@ namespace TelriTix
             }
 
             return points;
+        }
+
+        /// <summary>
+        /// The bounding box of the article's outline on its page (unscaled coordinates); an
+        /// article without coordinates gives an empty box at 0,0.
+        /// </summary>
+        public System.Windows.Rect GetBoundRect()
+        {
+            List<System.Windows.Point> points = GetCoordinatePointList();
+            if (points.Count == 0)
+                return new System.Windows.Rect();
+
+            double left = points.Min(pt => pt.X), top = points.Min(pt => pt.Y);
+            return new System.Windows.Rect(left, top, points.Max(pt => pt.X) - left, points.Max(pt => pt.Y) - top);
         }
     }
 }

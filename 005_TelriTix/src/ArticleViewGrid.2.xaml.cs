@@ -48,8 +48,8 @@ namespace TelriTix
 
         public ArticleViewGrid(MainWindow _window                         
                           , Grid _newspaperView
-                          , Grid _searchView
-                          , Grid _scrapeditView)
+                          , Grid _searchView = null
+                          , Grid _scrapeditView = null)
         {
 
             try

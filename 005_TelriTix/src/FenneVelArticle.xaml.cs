@@ -467,7 +467,7 @@ namespace TelriTix
         /// order after removing ColExcept. A given da_target overrides the automatic choice on the
         /// side chosen by bUp.
         /// </summary>
-        public void LinkingSubs(FennevelArticle da_target, bool bUp, List<FennevelArticle> ColDa, IList<FennevelArticle> ColExcept)
+        public void LinkingSubs(FennevelArticle da_target, bool bUp, List<FennevelArticle> ColDa, IList<FennevelArticle> ColExcept = null)
         {
             // 이전, 다음 자막영역을 찾음
             FennevelArticle parent_da = mainWindow.scrapData.colSubtitle.FirstOrDefault(x => (x.se_subtitle.da_child != null && x.se_subtitle.da_child.Equals(this)));

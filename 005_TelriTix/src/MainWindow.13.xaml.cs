@@ -1047,7 +1047,7 @@ namespace TelriTix
 
                     bool applyAll = false; //true applyAll; false applyInList
 
-                    if (askall && MessageBoxResult.Yes == CustomMessageBox.ShowYesNo("모든 용지에 서식을 적용하시겠습니까?", Default.MESSAGEBOX_HEADER, "예", "아니오", System.Windows.MessageBoxImage.Question, autoPosition: true))
+                    if (askall && MessageBoxResult.Yes == CustomMessageBox.ShowYesNo("모든 용지에 서식을 적용하시겠습니까?", Default.MESSAGEBOX_HEADER, "예", "아니오", System.Windows.MessageBoxImage.Question))
                     {
                         applyAll = true;
                     }

@@ -111,15 +111,15 @@ namespace TelriTix
 					// Column 1 holds the 10-pixel splitter gap. Column 2 is the clip list, which
 					// may not shrink below ScrapGroupColumnMinWidth while shown.
 					this.MainLayerGrid.ColumnDefinitions[1].Width = new GridLength(10.0);
-					this.MainLayerGrid.ColumnDefinitions[2].MinWidth = MainWindow.ScrapGroupColumnMinWidth;
+					this.MainLayerGrid.ColumnDefinitions[2].MinWidth = this.ScrapGroupColumnMinWidth;
 					this.ScrapListSplitter.SetValue(UIElement.IsEnabledProperty, true);
 					bool scrapListModeInPaperView = Properties.Settings.Default.ScrapListModeInPaperView;
 					if (scrapListModeInPaperView) {
 						// A stored width below the minimum is raised to the minimum and saved back
 						// before use, so the column never opens narrower than its MinWidth.
-						bool flag13 = Properties.Settings.Default.ScrapListWidthInPaperView < MainWindow.ScrapGroupColumnMinWidth;
+						bool flag13 = Properties.Settings.Default.ScrapListWidthInPaperView < this.ScrapGroupColumnMinWidth;
 						if (flag13) {
-							Properties.Settings.Default.ScrapListWidthInPaperView = MainWindow.ScrapGroupColumnMinWidth;
+							Properties.Settings.Default.ScrapListWidthInPaperView = this.ScrapGroupColumnMinWidth;
 						}
 						this.MainLayerGrid.ColumnDefinitions[2].Width = new GridLength(Properties.Settings.Default.ScrapListWidthInPaperView);
 						// When the list is open, the open buttons are hidden and the close buttons
@@ -132,7 +132,7 @@ namespace TelriTix
 					} else {
 						// With the list closed, the column still takes the minimum width instead
 						// of zero, because MinWidth was set above.
-						this.MainLayerGrid.ColumnDefinitions[2].Width = new GridLength(MainWindow.ScrapGroupColumnMinWidth);
+						this.MainLayerGrid.ColumnDefinitions[2].Width = new GridLength(this.ScrapGroupColumnMinWidth);
 						this.scrapbooksButton.Visibility = Visibility.Visible;
 						this.scrapbooksCloseButton.Visibility = Visibility.Collapsed;
 						this.scrapbooksButtonE.Visibility = Visibility.Visible;
@@ -187,13 +187,13 @@ namespace TelriTix
 							this.gridPaperViewDateSet.Visibility = Visibility.Collapsed;
 						}
 						this.MainLayerGrid.ColumnDefinitions[1].Width = new GridLength(10.0);
-						this.MainLayerGrid.ColumnDefinitions[2].MinWidth = MainWindow.ScrapGroupColumnMinWidth;
+						this.MainLayerGrid.ColumnDefinitions[2].MinWidth = this.ScrapGroupColumnMinWidth;
 						this.ScrapListSplitter.SetValue(UIElement.IsEnabledProperty, true);
 						bool scrapListModeInSearch = Properties.Settings.Default.ScrapListModeInSearch;
 						if (scrapListModeInSearch) {
-							bool flag23 = Properties.Settings.Default.ScrapListWidthInSearch < MainWindow.ScrapGroupColumnMinWidth;
+							bool flag23 = Properties.Settings.Default.ScrapListWidthInSearch < this.ScrapGroupColumnMinWidth;
 							if (flag23) {
-								Properties.Settings.Default.ScrapListWidthInSearch = MainWindow.ScrapGroupColumnMinWidth;
+								Properties.Settings.Default.ScrapListWidthInSearch = this.ScrapGroupColumnMinWidth;
 							}
 							this.MainLayerGrid.ColumnDefinitions[2].Width = new GridLength(Properties.Settings.Default.ScrapListWidthInSearch);
 							this.scrapbooksButton.Visibility = Visibility.Collapsed;
@@ -201,7 +201,7 @@ namespace TelriTix
 							this.scrapbooksButtonE.Visibility = Visibility.Collapsed;
 							this.scrapbooksCloseButtonE.Visibility = Visibility.Visible;
 						} else {
-							this.MainLayerGrid.ColumnDefinitions[2].Width = new GridLength(MainWindow.ScrapGroupColumnMinWidth);
+							this.MainLayerGrid.ColumnDefinitions[2].Width = new GridLength(this.ScrapGroupColumnMinWidth);
 							this.scrapbooksButton.Visibility = Visibility.Visible;
 							this.scrapbooksCloseButton.Visibility = Visibility.Collapsed;
 							this.scrapbooksButtonE.Visibility = Visibility.Visible;
@@ -255,13 +255,13 @@ namespace TelriTix
 								this.gridPaperViewDateSet.Visibility = Visibility.Collapsed;
 							}
 							this.MainLayerGrid.ColumnDefinitions[1].Width = new GridLength(10.0);
-							this.MainLayerGrid.ColumnDefinitions[2].MinWidth = MainWindow.ScrapGroupColumnMinWidth;
+							this.MainLayerGrid.ColumnDefinitions[2].MinWidth = this.ScrapGroupColumnMinWidth;
 							this.ScrapListSplitter.SetValue(UIElement.IsEnabledProperty, true);
 							bool scrapListModeInScrapEdit = Properties.Settings.Default.ScrapListModeInScrapEdit;
 							if (scrapListModeInScrapEdit) {
-								bool flag33 = Properties.Settings.Default.ScrapListWidthInScrapEdit < MainWindow.ScrapGroupColumnMinWidth;
+								bool flag33 = Properties.Settings.Default.ScrapListWidthInScrapEdit < this.ScrapGroupColumnMinWidth;
 								if (flag33) {
-									Properties.Settings.Default.ScrapListWidthInScrapEdit = MainWindow.ScrapGroupColumnMinWidth;
+									Properties.Settings.Default.ScrapListWidthInScrapEdit = this.ScrapGroupColumnMinWidth;
 								}
 								this.MainLayerGrid.ColumnDefinitions[2].Width = new GridLength(Properties.Settings.Default.ScrapListWidthInScrapEdit);
 								this.scrapbooksButton.Visibility = Visibility.Collapsed;
@@ -269,7 +269,7 @@ namespace TelriTix
 								this.scrapbooksButtonE.Visibility = Visibility.Collapsed;
 								this.scrapbooksCloseButtonE.Visibility = Visibility.Visible;
 							} else {
-								this.MainLayerGrid.ColumnDefinitions[2].Width = new GridLength(MainWindow.ScrapGroupColumnMinWidth);
+								this.MainLayerGrid.ColumnDefinitions[2].Width = new GridLength(this.ScrapGroupColumnMinWidth);
 								this.scrapbooksButton.Visibility = Visibility.Visible;
 								this.scrapbooksCloseButton.Visibility = Visibility.Collapsed;
 								this.scrapbooksButtonE.Visibility = Visibility.Visible;
@@ -491,13 +491,13 @@ namespace TelriTix
 											this.LayerAssessmentWebView.Visibility = Visibility.Collapsed;
 											this.LayerPremiumWebView.Visibility = Visibility.Collapsed;
 											this.MainLayerGrid.ColumnDefinitions[1].Width = new GridLength(10.0);
-											this.MainLayerGrid.ColumnDefinitions[2].MinWidth = MainWindow.ScrapGroupColumnMinWidth;
+											this.MainLayerGrid.ColumnDefinitions[2].MinWidth = this.ScrapGroupColumnMinWidth;
 											this.ScrapListSplitter.SetValue(UIElement.IsEnabledProperty, true);
 											bool scrapListModeInPressRelease = Properties.Settings.Default.ScrapListModeInPressRelease;
 											if (scrapListModeInPressRelease) {
-												bool flag70 = Properties.Settings.Default.ScrapListWidthInPressRelease < MainWindow.ScrapGroupColumnMinWidth;
+												bool flag70 = Properties.Settings.Default.ScrapListWidthInPressRelease < this.ScrapGroupColumnMinWidth;
 												if (flag70) {
-													Properties.Settings.Default.ScrapListWidthInPressRelease = MainWindow.ScrapGroupColumnMinWidth;
+													Properties.Settings.Default.ScrapListWidthInPressRelease = this.ScrapGroupColumnMinWidth;
 												}
 												this.MainLayerGrid.ColumnDefinitions[2].Width = new GridLength(Properties.Settings.Default.ScrapListWidthInPressRelease);
 												this.scrapbooksButton.Visibility = Visibility.Collapsed;
@@ -505,7 +505,7 @@ namespace TelriTix
 												this.scrapbooksButtonE.Visibility = Visibility.Collapsed;
 												this.scrapbooksCloseButtonE.Visibility = Visibility.Visible;
 											} else {
-												this.MainLayerGrid.ColumnDefinitions[2].Width = new GridLength(MainWindow.ScrapGroupColumnMinWidth);
+												this.MainLayerGrid.ColumnDefinitions[2].Width = new GridLength(this.ScrapGroupColumnMinWidth);
 												this.scrapbooksButton.Visibility = Visibility.Visible;
 												this.scrapbooksCloseButton.Visibility = Visibility.Collapsed;
 												this.scrapbooksButtonE.Visibility = Visibility.Visible;

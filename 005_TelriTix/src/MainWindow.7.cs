@@ -62,7 +62,7 @@ namespace TelriTix
                             _removePages.Add(page);
                         }
                     }
-                    this.ScrapPageUtil.RemoveScrapPages(_removePages);
+                    ScrapPageUtil.RemoveScrapPages(_removePages);
                 }
             }
             Log4NetUtil.ActionLogWriteToFile("E-001-B-0002");
@@ -423,7 +423,7 @@ namespace TelriTix
             {
                 // The print range starts at the page open in the single-page editor; -1 means no
                 // current page.
-                nPrintFrom = int.Parse(this.ScrapPageUtil.CurrentEditPage.index);
+                nPrintFrom = int.Parse(ScrapPageUtil.CurrentEditPage.index);
             }
             if (this.setting.EnablePaperArticleUpdateCheck == true)
             {
@@ -560,7 +560,7 @@ namespace TelriTix
                             _removePages.Add(page);
                         }
                     }
-                    this.ScrapPageUtil.RemoveScrapPages(_removePages);
+                    ScrapPageUtil.RemoveScrapPages(_removePages);
                 }
             }
             Log4NetUtil.ActionLogWriteToFile("E-001-B-0007");

@@ -656,9 +656,9 @@ namespace TelriTix
                         {
                             Article temp = _article;
                             string serial = "";
-                            // An individual-only article is found by its own serial. Otherwise,
+                            // A paper article is found by its own serial. Otherwise,
                             // the serial of its matching paper article is used.
-                            if (temp.nArticleMode == Article.ARTICLE_MODE.INDIVIDUAL_ONLY)
+                            if (temp.nArticleMode == ArticleMode.PaperArticle)
                             {
                                 serial = temp.strSerial;
                             }
