@@ -36,7 +36,7 @@ namespace TelriTix
         public string FirstMediaCategoryID = "";
         public string FirstMediaCategoryName = "";
 
-        public PremiumUserInfo(MainWindow _window)
+        public PremiumUserInfo(MainWindow _window = null)
         {
             window = _window;
         }

@@ -89,7 +89,7 @@ namespace TelriTix
                         // Forces the multibinding to run its converter again, so the image source
                         // is rebuilt when the marker state changes. If the binding has not been
                         // set yet, be is null and the exception is swallowed.
-                        BindingExpression be = BindingOperations.GetMultiBindingExpression(ArticleImage, Image.SourceProperty);
+                        MultiBindingExpression be = BindingOperations.GetMultiBindingExpression(ArticleImage, Image.SourceProperty);
                         be.UpdateTarget(); // Update!! Update!!
                     }
                     catch (Exception ex) { string msg = ex.Message; }

@@ -207,7 +207,7 @@ namespace TelriTix
                                         // A group's Parent is this window, while each key's Parent
                                         // is its group. The tree is two levels deep: window, then
                                         // groups, then keys.
-                                        autoMailSearchKeyGroup.Parent = (object)this;
+                                        autoMailSearchKeyGroup.Parent = this;
                                         autoMailSearchKeyGroup.sortOrder = sortOrder;
                                         autoMailSearchKeyGroup.groupName = groupName;
                                         // The group is added before its keys are parsed, so a
@@ -386,7 +386,7 @@ namespace TelriTix
                                         groupName = groupnode.SelectSingleNode("groupName").InnerText;
 
                                         autoMailSearchKeyGroup = new AutoMailSearchKeyGroup();
-                                        autoMailSearchKeyGroup.Parent = (object)this;
+                                        autoMailSearchKeyGroup.Parent = this;
                                         autoMailSearchKeyGroup.sortOrder = sortOrder;
                                         autoMailSearchKeyGroup.groupName = groupName;
                                         listSearchReporter.Add(autoMailSearchKeyGroup);
@@ -559,7 +559,7 @@ namespace TelriTix
                                     groupName = groupnode.SelectSingleNode("groupName").InnerText;
 
                                     autoMailSearchKeyGroup = new AutoMailSearchKeyGroup();
-                                    autoMailSearchKeyGroup.Parent = (object)this;
+                                    autoMailSearchKeyGroup.Parent = this;
                                     autoMailSearchKeyGroup.sortOrder = sortOrder;
                                     autoMailSearchKeyGroup.groupName = groupName;
                                     listSearchKeyword.Add(autoMailSearchKeyGroup);
@@ -704,7 +704,7 @@ namespace TelriTix
                                     groupName = groupnode.SelectSingleNode("groupName").InnerText;
 
                                     autoMailSearchKeyGroup = new AutoMailSearchKeyGroup();
-                                    autoMailSearchKeyGroup.Parent = (object)this;
+                                    autoMailSearchKeyGroup.Parent = this;
                                     autoMailSearchKeyGroup.sortOrder = sortOrder;
                                     autoMailSearchKeyGroup.groupName = groupName;
                                     listSearchReporter.Add(autoMailSearchKeyGroup);

@@ -583,7 +583,7 @@ namespace TelriTix
                             GroupAlign = 1;
                         // The last argument is true only while no row has been added after the
                         // header, that is, when this subtitle is the first table row.
-                        FileGenerator.PresentationGenerator.cPPTTable.cPPTRow pRow = cc.AddRow((float)(SubtitleGroupHeight * _SlideHeight),
+                        FileGenerator.PresentationGenerator.cPPTTable.cPPTRow pSubRow = cc.AddRow((float)(SubtitleGroupHeight * _SlideHeight),
                                   SubtitleGroupBackGroundColor.R, SubtitleGroupBackGroundColor.G, SubtitleGroupBackGroundColor.B,
                                   SubtitleGroupBottomLineColor.R, SubtitleGroupBottomLineColor.G, SubtitleGroupBottomLineColor.B,
                                   new Thickness((SubtitleGroupBottomLineThickness.Left * _ExcelHeight), (SubtitleGroupBottomLineThickness.Top * _ExcelHeight),
@@ -595,12 +595,12 @@ namespace TelriTix
                         subtitle_temp = subtitle_temp.Replace("%%SubtitleGroup%%", da.ParentArticle.strTitle); //이거 수정함. 20141030
                         // A subtitle row holds a single cell as wide as the whole table instead of
                         // one cell per column.
-                        pRow.AddCell(cc.Width, subtitle_temp, (SubtitleGroupFont.Size * _SlideWidth) / 100.0, SubtitleGroupFont.Name,
+                        pSubRow.AddCell(cc.Width, subtitle_temp, (SubtitleGroupFont.Size * _SlideWidth) / 100.0, SubtitleGroupFont.Name,
                                  SubtitleGroupFontColor.R, SubtitleGroupFontColor.G, SubtitleGroupFontColor.B, GroupAlign, SubtitleGroupFont.Bold, true, 2,
                                  0, 0, 0, new Thickness(), false, "", false);
                         // n_SType tags the cell with its subtitle level: 1 for a group, 2 for a
                         // subtitle. The merge pass below writes the same codes.
-                        pRow.m_vtCell[pRow.m_vtCell.Count - 1].n_SType = 1;
+                        pSubRow.m_vtCell[pSubRow.m_vtCell.Count - 1].n_SType = 1;
                     }
                     else
                     {
@@ -608,7 +608,7 @@ namespace TelriTix
                             GroupAlign = 2;
                         else if (SubtitleHAlign == HorizontalAlignment.Center)
                             GroupAlign = 1;
-                        FileGenerator.PresentationGenerator.cPPTTable.cPPTRow pRow = cc.AddRow((float)(SubtitleHeight * _SlideHeight),
+                        FileGenerator.PresentationGenerator.cPPTTable.cPPTRow pSubRow = cc.AddRow((float)(SubtitleHeight * _SlideHeight),
                                   SubtitleBackGroundColor.R, SubtitleBackGroundColor.G, SubtitleBackGroundColor.B,
                                   SubtitleBottomLineColor.R, SubtitleBottomLineColor.G, SubtitleBottomLineColor.B,
                                   new Thickness((SubtitleBottomLineThickness.Left * _ExcelHeight), (SubtitleBottomLineThickness.Top * _ExcelHeight),
@@ -618,10 +618,10 @@ namespace TelriTix
                                   (SubtitleTopLineThickness.Right * _ExcelHeight), (SubtitleTopLineThickness.Bottom * _ExcelHeight)), (onscrap_real_num.Equals(onscrap_row_num)) ? true : false);
                         subtitle_temp = SubtitleFormat;
                         subtitle_temp = subtitle_temp.Replace("%%Subtitle%%", da.ParentArticle.strTitle); //이거 수정함. 20141030
-                        pRow.AddCell(cc.Width, subtitle_temp, (SubtitleFont.Size * _SlideWidth) / 100.0, SubtitleFont.Name,
+                        pSubRow.AddCell(cc.Width, subtitle_temp, (SubtitleFont.Size * _SlideWidth) / 100.0, SubtitleFont.Name,
                                  SubtitleFontColor.R, SubtitleFontColor.G, SubtitleFontColor.B, GroupAlign, SubtitleFont.Bold, true, 2,
                                  0, 0, 0, new Thickness(), false, "", false);
-                        pRow.m_vtCell[pRow.m_vtCell.Count - 1].n_SType = 2;
+                        pSubRow.m_vtCell[pSubRow.m_vtCell.Count - 1].n_SType = 2;
                     }
                     // Keyed by subtitle title, so a repeated title keeps its first row. The value
                     // is: row index, display text, index of the header column whose nType equals

@@ -12,7 +12,7 @@ namespace TelriTix
         private Dictionary<string, string> dicMediaNameToLogoFile;
         private List<string> listLogoFiles;
 
-        public ExLogoInfo(MainWindow _window)
+        public ExLogoInfo(MainWindow _window = null)
         {
             window = _window;
             this.dicMediaNameToLogoFile = new Dictionary<string, string>();

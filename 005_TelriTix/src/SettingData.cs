@@ -252,7 +252,7 @@ namespace TelriTix
         public bool isDivideCalled = false;
         public bool isMultiEditDivided = false;
 
-        public SettingData(MainWindow _window)
+        public SettingData(MainWindow _window = null)
         {
             window = _window;
         }
