@@ -11,67 +11,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Interop;
+using MergePDF_WPF;
 
 namespace TelriTix
 {
-    /// <summary>
-    /// Bound by the progress window; each setter raises PropertyChanged so text sent through window
-    /// messages updates the display.
-    /// </summary>
-    public class ProgressViewModel : INotifyPropertyChanged
-    {
-        private int _ProgressMode = 0;
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        /// <summary>
-        /// The handler is read twice, so an unsubscribe on another thread between check and call
-        /// could leave it null.
-        /// </summary>
-        public void OnPropertyChanged(String info)
-        {
-            if (PropertyChanged != null)
-            {
-                PropertyChanged(this, new PropertyChangedEventArgs(info));
-            }
-
-        }
-
-        public int ProgressMode
-        {
-            get { return _ProgressMode; }
-            set
-            {
-                _ProgressMode = value;
-                OnPropertyChanged("ProgressMode");
-            }
-        }
-
-        /// <summary>
-        /// Default text is Korean for "please wait"; the constructor always overwrites it.
-        /// </summary>
-        private String _WaitingMsg1 = "잠시만 기다려주세요...";
-        public String WaitingMsg1
-        {
-            get { return _WaitingMsg1; }
-            set
-            {
-                _WaitingMsg1 = value;
-                OnPropertyChanged("WaitingMsg1");
-            }
-        }
-
-        private String _WaitingMsg2 = "잠시만 기다려주세요...";
-        public String WaitingMsg2
-        {
-            get { return _WaitingMsg2; }
-            set
-            {
-                _WaitingMsg2 = value;
-                OnPropertyChanged("WaitingMsg2");
-            }
-        }
-    }
-
     public partial class ProgressWindow : Window
     {
         MainWindow window;
