@@ -20,6 +20,34 @@ using log4net.Config;
 namespace TelriTix
 {
     /// <summary>
+    /// App.xaml에 대한 상호 작용 논리
+    /// </summary>
+    public partial class App : Application
+    {
+        /// <summary>
+        /// Start-up arguments in order. MainWindow's constructor matches each one with IndexOf:
+        /// -Updated:ver, -ChangeUpExe, -ChangeZipDll, -5mz:path and -ynl.
+        /// </summary>
+        public List<string> listCmdParams = new List<string>();
+
+        /// <summary>
+        /// Startup runs before the StartupUri window is created, so the log4net section of
+        /// TelriTix.exe.config is loaded before MainWindow's first log line.
+        /// </summary>
+        private void Application_Startup(object sender, StartupEventArgs e)
+        {
+            XmlConfigurator.Configure();
+            Log4NetUtil.ActionLogInit();
+
+            listCmdParams.Clear();
+            foreach (var item in e.Args)
+            {
+                listCmdParams.Add(item);
+            }
+        }
+    }
+
+    /// <summary>
     /// Holds the subscriber's media categories as fetched from the clipping service, and the
     /// lowest-numbered category seen while parsing them. It is tied to one MainWindow, which
     /// supplies the premium ID, server address and HTTP calls.
