@@ -1,5 +1,3 @@
-using ScreenMouse;
-using TelriTix.Event;
 using System;
 using System.ComponentModel;
 using System.Diagnostics;
@@ -8,6 +6,7 @@ using System.IO;
 using System.Net;
 using System.Windows.Media;
 using System.Xml;
+using static TelriTix.MainWindow;
 
 namespace TelriTix
 {
@@ -347,7 +346,7 @@ namespace TelriTix
 
             try
             {
-                if (this._nArticleMode != ArticleMode.SearchArticle && this._nArticleMode != ArticleMode.CropPaperArticle)
+                if (this._nArticleMode != ArticleMode.PaperArticle && this._nArticleMode != ArticleMode.CropPaperArticle)
                     return result;
 
                 this.bDownloadSearchArticleEnd = false;
@@ -536,7 +535,7 @@ namespace TelriTix
             try
             {
 
-                if ((this._nArticleMode != ArticleMode.SearchArticle && this._nArticleMode != ArticleMode.CropPaperArticle) || strSerial.IndexOf("_UC") != -1)
+                if ((this._nArticleMode != ArticleMode.PaperArticle && this._nArticleMode != ArticleMode.CropPaperArticle) || strSerial.IndexOf("_UC") != -1)
                 {
                     return false;
                 }
@@ -684,7 +683,7 @@ namespace TelriTix
         {
             try
             {
-                if ((this._nArticleMode != ArticleMode.SearchArticle && this._nArticleMode != ArticleMode.CropPaperArticle) || strSerial.IndexOf("_UC") != -1)
+                if ((this._nArticleMode != ArticleMode.PaperArticle && this._nArticleMode != ArticleMode.CropPaperArticle) || strSerial.IndexOf("_UC") != -1)
                 {
                     return false;
                 }

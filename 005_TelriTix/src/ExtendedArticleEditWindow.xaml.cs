@@ -8,8 +8,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Threading;
-using DevExpress.Export;
-using NReco.ImageGenerator;
 using DevExpress.XtraRichEdit;
 using DevExpress.XtraRichEdit.API.Native;
 using Xceed.Wpf.Toolkit;
@@ -141,98 +139,6 @@ namespace TelriTix
         /// is in progress.
         /// </summary>
         private bool ApplyKeywordProcessing = false;
-
-        /// <summary>
-        /// These fields refer to named elements of the window's markup and are null until the
-        /// markup has been loaded.
-        /// </summary>
-        internal Xceed.Wpf.Toolkit.BusyIndicator busyWait;
-        internal System.Windows.Controls.Grid ExtendedArticleEditMainGrid;
-        internal System.Windows.Controls.ColumnDefinition columnMainGrid;
-        internal System.Windows.Controls.Grid webGrid;
-        internal DevExpress.Xpf.Editors.ComboBoxEdit cbeMediaName;
-        internal System.Windows.Controls.TextBox tbMediaName;
-        internal System.Windows.Controls.DatePicker dpPubDate;
-        internal DevExpress.Xpf.Editors.ComboBoxEdit cbPubHour;
-        internal DevExpress.Xpf.Editors.ComboBoxEdit cbPubMinute;
-        internal System.Windows.Controls.CheckBox cbTimePrint;
-        internal System.Windows.Controls.Grid gridExMedia;
-        internal DevExpress.Xpf.Editors.ComboBoxEdit cbeMediaNameEx;
-        internal System.Windows.Controls.Button btnAddExMedia;
-        internal System.Windows.Controls.Button btnExMediaListScrollLeft;
-        internal System.Windows.Controls.ScrollViewer svExMediaList;
-        internal System.Windows.Controls.StackPanel panelExMediaList;
-        internal System.Windows.Controls.Button btnExMediaListScrollRight;
-        internal System.Windows.Controls.Label lbExMediaCount;
-        internal System.Windows.Controls.TextBox tbTitle;
-        internal System.Windows.Controls.CheckBox cbHideTitle;
-        internal System.Windows.Controls.Button btnPreviewOpenClose;
-        internal System.Windows.Controls.ComboBox cbFont;
-        internal System.Windows.Controls.ComboBox cbFontSize;
-        internal DevExpress.Xpf.Editors.PopupColorEdit ceFontColors;
-        internal ImageButton AlignLeftButton;
-        internal ImageButton AlignCenterButton;
-        internal ImageButton AlignRightButton;
-        internal ImageButton ParagraphSetButton;
-        internal ImageButton AddImageButton;
-        internal System.Windows.Controls.Button btnImageAutoResize;
-        internal System.Windows.Controls.Button btnArticleFontSet;
-        internal System.Windows.Controls.Border borderRichEdit;
-        internal DevExpress.Xpf.RichEdit.RichEditControl richEdit;
-        internal System.Windows.Controls.TextBox tbKeywords;
-        internal System.Windows.Controls.Button btnApplyKeyword;
-        internal System.Windows.Controls.ListView lvImageList;
-        internal System.Windows.Controls.Grid gridAddLink;
-        internal System.Windows.Controls.Button buttonAddLink;
-        internal System.Windows.Controls.Button buttonAddLinkWithImage;
-        internal System.Windows.Controls.Button buttonDelLink;
-        internal System.Windows.Controls.TextBox tbLink;
-        internal System.Windows.Controls.Button btnDefaultFontSet;
-        internal System.Windows.Controls.Button buttonAddToScrapList;
-        internal System.Windows.Controls.CheckBox cbArticleAutoCut;
-        internal System.Windows.Controls.Button buttonAddToScrapPage;
-        internal System.Windows.Controls.Button buttonClose;
-        internal System.Windows.Controls.Button btnRefreshPreView;
-        internal System.Windows.Controls.Border borderPreviewImage;
-        internal System.Windows.Controls.ScrollViewer svPreviewImage;
-        internal Xceed.Wpf.Toolkit.BusyIndicator busyWaitPreview;
-        internal System.Windows.Controls.Grid gridPreviewImage;
-        internal System.Windows.Controls.Image PreviewImage;
-        internal System.Windows.Controls.StackPanel spPreviewImage;
-        internal System.Windows.Controls.StackPanel spPreviewImagePage;
-        internal System.Windows.Controls.Border borderPreviewDesc;
-        internal System.Windows.Controls.Grid DefaultFontSetGrid;
-        internal System.Windows.Controls.Border borderDefaultFontSet;
-        internal System.Windows.Controls.ComboBox cbFontTitle;
-        internal System.Windows.Controls.ComboBox cbFontTitleSize;
-        internal DevExpress.Xpf.Editors.PopupColorEdit ceFontTitleColors;
-        internal System.Windows.Controls.ComboBox cbFontDate;
-        internal System.Windows.Controls.ComboBox cbFontDateSize;
-        internal DevExpress.Xpf.Editors.PopupColorEdit ceFontDateColors;
-        internal System.Windows.Controls.ComboBox cbFontContents;
-        internal System.Windows.Controls.ComboBox cbFontContentsSize;
-        internal DevExpress.Xpf.Editors.PopupColorEdit ceFontContentsColors;
-        internal IntTextbox tbContentsParagraphLineSpace;
-        internal IntTextbox tbContentsParagraphSpace;
-        internal System.Windows.Controls.Button btnDefaultFontSetApply;
-        internal System.Windows.Controls.Button btnDefaultFontSetCancel;
-        internal System.Windows.Controls.Grid ArticleFontSetGrid;
-        internal System.Windows.Controls.Border borderArticleFontSet;
-        /// <summary>
-        /// The controls ending in A set fonts for this article alone. The unsuffixed set above them
-        /// holds the default font settings.
-        /// </summary>
-        internal System.Windows.Controls.ComboBox cbFontTitleA;
-        internal System.Windows.Controls.ComboBox cbFontTitleSizeA;
-        internal DevExpress.Xpf.Editors.PopupColorEdit ceFontTitleColorsA;
-        internal System.Windows.Controls.ComboBox cbFontContentsA;
-        internal System.Windows.Controls.ComboBox cbFontContentsSizeA;
-        internal DevExpress.Xpf.Editors.PopupColorEdit ceFontContentsColorsA;
-        internal IntTextbox tbContentsParagraphLineSpaceA;
-        internal IntTextbox tbContentsParagraphSpaceA;
-        internal System.Windows.Controls.Button btnDefaultFontSetApplyA;
-        internal System.Windows.Controls.Button btnDefaultFontSetCancelA;
-        internal System.Windows.Controls.Grid DefaultFontSetGridEx;
 
     }
 }

@@ -16,7 +16,6 @@ using System.Windows.Documents;
 using DevExpress.Office.Utils;
 using System.Collections.ObjectModel;
 using Spire.Pdf;
-using DevExpress.XtraSpreadsheet;
 
 namespace TelriTix
 {
@@ -1238,7 +1237,7 @@ namespace TelriTix
 
         public void EditFennevelArticleData()
         {
-            var newwin = new FennevelArticleInfoEditWindow(mainWindow, this, null, ArticleInfoViewMode.Edit);
+            var newwin = new FennevelArticleInfoEditWindow(mainWindow, this, null, ArticleInfoViewMode.Modify);
 
             try
             {

@@ -1,4 +1,3 @@
-using TelriTix.PharmReporter;
 using System;
 using System.ComponentModel;
 using System.Collections.Generic;
@@ -13,7 +12,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Media;
-using TelriTix.bsaeNuriVerService;
 using static TelriTix.ScrapPageUtil;
 
 namespace TelriTix
@@ -580,7 +578,7 @@ namespace TelriTix
                         FennevelArticle da = lvOnPageArticleListView.SelectedItem as FennevelArticle;
                         // Only these article modes open on Enter. Cover and template articles
                         // still consume the key without opening.
-                        if (da.ParentArticle.nArticleMode == ArticleMode.OffLineArticle ||
+                        if (da.ParentArticle.nArticleMode == ArticleMode.PaperArticle ||
                             da.ParentArticle.nArticleMode == ArticleMode.OnlineArticle ||
                             da.ParentArticle.nArticleMode == ArticleMode.UserMakeArticle ||
                             da.ParentArticle.nArticleMode == ArticleMode.CropPaperArticle ||

@@ -12,13 +12,11 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Interop;
 using TelriTix.WpfCustomFileDialog;
-using DataGridColumnVisibility;
 
 using System.Management;
 using System.Net.Http;
 using System.Collections.Concurrent;
 using System.Windows.Media.Effects;
-using CheckedComboBox;
 
 namespace TelriTix
 {
@@ -872,7 +870,7 @@ namespace TelriTix
                             {
                                 // Only paper articles can be saved as PDF. Duplicates are found by
                                 // reference here, not by serial as in the Excel export.
-                                if (a.bIsSelected && a.nArticleMode == ArticleMode.Paper && !ExportArticleList.Contains(a))
+                                if (a.bIsSelected && a.nArticleMode == ArticleMode.PaperArticle && !ExportArticleList.Contains(a))
                                 {
                                     ExportArticleList.Add(a);
                                 }

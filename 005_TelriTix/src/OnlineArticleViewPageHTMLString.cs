@@ -4,6 +4,7 @@ namespace TelriTix
     using System.Globalization;
     using System.IO;
     using System.Windows.Data;
+    using static TelriTix.MainWindow;
 
     /// <summary>
     /// Produces the HTML for an article's online view. Null means the HTML view is not used. An
@@ -46,7 +47,7 @@ namespace TelriTix
 
             // These article modes, and any article with a usable local image, are displayed as
             // images, not HTML.
-            if (objArticle.nArticleMode == ArticleMode.MyDataArticle || objArticle.nArticleMode == ArticleMode.ImageArticle || objArticle.nArticleMode == ArticleMode.AefCompatibleArticle || objArticle.nArticleMode == ArticleMode.TextBoxArticle || objArticle.nArticleMode == ArticleMode.CropPaperArticle || bArticleImageFileExist == true)
+            if (objArticle.nArticleMode == ArticleMode.PaperArticle || objArticle.nArticleMode == ArticleMode.ImageArticle || objArticle.nArticleMode == ArticleMode.AefCompatibleArticle || objArticle.nArticleMode == ArticleMode.TextBoxArticle || objArticle.nArticleMode == ArticleMode.CropPaperArticle || bArticleImageFileExist == true)
             {
                 return null;
             }
