@@ -346,7 +346,7 @@ namespace TelriTix
 
             try
             {
-                if (this._nArticleMode != ArticleMode.SearchArticle && this._nArticleMode != ArticleMode.CropPaperArticle)
+                if (this._nArticleMode != ArticleMode.PaperArticle && this._nArticleMode != ArticleMode.CropPaperArticle)
                     return result;
 
                 this.bDownloadSearchArticleEnd = false;
@@ -535,7 +535,7 @@ namespace TelriTix
             try
             {
 
-                if ((this._nArticleMode != ArticleMode.SearchArticle && this._nArticleMode != ArticleMode.CropPaperArticle) || strSerial.IndexOf("_UC") != -1)
+                if ((this._nArticleMode != ArticleMode.PaperArticle && this._nArticleMode != ArticleMode.CropPaperArticle) || strSerial.IndexOf("_UC") != -1)
                 {
                     return false;
                 }
@@ -683,7 +683,7 @@ namespace TelriTix
         {
             try
             {
-                if ((this._nArticleMode != ArticleMode.SearchArticle && this._nArticleMode != ArticleMode.CropPaperArticle) || strSerial.IndexOf("_UC") != -1)
+                if ((this._nArticleMode != ArticleMode.PaperArticle && this._nArticleMode != ArticleMode.CropPaperArticle) || strSerial.IndexOf("_UC") != -1)
                 {
                     return false;
                 }

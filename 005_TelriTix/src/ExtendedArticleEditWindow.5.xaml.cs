@@ -12,6 +12,7 @@ using System.Windows.Media.Imaging;
 
 using DevExpress.Xpf.RichEdit;
 using ComboBox = System.Windows.Controls.ComboBox;
+using UtilResources = TelriTix.Properties;
 using DevExpress.XtraRichEdit.API.Native;
 using Base = TelriTix;
 
