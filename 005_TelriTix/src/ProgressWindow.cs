@@ -35,7 +35,7 @@ namespace TelriTix
         /// _mode picks one of three busy indicators: 0 single-line, 1 two-line, 2 progress with a
         /// button; other values leave the XAML defaults.
         /// </summary>
-        public ProgressWindow(int _mode, String _msg1, String _msg2, MainWindow _window)
+        public ProgressWindow(int _mode, String _msg1, String _msg2 = "", MainWindow _window = null)
         {
             try
             {
@@ -93,6 +93,17 @@ namespace TelriTix
                 default:
                     break;
             }
+        }
+
+        /// <summary>
+        /// Some callers pass the mode as COUNTRY (NONE is mode 0) or as a bool (false is mode 0).
+        /// </summary>
+        public ProgressWindow(COUNTRY _mode, String _msg1, String _msg2) : this((int)_mode, _msg1, _msg2, null)
+        {
+        }
+
+        public ProgressWindow(bool _mode, String _msg1) : this(_mode ? 1 : 0, _msg1, "", null)
+        {
         }
 
         protected override void OnSourceInitialized(EventArgs e)
