@@ -33,7 +33,7 @@ namespace TelriTix
         /// <summary>
         /// Backups are kept per user: the backup path plus the user ID as a subfolder.
         /// </summary>
-        static string BackupFolder { get { return window.li.strBackupPath + @"\" + window.ui.strID + @"\"; } }
+        public static string BackupFolder { get { return window.li.strBackupPath + @"\" + window.ui.strID + @"\"; } }
         #endregion
         public static void RestoreLastBackup()
         {
@@ -60,6 +60,33 @@ namespace TelriTix
                 Util.SendMessage(window.send_param, 1024u, IntPtr.Zero, IntPtr.Zero);
                 CustomMessageBox.Show("복구 파일을 찾지 못하였습니다.\r\n" + BackupFolder, Default.MESSAGEBOX_HEADER, true);
                 Trace.WriteLine(ex.ToString());
+            }
+        }
+        /// <summary>
+        /// Opens the backup file chosen in RestoreBackupFileWindow as RestoreLastBackup opens the
+        /// newest one; false when it could not be opened.
+        /// </summary>
+        public static bool RestoreBackup(string strFilePath)
+        {
+            try
+            {
+                window.XmlOpenTo5mf(strFilePath, true, false, false, false);
+                Util.SendMessage(window.send_param, 1024u, IntPtr.Zero, IntPtr.Zero);
+
+                if (window.setting.EnablePaperArticleUpdateCheck)
+                {
+                    string sMsg = window.scrapData.CheckPaperArticleUpdated(0);
+                    if (sMsg != "")
+                        CustomMessageBox.Show(sMsg, Default.MESSAGEBOX_HEADER, MessageBoxButton.OK, MessageBoxImage.Exclamation, true);
+                }
+                return true;
+            }
+            catch (Exception ex)
+            {
+                Util.SendMessage(window.send_param, 1024u, IntPtr.Zero, IntPtr.Zero);
+                CustomMessageBox.Show("복구 파일을 열지 못하였습니다.\r\n" + strFilePath, Default.MESSAGEBOX_HEADER, true);
+                Trace.WriteLine(ex.ToString());
+                return false;
             }
         }
         public static void AddBackup()
