@@ -14,6 +14,7 @@ using Size = System.Windows.Size;
 using System.Net.Http;
 
 using log4net;
+using Const = TelriTix.Properties;
 
 using Microsoft.Win32;
 using System.IO;
