@@ -66,7 +66,7 @@ namespace TelriTix
                 }
             }
 
-            lstBackupFileData.Sort((a, b) => b.SaveDateTime.CompareTo(a.SaveDateTime));
+            lstBackupFileData.Sort(new SearchInfoBackupFileDataDateTimeComparer());
 
             lvBackupFiles.ItemsSource = null;
             lvBackupFiles.ItemsSource = lstBackupFileData;
