@@ -120,7 +120,7 @@ namespace TelriTix
             Thread ask = new Thread(() =>
             {
                 ProgressWindow pw = null;
-                pw = new ProgressWindow(0, "서버에서 설정 받아오는 중...");
+                pw = new ProgressWindow(false, "서버에서 설정 받아오는 중...");
                 pw.Left = rt_window.Left + (pt.X - (pw.Width / 2));
                 pw.Top = rt_window.Top + (pt.Y - (pw.Height / 2));
                 pw.WindowStartupLocation = WindowStartupLocation.Manual;
@@ -1079,7 +1079,7 @@ namespace TelriTix
             Thread t = new Thread(() =>
             {
                 ProgressWindow pw = null;
-                pw = new ProgressWindow(0, "설정 서버에 전송 중...");
+                pw = new ProgressWindow(false, "설정 서버에 전송 중...");
                 pw.Left = rt_window.Left + (pt.X - (pw.Width / 2));
                 pw.Top = rt_window.Top + (pt.Y - (pw.Height / 2));
                 pw.WindowStartupLocation = WindowStartupLocation.Manual;

@@ -404,7 +404,7 @@ namespace TelriTix
             {
                 ProgressWindow win = null;
 
-                win = new ProgressWindow((int)COUNTRY.NONE, "자동검색 설정 불러오는 중...", "");
+                win = new ProgressWindow(COUNTRY.NONE, "자동검색 설정 불러오는 중...", "");
 
                 win.Left = (double)rt_window.Left + (cur_pt.X - win.Width / 2);
                 win.Top = (double)rt_window.Top + (cur_pt.Y - win.Height / 2);
@@ -722,7 +722,7 @@ namespace TelriTix
             {
                 ProgressWindow win = null;
 
-                win = new ProgressWindow((int)COUNTRY.NONE, "서버에서 설정 받아오는 중...", "");
+                win = new ProgressWindow(COUNTRY.NONE, "서버에서 설정 받아오는 중...", "");
 
                 win.Left = (double)rt_window.Left + (cur_pt.X - win.Width / 2);
                 win.Top = (double)rt_window.Top + (cur_pt.Y - win.Height / 2);
