@@ -789,7 +789,7 @@ namespace TelriTix
         /// directly on the scrap canvas, with nZorder used as given, which may be -1. The two twins
         /// are cross-linked only at the end.
         /// </summary>
-        public FennevelArticle AddFennevelAritcleAndPageEx(ScrapPage page, int nZorder = -1, FennevelArticle fennevelArticle = null)
+        public FennevelArticle AddFennevelAritcleAndPageEx(ScrapPage page = null, int nZorder = -1, FennevelArticle fennevelArticle = null)
         {
             FennevelArticle thumbnailFennevelArticle = null;
 
@@ -860,7 +860,7 @@ namespace TelriTix
         /// children with their own source articles before placing it. It also refreshes the parent
         /// scrap group's list.
         /// </summary>
-        public FennevelArticle AddFennevelAritcleAndPage(ScrapPage page, int nZorder = -1, FennevelArticle fennevelArticle = null)
+        public FennevelArticle AddFennevelAritcleAndPage(ScrapPage page = null, int nZorder = -1, FennevelArticle fennevelArticle = null)
         {
             FennevelArticle thumbnailFennevelArticle = null;
 

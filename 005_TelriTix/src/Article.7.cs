@@ -298,7 +298,7 @@ namespace TelriTix
         {
             string strTempData = this.strOnlineArticleViewHTML;
         }
-        public void DownloadArticleFileInBackground(bool bEnableKeyCheck)
+        public void DownloadArticleFileInBackground(bool bEnableKeyCheck = true)
         {
             if (this._backgroundWorker.IsBusy == false)
             {

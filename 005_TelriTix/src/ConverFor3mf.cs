@@ -34,7 +34,7 @@ namespace TelriTix
         /// Only .3mf and .vmf files that exist are handled, and anything else returns silently. The
         /// extension test is case-sensitive.
         /// </summary>
-        public void Open3mf(string filepath, bool bPremiumDownMode)
+        public void Open3mf(string filepath, bool bPremiumDownMode = false)
         {
             try
             {

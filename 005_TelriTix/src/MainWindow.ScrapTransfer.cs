@@ -21,7 +21,7 @@ namespace TelriTix
         /// </summary>
         /// <param name="ParentNode"></param>
         /// <returns></returns>
-        public FennevelArticle GetFennevelAritlceFromXml(XmlNode ParentNode, ScrapPage page, FennevelArticle ParentFennevelArticle, bool AddScrapGroupDisable, bool IsTempArticle)
+        public FennevelArticle GetFennevelAritlceFromXml(XmlNode ParentNode, ScrapPage page, FennevelArticle ParentFennevelArticle, bool AddScrapGroupDisable, bool IsTempArticle = false)
         {
 
             Util util = new Util();

@@ -46,7 +46,7 @@ namespace TelriTix
                     // loading window are changed, so there is nothing to undo.
                     if (this.scrapData.colScrapPage.Count > 1 || this.scrapData.colScrapArticle.Count > 0 || this.scrapData.colOnScrapPageArticle.Count > 0)
                     {
-                        MessageBoxResult ret = MainWindow.CustomMessageBox.Show("현재 스크랩 뒤에 붙이시겠습니까?", Default.MESSAGEBOX_HEADER, MessageBoxButton.YesNoCancel, true);
+                        MessageBoxResult ret = CustomMessageBox.Show("현재 스크랩 뒤에 붙이시겠습니까?", Default.MESSAGEBOX_HEADER, MessageBoxButton.YesNoCancel, true);
                         if (ret == MessageBoxResult.No || ret == MessageBoxResult.Yes)
                         {
                             if (ret == MessageBoxResult.No)

@@ -243,7 +243,7 @@ namespace TelriTix
         private void EditFennevelArticleData_Click(object sender, RoutedEventArgs e)
         {
             Log4NetUtil.ActionLogWriteToFile("E-035-C-0005");
-            (((sender as MenuItem).DataContext as FennevelArticle).EditFennevelArticleData());
+            ((sender as MenuItem).DataContext as FennevelArticle).EditFennevelArticleData();
         }
 
         private void HideOnPremium_Click(object sender, RoutedEventArgs e)

@@ -777,7 +777,7 @@ namespace TelriTix
                             // This must run on the UI thread, hence the surrounding
                             // Dispatcher.Invoke. An empty path means no image was produced, and
                             // the article is skipped.
-                            imgpath = da.MakeDefaultScrapImageFile(EnableHighlight, false, boducheSkip:true);
+                            imgpath = da.MakeDefaultScrapImageFile(EnableHighlight, false);
 
                             // This pause and forced collection run once per article, so a page
                             // with many articles adds a fixed delay for each one.
@@ -871,8 +871,8 @@ namespace TelriTix
                                                  underline, italic,
                                                  da.ParentArticle.ftTBFont.Size * ratioW / 100d,
                                                  horalign, veralign,
-                                                 true, nRotate, order: 0,
-                                                 wordartType: 0, wordartIdx: 0, border: new System.Windows.Thickness(tbborder),
+                                                 true, nRotate, 0,
+                                                 0, 0, new System.Windows.Thickness(tbborder),
                                                  da.ParentArticle.colTBBorder.R, da.ParentArticle.colTBBorder.G, da.ParentArticle.colTBBorder.B);
                                         }
                                         else

@@ -227,7 +227,7 @@ namespace TelriTix
                 {
                     work.bDelete = true;
                     work.bAdd = false;
-                    if (!work.fennevelArticle.ParentArticle.RemoveFennevelAritcleAndPage(work.fennevelArticle, block_trigger: true, bFocusCurPage: true))
+                    if (!work.fennevelArticle.ParentArticle.RemoveFennevelAritcleAndPage(work.fennevelArticle, true, true))
                     {
                         ScrapWorkUtil.bAddScrapWork = true;
                         return;
@@ -443,7 +443,7 @@ namespace TelriTix
         /// Records one page-level step. Only whether each nullable argument is non-null matters;
         /// their values are ignored except nMoveIndex.
         /// </summary>
-        public static void AddScrapPageWork(ScrapPage page, bool? bAdd = null, bool? bDelete = null, int? nMoveIndex = null, bool? bRotate = null)
+        public static void AddScrapPageWork(ScrapPage page, bool? bAdd = null, bool? bRemovePage = null, int? nNewIndex = null, bool? bRotatePage = null)
         {
             if(!ScrapWorkUtil.bAddScrapWork)
             {
@@ -454,19 +454,19 @@ namespace TelriTix
             {
                 work.bAdd = true;
             }
-            if (bDelete != null)
+            if (bRemovePage != null)
             {
                 work.bDelete = true;
                 // The index is captured before the page is removed so undo can reinsert it at the
                 // same position.
                 work.ScrapPageIndex_Prev = window.scrapData.colScrapPage.IndexOf(work.scrapPage);
             }
-            if (nMoveIndex != null)
+            if (nNewIndex != null)
             {
                 work.bMovePage = true;
-                work.MovePage_Prev = nMoveIndex.Value;
+                work.MovePage_Prev = nNewIndex.Value;
             }
-            if(bRotate != null)
+            if(bRotatePage != null)
             {
                 work.bRotatePage = true;
             }

@@ -442,7 +442,7 @@ namespace TelriTix
             Article article = null;
             // A false return means the article did not exist before and was just created, so only
             // then are its fields filled; an existing article keeps its stored fields.
-            if (SearchGroup.window.GetorAddArticlebySerial(searchArticle.strSerial, out article) == false)
+            if (SearchGroup.window.GetorAddArticlebySerial(searchArticle.strSerial, ref article, false) == false)
             {
                 //.... 새기사 ....
                 article.uniqKey = page.colSearchArticle.Count;
@@ -564,7 +564,7 @@ namespace TelriTix
         public void AddArticleAndRemoveSearchOnlineArticle(SearchArticle searchArticle, KeyValuePair<int, int> keyval, SearchGroupPage page)
         {
             Article article = null;
-            if (SearchGroup.window.GetorAddOnlineArticlebySerial(searchArticle.strSerial, out article, false, searchArticle.strMediaDate, searchArticle.strMediaData) == false)
+            if (SearchGroup.window.GetorAddOnlineArticlebySerial(searchArticle.strSerial, ref article, false, searchArticle.strMediaDate, searchArticle.strMediaData) == false)
             {
 
                 //.... 새기사 ....
@@ -682,7 +682,7 @@ namespace TelriTix
         public void AddArticleAndRemoveSearchAirNewsArticle(SearchArticle searchArticle, KeyValuePair<int, int> keyval, SearchGroupPage page)
         {
             Article article = null;
-            if (SearchGroup.window.GetorAddAirNewsArticlebySerial(searchArticle.strSerial, out article, false, searchArticle.strMediaDate, searchArticle.strMediaData) == false)
+            if (SearchGroup.window.GetorAddAirNewsArticlebySerial(searchArticle.strSerial, ref article, false, searchArticle.strMediaDate, searchArticle.strMediaData) == false)
             {
 
                 //.... 새기사 ....
