@@ -224,6 +224,47 @@ namespace TelriTix
             }
             return false;
         }
+
+        /// <summary>
+        /// Fills the article from one &lt;Article&gt; line of a page-info file (the children Serial,
+        /// Title, Category, Reporter and Coordinate; a missing child leaves its field as it is).
+        /// Returns false when the line is not valid XML.
+        /// </summary>
+        public bool SetArticleFromXml(string strXml)
+        {
+            XmlDocument xmldoc = new XmlDocument();
+            try
+            {
+                xmldoc.LoadXml(strXml);
+            }
+            catch (XmlException ex)
+            {
+                Trace.WriteLine(ex.Message);
+                return false;
+            }
+
+            XmlNode node = xmldoc.SelectSingleNode("/Article/Serial");
+            if (node != null)
+            {
+                strSerial = node.InnerText;
+                if (strSerial.Length > 15)
+                    strPageName = strSerial.Substring(12, 3).ToUpper() + "면";
+            }
+            node = xmldoc.SelectSingleNode("/Article/Title");
+            if (node != null)
+                strTitle = WebUtility.HtmlDecode(node.InnerText);
+            node = xmldoc.SelectSingleNode("/Article/Category");
+            if (node != null)
+                strCategory = node.InnerText;
+            node = xmldoc.SelectSingleNode("/Article/Reporter");
+            if (node != null)
+                strReporter = WebUtility.HtmlDecode(node.InnerText);
+            node = xmldoc.SelectSingleNode("/Article/Coordinate");
+            if (node != null)
+                strCoordinate = node.InnerText;
+
+            return true;
+        }
     }
 
 

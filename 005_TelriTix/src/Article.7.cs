@@ -298,6 +298,61 @@ namespace TelriTix
         {
             string strTempData = this.strOnlineArticleViewHTML;
         }
+        /// <summary>
+        /// The view style values the settings ask for now, in the order: color, font name, font
+        /// size, line space, paragraph space, margin, paragraph indent.
+        /// </summary>
+        private string[] GetOnlineArticleViewStyle()
+        {
+            System.Drawing.Color col = window.setting.colOnlineArticleViewContentsDefaultFontColor;
+            return new string[] { string.Format("{0:X2}{1:X2}{2:X2}", col.R, col.G, col.B),
+                window.setting.strOnlineArticleViewContentsDefaultFontName,
+                window.setting.nOnlineArticleViewContentsDefaultFontSize.ToString(),
+                window.setting.nOnlineArticleViewContentsDefaultLineSpace.ToString(),
+                window.setting.nOnlineArticleViewContentsDefaultParagraphLineSpace.ToString(),
+                window.setting.nOnlineArticleViewMargin.ToString(),
+                window.setting.bOnlineArticleViewContentsParagraphIndent ? "10" : "0" };
+        }
+
+        /// <summary>
+        /// True when the view settings differ from the contentview* values the view HTML was made
+        /// with.
+        /// </summary>
+        public bool CheckOnlineArticleStyleChange()
+        {
+            string[] style = GetOnlineArticleViewStyle();
+            return style[0] != contentviewcolorstring || style[1] != contentviewfontname || style[2] != contentviewfontsize
+                || style[3] != contentviewlinespace || style[4] != contentviewparagraphspace || style[5] != contentviewmargin
+                || style[6] != contentvieparagraphindent;
+        }
+
+        /// <summary>
+        /// Rewrites the style rules of the view HTML that carry the contentview* values with the
+        /// current settings, and records the new values.
+        /// </summary>
+        public void OnlineArticleStyleChange()
+        {
+            string[] style = GetOnlineArticleViewStyle();
+            string html = strOnlineArticleViewHTML;
+
+            html = html.Replace(".ft_mg{font-family:\"" + contentviewfontname + "\"", ".ft_mg{font-family:\"" + style[1] + "\"");
+            html = html.Replace(".cont{ font-size:" + contentviewfontsize + "pt; color:#" + contentviewcolorstring + "; line-height:" + contentviewlinespace + "%;}",
+                ".cont{ font-size:" + style[2] + "pt; color:#" + style[0] + "; line-height:" + style[3] + "%;}");
+            html = html.Replace(".paragraph p{margin:" + contentviewparagraphspace + "px 0;}", ".paragraph p{margin:" + style[4] + "px 0;}");
+            html = html.Replace(".paragraph p{margin:0pt 0pt " + contentviewparagraphspace + "pt 0pt;}", ".paragraph p{margin:0pt 0pt " + style[4] + "pt 0pt;}");
+            html = html.Replace(".wrappd{padding:" + contentviewmargin + "px;}", ".wrappd{padding:" + style[5] + "px;}");
+            html = html.Replace(".indent p{text-indent:" + contentvieparagraphindent + "px;}", ".indent p{text-indent:" + style[6] + "px;}");
+
+            contentviewcolorstring = style[0];
+            contentviewfontname = style[1];
+            contentviewfontsize = style[2];
+            contentviewlinespace = style[3];
+            contentviewparagraphspace = style[4];
+            contentviewmargin = style[5];
+            contentvieparagraphindent = style[6];
+            strOnlineArticleViewHTML = html;
+        }
+
         public void DownloadArticleFileInBackground(bool bEnableKeyCheck = true)
         {
             if (this._backgroundWorker.IsBusy == false)

@@ -362,6 +362,22 @@ namespace TelriTix
 			}
 		}
 
+		/// <summary>
+		/// The browser for the original page is made on first need and placed in wbFormHost.
+		/// </summary>
+		private void OnlineArticleWBOutInit()
+		{
+			try
+			{
+				OnlineArticleWBOut = new Microsoft.Web.WebView2.Wpf.WebView2();
+				wbFormHost.Children.Add(OnlineArticleWBOut);
+			}
+			catch (Exception ex)
+			{
+				Trace.WriteLine(ex.Message);
+			}
+		}
+
 		void OnlineArticleWBOut_NewWindow(object sender, System.ComponentModel.CancelEventArgs e)
 		{
 			// Blocks pop-ups so links never open outside the embedded browser.

@@ -2531,6 +2531,24 @@ namespace TelriTix
 
         }
         #endregion
+        #region [ InitPDFEx ]
+        /// <summary>
+        /// Makes the driver's printer object once. IsInitPDFEx stays false when it can't be made,
+        /// and the save then stops with a message.
+        /// </summary>
+        private void InitPDFEx()
+        {
+            try
+            {
+                PDFPrinter = new CPXCPrinter();
+                IsInitPDFEx = true;
+            }
+            catch (Exception ex)
+            {
+                Trace.WriteLine(ex.Message);
+            }
+        }
+        #endregion
         #region [ PDFXChangeDriverCheck ]
         /// <summary>
         /// A COM object of the driver class can be created only when the driver is installed.

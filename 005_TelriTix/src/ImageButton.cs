@@ -5,5 +5,9 @@ namespace TelriTix
     /// </summary>
     public class ImageButton : SM5UpdateProgram.ImageButton
     {
+        public void SetToolTip(string text)
+        {
+            ToolTip = text;
+        }
     }
 }

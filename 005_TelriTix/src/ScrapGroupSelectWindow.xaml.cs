@@ -57,6 +57,12 @@ namespace TelriTix
             CloseDialog ( group );
         }
 
+        private void SetSize(Size size)
+        {
+            this.Width = size.Width;
+            this.Height = size.Height;
+        }
+
         private void SetSizeOfThisDialog()
         {
             window.setting.ScrapGroupSelectWidth = (int)this.Width;
