@@ -373,6 +373,134 @@ namespace TelriTix
         }
 
 
+        #region 자동 배치
+        /// <summary>
+        /// The size the fitting starts from: the original article, else the scrap image, else the
+        /// size on the page.
+        /// </summary>
+        private Size GetArrangeOrgSize()
+        {
+            if (ParentArticle.sizeOrgArticlePixel.Width > 0 && ParentArticle.sizeOrgArticlePixel.Height > 0)
+                return ParentArticle.sizeOrgArticlePixel;
+            if (ScrapImageSize.Width > 0 && ScrapImageSize.Height > 0)
+                return ScrapImageSize;
+            return sizeOnPagePixel;
+        }
+
+        /// <summary>
+        /// One article to one page: fits the article to the current page with ScrapPageUtil's
+        /// fitting (Paper fills the printable area, the others shrink it to fit and center it),
+        /// turning the page first when bAutoRotatePage is set and the turned page holds it
+        /// better. With bDefaultAlign, as for a newly added article, it is then placed by the
+        /// default article alignment of the settings instead of centered.
+        /// </summary>
+        public void AutoArrange(bool bAutoRotatePage, FennevelArticleAutoAlign align, bool bDefaultAlign = true)
+        {
+            if (ScrapPageUtil.CurrentEditPage == null)
+                return;
+
+            Size orgSize = GetArrangeOrgSize();
+            if (orgSize.Width <= 0 || orgSize.Height <= 0)
+                return;
+
+            bool bRotatePage = bAutoRotatePage;
+            Rect rc;
+            if (align == FennevelArticleAutoAlign.Paper)
+                rc = ScrapPageUtil.GetFitRectPaper(orgSize, rectArticleCut, 0, 0, 0, 0, ref bRotatePage, nRotateArticle);
+            else
+                rc = ScrapPageUtil.GetFitRectCenterVerHor(orgSize, rectArticleCut, 0, 0, 0, 0, align, ref bRotatePage, nRotateArticle);
+
+            if (bRotatePage)
+                ScrapPageUtil.RotateScrapPage(ScrapPageUtil.CurrentEditPage);
+
+            if (bDefaultAlign && align != FennevelArticleAutoAlign.Paper && nRotateArticle == 0)
+            {
+                bool bNoRotate = false;
+                rc = ScrapPageUtil.GetArticleAlignInPaper(orgSize, rectArticleCut, 0, 0, 0, 0,
+                    mainWindow.setting.DefaultArticleVAlignMode, mainWindow.setting.DefaultArticleHAlignMode, ref bNoRotate);
+            }
+
+            sizeOnPagePixel = rc.Size;
+            pointOnPagePixel = rc.Location;
+        }
+
+        /// <summary>
+        /// N articles to one page: places the article on the current page where it overlaps no
+        /// other article, trying the top-left of the printable area and the right and lower edges
+        /// of the articles already there, highest first. At each place it is shrunk to the room
+        /// left (ScrapPageUtil.GetFitRectVerHor), never below half of its size, and its scale is
+        /// held under dMaxRatio. Returns false when no place is left.
+        /// </summary>
+        public bool AutoNArragneFixedPage(double dMaxRatio = 1.0)
+        {
+            ScrapPage page = ScrapPageUtil.CurrentEditPage;
+            if (page == null)
+                return false;
+
+            Size orgSize = GetArrangeOrgSize();
+            if (orgSize.Width <= 0 || orgSize.Height <= 0)
+                return false;
+            double dScale = Math.Min(1.0, dMaxRatio);
+            Size szWant = new Size(orgSize.Width * dScale, orgSize.Height * dScale);
+
+            List<Rect> listOther = new List<Rect>();
+            List<Point> listPlace = new List<Point> { new Point(0, 0) };
+            foreach (FennevelArticle da in page.colScrapArticle)
+            {
+                if (da == this)
+                    continue;
+                bool bSwap = (da.nRotateArticle == 1 || da.nRotateArticle == 3);
+                Rect rcOther = new Rect(da.pointOnPagePixel, bSwap ? new Size(da.sizeOnPagePixel.Height, da.sizeOnPagePixel.Width) : da.sizeOnPagePixel);
+                listOther.Add(rcOther);
+                listPlace.Add(new Point(rcOther.Right - page.OffsetLeftTop.Width, rcOther.Top - page.OffsetLeftTop.Height));
+                listPlace.Add(new Point(rcOther.Left - page.OffsetLeftTop.Width, rcOther.Bottom - page.OffsetLeftTop.Height));
+                listPlace.Add(new Point(0, rcOther.Bottom - page.OffsetLeftTop.Height));
+            }
+
+            foreach (Point pt in listPlace.Where(p => p.X >= 0 && p.Y >= 0).OrderBy(p => p.Y).ThenBy(p => p.X))
+            {
+                Rect? rc = ScrapPageUtil.GetFitRectVerHor(szWant, pt.X, pt.Y, 0, 0, 0, 0);
+                if (rc == null || rc.Value.Width < szWant.Width / 2)
+                    continue;
+
+                bool bOverlap = false;
+                foreach (Rect rcOther in listOther)
+                {
+                    Rect rcCross = Rect.Intersect(rc.Value, rcOther);
+                    if (!rcCross.IsEmpty && rcCross.Width > 0.5 && rcCross.Height > 0.5)
+                    {
+                        bOverlap = true;
+                        break;
+                    }
+                }
+                if (bOverlap)
+                    continue;
+
+                sizeOnPagePixel = rc.Value.Size;
+                pointOnPagePixel = rc.Value.Location;
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// As AutoNArragneFixedPage; when the current page has no room left, a page is inserted
+        /// after it and the article goes there.
+        /// </summary>
+        public void AutoNArragne(double dMaxRatio = 1.0)
+        {
+            if (AutoNArragneFixedPage(dMaxRatio))
+                return;
+
+            ScrapPage newPage = ScrapPageUtil.InsertScrapPage(ScrapPageUtil.CurrentEditPage);
+            if (newPage == null)
+                return;
+            ScrapPageUtil.MovePageArticle(newPage, this);
+            AutoNArragneFixedPage(dMaxRatio);
+        }
+        #endregion
+
+
         /// <summary>
         /// Moves the article by a drag delta given in screen pixels. The delta is divided by the
         /// view ratio of whichever surface holds the article: the cover canvas, the page template

@@ -248,6 +248,61 @@ namespace TelriTix
             }
         }
         /// <summary>
+        /// The WPF form of DrawOnDrawingGraphics for page images: the scrap image is drawn at its
+        /// page position and size times scale, turned by nRotateArticle quarter turns about the
+        /// middle of the space it takes, and outlined as the settings say when bOutLineArticle is
+        /// set. As there, bHeader is not read.
+        /// </summary>
+        public void DrawOnDrawingContext(ref DrawingContext dc, double scale, bool bHighlight = true, bool bHeader = true, bool bOutLineArticle = false)
+        {
+            string strImagePath = this.MakeDefaultScrapImageFile(bHighlight, false, true, false, 90);
+            if (strImagePath == "")
+                return;
+
+            try
+            {
+                if (ParentArticle.sizeOrgArticlePixel.Width == 0 || ParentArticle.sizeOrgArticlePixel.Height == 0)
+                    ParentArticle.sizeOrgArticlePixel = this.ScrapImageSize;
+                if (ParentArticle.sizeOrgArticlePixel.Width == 0 || ParentArticle.sizeOrgArticlePixel.Height == 0)
+                    return;
+
+                BitmapImage bi = ImageTools.BitmapImageFromFileNoCache(strImagePath);
+
+                // The same scale as DrawOnDrawingGraphics: against the image itself when the
+                // article holds others, else against the original article size, so a header
+                // in the image keeps its share.
+                Size szScale = (this.colFennevelArticle.Count > 0) ? new Size(bi.PixelWidth, bi.PixelHeight) : ParentArticle.sizeOrgArticlePixel;
+                double w = bi.PixelWidth * (sizeOnPagePixel.Width / szScale.Width) * scale;
+                double h = bi.PixelHeight * (sizeOnPagePixel.Height / szScale.Height) * scale;
+
+                // A quarter or three-quarter turn swaps the sides of the space the article takes.
+                bool bSwap = (nRotateArticle == 1 || nRotateArticle == 3);
+                Rect rcPlace = new Rect(pointOnPagePixel.X * scale, pointOnPagePixel.Y * scale, bSwap ? h : w, bSwap ? w : h);
+                System.Windows.Point ptCenter = new System.Windows.Point(rcPlace.X + rcPlace.Width / 2, rcPlace.Y + rcPlace.Height / 2);
+
+                dc.PushTransform(new RotateTransform(nRotateArticle * 90, ptCenter.X, ptCenter.Y));
+                dc.DrawImage(bi, new Rect(ptCenter.X - w / 2, ptCenter.Y - h / 2, w, h));
+                dc.Pop();
+
+                if (bOutLineArticle
+                    && (this.mainWindow.setting.bTextboxArticleOutlineEnable || this.ParentArticle.nArticleMode != ArticleMode.TextBoxArticle)
+                    && (this.mainWindow.setting.bImageArticleOutlineEnable || this.ParentArticle.nArticleMode != ArticleMode.ImageArticle))
+                {
+                    double gap = (1 + this.mainWindow.setting.nArticleOutlineMargin) * scale;
+                    System.Drawing.Color col = this.mainWindow.setting.colorArticleOutline;
+                    System.Windows.Media.Pen pen = new System.Windows.Media.Pen(new SolidColorBrush(System.Windows.Media.Color.FromArgb(col.A, col.R, col.G, col.B)),
+                        this.mainWindow.setting.fArticleOutlineThickness * scale);
+                    rcPlace.Inflate(gap, gap);
+                    dc.DrawRectangle(null, pen, rcPlace);
+                }
+            }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Trace.WriteLine(ex.Message);
+            }
+        }
+
+        /// <summary>
         /// Builds or reuses the scrap JPEG and copies it into a 96 dpi Pbgra32 bitmap of the same
         /// pixel size. Returns null when the file does not exist.
         /// </summary>
