@@ -23,145 +23,7 @@ namespace TelriTix
                 colTablePage.Clear();
                 if (bRev)
                     LoadTableFile(!IsUserMakeTable, false);
-                colScrap.Clear();
-
-                string sDate, sTitle, sMediaName;
-                sDate = ""; sTitle = ""; sMediaName = "";
-
-                foreach (var item in window.scrapData.colOnScrapPageArticle)
-                {
-                    if(!item.IsHideInTable)
-                    {
-                        // Only consecutive duplicates are dropped: an article is skipped when its
-                        // date, title and media name all match the previously kept one, so
-                        // identical entries separated by another article are both kept.
-                        if(item.date_table != sDate || item.title_table != sTitle || item.medianame_table != sMediaName)
-                        {
-                            colScrap.Add(item);
-                            sDate = item.date_table; sTitle = item.title_table; sMediaName = item.medianame_table;
-                        }
-                    }
-                }
-
-                #region 매체 정렬
-                if (EnableMediaSort)//매체정렬
-                {
-                    INI io = new INI("Setting", window.ui.strID);
-                    string strOrder = io.GetString("Media", "Order");
-
-                    // The user order is applied only when it is enabled and a saved order string
-                    // exists; otherwise every article is sorted by media name alone.
-                    if (window.setting.bUserMediaOrderEnable && (strOrder != ""))
-                    {
-                        List<FennevelArticle> colArticleTv = new List<FennevelArticle>();//TV용
-                        List<FennevelArticle> colArticleNotTv = new List<FennevelArticle>();//TV가 아닌 것
-                        List<FennevelArticle> colArticleOrdered = new List<FennevelArticle>();//순서를 반영한 것
-
-
-                        //TV의 순서 리스트
-                        string[] mediaCodes = strOrder.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
-
-                        List<string> listMediaName = new List<string>();
-                        foreach (var strMedia in mediaCodes)
-                        {
-                            try
-                            {
-                                // A code absent from dicCodeMediaName throws, is traced and
-                                // skipped, so unknown codes simply drop out of the order.
-                                listMediaName.Add(window.MediaData.dicCodeMediaName[strMedia]);
-                            }
-                            catch (Exception ex)
-                            {
-                                Trace.WriteLine(ex.Message);
-                            }
-                        }
-
-
-                        //컬렉션 분리
-                        foreach (var data in colScrap)
-                        {
-                            // Articles whose media appears in the user order are placed first,
-                            // grouped in that order; the rest follow, sorted by media name.
-                            if (listMediaName.IndexOf(data.medianame_table) != -1)//TV
-                            {
-                                colArticleTv.Add(data);
-                            }
-                            else
-                            {
-                                colArticleNotTv.Add(data);
-                            }
-                        }
-
-                        //순서에 따라 새로 배치
-                        foreach (var strMedia in listMediaName)
-                        {
-                            foreach (var data in colArticleTv)
-                            {
-                                // If the same media name appears twice in the order, its articles
-                                // are added twice, because each entry rescans the whole list.
-                                if (strMedia == data.medianame_table)
-                                {
-                                    colArticleOrdered.Add(data);
-                                }
-                            }
-                        }
-
-                        colArticleNotTv.Sort(new FennevelArticleMediaNameComparer());
-
-                        //컬렉션 비우기
-                        colScrap.Clear();
-
-
-                        //정렬된 값을 다시 로딩
-                        foreach (var data in colArticleOrdered)
-                        {
-                            colScrap.Add(data);
-                        }
-                        // Subtitle entries are dropped only from the unordered remainder; ordered
-                        // entries keep theirs.
-                        foreach (var data in colArticleNotTv)
-                        {
-                            if (!data.bIsSubtitle)
-                            {
-                                colScrap.Add(data);
-                            }
-                        }
-
-                        //리스트 클리어
-                        colArticleTv.Clear();
-                        colArticleTv = null;
-
-                        colArticleNotTv.Clear();
-                        colArticleNotTv = null;
-
-                        colArticleOrdered.Clear();
-                        colArticleOrdered = null;
-                    }
-                    else
-                    {
-                        List<FennevelArticle> colArticleNotTv = new List<FennevelArticle>();//TV가 아닌 것
-                        foreach (var data in colScrap)
-                        {
-                            colArticleNotTv.Add(data);
-                        }
-
-                        colArticleNotTv.Sort(new FennevelArticleMediaNameComparer());
-
-                        colScrap.Clear();
-                        foreach (var data in colArticleNotTv)
-                        {
-                            if (!data.bIsSubtitle)
-                            {
-                                colScrap.Add(data);
-                            }
-                        }
-
-                        //리스트 클리어
-                        colArticleNotTv.Clear();
-                        colArticleNotTv = null;
-                    }
-                }
-                #endregion
+                CollectScrapForTable();
                 // Layout sizes are stored in thousandths of the slide, e.g. a 720-pixel height
                 // gives 0.72 per unit, so a header of 50 units takes 36 pixels.
                 double dWidthUnit = ((double)width) / 1000;
@@ -402,6 +264,153 @@ namespace TelriTix
                 Trace.WriteLine(ex.Message);
             }
             return bRev;
+        }
+
+        /// <summary>
+        /// Fills colScrap with the articles on the scrap pages that the table lists: hidden ones
+        /// and consecutive repeats left out, sorted by medium when EnableMediaSort is set.
+        /// </summary>
+        private void CollectScrapForTable()
+        {
+            colScrap.Clear();
+
+            string sDate, sTitle, sMediaName;
+            sDate = ""; sTitle = ""; sMediaName = "";
+
+            foreach (var item in window.scrapData.colOnScrapPageArticle)
+            {
+                if(!item.IsHideInTable)
+                {
+                    // Only consecutive duplicates are dropped: an article is skipped when its
+                    // date, title and media name all match the previously kept one, so
+                    // identical entries separated by another article are both kept.
+                    if(item.date_table != sDate || item.title_table != sTitle || item.medianame_table != sMediaName)
+                    {
+                        colScrap.Add(item);
+                        sDate = item.date_table; sTitle = item.title_table; sMediaName = item.medianame_table;
+                    }
+                }
+            }
+
+            #region 매체 정렬
+            if (EnableMediaSort)//매체정렬
+            {
+                INI io = new INI("Setting", window.ui.strID);
+                string strOrder = io.GetString("Media", "Order");
+
+                // The user order is applied only when it is enabled and a saved order string
+                // exists; otherwise every article is sorted by media name alone.
+                if (window.setting.bUserMediaOrderEnable && (strOrder != ""))
+                {
+                    List<FennevelArticle> colArticleTv = new List<FennevelArticle>();//TV용
+                    List<FennevelArticle> colArticleNotTv = new List<FennevelArticle>();//TV가 아닌 것
+                    List<FennevelArticle> colArticleOrdered = new List<FennevelArticle>();//순서를 반영한 것
+
+
+                    //TV의 순서 리스트
+                    string[] mediaCodes = strOrder.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
+
+                    List<string> listMediaName = new List<string>();
+                    foreach (var strMedia in mediaCodes)
+                    {
+                        try
+                        {
+                            // A code absent from dicCodeMediaName throws, is traced and
+                            // skipped, so unknown codes simply drop out of the order.
+                            listMediaName.Add(window.MediaData.dicCodeMediaName[strMedia]);
+                        }
+                        catch (Exception ex)
+                        {
+                            Trace.WriteLine(ex.Message);
+                        }
+                    }
+
+
+                    //컬렉션 분리
+                    foreach (var data in colScrap)
+                    {
+                        // Articles whose media appears in the user order are placed first,
+                        // grouped in that order; the rest follow, sorted by media name.
+                        if (listMediaName.IndexOf(data.medianame_table) != -1)//TV
+                        {
+                            colArticleTv.Add(data);
+                        }
+                        else
+                        {
+                            colArticleNotTv.Add(data);
+                        }
+                    }
+
+                    //순서에 따라 새로 배치
+                    foreach (var strMedia in listMediaName)
+                    {
+                        foreach (var data in colArticleTv)
+                        {
+                            // If the same media name appears twice in the order, its articles
+                            // are added twice, because each entry rescans the whole list.
+                            if (strMedia == data.medianame_table)
+                            {
+                                colArticleOrdered.Add(data);
+                            }
+                        }
+                    }
+
+                    colArticleNotTv.Sort(new FennevelArticleMediaNameComparer());
+
+                    //컬렉션 비우기
+                    colScrap.Clear();
+
+
+                    //정렬된 값을 다시 로딩
+                    foreach (var data in colArticleOrdered)
+                    {
+                        colScrap.Add(data);
+                    }
+                    // Subtitle entries are dropped only from the unordered remainder; ordered
+                    // entries keep theirs.
+                    foreach (var data in colArticleNotTv)
+                    {
+                        if (!data.bIsSubtitle)
+                        {
+                            colScrap.Add(data);
+                        }
+                    }
+
+                    //리스트 클리어
+                    colArticleTv.Clear();
+                    colArticleTv = null;
+
+                    colArticleNotTv.Clear();
+                    colArticleNotTv = null;
+
+                    colArticleOrdered.Clear();
+                    colArticleOrdered = null;
+                }
+                else
+                {
+                    List<FennevelArticle> colArticleNotTv = new List<FennevelArticle>();//TV가 아닌 것
+                    foreach (var data in colScrap)
+                    {
+                        colArticleNotTv.Add(data);
+                    }
+
+                    colArticleNotTv.Sort(new FennevelArticleMediaNameComparer());
+
+                    colScrap.Clear();
+                    foreach (var data in colArticleNotTv)
+                    {
+                        if (!data.bIsSubtitle)
+                        {
+                            colScrap.Add(data);
+                        }
+                    }
+
+                    //리스트 클리어
+                    colArticleNotTv.Clear();
+                    colArticleNotTv = null;
+                }
+            }
+            #endregion
         }
     }
 }

@@ -1498,5 +1498,366 @@ namespace TelriTix
 
             return bRet;
         }
+
+        ////////////////////////////////////////////////////////////////////////////////////
+        //
+        // 스크랩 기사로 표 페이지를 만든다
+        //
+        /// <summary>
+        /// Makes the table pages for the articles on the scrap pages (CollectScrapForTable). Each
+        /// page is built on the frame MakeDummyPage draws (background panels, title, date, table
+        /// border and header); its sample rows give way to the subtitles and articles that fit,
+        /// and the rest go on to the next page. Later pages drop the title, date, header and
+        /// background panels that are set for the first page only. bReload reads the table file
+        /// again first. Without articles the sample page is made, except for printing (bPrint),
+        /// which then gets no table page. Returns false when a step fails.
+        /// </summary>
+        public bool MakePages(double width1, double height1, bool bReload, bool bRotate = false, bool bPrint = false)
+        {
+            try
+            {
+                if (bReload)
+                    LoadTableFile(!IsUserMakeTable, false);
+
+                CollectScrapForTable();
+                colTablePage.Clear();
+                if (colScrap.Count == 0)
+                    return bPrint ? true : MakeDummyPage(width1, height1, bRotate);
+
+                // The same units as MakeDummyPage, turned page included.
+                double height = bRotate ? width1 : height1;
+                double width = bRotate ? height1 : width1;
+                double dbGWidth = width / 1000;
+                double dbGHeight = (bRotate ? width : height) / 1000;
+                double InAPoint = (bRotate ? width : height) / 1122;
+                double dbFontRatio = bRotate ? height / width : 1.0;
+
+                List<ContentsTablePage> listPage = new List<ContentsTablePage>();
+                int nNext = 0;
+                int nIndex = 0;
+                string strPrevMedia = "";
+                string strSpanTitle = "";
+                while (nNext < colScrap.Count)
+                {
+                    if (!MakeDummyPage(width1, height1, bRotate))
+                        return false;
+                    ContentsTablePage page = colTablePage[0];
+                    bool bFirst = (listPage.Count == 0);
+                    page.index = listPage.Count + 1;
+                    listPage.Add(page);
+
+                    Grid mainGrid = page.mainGrid;
+                    if (!bFirst)
+                    {
+                        if (MainTitleFirstPageOnly)
+                        {
+                            foreach (UIElement item in mainGrid.Children.Cast<UIElement>().Where(x => Grid.GetRow(x) == 0 && !(x is Border && (x as Border).Child is Grid)).ToList())
+                                mainGrid.Children.Remove(item);
+                            mainGrid.RowDefinitions[0].Height = new GridLength(0);
+                        }
+                        if (DateFirstPageOnly)
+                        {
+                            foreach (UIElement item in mainGrid.Children.OfType<Border>().Where(x => x.Name == "dateBorder").ToList())
+                                mainGrid.Children.Remove(item);
+                            mainGrid.RowDefinitions[1].Height = new GridLength(0);
+                        }
+                        mainGrid.RowDefinitions[2].Height = new GridLength(height - mainGrid.RowDefinitions[0].Height.Value - mainGrid.RowDefinitions[1].Height.Value - mainGrid.RowDefinitions[3].Height.Value);
+
+                        // The panels are named backpanel001... after their place in listBackPanel.
+                        if (page.backCanvas != null)
+                        {
+                            foreach (Border panel in page.backCanvas.Children.OfType<Border>().ToList())
+                            {
+                                int nPanel;
+                                if (panel.Name.StartsWith("backpanel") && int.TryParse(panel.Name.Substring(9), out nPanel)
+                                    && nPanel <= listBackPanel.Count && listBackPanel[nPanel - 1].bIsFirstPageOnly)
+                                    page.backCanvas.Children.Remove(panel);
+                            }
+                        }
+                    }
+
+                    // The sample rows go; the header stays where this page shows one.
+                    Grid contentTableGrid = (Grid)mainGrid.Children.OfType<Border>().First(x => x.Child is Grid).Child;
+                    bool bHeader = HeaderVisible && (bFirst || !HeaderFirstPageOnly);
+                    int nKeep = bHeader ? 1 : 0;
+                    foreach (UIElement item in contentTableGrid.Children.Cast<UIElement>().Where(x => Grid.GetRow(x) >= nKeep).ToList())
+                        contentTableGrid.Children.Remove(item);
+                    while (contentTableGrid.RowDefinitions.Count > nKeep)
+                        contentTableGrid.RowDefinitions.RemoveAt(contentTableGrid.RowDefinitions.Count - 1);
+
+                    double dAvailable = mainGrid.RowDefinitions[2].Height.Value - (TableMargin.Top + TableMargin.Bottom) * dbGHeight
+                        - (TableBorderThickness.Top + TableBorderThickness.Bottom) * InAPoint - (bHeader ? HeaderHeight * dbGHeight : 0);
+                    double dUsed = 0;
+                    int nRows = 0;
+                    while (nNext < colScrap.Count)
+                    {
+                        FennevelArticle da = colScrap[nNext];
+                        bool bSubtitle = (da.ParentArticle.nArticleMode == ArticleMode.SubTitle && da.se_subtitle != null);
+                        int nLevel = bSubtitle ? da.se_subtitle.nSubLevel : 0;
+
+                        // A spanned subtitle takes no row; it fills the subtitle column of the
+                        // article that follows it.
+                        if (bSubtitle && ((nLevel == 1 && EnableSpanSubtitleGroup) || (nLevel == 2 && EnableSpanSubtitle)))
+                        {
+                            strSpanTitle = da.ParentArticle.strTitle;
+                            nNext++;
+                            continue;
+                        }
+
+                        double dRow = bSubtitle ? (nLevel == 1 ? SubtitleGroupHeight : SubtitleHeight) * dbGHeight
+                                                : ContentsHeight * dbGHeight * (ArticleCell2ndVisible ? 2 : 1);
+                        // Every page takes at least one row, so no page is left empty.
+                        if (nRows > 0 && dUsed + dRow > dAvailable)
+                            break;
+                        dUsed += dRow;
+                        nRows++;
+
+                        StackPanel row;
+                        if (bSubtitle)
+                        {
+                            row = MakeTableSubtitleRow(da, nLevel == 1, dbGWidth, dbGHeight, dbFontRatio, InAPoint);
+                        }
+                        else
+                        {
+                            // A repeated medium is left blank when EnableSameMediaHide is set.
+                            bool bHideMedia = (EnableSameMediaHide && strPrevMedia == da.medianame_table);
+                            strPrevMedia = da.medianame_table;
+                            row = MakeTableArticleRow(da, ++nIndex, bHideMedia, strSpanTitle, dbGWidth, dbGHeight, dbFontRatio, InAPoint);
+                            strSpanTitle = "";
+                        }
+
+                        RowDefinition rowDefinition = new RowDefinition();
+                        rowDefinition.Height = new GridLength(-1, GridUnitType.Auto);
+                        contentTableGrid.RowDefinitions.Add(rowDefinition);
+                        Grid.SetRow(row, contentTableGrid.RowDefinitions.Count - 1);
+                        Grid.SetColumn(row, 0);
+                        Grid.SetColumnSpan(row, Math.Max(1, contentTableGrid.ColumnDefinitions.Count));
+                        contentTableGrid.Children.Add(row);
+                        nNext++;
+                    }
+
+                    // As on the sample page, the table's own bottom border replaces the last
+                    // row's line.
+                    StackPanel lastRow = contentTableGrid.Children.OfType<StackPanel>().LastOrDefault();
+                    if (lastRow != null && TableBorderThickness.Bottom.Equals(0) == false)
+                        (lastRow.Children[2] as Border).Height = 0;
+                }
+
+                colTablePage.Clear();
+                foreach (ContentsTablePage page in listPage)
+                    colTablePage.Add(page);
+                return true;
+            }
+            catch (System.Exception ex)
+            {
+                Trace.WriteLine(ex.Message);
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// A subtitle row of a table page: top line, the title in the subtitle (group) format and
+        /// style, bottom line.
+        /// </summary>
+        private StackPanel MakeTableSubtitleRow(FennevelArticle da, bool bGroup, double dbGWidth, double dbGHeight, double dbFontRatio, double InAPoint)
+        {
+            StackPanel panel = new StackPanel();
+            panel.Orientation = Orientation.Vertical;
+            panel.Background = new SolidColorBrush(bGroup ? SubtitleGroupBackGroundColor : SubtitleBackGroundColor);
+
+            System.Drawing.Font font = bGroup ? SubtitleGroupFont : SubtitleFont;
+            Thickness margin = bGroup ? SubtitleGroupMargin : SubtitleMargin;
+            TextBlock text = new TextBlock();
+            text.Text = bGroup ? SubtitleGroupFormat.Replace("%%SubtitleGroup%%", da.ParentArticle.strTitle) : SubtitleFormat.Replace("%%Subtitle%%", da.ParentArticle.strTitle);
+            text.TextWrapping = TextWrapping.Wrap;
+            text.Margin = new Thickness(margin.Left * dbGWidth, margin.Top * dbGHeight, margin.Right * dbGWidth, margin.Bottom * dbGHeight);
+            text.HorizontalAlignment = bGroup ? SubtitleGroupHAlign : SubtitleHAlign;
+            text.VerticalAlignment = bGroup ? SubtitleGroupVAlign : SubtitleVAlign;
+            text.FontFamily = new FontFamily(font.FontFamily.Name);
+            text.FontSize = font.Size * dbGWidth * dbFontRatio;
+            text.FontWeight = font.Bold ? FontWeights.Bold : FontWeights.Normal;
+            text.FontStyle = font.Italic ? FontStyles.Italic : FontStyles.Normal;
+            text.Foreground = new SolidColorBrush(bGroup ? SubtitleGroupFontColor : SubtitleFontColor);
+
+            Grid grid = new Grid();
+            grid.Height = (bGroup ? SubtitleGroupHeight : SubtitleHeight) * dbGHeight;
+            grid.Children.Add(text);
+
+            Border top = new Border();
+            top.Height = (bGroup ? SubtitleGroupTopLineThickness.Top : SubtitleTopLineThickness.Top) * InAPoint;
+            top.Background = new SolidColorBrush(bGroup ? SubtitleGroupTopLineColor : SubtitleTopLineColor);
+            Border bottom = new Border();
+            bottom.Height = (bGroup ? SubtitleGroupBottomLineThickness.Bottom : SubtitleBottomLineThickness.Bottom) * InAPoint;
+            bottom.Background = new SolidColorBrush(bGroup ? SubtitleGroupBottomLineColor : SubtitleBottomLineColor);
+
+            panel.Children.Add(top);
+            panel.Children.Add(grid);
+            panel.Children.Add(bottom);
+            return panel;
+        }
+
+        /// <summary>
+        /// An article row of a table page, shaped as on the sample page (an empty top slot, the
+        /// cells, the bottom line); with ArticleCell2ndVisible the cells of the second line go
+        /// under the first.
+        /// </summary>
+        private StackPanel MakeTableArticleRow(FennevelArticle da, int nIndex, bool bHideMedia, string strSpanTitle, double dbGWidth, double dbGHeight, double dbFontRatio, double InAPoint)
+        {
+            StackPanel panel = new StackPanel();
+            panel.Orientation = Orientation.Vertical;
+            panel.Background = new SolidColorBrush(ContentsBackGroundColor);
+
+            StackPanel lines = new StackPanel();
+            lines.Orientation = Orientation.Vertical;
+            lines.Children.Add(MakeTableCellLine(colArticleCell, ContentsSeparatorThickness, ContentsSeparatorColor, da, nIndex, bHideMedia, strSpanTitle, dbGWidth, dbGHeight, dbFontRatio, InAPoint));
+            if (ArticleCell2ndVisible && colArticleCell2nd.Count > 0)
+            {
+                Border line = new Border();
+                line.Height = ContentsRowLineThickness2nd.Bottom * InAPoint;
+                line.Background = new SolidColorBrush(ContentsRowLineColor2nd);
+                lines.Children.Add(line);
+                lines.Children.Add(MakeTableCellLine(colArticleCell2nd, ContentsSeparatorThickness2nd, ContentsSeparatorColor2nd, da, nIndex, bHideMedia, strSpanTitle, dbGWidth, dbGHeight, dbFontRatio, InAPoint));
+            }
+
+            Border bottom = new Border();
+            bottom.Height = ContentsRowLineThickness.Bottom * InAPoint;
+            bottom.Background = new SolidColorBrush(ContentsRowLineColor);
+
+            panel.Children.Add(new Border());
+            panel.Children.Add(lines);
+            panel.Children.Add(bottom);
+            return panel;
+        }
+
+        /// <summary>
+        /// One line of cells, sized and separated as on the sample page: every column but the last
+        /// header column loses the separator widths, hidden cells get no width.
+        /// </summary>
+        private Grid MakeTableCellLine(IList<ContentsTableArticleCell> cells, Thickness separator, Color separatorColor, FennevelArticle da, int nIndex, bool bHideMedia, string strSpanTitle, double dbGWidth, double dbGHeight, double dbFontRatio, double InAPoint)
+        {
+            Grid grid = new Grid();
+            grid.Height = ContentsHeight * dbGHeight;
+            int nColumn = 1;
+            foreach (ContentsTableArticleCell cell in cells)
+            {
+                bool bLast = (nColumn++ >= colHeader.Count);
+                double cellWidth = cell.CellWidth * dbGWidth;
+                if (!bLast)
+                    cellWidth -= (separator.Left + separator.Right) * InAPoint;
+                if (cellWidth < 0 || cell.CellHide)
+                    cellWidth = 0;
+
+                ColumnDefinition col = new ColumnDefinition();
+                col.Width = new GridLength(cellWidth);
+                grid.ColumnDefinitions.Add(col);
+
+                Border border = new Border();
+                border.BorderBrush = new SolidColorBrush(separatorColor);
+                border.BorderThickness = bLast ? new Thickness(0) : new Thickness(separator.Left * InAPoint, separator.Top * InAPoint, separator.Right * InAPoint, separator.Bottom * InAPoint);
+                border.Child = MakeTableCellContent(cell, da, nIndex, bHideMedia, strSpanTitle, dbGWidth, dbGHeight, dbFontRatio);
+                Grid.SetColumn(border, grid.ColumnDefinitions.Count - 1);
+                grid.Children.Add(border);
+                if (bLast)
+                    break;
+            }
+            return grid;
+        }
+
+        /// <summary>
+        /// The medium's logo where the cell shows %%MEDIA%% and logos are on (and the file is
+        /// there), else the cell text in the cell's style.
+        /// </summary>
+        private UIElement MakeTableCellContent(ContentsTableArticleCell cell, FennevelArticle da, int nIndex, bool bHideMedia, string strSpanTitle, double dbGWidth, double dbGHeight, double dbFontRatio)
+        {
+            if (UseMediaLogo && !bHideMedia && cell.CellTextFormat.IndexOf("%%MEDIA%%") > -1)
+            {
+                string logoPath = window.exlogoinfo.GetMediaLogoFilePath(da.ParentArticle.nArticleMode, da.medianame_table);
+                if (logoPath != "" && File.Exists(logoPath))
+                {
+                    Img logo = new Img();
+                    logo.MaxWidth = MediaLogoWidth * dbGWidth;
+                    logo.Height = MediaLogoHeight * dbGHeight;
+                    logo.Stretch = LogoFillMode;
+                    logo.HorizontalAlignment = cell.CellHAlign;
+                    logo.VerticalAlignment = cell.CellVAlign;
+                    logo.Margin = new Thickness(cell.CellMargin.Left * dbGWidth, 0, 0, 0);
+                    logo.Source = ImageTools.BitmapImageFromUri(new Uri(logoPath));
+                    return logo;
+                }
+            }
+
+            TextBlock text = new TextBlock();
+            text.HorizontalAlignment = cell.CellHAlign;
+            text.VerticalAlignment = cell.CellVAlign;
+            text.Margin = new Thickness(cell.CellMargin.Left * dbGWidth, cell.CellMargin.Top * dbGHeight, cell.CellMargin.Right * dbGWidth, cell.CellMargin.Bottom * dbGHeight);
+            text.FontFamily = new FontFamily(cell.CellFont.FontFamily.Name);
+            text.FontSize = cell.CellFont.Size * dbGWidth * dbFontRatio;
+            text.FontWeight = cell.CellFont.Bold ? FontWeights.Bold : FontWeights.Normal;
+            text.FontStyle = cell.CellFont.Italic ? FontStyles.Italic : FontStyles.Normal;
+            text.Foreground = new SolidColorBrush(cell.CellTextColor);
+            text.TextTrimming = TextTrimming.CharacterEllipsis;
+            text.TextWrapping = (ContentsMaxLine == 1) ? TextWrapping.NoWrap : TextWrapping.Wrap;
+            text.Text = GetTableCellText(cell.CellTextFormat, da, nIndex, bHideMedia, strSpanTitle);
+            return text;
+        }
+
+        /// <summary>
+        /// The cell format with the article's values put in, by the same rules as the Word table
+        /// (MakePages(ref CWordPage)).
+        /// </summary>
+        private string GetTableCellText(string format, FennevelArticle da, int nIndex, bool bHideMedia, string strSpanTitle)
+        {
+            string text = format.Replace("%%INDEX%%", nIndex.ToString());
+            text = text.Replace("%%SubtitleGroup%%", strSpanTitle).Replace("%%Subtitle%%", strSpanTitle);
+            text = text.Replace("%%TITLE_LINK%%", "%%TITLE%%").Replace("%%TITLE%%", da.title_table);
+
+            // The subtitle goes on a second line only when the format asks for it and there is
+            // one; otherwise the text ends at the line-break mark.
+            int nBreak = text.IndexOf("%%LINEBREAK_SUB%%");
+            if (nBreak != -1)
+            {
+                if (text.IndexOf("%%ARTICLE_SUBTITLE%%") != -1 && da.subtitle_table != "")
+                    text = text.Replace("%%LINEBREAK_SUB%%", "\r\n");
+                else
+                    text = text.Remove(nBreak);
+            }
+            text = text.Replace("%%ARTICLE_SUBTITLE%%", da.subtitle_table);
+
+            text = text.Replace("%%MEDIA%%", bHideMedia ? "" : da.medianame_table);
+            text = text.Replace("%%CATEGORY%%", da.category_table);
+            text = text.Replace("%%USERMEDIACATEGORY%%", da.UserMediaCategory);
+            text = text.Replace("%%MEDIATYPE_ALIAS%%", da.MediaType_Alias);
+
+            string strPage = da.pagename_table.Replace("면", "").Trim().ToUpper();
+            text = text.Replace("%%PAGE%%", strPage);
+            text = text.Replace("%%PAGE_L2%%", (strPage.Length == 3) ? strPage.Substring(1, 2) : strPage);
+            text = text.Replace("%%PAGE_M%%", da.pagename_table);
+            text = text.Replace("%%PAPERPAGE%%", da.index);
+            text = text.Replace("%%REPORTER%%", da.reporter_table);
+            text = text.Replace("%%DATE%%", da.date_table);
+
+            string strDate = da.date_table.Replace("-", "").Replace(".", "");
+            DateTime date;
+            if (strDate.Length >= 8 && DateTime.TryParseExact(strDate.Substring(0, 8), "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out date))
+            {
+                text = text.Replace("%%YYYY%%", date.ToString("yyyy"));
+                text = text.Replace("%%YY%%", date.ToString("yy"));
+                text = text.Replace("%%MM%%", date.ToString("MM"));
+                text = text.Replace("%%MMM%%", date.ToString("MMMM", new System.Globalization.CultureInfo("en-US")));
+                text = text.Replace("%%M%%", date.ToString("%M"));
+                text = text.Replace("%%DD%%", date.ToString("dd"));
+                text = text.Replace("%%D%%", date.ToString("%d"));
+            }
+
+            string strMediaType = "";
+            ArticleMode mode = da.ParentArticle.nArticleMode;
+            if (mode == ArticleMode.PaperArticle || mode == ArticleMode.CropPaperArticle)
+                strMediaType = (MediaTypeNameOption != null) ? MediaTypeNameOption.paperArticleName : "지면";
+            else if (mode == ArticleMode.OnlineArticle || mode == ArticleMode.UserMakeArticle)
+                strMediaType = (MediaTypeNameOption != null) ? MediaTypeNameOption.onlineArticleName : "온라인";
+            else if (mode == ArticleMode.AirNewsArticle)
+                strMediaType = (MediaTypeNameOption != null) ? MediaTypeNameOption.airnewsArticleName : "방송";
+            return text.Replace("%%MEDIA_TYPE%%", strMediaType);
+        }
     }
 }
