@@ -362,10 +362,32 @@ namespace TelriTix
 			}
 		}
 
-		void OnlineArticleWBOut_NewWindow(object sender, System.ComponentModel.CancelEventArgs e)
+		/// <summary>
+		/// 원문 보기 브라우저(WebView2)를 wbFormHost 안에 만든다.
+		/// </summary>
+		private void OnlineArticleWBOutInit()
+		{
+			try
+			{
+				OnlineArticleWBOut = new Microsoft.Web.WebView2.Wpf.WebView2();
+				OnlineArticleWBOut.CoreWebView2InitializationCompleted += (s, e) =>
+				{
+					if (e.IsSuccess)
+						OnlineArticleWBOut.CoreWebView2.NewWindowRequested += OnlineArticleWBOut_NewWindow;
+				};
+				OnlineArticleWBOut.NavigationCompleted += OnlineArticleWBOut_DocumentCompleted;
+				wbFormHost.Children.Add(OnlineArticleWBOut);
+			}
+			catch (Exception ex)
+			{
+				Trace.WriteLine(ex.Message);
+			}
+		}
+
+		void OnlineArticleWBOut_NewWindow(object sender, CoreWebView2NewWindowRequestedEventArgs e)
 		{
 			// Blocks pop-ups so links never open outside the embedded browser.
-			e.Cancel = true;
+			e.Handled = true;
 		}
 
 		private void OnlineArticleWBOut_ProgressChanged(object sender, System.Windows.Forms.WebBrowserProgressChangedEventArgs e)
@@ -392,7 +414,7 @@ namespace TelriTix
 			OnlineArticleWBOut.CoreWebView2.Navigate(article.strOnlineArticleURL);
 		}
 
-		private void OnlineArticleWBOut_DocumentCompleted(object sender, System.Windows.Forms.WebBrowserDocumentCompletedEventArgs e)
+		private void OnlineArticleWBOut_DocumentCompleted(object sender, CoreWebView2NavigationCompletedEventArgs e)
 		{
 			if (articlechanged)
 			{

@@ -112,12 +112,12 @@ namespace TelriTix {
             /// 단일 기사
             /// </summary>
             Single,
-            // 화면 모드 (nMode, OpenScrapMasterMode)
-            HomeMode,
-            MainMode,
-            NewspaperMode,
-            NewspaperView,
+            // 화면 모드 (nMode, OpenScrapMasterMode); 신문보기는 네 이름으로도 불린다
             PaperViewMode,
+            HomeMode = PaperViewMode,
+            MainMode = PaperViewMode,
+            NewspaperMode = PaperViewMode,
+            NewspaperView = PaperViewMode,
             SearchMode,
             ScrapEditMode,
             PressReleaseMode,
@@ -242,7 +242,7 @@ namespace TelriTix {
         /// Zoom ratio table for the newspaper view, keyed like colDoubleScrapEditViewRatio but with
         /// its own adjustments (50 and 85).
         /// </summary>
-        private System.Collections.Generic.SortedDictionary<int, double> colDoublePaperViewRatio;
+        private System.Collections.Generic.SortedDictionary<int, double> colDoublePaperViewRatio = new System.Collections.Generic.SortedDictionary<int, double>();
         private int nWidthAdjust_colDoublePaperViewRatioKey = 50;
         private int nHeightAdjust_colDoublePaperViewRatioKey = 85;
         /// <summary>
@@ -349,14 +349,14 @@ namespace TelriTix {
         /// Current codes for paper, broadcast and online media. They are kept separately so
         /// switching between views does not lose the other views' selection.
         /// </summary>
-        private string CurPaperCode;
-        private string CurAirNewsCode;
-        private string CurOnlineCode;
+        private string CurPaperCode = "";
+        private string CurAirNewsCode = "";
+        private string CurOnlineCode = "";
 
         private bool bUp;
         private bool bDown;
 
-        public System.Collections.Generic.List<Marker> listPaperViewMarker;
+        public System.Collections.Generic.List<Marker> listPaperViewMarker = new System.Collections.Generic.List<Marker>();
 
         // ///////////////////////////////////////////////////////////////
         //
