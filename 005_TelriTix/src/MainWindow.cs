@@ -499,9 +499,9 @@ namespace TelriTix {
         /// </summary>
         private System.Collections.Generic.List<string> listScrapedArticle = null;
         /// <summary>
-        /// Paper page keys already viewed; null until first used.
+        /// Paper page keys already viewed.
         /// </summary>
-        private System.Collections.Generic.List<string> listViewedPaperPage = null;
+        private System.Collections.Generic.List<string> listViewedPaperPage = new System.Collections.Generic.List<string>();
 
         //스크랩그룹 리스트의 항목 글씨 줄 바뀜 USE,F
         public bool IsScrapGruopListExpandMode = false;
@@ -583,7 +583,7 @@ namespace TelriTix {
         /// below.
         /// </summary>
         private bool IsInspectionModeOn = false;
-        private System.Collections.Generic.List<string> listInspectionPageSerials = null;
+        private System.Collections.Generic.List<string> listInspectionPageSerials = new System.Collections.Generic.List<string>();
         private System.Windows.Threading.DispatcherTimer GuideMenuCloseTimer;
         private System.Windows.Threading.DispatcherTimer RepeatSearchCloseTimer;
         //사내 NAS(공유폴더) 접근시 네트워크 연결
