@@ -392,7 +392,7 @@ namespace TelriTix
                                     }
                                     else if (ad is ArticleLogoData)
                                     {
-                                        System.Drawing.Image img = (ad as ArticleLogoData).image;
+                                        System.Windows.Controls.Image img = (ad as ArticleLogoData).image;
 
                                         strImagePath = da.ParentArticle.strArticleLogoImageLocalPath;
 
