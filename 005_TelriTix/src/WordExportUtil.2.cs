@@ -178,7 +178,7 @@ namespace TelriTix
 
             try
             {
-                if (EnableSaveCover)
+                if (EnableSaveCover && !bTableOnly)
                 {
 
                     // The cover window is a WPF window, so it is built and rendered on the UI
@@ -260,7 +260,7 @@ namespace TelriTix
             // Table
             try
             {
-                if (EnableSaveTable)
+                if (EnableSaveTable || bTableOnly)
                 {
                     // With no article on any scrap page, the method returns true before the
                     // contents table and the pages are added, and before the document is saved.
@@ -1083,7 +1083,7 @@ namespace TelriTix
                             ctTable.HeaderBackGroundColor.G, ctTable.HeaderBackGroundColor.B,
                             ctTable.HeaderBottomLineColor.R,
                             ctTable.HeaderBottomLineColor.G, ctTable.HeaderBottomLineColor.B, new Thickness(ctTable.HeaderBottomLineThickness.Left * rate_wid_double_height, ctTable.HeaderBottomLineThickness.Top * rate_wid_double_height,
-                            ctTable.HeaderBottomLineThickness.Right * rate_wid_double_height, ctTable.HeaderBottomLineThickness.Bottom * rate_wid_double_height));
+                            ctTable.HeaderBottomLineThickness.Right * rate_wid_double_height, ctTable.HeaderBottomLineThickness.Bottom * rate_wid_double_height), false, "", "");
 
 
 
@@ -2626,7 +2626,7 @@ namespace TelriTix
 
 
             // Page
-            for (int pageindex = SavePageFrom; pageindex < SavePageTo; pageindex++)
+            for (int pageindex = SavePageFrom; pageindex < SavePageTo && !bTableOnly; pageindex++)
             {
 
                 ScrapPage sp = scrapData.colScrapPage[pageindex];
@@ -2903,6 +2903,7 @@ namespace TelriTix
                     Trace.WriteLine(ecd.Message);
                 }
                 
+                _backgroundWorker.ReportProgress(max * (pageindex + 1 - SavePageFrom) / (SavePageTo - SavePageFrom));
             }
             
             // The save result goes to bSaveRet. The method's own return value is ret, set to false

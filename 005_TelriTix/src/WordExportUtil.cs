@@ -1,6 +1,8 @@
 namespace TelriTix {
     using System;
     using System.ComponentModel;
+    using System.Diagnostics;
+    using System.IO;
     using System.Windows;
     using System.Windows.Input;
 
@@ -21,6 +23,8 @@ namespace TelriTix {
         bool sukgan_exist = false;
         bool gapan_exist = false;
         bool FileOpenEnable = false;
+        // SaveWordTable: 표지와 편집 용지 없이 목차만 저장
+        bool bTableOnly = false;
         Scrap scrapData;
 
         BackgroundWorker _backgroundWorker = new BackgroundWorker();
@@ -84,6 +88,50 @@ namespace TelriTix {
             }
         }
 
+
+        /// <summary>
+        /// Writes only the contents table to a Word ("word") or ODT ("odt") file, on the calling
+        /// thread, and returns whether the file was saved.
+        /// </summary>
+        public bool SaveWordTable(string _strFilePath, string _strFileFomat, bool _sukgan_exist, bool _gapan_exist) {
+            strFilePath = _strFilePath;
+            strFileFomat = _strFileFomat;
+            sukgan_exist = _sukgan_exist;
+            gapan_exist = _gapan_exist;
+            bTableOnly = true;
+            bSaveRet = false;
+
+            SaveWordFile();
+            return bSaveRet;
+        }
+
+        void _backgroundWorker_DoWork(object sender, DoWorkEventArgs e) {
+            // SaveWordFile leaves its result in bSaveRet.
+            SaveWordFile();
+        }
+
+        void _backgroundWorker_ProgressChanged(object sender, ProgressChangedEventArgs e) {
+            window.busyMainWindow.BusyContent = (strFileFomat.CompareTo("odt") == 0 ? "ODT" : "Word") + " 파일 저장중... " + e.ProgressPercentage + "%";
+        }
+
+        void _backgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) {
+            window.busyMainWindow.IsBusy = false;
+            Mouse.OverrideCursor = null;
+
+            if (e.Error != null) {
+                Trace.WriteLine(e.Error.Message);
+            }
+
+            if (bSaveRet) {
+                if (FileOpenEnable) {
+                    Process.Start(strFilePath);
+                } else {
+                    CustomMessageBox.Show(Path.GetFileName(strFilePath) + " 파일 저장이 완료되었습니다.", Default.MESSAGEBOX_HEADER);
+                }
+            } else {
+                CustomMessageBox.Show("저장 실패", Default.MESSAGEBOX_HEADER);
+            }
+        }
 
         public BackgroundWorker backgroundWorker {
             get { return _backgroundWorker; }

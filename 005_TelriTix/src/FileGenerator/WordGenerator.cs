@@ -2270,6 +2270,9 @@ namespace TelriTix.FileGenerator
 			}
          public struct cBorder
 			{
+				// AddCell의 nFill로 쓰는 셀 테두리 채우기 번호: 테두리 없음, 아래 구분선
+				public const int None = 1;
+				public const int Bottom = 2;
 				public Microsoft.Office.Interop.Word.WdLineWidth m_borderWidth;
 				public Microsoft.Office.Interop.Word.WdColor m_color;
 			}
