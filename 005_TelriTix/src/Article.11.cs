@@ -95,7 +95,7 @@ namespace TelriTix
                 string strParams = $"article_serial={strSerial}&incContent=true&dummy={(new Util()).MakeGUID()}";
                 string response = "";
 
-                response = window.si.GetHttpData(strURL, strParams, isForce: false);
+                response = window.si.GetHttpData(strURL, strParams);
 
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.LoadXml(response);

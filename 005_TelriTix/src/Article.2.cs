@@ -21,6 +21,59 @@ namespace TelriTix
     public partial class Article : INotifyPropertyChanged
     {
         /// <summary>
+        /// Fills a paper article from one "&lt;Article&gt;" line of the medium data (Page.AddArticle),
+        /// with the element names the search results use for paper articles; the date and the page
+        /// name come from the serial as in GetPaperArticlesDataFromServerNoThread_V2. Returns false
+        /// when the line is not well-formed XML.
+        /// </summary>
+        public bool SetArticleFromXml(string strXml)
+        {
+            try
+            {
+                XmlDocument doc = new XmlDocument();
+                doc.XmlResolver = null;
+                doc.LoadXml(strXml);
+
+                foreach (XmlNode node in doc.SelectSingleNode("/Article").ChildNodes)
+                {
+                    switch (node.Name)
+                    {
+                        case "Serial":
+                            strSerial = node.InnerText;
+                            if (strSerial.Length >= 15)
+                            {
+                                strMediaDate = strSerial.Substring(0, 4) + "-" + strSerial.Substring(4, 2) + "-" + strSerial.Substring(6, 2);
+                                strPageName = strSerial.Substring(12, 3).ToUpper() + "면";
+                            }
+                            break;
+                        case "Category":
+                            strCategory = node.InnerText;
+                            break;
+                        case "Title":
+                            strTitle = new Util().convertXmlEscapeChars(WebUtility.HtmlDecode(node.InnerText).Trim());
+                            break;
+                        case "TitleSub":
+                            strSubTitle = WebUtility.HtmlDecode(node.InnerText).Trim();
+                            break;
+                        case "Reporter":
+                            strReporter = WebUtility.HtmlDecode(node.InnerText).Trim();
+                            break;
+                        case "Coordinate":
+                            strCoordinate = node.InnerText;
+                            break;
+                    }
+                }
+            }
+            catch (XmlException ex)
+            {
+                Trace.WriteLine(ex.Message);
+                return false;
+            }
+
+            return true;
+        }
+
+        /// <summary>
         /// Fills the article from a server XML response. Each child of each child of "/response" is
         /// matched by its element name, and names that are not listed are ignored. The names are
         /// case-sensitive: "downloaded" and "Vod_url" are not written in upper case.

@@ -57,6 +57,16 @@ namespace TelriTix
             }
         }
 
+        /// <summary>
+        /// Sets bTreeSelected without the parent page's recount, as Page.SetSelect does for the
+        /// page, so a page can select or clear all its articles.
+        /// </summary>
+        public void SetTreeSelect(bool bSelect)
+        {
+            bTreeCheckWait = true;
+            bTreeSelected = bSelect;
+        }
+
         public bool bArticleFocus
         {
             get { return _bArticleFocus; }
@@ -779,7 +789,7 @@ namespace TelriTix
         /// directly on the scrap canvas, with nZorder used as given, which may be -1. The two twins
         /// are cross-linked only at the end.
         /// </summary>
-        public FennevelArticle AddFennevelAritcleAndPageEx(ScrapPage page, int nZorder = -1, FennevelArticle fennevelArticle = null)
+        public FennevelArticle AddFennevelAritcleAndPageEx(ScrapPage page = null, int nZorder = -1, FennevelArticle fennevelArticle = null)
         {
             FennevelArticle thumbnailFennevelArticle = null;
 
@@ -850,7 +860,7 @@ namespace TelriTix
         /// children with their own source articles before placing it. It also refreshes the parent
         /// scrap group's list.
         /// </summary>
-        public FennevelArticle AddFennevelAritcleAndPage(ScrapPage page, int nZorder = -1, FennevelArticle fennevelArticle = null)
+        public FennevelArticle AddFennevelAritcleAndPage(ScrapPage page = null, int nZorder = -1, FennevelArticle fennevelArticle = null)
         {
             FennevelArticle thumbnailFennevelArticle = null;
 
@@ -1191,6 +1201,19 @@ namespace TelriTix
         /// This uses the same parsing rules as GetCoordinateCollection but applies no margin.
         /// Values are still truncated to whole numbers before they become Points.
         /// </summary>
+        /// <summary>
+        /// Bounding box of the coordinate polygon in page pixels; an article without coordinates
+        /// gives an empty (0,0,0,0) box.
+        /// </summary>
+        public Rect GetBoundRect()
+        {
+            Rect rect = Rect.Empty;
+            foreach (System.Windows.Point pt in GetCoordinateCollection())
+                rect.Union(pt);
+
+            return rect.IsEmpty ? new Rect() : rect;
+        }
+
         public List<System.Windows.Point> GetCoordinatePointList(double ratio = 1.0)
         {
             List<System.Windows.Point> points = new List<System.Windows.Point>();

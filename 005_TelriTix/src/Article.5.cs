@@ -21,6 +21,14 @@ namespace TelriTix
     public partial class Article : INotifyPropertyChanged
     {
         /// <summary>
+        /// DownloadOnlineSearchArticleDataNoThread on a worker thread.
+        /// </summary>
+        public System.Threading.Tasks.Task<bool> DownloadOnlineSearchArticleData(bool refresh = false, bool linearrange = false)
+        {
+            return System.Threading.Tasks.Task.Run(() => DownloadOnlineSearchArticleDataNoThread(refresh, linearrange));
+        }
+
+        /// <summary>
         /// 온라인 데이터 다운로드 함수
         /// 2020-07-13 수정
         /// 저장 데이터를 이용한 출력

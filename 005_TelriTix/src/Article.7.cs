@@ -298,7 +298,53 @@ namespace TelriTix
         {
             string strTempData = this.strOnlineArticleViewHTML;
         }
-        public void DownloadArticleFileInBackground(bool bEnableKeyCheck)
+
+        /// <summary>
+        /// True when the view HTML was made with other contents style settings (font, size, line
+        /// and paragraph spacing, margin, indent) than the current ones.
+        /// </summary>
+        public bool CheckOnlineArticleStyleChange()
+        {
+            return contentviewfontname != window.setting.strOnlineArticleViewContentsDefaultFontName
+                || contentviewfontsize != window.setting.nOnlineArticleViewContentsDefaultFontSize.ToString()
+                || contentviewlinespace != window.setting.nOnlineArticleViewContentsDefaultLineSpace.ToString()
+                || contentviewparagraphspace != window.setting.nOnlineArticleViewContentsDefaultParagraphLineSpace.ToString()
+                || contentviewmargin != window.setting.nOnlineArticleViewMargin.ToString()
+                || contentvieparagraphindent != (window.setting.bOnlineArticleViewContentsParagraphIndent ? "10" : "0");
+        }
+
+        /// <summary>
+        /// Rewrites the contents style rules of the view HTML with the current settings and keeps
+        /// the new values, so the view shows the article in the new style without downloading it
+        /// again.
+        /// </summary>
+        public void OnlineArticleStyleChange()
+        {
+            string fontname = window.setting.strOnlineArticleViewContentsDefaultFontName;
+            string fontsize = window.setting.nOnlineArticleViewContentsDefaultFontSize.ToString();
+            string linespace = window.setting.nOnlineArticleViewContentsDefaultLineSpace.ToString();
+            string paragraphspace = window.setting.nOnlineArticleViewContentsDefaultParagraphLineSpace.ToString();
+            string margin = window.setting.nOnlineArticleViewMargin.ToString();
+            string paragraphindent = window.setting.bOnlineArticleViewContentsParagraphIndent ? "10" : "0";
+
+            string html = this.strOnlineArticleViewHTML;
+            html = html.Replace(".ft_mg{font-family:\"" + contentviewfontname + "\"", ".ft_mg{font-family:\"" + fontname + "\"");
+            html = html.Replace(".cont{ font-size:" + contentviewfontsize + "pt;", ".cont{ font-size:" + fontsize + "pt;");
+            html = html.Replace("line-height:" + contentviewlinespace + "%;}", "line-height:" + linespace + "%;}");
+            html = html.Replace(".paragraph p{margin:" + contentviewparagraphspace + "px 0;", ".paragraph p{margin:" + paragraphspace + "px 0;");
+            html = html.Replace(".wrappd{padding:" + contentviewmargin + "px;", ".wrappd{padding:" + margin + "px;");
+            html = html.Replace(".indent p{text-indent:" + contentvieparagraphindent + "px;", ".indent p{text-indent:" + paragraphindent + "px;");
+
+            contentviewfontname = fontname;
+            contentviewfontsize = fontsize;
+            contentviewlinespace = linespace;
+            contentviewparagraphspace = paragraphspace;
+            contentviewmargin = margin;
+            contentvieparagraphindent = paragraphindent;
+
+            this.strOnlineArticleViewHTML = html;
+        }
+        public void DownloadArticleFileInBackground(bool bEnableKeyCheck = false)
         {
             if (this._backgroundWorker.IsBusy == false)
             {
@@ -337,6 +383,14 @@ namespace TelriTix
             }
             return this.bDownSate;
 
+        }
+
+        /// <summary>
+        /// DownloadArticleFileNoThread on a worker thread.
+        /// </summary>
+        public System.Threading.Tasks.Task<bool> DownloadArticleFile()
+        {
+            return System.Threading.Tasks.Task.Run(() => DownloadArticleFileNoThread());
         }
 
         public bool DownloadArticleFileNoThread()
@@ -528,6 +582,15 @@ namespace TelriTix
 
             return true;
 
+        }
+
+        /// <summary>
+        /// GetPaperArticlesDataFromServerNoThread_V2 on a worker thread; bRefresh asks for mode 1
+        /// (client refresh) instead of 0.
+        /// </summary>
+        public System.Threading.Tasks.Task<bool> GetPaperArticlesDataFromServer_V2(bool bRefresh = false)
+        {
+            return System.Threading.Tasks.Task.Run(() => GetPaperArticlesDataFromServerNoThread_V2(bRefresh ? 1 : 0));
         }
 
         public bool GetPaperArticlesDataFromServerNoThread_V2(int _mode = 0) //_mode 0 default 1 client refresh 2 match only 

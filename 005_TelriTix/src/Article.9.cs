@@ -44,7 +44,7 @@ namespace TelriTix
                     // On this one computer name, an article with no text data is marked as a
                     // single translucent red box over the whole image, so the missing text is
                     // visible. Images of 100 pixels or less in either direction get no box.
-                    if (this.patChecker.WTComputerName == "VIEWER-PC.example")
+                    if (new Util().GetComputerName() == "VIEWER-PC.example")
                     {
                         if (sizeOrgArticlePixel != null)
                         {

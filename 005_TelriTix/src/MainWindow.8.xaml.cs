@@ -658,7 +658,7 @@ namespace TelriTix
                             string serial = "";
                             // An individual-only article is found by its own serial. Otherwise,
                             // the serial of its matching paper article is used.
-                            if (temp.nArticleMode == Article.ARTICLE_MODE.INDIVIDUAL_ONLY)
+                            if (temp.nArticleMode == ArticleMode.PaperArticle)
                             {
                                 serial = temp.strSerial;
                             }
