@@ -227,7 +227,7 @@ namespace TelriTix
                 {
                     work.bDelete = true;
                     work.bAdd = false;
-                    if (!work.fennevelArticle.ParentArticle.RemoveFennevelAritcleAndPage(work.fennevelArticle, block_trigger: true, bFocusCurPage: true))
+                    if (!work.fennevelArticle.ParentArticle.RemoveFennevelAritcleAndPage(work.fennevelArticle, true, true))
                     {
                         ScrapWorkUtil.bAddScrapWork = true;
                         return;
