@@ -1198,10 +1198,6 @@ namespace TelriTix
         }
 
         /// <summary>
-        /// This uses the same parsing rules as GetCoordinateCollection but applies no margin.
-        /// Values are still truncated to whole numbers before they become Points.
-        /// </summary>
-        /// <summary>
         /// Bounding box of the coordinate polygon in page pixels; an article without coordinates
         /// gives an empty (0,0,0,0) box.
         /// </summary>
@@ -1214,6 +1210,10 @@ namespace TelriTix
             return rect.IsEmpty ? new Rect() : rect;
         }
 
+        /// <summary>
+        /// This uses the same parsing rules as GetCoordinateCollection but applies no margin.
+        /// Values are still truncated to whole numbers before they become Points.
+        /// </summary>
         public List<System.Windows.Point> GetCoordinatePointList(double ratio = 1.0)
         {
             List<System.Windows.Point> points = new List<System.Windows.Point>();
