@@ -11,67 +11,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Interop;
+using MergePDF_WPF;
 
 namespace TelriTix
 {
-    /// <summary>
-    /// Bound by the progress window; each setter raises PropertyChanged so text sent through window
-    /// messages updates the display.
-    /// </summary>
-    public class ProgressViewModel : INotifyPropertyChanged
-    {
-        private int _ProgressMode = 0;
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        /// <summary>
-        /// The handler is read twice, so an unsubscribe on another thread between check and call
-        /// could leave it null.
-        /// </summary>
-        public void OnPropertyChanged(String info)
-        {
-            if (PropertyChanged != null)
-            {
-                PropertyChanged(this, new PropertyChangedEventArgs(info));
-            }
-
-        }
-
-        public int ProgressMode
-        {
-            get { return _ProgressMode; }
-            set
-            {
-                _ProgressMode = value;
-                OnPropertyChanged("ProgressMode");
-            }
-        }
-
-        /// <summary>
-        /// Default text is Korean for "please wait"; the constructor always overwrites it.
-        /// </summary>
-        private String _WaitingMsg1 = "잠시만 기다려주세요...";
-        public String WaitingMsg1
-        {
-            get { return _WaitingMsg1; }
-            set
-            {
-                _WaitingMsg1 = value;
-                OnPropertyChanged("WaitingMsg1");
-            }
-        }
-
-        private String _WaitingMsg2 = "잠시만 기다려주세요...";
-        public String WaitingMsg2
-        {
-            get { return _WaitingMsg2; }
-            set
-            {
-                _WaitingMsg2 = value;
-                OnPropertyChanged("WaitingMsg2");
-            }
-        }
-    }
-
     public partial class ProgressWindow : Window
     {
         MainWindow window;
@@ -92,7 +35,7 @@ namespace TelriTix
         /// _mode picks one of three busy indicators: 0 single-line, 1 two-line, 2 progress with a
         /// button; other values leave the XAML defaults.
         /// </summary>
-        public ProgressWindow(int _mode, String _msg1, String _msg2, MainWindow _window)
+        public ProgressWindow(int _mode, String _msg1, String _msg2 = "", MainWindow _window = null)
         {
             try
             {
@@ -150,6 +93,17 @@ namespace TelriTix
                 default:
                     break;
             }
+        }
+
+        /// <summary>
+        /// Some callers pass the mode as COUNTRY (NONE is mode 0) or as a bool (false is mode 0).
+        /// </summary>
+        public ProgressWindow(COUNTRY _mode, String _msg1, String _msg2) : this((int)_mode, _msg1, _msg2, null)
+        {
+        }
+
+        public ProgressWindow(bool _mode, String _msg1) : this(_mode ? 1 : 0, _msg1, "", null)
+        {
         }
 
         protected override void OnSourceInitialized(EventArgs e)
