@@ -238,10 +238,8 @@ namespace TelriTix
             // missing value splits into one element, so the loop body never runs.
             string[] strCode = Paper.GetString("Paper", "Article").Split('|');
             // Entries alternate between a code and its "left,top,right,bottom"-style four-number
-            // margin, so i steps by 2. The loop bound is Length / 2, though, so only indices below
-            // half the array are read. For example, six parts give a bound of 3, and only i = 0
-            // and i = 2 are visited.
-            for (int i = 0; i < strCode.Length / 2; i += 2)
+            // margin, so i steps by 2 over every pair; a code without its margin is left out.
+            for (int i = 0; i < strCode.Length - 1; i += 2)
             {
                 string code = strCode[i];
                 string[] strPoint = strCode[i + 1].Split(',');

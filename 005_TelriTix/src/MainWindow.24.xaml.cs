@@ -47,14 +47,14 @@ namespace TelriTix {
         }
         private void btnShowGuideMenu_Click(object sender, RoutedEventArgs e) {
             // A click while the menu is visible closes it and cancels any pending auto-close. A
-            // click while it is collapsed opens it and starts a 5-second auto-close.
+            // click while it is hidden or collapsed opens it and starts a 5-second auto-close.
             if (panelGuideMenu.Visibility == Visibility.Visible) {
                 if (GuideMenuCloseTimer != null && GuideMenuCloseTimer.IsEnabled)
                     GuideMenuCloseTimer.Stop();
 
                 panelGuideMenu.Visibility = Visibility.Hidden;
             }
-            else if (panelGuideMenu.Visibility == Visibility.Collapsed) {
+            else {
                 panelGuideMenu.Visibility = Visibility.Visible;
 
                 // The timer is created once and its Tick handler is attached once. Reusing it

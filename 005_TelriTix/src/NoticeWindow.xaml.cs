@@ -80,8 +80,8 @@ namespace TelriTix
                 INI ini = new INI("ExSetting");
 
                 // The day is stored as yyyyMMdd, for example 20240105, which hides the warning for
-                // the rest of that calendar day. It is saved only when the close button is used
-                // with the box checked.
+                // the rest of that calendar day. It is saved only when the window is closed (close or
+                // OK button) with the box checked.
                 ini.SetString("Infomation", "NotShowDate", System.DateTime.Today.ToString("yyyyMMdd"));
             }
             this.Close();
