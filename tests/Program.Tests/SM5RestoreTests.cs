@@ -11,6 +11,7 @@ namespace Program.Tests
     /// 003 SM5Restore: the server information it asks for first (005's ServerInfo, linked in) and
     /// the CRC test that decides which installed files are restored.
     /// </summary>
+    [Collection("Server.ini")]
     public class SM5RestoreTests
     {
         private const string Answer = "{\"header\":{\"status\":\"success\"},\"body\":{\"data\":{"
