@@ -223,7 +223,7 @@ namespace TelriTix {
         /// <summary>
         /// 신문보기에서 보는 형태의 모드 (전체, 확대, 좌우, 상하)
         /// </summary>
-        private int nPaperViewMode;
+        private int nPaperViewMode = 2; // 첫 지면은 지면기준(세로 맞춤)으로 연다: 비율 0으로는 확대/축소와 기사 메뉴 위치가 맞지 않는다
         /// <summary>
         /// 신문보기에서 보는 형태의 비율에 대한 배율을 조정해 주는 변수
         /// double Ratio 
