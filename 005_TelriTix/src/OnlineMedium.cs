@@ -124,6 +124,8 @@ namespace TelriTix
                         Article article = new Article(si, window, ArticleMode.OnlineArticle, date, strMediumName);
                         article.strOnlineArticleMediaCode = code;
                         article.SetMediumFromString("<response>" + xmlArticle.OuterXml + "</response>");
+                        // The view (colOnlineArticleViewContents) and the article HTML come from the text.
+                        article.OnlineArticleMakeHtmlData();
                         colArticle.Add(article);
                     }
                     catch (Exception e)
