@@ -58,8 +58,8 @@ namespace TelriTix
         }
 
         /// <summary>
-        /// Sets bTreeSelected without the parent-page recount, for the page that marks all of
-        /// its articles itself.
+        /// Sets bTreeSelected without the parent page's recount, as Page.SetSelect does for the
+        /// page, so a page can select or clear all its articles.
         /// </summary>
         public void SetTreeSelect(bool bSelect)
         {
@@ -1198,6 +1198,19 @@ namespace TelriTix
         }
 
         /// <summary>
+        /// Bounding box of the coordinate polygon in page pixels; an article without coordinates
+        /// gives an empty (0,0,0,0) box.
+        /// </summary>
+        public Rect GetBoundRect()
+        {
+            Rect rect = Rect.Empty;
+            foreach (System.Windows.Point pt in GetCoordinateCollection())
+                rect.Union(pt);
+
+            return rect.IsEmpty ? new Rect() : rect;
+        }
+
+        /// <summary>
         /// This uses the same parsing rules as GetCoordinateCollection but applies no margin.
         /// Values are still truncated to whole numbers before they become Points.
         /// </summary>
@@ -1221,20 +1234,6 @@ namespace TelriTix
             }
 
             return points;
-        }
-
-        /// <summary>
-        /// The bounding box of the article's outline on its page (unscaled coordinates); an
-        /// article without coordinates gives an empty box at 0,0.
-        /// </summary>
-        public System.Windows.Rect GetBoundRect()
-        {
-            List<System.Windows.Point> points = GetCoordinatePointList();
-            if (points.Count == 0)
-                return new System.Windows.Rect();
-
-            double left = points.Min(pt => pt.X), top = points.Min(pt => pt.Y);
-            return new System.Windows.Rect(left, top, points.Max(pt => pt.X) - left, points.Max(pt => pt.Y) - top);
         }
     }
 }

@@ -298,62 +298,53 @@ namespace TelriTix
         {
             string strTempData = this.strOnlineArticleViewHTML;
         }
-        /// <summary>
-        /// The view style values the settings ask for now, in the order: color, font name, font
-        /// size, line space, paragraph space, margin, paragraph indent.
-        /// </summary>
-        private string[] GetOnlineArticleViewStyle()
-        {
-            System.Drawing.Color col = window.setting.colOnlineArticleViewContentsDefaultFontColor;
-            return new string[] { string.Format("{0:X2}{1:X2}{2:X2}", col.R, col.G, col.B),
-                window.setting.strOnlineArticleViewContentsDefaultFontName,
-                window.setting.nOnlineArticleViewContentsDefaultFontSize.ToString(),
-                window.setting.nOnlineArticleViewContentsDefaultLineSpace.ToString(),
-                window.setting.nOnlineArticleViewContentsDefaultParagraphLineSpace.ToString(),
-                window.setting.nOnlineArticleViewMargin.ToString(),
-                window.setting.bOnlineArticleViewContentsParagraphIndent ? "10" : "0" };
-        }
 
         /// <summary>
-        /// True when the view settings differ from the contentview* values the view HTML was made
-        /// with.
+        /// True when the view HTML was made with other contents style settings (font, size, line
+        /// and paragraph spacing, margin, indent) than the current ones.
         /// </summary>
         public bool CheckOnlineArticleStyleChange()
         {
-            string[] style = GetOnlineArticleViewStyle();
-            return style[0] != contentviewcolorstring || style[1] != contentviewfontname || style[2] != contentviewfontsize
-                || style[3] != contentviewlinespace || style[4] != contentviewparagraphspace || style[5] != contentviewmargin
-                || style[6] != contentvieparagraphindent;
+            return contentviewfontname != window.setting.strOnlineArticleViewContentsDefaultFontName
+                || contentviewfontsize != window.setting.nOnlineArticleViewContentsDefaultFontSize.ToString()
+                || contentviewlinespace != window.setting.nOnlineArticleViewContentsDefaultLineSpace.ToString()
+                || contentviewparagraphspace != window.setting.nOnlineArticleViewContentsDefaultParagraphLineSpace.ToString()
+                || contentviewmargin != window.setting.nOnlineArticleViewMargin.ToString()
+                || contentvieparagraphindent != (window.setting.bOnlineArticleViewContentsParagraphIndent ? "10" : "0");
         }
 
         /// <summary>
-        /// Rewrites the style rules of the view HTML that carry the contentview* values with the
-        /// current settings, and records the new values.
+        /// Rewrites the contents style rules of the view HTML with the current settings and keeps
+        /// the new values, so the view shows the article in the new style without downloading it
+        /// again.
         /// </summary>
         public void OnlineArticleStyleChange()
         {
-            string[] style = GetOnlineArticleViewStyle();
-            string html = strOnlineArticleViewHTML;
+            string fontname = window.setting.strOnlineArticleViewContentsDefaultFontName;
+            string fontsize = window.setting.nOnlineArticleViewContentsDefaultFontSize.ToString();
+            string linespace = window.setting.nOnlineArticleViewContentsDefaultLineSpace.ToString();
+            string paragraphspace = window.setting.nOnlineArticleViewContentsDefaultParagraphLineSpace.ToString();
+            string margin = window.setting.nOnlineArticleViewMargin.ToString();
+            string paragraphindent = window.setting.bOnlineArticleViewContentsParagraphIndent ? "10" : "0";
 
-            html = html.Replace(".ft_mg{font-family:\"" + contentviewfontname + "\"", ".ft_mg{font-family:\"" + style[1] + "\"");
-            html = html.Replace(".cont{ font-size:" + contentviewfontsize + "pt; color:#" + contentviewcolorstring + "; line-height:" + contentviewlinespace + "%;}",
-                ".cont{ font-size:" + style[2] + "pt; color:#" + style[0] + "; line-height:" + style[3] + "%;}");
-            html = html.Replace(".paragraph p{margin:" + contentviewparagraphspace + "px 0;}", ".paragraph p{margin:" + style[4] + "px 0;}");
-            html = html.Replace(".paragraph p{margin:0pt 0pt " + contentviewparagraphspace + "pt 0pt;}", ".paragraph p{margin:0pt 0pt " + style[4] + "pt 0pt;}");
-            html = html.Replace(".wrappd{padding:" + contentviewmargin + "px;}", ".wrappd{padding:" + style[5] + "px;}");
-            html = html.Replace(".indent p{text-indent:" + contentvieparagraphindent + "px;}", ".indent p{text-indent:" + style[6] + "px;}");
+            string html = this.strOnlineArticleViewHTML;
+            html = html.Replace(".ft_mg{font-family:\"" + contentviewfontname + "\"", ".ft_mg{font-family:\"" + fontname + "\"");
+            html = html.Replace(".cont{ font-size:" + contentviewfontsize + "pt;", ".cont{ font-size:" + fontsize + "pt;");
+            html = html.Replace("line-height:" + contentviewlinespace + "%;}", "line-height:" + linespace + "%;}");
+            html = html.Replace(".paragraph p{margin:" + contentviewparagraphspace + "px 0;", ".paragraph p{margin:" + paragraphspace + "px 0;");
+            html = html.Replace(".wrappd{padding:" + contentviewmargin + "px;", ".wrappd{padding:" + margin + "px;");
+            html = html.Replace(".indent p{text-indent:" + contentvieparagraphindent + "px;", ".indent p{text-indent:" + paragraphindent + "px;");
 
-            contentviewcolorstring = style[0];
-            contentviewfontname = style[1];
-            contentviewfontsize = style[2];
-            contentviewlinespace = style[3];
-            contentviewparagraphspace = style[4];
-            contentviewmargin = style[5];
-            contentvieparagraphindent = style[6];
-            strOnlineArticleViewHTML = html;
+            contentviewfontname = fontname;
+            contentviewfontsize = fontsize;
+            contentviewlinespace = linespace;
+            contentviewparagraphspace = paragraphspace;
+            contentviewmargin = margin;
+            contentvieparagraphindent = paragraphindent;
+
+            this.strOnlineArticleViewHTML = html;
         }
-
-        public void DownloadArticleFileInBackground(bool bEnableKeyCheck = true)
+        public void DownloadArticleFileInBackground(bool bEnableKeyCheck = false)
         {
             if (this._backgroundWorker.IsBusy == false)
             {
@@ -392,6 +383,14 @@ namespace TelriTix
             }
             return this.bDownSate;
 
+        }
+
+        /// <summary>
+        /// DownloadArticleFileNoThread on a worker thread.
+        /// </summary>
+        public System.Threading.Tasks.Task<bool> DownloadArticleFile()
+        {
+            return System.Threading.Tasks.Task.Run(() => DownloadArticleFileNoThread());
         }
 
         public bool DownloadArticleFileNoThread()
@@ -583,6 +582,15 @@ namespace TelriTix
 
             return true;
 
+        }
+
+        /// <summary>
+        /// GetPaperArticlesDataFromServerNoThread_V2 on a worker thread; bRefresh asks for mode 1
+        /// (client refresh) instead of 0.
+        /// </summary>
+        public System.Threading.Tasks.Task<bool> GetPaperArticlesDataFromServer_V2(bool bRefresh = false)
+        {
+            return System.Threading.Tasks.Task.Run(() => GetPaperArticlesDataFromServerNoThread_V2(bRefresh ? 1 : 0));
         }
 
         public bool GetPaperArticlesDataFromServerNoThread_V2(int _mode = 0) //_mode 0 default 1 client refresh 2 match only 

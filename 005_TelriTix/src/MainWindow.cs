@@ -112,12 +112,12 @@ namespace TelriTix {
             /// 단일 기사
             /// </summary>
             Single,
-            // 화면 모드 (nMode, OpenScrapMasterMode)
-            HomeMode,
-            MainMode,
-            NewspaperMode,
-            NewspaperView,
+            // 화면 모드 (nMode, OpenScrapMasterMode); 신문보기는 네 이름으로도 불린다
             PaperViewMode,
+            HomeMode = PaperViewMode,
+            MainMode = PaperViewMode,
+            NewspaperMode = PaperViewMode,
+            NewspaperView = PaperViewMode,
             SearchMode,
             ScrapEditMode,
             PressReleaseMode,
@@ -223,7 +223,7 @@ namespace TelriTix {
         /// <summary>
         /// 신문보기에서 보는 형태의 모드 (전체, 확대, 좌우, 상하)
         /// </summary>
-        private int nPaperViewMode;
+        private int nPaperViewMode = 2; // 첫 지면은 지면기준(세로 맞춤)으로 연다: 비율 0으로는 확대/축소와 기사 메뉴 위치가 맞지 않는다
         /// <summary>
         /// 신문보기에서 보는 형태의 비율에 대한 배율을 조정해 주는 변수
         /// double Ratio 
@@ -242,7 +242,7 @@ namespace TelriTix {
         /// Zoom ratio table for the newspaper view, keyed like colDoubleScrapEditViewRatio but with
         /// its own adjustments (50 and 85).
         /// </summary>
-        private System.Collections.Generic.SortedDictionary<int, double> colDoublePaperViewRatio;
+        private System.Collections.Generic.SortedDictionary<int, double> colDoublePaperViewRatio = new System.Collections.Generic.SortedDictionary<int, double>();
         private int nWidthAdjust_colDoublePaperViewRatioKey = 50;
         private int nHeightAdjust_colDoublePaperViewRatioKey = 85;
         /// <summary>
@@ -349,14 +349,14 @@ namespace TelriTix {
         /// Current codes for paper, broadcast and online media. They are kept separately so
         /// switching between views does not lose the other views' selection.
         /// </summary>
-        private string CurPaperCode;
-        private string CurAirNewsCode;
-        private string CurOnlineCode;
+        private string CurPaperCode = "";
+        private string CurAirNewsCode = "";
+        private string CurOnlineCode = "";
 
         private bool bUp;
         private bool bDown;
 
-        public System.Collections.Generic.List<Marker> listPaperViewMarker;
+        public System.Collections.Generic.List<Marker> listPaperViewMarker = new System.Collections.Generic.List<Marker>();
 
         // ///////////////////////////////////////////////////////////////
         //
@@ -499,9 +499,9 @@ namespace TelriTix {
         /// </summary>
         private System.Collections.Generic.List<string> listScrapedArticle = null;
         /// <summary>
-        /// Paper page keys already viewed; null until first used.
+        /// Paper page keys already viewed.
         /// </summary>
-        private System.Collections.Generic.List<string> listViewedPaperPage = null;
+        private System.Collections.Generic.List<string> listViewedPaperPage = new System.Collections.Generic.List<string>();
 
         //스크랩그룹 리스트의 항목 글씨 줄 바뀜 USE,F
         public bool IsScrapGruopListExpandMode = false;
@@ -583,7 +583,7 @@ namespace TelriTix {
         /// below.
         /// </summary>
         private bool IsInspectionModeOn = false;
-        private System.Collections.Generic.List<string> listInspectionPageSerials = null;
+        private System.Collections.Generic.List<string> listInspectionPageSerials = new System.Collections.Generic.List<string>();
         private System.Windows.Threading.DispatcherTimer GuideMenuCloseTimer;
         private System.Windows.Threading.DispatcherTimer RepeatSearchCloseTimer;
         //사내 NAS(공유폴더) 접근시 네트워크 연결
