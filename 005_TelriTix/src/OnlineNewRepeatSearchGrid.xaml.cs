@@ -104,9 +104,13 @@ namespace TelriTix
         {
             if (SearchGroup != null)
             {
-                // The group search only restarts when bStartSearch is set.
+                // The group search only restarts when bStartSearch is set; the host hears of it
+                // through SearchComplete once the pages are in.
                 if (SearchGroup.bStartSearch)
+                {
                     await SearchGroup.SearchThreadStart();
+                    RaiseEvent(new RoutedEventArgs(SearchCompleteEvent));
+                }
             }
             else if (PressReleaseSearch != null)
             {
