@@ -428,8 +428,9 @@ namespace TelriTix
         /// N articles to one page: places the article on the current page where it overlaps no
         /// other article, trying the top-left of the printable area and the right and lower edges
         /// of the articles already there, highest first. At each place it is shrunk to the room
-        /// left (ScrapPageUtil.GetFitRectVerHor), never below half of its size, and its scale is
-        /// held under dMaxRatio. Returns false when no place is left.
+        /// left (ScrapPageUtil.GetFitRectVerHor), never below half of the size it would have on
+        /// the empty page, and its scale is held under dMaxRatio. Returns false when no place is
+        /// left.
         /// </summary>
         public bool AutoNArragneFixedPage(double dMaxRatio = 1.0)
         {
@@ -440,8 +441,12 @@ namespace TelriTix
             Size orgSize = GetArrangeOrgSize();
             if (orgSize.Width <= 0 || orgSize.Height <= 0)
                 return false;
+            // The size it gets on the empty page: under dMaxRatio, shrunk to the printable area.
             double dScale = Math.Min(1.0, dMaxRatio);
-            Size szWant = new Size(orgSize.Width * dScale, orgSize.Height * dScale);
+            Rect? rcWhole = ScrapPageUtil.GetFitRectVerHor(new Size(orgSize.Width * dScale, orgSize.Height * dScale), 0, 0, 0, 0, 0, 0);
+            if (rcWhole == null)
+                return false;
+            Size szWant = rcWhole.Value.Size;
 
             List<Rect> listOther = new List<Rect>();
             List<Point> listPlace = new List<Point> { new Point(0, 0) };
