@@ -446,5 +446,206 @@ namespace TelriTix
                 this.Close();
             }
         }
+
+        private void buttonAddToScrapList_Click(object sender, RoutedEventArgs e)
+        {
+            AddToScrapListOnly = true;
+            MakeArticle();
+        }
+
+        private void buttonAddToScrapPage_Click(object sender, RoutedEventArgs e)
+        {
+            AddToScrapListOnly = false;
+            MakeArticle();
+        }
+
+        /// <summary>
+        /// Makes the article from the editor. Its HTML (the media and date header over the
+        /// document, as the preview shows it) goes into the article's .eaz as data.html, where this
+        /// window and the image maker read it back, and is rendered to the article image. A new
+        /// article goes to the scrap list, and the window is emptied for the next one, or onto a
+        /// page; an article opened from a page is updated and its placements are replaced.
+        /// </summary>
+        private void MakeArticle()
+        {
+            if (IsMakeArticleProcessing || richEdit == null)
+                return;
+
+            string[] titles = tbTitle.Text.Trim().Replace("\r", "").Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+            if (titles.Length == 0)
+            {
+                CustomMessageBox.Show("제목을 입력해주세요.", Default.MESSAGEBOX_HEADER);
+                return;
+            }
+
+            IsMakeArticleProcessing = true;
+            PreviewRefreshTimer.Stop();
+            Mouse.OverrideCursor = WpfCursors.Wait;
+            try
+            {
+                string strMedia = tbMediaName.Text.Trim();
+                if (bisPremium)
+                    strMedia = cbeMediaName.EditValue == null ? "" : cbeMediaName.EditValue.ToString();
+                DateTime dt = dpPubDate.SelectedDate.HasValue ? dpPubDate.SelectedDate.Value : DateTime.Now;
+                string strTime = cbPubHour.EditValue + ":" + cbPubMinute.EditValue;
+
+                Article article = fennevelArticle != null && nEditMode == 1 ? fennevelArticle.ParentArticle : new Article(window.si, window, ArticleMode.UserMakeArticle, dt.ToString("yyyyMMdd"), strMedia);
+                article.strTitle = titles[0].Trim();
+                article.strMediaData = strMedia;
+                article.strMediaDate = dt.ToString("yyyy-MM-dd");
+                article.strOnlineArticleDateTime = article.strMediaDate + " " + strTime;
+                article.bPrintTime = cbTimePrint.IsChecked == true;
+                article.listExMediaOnlineArticle = new List<string>(ListExMedia);
+                article.strSearchResultKeywords = tbKeywords.Text.Trim();
+                article.strUserMakeArticleLinkURL = tbLink.Text.Trim();
+                article.strContents = richEdit.Document.Text;
+                article.nExtentedArticleTitleDefaultFontSize = nExtentedArticleTitleDefaultFontSize;
+                article.strExtentedArticleTitleDefaultFontName = strExtentedArticleTitleDefaultFontName;
+                article.colExtentedArticleTitleDefaultFontColor = colExtentedArticleTitleDefaultFontColor;
+                article.nExtentedArticleContentsDefaultFontSize = nExtentedArticleContentsDefaultFontSize;
+                article.strExtentedArticleContentsDefaultFontName = strExtentedArticleContentsDefaultFontName;
+                article.colExtentedArticleContentsDefaultFontColor = colExtentedArticleContentsDefaultFontColor;
+                article.nExtentedArticleContentsDefaultParagraphLineSpace = nExtentedArticleContentsDefaultLineSpace;
+                if (article.nArticleMode == ArticleMode.OnlineArticle)
+                    article.UserEditedOnlineArticle = true;
+
+                string strImagePath = SaveArticleFiles(article, MakeArticleHtml(strMedia, article.strMediaDate, strTime));
+                if (strImagePath == "")
+                {
+                    CustomMessageBox.Show("기사 이미지를 만들지 못하였습니다.", Default.MESSAGEBOX_HEADER);
+                    return;
+                }
+
+                bool autosplit = cbArticleAutoCut.IsChecked == true;
+                if (nEditMode == 1)
+                    ScrapPageUtil.EditExtendedArticleImageOnScrapPage(strImagePath, fennevelArticle, autosplit);
+                else if (AddToScrapListOnly)
+                {
+                    article.strArticleImageLocalPath = strImagePath;
+                    article.bIsScrapped = true;
+                }
+                else
+                    ScrapPageUtil.AddExtendedArticleImageOnScrapPage(strImagePath, article, autosplit, AefGUID);
+
+                bSaveOK = true;
+                if (AddToScrapListOnly)
+                    ResetData();
+                else
+                {
+                    Mouse.OverrideCursor = null;
+                    CloseWindowOK();
+                }
+            }
+            catch (Exception ex)
+            {
+                Trace.WriteLine(ex.Message);
+            }
+            finally
+            {
+                Mouse.OverrideCursor = null;
+                IsMakeArticleProcessing = false;
+            }
+        }
+
+        private void CloseWindowOK()
+        {
+            if (RichEditParagraphChangeTimer != null)
+                RichEditParagraphChangeTimer.Stop();
+            if (TitleTBChangeTimer != null)
+                TitleTBChangeTimer.Stop();
+            this.DialogResult = true;
+            this.Close();
+        }
+
+        /// <summary>
+        /// Writes the article's HTML as data.html into &lt;serial&gt;.eaz in the scrap folder and renders it to
+        /// the next free &lt;serial&gt;_N.jpg there; returns the image path, or "" when no image came out.
+        /// </summary>
+        private string SaveArticleFiles(Article article, string html)
+        {
+            string temppath = window.li.strTempPath + Path.DirectorySeparatorChar + article.strSerial;
+            Directory.CreateDirectory(temppath);
+            // The window opens data.rtf before the .eaz; an older one would hide this edit.
+            File.Delete(temppath + Path.DirectorySeparatorChar + "data.rtf");
+            string htmlfile = temppath + Path.DirectorySeparatorChar + "data.html";
+            File.WriteAllText(htmlfile, html);
+
+            string eazpath = window.li.strScrapArticlePath + Path.DirectorySeparatorChar + article.strSerial + ".eaz";
+            using (Ionic.Zip.ZipFile zip = new Ionic.Zip.ZipFile())
+            {
+                zip.Password = "ARCHIVE_PASSWORD_PLACEHOLDER";
+                zip.AddFile(htmlfile, "");
+                zip.Save(eazpath);
+            }
+            article.strUserArticleEAZFilePath = eazpath;
+
+            int fileidx = 0;
+            string outpath;
+            do
+            {
+                outpath = window.li.strScrapArticlePath + Path.DirectorySeparatorChar + article.strSerial + "_" + fileidx + ".jpg";
+                fileidx++;
+            } while (File.Exists(outpath));
+            if (ImageTools.HtmlFileToImageFile(htmlfile, outpath, "jpg", 1.0f, 0))
+                return outpath;
+
+            // As the page editor does, the image maker window renders the .eaz when the direct
+            // conversion fails; it records the image on the article, which keeps its old one here.
+            string strOldImagePath = article.strArticleImageLocalPath;
+            ExtendedArticleImageMakeWindow w = fennevelArticle != null && nEditMode == 1 ? new ExtendedArticleImageMakeWindow(window, fennevelArticle) : new ExtendedArticleImageMakeWindow(window, article, ".jpg");
+            w.WindowStartupLocation = WindowStartupLocation.Manual;
+            w.Left = 0;
+            w.Top = 5000;
+            w.ShowDialog();
+            outpath = article.strArticleImageLocalPath == strOldImagePath ? "" : article.strArticleImageLocalPath;
+            article.strArticleImageLocalPath = strOldImagePath;
+            return outpath;
+        }
+
+        /// <summary>
+        /// The document's HTML with the header the preview shows: the media names or logos, the
+        /// date (and time when it is printed) and a thin spacer, the three paragraphs this window
+        /// drops again when it opens the article.
+        /// </summary>
+        private string MakeArticleHtml(string strMedia, string strDate, string strTime)
+        {
+            List<string> listMedia = new List<string>();
+            if (strMedia != "")
+                listMedia.Add(strMedia);
+            listMedia.AddRange(ListExMedia);
+
+            string bodystring = "";
+            foreach (string strName in listMedia)
+            {
+                string strLogoPath = window.exlogoinfo.GetMediaLogoFilePath(ArticleMode.UserMakeArticle, strName);
+                if (bodystring != "")
+                    bodystring += " ";
+                if (strLogoPath != "")
+                    bodystring += @"<img id=""logoimage"" src=""" + strLogoPath + @""" width=""74"" height=""26"" alt="""" style=""border-width:0px;"" />";
+                else
+                    bodystring += strName;
+            }
+
+            System.Drawing.Color cc = window.setting.colExtentedArticleDateDefaultFontColor;
+            string strDateTime = cbTimePrint.IsChecked == true ? strDate + " " + strTime : strDate;
+
+            DevExpress.XtraRichEdit.Export.HtmlDocumentExporterOptions options = new DevExpress.XtraRichEdit.Export.HtmlDocumentExporterOptions();
+            options.EmbedImages = true;
+            string html = richEdit.Document.GetHtmlText(((SubDocument)richEdit.Document).Range, (IUriProvider)null, options);
+            html = html.Replace(@"<style type=""text/css"">", @"<style type=""text/css"">
+body{width:590px}
+.cs95E872D0{text-align:left;text-indent:0pt;margin:0pt 0pt 0pt 0pt}
+.cs9974A64D{color:#000000;background-color:transparent;font-family:맑은 고딕;font-size:15pt;font-weight:bold;font-style:normal;}
+.cs1157FFE2{text-align:right;text-indent:0pt;margin:0pt 0pt 0pt 0pt}
+.cs42333351{color:#" + string.Format("{0:X2}{1:X2}{2:X2}", cc.R, cc.G, cc.B) + ";background-color:transparent;font-family:" + window.setting.strExtentedArticleDateDefaultFontName + ";font-size:" + window.setting.nExtentedArticleDateDefaultFontSize + @"pt;font-weight:normal;font-style:normal;}
+.cs4F3668CB{color:#000000;background-color:transparent;font-family:맑은 고딕;font-size:2pt;font-weight:normal;font-style:normal;}");
+            return html.Replace(@"<body>", @"<body>
+<h1 class=""cs95E872D0"">
+<span class=""cs9974A64D"">" + bodystring + @"</span></h1>
+<h1 class=""cs1157FFE2"">
+<span class=""cs42333351"">" + strDateTime + @"</span></h1>
+<h1 class=""cs1157FFE2"">
+<span class=""cs4F3668CB"">&nbsp;</span></h1>");
+        }
     }
 }

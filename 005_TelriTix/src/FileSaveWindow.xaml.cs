@@ -1277,7 +1277,7 @@ namespace TelriTix
             // The archive is password protected, so readers must use the same password.
             using (ZipFile zip = new ZipFile())
             {
-                zip.Password = "<zip-password>";
+                zip.Password = "ZIP_PASSWORD_PLACEHOLDER";
                 zip.AddDirectory(targetZipFilePath2);
                 zip.Save(strFilePath);
             }

@@ -252,9 +252,9 @@ namespace TelriTix {
         public bool TabSelectionMode;
 
         /// <summary>
-        /// Null until pages are selected; check for null before use.
+        /// The pages selected in the single editor; empty means the open tab.
         /// </summary>
-        public System.Collections.ObjectModel.ObservableCollection<ScrapPage> colSelectedPages = null;
+        public System.Collections.ObjectModel.ObservableCollection<ScrapPage> colSelectedPages = new System.Collections.ObjectModel.ObservableCollection<ScrapPage>();
 
         private bool bReadyDrag_TopMainGrid;
 

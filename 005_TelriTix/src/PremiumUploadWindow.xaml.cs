@@ -2965,7 +2965,7 @@ namespace TelriTix
                                                         // entries are ignored.
                                                         if (entry.FileName.Equals("data.html"))
                                                         {
-                                                            entry.ExtractWithPassword(TempFullDirPath, Ionic.Zip.ExtractExistingFileAction.OverwriteSilently, "<zip-password>");
+                                                            entry.ExtractWithPassword(TempFullDirPath, Ionic.Zip.ExtractExistingFileAction.OverwriteSilently, "ARCHIVE_PASSWORD_PLACEHOLDER");
                                                             break;
                                                         }
                                                     }
@@ -3432,7 +3432,7 @@ namespace TelriTix
                                                 {
                                                     if (entry.FileName.Equals("data.html"))
                                                     {
-                                                        entry.ExtractWithPassword(TempFullDirPath, Ionic.Zip.ExtractExistingFileAction.OverwriteSilently, "<zip-password>");
+                                                        entry.ExtractWithPassword(TempFullDirPath, Ionic.Zip.ExtractExistingFileAction.OverwriteSilently, "ARCHIVE_PASSWORD_PLACEHOLDER");
                                                         break;
                                                     }
                                                 }
