@@ -46,10 +46,21 @@ namespace TelriTix
         Point mouseStartPt = new Point(-1, -1);
         Point mouseEndPt = new Point(-1, -1);
 
+        /// <summary>
+        /// The press-release viewer: it stays in column 1 of its own grid, which articleExit
+        /// collapses instead of moving the viewer.
+        /// </summary>
+        public ArticleViewGrid(MainWindow _window, Grid _gridPressReleaseParent)
+            : this(_window, null, null, null)
+        {
+            IsPressReleaseMode = true;
+            gridPressReleaseParent = _gridPressReleaseParent;
+        }
+
         public ArticleViewGrid(MainWindow _window                         
                           , Grid _newspaperView
-                          , Grid _searchView = null
-                          , Grid _scrapeditView = null)
+                          , Grid _searchView
+                          , Grid _scrapeditView)
         {
 
             try
@@ -189,6 +200,9 @@ namespace TelriTix
             DockingScrapEditColumnRatio.SetBinding(BindDouble.valueProperty, mbinding);
 
 
+            // The press-release viewer has no docking views: the splitters stay bound to the main viewer.
+            if (_newspaperView != null)
+            {
             // Each splitter's enabled state is computed from five inputs: this panel, its docking
             // mode for that view, the side the splitter serves (Top or Left), the view grid, and
             // ParentChanged. Because ParentChanged is an input, raising it makes every splitter
@@ -247,6 +261,7 @@ namespace TelriTix
             mbinding.Bindings.Add(new Binding() { Source = this, Path = new PropertyPath("ParentChanged") });
             mbinding.Converter = new EnableGridSliterbyArticleViewGridValues();
             window.ScrapEditViewLeftSplitter.SetBinding(GridSplitter.IsEnabledProperty, mbinding);
+            }
 
             // The clip rectangle's width is derived from the scroll viewport, the image's
             // visibility and actual width, and the main grid width. Height below uses the matching

@@ -427,11 +427,11 @@ namespace TelriTix {
         /// <summary>
         /// 복사된 다수의 다하미기사 담은 컬렉션
         /// </summary>
-        private System.Collections.Generic.List<FennevelArticle> listCopiedFennevelArticle = null;
+        private System.Collections.Generic.List<FennevelArticle> listCopiedFennevelArticle = new System.Collections.Generic.List<FennevelArticle>();
         /// <summary>
         /// 잘라낸 다수의 다하미기사 담은 컬렉션
         /// </summary>
-        private System.Collections.Generic.List<FennevelArticle> listCroppedFennevelArticle = null;
+        private System.Collections.Generic.List<FennevelArticle> listCroppedFennevelArticle = new System.Collections.Generic.List<FennevelArticle>();
 
         //서버통신 단계 구분
         public bool NewScrapProcessing = false;
@@ -497,7 +497,7 @@ namespace TelriTix {
         /// <summary>
         /// 스크랩 요청했던 기사를 여부를 체크하기 위해 기사의 고유값을 담는 컬렉션
         /// </summary>
-        private System.Collections.Generic.List<string> listScrapedArticle = null;
+        private System.Collections.Generic.List<string> listScrapedArticle = new System.Collections.Generic.List<string>();
         /// <summary>
         /// Paper page keys already viewed.
         /// </summary>
