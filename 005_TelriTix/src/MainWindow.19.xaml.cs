@@ -580,6 +580,8 @@ namespace TelriTix
                 // 웹뷰에서 다운로드를 처리하도록 핸들러 등록
                 DNAiWB.CoreWebView2.DownloadStarting += WB_DownloadStarting;
                 DNAiWB.CoreWebView2.NewWindowRequested += DNAiWB_NewWindowRequested;
+                // 모드 전환 때 30분 넘게 지난 화면만 다시 읽는다 (OpenScrapMasterMode)
+                DNAiWB.NavigationCompleted += (s1, e2) => dtLastDNAiPageLoaded = DateTime.Now;
 
                 DNAiWB.CoreWebView2.Settings.AreDefaultContextMenusEnabled = false;
 

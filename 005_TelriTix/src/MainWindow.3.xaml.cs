@@ -330,6 +330,8 @@ namespace TelriTix
             }
 
                 exlogoinfo = new ExLogoInfo(this);
+            // 프리미엄 ID가 없어도 프리미엄 매체 정보는 이 창의 서버 정보로 묻는다 (InitSetting은 ID가 있을 때만 다시 만든다)
+            pi = new PremiumUserInfo(this);
 
 
 

@@ -302,9 +302,9 @@ namespace TelriTix {
 
         public string endMinStr = "59";
 
-        public AutoSearchGroup ASGroup = null;
+        public AutoSearchGroup ASGroup = new AutoSearchGroup();
 
-        public AutoSearchGroup ASGroup_Reporter = null;
+        public AutoSearchGroup ASGroup_Reporter = new AutoSearchGroup();
 
         /// <summary>
         /// Long-running work is done on this worker. Set _backgroundWorker_kill to ask the loop to
