@@ -3944,6 +3944,9 @@ namespace TelriTix
             bTemp = appSetting.GetBoolean("PremiumOption", "HighlightPremiumUploadDisable");
             _bHighlightPremiumUploadDisable = bTemp;
 
+            bTemp = appSetting.GetBoolean("ExcelOption", "bEnableShortLinkOnExcel");
+            _bEnableShortLinkOnExcel = bTemp;
+
 
             strTemp = appSetting.GetString("ScrapArticle", "TextboxArticleDefaultFontName");
             if (strTemp == "")
