@@ -2623,6 +2623,9 @@ namespace TelriTix
                 if (!bPDFUseOrgImageFile)
                 {
                     filepath = filepath.Replace(".pdf", ".temp.pdf");
+                    // A retry after running out of memory merges into this name, and only a
+                    // ".temp.pdf" output is recompressed by the merge.
+                    window.pdfState.PDFFilePath = filepath;
                 }
 
                 int nImageResolution = 200;

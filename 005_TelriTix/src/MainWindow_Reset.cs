@@ -387,13 +387,16 @@ namespace TelriTix
 					bool isBroke = false;
 
 					int nArticleCount = 1;
+					// The page that ran out of memory was taken out of the saved part, so the
+					// retry starts again at that page, and counts pages from there.
+					pdfState.PDFPageCount = _info.PDFpagecount;
 					try
 					{
 						foreach (var page in this.scrapData.colScrapPage)
 						{
 							if (isBroke) break;
 
-							if (_info.PDFpagecount < nPdfPagecount)
+							if (_info.PDFpagecount <= nPdfPagecount)
 								pdfGenerator.AddPage(page);
 							else
 							{

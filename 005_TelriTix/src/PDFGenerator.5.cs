@@ -313,7 +313,7 @@ namespace TelriTix
                         // message; nothing here frees it, so ownership passes to whoever handles
                         // message 1092.
                         IntPtr ptrInfo = Marshal.AllocHGlobal(Marshal.SizeOf(pdfinfo));
-                        Marshal.StructureToPtr(pdfinfo, ptrInfo, true);
+                        Marshal.StructureToPtr(pdfinfo, ptrInfo, false);
 
                         Util.PostMessage(window.MainWinHandle, 1092u, ptrInfo, IntPtr.Zero);
                     }

@@ -49,7 +49,9 @@ namespace TelriTix
         /// nAttempt 0 writes the whole document to filepath. A retry after running out of memory
         /// (nAttempt 1, 2, ...) writes the pages made so far as one part, "name_01.pdf",
         /// "name_02.pdf", ..., into the temp folder; the main window merges the parts, listed in
-        /// name order, into filepath (WM_USER_PDF_RETRY_SAVE).
+        /// name order, into filepath (WM_USER_PDF_RETRY_SAVE). With JPG compression on, filepath
+        /// is the ".temp.pdf" name, so the parts are "name.temp_01.pdf", ... and the merge
+        /// recompresses into "name.pdf".
         /// </summary>
         public void SavePDF(string filepath, int nAttempt)
         {
@@ -59,8 +61,8 @@ namespace TelriTix
                 return;
             }
 
-            // 압축용 ".temp.pdf" 이름이 와도 합치기에서 찾는 이름(원래 파일 이름)으로 저장
-            string name = Path.GetFileName(filepath).Replace(".temp.pdf", ".pdf").Replace(".pdf", "");
+            // 합치기에서 찾는 이름: PDFInfo의 파일 이름에서 ".pdf"를 뺀 것
+            string name = Path.GetFileName(filepath).Replace(".pdf", "");
 
             // 첫 조각을 저장할 때 전에 남은 같은 이름의 조각은 지움
             if (nAttempt == 1)
