@@ -560,7 +560,9 @@ namespace TelriTix
                                                 _filename = strPath3 + System.IO.Path.DirectorySeparatorChar + int.Parse(scrapPage.index).ToString("D4") + "_" + filenameTemp + ext;
                                             }
 
-                                            scrapPage.SaveAsImageFile(_filename, ext, bEnableHighlight, bEnableArticleOutline,
+                                            // SaveAsImageFile adds the extension itself, so the
+                                            // name goes in without it.
+                                            scrapPage.SaveAsImageFile(_filename.Replace(ext, ""), ext, bEnableHighlight, bEnableArticleOutline,
                                                     bEnablePageNumber, nSaveResolution, nCompressRatio);
                                         }
                                         else
