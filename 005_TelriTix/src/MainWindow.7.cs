@@ -361,9 +361,10 @@ namespace TelriTix
                                 }
                                 else
                                 {
-                                    // For HWP, strOutput is treated as the saved file's path and
-                                    // handed to the shell, so the registered HWP viewer opens it.
-                                    Process.Start(strMsgText);
+                                    // For HWP, strOutput is the saved file's name (with "_new" when
+                                    // the old file was in use); in the chosen folder it is handed to
+                                    // the shell, so the registered HWP viewer opens it.
+                                    Process.Start(Path.Combine(_dirPath, strMsgText));
                                 }
                             }
                         }
