@@ -1,6 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
 using TelriTix;
 using Xunit;
 
@@ -8,7 +12,8 @@ namespace Program.Tests
 {
     /// <summary>
     /// 005's search jobs where their logic runs without WPF: the auto-search groups read back
-    /// from SearchInfo, the names of the SearchInfo backups, and the press-release sort options.
+    /// from SearchInfo, the names of the SearchInfo backups, the press-release sort options, and
+    /// the search request's round trip.
     /// </summary>
     public class TelriTixSearchTests
     {
@@ -60,6 +65,35 @@ namespace Program.Tests
             Assert.Equal(new[] { "보도자료 제목", "보도자료 구분", "작성 부서", "발행일", "엠바고" },
                 PressReleaseSearchResultSort.lt_SearchResultName.Select(x => x.Value));
             Assert.Equal(new[] { "a", "d" }, PressReleaseSearchResultSort.lt_SearchResultSort.Select(x => x.Key.ToString()));
+        }
+
+        [Fact]
+        public async Task SearchQueryAndAnswerKeepTheirHangulAndNoServerAnswersEmpty()
+        {
+            // As SearchGroupPage.SearchExAsync posts the query XML to SEARCH_API_SERVER/nsearch/listUTF8.
+            string query = "<smQuery><keyword>삼성-전자 반도체</keyword></smQuery>";
+            string received = null;
+            using (LoopbackServer server = new LoopbackServer((request, text) =>
+            {
+                received = WebUtility.UrlDecode(text.Split('&')[0].Substring("smQuery=".Length));
+                return Encoding.UTF8.GetBytes("{\"title\":\"반도체 수출\"}");
+            }))
+            {
+                ServerInfo si = new ServerInfo();
+                Assert.True(si.SetServerInfoFromJSONString("{\"header\":{\"status\":\"success\"},\"body\":{\"data\":{\"SEARCH_API_SERVER\":\"" + server.Address + "\"}}}"));
+                string url = "http://" + si.GetServerAddress("SEARCH_API_SERVER") + "/nsearch/listUTF8";
+                string param = "smQuery=" + WebUtility.UrlEncode(query) + "&dummy=" + new Util().MakeGUID();
+
+                Assert.Equal("{\"title\":\"반도체 수출\"}", await si.GetHttpDataAsync(url, param, 1, false, 0));
+                Assert.Equal(query, received);
+            }
+
+            // With the server gone the answer is "", which the result parse takes as no articles.
+            TcpListener tcp = new TcpListener(IPAddress.Loopback, 0);
+            tcp.Start();
+            int port = ((IPEndPoint)tcp.LocalEndpoint).Port;
+            tcp.Stop();
+            Assert.Equal("", await new ServerInfo().GetHttpDataAsync("http://127.0.0.1:" + port + "/nsearch/listUTF8", "smQuery=x", 1, false, 2000));
         }
     }
 }
