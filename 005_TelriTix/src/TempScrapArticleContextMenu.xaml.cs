@@ -172,7 +172,7 @@ namespace TelriTix
 
 		// Using a DependencyProperty as the backing store for IsTempBoxMode.  This enables animation, styling, binding, etc...
 		public static readonly DependencyProperty IsTempBoxModeProperty =
-				DependencyProperty.Register("IsTempBoxMode", typeof(bool), typeof(TempScrapArticleContextMenu), new PropertyMetadata(null));
+				DependencyProperty.Register("IsTempBoxMode", typeof(bool), typeof(TempScrapArticleContextMenu), new PropertyMetadata(false));
 
 		private void ModifyArticleInfo_Click(object sender, RoutedEventArgs e)
 		{
