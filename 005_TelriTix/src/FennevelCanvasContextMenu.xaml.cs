@@ -52,9 +52,9 @@ namespace TelriTix
 
         private void ScrapEditPageAddButton_Click(object sender, RoutedEventArgs e)
         {
-            // IsSingleEditMode is a nullable bool with a null default, so .Value throws unless the
-            // owner sets the property before a menu item is clicked. The same holds for every
-            // handler that reads it.
+            // IsSingleEditMode is a nullable bool with a null default; the owners set it (the
+            // single editor's page view True, the multi editor's page list False), as every
+            // handler that reads .Value needs.
             if (IsSingleEditMode.Value)
                 Log4NetUtil.ActionLogWriteToFile("E-026-C-0010");
             else
