@@ -66,5 +66,47 @@ namespace Program.Tests
 
             Assert.Equal("&lt;a href=&quot;x&quot;&gt;A&amp;B&apos;s", xml.XMLCharacterEscape("<a href=\"x\">A&B's"));
         }
+
+        [Fact]
+        public void HighlightMarkersJoinedForTheFileReadBackOneByOne()
+        {
+            Marker fill = new Marker();
+            fill.strWord = "경제";
+            fill.rtPosition = new System.Windows.Rect(10.5, 20, 300, 40.25);
+            fill.markerRect = new System.Drawing.Rectangle(1, 2, 3, 4);
+            fill.colorMarkerFillColor = System.Drawing.Color.FromArgb(100, 255, 255, 0);
+            Marker stroke = fill.Clone();
+            stroke.strWord = "금리";
+            stroke.colorMarkerStrokeColor = System.Drawing.Color.FromArgb(200, 0, 0, 255);
+            stroke.dMarkerStrokeThickness = 2.5;
+
+            // colMarker as XmlUtil and the cloud upload join it, read as GetFennevelAritlceFromXml splits it.
+            string colMarker = fill.MarkerToString() + "◆" + stroke.MarkerToString() + "◆";
+            System.Collections.Generic.List<Marker> read = new System.Collections.Generic.List<Marker>();
+            foreach (string piece in colMarker.Split('◆'))
+            {
+                if (piece.Trim() == "")
+                    continue;
+                Marker m = new Marker();
+                m.SetMarkerFromString(piece.Trim());
+                read.Add(m);
+            }
+
+            Assert.Equal(2, read.Count);
+            Assert.Equal("경제", read[0].strWord);
+            Assert.Equal(fill.rtPosition, read[0].rtPosition);
+            Assert.Equal(fill.markerRect, read[0].markerRect);
+            Assert.Equal(fill.colorMarkerFillColor, read[0].colorMarkerFillColor);
+            Assert.Equal(4, read[0].dMarkerStrokeThickness);
+            Assert.Equal("금리", read[1].strWord);
+            Assert.Equal(stroke.colorMarkerStrokeColor, read[1].colorMarkerStrokeColor);
+            Assert.Equal(2.5, read[1].dMarkerStrokeThickness);
+
+            // A piece with fewer than four fields leaves the marker as it was.
+            Marker kept = stroke.Clone();
+            kept.SetMarkerFromString("물가|0,0,1,1");
+            Assert.Equal("금리", kept.strWord);
+            Assert.Equal(fill.rtPosition, kept.rtPosition);
+        }
     }
 }
