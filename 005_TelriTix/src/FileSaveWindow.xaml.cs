@@ -560,7 +560,9 @@ namespace TelriTix
                                                 _filename = strPath3 + System.IO.Path.DirectorySeparatorChar + int.Parse(scrapPage.index).ToString("D4") + "_" + filenameTemp + ext;
                                             }
 
-                                            scrapPage.SaveAsImageFile(_filename, ext, bEnableHighlight, bEnableArticleOutline,
+                                            // SaveAsImageFile adds the extension itself, so the
+                                            // name goes in without it.
+                                            scrapPage.SaveAsImageFile(_filename.Replace(ext, ""), ext, bEnableHighlight, bEnableArticleOutline,
                                                     bEnablePageNumber, nSaveResolution, nCompressRatio);
                                         }
                                         else
@@ -2623,6 +2625,9 @@ namespace TelriTix
                 if (!bPDFUseOrgImageFile)
                 {
                     filepath = filepath.Replace(".pdf", ".temp.pdf");
+                    // A retry after running out of memory merges into this name, and only a
+                    // ".temp.pdf" output is recompressed by the merge.
+                    window.pdfState.PDFFilePath = filepath;
                 }
 
                 int nImageResolution = 200;
