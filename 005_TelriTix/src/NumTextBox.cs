@@ -19,9 +19,17 @@ namespace TelriTix
             InputMethod.SetIsInputMethodEnabled(this, false);
         }
 
-        private static bool IsAllowed(string text)
+        /// <summary>
+        /// What the whole box may hold; the whole-number and signed boxes narrow or widen it.
+        /// </summary>
+        protected virtual string AllowedPattern
         {
-            return Regex.IsMatch(text, @"^[0-9]*\.?[0-9]*$");
+            get { return @"^[0-9]*\.?[0-9]*$"; }
+        }
+
+        private bool IsAllowed(string text)
+        {
+            return Regex.IsMatch(text, AllowedPattern);
         }
 
         /// <summary>
