@@ -25,7 +25,7 @@ namespace Program.Tests
             }))
             {
                 ServerInfo si = new ServerInfo();
-                Assert.True(si.SetServerInfoFromJSONString("{\"header\":{\"status\":\"success\"},\"body\":{\"data\":{\"SM_SERVICE_DB_SERVER\":\"" + server.Address + "\"}}}"));
+                Assert.True(si.SetServerInfoFromJSONString(server.ServiceAnswer("SM_SERVICE_DB_SERVER")));
 
                 // As MainWindow.OpenPage sends it for the page it shows.
                 Assert.True(await si.SendScrapNPageViewLog("1234", "user1", "ab01", "20240105ab01A01", "5.1", 0));

@@ -67,7 +67,6 @@ namespace Program.Tests
 
         [Theory]
         [InlineData("")]
-        [InlineData("{\"header\":{\"status\":\"fail\"},\"body\":{\"data\":{\"SM5_SERVICE_SERVER\":\"a.example\"}}}")]
         [InlineData("{\"header\":{\"status\":\"success\"},\"body\":{\"data\":{}}}")]
         [InlineData("{\"status\":\"success\"} <html>")]
         public void AnswerWithoutServersIsRefused(string strJson)

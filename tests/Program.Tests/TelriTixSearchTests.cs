@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using TelriTix;
@@ -80,7 +79,7 @@ namespace Program.Tests
             }))
             {
                 ServerInfo si = new ServerInfo();
-                Assert.True(si.SetServerInfoFromJSONString("{\"header\":{\"status\":\"success\"},\"body\":{\"data\":{\"SEARCH_API_SERVER\":\"" + server.Address + "\"}}}"));
+                Assert.True(si.SetServerInfoFromJSONString(server.ServiceAnswer("SEARCH_API_SERVER")));
                 string url = "http://" + si.GetServerAddress("SEARCH_API_SERVER") + "/nsearch/listUTF8";
                 string param = "smQuery=" + WebUtility.UrlEncode(query) + "&dummy=" + new Util().MakeGUID();
 
@@ -89,11 +88,7 @@ namespace Program.Tests
             }
 
             // With the server gone the answer is "", which the result parse takes as no articles.
-            TcpListener tcp = new TcpListener(IPAddress.Loopback, 0);
-            tcp.Start();
-            int port = ((IPEndPoint)tcp.LocalEndpoint).Port;
-            tcp.Stop();
-            Assert.Equal("", await new ServerInfo().GetHttpDataAsync("http://127.0.0.1:" + port + "/nsearch/listUTF8", "smQuery=x", 1, false, 2000));
+            Assert.Equal("", await new ServerInfo().GetHttpDataAsync("http://" + LoopbackServer.FreeAddress() + "/nsearch/listUTF8", "smQuery=x", 1, false, 2000));
         }
     }
 }

@@ -1,8 +1,19 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
+
+namespace System.Runtime.CompilerServices
+{
+    /// <summary>C# 9's module initializer mark, which .NET Framework 4.8 does not define.</summary>
+    [AttributeUsage(AttributeTargets.Method, Inherited = false)]
+    internal sealed class ModuleInitializerAttribute : Attribute
+    {
+    }
+}
 
 namespace Program.Tests
 {
@@ -13,6 +24,16 @@ namespace Program.Tests
     internal static class TestEnv
     {
         public static readonly string AppData = MakeAppData();
+
+        /// <summary>
+        /// Runs as the test assembly loads and makes the folder above, so %APPDATA% is set before
+        /// any test, whichever runs first, reaches a part that reads it.
+        /// </summary>
+        [ModuleInitializer]
+        internal static void Init()
+        {
+            Trace.WriteLine("%APPDATA% of the tests: " + AppData);
+        }
 
         public static string TelriTixPath
         {
@@ -52,14 +73,26 @@ namespace Program.Tests
 
         public LoopbackServer(Func<HttpListenerRequest, string, byte[]> handle)
         {
-            TcpListener tcp = new TcpListener(IPAddress.Loopback, 0);
-            tcp.Start();
-            Address = "127.0.0.1:" + ((IPEndPoint)tcp.LocalEndpoint).Port;
-            tcp.Stop();
-
+            Address = FreeAddress();
             listener.Prefixes.Add("http://" + Address + "/");
             listener.Start();
             Task.Run(() => Serve(handle));
+        }
+
+        /// <summary>"127.0.0.1:port" with a port that nothing listens on.</summary>
+        public static string FreeAddress()
+        {
+            TcpListener tcp = new TcpListener(IPAddress.Loopback, 0);
+            tcp.Start();
+            string address = "127.0.0.1:" + ((IPEndPoint)tcp.LocalEndpoint).Port;
+            tcp.Stop();
+            return address;
+        }
+
+        /// <summary>The service answer (sm_service.php) that names this server as strServerName.</summary>
+        public string ServiceAnswer(string strServerName)
+        {
+            return "{\"header\":{\"status\":\"success\"},\"body\":{\"data\":{\"" + strServerName + "\":\"" + Address + "\"}}}";
         }
 
         private void Serve(Func<HttpListenerRequest, string, byte[]> handle)
