@@ -131,6 +131,21 @@ namespace TelriTix
         }
 
 
+        /// <summary>
+        /// List<T>.FindIndex for the collections and arrays that lack it: the index of the first
+        /// item that matches, or -1.
+        /// </summary>
+        public static int FindIndex<T>(this System.Collections.Generic.IList<T> list, Predicate<T> match)
+        {
+            for (int i = 0; i < list.Count; i++)
+            {
+                if (match(list[i]))
+                    return i;
+            }
+            return -1;
+        }
+
+
 
 
         // 지정된 리스트뷰에서 마우스가 커서가 스크롤바, 체크박스, 버튼, 텍스트박스 위에 있는 지를 알려줌 (마우스 클릭 이벤트시 해당 부분 클릭시 보도자료 창 열림 창 방지를 위해)
