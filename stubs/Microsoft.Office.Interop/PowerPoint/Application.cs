@@ -12,11 +12,8 @@ namespace Microsoft.Office.Interop.PowerPoint
 
         public Presentations Presentations { get; } = new Presentations();
 
-        internal bool Running { get; private set; } = true;
-
         public void Quit()
         {
-            Running = false;
         }
     }
 }

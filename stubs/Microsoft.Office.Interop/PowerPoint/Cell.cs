@@ -1,14 +1,12 @@
 // Stand-in for Microsoft.Office.Interop.PowerPoint.Cell (the PowerPoint COM interop, which no
 // package serves). PowerPoint is a host program: a plain stand-in that keeps in memory what the
-// code puts in. A table cell: its shape (text and fill), its borders and the cells
-// merged into it.
+// code puts in. A table cell: its shape (text and fill) and its borders.
 using System.Collections.Generic;
 
 namespace Microsoft.Office.Interop.PowerPoint
 {
     public class Cell
     {
-        private readonly List<Cell> merged = new List<Cell>();
         private readonly Dictionary<PpBorderType, LineFormat> sides = new Dictionary<PpBorderType, LineFormat>();
 
         public Cell()
@@ -33,8 +31,6 @@ namespace Microsoft.Office.Interop.PowerPoint
 
         public void Merge(Cell mergeTo)
         {
-            if (mergeTo != this && !merged.Contains(mergeTo))
-                merged.Add(mergeTo);
         }
     }
 }

@@ -6,13 +6,10 @@ namespace Microsoft.Office.Interop.PowerPoint
 {
     public class FillFormat
     {
-        internal string PictureFileName { get; private set; }
-
         public ColorFormat BackColor { get; } = new ColorFormat();
 
         public void UserPicture(string pictureFile)
         {
-            PictureFileName = pictureFile;
         }
     }
 }

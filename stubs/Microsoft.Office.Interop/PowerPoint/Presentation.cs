@@ -1,7 +1,7 @@
 // Stand-in for Microsoft.Office.Interop.PowerPoint.Presentation (the PowerPoint COM interop, which no
 // package serves). PowerPoint is a host program: a plain stand-in that keeps in memory what the
 // code puts in. A presentation: page setup, slide master and slides.
-// SaveAs writes no file: it records the name and format asked for.
+// SaveAs writes no file.
 using Microsoft.Office.Core;
 
 namespace Microsoft.Office.Interop.PowerPoint
@@ -14,21 +14,12 @@ namespace Microsoft.Office.Interop.PowerPoint
 
         public Slides Slides { get; } = new Slides();
 
-        internal string SavedFileName { get; private set; }
-
-        internal PpSaveAsFileType SavedFormat { get; private set; }
-
-        internal bool Closed { get; private set; }
-
         public void SaveAs(string fileName, PpSaveAsFileType fileFormat, MsoTriState embedTrueTypeFonts)
         {
-            SavedFileName = fileName;
-            SavedFormat = fileFormat;
         }
 
         public void Close()
         {
-            Closed = true;
         }
     }
 }

@@ -1,20 +1,15 @@
 // Stand-in for Microsoft.Office.Interop.PowerPoint.Presentations (the PowerPoint COM interop, which no
 // package serves). PowerPoint is a host program: a plain stand-in that keeps in memory what the
 // code puts in. The open presentations.
-using System.Collections.Generic;
 using Microsoft.Office.Core;
 
 namespace Microsoft.Office.Interop.PowerPoint
 {
     public class Presentations
     {
-        private readonly List<Presentation> presentations = new List<Presentation>();
-
         public Presentation Add(MsoTriState withWindow)
         {
-            Presentation presentation = new Presentation();
-            presentations.Add(presentation);
-            return presentation;
+            return new Presentation();
         }
     }
 }

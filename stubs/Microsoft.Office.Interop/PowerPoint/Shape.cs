@@ -1,17 +1,12 @@
 // Stand-in for Microsoft.Office.Interop.PowerPoint.Shape (the PowerPoint COM interop, which no
 // package serves). PowerPoint is a host program: a plain stand-in that keeps in memory what the
-// code puts in. A shape: a picture (its file name), a text box or label, a table,
-// or a table cell's shape, with its place and size in points, rotation, text, outline, fill and
-// click action.
+// code puts in. A shape: a picture, a text box or label, a table, or a table cell's
+// shape, with its place and size in points, text, outline, fill and click action.
 
 namespace Microsoft.Office.Interop.PowerPoint
 {
     public class Shape
     {
-        internal string PictureFileName { get; set; }
-
-        internal float Rotation { get; private set; }
-
         public float Left { get; set; }
 
         public float Top { get; set; }
@@ -32,7 +27,6 @@ namespace Microsoft.Office.Interop.PowerPoint
 
         public void IncrementRotation(float increment)
         {
-            Rotation = (Rotation + increment) % 360;
         }
     }
 }

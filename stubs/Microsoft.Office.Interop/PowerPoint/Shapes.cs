@@ -17,9 +17,7 @@ namespace Microsoft.Office.Interop.PowerPoint
 
         public Shape AddPicture(string fileName, MsoTriState linkToFile, MsoTriState saveWithDocument, float left, float top, float width, float height)
         {
-            Shape shape = Add(left, top, width, height);
-            shape.PictureFileName = fileName;
-            return shape;
+            return Add(left, top, width, height);
         }
 
         public Shape AddTable(int numRows, int numColumns, float left, float top, float width, float height)

@@ -11,7 +11,7 @@ namespace Microsoft.Office.Interop.PowerPoint
 
         public _Slide AddSlide(int index, CustomLayout customLayout)
         {
-            _Slide slide = new _Slide(customLayout);
+            _Slide slide = new _Slide();
             slides.Insert(index - 1, slide);
             return slide;
         }

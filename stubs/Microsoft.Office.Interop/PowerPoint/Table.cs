@@ -1,7 +1,6 @@
 // Stand-in for Microsoft.Office.Interop.PowerPoint.Table (the PowerPoint COM interop, which no
 // package serves). PowerPoint is a host program: a plain stand-in that keeps in memory what the
-// code puts in. A table of rows of cells, numbered from 1, with its columns and the
-// style applied to it.
+// code puts in. A table of rows of cells, numbered from 1, with its columns.
 
 namespace Microsoft.Office.Interop.PowerPoint
 {
@@ -12,8 +11,6 @@ namespace Microsoft.Office.Interop.PowerPoint
             Rows = new Rows(numRows, numColumns);
             Columns = new Columns(numColumns);
         }
-
-        internal string StyleId { get; private set; }
 
         public Rows Rows { get; private set; }
 
@@ -26,7 +23,6 @@ namespace Microsoft.Office.Interop.PowerPoint
 
         public void ApplyStyle(string styleID, bool saveFormatting)
         {
-            StyleId = styleID;
         }
     }
 }

@@ -6,18 +6,9 @@ namespace Microsoft.Office.Interop.Word
 {
     public class InlineShape
     {
-        internal InlineShape(string fileName)
-        {
-            FileName = fileName;
-        }
-
-        internal string FileName { get; private set; }
-
         public Shape ConvertToShape()
         {
-            Shape shape = new Shape(new Range());
-            shape.PictureFileName = FileName;
-            return shape;
+            return new Shape(new Range());
         }
     }
 }

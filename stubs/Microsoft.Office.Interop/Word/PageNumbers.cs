@@ -6,18 +6,12 @@ namespace Microsoft.Office.Interop.Word
 {
     public class PageNumbers
     {
-        internal bool Shown { get; private set; }
-
-        internal WdPageNumberAlignment Alignment { get; private set; }
-
         public bool RestartNumberingAtSection { get; set; }
 
         public int StartingNumber { get; set; }
 
         public void Add(WdPageNumberAlignment pageNumberAlignment, object firstPage)
         {
-            Shown = true;
-            Alignment = pageNumberAlignment;
         }
     }
 }

@@ -30,8 +30,6 @@ namespace Microsoft.Office.Interop.Word
 
         public InlineShapes InlineShapes { get; } = new InlineShapes();
 
-        internal bool Selected { get; private set; }
-
         public PageSetup PageSetup
         {
             get { return document.Sections[document.Sections.Count].PageSetup; }
@@ -39,7 +37,6 @@ namespace Microsoft.Office.Interop.Word
 
         public void Select()
         {
-            Selected = true;
         }
 
         public void InsertBreak(WdBreakType type)

@@ -1,6 +1,6 @@
 // Stand-in for Microsoft.Office.Interop.Word.Shape (the Word COM interop, which no package
 // serves). Word is a host program: a plain stand-in that keeps in memory what the code puts in.
-// A floating shape: a picture (its file name) or a text box, with its place,
+// A floating shape: a picture or a text box, with its place,
 // size, line, text frame, rotation and wrapping, and the range it is anchored to.
 
 namespace Microsoft.Office.Interop.Word
@@ -11,8 +11,6 @@ namespace Microsoft.Office.Interop.Word
         {
             Anchor = anchor;
         }
-
-        internal string PictureFileName { get; set; }
 
         public Range Anchor { get; private set; }
 

@@ -10,11 +10,8 @@ namespace Microsoft.Office.Interop.Word
 
         public _Document ActiveDocument { get; internal set; }
 
-        internal bool Running { get; private set; } = true;
-
         public void Quit(ref object saveChanges, ref object originalFormat, ref object routeDocument)
         {
-            Running = false;
             ActiveDocument = null;
         }
     }

@@ -1,8 +1,8 @@
 // Stand-in for Microsoft.Office.Interop.Word._Document (the Word COM interop, which no package
 // serves). Word is a host program: a plain stand-in that keeps in memory what the code puts in.
-// A document: its sections (each with its page setup), the text that breaks
-// and deletions leave, tables, floating shapes, hyperlinks and bookmarks. SaveAs2 writes no file:
-// it records the name and format asked for. Only the members WordGenerator calls.
+// A document: its sections (each with its page setup) and the text that breaks
+// and deletions leave. SaveAs2 writes no file.
+// Only the members WordGenerator calls.
 using System.Text;
 
 namespace Microsoft.Office.Interop.Word
@@ -46,32 +46,16 @@ namespace Microsoft.Office.Interop.Word
 
         public Bookmarks Bookmarks { get; private set; }
 
-        internal string Text
-        {
-            get { return content.ToString(); }
-        }
-
-        internal string SavedFileName { get; private set; }
-
-        internal WdSaveFormat? SavedFormat { get; private set; }
-
-        internal bool Closed { get; private set; }
-
         public void SaveAs2(string fileName)
         {
-            SavedFileName = fileName;
-            SavedFormat = null;
         }
 
         public void SaveAs2(string fileName, WdSaveFormat fileFormat)
         {
-            SavedFileName = fileName;
-            SavedFormat = fileFormat;
         }
 
         public void Close(ref object saveChanges, ref object originalFormat, ref object routeDocument)
         {
-            Closed = true;
             if (Application.ActiveDocument == this)
                 Application.ActiveDocument = null;
         }
