@@ -1,7 +1,7 @@
 // Stand-in for PXCComLib5.CPXCPrinter, the PDF-XChange printer driver's COM object (a device
 // driver that no package serves). A plain stand-in: no printer is installed or made the system
-// default. It keeps the options set by name, applies them on ApplyOptions and records whether
-// it was made the default printer. Only what 005_TelriTix's FileSaveWindow calls.
+// default. It keeps the options set by name and applies them on ApplyOptions. Only what
+// 005_TelriTix's FileSaveWindow calls.
 using System.Collections.Generic;
 
 namespace PXCComLib5
@@ -10,8 +10,6 @@ namespace PXCComLib5
     {
         private readonly Dictionary<string, object> pendingOptions = new Dictionary<string, object>();
         private readonly Dictionary<string, object> appliedOptions = new Dictionary<string, object>();
-
-        public bool IsDefaultPrinter { get; private set; }
 
         public object this[string name]
         {
@@ -35,12 +33,10 @@ namespace PXCComLib5
 
         public void SetAsDefaultPrinter()
         {
-            IsDefaultPrinter = true;
         }
 
         public void RestoreDefaultPrinter()
         {
-            IsDefaultPrinter = false;
         }
     }
 }

@@ -12,17 +12,9 @@ namespace DevExpress.Xpf.Core
         public Theme(string name, string fullName, string category = null, Uri smallGlyph = null, Uri largeGlyph = null)
         {
             Name = name;
-            FullName = fullName;
-            Category = category;
-            SmallGlyph = smallGlyph;
-            LargeGlyph = largeGlyph;
         }
 
         public string Name { get; private set; }
-        public string FullName { get; private set; }
-        public string Category { get; private set; }
-        public Uri SmallGlyph { get; private set; }
-        public Uri LargeGlyph { get; private set; }
 
         /// <summary>
         /// Name of the assembly that would hold the theme's resources.

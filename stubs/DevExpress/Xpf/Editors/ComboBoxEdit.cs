@@ -220,7 +220,7 @@ namespace DevExpress.Xpf.Editors
             {
                 edit.ShowEditValue(e.NewValue);
             }
-            edit.RaiseEvent(new EditValueChangedEventArgs(EditValueChangedEvent, e.OldValue, e.NewValue));
+            edit.RaiseEvent(new EditValueChangedEventArgs(EditValueChangedEvent));
         }
     }
 }

@@ -124,7 +124,7 @@ namespace DevExpress.Xpf.Editors
                     edit.bSyncing = false;
                 }
             }
-            edit.RaiseEvent(new EditValueChangedEventArgs(EditValueChangedEvent, e.OldValue, e.NewValue));
+            edit.RaiseEvent(new EditValueChangedEventArgs(EditValueChangedEvent));
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for DevExpress (Xpf.Editors EditValueChangedEventArgs): old and new value of an editor.
+// Stand-in for DevExpress (Xpf.Editors EditValueChangedEventArgs): raised when an editor's value changes.
 using System.Windows;
 
 namespace DevExpress.Xpf.Editors
@@ -7,15 +7,10 @@ namespace DevExpress.Xpf.Editors
 
     public class EditValueChangedEventArgs : RoutedEventArgs
     {
-        public EditValueChangedEventArgs(RoutedEvent routedEvent, object oldValue, object newValue)
+        public EditValueChangedEventArgs(RoutedEvent routedEvent)
             : base(routedEvent)
         {
-            OldValue = oldValue;
-            NewValue = newValue;
         }
-
-        public object OldValue { get; private set; }
-        public object NewValue { get; private set; }
 
         protected override void InvokeEventHandler(System.Delegate genericHandler, object genericTarget)
         {

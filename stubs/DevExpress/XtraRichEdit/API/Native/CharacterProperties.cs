@@ -103,7 +103,7 @@ namespace DevExpress.XtraRichEdit.API.Native
         /// </summary>
         internal CharacterProperties Resolve(CharacterProperties defaults)
         {
-            CharacterProperties copy = Clone();
+            CharacterProperties copy = new CharacterProperties();
             copy.strFontName = strFontName ?? defaults.strFontName;
             copy.fFontSize = fFontSize ?? defaults.fFontSize;
             copy.colForeColor = colForeColor ?? defaults.colForeColor;

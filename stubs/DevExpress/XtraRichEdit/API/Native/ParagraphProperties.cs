@@ -81,7 +81,7 @@ namespace DevExpress.XtraRichEdit.API.Native
 
         internal ParagraphProperties Resolve(ParagraphProperties defaults)
         {
-            ParagraphProperties copy = Clone();
+            ParagraphProperties copy = new ParagraphProperties();
             copy.alignment = alignment ?? defaults.alignment;
             copy.lineSpacingType = lineSpacingType ?? defaults.lineSpacingType;
             copy.fLineSpacing = fLineSpacing ?? defaults.fLineSpacing;
