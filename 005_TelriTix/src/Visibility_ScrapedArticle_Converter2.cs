@@ -1,7 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.Globalization;
-using System.Linq;
 using System.Windows;
 using System.Windows.Data;
 
@@ -23,14 +21,7 @@ namespace TelriTix
                     return Visibility.Collapsed;
             }
 
-            Article article = values[0] as Article;
-            IEnumerable<Article> colScrapArticle = values[1] as IEnumerable<Article>;
-            if (article == null)
-                return Visibility.Collapsed;
-
-            bool bScrapped = colScrapArticle != null && colScrapArticle.Any(x => x.strSerial == article.strSerial);
-            bool bShowScrapped = parameter != null && parameter.ToString() == "1";
-            return bScrapped == bShowScrapped ? Visibility.Visible : Visibility.Collapsed;
+            return new Visibility_ScrapedArticle_Converter().Convert(values, targetType, parameter, culture);
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
