@@ -401,33 +401,13 @@ namespace TelriTix
 
         #region Paper size
         /// <summary>
-        /// Shows exactly one of the three indicators in the toolbar and in the overflow panel:
-        /// B4 for a default page width of 971, A3 for 1122 and A4 for any other width.
+        /// Shows exactly one of the three indicators in the toolbar and in the overflow panel, as
+        /// the multi-page editor does for its own (B4 for a default page width of 971, A3 for 1122
+        /// and A4 for any other width).
         /// </summary>
         public static void SetState_PageSizeButton(Grid A4_State, Grid B4_State, Grid A3_State, Grid A4_StateV, Grid B4_StateV, Grid A3_StateV)
         {
-            int nWidth = ScrapPageUtil.window.scrapData.nDefaultPageSizeWidth;
-            A4_State.Visibility = Visibility.Collapsed;
-            B4_State.Visibility = Visibility.Collapsed;
-            A3_State.Visibility = Visibility.Collapsed;
-            A4_StateV.Visibility = Visibility.Collapsed;
-            B4_StateV.Visibility = Visibility.Collapsed;
-            A3_StateV.Visibility = Visibility.Collapsed;
-            if (nWidth == 971)
-            {
-                B4_State.Visibility = Visibility.Visible;
-                B4_StateV.Visibility = Visibility.Visible;
-            }
-            else if (nWidth == 1122)
-            {
-                A3_State.Visibility = Visibility.Visible;
-                A3_StateV.Visibility = Visibility.Visible;
-            }
-            else
-            {
-                A4_State.Visibility = Visibility.Visible;
-                A4_StateV.Visibility = Visibility.Visible;
-            }
+            ScrapPageUtil.window.FennevelMultiEditor.SetState_PageSizeButton(A4_State, B4_State, A3_State, A4_StateV, B4_StateV, A3_StateV);
         }
 
         /// <summary>
