@@ -30,7 +30,7 @@ namespace TelriTix.Properties
         /// ProgressWindow messages: START pulses its Tag so the waiting thread goes on, STOP
         /// shuts the window's dispatcher down.
         /// </summary>
-        public const int WM_THREAD_START = 0x0402;
-        public const int WM_THREAD_STOP = 0x0400;
+        public const int WM_THREAD_START = (int)UserWindowsMessages.MSG_FILE_SAVE_SHOW_WINDOW;
+        public const int WM_THREAD_STOP = (int)UserWindowsMessages.MSG_FILE_SAVE_THREAD_CLOSE;
     }
 }
