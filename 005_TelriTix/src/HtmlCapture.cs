@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.Drawing;
-using System.Drawing.Drawing2D;
 
 namespace TelriTix
 {
@@ -63,23 +62,7 @@ namespace TelriTix
 
                 Bitmap full = new Bitmap(nWidth, nHeight);
                 web.DrawToBitmap(full, new Rectangle(0, 0, nWidth, nHeight));
-
-                if (dScale > 0 && dScale != 1.0)
-                {
-                    int nScaledWidth = Math.Max((int)(nWidth * dScale), 1);
-                    int nScaledHeight = Math.Max((int)(nHeight * dScale), 1);
-                    image = new Bitmap(nScaledWidth, nScaledHeight);
-                    using (Graphics g = Graphics.FromImage(image))
-                    {
-                        g.InterpolationMode = InterpolationMode.HighQualityBicubic;
-                        g.DrawImage(full, 0, 0, nScaledWidth, nScaledHeight);
-                    }
-                    full.Dispose();
-                }
-                else
-                {
-                    image = full;
-                }
+                image = ImageTools.ScaleBitmap(full, dScale);
             }
             catch (Exception ex)
             {

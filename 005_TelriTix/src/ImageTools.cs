@@ -274,19 +274,29 @@ namespace SM5UpdateProgram
 
                 Bitmap bitmap = new Bitmap(web.Width, web.Height);
                 web.DrawToBitmap(bitmap, new Rectangle(0, 0, web.Width, web.Height));
-                if (zoom <= 0 || zoom == 1)
-                    return bitmap;
+                return ScaleBitmap(bitmap, zoom);
+            }
+        }
 
-                using (bitmap)
+        /// <summary>
+        /// The bitmap drawn at scale (0.25 gives a quarter of its width and height), at least one
+        /// pixel each way; the bitmap is then disposed. A scale of 0 or less, or 1, returns the
+        /// bitmap itself.
+        /// </summary>
+        public static Bitmap ScaleBitmap(Bitmap bitmap, double scale)
+        {
+            if (scale <= 0 || scale == 1)
+                return bitmap;
+
+            using (bitmap)
+            {
+                Bitmap scaled = new Bitmap(Math.Max((int)(bitmap.Width * scale), 1), Math.Max((int)(bitmap.Height * scale), 1));
+                using (Graphics g = Graphics.FromImage(scaled))
                 {
-                    Bitmap zoomed = new Bitmap(Math.Max((int)(bitmap.Width * zoom), 1), Math.Max((int)(bitmap.Height * zoom), 1));
-                    using (Graphics g = Graphics.FromImage(zoomed))
-                    {
-                        g.InterpolationMode = InterpolationMode.HighQualityBicubic;
-                        g.DrawImage(bitmap, 0, 0, zoomed.Width, zoomed.Height);
-                    }
-                    return zoomed;
+                    g.InterpolationMode = InterpolationMode.HighQualityBicubic;
+                    g.DrawImage(bitmap, 0, 0, scaled.Width, scaled.Height);
                 }
+                return scaled;
             }
         }
 
