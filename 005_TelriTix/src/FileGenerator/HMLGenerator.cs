@@ -338,6 +338,21 @@ namespace TelriTix.FileGenerator
 		}
 
 		/// <summary>
+		/// Writes the picture's frame line (a thin outline with bOutline, else none) and its image:
+		/// the whole of an orgW by orgH pixel file, drawn w by h.
+		/// </summary>
+		internal static void AppendImage(StringBuilder sb, HMLGenerator gen, int w, int h, bool bOutline, int orgW, int orgH, string file, string format)
+		{
+			sb.AppendFormat("<LINESHAPE Alpha=\"0\" Color=\"0\" EndCap=\"Flat\" HeadSize=\"SmallSmall\" HeadStyle=\"Normal\" OutlineStyle=\"Normal\" Style=\"{0}\" TailSize=\"SmallSmall\" TailStyle=\"Normal\" Width=\"{1}\"/>",
+				bOutline ? "Solid" : "None", bOutline ? 33 : 0);
+			sb.AppendFormat("<IMAGERECT X0=\"0\" X1=\"{0}\" X2=\"{0}\" X3=\"0\" Y0=\"0\" Y1=\"0\" Y2=\"{1}\" Y3=\"{1}\"/>", w, h);
+			// The clip is the whole picture, in HWP units of its pixels at 96 dpi.
+			sb.AppendFormat("<IMAGECLIP Bottom=\"{0}\" Left=\"0\" Right=\"{1}\" Top=\"0\"/>", orgH * 75, orgW * 75);
+			sb.Append("<INSIDEMARGIN Bottom=\"0\" Left=\"0\" Right=\"0\" Top=\"0\"/>");
+			sb.AppendFormat("<IMAGE Alpha=\"0\" BinItem=\"{0}\" Bright=\"0\" Contrast=\"0\" Effect=\"RealPic\"/>", gen.BinItemId(file, format));
+		}
+
+		/// <summary>
 		/// Writes text as paragraphs, one per line; "\r\n" and "\n" start a new paragraph.
 		/// </summary>
 		internal static void AppendParagraphs(StringBuilder sb, int nParaShape, int nCharShape, string s)
@@ -655,13 +670,7 @@ namespace TelriTix.FileGenerator
 				sb.Append("<PICTURE Reverse=\"false\">");
 				AppendShapeObject(sb, gen, "Figure", m_bBackground ? "BehindText" : "InFrontOfText", frame);
 				AppendShapeComponent(sb, gen, w, h, m_nAngle, m_UrlLink);
-				sb.AppendFormat("<LINESHAPE Alpha=\"0\" Color=\"0\" EndCap=\"Flat\" HeadSize=\"SmallSmall\" HeadStyle=\"Normal\" OutlineStyle=\"Normal\" Style=\"{0}\" TailSize=\"SmallSmall\" TailStyle=\"Normal\" Width=\"{1}\"/>",
-					m_bOutline ? "Solid" : "None", m_bOutline ? 33 : 0);
-				sb.AppendFormat("<IMAGERECT X0=\"0\" X1=\"{0}\" X2=\"{0}\" X3=\"0\" Y0=\"0\" Y1=\"0\" Y2=\"{1}\" Y3=\"{1}\"/>", w, h);
-				// The clip is the whole picture, in HWP units of its pixels at 96 dpi.
-				sb.AppendFormat("<IMAGECLIP Bottom=\"{0}\" Left=\"0\" Right=\"{1}\" Top=\"0\"/>", m_orgH * 75, m_orgW * 75);
-				sb.Append("<INSIDEMARGIN Bottom=\"0\" Left=\"0\" Right=\"0\" Top=\"0\"/>");
-				sb.AppendFormat("<IMAGE Alpha=\"0\" BinItem=\"{0}\" Bright=\"0\" Contrast=\"0\" Effect=\"RealPic\"/>", gen.BinItemId(m_strFile, m_format));
+				AppendImage(sb, gen, w, h, m_bOutline, m_orgW, m_orgH, m_strFile, m_format);
 				sb.Append("</PICTURE>");
 			}
 		}
@@ -1031,12 +1040,8 @@ namespace TelriTix.FileGenerator
 						sb.Append("<POSITION AffectLSpacing=\"false\" AllowOverlap=\"false\" FlowWithText=\"true\" HoldAnchorAndSO=\"false\" HorzAlign=\"Left\" HorzOffset=\"0\" HorzRelTo=\"Para\" TreatAsChar=\"true\" VertAlign=\"Top\" VertOffset=\"0\" VertRelTo=\"Para\"/>");
 						sb.Append("<OUTSIDEMARGIN Bottom=\"0\" Left=\"0\" Right=\"0\" Top=\"0\"/></SHAPEOBJECT>");
 						AppendShapeComponent(sb, gen, w, h, 0, "");
-						sb.Append("<LINESHAPE Alpha=\"0\" Color=\"0\" EndCap=\"Flat\" HeadSize=\"SmallSmall\" HeadStyle=\"Normal\" OutlineStyle=\"Normal\" Style=\"None\" TailSize=\"SmallSmall\" TailStyle=\"Normal\" Width=\"0\"/>");
-						sb.AppendFormat("<IMAGERECT X0=\"0\" X1=\"{0}\" X2=\"{0}\" X3=\"0\" Y0=\"0\" Y1=\"0\" Y2=\"{1}\" Y3=\"{1}\"/>", w, h);
-						sb.AppendFormat("<IMAGECLIP Bottom=\"{0}\" Left=\"0\" Right=\"{1}\" Top=\"0\"/>", orgH * 75, orgW * 75);
-						sb.Append("<INSIDEMARGIN Bottom=\"0\" Left=\"0\" Right=\"0\" Top=\"0\"/>");
 						string ext = Path.GetExtension(m_strLogoPath).TrimStart('.');
-						sb.AppendFormat("<IMAGE Alpha=\"0\" BinItem=\"{0}\" Bright=\"0\" Contrast=\"0\" Effect=\"RealPic\"/>", gen.BinItemId(m_strLogoPath, ext == "" ? "png" : ext));
+						AppendImage(sb, gen, w, h, false, orgW, orgH, m_strLogoPath, ext == "" ? "png" : ext);
 						sb.Append("</PICTURE><CHAR/></TEXT></P>");
 					}
 				}
