@@ -1202,6 +1202,7 @@ namespace TelriTix
             if (ui.strCutomizationInfo.IndexOf("InspectionMode") > -1)
             {
                 btnPaperInspectionModeOn.Visibility = Visibility.Visible;
+                btnTemp.Visibility = Visibility.Visible;
                 gridPaperArticleInspect.Visibility = Visibility.Visible;
             }
 
