@@ -332,6 +332,7 @@ namespace TelriTix
             html = html.Replace(".cont{ font-size:" + contentviewfontsize + "pt;", ".cont{ font-size:" + fontsize + "pt;");
             html = html.Replace("line-height:" + contentviewlinespace + "%;}", "line-height:" + linespace + "%;}");
             html = html.Replace(".paragraph p{margin:" + contentviewparagraphspace + "px 0;", ".paragraph p{margin:" + paragraphspace + "px 0;");
+            html = html.Replace(".paragraph p{margin:0pt 0pt " + contentviewparagraphspace + "pt 0pt;", ".paragraph p{margin:0pt 0pt " + paragraphspace + "pt 0pt;");
             html = html.Replace(".wrappd{padding:" + contentviewmargin + "px;", ".wrappd{padding:" + margin + "px;");
             html = html.Replace(".indent p{text-indent:" + contentvieparagraphindent + "px;", ".indent p{text-indent:" + paragraphindent + "px;");
 
