@@ -14,7 +14,6 @@ using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using System.Windows.Threading;
 using Image = System.Windows.Controls.Image;
 using Point = System.Windows.Point;
 
@@ -144,18 +143,6 @@ namespace TelriTix
         #region Scrap Article Image File Save
         public void StartScrapArticleImageSaveTimer()
         {
-            // Created once, like the init timers; each call restarts the interval, so the save
-            // runs after the last change.
-            if (ScrapArticleImageSaveTimer == null)
-            {
-                ScrapArticleImageSaveTimer = new DispatcherTimer();
-                ScrapArticleImageSaveTimer.Interval = TimeSpan.FromMilliseconds(500);
-                ScrapArticleImageSaveTimer.Tick += ScrapArticleImageSaveTimer_Tick;
-            }
-
-            if (ScrapArticleImageSaveTimer.IsEnabled)
-                ScrapArticleImageSaveTimer.Stop();
-            ScrapArticleImageSaveTimer.Start();
         }
         /// <summary>
         /// Deleting the ".set" marker beside the scrap image lets a later save write the image
