@@ -73,9 +73,6 @@ namespace TelriTix
             List<string> listCode = GetPaperCodeList();
             string strLogoServerPath = "http://" + window.si.GetServerAddress("PAPER_FILE_SERVER") + "/SM3_Logo/";
 
-            if (!Directory.Exists(window.li.strLogoPath))
-                Directory.CreateDirectory(window.li.strLogoPath);
-
             int nCount = 0;
             int nDownCount = 0;
             foreach (string code in listCode)
@@ -84,18 +81,12 @@ namespace TelriTix
 
                 string fp = window.li.strLogoPath + Path.DirectorySeparatorChar + code + ".png";
 
-                // 이미 있으면 다시 받을 필요는 없음 (300 바이트 미만은 로고가 아닌 것으로 본다)
-                if (!File.Exists(fp) || new FileInfo(fp).Length < 300)
+                // 이미 있으면 다시 받을 필요는 없음
+                if (!File.Exists(fp))
                 {
-                    if (File.Exists(fp))
-                        File.Delete(fp);
-
                     window.si.DownloadFile(strLogoServerPath + code + ".png", fp);
 
-                    // 서버에 로고가 아직 없는 매체는 받은 파일을 지우고 다음 실행 때 다시 받는다.
-                    if (File.Exists(fp) && new FileInfo(fp).Length < 300)
-                        File.Delete(fp);
-                    else if (File.Exists(fp))
+                    if (File.Exists(fp))
                         nDownCount++;
                 }
 
