@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Diagnostics;
 using System.Linq;
 using System.Windows;
-using System.Windows.Controls;
 using DevExpress.Xpf.Core;
 
 namespace TelriTix
@@ -58,20 +57,11 @@ namespace TelriTix
         }
 
         /// <summary>
-        /// 아직 순서에 없는 매체 중 이름에 필터 글자가 든 것
+        /// 아직 순서에 없는 매체
         /// </summary>
         private void RefreshMediaList()
         {
-            string strFilter = tbMediaFilter.Text.Trim();
-            lbMediaList.ItemsSource = mainWindow.MediaData.colCodeList
-                .Where(x => !colUserMedia.Contains(x) && (strFilter == "" || (x.strName != null && x.strName.IndexOf(strFilter, StringComparison.OrdinalIgnoreCase) != -1)))
-                .ToList();
-        }
-
-        private void tbMediaFilter_TextChanged(object sender, TextChangedEventArgs e)
-        {
-            if (mainWindow != null)
-                RefreshMediaList();
+            lbMediaList.ItemsSource = mainWindow.MediaData.colCodeList.Where(x => !colUserMedia.Contains(x)).ToList();
         }
 
         private void btnAdd_Click(object sender, RoutedEventArgs e)
