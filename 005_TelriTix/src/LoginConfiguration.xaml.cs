@@ -62,22 +62,13 @@ namespace TelriTix
 
         private void btnSave_Click(object sender, RoutedEventArgs e)
         {
-            int nTimeOut, nConnectionLeaseTimeout, nMaxIdleTime;
-            if (!int.TryParse(tbTimeOut.Text.Trim(), out nTimeOut) || nTimeOut <= 0
-             || !int.TryParse(tbConnectionLeaseTimeout.Text.Trim(), out nConnectionLeaseTimeout) || nConnectionLeaseTimeout <= 0
-             || !int.TryParse(tbMaxIdleTime.Text.Trim(), out nMaxIdleTime) || nMaxIdleTime <= 0)
-            {
-                CustomMessageBox.Show(this, "시간은 1 이상의 숫자(ms)로 입력해 주십시오.", Default.MESSAGEBOX_HEADER, true);
-                return;
-            }
-
             try
             {
                 iniServer.SetBoolean("Server", "UseIP", cbUseIP.IsChecked == true);
                 iniServer.SetBoolean("Server", "bFroxyEnable", cbProxyEnable.IsChecked == true);
-                iniServer.SetInteger("Server", "TimeOut", nTimeOut);
-                iniServer.SetInteger("Server", "ConnectionLeaseTimeout", nConnectionLeaseTimeout);
-                iniServer.SetInteger("Server", "MaxIdleTime", nMaxIdleTime);
+                iniServer.SetString("Server", "TimeOut", tbTimeOut.Text.Trim());
+                iniServer.SetString("Server", "ConnectionLeaseTimeout", tbConnectionLeaseTimeout.Text.Trim());
+                iniServer.SetString("Server", "MaxIdleTime", tbMaxIdleTime.Text.Trim());
                 iniServer.SetBoolean("API", "AllHttpLog", cbAllHttpLog.IsChecked == true);
 
                 // 로그인 창이 서버 정보를 다시 받을 때 바뀐 설정으로 접속한다.
