@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using DevExpress.Xpf.Core;
@@ -14,8 +13,6 @@ namespace TelriTix
     public partial class AutoSearchGroupNameModifyWindow : Window
     {
         public string strGroupName = "";
-
-        private string[] arrGroupName;
 
         public AutoSearchGroupNameModifyWindow(string _strGroupName, string _strGroupList)
         {
@@ -33,35 +30,10 @@ namespace TelriTix
             InitializeComponent();
 
             strGroupName = _strGroupName;
-            arrGroupName = (_strGroupList ?? "").Split(new char[] { '◆' }, StringSplitOptions.RemoveEmptyEntries);
 
             tbGroupName.Text = strGroupName;
             tbGroupName.SelectAll();
             tbGroupName.Focus();
-        }
-
-        private void Modify()
-        {
-            string strNewName = tbGroupName.Text.Trim();
-            if (strNewName == "")
-            {
-                CustomMessageBox.Show(this, "그룹 이름을 입력해 주십시오.", Default.MESSAGEBOX_HEADER, true);
-                return;
-            }
-            // ◆ 는 그룹 목록의 구분자
-            if (strNewName.IndexOf('◆') != -1)
-            {
-                CustomMessageBox.Show(this, "그룹 이름에 ◆ 문자는 쓸 수 없습니다.", Default.MESSAGEBOX_HEADER, true);
-                return;
-            }
-            if (strNewName != strGroupName && arrGroupName.Contains(strNewName))
-            {
-                CustomMessageBox.Show(this, "같은 이름의 그룹이 있습니다.", Default.MESSAGEBOX_HEADER, true);
-                return;
-            }
-
-            strGroupName = strNewName;
-            DialogResult = true;
         }
 
         private void tbGroupName_KeyUp(object sender, KeyEventArgs e)
@@ -72,14 +44,8 @@ namespace TelriTix
 
         private void btnModify_Click(object sender, RoutedEventArgs e)
         {
-            try
-            {
-                Modify();
-            }
-            catch (Exception ex)
-            {
-                Trace.WriteLine(ex.Message);
-            }
+            strGroupName = tbGroupName.Text.Trim();
+            DialogResult = true;
         }
 
         private void btnCancel_Click(object sender, RoutedEventArgs e)
