@@ -26,7 +26,7 @@ namespace TelriTix
         /// Returns false only when no group is current or the call fails; a group with fewer than 2
         /// articles counts as success without a request.
         /// </summary>
-        internal bool SyncToServerArticleOrder()
+        private bool SyncToServerArticleOrder()
         {
             if (CurScrapGroup == null)
             {
