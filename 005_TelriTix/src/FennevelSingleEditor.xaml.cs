@@ -411,21 +411,12 @@ namespace TelriTix
         }
 
         /// <summary>
-        /// After a paper size change: the zoom is fitted again, the canvas follows, and the
-        /// multi-page editor's tiles take the new size.
+        /// After a paper size change, the multi-page editor's apply sequence (this editor's zoom
+        /// and canvas, then its tiles).
         /// </summary>
         public void SetPaperSizeChangeApply()
         {
-            try
-            {
-                SetScrapEditViewRatio();
-                SizeChange_ScrapCanvas_ScrapEditPage();
-                window.FennevelMultiEditor.SetVirtualizingTilePanelItemWidth();
-            }
-            catch (Exception ex)
-            {
-                Trace.WriteLine(ex.Message);
-            }
+            window.FennevelMultiEditor.SetPaperSizeChangeApply();
         }
 
         /// <summary>
