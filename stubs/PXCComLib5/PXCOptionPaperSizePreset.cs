@@ -1,7 +1,7 @@
 // Stand-in for PXCComLib5.PXCOptionPaperSizePreset, option values of the PDF-XChange printer driver
 // (a device driver that no package serves). Only the members 005_TelriTix uses. The numbers
-// are the stand-in's own: the driver's are not documented here, and only CPXCPrinter's option
-// table holds them.
+// are the stand-in's own: the driver's are not documented here, and the
+// stand-in printer reads none of them.
 namespace PXCComLib5
 {
     public enum PXCOptionPaperSizePreset
