@@ -23,9 +23,9 @@ namespace DevExpress.Spreadsheet
 
         public int LeftColumnIndex { get; private set; }
 
-        public int BottomRowIndex { get; private set; }
+        internal int BottomRowIndex { get; private set; }
 
-        public int RightColumnIndex { get; private set; }
+        internal int RightColumnIndex { get; private set; }
 
         public SpreadsheetFont Font
         {

@@ -4,19 +4,13 @@ namespace DevExpress.Spreadsheet
 {
     public class WorksheetPrintOptions
     {
-        public WorksheetPrintOptions()
-        {
-            Scale = 100;
-            FitToWidth = 1;
-            FitToHeight = 1;
-        }
-
         public bool FitToPage { get; set; }
 
         public int FitToWidth { get; set; }
 
         public int FitToHeight { get; set; }
 
-        public int Scale { get; set; }
+        // Written to the sheet even when it fits to pages, where 0 would be out of range.
+        public int Scale { get; set; } = 100;
     }
 }
