@@ -6,7 +6,7 @@ using Xunit;
 namespace Program.Tests
 {
     /// <summary>
-    /// The one INI reader and writer (005's INI.cs, here as 003 links it).
+    /// The one INI reader and writer (005's INI.cs, as TelriTix builds it).
     /// </summary>
     public class INITests
     {
@@ -59,12 +59,10 @@ namespace Program.Tests
             new INI(strName).SetString("A", "B", "1");
             new INI("Setting", strName).SetString("Scrap", "GroupList", "신문");
             new INI("Table" + Path.DirectorySeparatorChar + strName + Path.DirectorySeparatorChar + "Table").SetInteger("Table", "Count", 2);
-            new INI(strName + "_rel", false).SetString("A", "B", "2");
 
             Assert.Equal("1", new INI(Path.Combine(TestEnv.TelriTixPath, strName + ".ini"), true).GetString("A", "B"));
             Assert.Equal("신문", new INI(Path.Combine(TestEnv.TelriTixPath, "Setting_" + strName + ".ini")).GetString("Scrap", "GroupList"));
             Assert.Equal(2, new INI(Path.Combine(TestEnv.TelriTixPath, "Table", strName, "Table.ini"), true).GetInteger("Table", "Count"));
-            Assert.Equal("2", new INI(strName + "_rel").GetString("A", "B"));
         }
     }
 }

@@ -8,8 +8,8 @@ using Xunit;
 namespace Program.Tests
 {
     /// <summary>
-    /// 005's paper, online and broadcast views: what they send the servers (ServerInfo and Util,
-    /// linked into 003).
+    /// 005's paper, online and broadcast views: what they send the servers (through ServerInfo
+    /// and Util).
     /// </summary>
     public class NewsViewTests
     {

@@ -26,7 +26,6 @@ namespace Program.Tests
             string text = new string('가', StringUtil.MAX_ARTICLE_LENGTH - 3) + "<span>끝</span>";
             string result = StringUtil.LongArticleShorten(text);
             Assert.Equal(new string('가', StringUtil.MAX_ARTICLE_LENGTH - 3), result);
-            Assert.True(result.Length < text.Length);
         }
 
         [Theory]

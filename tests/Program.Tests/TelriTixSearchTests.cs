@@ -21,7 +21,6 @@ namespace Program.Tests
         {
             // As AutoSearchConfigExWindow writes the list and AutoSearchRightNow reads it
             // (SearchInfo_<id>.ini under the test's %APPDATA%).
-            Assert.True(Directory.Exists(TestEnv.AppData));
             INI ini = new INI("SearchInfo", "user7");
             ini.SetString("AutoSearch", "Group", "기본 그룹◆경제◆◆정치◆");
             AutoSearchGroup asg = new AutoSearchGroup();

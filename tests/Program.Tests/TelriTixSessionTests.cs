@@ -6,7 +6,7 @@ namespace Program.Tests
 {
     /// <summary>
     /// 005's login settings: LoginConfiguration saves Server.ini and calls Init again on the login
-    /// window's ServerInfo (here as 003 links it), so the next connection uses them.
+    /// window's ServerInfo (TelriTix's own), so the next connection uses them.
     /// </summary>
     [Collection("Server.ini")]
     public class TelriTixSessionTests
