@@ -676,6 +676,7 @@ namespace TelriTix
         {
             Log4NetUtil.ActionLogWriteToFile("E-040-B-0022");
             ListChangedVisible();
+            OnPropertyChanged("ScrapListSelected");
         }
 
         private void ListChangedVisible()
