@@ -1,4 +1,4 @@
-// Stand-in for DevExpress (Xpf.Core ThemeManager): sets the theme an element asks for.
+// Stand-in for DevExpress (Xpf.Core ThemeManager): takes the theme an element asks for.
 // Themes are the look of the DevExpress renderer; this plain stand-in applies no styles.
 using System.Windows;
 
