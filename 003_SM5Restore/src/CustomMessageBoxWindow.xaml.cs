@@ -340,7 +340,9 @@ namespace SM5Restore
             {
                 System.Timers.Timer t = new Timer();
                 t.Interval = AutoCloseTime;
+                t.AutoReset = false;
                 t.Elapsed += new ElapsedEventHandler(t_Elapsed);
+                this.Closed += (s, args) => t.Dispose();
                 t.Start();
             }
         }
