@@ -106,7 +106,7 @@ namespace NetstateCheck {
                     sw.Start();
                     System.Net.WebClient client = new System.Net.WebClient();
                     // DownloadFile blocks this worker thread. If any download throws, the loop
-                    // stops, WorkResult is never invoked, and both buttons stay disabled.
+                    // stops and the catch below shows the message through WorkResult.
                     client.DownloadFile(new System.Uri(wndMain._FileInfoList.strServer + "?" + Url), strFilePath);
                     sw.Stop();
                     nTotalTime = nTotalTime + sw.ElapsedMilliseconds;
@@ -145,6 +145,9 @@ namespace NetstateCheck {
             catch (System.Exception ex)
             {
                 System.Console.WriteLine(ex.Message);
+                strMSG = ex.Message;
+                wndMain.myUtil.CloseLog();
+                this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Work(WorkResult));
             }
         }
         
