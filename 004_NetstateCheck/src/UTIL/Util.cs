@@ -141,7 +141,7 @@ namespace NetstateCheck.UTIL
                 Encoding encoding = Encoding.UTF8;
                 byte[] byteParam = encoding.GetBytes(sb.ToString());
 
-                var request = (HttpWebRequest)WebRequest.Create("http://" + strServer);
+                var request = (HttpWebRequest)WebRequest.Create("http://" + strServer + (nMethod == 0 ? "?" + strQuery : ""));
                 request.KeepAlive = false;
                 // A positive timeout replaces all three defaults, each 3000 ms. ServicePoint is
                 // shared by every request to the same host, so these values also apply to other
@@ -183,17 +183,23 @@ namespace NetstateCheck.UTIL
                 request.ServicePoint.Expect100Continue = false;
                 request.KeepAlive = false;
 
-                // strQuery is sent as a UTF-8 form-encoded body. ContentLength must equal the byte
+                // For POST, strQuery is sent as a UTF-8 form-encoded body. ContentLength must equal the byte
                 // count, not the character count.
-                request.ContentType = "application/x-www-form-urlencoded";
-                request.ContentLength = byteParam.Length;
+                if (nMethod != 0)
+                {
+                    request.ContentType = "application/x-www-form-urlencoded";
+                    request.ContentLength = byteParam.Length;
+                }
 
                 try
                 {
-                    Stream stmParam = await request.GetRequestStreamAsync();
-                    stmParam.Write(byteParam, 0, byteParam.Length);
-                    stmParam.Flush();
-                    stmParam.Close();
+                    if (nMethod != 0)
+                    {
+                        Stream stmParam = await request.GetRequestStreamAsync();
+                        stmParam.Write(byteParam, 0, byteParam.Length);
+                        stmParam.Flush();
+                        stmParam.Close();
+                    }
 
                     WebResponse Response = await request.GetResponseAsync();
                     HttpWebResponse webReply = Response as HttpWebResponse;
