@@ -573,7 +573,7 @@ namespace TelriTix
 
                 levelString += $" {strPageName} {strCategory}";
 
-                Brush fillBrush = new SolidBrush(Color.White);
+                Brush fillBrush = new SolidBrush(Color.Black);
 
                 Font failLevelFont = new Font(new FontFamily("맑은 고딕"), 25, FontStyle.Bold, GraphicsUnit.Pixel);
 
@@ -647,6 +647,7 @@ namespace TelriTix
                     // This finds the first prefix that is wider than the whole image. The text is
                     // split one character before it, so the first row fits and the rest goes on a
                     // second row.
+                    bool textDrawn = false;
                     for( int i = 0; i < levelString.Length + 1; ++i )
                     {
                         SizeF size = g.MeasureString(levelString.Substring(0, i), failLevelFont);
@@ -669,8 +670,19 @@ namespace TelriTix
                                          (addHeight * nCount + 40),
                                          drawFormat);
 
+                            textDrawn = true;
                             break;
                         }
+                    }
+
+                    if( !textDrawn )
+                    {
+                        g.DrawString(levelString,
+                                     failLevelFont,
+                                     fillBrush,
+                                     (int)clipRect.Width,
+                                     (addHeight + 40),
+                                     drawFormat);
                     }
                 }
                 else
