@@ -496,6 +496,8 @@ namespace TelriTix
                 catch (Exception ex)
                 {
                     Trace.WriteLine(ex.Message);
+                    if (!bLoop)
+                        return false;
                 }
             }
 
