@@ -92,7 +92,9 @@ namespace TelriTix
 
                 XmlElement element = doc.DocumentElement;
 
-                foreach (XmlNode node in doc.SelectSingleNode("/response").ChildNodes)
+                XmlNode responseNode = doc.SelectSingleNode("/response");
+                if (responseNode != null)
+                foreach (XmlNode node in responseNode.ChildNodes)
                 {
                     // The try sits inside the loop, so a bad child node, such as a short
                     // NEWS_DATE, is only logged and the loop moves on to the next node.
@@ -191,9 +193,8 @@ namespace TelriTix
                 Trace.WriteLine(ex.Message);
             }
 
-            // The result is true even when LoadXml throws, or when a node has no "/response" root
-            // and SelectSingleNode returns null, which throws a NullReferenceException that the
-            // XmlException handler does not catch. Callers cannot use the result to tell whether
+            // The result is true even when LoadXml throws, or when the document has no "/response"
+            // root and nothing is parsed. Callers cannot use the result to tell whether
             // any field was parsed.
             return true;
         }
@@ -568,16 +569,15 @@ namespace TelriTix
             }
         }
         /// <summary>
-        /// The handler is async void, so the worker counts the job as finished at the first await.
-        /// Code after an await, such as ReportProgress, can run after RunWorkerCompleted has
-        /// already fired.
+        /// The handler waits for each download to finish, so the worker counts the job as finished
+        /// only after all of its work, including ReportProgress, is done.
         /// </summary>
-        async void _backgroundWorker_DoWork(object sender, DoWorkEventArgs e)
+        void _backgroundWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             var worker = sender as BackgroundWorker;
             if (nArticleMode == ArticleMode.PaperArticle)
             {
-                if (await DownloadArticleFile())
+                if (DownloadArticleFile().GetAwaiter().GetResult())
                 {
                     worker.ReportProgress(1);
                 }
@@ -586,14 +586,14 @@ namespace TelriTix
             {
                 if (ShowOnlineSearchArticleContextViewEnable)
                 {
-                    if (await DownloadOnlineSearchArticleData(false))
+                    if (DownloadOnlineSearchArticleData(false).GetAwaiter().GetResult())
                     {
                         OnPropertyChanged("strOnlineArticleHTML");
                     }
                 }
                 else
                 {
-                    if (await DownloadOnlineSearchArticleDataNoText())
+                    if (DownloadOnlineSearchArticleDataNoText().GetAwaiter().GetResult())
                     {
                         OnPropertyChanged("strOnlineArticleHTML");
                     }
@@ -601,7 +601,7 @@ namespace TelriTix
             }
             else if (nArticleMode == ArticleMode.AirNewsArticle)
             {
-                if (await DownloadAirNewsSearchArticleData())
+                if (DownloadAirNewsSearchArticleData().GetAwaiter().GetResult())
                 {
                     OnPropertyChanged("strOnlineArticleHTML");
                 }
