@@ -28,6 +28,7 @@ namespace TelriTix
 
             if (bDownSate == true)
             {
+                bWorkingDownloadOnlineArticleData = false;
                 return false;
             }
 
@@ -38,6 +39,7 @@ namespace TelriTix
             else
             {
                 bDownloadSearchArticleEnd = true;
+                bWorkingDownloadOnlineArticleData = false;
                 return true;
             }
 
@@ -86,6 +88,7 @@ namespace TelriTix
 
             if (strBufferInfo == "")
             {
+                bWorkingDownloadOnlineArticleData = false;
                 return false;
             }
 
@@ -164,6 +167,7 @@ namespace TelriTix
 
             if (strStatusCode != "200" && strStatusText != "OK")
             {
+                bWorkingDownloadOnlineArticleData = false;
                 return false;
             }
 
@@ -393,6 +397,7 @@ namespace TelriTix
             catch (Exception ex)
             {
                 System.Diagnostics.Trace.WriteLine(ex.Message);
+                bWorkingDownloadOnlineArticleData = false;
                 return false;
             }
 
@@ -417,6 +422,7 @@ namespace TelriTix
 
             if (bDownSate == true)
             {
+                bWorkingDownloadOnlineArticleData = false;
                 return false;
             }
             if (strOnlineArticleHTML == "")
@@ -426,6 +432,7 @@ namespace TelriTix
             else
             {
                 bDownloadSearchArticleEnd = true;
+                bWorkingDownloadOnlineArticleData = false;
                 return true;
             }
 
@@ -468,6 +475,7 @@ namespace TelriTix
 
             if (strBufferInfo == "")
             {
+                bWorkingDownloadOnlineArticleData = false;
                 return false;
             }
 
@@ -563,6 +571,8 @@ namespace TelriTix
             catch (Exception ex)
             {
                 System.Diagnostics.Trace.WriteLine(ex.Message);
+                bWorkingDownloadOnlineArticleData = false;
+                return false;
             }
 
             try
@@ -892,6 +902,7 @@ namespace TelriTix
             catch (Exception ex)
             {
                 System.Diagnostics.Trace.WriteLine(ex.Message);
+                bWorkingDownloadOnlineArticleData = false;
                 return false;
             }
 
