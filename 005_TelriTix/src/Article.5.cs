@@ -39,12 +39,17 @@ namespace TelriTix
             bWorkingDownloadOnlineArticleData = true;
             if (!refresh && !linearrange)
             {
-                if (bDownSate) return false;
+                if (bDownSate)
+                {
+                    bWorkingDownloadOnlineArticleData = false;
+                    return false;
+                }
                 if (strOnlineArticleHTML == "")
                     bDownloadSearchArticleEnd = false;
                 else
                 {
                     bDownloadSearchArticleEnd = true;
+                    bWorkingDownloadOnlineArticleData = false;
                     return true;
                 }
             }
@@ -98,6 +103,7 @@ namespace TelriTix
 
             if (strGetData == "")
             {
+                bWorkingDownloadOnlineArticleData = false;
                 return false;
             }
             string status_code = "";
@@ -184,6 +190,7 @@ namespace TelriTix
 
             if (status_code != "200" && status_text != "OK")
             {
+                bWorkingDownloadOnlineArticleData = false;
                 return false;
             }
 
@@ -470,6 +477,7 @@ p {float:left; width:100%; }
             catch (Exception ex)
             {
                 Trace.WriteLine(ex.Message);
+                bWorkingDownloadOnlineArticleData = false;
                 return false;
             }
 
@@ -758,7 +766,7 @@ p {float:left; width:100%; }
                 strOnlineArticleHTML = defaulthtml + viewcontent2 + viewcontent3 + viewcontent4;
 
 
-                strOnlineArticleViewHTML = strOnlineArticleHTML.Replace("/v2.src/images/popup.png", "/v2.src/images/popup_sm5.png");
+                strOnlineArticleViewHTML = strOnlineArticleViewHTML.Replace("/v2.src/images/popup.png", "/v2.src/images/popup_sm5.png");
                 strOnlineArticleHTML = strOnlineArticleHTML.Replace("/v2.src/images/popup.png", "/v2.src/images/popup_link.png");
 
                 title_data = title_data.Replace("\r", null);
