@@ -320,7 +320,7 @@ namespace TelriTix
                 {
                     // Child articles that depend on this placed article are detached from their
                     // own parent's collection, and that parent is notified.
-                    foreach (FennevelArticle daRemove in da.colFennevelArticle)
+                    foreach (FennevelArticle daRemove in new List<FennevelArticle>(da.colFennevelArticle))
                     {
                         daRemove.ParentArticle.colFennevelArticle.Remove(daRemove);
                         daRemove.ParentArticle.OnPropertyChanged("colFennevelArticle");
