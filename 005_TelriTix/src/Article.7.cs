@@ -22,7 +22,10 @@ namespace TelriTix
             this.bWorkingDownloadOnlineArticleData = true;
 
             if (this.bDownSate)
+            {
+                this.bWorkingDownloadOnlineArticleData = false;
                 return;
+            }
 
             if (strOnlineArticleHTML == "")
             {
@@ -31,6 +34,7 @@ namespace TelriTix
             else
             {
                 this.bDownloadSearchArticleEnd = true;
+                this.bWorkingDownloadOnlineArticleData = false;
                 return;
 
             }
@@ -221,6 +225,11 @@ namespace TelriTix
 
                     nIndex1 = nIndex2 - 1;
                     nIndex3 = strText.IndexOf(">", nIndex2 + 4);
+                    if (nIndex3 < 0)
+                    {
+                        this.colOnlineArticleViewContents.Add(strText.Substring(nPrevIndex));
+                        break;
+                    }
 
                     try
                     {
@@ -270,6 +279,7 @@ namespace TelriTix
             catch (Exception ex)
             {
                 Trace.WriteLine(ex.Message);
+                this.bWorkingDownloadOnlineArticleData = false;
                 return;
             }
 
@@ -581,7 +591,7 @@ namespace TelriTix
                 Trace.WriteLine(ex.Message);
             }
 
-            return true;
+            return false;
 
         }
 
@@ -783,19 +793,19 @@ namespace TelriTix
                         this.strContents = attribNode.InnerText;
 
                     attribNode = node.SelectSingleNode("//sentiment");
-                    if (attribNode != null)
+                    if (attribNode != null && attribNode.InnerText != "")
                         this.Sentiment = int.Parse(attribNode.InnerText);
 
                     attribNode = node.SelectSingleNode("//posRate");
-                    if (attribNode != null)
+                    if (attribNode != null && attribNode.InnerText != "")
                         this.SentimentRatePos = float.Parse(attribNode.InnerText);
 
                     attribNode = node.SelectSingleNode("//midRate");
-                    if (attribNode != null)
+                    if (attribNode != null && attribNode.InnerText != "")
                         this.SentimentRateNeu = float.Parse(attribNode.InnerText);
 
                     attribNode = node.SelectSingleNode("//negRate");
-                    if (attribNode != null)
+                    if (attribNode != null && attribNode.InnerText != "")
                         this.SentimentRateNeg = float.Parse(attribNode.InnerText);
 
                     attribNode = node.SelectSingleNode("//update");
@@ -939,6 +949,8 @@ namespace TelriTix
                 if (pc[0].X == 0 && pc[0].Y == 0 && pc[2].X == originalImageSize.Width && pc[2].Y == originalImageSize.Height)
                 {
                     System.IO.File.Copy(this.strPageImageLocalPath, this.strArticleImageLocalPath, true);
+                    originalImage.Dispose();
+                    originalImage = null;
                     return true;
                 }
 
@@ -975,6 +987,9 @@ namespace TelriTix
                 target = null;
 
                 g.Dispose();
+
+                originalImage.Dispose();
+                originalImage = null;
             }
             catch (Exception ex)
             {
