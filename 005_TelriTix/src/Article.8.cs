@@ -811,13 +811,12 @@ namespace TelriTix
 
             foreach (string _keyword in keywordStrArray)
             {
-                // The keyword is upper-cased while the text is not, so matching succeeds only
-                // where the recognised text is already upper case.
+                // The keyword and the text are both upper-cased, so matching ignores case.
                 string keyword = _keyword.ToUpper();
 
                 // The full-width ampersand is replaced one character for one, so character indices
                 // still line up with colTextRegion.
-                string strAllText = this._strAllText.Replace("＆", "&");
+                string strAllText = this._strAllText.Replace("＆", "&").ToUpper();
 
 
                 System.Drawing.Region region = new System.Drawing.Region();
