@@ -358,7 +358,7 @@ namespace TelriTix
 
                             // The entry after the current one is read here so it can be compared
                             // with the current box below.
-                            var strArrNext = values[nIndex++].Split(new[] { '‡' }, StringSplitOptions.RemoveEmptyEntries);
+                            var strArrNext = nIndex < values.Length ? values[nIndex++].Split(new[] { '‡' }, StringSplitOptions.RemoveEmptyEntries) : new string[0];
 
                             if (strArr.Count() != 2)
                             {
@@ -524,6 +524,7 @@ namespace TelriTix
 
                         if(strRetFileName == "NO_DATA")
                         {
+                            Mouse.OverrideCursor = null;
                             return;
                         }
 
