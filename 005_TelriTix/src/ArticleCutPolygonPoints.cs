@@ -28,6 +28,8 @@ namespace TelriTix
             int nCutY = 0;
 
             // 신문사 페이지
+            if (NewspaperMonth == null || NewspaperMonth.Length < 12)
+                return null;
             string NewspaperPage2 = NewspaperMonth.Substring(8, 4);
 
             int[] nxy;
