@@ -1564,10 +1564,10 @@ namespace TelriTix
                 // back when shown in the dialog.
                 mcsw.FillColor = System.Windows.Media.Color.FromRgb
                     (marker.colorMarkerStrokeColor.R, marker.colorMarkerStrokeColor.G, marker.colorMarkerStrokeColor.B);
-                mcsw.FillOpacity = marker.colorMarkerStrokeColor.A;
+                mcsw.FillOpacity = this.window.setting.HighlightFillColor.A;
                 mcsw.StrokeColor = System.Windows.Media.Color.FromRgb
                     (marker.colorMarkerFillColor.R, marker.colorMarkerFillColor.G, marker.colorMarkerFillColor.B);
-                mcsw.StrokeOpacity = this.window.setting.HighlightStrokeColor.A;
+                mcsw.StrokeOpacity = marker.colorMarkerFillColor.A;
             }
             if (mcsw.ShowDialog() == true)
             {
