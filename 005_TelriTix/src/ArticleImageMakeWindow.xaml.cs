@@ -73,6 +73,7 @@ namespace TelriTix
             if (bCreate && File.Exists(eazpath) == false)
             {
                 this.Close();
+                return;
             }
             try
             {
@@ -195,8 +196,16 @@ namespace TelriTix
                     catch (Exception e)
                     {
                         System.Diagnostics.Trace.WriteLine(e.Message);
-                        DialogResult = false;
+                        try
+                        {
+                            DialogResult = false;
+                        }
+                        catch (Exception ex)
+                        {
+                            System.Diagnostics.Trace.WriteLine(ex.Message);
+                        }
                         this.Close();
+                        return;
                     }
                 }
 
@@ -457,6 +466,7 @@ namespace TelriTix
                 catch (Exception e)
                 {
                     System.Diagnostics.Trace.WriteLine(e.Message);
+                    break;
                 }
             }
 
@@ -494,8 +504,10 @@ namespace TelriTix
                 try
                 {
                     // Reads back the saved file to record the image's pixel size.
-                    var simgorg = System.Drawing.Image.FromFile(outpath);
-                    curArticle.sizeOrgArticlePixel = new System.Windows.Size(simgorg.Width, simgorg.Height);
+                    using (var simgorg = System.Drawing.Image.FromFile(outpath))
+                    {
+                        curArticle.sizeOrgArticlePixel = new System.Windows.Size(simgorg.Width, simgorg.Height);
+                    }
                 }
                 catch(Exception e)
                 {
