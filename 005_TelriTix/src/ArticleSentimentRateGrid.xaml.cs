@@ -80,8 +80,8 @@ namespace TelriTix
             else if (degree > 180)
             {
                 rad = Math.PI * (degree - 180) / 180;
-                x = 15 + Math.Cos(rad) * 12;
-                y = 15 + Math.Sin(rad) * 12;
+                x = 15 + Math.Sin(rad) * 12;
+                y = 15 + Math.Cos(rad) * 12;
             }
             else if (degree > 90)
             {
