@@ -361,7 +361,7 @@ namespace TelriTix
                 if (PaperViewPageImage.Source is null) { return; }
 
                 // A call with the current rate returns early, unless a page is being opened.
-                if (dArticleViewRatio.Equals(dRate) && !bOpenPage) { return; }
+                if (dArticlePageViewRatio.Equals(dRate) && !bOpenPage) { return; }
 
                 // When both fit keys point at 1.0, the fit entries are treated as not yet computed
                 // and the table is rebuilt.
