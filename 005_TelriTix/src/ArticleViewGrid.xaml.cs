@@ -585,16 +585,16 @@ namespace TelriTix
                             ColumnCenter.Width.Value * f / (1.0 - f), GridUnitType.Star
                             );
 
-                // Only the Right branch rounds both star values to whole numbers. For example, a
-                // center of 1* with f = 0.3 gives Right = 0.4286*, which rounds to 0*. A small
-                // Right ratio can therefore collapse the pane. This branch also overwrites the
-                // center width, which feeds the next calculation.
+                // Only the Right branch rounds the center star value to a whole number. The right
+                // width is then recomputed from the rounded center with the clamped fraction, so
+                // the pane keeps its share. This branch also overwrites the center width, which
+                // feeds the next calculation.
                 double _centerWidth = ColumnCenter.Width.Value;
                 _centerWidth = Math.Round(_centerWidth);
                 ColumnCenter.Width = new GridLength(_centerWidth, GridUnitType.Star);
 
                 double _rightWidth = Right.Width.Value;
-                _rightWidth = Math.Round(_rightWidth);
+                _rightWidth = _centerWidth * f / (1.0 - f);
                 Right.Width = new GridLength(_rightWidth, GridUnitType.Star);
             }
         }
