@@ -339,7 +339,7 @@ namespace TelriTix
 
 			while (IsOpenArticle && lastviewMode == window.nMode)
 			{
-				System.Threading.Tasks.Task.Delay(100);
+				IsOpenArticle = false;
 			}
 
 			// The window mode changed between the request and this queued run, so this open is
@@ -650,7 +650,7 @@ namespace TelriTix
 
             while (IsOpenArticle && lastviewMode == window.nMode)
             {
-                System.Threading.Tasks.Task.Delay(100);
+                IsOpenArticle = false;
             }
 
             if (lastviewMode != window.nMode)
@@ -925,7 +925,7 @@ namespace TelriTix
 
             while (IsOpenArticle && lastviewMode == window.nMode)
             {
-                System.Threading.Tasks.Task.Delay(100);
+                IsOpenArticle = false;
             }
 
             if (lastviewMode != window.nMode)
