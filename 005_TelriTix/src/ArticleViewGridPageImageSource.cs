@@ -50,7 +50,8 @@ namespace TelriTix
             if (!IsExistP70 && 
                 !IsExist)
             {
-                // grid is not null-checked here, so a missing grid throws at this point.
+                // Until the grid is bound there is nothing to update, so wait for a later call.
+                if (grid == null) return null;
                 grid.PaperViewPagePolygon.Children.Clear();
                 grid.busyPaperViewMainGrid.IsBusy = true;
                 page.DownloadPageFileEvent();
