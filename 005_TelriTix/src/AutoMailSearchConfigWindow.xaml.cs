@@ -178,7 +178,11 @@ namespace TelriTix
                     // nothing is parsed and both lists stay empty.
                     XmlNode root = doc.DocumentElement.SelectSingleNode("smKeyword");
                     if (root == null)
+                    {
+                        Util.SendMessage(send_param, Default.WM_THREAD_STOP, IntPtr.Zero, IntPtr.Zero);
+                        Mouse.OverrideCursor = null;
                         return;
+                    }
 
                     XmlNode keyword1 = root.SelectSingleNode("keyword");
                     if (keyword1 != null)
@@ -1101,6 +1105,7 @@ namespace TelriTix
             }
 
             url = "https://api.newsclip.example/sm5/updPush.keyword.emailPush";
+            bool saveFailed = false;
             // The parent's list is refilled with the same group objects this window holds, so the
             // parent sees the current selections, not a snapshot.
             parent.listSearchKeyword.Clear();
@@ -1121,7 +1126,11 @@ namespace TelriTix
                         {
 
                         }
+                        else
+                            saveFailed = true;
                     }
+                    else
+                        saveFailed = true;
                 }
             }
 
@@ -1142,15 +1151,23 @@ namespace TelriTix
                         if (ret.IndexOf("<result:result>success</result:result>") != -1)
                         {
                         }
+                        else
+                            saveFailed = true;
                     }
+                    else
+                        saveFailed = true;
                 }
             }
             // The progress window is stopped only after every key has been sent.
             Util.SendMessage(send_param, Default.WM_THREAD_STOP, IntPtr.Zero, IntPtr.Zero);
             Mouse.OverrideCursor = null;
 
-            // The window closes after the loops finish, regardless of what each response
-            // contained.
+            // The window closes after the loops finish, unless a key could not be saved.
+            if (saveFailed)
+            {
+                CustomMessageBox.Show("자동검색 설정 저장 실패", Default.MESSAGEBOX_HEADER, MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
             this.Close();
         }
 
