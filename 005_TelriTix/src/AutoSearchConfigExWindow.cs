@@ -129,7 +129,7 @@ namespace TelriTix
             {
                 ASGroup.GetGroupList(sGroup);
             }
-            if (ASGroup.colGroup.Equals(0))
+            if (ASGroup.colGroup.Count.Equals(0))
             {
                 // The default group is stored with the trailing "◆" separator that
                 // RefreshListAndFile also uses.
@@ -290,7 +290,7 @@ namespace TelriTix
                 }
 
                 string sAutoMediaAirNewsCount = "0";
-                if (bPaperDisable)
+                if (bAirNewsDisable)
                 {
                     sAutoMediaAirNewsCount = "-";
                 }
@@ -590,6 +590,7 @@ namespace TelriTix
             // Sorting by group runs only when grouping is enabled, and it moves ungrouped keys
             // into group 0 first.
             sortAutoSearchData(0);
+            RefreshKeyIndex();
             sortAutoSearchData_Reporter(0);
             CheckGroupEnable();
             CheckGroupEnable_Reporter();
@@ -1028,6 +1029,7 @@ namespace TelriTix
                 {
                     _KeywordCollection.Clear();
                     _ReporterCollection.Clear();
+                    ReloadIniFile();
                 }
             }
             catch (Exception ex)
@@ -1323,8 +1325,8 @@ namespace TelriTix
                     string url = "http://" + window.si.GetServerAddress("SM_SERVICE_DB_SERVER") + "/keyword/keywordRead.php";
                     string postString = "id=" + window.ui.strID + "&dummy=" + new Util().MakeGUID();
                     // The server answers with base64 text of a zip archive. A malformed answer
-                    // throws here and falls through to the catch, which leaves the INI deleted and
-                    // the backup copy in place.
+                    // throws here and falls through to the catch, which copies the backup back
+                    // when the INI is missing.
                     byte[] imageBytes = Convert.FromBase64String(window.si.GetHttpData(url, postString, 1, false, 0));
                     FileStream fileStream = new FileStream(currentDirectory + "/SearchInfo_SM3.zip", FileMode.Create);
                     fileStream.Write(imageBytes, 0, imageBytes.Length);
@@ -1379,6 +1381,21 @@ namespace TelriTix
             {
                 Mouse.OverrideCursor = null;
                 Trace.WriteLine(ex.Message);
+                try
+                {
+                    string restoreDirectory = new Util().GetAppDataPath();
+                    string restoreIni = restoreDirectory + "/SearchInfo_" + window.ui.strID + ".ini";
+                    string restoreBackup = restoreDirectory + "/SearchInfo_" + window.ui.strID + "_BACKUP.ini";
+                    if (!File.Exists(restoreIni) && File.Exists(restoreBackup))
+                    {
+                        File.Copy(restoreBackup, restoreIni);
+                        ReloadIniFile();
+                    }
+                }
+                catch (Exception ex2)
+                {
+                    Trace.WriteLine(ex2.Message);
+                }
                 CustomMessageBox.Show("SM3 자동검색 키워드 정보를 가져오지 못했습니다.", Default.MESSAGEBOX_HEADER, true);
             }
         }
@@ -1557,7 +1574,7 @@ namespace TelriTix
             }
             else
             {
-                if (ASGroup.colGroup.Equals(0))
+                if (ASGroup.colGroup.Count.Equals(0))
                 {
                     string groupNames = "기본 그룹◆";
                     ini.SetString("AutoSearch", "Group", groupNames);
@@ -2107,8 +2124,7 @@ namespace TelriTix
         }
 
         /// <summary>
-        /// Removes by reference. ListIndex is not renumbered here, so positions stay stale until
-        /// another refresh.
+        /// Removes by reference. ListIndex is renumbered after the file is rewritten.
         /// </summary>
         private void RemoveKeyword_Click(object sender, RoutedEventArgs e)
         {
@@ -2123,6 +2139,7 @@ namespace TelriTix
                     {
                         _KeywordCollection.Remove(info);
                         RefreshAutoSearchKeyList(1);
+                        RefreshKeyIndex();
                         listView1.Items.Refresh();
                     }
                 }
@@ -3027,6 +3044,7 @@ namespace TelriTix
                 info.ListIndex = _KeywordCollection.Count;
                 _KeywordCollection.Add(info);
                 RefreshAutoSearchKeyList(1);
+                RefreshKeyIndex();
                 refresh();
             }
         }
