@@ -28,11 +28,11 @@ namespace TelriTix
 
                 var strParam = strlist[0];
 
-                // value must be a bool. False selects the second parameter part as the argument
+                // value must be a bool. False selects the third parameter part as the argument
                 // list.
                 if (!(bool)value)
                 {
-                    strParam = strlist[1];
+                    strParam = strlist[2];
                 }
 
                 var strRedoundList = strParam.Split(new string[] { "," }, StringSplitOptions.None);
