@@ -15,7 +15,7 @@ namespace TelriTix
         {
             // 호출되는 순간의 Logo.jpg를 가져와서 메모리에 올린다
             if (!(values[0] is string))
-                return ImageTools.BitmapImageFromUri(new Uri(@"Image\logo.jpg"));
+                return ImageTools.BitmapImageFromUri(new Uri("pack://application:,,,/Image/logo.jpg"));
 
             if ((values[0] as string) == "")
                 return null;
@@ -51,7 +51,7 @@ namespace TelriTix
                 return null;
             }
             else
-                return ImageTools.BitmapImageFromUri(new Uri(@"Image\logo.jpg"));
+                return ImageTools.BitmapImageFromUri(new Uri("pack://application:,,,/Image/logo.jpg"));
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
