@@ -287,6 +287,7 @@ namespace TelriTix
 
 
             // 맞춤뉴스 설정값 서버에 보내기
+            bool bSuccess = false;
             try
             {
                 // The XML is URL-encoded from its UTF-8 bytes below, so characters such as &, =
@@ -303,9 +304,9 @@ namespace TelriTix
 
                 string rt = this.si.GetHttpData(urlAddress, postData, 0, false, 0);
 
-                if (rt != null && rt != "")
+                if (rt != null && rt != "" && rt.IndexOf("<result:result>success</result:result>") != -1)
                 {
-                    rt.IndexOf("<result:result>success</result:result>");
+                    bSuccess = true;
                 }
             }
 
@@ -317,6 +318,11 @@ namespace TelriTix
             }
             Util.SendMessage(send_param, 1024u, IntPtr.Zero, IntPtr.Zero);
             Mouse.OverrideCursor = null;
+
+            if (bSuccess == false)
+            {
+                CustomMessageBox.Show("맞춤뉴스 설정 저장 실패", Default.MESSAGEBOX_HEADER, MessageBoxButton.OK, MessageBoxImage.Hand, true);
+            }
         }
 
         /// <summary>
