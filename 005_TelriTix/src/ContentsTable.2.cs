@@ -426,7 +426,7 @@ namespace TelriTix
             // the target gets 4 second-row cells copied from the first row.
             if (this.colArticleCell2nd.Count == 0 || this.colArticleCell2nd.Count != this.colArticleCell.Count)
             {
-                this.colArticleCell2nd.Clear();
+                _table._listArticleCell2nd.Clear();
 
                 foreach (ContentsTableArticleCell oCell2 in this.colArticleCell)
                 {
