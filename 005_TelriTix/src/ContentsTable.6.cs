@@ -699,6 +699,7 @@ namespace TelriTix
                         strCellText = strCellText.Replace("%%MEDIA_TYPE%%", strMediaType);
                     }
                 }
+                nIndex++;
             }
 
             #endregion 기사 셀 텍스트 적용
