@@ -801,9 +801,9 @@ namespace TelriTix
                                         if (EnableSpanSubtitle == false)
                                             continue;
 
-                                        if (dicSub.Last().Key.Equals("소제목1") && dicSub.ElementAt(a).Key.Equals("대제목1") == true)
+                                        if (dicSub.ElementAt(a).Key.Equals("대제목1") == true)
                                         {
-                                            if (dicSub.ElementAt(a).Key.Equals("소제목2") == true)
+                                            if (dicSub.Last().Key.Equals("소제목1") || dicSub.Last().Key.Equals("소제목2"))
                                             {
                                                 dicSub.ElementAt(a).Value[3] = (int)dicSub.ElementAt(a).Value[3] + 1;
                                                 break;
