@@ -512,9 +512,8 @@ namespace TelriTix
             Log4NetUtil.ActionLogWriteToFile("E-016-B-0007");
             if (tbTextFormat.SelectedText != "")
             {
-                // When text is selected, the whole box is replaced by the placeholder, not just
-                // the selection.
-                tbTextFormat.Text = "%%날짜%%";
+                // When text is selected, only the selection is replaced by the placeholder.
+                tbTextFormat.Text = tbTextFormat.Text.Remove(index, tbTextFormat.SelectionLength).Insert(index, "%%날짜%%");
             }
             else
             {
@@ -536,7 +535,7 @@ namespace TelriTix
             Log4NetUtil.ActionLogWriteToFile("E-016-B-0008");
             if (tbTextFormat.SelectedText != "")
             {
-                tbTextFormat.Text = "%%YYYY%%";
+                tbTextFormat.Text = tbTextFormat.Text.Remove(index, tbTextFormat.SelectionLength).Insert(index, "%%YYYY%%");
             }
             else
             {
@@ -556,7 +555,7 @@ namespace TelriTix
             Log4NetUtil.ActionLogWriteToFile("E-016-B-0009");
             if (tbTextFormat.SelectedText != "")
             {
-                tbTextFormat.Text = "%%MM%%";
+                tbTextFormat.Text = tbTextFormat.Text.Remove(index, tbTextFormat.SelectionLength).Insert(index, "%%MM%%");
             }
             else
             {
@@ -576,7 +575,7 @@ namespace TelriTix
             Log4NetUtil.ActionLogWriteToFile("E-016-B-0010");
             if (tbTextFormat.SelectedText != "")
             {
-                tbTextFormat.Text = "%%M%%";
+                tbTextFormat.Text = tbTextFormat.Text.Remove(index, tbTextFormat.SelectionLength).Insert(index, "%%M%%");
             }
             else
             {
@@ -596,7 +595,7 @@ namespace TelriTix
             Log4NetUtil.ActionLogWriteToFile("E-016-B-0011");
             if (tbTextFormat.SelectedText != "")
             {
-                tbTextFormat.Text = "%%DD%%";
+                tbTextFormat.Text = tbTextFormat.Text.Remove(index, tbTextFormat.SelectionLength).Insert(index, "%%DD%%");
             }
             else
             {
@@ -616,7 +615,7 @@ namespace TelriTix
             Log4NetUtil.ActionLogWriteToFile("E-016-B-0012");
             if (tbTextFormat.SelectedText != "")
             {
-                tbTextFormat.Text = "%%D%%";
+                tbTextFormat.Text = tbTextFormat.Text.Remove(index, tbTextFormat.SelectionLength).Insert(index, "%%D%%");
             }
             else
             {
@@ -636,7 +635,7 @@ namespace TelriTix
             Log4NetUtil.ActionLogWriteToFile("E-016-B-0013");
             if (tbTextFormat.SelectedText != "")
             {
-                tbTextFormat.Text = "%%WEEK%%" + "요일";
+                tbTextFormat.Text = tbTextFormat.Text.Remove(index, tbTextFormat.SelectionLength).Insert(index, "%%WEEK%%" + "요일");
             }
             else
             {
