@@ -163,6 +163,7 @@ namespace TelriTix
                         string newUserTableName = _parent.NewUserMakeTableName();
                         string tacGUID = new Util().MakeGUID();
                         strTempFolder = _window.li.strTempPath + Path.DirectorySeparatorChar + tacGUID;
+                        strSaveFolder = _window.li.strTablePath + Path.DirectorySeparatorChar + _window.ui.strID;
                         strFileName = tacGUID + ".taz";
                         strTableFileName = tacGUID + ".tab";
 
