@@ -120,7 +120,7 @@ namespace TelriTix
                         Thread.Sleep(10);
                         // Completion needs both conditions: no helper process remains, and the
                         // output file exists. If the helper exits without output, polling
-                        // continues until the timeout.
+                        // stops without completion.
                         if (System.Diagnostics.Process.GetProcessesByName("AEFImageMaker").Length == 0)
                         {
                             Thread.Sleep(100);
@@ -129,6 +129,7 @@ namespace TelriTix
                                 bProcessComplete = true;
                                 break;
                             }
+                            break;
                         }
                         nTimeoutValue++;
                     }
@@ -451,6 +452,8 @@ namespace TelriTix
         /// </summary>
         private async void Load3mfScrapData(string path)
         {
+            try
+            {
             string folderpath = Path.GetDirectoryName(path);
             Dictionary<string, string> dicScrapGroup = new Dictionary<string, string>();
 
@@ -1513,7 +1516,7 @@ namespace TelriTix
                 // Each subtitle line must split on "||" into exactly three non-empty parts: the
                 // second is a zero-based index into colOnScrapPageArticleWOSubtitle and the third
                 // is an article serial. Lines with any other count are skipped. A non-numeric
-                // index throws out of this method.
+                // index throws and ends this method.
                 string[] inneritem = innerstring.Split(new string[] { "||" }, StringSplitOptions.RemoveEmptyEntries);
                 if (inneritem.Length == 3)
                 {
@@ -1529,6 +1532,11 @@ namespace TelriTix
                     newsub.nSubLevel = 2;
                     window.scrapData.AddSubtitleEXP(window.scrapData.colOnScrapPageArticleWOSubtitle[nscrappageidx], newsub);
                 }
+            }
+            }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Trace.WriteLine(ex.Message);
             }
         }
 
