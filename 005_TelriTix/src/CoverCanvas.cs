@@ -819,7 +819,7 @@ namespace TelriTix
                     //표지편집 window에 남아있는 fennevelArticle을 삭제명령이 있던 fennevelArticle을 제외한 채로 복사 2
                     foreach (FennevelArticle fennevelArticle in this.colSelectedFennevelArticles)
                     {
-                        foreach (FennevelArticle sizedahamiArticle in CurPage.colScrapArticle)
+                        foreach (FennevelArticle sizedahamiArticle in CurPage.colScrapArticle.ToList())
                         {
                             if (sizedahamiArticle == fennevelArticle)
                             {
@@ -1550,7 +1550,7 @@ public Rect GetArticleAlignInPaper(Size ArticleOrgSize, Rect rectArticleCut, dou
         {
             newRect.X = (fit.Width - newRect.Width) / 2;
         }
-        else if (vAlign == ArticleVAlignMode.Bottom)
+        else if (hAlign == ArticleHAlignMode.Right)
         {
             newRect.X = fit.Width - newRect.Width - CurPage.OffsetLeftTop.Width * 2;
         }
