@@ -867,9 +867,8 @@ namespace TelriTix
                     tblock.Visibility = Visibility.Collapsed;
 
                     // Compares by title to find the selected row's index, so nCurSelectIndex
-                    // follows the ListBox selection. It assumes a selection exists, or the cast
-                    // gives null and throws.
-                    if ((lbCover.SelectedItem as TelriTix.Data.CoverScrap).strTitle == tbloc.Text)
+                    // follows the ListBox selection. With no selection the index is left as is.
+                    if (lbCover.SelectedItem is TelriTix.Data.CoverScrap && (lbCover.SelectedItem as TelriTix.Data.CoverScrap).strTitle == tbloc.Text)
                     {
                         nCurSelectIndex = i;
                     }
@@ -1114,6 +1113,7 @@ namespace TelriTix
             try
             {
                 Mouse.OverrideCursor = Cursors.Wait;
+                SaveCoverListToIni(false);
 
                 string _tempFolder = window.li.strTempPath + System.IO.Path.DirectorySeparatorChar + strGuid.Replace(".coz", "");
                 // A stale folder with the same GUID name is removed first so no leftover files are
@@ -1137,7 +1137,7 @@ namespace TelriTix
 
                 System.IO.File.Delete(_tempFolder + System.IO.Path.DirectorySeparatorChar + _cover.strCozFileName.Replace(".coz", ".cov"));
 
-                int nCount = this.colCoverScrap.Count;
+                int nCount = ini.GetInteger("Cover", "Count", 0);
                 // The copy is appended at index nCount and made the active cover. CoverListInit
                 // then reloads every cover from the ini, including the copy.
                 ini.SetString("Cover", "Count", (nCount + 1).ToString());
@@ -2015,8 +2015,8 @@ namespace TelriTix
             {
                 if (da.ParentArticle.nArticleMode == ArticleMode.TextBoxArticle)
                 {
-                    // The font is rebuilt from family and size only, so the stored style comes
-                    // entirely from the three flags and not from the article's previous font.
+                    // The font is rebuilt from family and size; the toggled style comes from its
+                    // flag and the other styles from the article's previous font.
                     System.Drawing.Font f = new System.Drawing.Font(da.ParentArticle.ftTBFont.FontFamily, da.ParentArticle.ftTBFont.Size, GraphicsUnit.Pixel);
                     foreach (UIElement ui in da.MainGrid.Children)
                     {
@@ -2040,13 +2040,13 @@ namespace TelriTix
                                 this.btnSelectBoldText.Visibility = Visibility.Collapsed;
                                 bBold = false;
                             }
-                            // f starts as a plain font of the same family and size. Each flag that
-                            // is set is XORed onto it once, which turns that style on. The flags
-                            // are static, so they hold the last toggle made in any text box, not
-                            // necessarily the style of the box being edited.
+                            // f starts as a plain font of the same family and size. Each style that
+                            // is set is XORed onto it once, which turns that style on. Only the
+                            // toggled style is taken from its flag; the others are kept from the
+                            // article's font.
                             if (bBold) f = new System.Drawing.Font(f, f.Style ^ System.Drawing.FontStyle.Bold);
-                            if (bItalic) f = new System.Drawing.Font(f, f.Style ^ System.Drawing.FontStyle.Italic);
-                            if (bUnderLine) f = new System.Drawing.Font(f, f.Style ^ System.Drawing.FontStyle.Underline);
+                            if (da.ParentArticle.ftTBFont.Italic) f = new System.Drawing.Font(f, f.Style ^ System.Drawing.FontStyle.Italic);
+                            if (da.ParentArticle.ftTBFont.Underline) f = new System.Drawing.Font(f, f.Style ^ System.Drawing.FontStyle.Underline);
                             da.ParentArticle.ftTBFont = f;
                             break;
                         }
@@ -2082,9 +2082,9 @@ namespace TelriTix
                                 this.btnSelectItalicText.Visibility = Visibility.Collapsed;
                                 bItalic = false;
                             }
-                            if (bBold) f = new System.Drawing.Font(f, f.Style ^ System.Drawing.FontStyle.Bold);
+                            if (da.ParentArticle.ftTBFont.Bold) f = new System.Drawing.Font(f, f.Style ^ System.Drawing.FontStyle.Bold);
                             if (bItalic) f = new System.Drawing.Font(f, f.Style ^ System.Drawing.FontStyle.Italic);
-                            if (bUnderLine) f = new System.Drawing.Font(f, f.Style ^ System.Drawing.FontStyle.Underline);
+                            if (da.ParentArticle.ftTBFont.Underline) f = new System.Drawing.Font(f, f.Style ^ System.Drawing.FontStyle.Underline);
                             da.ParentArticle.ftTBFont = f;
                             break;
                         }
@@ -2123,8 +2123,8 @@ namespace TelriTix
                                 this.btnSelectUnderLineText.Visibility = Visibility.Visible;
                                 bUnderLine = true;
                             }
-                            if (bBold) f = new System.Drawing.Font(f, f.Style ^ System.Drawing.FontStyle.Bold);
-                            if (bItalic) f = new System.Drawing.Font(f, f.Style ^ System.Drawing.FontStyle.Italic);
+                            if (da.ParentArticle.ftTBFont.Bold) f = new System.Drawing.Font(f, f.Style ^ System.Drawing.FontStyle.Bold);
+                            if (da.ParentArticle.ftTBFont.Italic) f = new System.Drawing.Font(f, f.Style ^ System.Drawing.FontStyle.Italic);
                             if (bUnderLine) f = new System.Drawing.Font(f, f.Style ^ System.Drawing.FontStyle.Underline);
                             da.ParentArticle.ftTBFont = f;
                             break;
