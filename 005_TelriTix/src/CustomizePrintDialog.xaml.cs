@@ -20,6 +20,7 @@ namespace TelriTix {
         private const int DM_OUT_BUFFER = 2;
         private const int DM_IN_PROMPT = 4;
         private const int DM_IN_BUFFER = 8;
+        private const int IDOK = 1;
 
         private System.Windows.Forms.PrintDialog pntDlg = new System.Windows.Forms.PrintDialog();
         private PrintServer pntServer = new PrintServer(new LocalPrintServer().Name);
@@ -602,6 +603,12 @@ namespace TelriTix {
         }
 
         private void btnOk_Click(object sender, RoutedEventArgs e) {
+            // The window stays open while any number box holds text that is not a whole number.
+            int nCheck;
+            if (!int.TryParse(tbFrom.Text.Trim(), out nCheck) || !int.TryParse(tbTo.Text.Trim(), out nCheck) || !int.TryParse(tbPrintCount.Text, out nCheck)) {
+                return;
+            }
+
             // The window closes first, but its controls are still read afterward to build the job.
             Close();
 
@@ -802,8 +809,13 @@ namespace TelriTix {
                 // buffer of that size.
                 int sizeNeeded = DocumentProperties(pHandle, IntPtr.Zero, pntDlg.PrinterSettings.PrinterName, IntPtr.Zero, pDevMode, 0);
                 IntPtr devModeData = Marshal.AllocHGlobal(sizeNeeded);
-                DocumentProperties(pHandle, IntPtr.Zero, pntDlg.PrinterSettings.PrinterName, devModeData, pDevMode, (DM_IN_BUFFER | DM_IN_PROMPT | DM_OUT_BUFFER));
+                int nResult = DocumentProperties(pHandle, IntPtr.Zero, pntDlg.PrinterSettings.PrinterName, devModeData, pDevMode, (DM_IN_BUFFER | DM_IN_PROMPT | DM_OUT_BUFFER));
                 GlobalUnlock(hDevMode);
+                if (nResult != IDOK) {
+                    GlobalFree(hDevMode);
+                    Marshal.FreeHGlobal(devModeData);
+                    return;
+                }
                 //Here PrinterSettings.SetHdevMode sets a value that indicates whether documents use their own print settings or the printer default print settings.
                 //Therefore when you change the value of PrintSettings it will also change the printer default for ever.
                 //So you should set the PrintSettings seperately by the object of PageSettings.
