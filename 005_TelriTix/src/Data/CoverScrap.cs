@@ -79,12 +79,12 @@ namespace TelriTix.Data
     /// </summary>
     public Boolean SetCoverSize( int w , int h )
     {
-      if ( nDefaultCoverSizeWidth == w && nDefaultCoverSizeHeight == h )
+      if ( sp.nRotate == 1 ? ( nDefaultCoverSizeWidth == h && nDefaultCoverSizeHeight == w ) : ( nDefaultCoverSizeWidth == w && nDefaultCoverSizeHeight == h ) )
       {
         return false;
       }
-      nDefaultCoverSizeWidth = w;
-      nDefaultCoverSizeHeight = h;
+      nDefaultCoverSizeWidth = sp.nRotate == 1 ? h : w;
+      nDefaultCoverSizeHeight = sp.nRotate == 1 ? w : h;
       if ( sp.nRotate == 1 )
       {
         sp.nPageSizeHeight = w;
