@@ -83,12 +83,12 @@ namespace TelriTix.Data
     /// </summary>
     public Boolean SetPageTemplateSize( int w , int h )
     {
-      if ( nDefaultPageTemplateSizeWidth == w && nDefaultPageTemplateSizeHeight == h )
+      if ( sp.nRotate == 1 ? ( nDefaultPageTemplateSizeWidth == h && nDefaultPageTemplateSizeHeight == w ) : ( nDefaultPageTemplateSizeWidth == w && nDefaultPageTemplateSizeHeight == h ) )
       {
         return false;
       }
-      nDefaultPageTemplateSizeWidth = w;
-      nDefaultPageTemplateSizeHeight = h;
+      nDefaultPageTemplateSizeWidth = sp.nRotate == 1 ? h : w;
+      nDefaultPageTemplateSizeHeight = sp.nRotate == 1 ? w : h;
       if ( sp.nRotate == 1 )
       {
         sp.nPageSizeHeight = w;
