@@ -621,8 +621,9 @@ namespace TelriTix
             try
             {
                 // The hook feeds wheel events while DoDragDrop holds the mouse. The handler is
-                // attached again on every drag.
+                // attached on every drag, replacing any earlier subscription.
                 activity.Start();
+                activity.OnMouseActivity -= Activity_OnMouseActivity;
                 activity.OnMouseActivity += Activity_OnMouseActivity;
             }
             catch (Exception ex)
