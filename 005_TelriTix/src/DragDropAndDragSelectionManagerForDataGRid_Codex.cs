@@ -581,7 +581,9 @@ namespace TelriTix
                 // keeps the grab point under the cursor. For example, a row at Y 120, pressed at Y
                 // 130 with the mouse now at 170, gives a top of 160.
                 var left = mousePos.X - ptMouseLeftButtonDown.X;
-                var rowPos = GetDataGridRow(indexToSelect).TranslatePoint(new Point(0, 0), dataGrid);
+                var dragRow = GetDataGridRow(indexToSelect);
+                if (dragRow == null) return;
+                var rowPos = dragRow.TranslatePoint(new Point(0, 0), dataGrid);
                 var top = rowPos.Y + mousePos.Y - ptMouseLeftButtonDown.Y;
 
                 dragAdorner.SetOffsets(left, top);
