@@ -386,8 +386,9 @@ namespace TelriTix {
                     return false;
                 try {
                     // Starts the global mouse hook, so wheel scrolling keeps working while
-                    // DoDragDrop holds the mouse. A handler is added on every drag start.
+                    // DoDragDrop holds the mouse. The handler is attached at most once.
                     activity.Start();
+                    activity.OnMouseActivity -= Activity_OnMouseActivity;
                     activity.OnMouseActivity += Activity_OnMouseActivity;
                 } catch(Exception ex) {
                     Trace.WriteLine(ex.Message);
