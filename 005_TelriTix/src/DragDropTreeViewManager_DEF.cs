@@ -355,11 +355,28 @@ namespace TelriTix
               }
             }
 
-            // The parent's list is rebuilt from lt_subtitle after removal, since removal can shift
-            // the target's index.
+            // The parent's list is rebuilt after removal (from lt_subtitle for subtitle parents),
+            // since removal can shift the target's index.
             if (parent.DataContext is SubtitleExp)
             {
               SourceCol = new ObservableCollection<T>((parent.DataContext as SubtitleExp).lt_subtitle.Cast<T>());
+              index = SourceCol.IndexOf(targetData);
+
+              if (!isAfterChanged)
+              {
+                index++;
+              }
+
+              foreach (T item in dataCollection)
+              {
+                SourceCol.Insert((index++), item);
+              }
+
+              treeviewStruct.PropertyChanged_oc_tvSource(parent, SourceCol, true);
+            }
+            else
+            {
+              SourceCol = new ObservableCollection<T>(parent.ItemsSource.Cast<T>());
               index = SourceCol.IndexOf(targetData);
 
               if (!isAfterChanged)
@@ -624,6 +641,15 @@ namespace TelriTix
         TreeViewItemDragState.SetIsBeingDragged(selectedItem, false);
         isDragInProgress = false;
         itemToSelect = null;
+
+        try
+        {
+          activity.Stop();
+        }
+        catch (Exception e2)
+        {
+          Trace.WriteLine(e2.Message);
+        }
 
         if (ItemUnderDragCursor != null)
         {
