@@ -193,7 +193,14 @@ namespace TelriTix
                 {
                     if (File.Exists(fp))
                         File.Delete(fp);
-                    webClient.DownloadFile(item, fp);
+                    try
+                    {
+                        webClient.DownloadFile(item, fp);
+                    }
+                    catch (Exception e)
+                    {
+                        System.Diagnostics.Trace.WriteLine(e.Message);
+                    }
                 }
             }
             return ret;
