@@ -564,8 +564,8 @@ namespace TelriTix
             #endregion
 
             // If no table matched the default id, CurTableIndex keeps its earlier value, -1 on
-            // first use. Indexing with CurTableIndex - 1 then throws before the try block.
-            if (colTable[CurTableIndex - 1].colHeader.Count == 0)
+            // first use. An index outside the table list ends the export here with false.
+            if (CurTableIndex < 1 || CurTableIndex > colTable.Count || colTable[CurTableIndex - 1].colHeader.Count == 0)
                 return bRet;
             try
             {
@@ -2133,7 +2133,8 @@ namespace TelriTix
 
                         }
                     }
-                    dixHeader.Add(new KeyValuePair<string, string>("크기", "%%SIZE%%"), false);
+                    if (!dixHeader.ContainsKey(new KeyValuePair<string, string>("크기", "%%SIZE%%")))
+                        dixHeader.Add(new KeyValuePair<string, string>("크기", "%%SIZE%%"), false);
                     dixHeader.Add(new KeyValuePair<string, string>("부제목", "%%SUB_TITLE%%"), false);
                     dixHeader.Add(new KeyValuePair<string, string>("영상포함", "%%VideoClip%%"), false);
                     dixHeader.Add(new KeyValuePair<string, string>("댓글 수", "%%CommentCount%%"), false);
