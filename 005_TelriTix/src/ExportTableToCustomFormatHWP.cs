@@ -371,7 +371,8 @@ namespace TelriTix
 						if (spages != "")
 						{
 							spages = spages.Replace("면", "");
-							spages = spages.Remove(0, 1); // T11 -> 11
+							if (spages.Length > 0 && !char.IsDigit(spages[0]))
+								spages = spages.Remove(0, 1); // T11 -> 11
 							spages = int.Parse(spages).ToString(); // 11 -> 11
 													// 00.. -> 0
 													if(spages == "0")
@@ -424,6 +425,12 @@ namespace TelriTix
 					}
 
 				}
+				if (iIndex >= 0 && order != listArticle.Count)
+				{
+					int iCountEnd = strOutString.IndexOf("\"", iIndex + "RowCount=\"".Length);
+					strOutString = strOutString.Remove(iIndex, iCountEnd - iIndex + 1);
+					strOutString = strOutString.Insert(iIndex, "RowCount=\"" + (order + increaseRowCount).ToString() + "\"");
+				}
 			}
 			return strOutString;
 		}
@@ -474,7 +481,8 @@ namespace TelriTix
 					if (spages != "")
 					{
 						spages = spages.Replace("면", "");
-						spages = spages.Remove(0, 1); // T11 -> 11
+						if (spages.Length > 0 && !char.IsDigit(spages[0]))
+							spages = spages.Remove(0, 1); // T11 -> 11
 						spages = int.Parse(spages).ToString(); // 11 -> 11
 												// 00.. -> 0
 												if(spages == "0")
