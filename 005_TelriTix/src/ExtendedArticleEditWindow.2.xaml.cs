@@ -323,7 +323,7 @@ namespace TelriTix
                 }
             }
             cbFontTitleA.Text = title_font_A;
-            this.ceFontTitleColorsA.Color = System.Windows.Media.Color.FromArgb(fonttitlecolor.A, fonttitlecolor.R, fonttitlecolor.G, fonttitlecolor.B);
+            this.ceFontTitleColorsA.Color = System.Windows.Media.Color.FromArgb(colExtentedArticleTitleDefaultFontColor.A, colExtentedArticleTitleDefaultFontColor.R, colExtentedArticleTitleDefaultFontColor.G, colExtentedArticleTitleDefaultFontColor.B);
 
             for (int i = 1; i < 100; i++)
             {
@@ -349,7 +349,7 @@ namespace TelriTix
                 }
             }
             cbFontContentsA.Text = title_font_B;
-            this.ceFontContentsColorsA.Color = System.Windows.Media.Color.FromArgb(fontcontentscolor.A, fontcontentscolor.R, fontcontentscolor.G, fontcontentscolor.B);
+            this.ceFontContentsColorsA.Color = System.Windows.Media.Color.FromArgb(colExtentedArticleContentsDefaultFontColor.A, colExtentedArticleContentsDefaultFontColor.R, colExtentedArticleContentsDefaultFontColor.G, colExtentedArticleContentsDefaultFontColor.B);
 
             this.tbContentsParagraphLineSpaceA.Text = this.nExtentedArticleContentsDefaultLineSpace.ToString();
             this.tbContentsParagraphSpaceA.Text = this.nExtentedArticleContentsDefaultParagraphSpace.ToString();
