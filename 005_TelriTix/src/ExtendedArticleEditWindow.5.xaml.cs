@@ -35,20 +35,20 @@ namespace TelriTix
             // 이값들은 본문에 적용되는 값으로...
             if (cbFontTitle.SelectedItem != null) { window.setting.strExtentedArticleTitleDefaultFontName = (string)cbFontTitle.SelectedItem; }
             else { window.setting.strExtentedArticleTitleDefaultFontName = "맑은 고딕"; }
-            // This cast assumes a size is selected. A null SelectedItem would throw here.
-            window.setting.nExtentedArticleTitleDefaultFontSize = (int)cbFontTitleSize.SelectedItem;
+            // With no size selected, the saved size is kept.
+            if (cbFontTitleSize.SelectedItem != null) { window.setting.nExtentedArticleTitleDefaultFontSize = (int)cbFontTitleSize.SelectedItem; }
             System.Windows.Media.Color colorFontTitle = ceFontTitleColors.Color;
             window.setting.colExtentedArticleTitleDefaultFontColor = System.Drawing.Color.FromArgb(colorFontTitle.A, colorFontTitle.R, colorFontTitle.G, colorFontTitle.B);
 
             if (cbFontDate.SelectedItem != null) { window.setting.strExtentedArticleDateDefaultFontName = (string)cbFontDate.SelectedItem; }
             else { window.setting.strExtentedArticleDateDefaultFontName = "맑은 고딕"; }
-            window.setting.nExtentedArticleDateDefaultFontSize = (int)cbFontDateSize.SelectedItem;
+            if (cbFontDateSize.SelectedItem != null) { window.setting.nExtentedArticleDateDefaultFontSize = (int)cbFontDateSize.SelectedItem; }
             System.Windows.Media.Color colorFontDate = ceFontDateColors.Color;
             window.setting.colExtentedArticleDateDefaultFontColor = System.Drawing.Color.FromArgb(colorFontDate.A, colorFontDate.R, colorFontDate.G, colorFontDate.B);
 
             if (cbFontContents.SelectedItem != null) { window.setting.strExtentedArticleContentsDefaultFontName = (string)cbFontContents.SelectedItem; }
             else { window.setting.strExtentedArticleContentsDefaultFontName = "맑은 고딕"; }
-            window.setting.nExtentedArticleContentsDefaultFontSize = (int)cbFontContentsSize.SelectedItem;
+            if (cbFontContentsSize.SelectedItem != null) { window.setting.nExtentedArticleContentsDefaultFontSize = (int)cbFontContentsSize.SelectedItem; }
             System.Windows.Media.Color colorFontContents = ceFontContentsColors.Color;
             window.setting.colExtentedArticleContentsDefaultFontColor = System.Drawing.Color.FromArgb(colorFontContents.A, colorFontContents.R, colorFontContents.G, colorFontContents.B);
 
@@ -72,9 +72,9 @@ namespace TelriTix
             }
 
             // 줄간격이 폰트크기 보다 작으면 
-            if (nValue < (int)cbFontContentsSize.SelectedItem)
+            if (nValue < window.setting.nExtentedArticleContentsDefaultFontSize)
             {
-                nValue = (int)cbFontContentsSize.SelectedItem + 5;
+                nValue = window.setting.nExtentedArticleContentsDefaultFontSize + 5;
                 window.setting.nExtentedArticleContentsDefaultLineSpace = nValue;
             }
             tbContentsParagraphLineSpace.Text = window.setting.nExtentedArticleContentsDefaultLineSpace.ToString();
