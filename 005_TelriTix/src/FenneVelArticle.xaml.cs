@@ -302,7 +302,7 @@ namespace TelriTix
                     if (_resizingPageTemplateAdorner == null)
                     {
                         // Without a current template, no adorner is created. UpdateLocation below
-                        // is then called on a null field.
+                        // is then skipped.
                         if (PageTemplateSetWnd.CurPageTemplate != null)
                         {
                             Binding binding = new Binding("Selected");
@@ -349,7 +349,7 @@ namespace TelriTix
                     }
 
                     OnPropertyChanged("Selected");
-                    _resizingPageTemplateAdorner.UpdateLocation();
+                    if (_resizingPageTemplateAdorner != null) _resizingPageTemplateAdorner.UpdateLocation();
                 }
             }
         }
@@ -799,7 +799,7 @@ namespace TelriTix
                 {
                     changed = false;
                 }
-                else if (_nSetHeaderMode == value)
+                else if (_nSetHeaderMode != value)
                 {
                     changed = true;
                 }
