@@ -640,7 +640,7 @@ public partial class FennevelArticle : Grid
             var ici = GetEncoderInfo("image/jpeg");
             // The JPEG quality is fixed at 90.
             var ep = new System.Drawing.Imaging.EncoderParameter(System.Drawing.Imaging.Encoder.Quality,
-                (byte)90);
+                90L);
             var eps = new System.Drawing.Imaging.EncoderParameters(1);
             eps.Param[0] = ep;
             using (var dummy = System.Drawing.Graphics.FromImage(bitmap))
@@ -680,8 +680,9 @@ public partial class FennevelArticle : Grid
                 }
 
                 bitmap.Save(filename, ici, eps);
-                bitmap = null;
                 dummy.Dispose();
+                bitmap.Dispose();
+                bitmap = null;
             }
         }
         catch (Exception ex)
