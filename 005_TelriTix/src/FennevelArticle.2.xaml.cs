@@ -547,7 +547,7 @@ namespace TelriTix
             {
 
                 //문자열을 파싱해서 colCuttedRect을 채운다.
-                var split = value.Split('|');
+                var split = value.Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
                 _colCuttedRect.Clear();
 
                 foreach (var rectString in split)
