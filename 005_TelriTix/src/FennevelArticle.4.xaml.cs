@@ -246,8 +246,8 @@ namespace TelriTix
                             }
                             else
                             {
-                                topFennevelPanel.Children.Add(stackPanel);
-                                topFennevelPanel.Children.Add(element2);
+                                if (stackPanel != null) topFennevelPanel.Children.Add(stackPanel);
+                                topFennevelPanel.Children.Add(element2 ?? element);
                             }
                         }
                         else
@@ -261,8 +261,8 @@ namespace TelriTix
                             }
                             else
                             {
-                                topFennevelPanel.Children.Add(stackPanel);
-                                topFennevelPanel.Children.Add(element2);
+                                if (stackPanel != null) topFennevelPanel.Children.Add(stackPanel);
+                                topFennevelPanel.Children.Add(element2 ?? element);
                             }
                         }
                     }
