@@ -380,8 +380,8 @@ namespace TelriTix
                         Size sizeoff = new Size(b.PixelWidth, b.PixelHeight);
                         dc.DrawRectangle(new SolidColorBrush(Colors.White), null, new Rect(0, 0, sizeoff.Width, sizeoff.Height));
                         dc.DrawImage(b, new Rect(0, 0, b.PixelWidth, b.PixelHeight));
-                        // Marker rectangles are shifted by the cut offset, but cut-out rectangles
-                        // below are not shifted on this path.
+                        // Marker rectangles and cut-out rectangles below are shifted by the cut
+                        // offset on this path.
                         if (DrawHighlight == true)
                         {
                             foreach (Marker markertemp in colMarker)
@@ -391,7 +391,7 @@ namespace TelriTix
                         }
                         foreach (CuttedRect cr in colCuttedRect)
                         {
-                            dc.DrawRectangle(cr.MarkerFillBrush, null, new Rect(cr.cutRect.X, cr.cutRect.Y, cr.cutRect.Width, cr.cutRect.Height));
+                            dc.DrawRectangle(cr.MarkerFillBrush, null, new Rect(cr.cutRect.X - rectArticleCut.X, cr.cutRect.Y - rectArticleCut.Y, cr.cutRect.Width, cr.cutRect.Height));
                         }
                         if (OutLineEnable == true)
                         {
@@ -481,12 +481,12 @@ namespace TelriTix
                             // The image is read from a stream and copied into a new Bitmap, so it
                             // can be cropped and resampled without working on the stream-backed
                             // image.
+                            Bitmap imgChange;
                             using (FileStream imgStream = new FileStream(ParentArticle.strArticleImageLocalPath, FileMode.Open, FileAccess.Read))
                             {
                                 imgPhoto = Image.FromStream(imgStream);
+                                imgChange = new Bitmap(imgPhoto);
                             }
-
-                            Bitmap imgChange = new Bitmap(imgPhoto);
 
                             if (imgChange.VerticalResolution != 96 || imgChange.HorizontalResolution != 96) imgChange.SetResolution(96, 96);
 
@@ -520,9 +520,9 @@ namespace TelriTix
                             }
 
 
-                            // Fast path: with no cut-outs and no highlights to draw, the cropped
+                            // Fast path: with no cut-outs, no highlights and no outline to draw, the cropped
                             // bitmap is encoded straight to the target without a WPF render pass.
-                            if (colCuttedRect.Count == 0)
+                            if (colCuttedRect.Count == 0 && OutLineEnable == false)
                             {
                                 if (DrawHighlight == false || colMarker.Count == 0)
                                 {
