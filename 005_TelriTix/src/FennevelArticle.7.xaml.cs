@@ -209,6 +209,7 @@ namespace TelriTix
                     IsPageMoveProcessing = false;
                     return;
                 }
+                UnInitFennevelArticle();
             }
             else                    // Member Scrap
             {
