@@ -416,6 +416,7 @@ namespace TelriTix
 
         void ScrapArticleInitMultiTimer_Tick(object sender, EventArgs e)
         {
+            ScrapArticleInitMultiTimer.Stop();
             InitFennevelArticle();
         }
 
