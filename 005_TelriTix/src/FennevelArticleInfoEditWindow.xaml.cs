@@ -291,7 +291,7 @@ namespace TelriTix
                     {
                         da.title_table = title;
                         da.medianame_table = tbMediaName.Text.Trim();
-                        da.date_table = date;
+                        da.date_table = dpPubDate.Text.Trim();
                         da.reporter_table = tbArticleReporter.Text.Trim();
                         da.category_table = tbArticleCategory.Text.Trim();
                         pagename = tbArticlePageName.Text.Trim();
@@ -477,6 +477,7 @@ namespace TelriTix
                 dpPubDate.Text = date;
                 tbArticleReporter.Text = reporter;
                 tbArticleCategory.Text = category;
+                tbArticlePageName.Text = pagename;
 
                 cbeMediaName_V.Text = medianame;
                 dpPubDate_V.Text = date;
