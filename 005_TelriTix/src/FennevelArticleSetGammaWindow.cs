@@ -62,6 +62,10 @@ namespace TelriTix
             {
                 // Escape restores the value saved in the constructor. Return and the close button
                 // keep whatever was applied.
+                if (this.GammaTextBoxRefreshTimer != null)
+                {
+                    this.GammaTextBoxRefreshTimer.Stop();
+                }
                 da.fGammaValue = fGammaBackup;
                 this.Close();
             }
