@@ -93,7 +93,7 @@ namespace TelriTix
 							// A start slot that sits beside another item may use at most half of
 							// what the centre leaves. With a height of 100 and a centre of 40, the
 							// limit is 30.
-							if ((y - 가운데.Height) / 2.0 >= child.DesiredSize.Height)
+							if ((y - 가운데.Height) / 2.0 >= child.DesiredSize.Height && y - 우측또는하단.Height >= child.DesiredSize.Height)
 							{
 								좌측또는상단 = new Size(child.DesiredSize.Width, child.DesiredSize.Height);
 								continue;
@@ -167,7 +167,7 @@ namespace TelriTix
 					{
 						if (우측또는하단.Height == 0.0)
 						{
-							if ((y - 가운데.Height) / 2.0 >= child.DesiredSize.Height)
+							if ((y - 가운데.Height) / 2.0 >= child.DesiredSize.Height && y - 좌측또는상단.Height >= child.DesiredSize.Height)
 							{
 								우측또는하단 = new Size(child.DesiredSize.Width, child.DesiredSize.Height);
 								continue;
@@ -368,7 +368,7 @@ namespace TelriTix
 				{
 					if (position == FennevelPanelPosition.LeftORTop)
 					{
-						if (좌측또는상단.Height == 0.0 && (finalSize.Height - 가운데.Height) / 2.0 >= child.DesiredSize.Height)
+						if (좌측또는상단.Height == 0.0 && (finalSize.Height - 가운데.Height) / 2.0 >= child.DesiredSize.Height && finalSize.Height - 우측또는하단.Height >= child.DesiredSize.Height)
 						{
 							좌측또는상단 = new Size(child.DesiredSize.Width, child.DesiredSize.Height);
 						}
@@ -424,7 +424,7 @@ namespace TelriTix
 					}
 					else if (position == FennevelPanelPosition.RightORBottom)
 					{
-						if (우측또는하단.Height == 0.0 && (finalSize.Height - 가운데.Height) / 2.0 >= child.DesiredSize.Height)
+						if (우측또는하단.Height == 0.0 && (finalSize.Height - 가운데.Height) / 2.0 >= child.DesiredSize.Height && finalSize.Height - 좌측또는상단.Height >= child.DesiredSize.Height)
 						{
 							우측또는하단 = new Size(child.DesiredSize.Width, child.DesiredSize.Height);
 						}
