@@ -149,8 +149,8 @@ namespace TelriTix
         {
             switch (e.Key)
             {
-                // Enter updates the title and the scrapped flag like Scrap, but does not add the
-                // article to the page.
+                // Enter updates the title and the scrapped flag like Scrap, and adds the article
+                // to the page when one was given.
                 case Key.Return:
                     if (tbArticleTitle.Text.Trim() == "")
                     {
@@ -161,6 +161,18 @@ namespace TelriTix
                     Log4NetUtil.ActionLogWriteToFile("N-004-K-0005");
                     article.strTitle = tbArticleTitle.Text.Trim();
                     article.bIsScrapped = true;
+                    try
+                    {
+                        if (page != null)
+                        {
+                            page.colArticle.Add(article);
+                            article.Parent_Page = page;
+                        }
+                    }
+                    catch (Exception ee)
+                    {
+                        System.Diagnostics.Trace.WriteLine(ee.Message);
+                    }
 
                     this.DialogResult = true;
                     this.Close();
