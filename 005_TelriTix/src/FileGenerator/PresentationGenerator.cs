@@ -239,9 +239,6 @@ namespace TelriTix.FileGenerator
 
                 public void AddImage(double _ImageWidth, int _ImageHeight, string _ImageStretch, HorizontalAlignment _ImageHorizontalAlignment, VerticalAlignment _ImageVerticalAlignment, Thickness _ImageMargin, string strLogPath)
                 {
-                    // The path is escaped as XML text before it is stored.
-                    strLogPath = new XmlUtil().XMLCharacterEscape(strLogPath);
-
                     cPPTCell aCell = new cPPTCell();
 
                     // Widens the requested width by a factor that depends on the table's widest
@@ -1292,19 +1289,17 @@ namespace TelriTix.FileGenerator
 
                                 if (cText.m_nAlign == 1)
                                 {
-                                    // Shapes are addressed through the running counter nShapeNum,
-                                    // not through sh. nShapeNum must equal the new box's 1-based
-                                    // position on the slide, or alignment and text go to a
-                                    // different shape.
-                                    slide.Shapes[nShapeNum].TextFrame.TextRange.ParagraphFormat.Alignment = PpParagraphAlignment.ppAlignCenter;
+                                    // The new text box is addressed through sh, whatever its
+                                    // position on the slide.
+                                    sh.TextFrame.TextRange.ParagraphFormat.Alignment = PpParagraphAlignment.ppAlignCenter;
                                 }
                                 else if (cText.m_nAlign == 2)
                                 {
-                                    slide.Shapes[nShapeNum].TextFrame.TextRange.ParagraphFormat.Alignment = PpParagraphAlignment.ppAlignRight;
+                                    sh.TextFrame.TextRange.ParagraphFormat.Alignment = PpParagraphAlignment.ppAlignRight;
                                 }
                                 else if (cText.m_nAlign == 0)
                                 {
-                                    slide.Shapes[nShapeNum].TextFrame.TextRange.ParagraphFormat.Alignment = PpParagraphAlignment.ppAlignLeft;
+                                    sh.TextFrame.TextRange.ParagraphFormat.Alignment = PpParagraphAlignment.ppAlignLeft;
                                 }
 
                                 if (cText.m_nVAlign == 1)
@@ -1337,9 +1332,8 @@ namespace TelriTix.FileGenerator
                                     sh.Line.Weight = (float)cText.m_BorderThickness.Top * 1.5f;
                                 }
 
-                                // Same indexing rule as above: the range comes from
-                                // slide.Shapes[nShapeNum], which must be the text box just added.
-                                var range = slide.Shapes[nShapeNum].TextFrame.TextRange;
+                                // The range comes from sh, the text box just added.
+                                var range = sh.TextFrame.TextRange;
 
                                 if (cText.m_bUnderLine == true)
                                 {
@@ -1367,7 +1361,7 @@ namespace TelriTix.FileGenerator
                                 }
                                 // Sets the height again after the text is filled, in case adding
                                 // the text resized the box.
-                                slide.Shapes[nShapeNum].Height = (float)cText.m_rect.Height;
+                                sh.Height = (float)cText.m_rect.Height;
                                 nShapeNum += 1;
                             }
                         }
@@ -1392,19 +1386,35 @@ namespace TelriTix.FileGenerator
                 // exit.
                 Ppt.Close();
 
+                // An instance that is visible or still holds presentations is left running.
+                bool bShared = PptApplication.Visible == MsoTriState.msoTrue || PptApplication.Presentations.Count > 0;
+
                 System.Runtime.InteropServices.Marshal.ReleaseComObject(Ppt);
 
                 Ppt = null;
 
-                PptApplication.Quit();
+                if (!bShared)
+                {
+                    PptApplication.Quit();
+                }
 
                 Marshal.ReleaseComObject(PptApplication);
 
                 PptApplication = null;
 
-                // Ends the process that hosted this instance after the COM references are
+                // Ends the process that hosted this hidden instance after the COM references are
                 // released, so no hidden instance is left running.
-                Process.GetProcessById(processid).Kill();
+                if (!bShared)
+                {
+                    try
+                    {
+                        Process.GetProcessById(processid).Kill();
+                    }
+                    catch (Exception ex)
+                    {
+                        Trace.WriteLine(ex.Message);
+                    }
+                }
             }
             catch (Exception e)
             {
@@ -1911,15 +1921,15 @@ namespace TelriTix.FileGenerator
 
                                 if (cText.m_nAlign == 1)
                                 {
-                                    slide.Shapes[nShapeNum].TextFrame.TextRange.ParagraphFormat.Alignment = PpParagraphAlignment.ppAlignCenter;
+                                    sh.TextFrame.TextRange.ParagraphFormat.Alignment = PpParagraphAlignment.ppAlignCenter;
                                 }
                                 else if (cText.m_nAlign == 2)
                                 {
-                                    slide.Shapes[nShapeNum].TextFrame.TextRange.ParagraphFormat.Alignment = PpParagraphAlignment.ppAlignRight;
+                                    sh.TextFrame.TextRange.ParagraphFormat.Alignment = PpParagraphAlignment.ppAlignRight;
                                 }
                                 else if (cText.m_nAlign == 0)
                                 {
-                                    slide.Shapes[nShapeNum].TextFrame.TextRange.ParagraphFormat.Alignment = PpParagraphAlignment.ppAlignLeft;
+                                    sh.TextFrame.TextRange.ParagraphFormat.Alignment = PpParagraphAlignment.ppAlignLeft;
                                 }
 
                                 if (cText.m_nVAlign == 1)
@@ -1946,7 +1956,7 @@ namespace TelriTix.FileGenerator
                                     sh.Line.ForeColor.RGB = Color.FromArgb(0, cText.m_BorderColorRed, cText.m_BorderColorGreen, cText.m_BorderColorBlue).ToArgb();
                                     sh.Line.Weight = (float)cText.m_BorderThickness.Top * 1.5f;
                                 }
-                                var range = slide.Shapes[nShapeNum].TextFrame.TextRange;
+                                var range = sh.TextFrame.TextRange;
                                 if (cText.m_bUnderLine == true)
                                 {
                                     range.Font.Underline = MsoTriState.msoTrue;
@@ -1966,7 +1976,7 @@ namespace TelriTix.FileGenerator
                                 {
                                     range.Font.Bold = MsoTriState.msoCTrue;
                                 }
-                                slide.Shapes[nShapeNum].Height = (float)cText.m_rect.Height;
+                                sh.Height = (float)cText.m_rect.Height;
                                 nShapeNum += 1;
                             }
                         }
@@ -2253,19 +2263,35 @@ namespace TelriTix.FileGenerator
 
                 Ppt.Close();
 
+                // An instance that is visible or still holds presentations is left running.
+                bool bShared = PptApplication.Visible == MsoTriState.msoTrue || PptApplication.Presentations.Count > 0;
+
                 System.Runtime.InteropServices.Marshal.ReleaseComObject(Ppt);
 
                 Ppt = null;
 
-                PptApplication.Quit();
+                if (!bShared)
+                {
+                    PptApplication.Quit();
+                }
 
                 Marshal.ReleaseComObject(PptApplication);
 
                 PptApplication = null;
 
-                // Kills the hosting process even after a normal Quit, using the id captured at
-                // start.
-                Process.GetProcessById(processid).Kill();
+                // Kills the hidden hosting process even after a normal Quit, using the id captured
+                // at start.
+                if (!bShared)
+                {
+                    try
+                    {
+                        Process.GetProcessById(processid).Kill();
+                    }
+                    catch (Exception ex)
+                    {
+                        Trace.WriteLine(ex.Message);
+                    }
+                }
             }
             catch (Exception e)
             {
