@@ -802,6 +802,7 @@ namespace TelriTix.FileGenerator
 			int sktest = 0;
 
 			bool isAddedTable = false;
+			List<KeyValuePair<cWordTable, Table>> addedTables = new List<KeyValuePair<cWordTable, Table>>();
 
 			// 1032 × 729 points is the B4 size that CWordPage also uses. Here both values go into
 			// PageSetup directly because Word is given no paper-size constant for it.
@@ -923,6 +924,7 @@ namespace TelriTix.FileGenerator
 						int totalCol = wt.GetColCount();
 
 						oTable = oDoc.Tables.Add(range, totalRow, totalCol, ref oMissing, ref oMissing);
+						addedTables.Add(new KeyValuePair<cWordTable, Table>(wt, oTable));
 
 						oTable.Rows.HorizontalPosition = wt.Left;
 						// As the comment says, the top margin is added so the table is not pushed
@@ -1660,9 +1662,14 @@ namespace TelriTix.FileGenerator
 			int j = 0;
 
 			// isAddedTable guards the link pass so that a layout with no tables does not reach a
-			// null wt. Only the last table added is linked.
+			// null wt. Every table added is linked in turn.
 			if (isAddedTable)
+			foreach (var addedTable in addedTables)
 			{
+				wt = addedTable.Key;
+				oTable = addedTable.Value;
+				i2 = 0;
+				j = 0;
 				foreach (cWordTable.cWordRow wr in wt.m_vtRow)
 				{
 					i2++;
@@ -2151,8 +2158,8 @@ namespace TelriTix.FileGenerator
 				}
 
 				/// <summary>
-				/// Adds a logo cell. The path is passed through XML character escaping before it is
-				/// stored, and that stored value is what AddPicture receives during export. Image
+				/// Adds a logo cell. The path is stored as given, and that stored value is what
+				/// AddPicture receives during export. Image
 				/// sizes are in thousandths of the page size, and the margin thickness becomes
 				/// black borders.
 				/// </summary>
@@ -2160,8 +2167,6 @@ namespace TelriTix.FileGenerator
 				{
 					XmlUtil utility = new XmlUtil();
 
-
-					strLogPath = utility.XMLCharacterEscape(strLogPath);
 
 					cWordCell wc = new cWordCell();
 					wc.Width = _Width;
