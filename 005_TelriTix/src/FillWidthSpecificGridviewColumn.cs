@@ -43,7 +43,7 @@ namespace TelriTix
 
                 //바인딩된 가입되어 Listview를 출력하기 위해 바인딩 처리된 bool 계열의 변수 컬럼이 간혹 false로 내려올때 
                 //* filling 계산 공간이 침범하느라 전체 줄바뀜이 되어버림. 아래와 같이 예외처리하였음
-                List<bool> booleanList = values.Skip(2).Cast<bool>().ToList();
+                List<bool> booleanList = values.Skip(2).OfType<bool>().ToList();
                 // If any bound bool from values[2] onward is false, the third parameter part
                 // replaces the reserve, or the reserve is 0 when that part is absent.
                 bool widthSubtractionExcute = true;
@@ -70,6 +70,10 @@ namespace TelriTix
             }
             Window parentWindow = values[0] as Window;
             listView = values[1] as ListView;
+            if (parentWindow == null || listView == null)
+            {
+                return DependencyProperty.UnsetValue;
+            }
 
             // Usable width is the window width minus the ListView's left margin counted for both
             // sides, a fixed 20 and the system scrollbar width. For example, 1000 - 2*10 - 20 - 17
@@ -94,7 +98,7 @@ namespace TelriTix
                     }
                     // With no parameter nothing is summed and no reserve applies, so the whole
                     // usable width is returned.
-                    width += obj.Width;
+                    width += double.IsNaN(obj.Width) ? obj.ActualWidth : obj.Width;
                 }
             }
             #endregion
