@@ -98,11 +98,11 @@ namespace TelriTix
             // tag with no end marker is left in place, and the search moves past it.
             while (true)
             {
-                pos1 = html.IndexOf("<scrpit", pos1 + 1);
+                pos1 = html.IndexOf("<script", pos1 + 1);
                 pos2 = 0;
                 if (pos1 > -1)
                 {
-                    pos2 = html.IndexOf("/scrpit>", pos1 + 7);
+                    pos2 = html.IndexOf("/script>", pos1 + 7);
                     if (pos2 > -1)
                     {
                         html = html.Remove(pos1, pos2 + 8 - pos1);
@@ -345,7 +345,7 @@ namespace TelriTix
                 pos2 = 0;
                 if (pos1 > -1)
                 {
-                    pos2 = html.IndexOf("\"", pos1 + 9);
+                    pos2 = html.IndexOf("\"", pos1 + 8);
                     if (pos2 > -1)
                     {
                         html = html.Remove(pos1, pos2 + 1 - pos1);
@@ -393,7 +393,7 @@ namespace TelriTix
         }
 
         /// <summary>
-        /// Builds the Windows CF_HTML clipboard format: a text header with character offsets,
+        /// Builds the Windows CF_HTML clipboard format: a text header with UTF-8 byte offsets,
         /// followed by the HTML. The fragment spans the whole content.
         /// </summary>
         public void CopyToClipboard(string fullHtmlContent)
@@ -407,14 +407,14 @@ namespace TelriTix
 
             completeHtmlContent.Append(fullHtmlTag);
 
-            // The offsets count characters of the string, and the HTML begins right after the
+            // The offsets count UTF-8 bytes, and the HTML begins right after the ASCII
             // header.
             int start = completeHtmlContent.Length;
 
             // Append your data in between the tags
             completeHtmlContent.Append(fullHtmlContent);
 
-            int end = completeHtmlContent.Length;
+            int end = start + Encoding.UTF8.GetByteCount(completeHtmlContent.ToString(start, completeHtmlContent.Length - start));
 
             // Back-fill the offset values for the particular tags
             completeHtmlContent.Replace("<<<<<<<1", start.ToString("0#######"));
