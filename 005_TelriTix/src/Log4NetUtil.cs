@@ -54,10 +54,9 @@ namespace TelriTix
         {
             foreach (var _appender in LogManager.GetRepository().GetAppenders())
             {
-                // Casts every appender, so a non-file appender listed ahead of the action-log one
-                // throws InvalidCastException.
-                FileAppender fileAppender = (FileAppender)_appender;
-                if (fileAppender.Name == "ActionLogFileAppender")
+                // Appenders that are not file appenders are skipped.
+                FileAppender fileAppender = _appender as FileAppender;
+                if (fileAppender != null && fileAppender.Name == "ActionLogFileAppender")
                 {
                     string postfix_date = DateTime.Now.ToString("yyyyMMdd_");
 
