@@ -146,7 +146,7 @@ namespace TelriTix
                 //소제목 순서로 정렬하자.
                 listMove.Sort(new FennevelArticleParentPageIndexComparer());
                 // Suppresses handlers that check bIsLoading while pages are rebuilt. It is reset
-                // before the successful returns.
+                // before the returns below.
                 bIsLoading = true;
                 /// 아이템 리스트 정렬.
                 List<KeyValuePair<FennevelArticle, bool>> k_v_pairs = listMove.Select(x => new KeyValuePair<FennevelArticle, bool>(x,
@@ -209,6 +209,7 @@ namespace TelriTix
                     if ((k_v_articles.Count(x => x.Key.bIsSubtitle).Equals(1) && !k_v_articles.Count.Equals(1))
                         || k_v_articles.Count(x => x.Key.bIsSubtitle) > 1)
                     {
+                        bIsLoading = false;
                         e.Effects = DragDropEffects.Move;
                         e.Handled = true;
                         cv_guide.Children.Clear();
@@ -242,10 +243,10 @@ namespace TelriTix
                             dah_lst.se_subtitle.da_child = da_pair.Key;
                         }
                         // A moved heading becomes the tail of the list. Its parent is the last
-                        // entry and it has no child.
+                        // other entry and it has no child.
                         if (da_pair.Key.bIsSubtitle)
                         {
-                            da_pair.Key.se_subtitle.da_parent = scrapData.colOnScrapPageArticle.Last();
+                            da_pair.Key.se_subtitle.da_parent = scrapData.colOnScrapPageArticle.LastOrDefault(x => !x.Equals(da_pair.Key));
                             da_pair.Key.se_subtitle.da_child = null;
                         }
                         if (!da_pair.Key.bIsSubtitle)
