@@ -205,7 +205,7 @@ namespace TelriTix
 			{
 				// The duplicates with the same serial were removed above, so the count here does
 				// not include the article being moved.
-				int idx = scrapData.colScrapArticle.Count - 1;
+				int idx = scrapData.colScrapArticle.Count;
 
 				int nGroupArticleCnt = 0;
 				for (int i = 0; i < scrapData.colScrapArticle.Count; i++)
@@ -215,15 +215,15 @@ namespace TelriTix
 
 					// This finds the position in the flat list of the (index+1)-th article of the
 					// same group. For example, with index 1 it stops at the second article in that
-					// group. If the group has fewer articles, idx stays at the last position.
+					// group. If the group has fewer articles, idx stays at the end of the list.
 					if (index + 1 == nGroupArticleCnt)
 					{
 						idx = i;
 						break;
 					}
 				}
-				// Insert puts the article before the article found, or before the last item when
-				// there was no match. Because of that, it is never appended at the end here.
+				// Insert puts the article before the article found, or at the end of the list when
+				// there was no match.
 				scrapData.colScrapArticle.Insert(idx, article);
 				scrapData.OnPropertyChanged("colScrapArticle");
 				scrapData.OnPropertyChanged("strArticleCount");
@@ -721,9 +721,9 @@ namespace TelriTix
 					if (strResult != "")
 					{
 						ScrapGroup sgGroup = new ScrapGroup(Default.GROUP_NAME, scrapData);
-						group.FolderServerSeq = strResult;
-						group.FolderServerOrder = scrapData.colScrapGroup.Count;
-						scrapData.colScrapGroup.Add(group);
+						sgGroup.FolderServerSeq = strResult;
+						sgGroup.FolderServerOrder = scrapData.colScrapGroup.Count;
+						scrapData.colScrapGroup.Add(sgGroup);
 						scrapData.CurScrapGroup = sgGroup;
 					}
 				}
