@@ -411,7 +411,7 @@ namespace TelriTix
 
             string data = "smId=" + ui.strID + "&groupId=" + ui.strGroupID +
                 "&folderSeq=" + _group.FolderServerSeq +
-                "&folderName=" + _groupname +
+                "&folderName=" + Uri.EscapeDataString(_groupname) +
                 "&action=upd" +
                 "&dummy=" + new Util().MakeGUID();
 
@@ -855,12 +855,13 @@ namespace TelriTix
             INI ini = new INI("SearchInfoManual", ui.strID);
 
             textboxSearchExKeywords.Text = "";
-            // The preset is read at preSelectedIndex. It is applied only if its text equals what
-            // the combo box currently shows.
+            // The slot at preSelectedIndex (the one the keyword window picked) is read first, then
+            // each slot in turn. The first whose text equals what the combo box shows is applied.
             int i2 = preSelectedIndex;
 
-            for (int i = 0; i < nLimit; i++)
+            for (int i = -1; i < nLimit; i++)
             {
+                if (i >= 0) i2 = i;
                 string text = ini.GetString("Search", "Keyword" + i2.ToString("00"));
 
                 if (!string.IsNullOrEmpty(text))
@@ -967,7 +968,11 @@ namespace TelriTix
             preSelectedIndex = cbSearchKeywords.SelectedIndex;
             // Removes the "[NN] " prefix added when the list was filled, leaving only the keyword
             // text.
-            cbSearchKeywords.Text = cbSearchKeywords.Text.Replace("[" + cbSearchKeywords.SelectedIndex.ToString("00") + "] ", "");
+            string selText = cbSearchKeywords.Text;
+            if (selText != null && selText.Length >= 5 && selText[0] == '[' && selText.Substring(3, 2) == "] ")
+            {
+                cbSearchKeywords.Text = selText.Substring(5);
+            }
             //마우스로 키워드 셀렉션 변경시에는 바로 검색을 하지 않고 enter 키를 입력하여야 검색이 시작된다. 사유는 사용자 정의 키워드의 경우 변경된 필터 정보가 있기 때문에 일괄 적용 차원...
         }
 
