@@ -250,7 +250,7 @@ namespace TelriTix
         {
             if (_sg == null)
             {
-                foreach (SearchGroup sg in colSelectedSearchGroup)
+                foreach (SearchGroup sg in colSelectedSearchGroup.ToList())
                 {
                     foreach (SearchGroupType sgt in sg.colSearchGroupType)
                     {
