@@ -469,7 +469,8 @@ namespace TelriTix
 
                 Microsoft.Win32.SaveFileDialog saveFileDialog = new Microsoft.Win32.SaveFileDialog();
                 saveFileDialog.FileName = Path.GetFileName(filePath).ToString();
-                saveFileDialog.Filter = extension.Substring(1, extensionNum - 1) + "|*" + Path.GetExtension(filePath).ToString();
+                if (extensionNum > 1)
+                    saveFileDialog.Filter = extension.Substring(1, extensionNum - 1) + "|*" + Path.GetExtension(filePath).ToString();
 
                 bool? result = saveFileDialog.ShowDialog();
                 if (result == true)
