@@ -240,7 +240,7 @@ namespace TelriTix
             // Opening the popup disables its button and clears the hover flag. The timer then
             // hides the popup after one second unless the mouse has entered it.
             RepeatPressReleaseButton.IsEnabled = false;
-            PressReleaseKeywordSearchGrid.IsMouseEnter = false;
+            PressReleaseArticleSearchKeywordGrid.IsMouseEnter = false;
             PressReleaseArticleSearchKeywordGrid.Visibility = Visibility.Visible;
             Keyboard.Focus(PressReleaseKeywordSearchGrid.tb_keyword);
 
@@ -263,12 +263,12 @@ namespace TelriTix
         {
             // The timer is stopped on its first tick, so it acts as a one-shot.
             RepeatPressReleaseSearchCloseTimer.Stop();
-            if (PressReleaseKeywordSearchGrid.IsMouseEnter == false)
+            if (PressReleaseArticleSearchKeywordGrid.IsMouseEnter == false)
             {
-                if (PressReleaseKeywordSearchGrid.Visibility == Visibility.Visible)
+                if (PressReleaseArticleSearchKeywordGrid.Visibility == Visibility.Visible)
                 {
                     RepeatPressReleaseButton.IsEnabled = true;
-                    PressReleaseKeywordSearchGrid.Visibility = Visibility.Hidden;
+                    PressReleaseArticleSearchKeywordGrid.Visibility = Visibility.Hidden;
                 }
             }
         }
