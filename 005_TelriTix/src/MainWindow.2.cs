@@ -338,9 +338,9 @@ namespace TelriTix
                         }
                     }
 
-                    if (File.Exists(copyTargetPath) && File.Exists(copyTargetPath + ".bak"))
+                    if (File.Exists(copyTargetPath))
                     {
-                        if (new FileInfo(copyTargetPath).Length < new FileInfo(copyTargetPath + ".bak").Length * 0.9 || new FileInfo(copyTargetPath).Length * 0.9 > new FileInfo(copyTargetPath + ".bak").Length)
+                        if (File.Exists(copyTargetPath + ".bak") && (new FileInfo(copyTargetPath).Length < new FileInfo(copyTargetPath + ".bak").Length * 0.9 || new FileInfo(copyTargetPath).Length * 0.9 > new FileInfo(copyTargetPath + ".bak").Length))
                         {
                             try
                             {
