@@ -476,8 +476,8 @@ namespace TelriTix
         /// <summary>
         /// Applies or toggles a column sort for a group page. With sortBy empty, it re-applies the
         /// page's stored sort without flipping it (bSorting), which is used after the list reloads.
-        /// It does nothing if there is no stored sort. A click on the same column (adorner on the
-        /// same layer) flips the direction, and a click on a new column starts ascending.
+        /// It does nothing if there is no stored sort. A click on the same column (same stored sort
+        /// key) flips the direction, and a click on a new column starts ascending.
         /// </summary>
         private void lvTapPageSorting(TabControl parent_tc, SearchGroupPage page, string sortBy = "")
         {
@@ -505,7 +505,7 @@ namespace TelriTix
             // default view of the source collection below.
             iLvTabPage.Items.SortDescriptions.Clear();
 
-            if (page.SortAdorner != null && page.SortAdorner.Parent == AdornerLayer.GetAdornerLayer(iSort_Column))
+            if (!bSorting && page.SortAdorner != null && page.SortAdorner.sortBy == sortBy)
             {
                 if (page.SortAdorner.Direction == ListSortDirection.Ascending)
                 {
@@ -575,16 +575,15 @@ namespace TelriTix
                 {
                     page.colSearchArticleOrg = new ObservableCollection<Article>();
                 }
-                else
-                {
-                    page.colSearchArticleOrg.Clear();
-                }
 
                 // Saves the unsorted order into colSearchArticleOrg so it can be restored when the
-                // user leaves this page.
-                foreach (var item in page.colSearchArticle)
+                // user leaves this page. Only the first sort on the page saves it.
+                if (page.colSearchArticleOrg.Count == 0)
                 {
-                    page.colSearchArticleOrg.Add(item);
+                    foreach (var item in page.colSearchArticle)
+                    {
+                        page.colSearchArticleOrg.Add(item);
+                    }
                 }
 
                 page.colSearchArticle = new ObservableCollection<Article>(array);
@@ -739,19 +738,19 @@ namespace TelriTix
                                 int group_article_index = 0;
                                 Article top_article = null;
                                 Article group_article = sender_article;
-                                // A group head uses its own uniqKey as the start index. A child
-                                // uses its ParentIdx, and the head is then fetched from the list.
-                                // Both assume uniqKey and ParentIdx equal the head's position in
-                                // lvTabPage.Items, and that its children follow it directly.
+                                // A group head uses its own row position as the start index. A
+                                // child finds its head by matching ParentIdx to uniqKey, and the
+                                // head's row position is used. Both assume the head's children
+                                // follow it directly in lvTabPage.Items.
                                 if (sender_article.ChildCount != 0)
                                 {
-                                    group_article_index = sender_article.uniqKey;
+                                    group_article_index = lvTabPage.Items.IndexOf(sender_article);
                                 }
                                 else
                                 {
                                     // 종속(유사도배기사)가 들어왔을 때는 상속을 찾아서 스크랩 리스트에 넣기 위해 인덱스, article 값을 바꿔줌.
-                                    group_article_index = sender_article.ParentIdx;
-                                    group_article = lvTabPage.Items[group_article_index] as Article;
+                                    group_article = lvTabPage.Items.Cast<Article>().First(x => x.uniqKey == sender_article.ParentIdx);
+                                    group_article_index = lvTabPage.Items.IndexOf(group_article);
                                 }
 
                                 bool TypeArticleSort_bool = false;
