@@ -594,6 +594,7 @@ namespace TelriTix
                                     int i = 0;
                                     int parcount = 1;
                                     int selectedFirstIdx = 0;
+                                    int? parGroupIndex = null;
                                     foreach (Article a in page.colSearchArticle)
                                     {
                                         try
@@ -610,6 +611,12 @@ namespace TelriTix
                                                 List<Article> ar = page.colSearchArticle.Where(x => x.Index.Equals(a.Index)).ToList();
                                                 if (ar.Count > 1)
                                                 {
+                                                    if (parGroupIndex != a.Index)
+                                                    {
+                                                        parcount = 1;
+                                                        selectedFirstIdx = 0;
+                                                        parGroupIndex = a.Index;
+                                                    }
                                                     // Removing the parent (ParentIdx -1) promotes the
                                                     // next member, found by the running parcount. The
                                                     // remaining members are pointed at its uniqKey.
@@ -628,15 +635,14 @@ namespace TelriTix
                                                     else
                                                     {
                                                         // Removing a child closes the gap in uniqKey
-                                                        // numbering. Each later member moves down by an
-                                                        // amount that grows by one per member, so the keys
-                                                        // stay consecutive.
+                                                        // numbering. Each later member moves down by one,
+                                                        // so the keys stay consecutive.
                                                         int resetStartCount = 1;
                                                         foreach (Article aa in ar)
                                                         {
                                                             if (aa.uniqKey > a.uniqKey)
                                                             {
-                                                                aa.uniqKey -= resetStartCount++;
+                                                                aa.uniqKey -= resetStartCount;
                                                             }
                                                         }
                                                     }
@@ -655,7 +661,7 @@ namespace TelriTix
                                                         // members already removed. For example, with four
                                                         // members and parcount 1 the count is 4 - 2 = 2, and
                                                         // parcount then becomes 2 for the next selected
-                                                        // member of this page.
+                                                        // member of this group.
                                                         ar[selectedFirstIdx].ChildCount = ar.Count - (1 + parcount++);
                                                         ar[selectedFirstIdx].IsGroupSubArticle = true;
                                                     }
