@@ -329,9 +329,8 @@ namespace TelriTix
                             for (int i = 0; i < item.Count; i++)
                             {
                                 var article = item.GetItemAt(i) as Article;
-                                // Ctrl+S scraps every viewable article in the list, not only the
-                                // checked ones.
-                                if (article.ShowPaperSearchArticleContextViewEnable == true
+                                // Ctrl+S scraps only the checked viewable articles in the list.
+                                if (article.bIsSelected == true && article.ShowPaperSearchArticleContextViewEnable == true
                                         && article.bIsScrapped == false)
                                     article.bIsScrapped = true;
                             }
@@ -522,7 +521,7 @@ namespace TelriTix
                             {
                                 var article = item.GetItemAt(i) as Article;
                                 
-                                if (article.ShowPaperSearchArticleContextViewEnable == true
+                                if (article.bIsSelected == true && article.ShowPaperSearchArticleContextViewEnable == true
                                         && article.bIsScrapped == false)
                                     article.bIsScrapped = true;
                             }
