@@ -392,7 +392,6 @@ namespace TelriTix
                 double dpiX = 1, dpiY = 1;
                 ScreenInfoTools.GetScreenDpi(this, out dpiX, out dpiY);
                 li.WindowDPI = (int)dpiX;
-                li.WindowDPI = 192;
             }
             catch (Exception ex)
             {
