@@ -22,6 +22,8 @@ namespace TelriTix
     {
         //지면 관련
 
+        private BackgroundWorker bgPaperViewMarkerWorker;
+
         /// <summary>
         /// 지면 화면 새로고침 후 하이라이트 표시하는 메서드입니다.
         /// </summary>
@@ -113,12 +115,14 @@ namespace TelriTix
                 }
 
                 // The shared marker list is cleared on the calling thread before the worker
-                // starts. The worker fills it, and the completion handler reads it back on the UI
-                // thread.
+                // starts. The worker fills a list of its own, and the completion handler copies it
+                // into the shared list on the UI thread.
                 listPaperViewMarker.Clear();
+                List<Marker> listNewMarker = new List<Marker>();
 
                 //백그라운드에서 작업을 수행한다.
                 BackgroundWorker bgMakeMarker = new BackgroundWorker();
+                bgPaperViewMarkerWorker = bgMakeMarker;
                 bgMakeMarker.DoWork += (o, ea) =>
                 {
                     //페이지 표시후 보여지고 있는 페이지의  모든 기사 그룹을 구한다
@@ -265,7 +269,7 @@ namespace TelriTix
                             // a marker at 10,20 in an article at 100,200 with margins 30,40 ends
                             // up at 80,180.
                             marker.markerRect = new System.Drawing.Rectangle(marker.markerRect.Left + (int)articleMarkerRect.Left - nDisplayMarginLeft, marker.markerRect.Top + (int)articleMarkerRect.Top - nDisplayMarginTop, marker.markerRect.Width, marker.markerRect.Height);
-                            listPaperViewMarker.Add(marker);
+                            listNewMarker.Add(marker);
                         }
                     }
                 };
@@ -274,6 +278,9 @@ namespace TelriTix
                 // canvas is rebuilt on the UI thread.
                 bgMakeMarker.RunWorkerCompleted += (o, ea) =>
                 {
+                    if (bgMakeMarker != bgPaperViewMarkerWorker) return;
+                    listPaperViewMarker.Clear();
+                    foreach (Marker marker in listNewMarker) listPaperViewMarker.Add(marker);
                     ShowHighlightMakerOnPaperView(); //마커를 전환한다.
                 };
 
