@@ -385,6 +385,7 @@ namespace TelriTix
                 try
                 {
                     String realBeginDateString = BeginDateString;
+                    String realEndDateString = EndDateString;
                     Boolean isExceptionMedia = false;
                     // Evening-paper rule: it applies only when every paper code in the key maps to
                     // a kind containing 석간. An unknown code throws on lookup and turns the rule
@@ -476,17 +477,17 @@ namespace TelriTix
                             isExceptionDateMedia = true;
                         }
                     }
-                    // This overwrites the shared EndDateString, so every later key in this loop
-                    // also ends on tomorrow even if its own papers do not match.
+                    // This sets only this key's end date to tomorrow; later keys keep the shared
+                    // EndDateString.
                     if (isExceptionDateMedia == true)
                     {
                         realBeginDateString = Today;
-                        EndDateString = Today;
+                        realEndDateString = Today;
                     }
 
                     // With "all online" set, the key's own online list is replaced by every online
                     // media code.
-                    SearchGroup SGroup = GetSearchGroup(this.searchData, this, this.si, key, Type, key.Option, key.OptionRM, realBeginDateString, EndDateString, key.Media, key.bAllSearchOnline == true ? this.mediaData.GetAllOnlineMediaCodeString() : key.MediaOnline, key.MediaAirNews, key.Keyword, key.ExKeyword, key.CheckFieldTitle, key.CheckFieldContents, key.CheckFieldReporter, key.CheckFieldExceptTitleAd, key.CheckFieldExceptPageAd, strTodayOnlineSearchDateExtendBeginDate, tGroupName, key.PaperDisable, key.OnlineDisable, key.AirNewsDisable, key.IsMorpMode, key.IsCustomQueryMode, key.CustomQuery);
+                    SearchGroup SGroup = GetSearchGroup(this.searchData, this, this.si, key, Type, key.Option, key.OptionRM, realBeginDateString, realEndDateString, key.Media, key.bAllSearchOnline == true ? this.mediaData.GetAllOnlineMediaCodeString() : key.MediaOnline, key.MediaAirNews, key.Keyword, key.ExKeyword, key.CheckFieldTitle, key.CheckFieldContents, key.CheckFieldReporter, key.CheckFieldExceptTitleAd, key.CheckFieldExceptPageAd, strTodayOnlineSearchDateExtendBeginDate, tGroupName, key.PaperDisable, key.OnlineDisable, key.AirNewsDisable, key.IsMorpMode, key.IsCustomQueryMode, key.CustomQuery);
                     // A null group is skipped; an exception for one key is logged and the
                     // remaining keys still run.
                     if (SGroup != null)
@@ -504,6 +505,7 @@ namespace TelriTix
                 try
                 {
                     String realBeginDateString = ReporterBeginDateString;
+                    String realEndDateString = ReporterEndDateString;
                     Boolean isExceptionMedia = false;
                     if (ReporterUseSukganBeforeDate == true)
                     {
@@ -587,15 +589,15 @@ namespace TelriTix
                             isExceptionDateMedia = true;
                         }
                     }
-                    // Overwrites the shared reporter end date, so later reporter keys keep
-                    // tomorrow as their end date.
+                    // Sets only this reporter key's end date to tomorrow; later reporter keys keep
+                    // the shared reporter end date.
                     if (isExceptionDateMedia == true)
                     {
                         realBeginDateString = ReporterToday;
-                        ReporterEndDateString = ReporterToday;
+                        realEndDateString = ReporterToday;
                     }
 
-                    SearchGroup SGroup = GetSearchGroup(this.searchData, this, this.si, key, ReporterType, key.Option, key.OptionRM, realBeginDateString, ReporterEndDateString, key.Media, key.bAllSearchOnline == true ? this.mediaData.GetAllOnlineMediaCodeString() : key.MediaOnline, key.MediaAirNews, key.Keyword, key.ExKeyword, key.CheckFieldTitle,  key.CheckFieldContents, key.CheckFieldReporter, key.CheckFieldExceptTitleAd, key.CheckFieldExceptPageAd, strTodayOnlineSearchDateExtendBeginDateReporter, tGroupName, key.PaperDisable, key.OnlineDisable, key.AirNewsDisable, key.IsMorpMode, key.IsCustomQueryMode, key.CustomQuery);
+                    SearchGroup SGroup = GetSearchGroup(this.searchData, this, this.si, key, ReporterType, key.Option, key.OptionRM, realBeginDateString, realEndDateString, key.Media, key.bAllSearchOnline == true ? this.mediaData.GetAllOnlineMediaCodeString() : key.MediaOnline, key.MediaAirNews, key.Keyword, key.ExKeyword, key.CheckFieldTitle,  key.CheckFieldContents, key.CheckFieldReporter, key.CheckFieldExceptTitleAd, key.CheckFieldExceptPageAd, strTodayOnlineSearchDateExtendBeginDateReporter, tGroupName, key.PaperDisable, key.OnlineDisable, key.AirNewsDisable, key.IsMorpMode, key.IsCustomQueryMode, key.CustomQuery);
                     if (SGroup != null)
                         lstSearch.Add(SGroup);
                 }
@@ -815,14 +817,13 @@ namespace TelriTix
                 }
             }
 
-            // This check runs even when Check_number fails, and parses all four boxes, so a box
-            // holding non-digits throws here.
+            // This check runs even when Check_number fails, and parses all four boxes; if any box
+            // does not hold a number the swap is skipped.
             if (deStart.Text == deEnd.Text)
             {
-                int start = int.Parse(this.beginHour.Text);
-                int end = int.Parse(this.endHour.Text);
-                int startm = int.Parse(this.beginMin.Text);
-                int endm = int.Parse(this.endMin.Text);
+                int start, end, startm, endm;
+                if (!int.TryParse(this.beginHour.Text, out start) || !int.TryParse(this.endHour.Text, out end) || !int.TryParse(this.beginMin.Text, out startm) || !int.TryParse(this.endMin.Text, out endm))
+                    return;
 
                 if (start == end)
                 {
