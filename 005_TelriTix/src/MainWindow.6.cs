@@ -175,11 +175,11 @@ namespace TelriTix {
                         if (curArticle.ParentScrapPage.colScrapArticle.Count == 1) {
                             // IF : 페이지에 넣을 기사가 쌓여있는 경우
                             if (singleInsertColl.Count > 0) {
-                                // In the multi-article path the target page's index string is
-                                // compared against a position in colOnScrapPageArticle, so the
-                                // up/down decision mixes a page number with an article row.
+                                // In the multi-article path the target page's index is compared
+                                // with the page index of the first collected article to choose
+                                // the up/down direction.
                                 int targetPageInt = int.Parse(targetPage.index);
-                                int sIdx = scrapData.colOnScrapPageArticle.IndexOf(singleInsertColl[0]);
+                                int sIdx = int.Parse(singleInsertColl[0].ParentScrapPage.index);
                                 bool isMoveToUp = false;
                                 if (targetPageInt < sIdx) {
                                     isMoveToUp = true;
@@ -203,7 +203,7 @@ namespace TelriTix {
                             singleInsertColl.Clear();
 
                             int pageInt = int.Parse(targetPage.index);
-                            int instPageInt = scrapData.colOnScrapPageArticle.IndexOf(curArticle);
+                            int instPageInt = int.Parse(curArticle.ParentScrapPage.index);
                             bool isMoveUp = false;
                             if(pageInt < instPageInt) {
                                 isMoveUp = true;
