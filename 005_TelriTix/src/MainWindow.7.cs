@@ -234,6 +234,7 @@ namespace TelriTix
                 {
                     if (scrapData.colOnScrapPageArticle.Count == 0)
                     {
+                        Mouse.OverrideCursor = null;
                         CustomMessageBox.Show("스크랩된 기사를 용지에 작업을 진행후 저장을 해주시기 바랍니다.", "스크랩마스터 5", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                         return;
                     }
@@ -256,6 +257,7 @@ namespace TelriTix
                         }
                         else
                         {
+                            Mouse.OverrideCursor = null;
                             return;
                         }
                     }
@@ -268,6 +270,7 @@ namespace TelriTix
                 {
                     if (scrapData.colOnScrapPageArticle.Count == 0)
                     {
+                        Mouse.OverrideCursor = null;
                         CustomMessageBox.Show("스크랩된 기사를 용지에 작업을 진행후 저장을 해주시기 바랍니다.", "스크랩마스터 5", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                         return;
                     }
@@ -289,6 +292,7 @@ namespace TelriTix
                         }
                         else
                         {
+                            Mouse.OverrideCursor = null;
                             return;
                         }
                     }
@@ -301,6 +305,7 @@ namespace TelriTix
                 {
                     if (scrapData.colOnScrapPageArticle.Count == 0)
                     {
+                        Mouse.OverrideCursor = null;
                         CustomMessageBox.Show("스크랩된 기사를 용지에 작업을 진행후 저장을 해주시기 바랍니다.", "스크랩마스터 5", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                         return;
                     }
@@ -320,6 +325,7 @@ namespace TelriTix
                         }
                         else
                         {
+                            Mouse.OverrideCursor = null;
                             return;
                         }
                     }
@@ -761,11 +767,10 @@ namespace TelriTix
                                 else
                                 {
                                     // After a final 500 ms wait the conversion is counted as
-                                    // successful even when the output file still does not exist,
-                                    // so callers can receive a path to a missing file.
+                                    // successful only when the output file exists.
                                     Thread.Sleep(500);
                                     bool checkresult = File.Exists(strOutputFilePath);
-                                    bSuccessC = true;
+                                    bSuccessC = checkresult;
                                     break;
                                 }
                             }
