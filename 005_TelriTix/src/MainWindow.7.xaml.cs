@@ -156,7 +156,7 @@ namespace TelriTix
             //신문 스크랩
             leftPanelFoldButton.Visibility = Visibility.Visible;
             // Same unfolded state as the other unfold handlers, with the left column restored to
-            // 240 pixels. This one hides the broadcast menu bar extension.
+            // 240 pixels. This one hides the online menu bar extension.
             leftPanelUnfoldButton.Visibility = Visibility.Hidden;
 
             leftAirNewsPanelFoldButton.Visibility = Visibility.Visible;
@@ -174,7 +174,7 @@ namespace TelriTix
             leftOnlineArticlePanelFoldButton.Visibility = Visibility.Visible;
             leftOnlineArticlePanelUnfoldButton.Visibility = Visibility.Hidden;
 
-            spAirNewsMenuBarExtand.Visibility = Visibility.Hidden;
+            spOnlineMenuBarExtand.Visibility = Visibility.Hidden;
             cdPaperLeftPanel.Width = new GridLength(240);
         }
 
@@ -1108,7 +1108,10 @@ namespace TelriTix
             foreach (Object o in this.treeMediumList.Items)
             {
                 DependencyObject treeViewItem = this.treeMediumList.ItemContainerGenerator.ContainerFromItem(o);
-                CollapseTreeviewItems((TreeViewItem)treeViewItem);
+                if (treeViewItem != null)
+                {
+                    CollapseTreeviewItems((TreeViewItem)treeViewItem);
+                }
             }
         }
 
