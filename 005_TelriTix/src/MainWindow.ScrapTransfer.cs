@@ -1112,7 +1112,6 @@ namespace TelriTix
                         #endregion
                         break;
                     case ArticleMode.ImageArticle:
-                        resultSave = await si.UploadFileWithParamAsync(script, listparam, "", "", "", "application/file", null);
                         #region 웹에작이미지업로드
                         string filepath3 = "";
                         if (_ar.strArticleImageLocalPath != null && _ar.strArticleImageLocalPath != "")
