@@ -70,6 +70,7 @@ namespace TelriTix
                 case Key.Space:
                     // Space toggles the mark on the selected tree item and marks the key as
                     // handled, which stops the TreeView's own Space handling.
+                    if (treeArticleList.SelectedItem == null) break;
                     if (treeArticleList.SelectedItem.GetType().Name.Equals("Article"))
                     {
                         Article tmpArticle = treeArticleList.SelectedItem as Article;
