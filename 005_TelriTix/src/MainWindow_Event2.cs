@@ -292,8 +292,8 @@ namespace TelriTix
                     string tmpExt = Path.GetExtension(originalFileName);
 
                     // The older 3mf/vmf saves go through a converter. A non-empty workspace must
-                    // be reset first, and declining cancels the open. IsLoading3mf is not cleared
-                    // if Open3mf throws, so the busy indicator then stays up until its poll limit.
+                    // be reset first, and declining cancels the open. IsLoading3mf is cleared
+                    // even if Open3mf throws, so the busy indicator then closes.
                     if (tmpExt == ".3mf" || tmpExt == ".vmf")
                     {
                         if (scrapData.colScrapArticle.Count > 0 || scrapData.colOnScrapPageArticle.Count > 0 || scrapData.colOnScrapCanvasArticle.Count > 0)
@@ -310,9 +310,15 @@ namespace TelriTix
                         IsLoading3mf = true;
                         Thread thrProgressBarShow = new Thread(new ThreadStart(ProgressBarShow));
                         thrProgressBarShow.Start();
-                        ConverFor3mf conver3mf = new ConverFor3mf(this);
-                        conver3mf.Open3mf(fileName);
-                        IsLoading3mf = false;
+                        try
+                        {
+                            ConverFor3mf conver3mf = new ConverFor3mf(this);
+                            conver3mf.Open3mf(fileName);
+                        }
+                        finally
+                        {
+                            IsLoading3mf = false;
+                        }
                         return;
                     }
 
