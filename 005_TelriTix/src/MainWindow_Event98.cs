@@ -251,12 +251,12 @@ namespace TelriTix
                             {
                                 if (!fennevelArticle.IsHideInTable)
                                 {
-                                    // && binds tighter than ||, so the subtitle test applies only
-                                    // to the media-name comparison, not to the whole condition.
+                                    // A subtitle row is always kept, as the counting pass treats
+                                    // it as a new entry even when it repeats the previous row.
                                     if (dateTmpString != fennevelArticle.date_table
                                         || titleTmpString != fennevelArticle.title_table
                                         || medianameTmpString != fennevelArticle.medianame_table
-                                        && fennevelArticle.ParentArticle.nArticleMode != ArticleMode.SubTitle)
+                                        || fennevelArticle.ParentArticle.nArticleMode == ArticleMode.SubTitle)
                                     {
                                         colArticles.Add(fennevelArticle.ParentArticle);
 
