@@ -84,9 +84,11 @@ namespace TelriTix
             LoadingWin.Show();
 
 
-            // The flag stays set for the whole load. It is cleared only at the end of the method,
-            // so an exception thrown earlier leaves it set.
+            // The flag stays set for the whole load. It is cleared when the method ends, even
+            // after an exception.
             LoadingProcessing = true;
+            try
+            {
 
             XmlDocument xmlDoc = new XmlDocument();
             // With no resolver, loading never fetches external DTDs or entities that the file
@@ -131,8 +133,7 @@ namespace TelriTix
                         break;
                 }
                 // The retry parses the edited text with every strContents body emptied. If the
-                // file still fails to parse, LoadXml throws out of this method while the wait
-                // cursor and loading window are still showing.
+                // file still fails to parse, LoadXml throws and the load stops.
                 xmlDoc.LoadXml(strOrgXmlText);
             }
 
@@ -257,6 +258,7 @@ namespace TelriTix
                 }
             }
             xmlArticleGroupNodeList = xmlDoc.SelectNodes("/Fennevel/Scrap/ScrapCanvas/FennevelArticle");
+            if (!AddToListOnly)
             foreach (XmlNode xmlFennevelArticle in xmlArticleGroupNodeList)
             {
                 GetFennevelAritlceFromXml(xmlFennevelArticle, null, null, bListCloudSyncMode);
@@ -380,7 +382,7 @@ namespace TelriTix
                     {
                         FennevelArticle newFennevelArticle = GetFennevelAritlceFromXml(xmlFennevelArticle, newPage, null, bListCloudSyncMode);
                         // 새버전에서 상단 헤더는 기존의 데이타를 갖고 있기때문에 변경되어야 하는 부분이 있음.
-                        if (newFennevelArticle.nSetHeaderMode != -1)
+                        if (newFennevelArticle != null && newFennevelArticle.nSetHeaderMode != -1)
                         {
                             newFennevelArticle.OnPropertyChanged("nSetHeaderMode");
                         }
@@ -731,7 +733,7 @@ namespace TelriTix
                 // during the refresh is only traced.
                 this.scrapData.OnPropertyChanged("colScrapTempBoxArticle");
                 this.scrapData.OnPropertyChanged("colScrapGroup");
-                if (lastScrapPage == null)
+                if (lastScrapPage != null)
                     ScrapPageUtil.CurrentEditPage = lastScrapPage;
 
                 // 컬럼폭 갱신
@@ -744,9 +746,17 @@ namespace TelriTix
             {
                 Trace.WriteLine(ex.Message);
             }
+            }
+            catch (Exception ex)
+            {
+                Trace.WriteLine(ex.Message);
+            }
+            finally
+            {
             LoadingProcessing = false;
             LoadingWin.Close();
             Mouse.OverrideCursor = null;
+            }
 
 
         }
