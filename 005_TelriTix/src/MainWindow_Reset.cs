@@ -325,6 +325,7 @@ namespace TelriTix
 				}
 				catch (Exception e)
 				{
+					bflag = false;
 					MessageBox.Show(e.ToString());
 				}
 			}
