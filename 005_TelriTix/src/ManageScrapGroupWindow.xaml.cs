@@ -346,9 +346,9 @@ namespace TelriTix
                 sendData += "smId=" + window.ui.strID;
                 sendData += "&groupId=" + window.ui.strGroupID;
                 sendData += "&order=" + strOrder;
-                // The name is concatenated without URL encoding, so characters such as "&" or "="
-                // in it change the request.
-                sendData += "&folderName=" + _groupname;
+                // The name is URL encoded, so characters such as "&" or "=" in it stay part of the
+                // name.
+                sendData += "&folderName=" + Uri.EscapeDataString(_groupname);
                 sendData += "&action=ins";
                 // A fresh GUID makes each request unique, which keeps a cached response from being
                 // reused.
@@ -720,6 +720,8 @@ namespace TelriTix
 
                     int sourceIndex = lbScrapGroupSync.Items.IndexOf(source);
                     int targetIndex = lbScrapGroupSync.Items.IndexOf(target);
+
+                    if (sourceIndex < 0) return;
 
                     MoveSync(source, sourceIndex, targetIndex);
                 }
@@ -1098,7 +1100,7 @@ namespace TelriTix
             sendData += "smId=" + window.ui.strID;
             sendData += "&groupId=" + window.ui.strGroupID;
             sendData += "&folderSeq=" + _group.FolderServerSeq;
-            sendData += "&folderName=" + _groupname;
+            sendData += "&folderName=" + Uri.EscapeDataString(_groupname);
             sendData += "&action=upd";
             sendData += "&dummy=" + new Util().MakeGUID();
 
@@ -1659,7 +1661,8 @@ namespace TelriTix
                 strResult = strResult.Trim();
 
                 if (strResult.IndexOf("<success><![CDATA[true]]></success>") > -1 ||
-                    strResult.IndexOf("<success><![CDATA[ture]]></success>") > -1)
+                    strResult.IndexOf("<success><![CDATA[ture]]></success>") > -1 ||
+                    strResult.IndexOf("<success>true</success>") > -1)
                 {
                     XmlDocument xmlDoc = new XmlDocument();
                     xmlDoc.XmlResolver = null;
