@@ -2376,9 +2376,12 @@ namespace TelriTix
 
 										}
 
-										// An existing kind that was matched by code is added again
-										// here, so the same instance can appear twice in the list.
-										_refMediumKinds.Add(_mediumKind);
+										// Only a newly created kind is added here. A kind matched by
+										// code is already in the list.
+										if (!bExistMediaKind)
+										{
+											_refMediumKinds.Add(_mediumKind);
+										}
 									}
 								}
 
