@@ -218,13 +218,12 @@ namespace TelriTix
             {
                 try
                 {
-                    // The downloaded image is cached under a fixed file name, so once the file
-                    // exists later calls skip the download even if _NoticeImgPath points
-                    // elsewhere.
+                    // The downloaded image is cached under a file name derived from
+                    // _NoticeImgPath, so later calls with the same address skip the download.
                     if (!Directory.Exists(ApplicationDataPath + Path.DirectorySeparatorChar + "Temp"))
                         Directory.CreateDirectory(ApplicationDataPath + Path.DirectorySeparatorChar + "Temp");
 
-                    var temppath = ApplicationDataPath + Path.DirectorySeparatorChar + "Temp" + Path.DirectorySeparatorChar + "2017_newyear.jpg";
+                    var temppath = ApplicationDataPath + Path.DirectorySeparatorChar + "Temp" + Path.DirectorySeparatorChar + BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(_NoticeImgPath ?? ""))).Replace("-", "") + ".jpg";
                     if(!File.Exists(temppath))
                     {
                         // The download runs synchronously on the UI thread, so the constructor
@@ -247,9 +246,8 @@ namespace TelriTix
                 catch (Exception e)
                 {
                     System.Diagnostics.Trace.WriteLine(e.Message);
-                    // Any failure in download or decoding closes the window from inside its own
-                    // constructor.
-                    Close();
+                    // Any failure in download or decoding closes the window once it has loaded.
+                    Loaded += (s, ev) => Close();
                 }
 
                 imgNotice.Visibility = System.Windows.Visibility.Visible;
