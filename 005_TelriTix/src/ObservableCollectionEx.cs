@@ -44,11 +44,14 @@ namespace TelriTix
         {
             var sortedItemsList = sortedItems.ToList();
 
-            foreach (var item in sortedItemsList)
+            for (int i = 0; i < sortedItemsList.Count; i++)
             {
-                // IndexOf finds the first equal item, so duplicate or equal-by-value items may not
-                // all land in their sorted positions.
-                Move(IndexOf(item), sortedItemsList.IndexOf(item));
+                // Positions before i are already sorted, so the search starts at i; equal items
+                // each take the next sorted position in turn.
+                int oldIndex = i;
+                while (!EqualityComparer<T>.Default.Equals(Items[oldIndex], sortedItemsList[i]))
+                    oldIndex++;
+                Move(oldIndex, i);
             }
         }
     }
