@@ -296,7 +296,7 @@ namespace TelriTix
             {
                 filepath = list[0];
             }
-            // The wait cursor is cleared inside RequestSend only after the upload call returns.
+            // The wait cursor is cleared inside RequestSend once the upload call returns or fails.
             Mouse.OverrideCursor = Cursors.Wait;
             this.RequestSend(text, text2, errormode, text3, filepath);
         }
@@ -357,6 +357,8 @@ namespace TelriTix
             catch (Exception ex)
             {
                 Trace.WriteLine(ex.Message);
+                Mouse.OverrideCursor = null;
+                CustomMessageBox.Show("요청 실패", Default.MESSAGEBOX_HEADER, MessageBoxButton.OK, MessageBoxImage.Hand, true);
                 flag = false;
             }
             if (flag)
