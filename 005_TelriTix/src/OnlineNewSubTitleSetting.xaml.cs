@@ -128,6 +128,8 @@ namespace TelriTix {
             newNewSubTitle.strSubTitle = tb_subtitle.Text;
             newNewSubTitle.lt_sub = new List<string>();
             newNewSubTitle.lt_sub.AddRange(lt_temp_data);
+            lt_temp_data.Clear();
+            lv_lower_subtitle.Items.Refresh();
 
             lt_data.Add(newNewSubTitle);
             ic_main.Items.Refresh();
