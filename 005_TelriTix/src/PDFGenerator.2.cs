@@ -3042,7 +3042,7 @@ namespace TelriTix
                                     string[] font = item.ItemFont.Split('|');
                                     System.Drawing.FontStyle fs = System.Drawing.FontStyle.Regular;
 
-                                    bool bold = bool.Parse(font[2]);
+                                    bool bold = font.Length > 2 && bool.Parse(font[2]);
 
                                     if (font.Length > 2 & bold) fs = fs | System.Drawing.FontStyle.Bold;
                                     if (item.ItemTxtDeco.Equals("1")) fs = fs | System.Drawing.FontStyle.Underline;
