@@ -618,7 +618,7 @@ namespace TelriTix
                                 im_h_percent = (float)(im.Height * Y_ratio * adj_dpi_y * fowPer2Pixel);
 
 
-                                articleRect = new RectangleF(0, 0, im_w_percent, im_h_percent);
+                                articleRect = new RectangleF(articleRect.Left, articleRect.Top, im_w_percent, im_h_percent);
                                 ptArticle.Graphics.DrawImage(im, articleRect);
 
                                 bImageSplitLoad = true;
