@@ -455,6 +455,7 @@ namespace TelriTix
                         // Every pass of the outer loop adds exactly one page. A page is added only
                         // while articles remain, because of the check above.
                         current_page = pdoc.Pages.Add(size, new Spire.Pdf.Graphics.PdfMargins());
+                        dic_sel_subtitle.Clear();
 
                         #region add background panel
 
@@ -1024,8 +1025,8 @@ namespace TelriTix
                                 int idx_header = 0;
                                 foreach (ContentsTableColumnHeader header in rows)
                                 {
-                                    rowH.Cells[idx_header].Style.Font = phFont[idx_header];
-                                    rowH.Cells[idx_header].Style.TextBrush = phBrush[idx_header];
+                                    rowH.Cells[idx_header].Style.Font = phFont[ct.colHeader.IndexOf(header)];
+                                    rowH.Cells[idx_header].Style.TextBrush = phBrush[ct.colHeader.IndexOf(header)];
 
                                     var psH = new PdfStringFormat(PdfTextAlignment.Center, PdfVerticalAlignment.Middle);
                                     if (header.HeaderHAlign == System.Windows.HorizontalAlignment.Left)
@@ -1586,7 +1587,7 @@ namespace TelriTix
                                         bool force_cut = false;
                                         // force_cut enables the highlight text colour below and
                                         // marks the cell as a title cell.
-                                        if (cellFormat.CompareTo("%%TITLE%%") > -1 || cellFormat.CompareTo("%%TITLE_LINK%%") > -1)
+                                        if (cellFormat.CompareTo("%%TITLE%%") == 0 || cellFormat.CompareTo("%%TITLE_LINK%%") == 0)
                                             force_cut = true;
 
                                         // %%TITLE_LINK%% is rewritten to %%TITLE%% before titles
