@@ -351,6 +351,8 @@ namespace TelriTix
                                             );
                                     }
                                     resizeImg.Save(savePath, myImageCodecInfo, myEncoderParameters);
+                                    resizeImg.Dispose();
+                                    img.Dispose();
                                     if (imgWidth > 0 && imgHeight > 0)
                                     {
                                         Slide.AddPicture(savePath, new Rect(0, 0,
@@ -385,6 +387,7 @@ namespace TelriTix
         {
             
             bool bRet = false;
+            string strDelFilePath = "";
             string fileExt = "";
 			string fileName = "";
 			string fileDir = "";
@@ -457,7 +460,7 @@ namespace TelriTix
                 // name or cancel.
                 if (System.IO.File.Exists(strFilePath))
                 {
-                    string strDelFilePath = window.li.strTempPath + System.IO.Path.DirectorySeparatorChar + new Util().MakeGUID();
+                    strDelFilePath = window.li.strTempPath + System.IO.Path.DirectorySeparatorChar + new Util().MakeGUID();
 
 
 
@@ -478,17 +481,7 @@ namespace TelriTix
                         strFilePath = strFilePath2;
                     }
 
-                    // The delete runs even when the move failed; it then targets a file that does
-                    // not exist and is ignored.
-                    try
-                    {
-                        System.IO.File.Delete(strDelFilePath);
-                    }
-                    catch (Exception ex)
-                    {
-                        Trace.WriteLine(ex.Message);
-
-                    }
+                    // The moved original is kept in the temp folder until the save finishes.
                 }
             }
             else
@@ -749,6 +742,8 @@ namespace TelriTix
                                             );
                                     }
                                     resizeImg.Save(savePath, myImageCodecInfo, myEncoderParameters);
+                                    resizeImg.Dispose();
+                                    img.Dispose();
                                     // The original image size is passed, not the resized one. A
                                     // zero-sized source image gets no background.
                                     if (imgWidth > 0 && imgHeight > 0)
@@ -926,7 +921,33 @@ namespace TelriTix
             // The result of PPTSaveAS goes into bSaveRet, which the completion handler reads to
             // pick the success or failure message; this method's own return value stays false
             // whatever happens, so callers must read bSaveRet rather than the return value.
-            bSaveRet = gen.PPTSaveAS(strFilePath);
+            try
+            {
+                bSaveRet = gen.PPTSaveAS(strFilePath);
+            }
+            finally
+            {
+                if (System.IO.File.Exists(strDelFilePath))
+                {
+                    try
+                    {
+                        if (bSaveRet)
+                        {
+                            System.IO.File.Delete(strDelFilePath);
+                        }
+                        else
+                        {
+                            if (System.IO.File.Exists(strFilePath))
+                                System.IO.File.Delete(strFilePath);
+                            System.IO.File.Move(strDelFilePath, strFilePath);
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        Trace.WriteLine(ex.Message);
+                    }
+                }
+            }
             return bRet;
         }
 
