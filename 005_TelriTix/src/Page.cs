@@ -693,8 +693,7 @@ namespace TelriTix
                 await wc.DownloadFileTaskAsync(strServerP70Path, strLocalP70PathTemp);
 
                 FileInfo file = new FileInfo(strLocalP70PathTemp);
-                // A response under 1000 bytes is deleted, yet the method still falls through and
-                // returns true. strLocalOgnPath is then pointed at the deleted path.
+                // A response under 1000 bytes is deleted and the method returns false.
                 if (file.Length < 1000)
                 {
                     File.Delete(strLocalP70PathTemp);
@@ -702,16 +701,18 @@ namespace TelriTix
                     {
                         File.Delete(strLocalP70PathTemp + ".gamma");
                     }
+                    downloading70p = false;
+                    return false;
                 }
                 else
                 {
                     string strServerCRC = "";
                     string strFileCRC = "";
 
-                    // GetValues returns null when the header is absent. Length would then throw,
-                    // and the outer catch returns true only if the file still exists.
+                    // GetValues returns null when the header is absent, which leaves the server
+                    // CRC empty.
                     string[] headerValues = wc.ResponseHeaders.GetValues("Content-CRC");
-                    if (headerValues.Length > 0)
+                    if (headerValues != null && headerValues.Length > 0)
                     {
                         strServerCRC = headerValues[0];
                     }
@@ -840,6 +841,8 @@ namespace TelriTix
                     {
                         File.Delete(strLocalOgnPathTemp + ".gamma");
                     }
+                    downloadingOgn = false;
+                    return false;
                 }
                 else
                 {
@@ -847,7 +850,7 @@ namespace TelriTix
                     string strFileCRC = "";
 
                     string[] headerValues = wc.ResponseHeaders.GetValues("Content-CRC");
-                    if (headerValues.Length > 0)
+                    if (headerValues != null && headerValues.Length > 0)
                     {
                         strServerCRC = headerValues[0];
                     }
@@ -1187,13 +1190,13 @@ namespace TelriTix
                     marginBottom = Convert.ToInt32(marginBottom * widthPro);
                 }
 
-                // The right and bottom margins are passed here as pixel coordinates, while the
-                // crop rectangle below subtracts them as widths. Both uses read the same numbers
-                // from the table.
+                // The right and bottom margins are widths measured from the image edges, as the
+                // crop rectangle below subtracts them. Both uses read the same numbers from the
+                // table.
                 System.Drawing.Color TopLeft = bitmapGamma.GetPixel(marginLeft, marginTop);
-                System.Drawing.Color TopRight = bitmapGamma.GetPixel(marginRight, marginTop);
-                System.Drawing.Color BottomLeft = bitmapGamma.GetPixel(marginLeft, marginBottom);
-                System.Drawing.Color BottomRight = bitmapGamma.GetPixel(marginRight, marginBottom);
+                System.Drawing.Color TopRight = bitmapGamma.GetPixel(bitmapGamma.Width - marginRight - 1, marginTop);
+                System.Drawing.Color BottomLeft = bitmapGamma.GetPixel(marginLeft, bitmapGamma.Height - marginBottom - 1);
+                System.Drawing.Color BottomRight = bitmapGamma.GetPixel(bitmapGamma.Width - marginRight - 1, bitmapGamma.Height - marginBottom - 1);
 
                 // The corners are read from the gamma-adjusted copy, but the crop is taken from
                 // the unadjusted BitmapImage. The gamma setting therefore only affects the
