@@ -689,7 +689,7 @@ namespace TelriTix
                 // Foreach를 remove를 할때는 다음 값으로 넘어갈 때 에러가 나므로 임시 객체를 만들어 준다.
                 foreach (var item in colSelectedFennevelArticles)
                 {
-                    foreach (FennevelArticle sa in CurPage.colScrapArticle)
+                    foreach (FennevelArticle sa in CurPage.colScrapArticle.ToList())
                     {
                         if (sa == item)
                         {
@@ -1418,7 +1418,7 @@ namespace TelriTix
 
             if (hAlign == ArticleHAlignMode.HCenter)
                 rectOutArticle.X = (rectAble.Width - rectOutArticle.Width) / 2;
-            else if (vAlign == ArticleVAlignMode.Bottom)
+            else if (hAlign == ArticleHAlignMode.Right)
                 rectOutArticle.X = rectAble.Width - rectOutArticle.Width - CurPage.OffsetLeftTop.Width * 2;
 
             if (vAlign == ArticleVAlignMode.VCenter)
