@@ -463,8 +463,10 @@ namespace TelriTix
                     }
                 }
                 // Saving here also deletes any ".ptz" files in the folder that are not referenced,
-                // because the portrait list has only this new entry.
-                SavePageTemplateListToIni(false);
+                // because the portrait list has only this new entry. It runs only when no landscape
+                // list is stored, since that list has not been loaded yet.
+                if (nPageTemplateCount_L == 0)
+                    SavePageTemplateListToIni(false);
             }
             if (nPageTemplateCount_L != 0)
             {
@@ -2610,8 +2612,8 @@ namespace TelriTix
             }
         }
         /// <summary>
-        /// Toggles bold on the WPF box, then rebuilds the GDI+ font from plain. All three static
-        /// flags are applied, so the stored font matches the on-screen toggles.
+        /// Toggles bold on the WPF box, then rebuilds the GDI+ font from plain. Bold follows the
+        /// toggle, while italic and underline are kept from the article's current font.
         /// </summary>
         private void btnBoldText_Click(object sender, RoutedEventArgs e)
         {
@@ -2635,8 +2637,8 @@ namespace TelriTix
                                     btnBoldText.Visibility = Visibility.Hidden;
                                     btnSelectBoldText.Visibility = Visibility.Visible;
                                     // The flags are static, so they are shared by all windows and
-                                    // all selected articles. Italic and underline state are the
-                                    // last values set, not read from this article.
+                                    // all selected articles. Italic and underline are read from
+                                    // this article's font instead.
                                     bBold = true;
                                 }
                                 else
@@ -2648,9 +2650,9 @@ namespace TelriTix
                                 }
                                 if (bBold == true)
                                     tmpFont = new System.Drawing.Font(tmpFont, tmpFont.Style ^ System.Drawing.FontStyle.Bold);
-                                if (bItalic == true)
+                                if (da.ParentArticle.ftTBFont.Italic)
                                     tmpFont = new System.Drawing.Font(tmpFont, tmpFont.Style ^ System.Drawing.FontStyle.Italic);
-                                if (bUnderLine == true)
+                                if (da.ParentArticle.ftTBFont.Underline)
                                     tmpFont = new System.Drawing.Font(tmpFont, tmpFont.Style ^ System.Drawing.FontStyle.Underline);
                                 da.ParentArticle.ftTBFont = tmpFont;
                                 break;
@@ -2687,9 +2689,9 @@ namespace TelriTix
                                 }
                                 if (bBold == true)
                                     tmpFont = new System.Drawing.Font(tmpFont, tmpFont.Style ^ System.Drawing.FontStyle.Bold);
-                                if (bItalic == true)
+                                if (da.ParentArticle.ftTBFont.Italic)
                                     tmpFont = new System.Drawing.Font(tmpFont, tmpFont.Style ^ System.Drawing.FontStyle.Italic);
-                                if (bUnderLine == true)
+                                if (da.ParentArticle.ftTBFont.Underline)
                                     tmpFont = new System.Drawing.Font(tmpFont, tmpFont.Style ^ System.Drawing.FontStyle.Underline);
                                 da.ParentArticle.ftTBFont = tmpFont;
                                 break;
