@@ -143,6 +143,10 @@ namespace TelriTix
 				// mode is entered, even when the layout was not rebuilt.
 				this.NewspaperViewRight.Width = new GridLength(0.0, GridUnitType.Star);
 				this.NewspaperViewBottom.Height = new GridLength(0.0, GridUnitType.Star);
+				// The page downloads that the other modes stop start again for the shown medium.
+				if (this.CurrentViewPage != null && this.CurrentViewPage.Parent_medium != null) {
+					this.CurrentViewPage.Parent_medium.DownloadAllPageFile();
+				}
 			} else {
 				bool flag14 = this.nMode == ViewMode.SearchMode;
 				if (flag14) {

@@ -535,7 +535,7 @@ namespace TelriTix
 
                         eIdx = bIdx2 - bIdx - 8;
 
-                        if (bIdx > -1 && bIdx2 > -1 && eIdx > 0)
+                        if (bIdx > -1 && bIdx2 > -1 && eIdx >= 0)
                         {
                             strTemp = strTemp.Remove(bIdx + 8, eIdx);
                             bIdx2 = bIdx2 - eIdx;
@@ -777,17 +777,17 @@ namespace TelriTix
         {
             if (worker == null)
                 return;
-            if (!worker.IsBusy)
+            if (worker.IsBusy)
                 worker.CancelAsync();
         }
 
 
         /// <summary>
         /// The loop skips the first page (nCount 1). With zero pages, prog becomes Infinity but is
-        /// never used. Each await resumes off the worker, so DoWork returns at the first await and
-        /// the worker reports completion while downloads continue.
+        /// never used. Each download is waited for on the worker thread, so the worker reports
+        /// completion only after the downloads end.
         /// </summary>
-        private async void worker_DoWork(object sender, DoWorkEventArgs e)
+        private void worker_DoWork(object sender, DoWorkEventArgs e)
         {
             int nCount = 1;
 
@@ -804,9 +804,9 @@ namespace TelriTix
                 if (nCount > 1)
                 {
                     if (window.setting.PaperViewUseOgnImageDefault)
-                        await page.DownloadOgnPageFile();
+                        page.DownloadOgnPageFile().GetAwaiter().GetResult();
                     else
-                        await page.DownloadPageFile();
+                        page.DownloadPageFile().GetAwaiter().GetResult();
                 }
              
                 System.Threading.Thread.Sleep(50);
