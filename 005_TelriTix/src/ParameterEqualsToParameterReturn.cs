@@ -27,6 +27,7 @@ namespace TelriTix
                 // an int and "Red" can match an enum. The first match wins.
                 foreach (string cond in strConds) // 조건을 체크
                 {
+                    if (value == null) break;
                     object condition = null;
 
                     if (!value.GetType().IsEnum)
@@ -66,7 +67,7 @@ namespace TelriTix
                             object newRet = Activator.CreateInstance(targetType);
                             System.Reflection.PropertyInfo prop = targetType.GetProperty(strlist[2]);
 
-                            object propValue = Activator.CreateInstance(prop.PropertyType);
+                            object propValue = null;
                             propValue = Convert.ChangeType(strlist[1], prop.PropertyType);
                             // When the property has no setter, the object is rebuilt with a
                             // one-argument constructor that takes the converted value.
@@ -108,7 +109,7 @@ namespace TelriTix
                         object newRet = Activator.CreateInstance(targetType);
                         System.Reflection.PropertyInfo prop = targetType.GetProperty(strlist[2]);
 
-                        object propValue = Activator.CreateInstance(prop.PropertyType);
+                        object propValue = null;
                         propValue = Convert.ChangeType(strlist[3], prop.PropertyType);
 
                         if (!prop.CanWrite)
