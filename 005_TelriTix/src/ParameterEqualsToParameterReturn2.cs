@@ -27,6 +27,7 @@ namespace TelriTix
                 foreach (string cond in strConditions)
                 {
                     object condition = null;
+                    if (value == null) break;
 
                     // Conditions are converted to the value's runtime type, with Enum.Parse used
                     // for enums.
@@ -65,7 +66,7 @@ namespace TelriTix
                             object newRet = Activator.CreateInstance(dataViewModel);
                             System.Reflection.PropertyInfo prop = dataViewModel.GetProperty(strlist[3]);
 
-                            object propValue = Activator.CreateInstance(prop.PropertyType);
+                            object propValue = null;
                             propValue = Convert.ChangeType(strlist[1], prop.PropertyType);
 
                             if (!prop.CanWrite)
@@ -101,7 +102,7 @@ namespace TelriTix
                         object newRet = Activator.CreateInstance(dataViewModel);
                         System.Reflection.PropertyInfo prop = dataViewModel.GetProperty(strlist[3]);
 
-                        object propValue = Activator.CreateInstance(prop.PropertyType);
+                        object propValue = null;
                         propValue = Convert.ChangeType(strlist[4], prop.PropertyType);
                         if (!prop.CanWrite)
                         {
