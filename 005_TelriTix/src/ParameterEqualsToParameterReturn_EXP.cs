@@ -52,10 +52,10 @@ namespace TelriTix
                             // Otherwise a targetType instance is built and the result is assigned
                             // to the named property, or passed to a one-argument constructor when
                             // the property has no setter.
-                            object newRet = Activator.CreateInstance(targetType);
+                            object newRet;
                             System.Reflection.PropertyInfo prop = targetType.GetProperty(strlist[1]);
 
-                            object propValue = Activator.CreateInstance(prop.PropertyType);
+                            object propValue = null;
                             propValue = Convert.ChangeType(strlist[0], prop.PropertyType);
 
                             if (!prop.CanWrite)
@@ -64,6 +64,7 @@ namespace TelriTix
                             }
                             else
                             {
+                                newRet = Activator.CreateInstance(targetType);
                                 prop.SetValue(newRet, propValue);
                             }
                             retV = newRet;
@@ -90,10 +91,10 @@ namespace TelriTix
                     }
                     else
                     {
-                        object newRet = Activator.CreateInstance(targetType);
+                        object newRet;
                         System.Reflection.PropertyInfo prop = targetType.GetProperty(strlist[1]);
 
-                        object propValue = Activator.CreateInstance(prop.PropertyType);
+                        object propValue = null;
                         propValue = Convert.ChangeType(strlist[2], prop.PropertyType);
                         if (!prop.CanWrite)
                         {
@@ -102,6 +103,7 @@ namespace TelriTix
                         }
                         else
                         {
+                            newRet = Activator.CreateInstance(targetType);
                             prop.SetValue(newRet, propValue);
                         }
                         retV = newRet;
