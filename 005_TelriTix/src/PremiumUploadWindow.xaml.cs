@@ -163,6 +163,8 @@ namespace TelriTix
 
                 String dateString = dnSelectedDate.FocusedDate.ToString("yyyy년 MM월 dd일");
 
+                upload = false;
+
                 switch (outValue)
                 {
                     case 0:
@@ -1194,8 +1196,7 @@ namespace TelriTix
 
         private bool MakeScrapArticleToFile()
         {
-            // bRet is never set to false, so exceptions inside are only traced and the caller
-            // still continues.
+            // bRet is set to false when an exception is thrown inside, so the caller stops.
             bool bRet = true;
 
             Window wnd = new Window();
@@ -1315,6 +1316,8 @@ namespace TelriTix
             catch (Exception ex)
             {
                 Trace.WriteLine(ex.Message);
+
+                bRet = false;
 
                 if (wnd != null)
                 {
@@ -3819,13 +3822,12 @@ namespace TelriTix
         }
 
         /// <summary>
-        /// Only an exception thrown from DoWork marks the archive upload as failed here. The
-        /// boolean returned by Upload5mzFile is discarded in DoWork, so a server reply without
-        /// "Success" still counts as finished without failure.
+        /// An exception thrown from DoWork or a false result from Upload5mzFile marks the archive
+        /// upload as failed here.
         /// </summary>
         private void Upload5mzWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if(e.Error == null)
+            if(e.Error == null && e.Result is bool && (bool)e.Result)
             {
                 IsUpload5mzFail = false;
             }
@@ -3838,12 +3840,11 @@ namespace TelriTix
         }
 
         /// <summary>
-        /// The return value is not stored in e.Result, so the completion handler can only see
-        /// thrown exceptions.
+        /// The return value is stored in e.Result, so the completion handler sees it.
         /// </summary>
         private void Upload5mzWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            Upload5mzFile();
+            e.Result = Upload5mzFile();
         }
 
         /// <summary>
@@ -3859,7 +3860,7 @@ namespace TelriTix
             if(!FileSaveWindow.Save5mz(filepath, true))
             {
                 cur5mzFilePath = "";
-                return bRet;
+                return false;
             }
 
             cur5mzFilePath = filepath;
@@ -4012,11 +4013,11 @@ namespace TelriTix
             String newsCatUrl = "http://" + mainWindow.ui.strFtpAddr + "/server/vm_v2/vm_newsMe.php";
             String newsCatParam = "userinfo=" + mainWindow.ui.strPremiumID + "&dummy=" + new Util().MakeGUID();
 
-            string newsRet1 = mainWindow.si.GetHttpData(newsCatUrl, newsCatParam, 1);
-
             XmlDocument newsDoc1 = new XmlDocument();
             try
             {
+                string newsRet1 = mainWindow.si.GetHttpData(newsCatUrl, newsCatParam, 1);
+
                 newsDoc1.LoadXml(newsRet1);
 
                 XmlNodeList list2 = newsDoc1.DocumentElement.SelectNodes("/viewer_manager/DISPLAY_INFO");
@@ -4038,7 +4039,7 @@ namespace TelriTix
                     }
                 }
             }
-            catch (System.Xml.XmlException ex)
+            catch (Exception ex)
             {
                 Trace.WriteLine("XML Load Error Message : " + ex.Message);
                 return;
