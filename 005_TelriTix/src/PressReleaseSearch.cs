@@ -416,12 +416,12 @@ namespace TelriTix
 
             // keywords include
             searchQueryJSON.Append("\"includeW\":\"");
-            searchQueryJSON.Append(IncludeKWD);
+            searchQueryJSON.Append(HttpUtility.JavaScriptStringEncode(IncludeKWD));
             searchQueryJSON.Append("\"");
 
             // keywords not include
             searchQueryJSON.Append(",\"exclusionW\":\"");
-            searchQueryJSON.Append(ExcludeKWD);
+            searchQueryJSON.Append(HttpUtility.JavaScriptStringEncode(ExcludeKWD));
             searchQueryJSON.Append("\"");
 
             // search date
