@@ -19,7 +19,7 @@ namespace TelriTix
         /// <summary>
         /// When articles is null, the list shows the selected scrap articles. With cloud sync on,
         /// only those in the current scrap group are shown. A passed collection is used as it is.
-        /// An empty list throws at t_articles[0].
+        /// An empty list leaves nothing selected.
         /// </summary>
         public RepresentativeArticleSettingWindow(MainWindow window, ObservableCollection<Article> articles = null)
         {
@@ -52,7 +52,8 @@ namespace TelriTix
             }
             
             lvOnPageArticleListView.ItemsSource = t_articles;
-            lvOnPageArticleListView.SelectedItem = t_articles[0];
+            if (t_articles.Count > 0)
+                lvOnPageArticleListView.SelectedItem = t_articles[0];
         }
         private void btnAccept_Click(object sender, RoutedEventArgs e)
         {
