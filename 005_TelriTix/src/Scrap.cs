@@ -1008,6 +1008,8 @@ namespace TelriTix
                                 break;
                             }
                         }
+                        if (!colScrapBook.Contains(book))
+                            colScrapBook.Insert(0, book);
 
                         bResult = true;
                     }
