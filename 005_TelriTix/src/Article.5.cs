@@ -498,12 +498,17 @@ p {float:left; width:100%; }
         {
             if (bWorkingDownloadOnlineArticleData) return false;
             bWorkingDownloadOnlineArticleData = true;
-            if (bDownSate) return false;
+            if (bDownSate)
+            {
+                bWorkingDownloadOnlineArticleData = false;
+                return false;
+            }
             if (strOnlineArticleHTML == "")
                 bDownloadSearchArticleEnd = false;
             else
             {
                 bDownloadSearchArticleEnd = true;
+                bWorkingDownloadOnlineArticleData = false;
                 return true;
             }
 
@@ -551,6 +556,7 @@ p {float:left; width:100%; }
 
             if (strGetData == "")
             {
+                bWorkingDownloadOnlineArticleData = false;
                 return false;
             }
             string status_code = "";
@@ -617,6 +623,7 @@ p {float:left; width:100%; }
 
             if (status_code != "200" && status_text != "OK")
             {
+                bWorkingDownloadOnlineArticleData = false;
                 return false;
             }
 
@@ -789,6 +796,7 @@ p {float:left; width:100%; }
             catch (Exception ex)
             {
                 Trace.WriteLine(ex.Message);
+                bWorkingDownloadOnlineArticleData = false;
                 return false;
             }
 
