@@ -439,14 +439,16 @@ namespace TelriTix
         // 본문 데이터(strOnlineArticleContents)로 보기용 HTML과 스크랩용 HTML을 만든다.
         public void AirNewsArticleMakeHtmlData()
         {
-            // Reentry guard. The flag is set before the checks below, so returning at the
-            // bDownSate or existing-HTML checks leaves it true. Later calls then return here until
-            // a refresh clears it.
+            // Reentry guard. Every return below clears the flag again.
             if (this.bWorkingDownloadOnlineArticleData == true) return;
 
             this.bWorkingDownloadOnlineArticleData = true;
 
-            if (this.bDownSate == true) return;
+            if (this.bDownSate == true)
+            {
+                this.bWorkingDownloadOnlineArticleData = false;
+                return;
+            }
            
             // Existing HTML is kept as is. The call only marks the download as ended.
             if ( this.strOnlineArticleHTML == "" )
@@ -454,6 +456,7 @@ namespace TelriTix
             else
             {
                 this.bDownloadSearchArticleEnd = true;
+                this.bWorkingDownloadOnlineArticleData = false;
                 return;
             }
 
@@ -651,8 +654,9 @@ namespace TelriTix
             catch (Exception e)
             {
                 Trace.WriteLine(e.Message);
-                // On failure the busy flag stays true and the end flag stays false. Later calls
-                // return at the guard until a refresh clears the flag.
+                // On failure the end flag stays false and the busy flag is cleared, so a later
+                // call tries again.
+                this.bWorkingDownloadOnlineArticleData = false;
                 return;
             }
 
