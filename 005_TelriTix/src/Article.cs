@@ -215,20 +215,22 @@ namespace TelriTix
 
         /// <summary>
         /// Builds the HTML view for an AEF-compatible item from its stored contents, title, media
-        /// name or logo and image list. Runs at most once per load: the busy flag and an
-        /// already-filled strOnlineArticleHTML both make it return early.
+        /// name or logo and image list. An already-filled strOnlineArticleHTML makes it return
+        /// early, and the busy flag keeps out a second call while one runs.
         /// </summary>
         public void AefConvertToHtml()
         {
             if (bWorkingDownloadOnlineArticleData)
                 return;
 
-            // The busy flag is set before the bDownSate and "already built" checks, so those early
-            // returns leave it true. Any later call then returns at once until something else
-            // clears the flag.
+            // Every return below clears the busy flag again.
             bWorkingDownloadOnlineArticleData = true;
 
-            if (bDownSate) return;
+            if (bDownSate)
+            {
+                bWorkingDownloadOnlineArticleData = false;
+                return;
+            }
 
             // An empty cached HTML means the view still has to be built. A non-empty one counts as
             // finished, so the end flag is raised and nothing is rebuilt.
@@ -239,6 +241,7 @@ namespace TelriTix
             else
             {
                 bDownloadSearchArticleEnd = true;
+                bWorkingDownloadOnlineArticleData = false;
                 return;
             }
 
@@ -370,9 +373,10 @@ body{width:590px; margin:0; padding:10; }
             }
             catch (Exception e)
             {
-                // On failure the method returns before the end and busy flags are reset. Both stay
-                // as they were, so later calls return early.
+                // On failure the end flag stays as it was and the busy flag is cleared, so a later
+                // call tries again.
                 System.Diagnostics.Trace.WriteLine(e.Message);
+                bWorkingDownloadOnlineArticleData = false;
                 return;
             }
 
