@@ -104,6 +104,7 @@ namespace TelriTix
                         if (File.Exists(chkpath) == false)
                         {
                             this.Close();
+                            return;
                         }
                         else
                         {
@@ -114,6 +115,7 @@ namespace TelriTix
                     {
                         System.Diagnostics.Trace.WriteLine(e.Message);
                         this.Close();
+                        return;
                     }
                 }
             }
@@ -121,6 +123,7 @@ namespace TelriTix
             {
                 System.Diagnostics.Trace.WriteLine(e.Message);
                 this.Close();
+                return;
             }
 
             // The temp folder is checked again, because the archive branch only extracts into it
@@ -303,6 +306,7 @@ namespace TelriTix
                 {
                     System.Diagnostics.Trace.WriteLine(e.Message);
                     this.Close();
+                    return;
                 }
             }
 
@@ -354,6 +358,7 @@ namespace TelriTix
                     System.Diagnostics.Trace.WriteLine(e.Message);
                 }
                 this.Close();
+                return;
             }
 
             try
