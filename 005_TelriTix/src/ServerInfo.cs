@@ -502,7 +502,7 @@ namespace TelriTix
                 System.Text.Encoding encoding = System.Text.Encoding.UTF8;
                 byte[] byteParam = encoding.GetBytes(strQuery);
 
-                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(strServer);
+                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(strServer + (nMethod == 0 ? "?" + strQuery : ""));
                 //GET / POST 처리
                 request.KeepAlive = false;
                 if (timeout > 0)
@@ -541,16 +541,20 @@ namespace TelriTix
                 request.KeepAlive = false;
              
                 request.ContentType = "application/x-www-form-urlencoded";
-                request.ContentLength = byteParam.Length;
+                if (nMethod != 0)
+                    request.ContentLength = byteParam.Length;
 
                 
 
                 try
                 {
-                    System.IO.Stream httpStream = await request.GetRequestStreamAsync();
-                    httpStream.Write(byteParam, 0, byteParam.Length);
-                    httpStream.Flush();
-                    httpStream.Close();
+                    if (nMethod != 0)
+                    {
+                        System.IO.Stream httpStream = await request.GetRequestStreamAsync();
+                        httpStream.Write(byteParam, 0, byteParam.Length);
+                        httpStream.Flush();
+                        httpStream.Close();
+                    }
 
                     using (HttpWebResponse response = (await request.GetResponseAsync()) as HttpWebResponse)
                     {
@@ -919,7 +923,7 @@ namespace TelriTix
                     System.Text.Encoding encoding = System.Text.Encoding.UTF8;
                     byte[] byteParam = encoding.GetBytes(sbParam.ToString());
 
-                    HttpWebRequest request = (HttpWebRequest)WebRequest.Create(strScript);
+                    HttpWebRequest request = (HttpWebRequest)WebRequest.Create(strScript + (nMethod == 0 ? "?" + strQuery : ""));
 
                     //GET / POST 처리
                     if (nMethod == 0)
@@ -939,10 +943,13 @@ namespace TelriTix
                     request.ServicePoint.Expect100Continue = false;
                     request.KeepAlive = false;
 
-                    request.ContentLength = byteParam.Length;
-                    Stream dataStream = request.GetRequestStream();
-                    dataStream.Write(byteParam, 0, byteParam.Length);
-                    dataStream.Close();
+                    if (nMethod != 0)
+                    {
+                        request.ContentLength = byteParam.Length;
+                        Stream dataStream = request.GetRequestStream();
+                        dataStream.Write(byteParam, 0, byteParam.Length);
+                        dataStream.Close();
+                    }
 
                     strResult = new StreamReader(request.GetResponse().GetResponseStream(), System.Text.Encoding.GetEncoding("utf-8")).ReadToEnd();
                     strResult = (new Util()).TripleDES_Decrypt(strResult, "REPLACE_WITH_KEY");
