@@ -146,7 +146,7 @@ namespace TelriTix
             {
                 ASGroup_Reporter.GetGroupList(sGroup_Reporter);
             }
-            if (ASGroup_Reporter.colGroup.Equals(0))
+            if (ASGroup_Reporter.colGroup.Count.Equals(0))
             {
                 ini.SetString("AutoSearchReporter", "Group", "기본 그룹◆");
                 sGroup_Reporter = "기본 그룹◆";
@@ -456,7 +456,7 @@ namespace TelriTix
                 }
 
                 string sAutoMediaAirNewsCount = "0";
-                if (bPaperDisable)
+                if (bAirNewsDisable)
                 {
                     sAutoMediaAirNewsCount = "-";
                 }
@@ -592,6 +592,7 @@ namespace TelriTix
             sortAutoSearchData(0);
             RefreshKeyIndex();
             sortAutoSearchData_Reporter(0);
+            RefreshKeyIndex_Reporter();
             CheckGroupEnable();
             CheckGroupEnable_Reporter();
 
@@ -1127,7 +1128,7 @@ namespace TelriTix
                 }
 
                 string sAutoMediaAirNewsCount = "0";
-                if (bPaperDisable)
+                if (bAirNewsDisable)
                 {
                     sAutoMediaAirNewsCount = "-";
                 }
@@ -1624,7 +1625,7 @@ namespace TelriTix
             }
             else
             {
-                if (ASGroup_Reporter.colGroup.Equals(0))
+                if (ASGroup_Reporter.colGroup.Count.Equals(0))
                 {
                     string groupNames = "기본 그룹◆";
                     ini.SetString("AutoSearchReporter", "Group", groupNames);
@@ -2163,6 +2164,7 @@ namespace TelriTix
                     {
                         _ReporterCollection.Remove(info);
                         RefreshAutoSearchKeyList_Reporter(1);
+                        RefreshKeyIndex_Reporter();
                         listView1_Reporter.Items.Refresh();
                     }
                 }
@@ -3068,6 +3070,7 @@ namespace TelriTix
                 info.ListIndex = _ReporterCollection.Count;
                 _ReporterCollection.Add(info);
                 RefreshAutoSearchKeyList_Reporter(1);
+                RefreshKeyIndex_Reporter();
                 refresh_Reporter();
             }
         }
