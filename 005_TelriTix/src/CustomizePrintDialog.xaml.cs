@@ -384,11 +384,15 @@ namespace TelriTix {
         /// other.
         /// </summary>
         private void btnPreviewPrint_Click(object sender, RoutedEventArgs e) {
+            // Nothing happens while any number box holds text that is not a whole number.
+            int nCheck;
+            if (!int.TryParse(tbFrom.Text.Trim(), out nCheck) || !int.TryParse(tbTo.Text.Trim(), out nCheck) || !int.TryParse(tbPrintCount.Text, out nCheck)) {
+                return;
+            }
+
             pntDlg.AllowSomePages = rbtnApart.IsChecked.Value;
             pntDlg.AllowSelection = rbtnSelect.IsChecked.Value;
 
-            // Convert.ToInt32 throws on empty or non-numeric text, and that exception is not
-            // caught in this handler.
             pntDlg.PrinterSettings.FromPage = System.Convert.ToInt32(tbFrom.Text.ToString().Trim());
             pntDlg.PrinterSettings.ToPage = System.Convert.ToInt32(tbTo.Text.ToString().Trim());
 
