@@ -2175,13 +2175,13 @@ namespace TelriTix
 
             int nCaretIndex = tbTextBoxArticleEditContent.SelectionStart;
 
-            // When anything is selected, the whole content is replaced by the token, not only the
-            // selected part. The caret is then set to the old start plus the token's length.
+            // When anything is selected, only the selected part is replaced by the token. The
+            // caret is then set to the old start plus the token's length.
             // Example: with the caret at 4 and no selection, "%%날짜%%" is inserted and the caret
             // moves to 10.
             if (tbTextBoxArticleEditContent.SelectedText != "")
             {
-                tbTextBoxArticleEditContent.Text = "%%날짜%%";
+                tbTextBoxArticleEditContent.Text = tbTextBoxArticleEditContent.Text.Remove(nCaretIndex, tbTextBoxArticleEditContent.SelectionLength).Insert(nCaretIndex, "%%날짜%%");
             }
             else
             {
@@ -2199,7 +2199,7 @@ namespace TelriTix
 
             if (tbTextBoxArticleEditContent.SelectedText != "")
             {
-                tbTextBoxArticleEditContent.Text = "%%YYYY%%";
+                tbTextBoxArticleEditContent.Text = tbTextBoxArticleEditContent.Text.Remove(nCaretIndex, tbTextBoxArticleEditContent.SelectionLength).Insert(nCaretIndex, "%%YYYY%%");
             }
             else
             {
@@ -2217,7 +2217,7 @@ namespace TelriTix
 
             if (tbTextBoxArticleEditContent.SelectedText != "")
             {
-                tbTextBoxArticleEditContent.Text = "%%MM%%";
+                tbTextBoxArticleEditContent.Text = tbTextBoxArticleEditContent.Text.Remove(nCaretIndex, tbTextBoxArticleEditContent.SelectionLength).Insert(nCaretIndex, "%%MM%%");
             }
             else
             {
@@ -2235,7 +2235,7 @@ namespace TelriTix
 
             if (tbTextBoxArticleEditContent.SelectedText != "")
             {
-                tbTextBoxArticleEditContent.Text = "%%M%%";
+                tbTextBoxArticleEditContent.Text = tbTextBoxArticleEditContent.Text.Remove(nCaretIndex, tbTextBoxArticleEditContent.SelectionLength).Insert(nCaretIndex, "%%M%%");
             }
             else
             {
@@ -2253,7 +2253,7 @@ namespace TelriTix
 
             if (tbTextBoxArticleEditContent.SelectedText != "")
             {
-                tbTextBoxArticleEditContent.Text = "%%DD%%";
+                tbTextBoxArticleEditContent.Text = tbTextBoxArticleEditContent.Text.Remove(nCaretIndex, tbTextBoxArticleEditContent.SelectionLength).Insert(nCaretIndex, "%%DD%%");
             }
             else
             {
@@ -2271,7 +2271,7 @@ namespace TelriTix
 
             if (tbTextBoxArticleEditContent.SelectedText != "")
             {
-                tbTextBoxArticleEditContent.Text = "%%D%%";
+                tbTextBoxArticleEditContent.Text = tbTextBoxArticleEditContent.Text.Remove(nCaretIndex, tbTextBoxArticleEditContent.SelectionLength).Insert(nCaretIndex, "%%D%%");
             }
             else
             {
@@ -2289,7 +2289,7 @@ namespace TelriTix
 
             if (tbTextBoxArticleEditContent.SelectedText != "")
             {
-                tbTextBoxArticleEditContent.Text = "%%WEEK%%";
+                tbTextBoxArticleEditContent.Text = tbTextBoxArticleEditContent.Text.Remove(nCaretIndex, tbTextBoxArticleEditContent.SelectionLength).Insert(nCaretIndex, "%%WEEK%%");
             }
             else
             {
