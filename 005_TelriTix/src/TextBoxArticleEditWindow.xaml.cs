@@ -674,7 +674,7 @@ namespace TelriTix
             int j = contentTextBox.SelectionStart;
 
             if (contentTextBox.SelectedText != "")
-                contentTextBox.Text = "%%날짜%%";
+                contentTextBox.Text = contentTextBox.Text.Remove(j, contentTextBox.SelectionLength).Insert(j, "%%날짜%%");
             else
                 contentTextBox.Text = contentTextBox.Text.Insert(j, "%%날짜%%");
 
@@ -690,7 +690,7 @@ namespace TelriTix
             // The inserted text is the token plus the literal "요일". That is 10 characters in all:
             // 8 for "%%week%%" and 2 for "요일".
             if (contentTextBox.SelectedText != "")
-                contentTextBox.Text = "%%week%%요일";
+                contentTextBox.Text = contentTextBox.Text.Remove(j, contentTextBox.SelectionLength).Insert(j, "%%week%%요일");
             else
                 contentTextBox.Text = contentTextBox.Text.Insert(j, "%%week%%요일");
 
@@ -705,7 +705,7 @@ namespace TelriTix
             int j = contentTextBox.SelectionStart;
 
             if (contentTextBox.SelectedText != "")
-                contentTextBox.Text = "%%yyyy%%";
+                contentTextBox.Text = contentTextBox.Text.Remove(j, contentTextBox.SelectionLength).Insert(j, "%%yyyy%%");
             else
                 contentTextBox.Text = contentTextBox.Text.Insert(j, "%%yyyy%%");
 
@@ -719,7 +719,7 @@ namespace TelriTix
             int j = contentTextBox.SelectionStart;
 
             if (contentTextBox.SelectedText != "")
-                contentTextBox.Text = "%%mm%%";
+                contentTextBox.Text = contentTextBox.Text.Remove(j, contentTextBox.SelectionLength).Insert(j, "%%mm%%");
             else
                 contentTextBox.Text = contentTextBox.Text.Insert(j, "%%mm%%");
 
@@ -734,7 +734,7 @@ namespace TelriTix
             int j = contentTextBox.SelectionStart;
 
             if (contentTextBox.SelectedText != "")
-                contentTextBox.Text = "%%dd%%";
+                contentTextBox.Text = contentTextBox.Text.Remove(j, contentTextBox.SelectionLength).Insert(j, "%%dd%%");
             else
                 contentTextBox.Text = contentTextBox.Text.Insert(j, "%%dd%%");
 
@@ -748,7 +748,7 @@ namespace TelriTix
             int j = contentTextBox.SelectionStart;
 
             if (contentTextBox.SelectedText != "")
-                contentTextBox.Text = "%%week%%";
+                contentTextBox.Text = contentTextBox.Text.Remove(j, contentTextBox.SelectionLength).Insert(j, "%%week%%");
             else
                 contentTextBox.Text = contentTextBox.Text.Insert(j, "%%week%%");
 
@@ -762,7 +762,7 @@ namespace TelriTix
             int j = contentTextBox.SelectionStart;
 
             if (contentTextBox.SelectedText != "")
-                contentTextBox.Text = "%%m%%";
+                contentTextBox.Text = contentTextBox.Text.Remove(j, contentTextBox.SelectionLength).Insert(j, "%%m%%");
             else
                 contentTextBox.Text = contentTextBox.Text.Insert(j, "%%m%%");
 
@@ -776,7 +776,7 @@ namespace TelriTix
             int j = contentTextBox.SelectionStart;
 
             if (contentTextBox.SelectedText != "")
-                contentTextBox.Text = "%%d%%";
+                contentTextBox.Text = contentTextBox.Text.Remove(j, contentTextBox.SelectionLength).Insert(j, "%%d%%");
             else
                 contentTextBox.Text = contentTextBox.Text.Insert(j, "%%d%%");
 
