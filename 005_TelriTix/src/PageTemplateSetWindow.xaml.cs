@@ -2864,15 +2864,15 @@ namespace TelriTix
             }
         }
         /// <summary>
-        /// Inserts the placeholder at the caret. When text is selected, the whole content is
-        /// replaced by the placeholder instead of only the selection.
+        /// Inserts the placeholder at the caret. When text is selected, only the selection is
+        /// replaced by the placeholder.
         /// </summary>
         private void btnSignature1_Click(object sender, RoutedEventArgs e)
         {
             int idx = tbTextBoxArticleEditContent.SelectionStart;
             if (tbTextBoxArticleEditContent.SelectedText != "")
             {
-                tbTextBoxArticleEditContent.Text = "%%날짜%%";
+                tbTextBoxArticleEditContent.Text = tbTextBoxArticleEditContent.Text.Remove(idx, tbTextBoxArticleEditContent.SelectionLength).Insert(idx, "%%날짜%%");
             }
             else
             {
@@ -2888,7 +2888,7 @@ namespace TelriTix
             int idx = tbTextBoxArticleEditContent.SelectionStart;
             if (tbTextBoxArticleEditContent.SelectedText != "")
             {
-                tbTextBoxArticleEditContent.Text = "%%YYYY%%";
+                tbTextBoxArticleEditContent.Text = tbTextBoxArticleEditContent.Text.Remove(idx, tbTextBoxArticleEditContent.SelectionLength).Insert(idx, "%%YYYY%%");
             }
             else
             {
@@ -2902,7 +2902,7 @@ namespace TelriTix
             int idx = tbTextBoxArticleEditContent.SelectionStart;
             if (tbTextBoxArticleEditContent.SelectedText != "")
             {
-                tbTextBoxArticleEditContent.Text = "%%MM%%";
+                tbTextBoxArticleEditContent.Text = tbTextBoxArticleEditContent.Text.Remove(idx, tbTextBoxArticleEditContent.SelectionLength).Insert(idx, "%%MM%%");
             }
             else
             {
@@ -2916,7 +2916,7 @@ namespace TelriTix
             int idx = tbTextBoxArticleEditContent.SelectionStart;
             if (tbTextBoxArticleEditContent.SelectedText != "")
             {
-                tbTextBoxArticleEditContent.Text = "%%M%%";
+                tbTextBoxArticleEditContent.Text = tbTextBoxArticleEditContent.Text.Remove(idx, tbTextBoxArticleEditContent.SelectionLength).Insert(idx, "%%M%%");
             }
             else
             {
@@ -2930,7 +2930,7 @@ namespace TelriTix
             int idx = tbTextBoxArticleEditContent.SelectionStart;
             if (tbTextBoxArticleEditContent.SelectedText != "")
             {
-                tbTextBoxArticleEditContent.Text = "%%DD%%";
+                tbTextBoxArticleEditContent.Text = tbTextBoxArticleEditContent.Text.Remove(idx, tbTextBoxArticleEditContent.SelectionLength).Insert(idx, "%%DD%%");
             }
             else
             {
@@ -2944,7 +2944,7 @@ namespace TelriTix
             int idx = tbTextBoxArticleEditContent.SelectionStart;
             if (tbTextBoxArticleEditContent.SelectedText != "")
             {
-                tbTextBoxArticleEditContent.Text = "%%D%%";
+                tbTextBoxArticleEditContent.Text = tbTextBoxArticleEditContent.Text.Remove(idx, tbTextBoxArticleEditContent.SelectionLength).Insert(idx, "%%D%%");
             }
             else
             {
@@ -2958,7 +2958,7 @@ namespace TelriTix
             int idx = tbTextBoxArticleEditContent.SelectionStart;
             if (tbTextBoxArticleEditContent.SelectedText != "")
             {
-                tbTextBoxArticleEditContent.Text = "%%WEEK%%";
+                tbTextBoxArticleEditContent.Text = tbTextBoxArticleEditContent.Text.Remove(idx, tbTextBoxArticleEditContent.SelectionLength).Insert(idx, "%%WEEK%%");
             }
             else
             {
@@ -2972,7 +2972,7 @@ namespace TelriTix
             int idx = tbTextBoxArticleEditContent.SelectionStart;
             if (tbTextBoxArticleEditContent.SelectedText != "")
             {
-                tbTextBoxArticleEditContent.Text = "%%PAPER_INDEX%%";
+                tbTextBoxArticleEditContent.Text = tbTextBoxArticleEditContent.Text.Remove(idx, tbTextBoxArticleEditContent.SelectionLength).Insert(idx, "%%PAPER_INDEX%%");
             }
             else
             {
