@@ -520,9 +520,9 @@ body{width:590px}
             else
                 strExtentedArticleTitleDefaultFontName = "맑은 고딕";
 
-            // Throws if no size is selected; the title size and content size combos must have a
-            // selected item.
-            nExtentedArticleTitleDefaultFontSize = (int)cbFontTitleSizeA.SelectedItem;
+            // With no size selected, the current size is kept.
+            if (cbFontTitleSizeA.SelectedItem != null)
+                nExtentedArticleTitleDefaultFontSize = (int)cbFontTitleSizeA.SelectedItem;
 
             System.Windows.Media.Color cmedia = ceFontTitleColorsA.Color;
             colExtentedArticleTitleDefaultFontColor = System.Drawing.Color.FromArgb(cmedia.A, cmedia.R, cmedia.G, cmedia.B);
@@ -532,7 +532,8 @@ body{width:590px}
             else
                 strExtentedArticleContentsDefaultFontName = "맑은 고딕";
 
-            nExtentedArticleContentsDefaultFontSize = (int)cbFontContentsSizeA.SelectedItem;
+            if (cbFontContentsSizeA.SelectedItem != null)
+                nExtentedArticleContentsDefaultFontSize = (int)cbFontContentsSizeA.SelectedItem;
 
             System.Windows.Media.Color cmedia2 = ceFontContentsColorsA.Color;
             colExtentedArticleContentsDefaultFontColor = System.Drawing.Color.FromArgb(cmedia2.A, cmedia2.R, cmedia2.G, cmedia2.B);
@@ -552,9 +553,9 @@ body{width:590px}
 
             // The line space must not be smaller than the content font size. If it is, it becomes
             // size + 5; for example, size 20 with line space 18 gives 25.
-            if (nline < (int)cbFontContentsSizeA.SelectedItem)
+            if (nline < nExtentedArticleContentsDefaultFontSize)
             {
-                nline = (int)cbFontContentsSizeA.SelectedItem + 5;
+                nline = nExtentedArticleContentsDefaultFontSize + 5;
                 nExtentedArticleContentsDefaultLineSpace = nline;
             }
 
@@ -604,7 +605,7 @@ body{width:590px}
         {
             // Ignored until the window is initialized, so combo population during startup does not
             // rewrite the line space.
-            if (!bInit)
+            if (!bInit || cbFontContentsSizeA.SelectedItem == null)
                 return;
 
             Log4NetUtil.ActionLogWriteToFile("E-023-M-0005");
