@@ -741,7 +741,7 @@ namespace TelriTix
 
         private void cbFontContentsSize_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (!bInit) return;
+            if (!bInit || cbFontContentsSize.SelectedItem == null) return;
 
             Log4NetUtil.ActionLogWriteToFile("E-024-M-0016");
 
