@@ -208,7 +208,7 @@ namespace TelriTix
 						{
 							// This mirrors the horizontal start test, with width as the cross axis
 							// and rows stacking down.
-							if ((x - 가운데.Width) / 2.0 >= child.DesiredSize.Width)
+							if ((x - 가운데.Width) / 2.0 >= child.DesiredSize.Width && x - 우측또는하단.Width >= child.DesiredSize.Width)
 							{
 								좌측또는상단 = new Size(child.DesiredSize.Width, child.DesiredSize.Height);
 								continue;
@@ -274,7 +274,7 @@ namespace TelriTix
 					{
 						if (우측또는하단.Width == 0.0)
 						{
-							if ((x - 가운데.Width) / 2.0 >= child.DesiredSize.Width)
+							if ((x - 가운데.Width) / 2.0 >= child.DesiredSize.Width && x - 좌측또는상단.Width >= child.DesiredSize.Width)
 							{
 								우측또는하단 = new Size(child.DesiredSize.Width, child.DesiredSize.Height);
 								continue;
@@ -477,7 +477,7 @@ namespace TelriTix
 				{
 					if (position == FennevelPanelPosition.LeftORTop)
 					{
-						if (좌측또는상단.Width == 0.0 && (finalSize.Width - 가운데.Width) / 2.0 >= child.DesiredSize.Width)
+						if (좌측또는상단.Width == 0.0 && (finalSize.Width - 가운데.Width) / 2.0 >= child.DesiredSize.Width && finalSize.Width - 우측또는하단.Width >= child.DesiredSize.Width)
 						{
 							좌측또는상단 = new Size(child.DesiredSize.Width, child.DesiredSize.Height);
 						}
@@ -533,7 +533,7 @@ namespace TelriTix
 					}
 					else if (position == FennevelPanelPosition.RightORBottom)
 					{
-						if (우측또는하단.Width == 0.0 && (finalSize.Width - 가운데.Width) / 2.0 >= child.DesiredSize.Width)
+						if (우측또는하단.Width == 0.0 && (finalSize.Width - 가운데.Width) / 2.0 >= child.DesiredSize.Width && finalSize.Width - 좌측또는상단.Width >= child.DesiredSize.Width)
 						{
 							우측또는하단 = new Size(child.DesiredSize.Width, child.DesiredSize.Height);
 						}
