@@ -404,10 +404,11 @@ namespace TelriTix
         }
 
         /// <summary>
-        /// The single-editor tick only clears LoadThumbImage. The timer itself is left running.
+        /// The single-editor tick stops the timer and clears LoadThumbImage.
         /// </summary>
         void ScrapArticleInitSingleTimer_Tick(object sender, EventArgs e)
         {
+            ScrapArticleInitSingleTimer.Stop();
             if(LoadThumbImage == true)
             {
                 LoadThumbImage = false;
