@@ -231,7 +231,7 @@ namespace TelriTix {
                                 // ELSE : 모으고 있는 페이지와 다른 스크랩 페이지가 나오면
                                 else {
                                     int targetPageInt = int.Parse(targetPage.index);
-                                    int sIdx = scrapData.colOnScrapPageArticle.IndexOf(singleInsertColl[0]);
+                                    int sIdx = int.Parse(singleInsertColl[0].ParentScrapPage.index);
                                     bool isMoveToUp = false;
                                     if (targetPageInt < sIdx) {
                                         isMoveToUp = true;
@@ -257,7 +257,7 @@ namespace TelriTix {
                     // because nothing comes after.
                     if (singleInsertColl.Count > 0) {
                         int targetPageInt = int.Parse(targetPage.index);
-                        int sIdx = scrapData.colOnScrapPageArticle.IndexOf(singleInsertColl[0]);
+                        int sIdx = int.Parse(singleInsertColl[0].ParentScrapPage.index);
                         bool isMoveToUp = false;
                         if (targetPageInt < sIdx) {
                             isMoveToUp = true;
