@@ -622,7 +622,7 @@ namespace TelriTix
                 sortBy, GridViewColumnHeader.TagProperty);
 
             iLvTabPageTotal.Items.SortDescriptions.Clear();
-            if (page.SortAdorner != null && page.SortAdorner.Parent == AdornerLayer.GetAdornerLayer(iSort_Column))
+            if (!bSorting && page.SortAdorner != null && page.SortAdorner.sortBy == sortBy)
             {
                 if (page.SortAdorner.Direction == ListSortDirection.Ascending)
                 {
