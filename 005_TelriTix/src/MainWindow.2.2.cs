@@ -242,7 +242,7 @@ namespace TelriTix
             RepeatPressReleaseButton.IsEnabled = false;
             PressReleaseArticleSearchKeywordGrid.IsMouseEnter = false;
             PressReleaseArticleSearchKeywordGrid.Visibility = Visibility.Visible;
-            Keyboard.Focus(PressReleaseKeywordSearchGrid.tb_keyword);
+            Keyboard.Focus(PressReleaseArticleSearchKeywordGrid.tb_keyword);
 
             if (RepeatPressReleaseSearchCloseTimer == null)
             {
