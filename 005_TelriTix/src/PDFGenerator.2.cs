@@ -1644,7 +1644,7 @@ namespace TelriTix
                                     if (isLogo == false)
                                     {
                                         bool isHyperLink = false;
-                                        if (itemText.CompareTo(FennevelDefs.TITLE) > -1 || itemText.CompareTo(FennevelDefs.TITLE_LINK) > -1)
+                                        if (itemText.CompareTo(FennevelDefs.TITLE) == 0 || itemText.CompareTo(FennevelDefs.TITLE_LINK) == 0)
                                         {
                                             isHyperLink = true;
                                         }
@@ -2199,7 +2199,7 @@ namespace TelriTix
                                         if (isLogo == false)
                                         {
                                             bool isHyperLink = false;
-                                            if (itemText.CompareTo(FennevelDefs.TITLE) > -1 || itemText.CompareTo(FennevelDefs.TITLE_LINK) > -1)
+                                            if (itemText.CompareTo(FennevelDefs.TITLE) == 0 || itemText.CompareTo(FennevelDefs.TITLE_LINK) == 0)
                                             {
                                                 isHyperLink = true;
                                             }
@@ -2611,7 +2611,7 @@ namespace TelriTix
                                         if (isLogo == false)
                                         {
                                             bool isHyperLink = false;
-                                            if (itemText.CompareTo(FennevelDefs.TITLE) > -1 || itemText.CompareTo(FennevelDefs.TITLE_LINK) > -1)
+                                            if (itemText.CompareTo(FennevelDefs.TITLE) == 0 || itemText.CompareTo(FennevelDefs.TITLE_LINK) == 0)
                                             {
                                                 isHyperLink = true;
                                             }
