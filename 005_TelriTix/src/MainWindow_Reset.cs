@@ -195,9 +195,15 @@ namespace TelriTix
 						System.Threading.Thread thread3mfWait = new System.Threading.Thread
 						         (new System.Threading.ThreadStart(this.ProgressBarShow));
 						         thread3mfWait.Start();
-						ConverFor3mf c3f = new ConverFor3mf(this);
-						c3f.Open3mf(strFilePath,false);
-						IsLoading3mf = false;
+						try
+						{
+							ConverFor3mf c3f = new ConverFor3mf(this);
+							c3f.Open3mf(strFilePath,false);
+						}
+						finally
+						{
+							IsLoading3mf = false;
+						}
 
 						return;
 					}
