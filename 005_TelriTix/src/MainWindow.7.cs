@@ -680,14 +680,19 @@ namespace TelriTix
                     this.IsLoading3mf = true;
                     string open3mfPath = strOutputFolder + Path.DirectorySeparatorChar + "a.3mf";
                     // The progress bar runs on its own thread because Open3mf blocks the UI thread
-                    // until loading is done; IsLoading3mf is left true if Open3mf throws.
+                    // until loading is done; IsLoading3mf is cleared even if Open3mf throws.
                     Thread t = new Thread(ProgressBarShow);
                     t.Start();
 
-                    ConverFor3mf c3 = new ConverFor3mf(this);
-                    c3.Open3mf(open3mfPath, true);
-
-                    this.IsLoading3mf = false;
+                    try
+                    {
+                        ConverFor3mf c3 = new ConverFor3mf(this);
+                        c3.Open3mf(open3mfPath, true);
+                    }
+                    finally
+                    {
+                        this.IsLoading3mf = false;
+                    }
                 }
             }
         }
