@@ -284,6 +284,8 @@ namespace TelriTix {
                     xmldoc.LoadXml(s);
                 } catch (Exception e) {
                     Trace.WriteLine(e.Message);
+                    LoadingProcessing = false;
+                    Mouse.OverrideCursor = null;
                     return;
                 }
 
@@ -378,6 +380,7 @@ namespace TelriTix {
             }
 
             templist = xmldoc.SelectNodes("/Fennevel/Scrap/ScrapCanvas/FennevelArticle");
+            if (AddToListOnly == false)
             foreach (XmlNode n in templist) {
                 GetFennevelAritlceFromXml(n, null, null, authenticationEnable, false);
             }
@@ -479,6 +482,7 @@ namespace TelriTix {
                     XmlNodeList dahaiarticleList = n.SelectNodes("FennevelArticle");
                     foreach (XmlNode dxn in dahaiarticleList) {
                         FennevelArticle da = GetFennevelAritlceFromXml(dxn, tScrapPage, null, authenticationEnable, false);
+                        if (da == null) continue;
                         if (da.nSetHeaderMode != -1) {
                             da.SetFennevelArticleHeaderMode(true);
                         } else {
