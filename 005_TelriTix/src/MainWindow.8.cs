@@ -121,7 +121,7 @@ namespace TelriTix {
                 = "smId=" + ui.strID
                 + "&groupId=" + ui.strGroupID
                 + "&order=" + strGroupOrder
-                + "&folderName=" + _groupname
+                + "&folderName=" + Uri.EscapeDataString(_groupname)
                 + "&action=ins"
                 + "&dummy=" + new Util().MakeGUID()
                 ;
