@@ -1135,7 +1135,7 @@ namespace TelriTix
             sendData += "smId=" + window.ui.strID;
             sendData += "&groupId=" + window.ui.strGroupID;
             sendData += "&folderSeq=" + _group.FolderServerSeq;
-            sendData += "&folderName=" + _groupname;
+            sendData += "&folderName=" + Uri.EscapeDataString(_groupname);
             sendData += "&action=upd";
             sendData += "&dummy=" + new Util().MakeGUID();
 
