@@ -352,11 +352,12 @@ namespace TelriTix
 				result = result.Trim();
 
 				// Both the correct "true" and the misspelled "ture" success markers are accepted
-				// inside CDATA. A plain <success>true</success> reply is treated as a failure
-				// here.
+				// inside CDATA, and a plain <success>true</success> reply as well.
 				if (result.IndexOf("<success><![CDATA[true]]></success>") > -1
 					||
 					result.IndexOf("<success><![CDATA[ture]]></success>") > -1
+					||
+					result.IndexOf("<success>true</success>") > -1
 					)
 				{
 					// 폴더 목록을 읽어옵니다
