@@ -62,9 +62,9 @@ namespace TelriTix
                         else //해당 특정 값을 stlist[1]로 할당
                         {
                             // A non-empty property name builds a new targetType instance and puts
-                            // the result into that property. The type therefore needs a
-                            // parameterless constructor.
-                            object newRet = Activator.CreateInstance(targetType);
+                            // the result into that property. The type needs a parameterless
+                            // constructor only when the property has a setter.
+                            object newRet;
                             System.Reflection.PropertyInfo prop = targetType.GetProperty(strlist[2]);
 
                             object propValue = null;
@@ -77,6 +77,7 @@ namespace TelriTix
                             }
                             else
                             {
+                                newRet = Activator.CreateInstance(targetType);
                                 prop.SetValue(newRet, propValue);
                             }
                             retV = newRet;
@@ -106,7 +107,7 @@ namespace TelriTix
                     }
                     else
                     {
-                        object newRet = Activator.CreateInstance(targetType);
+                        object newRet;
                         System.Reflection.PropertyInfo prop = targetType.GetProperty(strlist[2]);
 
                         object propValue = null;
@@ -118,6 +119,7 @@ namespace TelriTix
                         }
                         else
                         {
+                            newRet = Activator.CreateInstance(targetType);
                             prop.SetValue(newRet, propValue);
                         }
                         retV = newRet;

@@ -63,7 +63,7 @@ namespace TelriTix
                             // string is converted to the property's type and either set through
                             // the setter or passed to a one-argument constructor when the property
                             // is read-only.
-                            object newRet = Activator.CreateInstance(dataViewModel);
+                            object newRet;
                             System.Reflection.PropertyInfo prop = dataViewModel.GetProperty(strlist[3]);
 
                             object propValue = null;
@@ -75,6 +75,7 @@ namespace TelriTix
                             }
                             else
                             {
+                                newRet = Activator.CreateInstance(dataViewModel);
                                 prop.SetValue(newRet, propValue);
                             }
                             retV = newRet;
@@ -99,7 +100,7 @@ namespace TelriTix
                     }
                     else
                     {
-                        object newRet = Activator.CreateInstance(dataViewModel);
+                        object newRet;
                         System.Reflection.PropertyInfo prop = dataViewModel.GetProperty(strlist[3]);
 
                         object propValue = null;
@@ -110,6 +111,7 @@ namespace TelriTix
                         }
                         else
                         {
+                            newRet = Activator.CreateInstance(dataViewModel);
                             prop.SetValue(newRet, propValue);
                         }
                         retV = newRet;
