@@ -2729,11 +2729,11 @@ namespace TelriTix
                                     btnSelectItalicText.Visibility = Visibility.Hidden;
                                     bItalic = false;
                                 }
-                                if (bBold == true)
+                                if (da.ParentArticle.ftTBFont.Bold)
                                     tmpFont = new System.Drawing.Font(tmpFont, tmpFont.Style ^ System.Drawing.FontStyle.Bold);
                                 if (bItalic == true)
                                     tmpFont = new System.Drawing.Font(tmpFont, tmpFont.Style ^ System.Drawing.FontStyle.Italic);
-                                if (bUnderLine == true)
+                                if (da.ParentArticle.ftTBFont.Underline)
                                     tmpFont = new System.Drawing.Font(tmpFont, tmpFont.Style ^ System.Drawing.FontStyle.Underline);
                                 da.ParentArticle.ftTBFont = tmpFont;
                                 break;
@@ -2768,11 +2768,11 @@ namespace TelriTix
                                     btnSelectItalicText.Visibility = Visibility.Hidden;
                                     bItalic = false;
                                 }
-                                if (bBold == true)
+                                if (da.ParentArticle.ftTBFont.Bold)
                                     tmpFont = new System.Drawing.Font(tmpFont, tmpFont.Style ^ System.Drawing.FontStyle.Bold);
                                 if (bItalic == true)
                                     tmpFont = new System.Drawing.Font(tmpFont, tmpFont.Style ^ System.Drawing.FontStyle.Italic);
-                                if (bUnderLine == true)
+                                if (da.ParentArticle.ftTBFont.Underline)
                                     tmpFont = new System.Drawing.Font(tmpFont, tmpFont.Style ^ System.Drawing.FontStyle.Underline);
                                 da.ParentArticle.ftTBFont = tmpFont;
                                 break;
@@ -2810,9 +2810,9 @@ namespace TelriTix
                                     btnSelectUnderLineText.Visibility = Visibility.Visible;
                                     bUnderLine = true;
                                 }
-                                if (bBold == true)
+                                if (da.ParentArticle.ftTBFont.Bold)
                                     tmpFont = new System.Drawing.Font(tmpFont, tmpFont.Style ^ System.Drawing.FontStyle.Bold);
-                                if (bItalic == true)
+                                if (da.ParentArticle.ftTBFont.Italic)
                                     tmpFont = new System.Drawing.Font(tmpFont, tmpFont.Style ^ System.Drawing.FontStyle.Italic);
                                 if (bUnderLine == true)
                                     tmpFont = new System.Drawing.Font(tmpFont, tmpFont.Style ^ System.Drawing.FontStyle.Underline);
@@ -2849,9 +2849,9 @@ namespace TelriTix
                                     btnSelectUnderLineText.Visibility = Visibility.Visible;
                                     bUnderLine = true;
                                 }
-                                if (bBold == true)
+                                if (da.ParentArticle.ftTBFont.Bold)
                                     tmpFont = new System.Drawing.Font(tmpFont, tmpFont.Style ^ System.Drawing.FontStyle.Bold);
-                                if (bItalic == true)
+                                if (da.ParentArticle.ftTBFont.Italic)
                                     tmpFont = new System.Drawing.Font(tmpFont, tmpFont.Style ^ System.Drawing.FontStyle.Italic);
                                 if (bUnderLine == true)
                                     tmpFont = new System.Drawing.Font(tmpFont, tmpFont.Style ^ System.Drawing.FontStyle.Underline);
