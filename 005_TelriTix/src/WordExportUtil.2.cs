@@ -26,6 +26,7 @@ namespace TelriTix
         public bool SaveWordFile()
         {             
             bool ret = false;
+            string TempFileMovePath = "";
 
             string strExt = "";
             string strFilename = "";
@@ -105,12 +106,10 @@ namespace TelriTix
                 }
 
                 // Moving the existing file to the temp folder tests whether another program holds
-                // it. If the move succeeds, the copy is deleted, so the old file is gone before
-                // the new one is written.
+                // it. The moved file is kept until the save ends and is put back if it fails.
                 if (File.Exists(strFilePath))
                 {
 
-                    string TempFileMovePath;
                     TempFileMovePath = window.li.strTempPath + Path.DirectorySeparatorChar + new Util().MakeGUID(); 
 
                     try
@@ -129,16 +128,6 @@ namespace TelriTix
                         }
                         strFilename = filename;
                         strFilePath = strNewFile;
-                    }
-
-                    try
-                    {
-                        File.Delete(TempFileMovePath);
-                    }
-                    catch (Exception ce)
-                    {
-
-                        System.Diagnostics.Trace.WriteLine(ce.Message);
                     }
 
 
@@ -2909,6 +2898,23 @@ namespace TelriTix
             // The save result goes to bSaveRet. The method's own return value is ret, set to false
             // at the start.
             bSaveRet = gen.WordSaveAS(strFilePath);
+            try
+            {
+                if (File.Exists(TempFileMovePath))
+                {
+                    if (!bSaveRet)
+                    {
+                        File.Delete(strFilePath);
+                        File.Move(TempFileMovePath, strFilePath);
+                    }
+                    else
+                        File.Delete(TempFileMovePath);
+                }
+            }
+            catch (Exception ce)
+            {
+                System.Diagnostics.Trace.WriteLine(ce.Message);
+            }
 
 
 
