@@ -94,6 +94,7 @@ namespace TelriTix
         public bool SavePPTTable(string strFilePath, bool sukgan_exist, bool gapan_exist)
         {
             bool bRet = false;
+            string strDelFilePath = "";
 
             #region 파일명 체크
 
@@ -149,7 +150,7 @@ namespace TelriTix
 
                 if (System.IO.File.Exists(strFilePath))
                 {
-                    string strDelFilePath = window.li.strTempPath + System.IO.Path.DirectorySeparatorChar + new Util().MakeGUID();
+                    strDelFilePath = window.li.strTempPath + System.IO.Path.DirectorySeparatorChar + new Util().MakeGUID();
 
                     try
                     {
@@ -166,16 +167,6 @@ namespace TelriTix
 
                         fileName = fileName2;
                         strFilePath = strFilePath2;
-                    }
-
-                    try
-                    {
-                        System.IO.File.Delete(strDelFilePath);
-                    }
-                    catch (Exception ex)
-                    {
-                        Trace.WriteLine(ex.Message);
-
                     }
                 }
             }
@@ -379,6 +370,23 @@ namespace TelriTix
 
             // Unlike SavePPTFile, this method returns the save result directly.
             bSaveRet = gen.SaveOnlyPPTTable(strFilePath);
+            try
+            {
+                if (System.IO.File.Exists(strDelFilePath))
+                {
+                    if (!bSaveRet)
+                    {
+                        System.IO.File.Delete(strFilePath);
+                        System.IO.File.Move(strDelFilePath, strFilePath);
+                    }
+                    else
+                        System.IO.File.Delete(strDelFilePath);
+                }
+            }
+            catch (Exception ex)
+            {
+                Trace.WriteLine(ex.Message);
+            }
             return bSaveRet;
         }
         #endregion
