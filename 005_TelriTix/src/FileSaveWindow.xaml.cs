@@ -182,6 +182,7 @@ namespace TelriTix
             int nArticleMarginLeft = iniSetting.GetInteger("SaveOption", "ArticleImageMarginLeft", 0);
             int nArticleMarginRight = iniSetting.GetInteger("SaveOption", "ArticleImageMarginRight", 0);
             bool bFileNamePageNumberEnable = iniSetting.GetBoolean("SaveOption", "FileNamePageNumberEnable", true);
+            string strDeleteTry = "";
 
             // An empty path returns false right away, and no file or folder is touched.
             if (filepath != "")
@@ -212,7 +213,7 @@ namespace TelriTix
                 // either cancel or save under the "_new" name instead.
                 if (File.Exists(filepath))
                 {
-                    string strDeleteTry = window.li.strTempPath + System.IO.Path.DirectorySeparatorChar + (new Util().MakeGUID());
+                    strDeleteTry = window.li.strTempPath + System.IO.Path.DirectorySeparatorChar + (new Util().MakeGUID());
 
                     try
                     {
@@ -236,16 +237,6 @@ namespace TelriTix
                             fileName = strNewName;
                             filepath = strNewPath;
                         }
-                    }
-                    // Deleting the moved copy is best effort. If it fails, the GUID-named file
-                    // stays in the temp folder and only a trace line is written.
-                    try
-                    {
-                        File.Delete(strDeleteTry);
-                    }
-                    catch(Exception ex)
-                    {
-                        Trace.WriteLine(ex.Message);
                     }
                 }
             }
@@ -793,6 +784,24 @@ namespace TelriTix
                     strOutput = fileName;
 
                     break;
+            }
+            // The moved copy is deleted after a successful save and put back after a failed one.
+            try
+            {
+                if (File.Exists(strDeleteTry))
+                {
+                    if (!(filemode.Equals(2) ? bImageSaveSuccess : bResult))
+                    {
+                        File.Delete(filepath);
+                        File.Move(strDeleteTry, filepath);
+                    }
+                    else
+                        File.Delete(strDeleteTry);
+                }
+            }
+            catch(Exception ex)
+            {
+                Trace.WriteLine(ex.Message);
             }
             // The progress window is closed for every mode except a failed PDF. On the Spire
             // failure paths, SaveAsPdfOnSpire has already sent the close message itself.
