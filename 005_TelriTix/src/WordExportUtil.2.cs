@@ -2712,6 +2712,7 @@ namespace TelriTix
                                     }
 
                                     chkimg2.Save(newfilepath, codeinfo, eps);
+                                    chkimg2.Dispose();
 
 
 
