@@ -181,6 +181,10 @@ namespace TelriTix
                         if (article.TopArticle != null)
                         {
                             article.TopArticle.SubArticle.Remove(article);
+                            if (article.TopArticle.SubArticle.Count == 0)
+                            {
+                                article.TopArticle.SubArticle = null;
+                            }
                         }
                         //대표기사 삭제시
                         else if (article.SubArticle != null)
@@ -223,6 +227,10 @@ namespace TelriTix
                         if (article.TopArticle != null)
                         {
                             article.TopArticle.SubArticle.Remove(article);
+                            if (article.TopArticle.SubArticle.Count == 0)
+                            {
+                                article.TopArticle.SubArticle = null;
+                            }
                         }
                         //대표기사 삭제시
                         else if (article.SubArticle != null)
