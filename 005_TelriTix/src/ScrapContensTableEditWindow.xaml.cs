@@ -86,15 +86,15 @@ namespace TelriTix
 
 						// New names are numbered one above the highest existing "사용자 목차양식 N",
 						// starting at 1. For example, if names 1 and 3 exist, the next name is 4.
-						// Whatever follows the prefix must parse as an integer, or int.Parse
-						// throws.
+						// Names whose tail after the prefix is not an integer are ignored.
 						if (table.Name.IndexOf("사용자 목차양식") == 0)
 						{
 							string tableno = table.Name.Replace("사용자 목차양식", "");
 							tableno = tableno.Trim();
 
-							if (MaxCount <= int.Parse(tableno))
-								MaxCount = int.Parse(tableno) + 1;
+							int tablenum;
+							if (int.TryParse(tableno, out tablenum) && MaxCount <= tablenum)
+								MaxCount = tablenum + 1;
 						}
 					}
 
