@@ -70,9 +70,8 @@ namespace TelriTix
 				_CurScrapGroup = value;
 				OnPropertyChanged("CurScrapGroup");
 
-				// This forwards the value only when it is already equal, so it never changes which
-				// group scrapData holds.
-				if (_CurScrapGroup == window.scrapData.CurScrapGroup)
+				// This forwards the value only when it differs from the group scrapData holds.
+				if (_CurScrapGroup != window.scrapData.CurScrapGroup)
 				{
 					window.scrapData.CurScrapGroup = _CurScrapGroup;
 
@@ -193,9 +192,6 @@ namespace TelriTix
 				}
 				listTemp.Clear();
 				listTemp.Add(CurScrapGroup);
-				// Clearing CurScrapGroup lets the same group be scrolled to again, because the
-				// setter ignores a value equal to the current one.
-				CurScrapGroup = null;
 			}
 			catch (Exception ex)
 			{
@@ -490,9 +486,14 @@ namespace TelriTix
 			catch (Exception ex)
 			{
 				Trace.WriteLine(ex.Message);
-				// On every false return, IsScrapSyncProcessing is left set to true. Only the
-				// success path below resets it.
 				return false;
+			}
+			finally
+			{
+				mainWnd.Dispatcher.Invoke(new Action(() =>
+				{
+					mainWnd.scrapData.IsScrapSyncProcessing = false;
+				}));
 			}
 
 			mainWnd.Dispatcher.Invoke(new Action(() =>
@@ -1088,10 +1089,11 @@ namespace TelriTix
 		{
 				try
 				{
-					// CurScrapGroup is read from this background thread, so it can change between
-					// these lines. If it is null, the first access throws and the exception is
-					// caught.
-					if (CurScrapGroup.IsSyncToServerProcessing == true)
+					// CurScrapGroup is read once from this background thread, so later selection
+					// changes do not affect this run. If it is null, the first access throws and
+					// the exception is caught.
+					ScrapGroup sg = CurScrapGroup;
+					if (sg.IsSyncToServerProcessing == true)
 					{
 						return;
 					}
@@ -1106,44 +1108,44 @@ namespace TelriTix
 						busyScrapListGrid.IsBusy = true;
 					}));
 
-					CurScrapGroup.IsSyncToServerProcessing = true;
-					if (CurScrapGroup != null)
+					sg.IsSyncToServerProcessing = true;
+					if (sg != null)
 					{
-						bool rtn = GetScrapGroupArticleListNoThread(CurScrapGroup);
+						bool rtn = GetScrapGroupArticleListNoThread(sg);
 						if (rtn == false)
 						{
 							Thread.Sleep(100);
-							rtn = GetScrapGroupArticleListNoThread(CurScrapGroup);
+							rtn = GetScrapGroupArticleListNoThread(sg);
 						}
 						if (rtn == false)
 						{
 							Thread.Sleep(100);
-							rtn = GetScrapGroupArticleListNoThread(CurScrapGroup);
+							rtn = GetScrapGroupArticleListNoThread(sg);
 						}
 
 						System.Threading.Thread.Sleep(10);
 
 						this.Dispatcher.Invoke(new Action(() =>
 						{
-							CurScrapGroup.OnPropertyChanged("colScrapArticle");
+							sg.OnPropertyChanged("colScrapArticle");
 						}));
 
 						this.Dispatcher.Invoke(new Action(() =>
 						{
-							CurScrapGroup.OnPropertyChanged("strArticleCount");
+							sg.OnPropertyChanged("strArticleCount");
 						}));
 
 						this.Dispatcher.Invoke(new Action(() =>
 						{
 							// -1 marks the server count as consumed once the articles have been
 							// loaded.
-							CurScrapGroup.nArticleServerSyncCount = -1;
+							sg.nArticleServerSyncCount = -1;
 						}));
 
 						// The group is marked finished even when all three attempts failed, so it
 						// is not fetched again automatically.
-						CurScrapGroup.IsSyncToServerFinish = true;
-						CurScrapGroup.IsSyncToServerProcessing = false;
+						sg.IsSyncToServerFinish = true;
+						sg.IsSyncToServerProcessing = false;
 					}
 				}
 				catch (Exception ex)
