@@ -649,9 +649,6 @@ namespace TelriTix
                 }
                 listTemp.Clear();
                 listTemp.Add(CurScrapGroup);
-                // CurScrapGroup is cleared after a highlight change, so callers must not rely on
-                // it after this call.
-                CurScrapGroup = null;
             }
             catch (Exception ex)
             {
