@@ -1456,7 +1456,7 @@ namespace TelriTix
                     }
 
                     if (newArticle == null)
-                        return;
+                        continue;
 
                     newArticle.bShowFennevelArticleData = false;
 
@@ -3049,7 +3049,7 @@ namespace TelriTix
                                 if (window.setting.DefaultOnlineArticleVAlignMode == ArticleVAlignMode.VCenter)
                                     y = (PageSize.Height - page.OffsetLeftTop.Height - page.OffsetRightBottom.Height - orgheight) / 2 + page.OffsetLeftTop.Height;
                                 else if (window.setting.DefaultOnlineArticleVAlignMode == ArticleVAlignMode.Bottom)
-                                    y = (page.OffsetRightBottom.Height + orgheight);
+                                    y = PageSize.Height - page.OffsetRightBottom.Height - orgheight;
                             }                            
                         }
                     }
@@ -3421,8 +3421,11 @@ namespace TelriTix
 
                 garticle.ParentFennevelArticle = null;
 
-                garticle.ThumbnailArticle.ContextMenu = new FennevelArticleContextMenu(window, garticle.ThumbnailArticle);
-                garticle.ThumbnailArticle.ParentFennevelArticle = null;
+                if (garticle.ThumbnailArticle != null)
+                {
+                    garticle.ThumbnailArticle.ContextMenu = new FennevelArticleContextMenu(window, garticle.ThumbnailArticle);
+                    garticle.ThumbnailArticle.ParentFennevelArticle = null;
+                }
 
                 garticle.IsGroupProcessing = true;
             }
@@ -3435,7 +3438,8 @@ namespace TelriTix
             article.colFennevelArticle.Clear();
             // The work entry is recorded with the children list copied first, because the
             // container's own lists are cleared.
-            article.ThumbnailArticle.colFennevelArticle.Clear();
+            if (article.ThumbnailArticle != null)
+                article.ThumbnailArticle.colFennevelArticle.Clear();
 
             ScrapWorkUtil.AddScrapFennevelArticleWork(article, null, null, null, null, null, null, null, null, null, false, colTempArticle); // remove
 
@@ -3815,10 +3819,9 @@ namespace TelriTix
                 bool bArrangeAll = true;
                 foreach (FennevelArticle article in colArticle)
                 {
-                    // The articles are re-added to CurrentEditPage, not to the page passed in.
-                    // With another _page they therefore move to the current page.
-                    CurrentEditPage.colScrapArticle.Add(article);
-                    article.ParentScrapPage = CurrentEditPage;
+                    // The articles are re-added to the page they were taken from.
+                    page.colScrapArticle.Add(article);
+                    article.ParentScrapPage = page;
 
                     if (bArrangeAll == true)
                     {
@@ -4696,6 +4699,8 @@ namespace TelriTix
 
             foreach (var tempfilename in listImg)
             {
+                width = 1;
+                height = 1;
                 if (CurPage.colScrapArticle.Count > 0)
                     CurPage = InsertScrapPage(CurrentEditPage);
 
