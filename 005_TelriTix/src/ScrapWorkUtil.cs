@@ -114,8 +114,16 @@ namespace TelriTix
                     work.bAdd = true;
                     work.bDelete = false;
                     ScrapPage page = ScrapPageUtil.InsertScrapPage(work.ScrapPageIndex_Prev);
-                    // The reinserted page is a new object, so the entry is repointed at it; later
-                    // steps on this entry act on the new page.
+                    // The reinserted page is a new object, so this entry and any other entries that
+                    // pointed at the old page are repointed at it; later steps act on the new page.
+                    ScrapPage oldPage = work.scrapPage;
+                    foreach (var a in remove.Concat(add))
+                    {
+                        if (a.scrapPage == oldPage)
+                        {
+                            a.scrapPage = page;
+                        }
+                    }
                     work.scrapPage = page;
                 }
                 else if(work.bRotatePage)
