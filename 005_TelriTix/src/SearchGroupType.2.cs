@@ -255,11 +255,6 @@ namespace TelriTix
                         xmlUtil.ParentNodeToAddXmlNodeElement("maxCharNum", filter.maxCharNum.ToString(), filterFactor, doc);
                         enable = true;
                     }
-                    if (filter.minCharNum != 0)
-                    {
-                        xmlUtil.ParentNodeToAddXmlNodeElement("minCharNum", filter.minCharNum.ToString(), filterFactor, doc);
-                        enable = true;
-                    }
 
                     // Unlike the query paper list, the filter paper list is sent as stored,
                     // without the prefix removal.
