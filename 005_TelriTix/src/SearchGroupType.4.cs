@@ -257,9 +257,7 @@ namespace TelriTix
                         has_filter = true;
                     }
 
-                    // minCharNum is written here when positive and again below when non-zero, so a
-                    // positive value produces two minCharNum elements and a negative one produces
-                    // only the second.
+                    // minCharNum is sent only when positive; 0 or less means no minimum.
                     if (sf.minCharNum > 0)
                     {
                         util.ParentNodeToAddXmlNodeElement
@@ -274,12 +272,6 @@ namespace TelriTix
                         has_filter = true;
                     }
 
-                    if (sf.minCharNum != 0)
-                    {
-                        util.ParentNodeToAddXmlNodeElement
-                        ("minCharNum", sf.minCharNum.ToString(), xn__filterFactor, xmldoc);
-                        has_filter = true;
-                    }
                     // sf.airmedia must not be null; only the empty string means "no media filter".
                     if (sf.airmedia != "")
                     {
