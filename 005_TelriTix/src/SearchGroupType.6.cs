@@ -323,13 +323,6 @@ namespace TelriTix
                         bIsFilterExist = true;
                     }
 
-                    //minCharNum
-                    if (sf.minCharNum != 0)
-                    {
-                        xml.ParentNodeToAddXmlNodeElement("minCharNum", sf.minCharNum.ToString(), filterFactorNode, qDoc);
-                        bIsFilterExist = true;
-                    }
-
                     // The filter paper list is built from the search item's media, not from the
                     // filter's own values; the filter fields only decide which segments are
                     // included.
