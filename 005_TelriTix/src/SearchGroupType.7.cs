@@ -785,10 +785,10 @@ namespace TelriTix
                                 {
                                     if (online_article.IsHideInSearchList == true) continue;
 
-                                    string ONLINE_DATE = online_article.strMediaDate;
-                                    // Only the first 8 characters are compared. This lets a stored
-                                    // media date in digit form line up with the dash-stripped date
-                                    // of the new article.
+                                    string ONLINE_DATE = online_article.strMediaDate.Replace("-", "");
+                                    // Dashes are removed and only the first 8 characters are
+                                    // compared. This lets a stored media date line up with the
+                                    // dash-stripped date of the new article.
                                     if (ONLINE_DATE.Length > 7)
                                         ONLINE_DATE = ONLINE_DATE.Substring(0, 8);
 
