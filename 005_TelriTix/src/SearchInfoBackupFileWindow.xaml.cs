@@ -138,8 +138,7 @@ namespace TelriTix
 
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            e.Cancel = true;
-            this.DialogResult = true;
+            e.Cancel = false;
         }
 
     }
