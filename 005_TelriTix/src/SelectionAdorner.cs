@@ -141,10 +141,11 @@ namespace TelriTix
                     SolidColorBrush brush = new SolidColorBrush(System.Windows.Media.Color.FromArgb(60, 7, 255, 102));
                     Pen pen = new Pen(new SolidColorBrush(strokeColor), 2);
 
-                    // The rectangle is moved in by 2 on the start side and shrunk by 2 so the
-                    // 2-pixel pen sits inside the selection. A drag shorter than 2 pixels, or one
-                    // made up or left, gives a negative size, which Rect rejects.
-                    drawingContext.DrawRectangle(brush, pen, new Rect(StartPosition.X+2, StartPosition.Y+2, (EndPosition.X - StartPosition.X) -2, (EndPosition.Y - StartPosition.Y) -2));
+                    // The rectangle is moved in by 2 on the top-left side and shrunk by 2 so the
+                    // 2-pixel pen sits inside the selection. The size is kept at zero or more for
+                    // drags shorter than 2 pixels or made up or left.
+                    Rect markerRect = new Rect(StartPosition, EndPosition);
+                    drawingContext.DrawRectangle(brush, pen, new Rect(markerRect.X+2, markerRect.Y+2, Math.Max(0, markerRect.Width -2), Math.Max(0, markerRect.Height -2)));
                 }
                 else if (_SelectionAdornerType == SelectionAdornerType.MarkerSelectLine)
                 {
