@@ -24,7 +24,7 @@ namespace TelriTix
             // values[3] is read only when values[2] is true, so it may be anything otherwise.
             if ((bool)values[2])
             {
-                listFennevelArticleScrap = values[3] as ObservableCollection<FennevelArticle>;
+                listFennevelArticleScrap = values[3] as ObservableCollection<FennevelArticle> ?? new ObservableCollection<FennevelArticle>();
             }
             else
             {
