@@ -767,7 +767,7 @@ namespace TelriTix
                         // path.
                         string success = xml.SelectSingleNode("//success").InnerText;
                         if (success != "true")
-                            return false;
+                            throw new InvalidOperationException("success=" + success);
 
                         System.Xml.XmlNode shareListNode = xml.SelectSingleNode("//shareList");
                         System.Xml.XmlNode articlesNode = xml.SelectSingleNode("//articleList");
