@@ -106,6 +106,14 @@ namespace TelriTix
                 IntPtr.Zero, ref NetR, accesspw, accessid, connFlags,
                 sb, ref capacity, out resultFlags
             );
+            if (Result == ERROR_MORE_DATA)
+            {
+                sb = new StringBuilder(capacity);
+                Result = WNetUseConnection(
+                    IntPtr.Zero, ref NetR, accesspw, accessid, connFlags,
+                    sb, ref capacity, out resultFlags
+                );
+            }
 
             if(Result != NO_ERROR)
             {
