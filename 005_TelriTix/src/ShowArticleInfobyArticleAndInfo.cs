@@ -13,8 +13,8 @@ namespace TelriTix
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
             string articleDate = (string)values[0];
-            // A null date throws here, so values[0] must be a string.
-            articleDate = articleDate.Replace("-", "");
+            // A null date stays null and is skipped below.
+            articleDate = articleDate?.Replace("-", "");
             string articleName = (string)values[1];
             string articleGroup = (string)values[2];
             string articleTime = (string)values[3];
