@@ -2299,7 +2299,7 @@ namespace TelriTix
         {
             // Index 2 is the third inner tab (groups and addresses, built last in
             // InitializeComponent). Reordering the inner tabs breaks this refresh.
-            if (tcAutoMailSet.SelectedIndex == 2)
+            if (e.OriginalSource == tcAutoMailSet && tcAutoMailSet.SelectedIndex == 2)
             {
                 RefreshMailGroupList();
                 RefreshMailAddrList();
@@ -2427,7 +2427,7 @@ namespace TelriTix
         {
             int nCount = lbAutoMailAddr.SelectedItems.Count;
 
-            if (m_GroupMailArray.Count > 0 && nCount > 0)
+            if (m_GroupMailArray.Count > 0 && nCount > 0 && cbSelectMailGroup.SelectedIndex >= 0)
             {
                 if (MessageBox.Show("선택한 수신처를 " + cbSelectMailGroup.Text + " 그룹으로 이동 합니다.", "수신처 그룹 이동", MessageBoxButton.OKCancel, MessageBoxImage.Question) == MessageBoxResult.OK)
                 {
@@ -2450,7 +2450,7 @@ namespace TelriTix
                                 if (nArrayNumber == nListPoint)
                                 {
                                     // The target group comes from cbSelectMailGroup.SelectedIndex.
-                                    // With no group chosen the index is -1 and the indexer throws.
+                                    // With no group chosen nothing is moved.
                                     strm.RestApiMailReceiver("move",
                                         m_SelectRejectMailResult.mailobject[nArrayIndex].groupid,
                                         m_SelectRejectMailResult.mailobject[nArrayIndex].mailnick,
@@ -2575,15 +2575,18 @@ namespace TelriTix
         **************************************************/
         void btnUserSendMailPreview_Click(object sender, RoutedEventArgs e)
         {
-            // Value is a nullable DateTime on the Xceed picker. An empty picker makes this cast
-            // throw.
+            // Value is a nullable DateTime on the Xceed picker. An empty picker stops the request
+            // before the cast.
+            if (dtpUserSendMailSearchStart.Value == null || dtpUserSendMailSearchEnd.Value == null)
+            {
+                return;
+            }
             DateTime datetimeFrom = (DateTime)dtpUserSendMailSearchStart.Value;
             DateTime datetimeTo = (DateTime)dtpUserSendMailSearchEnd.Value;
             int nIncContentHead = 0;
             int nIncContentTable = 0;
 
-            // An empty sender name blocks the request. It is checked after the date casts, so
-            // empty dates still throw first.
+            // An empty sender name blocks the request. It is checked after the date casts.
             if (this.tbUserSenderName.Text.Trim().Length == 0)
             {
                 MessageBox.Show("등록된 발송정보가 없습니다.");
@@ -2609,6 +2612,10 @@ namespace TelriTix
         **************************************************/
         void btnUserSendMailSend_Click(object sender, RoutedEventArgs e)
         {
+            if (dtpUserSendMailSearchStart.Value == null || dtpUserSendMailSearchEnd.Value == null)
+            {
+                return;
+            }
             DateTime datetimeFrom = (DateTime)dtpUserSendMailSearchStart.Value;
             DateTime datetimeTo = (DateTime)dtpUserSendMailSearchEnd.Value;
             int nIncContentHead = 0;
@@ -2664,6 +2671,7 @@ namespace TelriTix
                 }
 
                 tbTopImageFileName.Text = imagePath;
+                tcDefaultMir.AutoMailTopImageFileName = imagePath;
             }
         }
 
@@ -2690,6 +2698,7 @@ namespace TelriTix
                 }
 
                 tbBottomImageFileName.Text = imagePath;
+                tcDefaultMir.AutoMailBottomImageFileName = imagePath;
             }
         }
 
@@ -3522,6 +3531,7 @@ namespace TelriTix
             gbPageNumberMargin = new GroupBox();
             StackPanel pageNumberMarginPanel = CreateGroupPanel(gbPageNumberMargin, pageNumberPanel);
             pageNumberMarginPanel.Children.Add(tbPageNumberMarginValue = new IntTextbox());
+            tbPageNumberMarginValue.TextChanged += tbPageNumberMarginValue_TextChanged;
 
             // 기사 발송 탭
             tabItem5 = new TabItem();
@@ -3566,10 +3576,14 @@ namespace TelriTix
             autoMailSettingPanel.Children.Add(btnBottomImageFileDel = new Button());
             btnBottomImageFileDel.Click += btnBottomImageFileDel_Click;
             autoMailSettingPanel.Children.Add(cbIncContentHead = new CheckBox());
+            cbIncContentHead.Click += cbIncContentHead_Click;
             autoMailSettingPanel.Children.Add(cbIncContentTable = new CheckBox());
+            cbIncContentTable.Click += cbIncContentTable_Click;
             autoMailSettingPanel.Children.Add(tbRejectNum = new TextBox());
             autoMailSettingPanel.Children.Add(tbRejectEmail = new TextBox());
             autoMailSettingPanel.Children.Add(cbAutoMailServiceDisable = new CheckBox());
+            cbAutoMailServiceDisable.Checked += cbAutoMailServiceDisable_Checked;
+            cbAutoMailServiceDisable.Unchecked += cbAutoMailServiceDisable_Unchecked;
             autoMailSettingPanel.Children.Add(btnAutoMailPreview = new Button());
             btnAutoMailPreview.Click += btnAutoMailPreview_Click;
             autoMailSettingPanel.Children.Add(btnAutoMailSettingSave = new Button());
