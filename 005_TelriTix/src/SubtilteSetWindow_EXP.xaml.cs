@@ -21,6 +21,7 @@ namespace TelriTix
         ObservableCollection<SubtitleExp> _oc_tvSource = new ObservableCollection<SubtitleExp>();
         System.Windows.Rect save_rt;
         SubtitleExp pre_obj = null;
+        SubtitleExp se_test = null;
 
         public DragDropTreeViewManager_DEF<SubtitleExp> DragDropTreeViewManager { get; private set; }
 
@@ -151,7 +152,7 @@ namespace TelriTix
             }
 
             // test
-            oc_tvSource.Add(new SubtitleExp(false) { str_Name = "테스트",
+            oc_tvSource.Add(se_test = new SubtitleExp(false) { str_Name = "테스트",
                 lt_subtitle = new ObservableCollection<SubtitleExp>()
                 {
                     new SubtitleExp(false) { str_Name = "서브1" },
@@ -176,7 +177,7 @@ namespace TelriTix
                     SubtitleExp se_parent = new SubtitleExp(false);
                     for (int i = 0; i < lt_data.Count() - 1; ++i)
                     {
-                        se_parent.lt_subtitle.Add(new SubtitleExp(false) { str_Name = lt_data[i] });
+                        se_parent.lt_subtitle.Add(new SubtitleExp(false) { str_Name = lt_data[i], nDepth = 1 });
                     }
                     // A group whose text was empty would leave lt_data empty here and index -1
                     // would throw; RemoveEmptyEntries on '◈' keeps such pieces out.
@@ -254,6 +255,7 @@ namespace TelriTix
             string str_save = "";
             foreach (SubtitleExp se in oc_tvSource)
             {
+                if (se == se_test) continue;
                 foreach (SubtitleExp se_child in se.lt_subtitle)
                 {
                     // Children are written before their group name, e.g. group "A" with items
@@ -328,11 +330,10 @@ namespace TelriTix
                 if (CustomMessageBox.ShowYesNo("수정 하시겠습니까?", "확인", "수정", "취소", true).Equals(System.Windows.MessageBoxResult.Yes))
                 {
                     var str_new = ((TextBox)fe).Text;
-                    // For each group this multiplies a name match on the group by the count of
-                    // matching children, so the sum is non-zero only when both the group name and
-                    // one of its children equal the new name. A name used by a group alone, or by
-                    // an item alone, still counts as zero.
-                    if (oc_tvSource.Sum(x => { double total_sum = 0; if (!se_target.Equals(x)) { total_sum += x.str_Name.Equals(str_new) ? 1 : 0; }; total_sum *= x.lt_subtitle.Where(z => !se_target.Equals(z) && z.str_Name.Equals(str_new)).Count(); return total_sum; }).Equals(0))
+                    // For each group this adds a name match on the group to the count of
+                    // matching children, so the sum is non-zero when any other group or item
+                    // already uses the new name. A blank name is refused as well.
+                    if (!string.IsNullOrWhiteSpace(str_new) && oc_tvSource.Sum(x => { double total_sum = 0; if (!se_target.Equals(x)) { total_sum += x.str_Name.Equals(str_new) ? 1 : 0; }; total_sum += x.lt_subtitle.Where(z => !se_target.Equals(z) && z.str_Name.Equals(str_new)).Count(); return total_sum; }).Equals(0))
                     {
                         // Clearing bIsCreate here keeps the hide handler from treating this entry
                         // as an unconfirmed new one.
@@ -391,7 +392,7 @@ namespace TelriTix
                         // When a new entry leaves edit mode and its name is a duplicate by the
                         // same rule as in tb_subGroup_KeyUp, the entry is removed rather than
                         // kept.
-                        if (!oc_tvSource.Sum(x => { double total_sum = 0; if (!se_target.Equals(x)) { total_sum += x.str_Name.Equals(str_new) ? 1 : 0; }; total_sum *= x.lt_subtitle.Where(z => !se_target.Equals(z) && z.str_Name.Equals(str_new)).Count(); return total_sum; }).Equals(0))
+                        if (!oc_tvSource.Sum(x => { double total_sum = 0; if (!se_target.Equals(x)) { total_sum += x.str_Name.Equals(str_new) ? 1 : 0; }; total_sum += x.lt_subtitle.Where(z => !se_target.Equals(z) && z.str_Name.Equals(str_new)).Count(); return total_sum; }).Equals(0))
                         {
                             // A nested item's TreeViewItem sits inside its parent's item template
                             // Grid, so climbing to the Grid and then to the next TreeViewItem
