@@ -132,6 +132,9 @@ namespace TelriTix
                 int sourceIndex = lbSubtitle.Items.IndexOf(source);
                 int targetIndex = lbSubtitle.Items.IndexOf(target);
 
+                if (sourceIndex < 0)
+                    return;
+
                 Move(source, sourceIndex, targetIndex);
             }
         }
