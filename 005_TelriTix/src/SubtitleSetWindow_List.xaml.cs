@@ -705,13 +705,14 @@ namespace TelriTix
                 int nNewNum = target_lv.Items.IndexOf(TargetData);
 
                 // Reorders only within one level, so dragging between the two lists moves nothing.
-                if (DroppedData.nSubLevel.Equals(TargetData.nSubLevel))
+                if (DroppedData != null && DroppedData.nSubLevel.Equals(TargetData.nSubLevel))
                 {
                     ObservableCollection<SubtitleExp_DIV> coll = target_lv.ItemsSource as ObservableCollection<SubtitleExp_DIV>;
                     // Removing first shifts later indexes. For [A,B,C], dropping A on C gives
                     // index 2, then [B,C], then [B,C,A]. Dropping C on A gives [C,A,B].
                     coll.Remove(DroppedData);
                     coll.Insert(nNewNum, DroppedData);
+                    this.SetSubtitles(coll, target_lv.Tag.ToString());
                 }
             }
         }
