@@ -165,9 +165,10 @@ namespace TelriTix
         public void SetArticle(FennevelArticle _da)
         {
             // Any failure is only traced. Fields assigned before the failure keep their new values
-            // and init stays as it was.
+            // and init stays false.
             try
             {
+                init = false;
                 da = _da;
                 Article a = da.ParentArticle;
                 System.Drawing.Font f = a.ftTBFont;
