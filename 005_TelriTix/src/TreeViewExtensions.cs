@@ -24,7 +24,7 @@ namespace TelriTix
 		/// <param name="convertMethod">TreeViewのアイテムからパスに変換する処理</param>
 		public static void SetSelectedItem(this TreeView treeView, string path, Func<object, string> convertMethod)
 		{
-			treeView.SetSelectedItem(path, convertMethod, System.IO.Path.DirectorySeparatorChar);
+			treeView.SetSelectedItem(path, convertMethod, '/');
 		}
 
 		/// <summary>
