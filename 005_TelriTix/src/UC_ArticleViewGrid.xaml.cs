@@ -346,10 +346,10 @@ namespace TelriTix
             {
                 _dArticlePageViewRatio = value;
 
-                this.PaperViewPageImage.Width = dArticlePageViewImageOgnWidth * _dArticleViewRatio;
-                this.PaperViewPageImage.Height = dArticleViewImageOgnHeight * _dArticleViewRatio;
+                this.PaperViewPageImage.Width = dArticlePageViewImageOgnWidth * _dArticlePageViewRatio;
+                this.PaperViewPageImage.Height = dArticlePageViewImageOgnHeight * _dArticlePageViewRatio;
 
-                string strViewRatiostr = (_dArticleViewRatio * 100).ToString("F1") + "%";
+                string strViewRatiostr = (_dArticlePageViewRatio * 100).ToString("F1") + "%";
 
                 this.ArticleImageRate.Text = strViewRatiostr;
                 if (this.ArticleViewRatioVisible == false)
