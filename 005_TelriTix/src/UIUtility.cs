@@ -47,6 +47,11 @@ namespace TelriTix
                             ItemsControl container = (ItemsControl)control.ItemContainerGenerator.
                                 ContainerFromItem(item);
 
+                            if (container == null)
+                            {
+                                break;
+                            }
+
                             // Consumes one path step, so the recursive call below matches the next
                             // entry against the child level.
                             info.Items = info.Items.Skip(1);
