@@ -123,11 +123,14 @@ namespace TelriTix
                         //기사스크랩 설정을 바꾸었을 경우 이전에 스크랩 했던것에대해 "모두 적용하시겠습니까" 사용자에게 물어봄
                         if (CustomMessageBox.Show("기사 헤더 설정이 변경되었습니다. 현재 스크랩된 기사에 모두 적용하시겠습니까?", Default.MESSAGEBOX_HEADER, MessageBoxButton.YesNo, true) == MessageBoxResult.Yes)
                         {
-                            // Only page articles get the new header mode; canvas articles are
-                            // asked about but left unchanged.
+                            // Both page and canvas articles get the new header mode.
                             foreach (FennevelArticle pscrap in scrapData.colOnScrapPageArticle)
                             {
                                 pscrap.nSetHeaderMode = setting.nSetConfigHeaderMode;
+                            }
+                            foreach (FennevelArticle cscrap in scrapData.colOnScrapCanvasArticle)
+                            {
+                                cscrap.nSetHeaderMode = setting.nSetConfigHeaderMode;
                             }
                         }
                     }
