@@ -2742,10 +2742,9 @@ namespace TelriTix
                     
 
 
-                    // Article layout is only queued at background priority. The page is added to
-                    // the generator right after this, and the articles are filled in later
-                    // whenever the UI thread runs the queued work.
-                    this.Dispatcher.BeginInvoke(DispatcherPriority.Background, new System.Threading.ThreadStart(() =>
+                    // Article layout runs on the UI thread at background priority, and this call
+                    // waits for it to finish before the page is added to the generator.
+                    this.Dispatcher.Invoke(DispatcherPriority.Background, new System.Threading.ThreadStart(() =>
                     {
                         // Scale from scrap-page pixels to Word page units. Example: width 595 over
                         // 1190 px gives 0.5.
