@@ -217,6 +217,9 @@ namespace TelriTix.WpfCustomFileDialog
             bFlag = settingini.GetBoolean("SaveOption", "OpenFile", false);
             cbOpenFile.IsChecked = bFlag;
 
+            bFlag = settingini.GetBoolean("SaveOption", "PaperRotateUseAPI", true);
+            cbPaperRotateUseAPI.IsChecked = bFlag;
+
             //표지페이지 생성옵션 초기화
             dateEdit.EditValue = DateTime.Today;
             settingini.SetString("SaveOption", "TableContentDate", DateTime.Today.ToString("yyyy-MM-dd"));
@@ -1434,8 +1437,7 @@ namespace TelriTix.WpfCustomFileDialog
 
             if (!IsInit)
                 return;
-            // PaperRotateUseAPI is written but never loaded, so the check box always opens
-            // unchecked whatever is stored.
+            // PaperRotateUseAPI is loaded by the constructor and written here on each click.
             if (cbPaperRotateUseAPI.IsChecked == true)
             {
                 settingini.SetBoolean("SaveOption", "PaperRotateUseAPI", true);
