@@ -212,11 +212,10 @@ namespace TelriTix
                         ParentNodeToAddXmlNodeCDATAElement("strArticleImageLocalPath", System.IO.Path.GetFileName(article.strArticleImageLocalPath), articleNode, doc);
                     }
                 }
-                // The link is cut down to its last path segment by Path.GetFileName. For a web
-                // address, that keeps only the part after the last slash.
+                // The link is stored whole, so a web address keeps its full path.
                 if (article.nArticleMode == ArticleMode.UserMakeArticle && article.strUserMakeArticleLinkURL != "")
                 {
-                    ParentNodeToAddXmlNodeCDATAElement("strUserMakeArticleLinkURL", System.IO.Path.GetFileName(article.strUserMakeArticleLinkURL), articleNode, doc);
+                    ParentNodeToAddXmlNodeCDATAElement("strUserMakeArticleLinkURL", article.strUserMakeArticleLinkURL, articleNode, doc);
                 }
                 // Each article kind adds its own block of elements. A reader has to treat these
                 // elements as optional, because each one appears only for the matching
