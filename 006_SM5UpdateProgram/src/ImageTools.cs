@@ -32,7 +32,7 @@ namespace SM5UpdateProgram
         public static BitmapImage BitmapImageFromFileNoCache(string filepath)
         {
             var bitmap = new BitmapImage();
-            using (var stream = new FileStream(filepath, FileMode.Open))
+            using (var stream = new FileStream(filepath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
                 bitmap.BeginInit();
                 bitmap.StreamSource = stream;
