@@ -1522,7 +1522,7 @@ namespace TelriTix
                 fileStream.Close();
             }
 
-            var footer = Encoding.UTF8.GetBytes("--" + boundary + "--");
+            var footer = Encoding.UTF8.GetBytes(Environment.NewLine + "--" + boundary + "--");
             resultStream.Write(footer, 0, footer.Length);
 
             return resultStream;
