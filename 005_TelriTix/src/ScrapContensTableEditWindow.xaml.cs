@@ -249,8 +249,9 @@ namespace TelriTix
 					string tableno = table.Name.Replace("사용자 목차양식", "");
 					tableno = tableno.Trim();
 
-					if (MaxCount <= int.Parse(tableno))
-						MaxCount = int.Parse(tableno) + 1;
+					int tablenum;
+					if (int.TryParse(tableno, out tablenum) && MaxCount <= tablenum)
+						MaxCount = tablenum + 1;
 				}
 			}
 
@@ -354,8 +355,9 @@ namespace TelriTix
 						string tableno = table.Name.Replace("사용자 목차양식", "");
 						tableno = tableno.Trim();
 
-						if (MaxCount <= int.Parse(tableno))
-							MaxCount = int.Parse(tableno) + 1;
+						int tablenum;
+						if (int.TryParse(tableno, out tablenum) && MaxCount <= tablenum)
+							MaxCount = tablenum + 1;
 					}
 				}
 
@@ -453,8 +455,9 @@ namespace TelriTix
 						string tableno = table.Name.Replace("사용자 목차양식", "");
 						tableno = tableno.Trim();
 
-						if (MaxCount <= int.Parse(tableno))
-							MaxCount = int.Parse(tableno) + 1;
+						int tablenum;
+						if (int.TryParse(tableno, out tablenum) && MaxCount <= tablenum)
+							MaxCount = tablenum + 1;
 					}
 				}
 
@@ -597,8 +600,9 @@ namespace TelriTix
 							string tableno = table.Name.Replace("사용자 목차양식", "");
 							tableno = tableno.Trim();
 
-							if (MaxCount <= int.Parse(tableno))
-								MaxCount = int.Parse(tableno) + 1;
+							int tablenum;
+							if (int.TryParse(tableno, out tablenum) && MaxCount <= tablenum)
+								MaxCount = tablenum + 1;
 						}
 					}
 
@@ -863,8 +867,9 @@ namespace TelriTix
 							string tableno = table.Name.Replace("사용자 목차양식", "");
 							tableno = tableno.Trim();
 
-							if (MaxCount <= int.Parse(tableno))
-								MaxCount = int.Parse(tableno) + 1;
+							int tablenum;
+							if (int.TryParse(tableno, out tablenum) && MaxCount <= tablenum)
+								MaxCount = tablenum + 1;
 						}
 					}
 
@@ -1519,8 +1524,9 @@ namespace TelriTix
 									string tableno = table.Name.Replace("사용자 목차양식", "");
 									tableno = tableno.Trim();
 
-									if (MaxCount <= int.Parse(tableno))
-										MaxCount = int.Parse(tableno) + 1;
+									int tablenum;
+									if (int.TryParse(tableno, out tablenum) && MaxCount <= tablenum)
+										MaxCount = tablenum + 1;
 								}
 							}
 
@@ -1606,8 +1612,9 @@ namespace TelriTix
 									string tableno = table.Name.Replace("사용자 목차양식", "");
 									tableno = tableno.Trim();
 
-									if (MaxCount <= int.Parse(tableno))
-										MaxCount = int.Parse(tableno) + 1;
+									int tablenum;
+									if (int.TryParse(tableno, out tablenum) && MaxCount <= tablenum)
+										MaxCount = tablenum + 1;
 								}
 							}
 
@@ -1737,8 +1744,9 @@ namespace TelriTix
 									string tableno = table.Name.Replace("사용자 목차양식", "");
 									tableno = tableno.Trim();
 
-									if (MaxCount <= int.Parse(tableno))
-										MaxCount = int.Parse(tableno) + 1;
+									int tablenum;
+									if (int.TryParse(tableno, out tablenum) && MaxCount <= tablenum)
+										MaxCount = tablenum + 1;
 								}
 							}
 
@@ -1844,8 +1852,9 @@ namespace TelriTix
 									string tableno = table.Name.Replace("사용자 목차양식", "");
 									tableno = tableno.Trim();
 
-									if (MaxCount <= int.Parse(tableno))
-										MaxCount = int.Parse(tableno) + 1;
+									int tablenum;
+									if (int.TryParse(tableno, out tablenum) && MaxCount <= tablenum)
+										MaxCount = tablenum + 1;
 								}
 							}
 
@@ -1912,8 +1921,9 @@ namespace TelriTix
 								string tableno = table.Name.Replace("사용자 목차양식", "");
 								tableno = tableno.Trim();
 
-								if (MaxCount <= int.Parse(tableno))
-									MaxCount = int.Parse(tableno) + 1;
+								int tablenum;
+								if (int.TryParse(tableno, out tablenum) && MaxCount <= tablenum)
+									MaxCount = tablenum + 1;
 							}
 						}
 
@@ -1990,8 +2000,9 @@ namespace TelriTix
 								string tableno = table.Name.Replace("사용자 목차양식", "");
 								tableno = tableno.Trim();
 
-								if (MaxCount <= int.Parse(tableno))
-									MaxCount = int.Parse(tableno) + 1;
+								int tablenum;
+								if (int.TryParse(tableno, out tablenum) && MaxCount <= tablenum)
+									MaxCount = tablenum + 1;
 							}
 						}
 
@@ -2065,8 +2076,9 @@ namespace TelriTix
 									string tableno = table.Name.Replace("사용자 목차양식", "");
 									tableno = tableno.Trim();
 
-									if (MaxCount <= int.Parse(tableno))
-										MaxCount = int.Parse(tableno) + 1;
+									int tablenum;
+									if (int.TryParse(tableno, out tablenum) && MaxCount <= tablenum)
+										MaxCount = tablenum + 1;
 								}
 							}
 
@@ -2145,8 +2157,9 @@ namespace TelriTix
 										string tableno = table.Name.Replace("사용자 목차양식", "");
 										tableno = tableno.Trim();
 
-										if (MaxCount <= int.Parse(tableno))
-											MaxCount = int.Parse(tableno) + 1;
+										int tablenum;
+										if (int.TryParse(tableno, out tablenum) && MaxCount <= tablenum)
+											MaxCount = tablenum + 1;
 									}
 								}
 
@@ -2221,8 +2234,9 @@ namespace TelriTix
 									string tableno = table.Name.Replace("사용자 목차양식", "");
 									tableno = tableno.Trim();
 
-									if (MaxCount <= int.Parse(tableno))
-										MaxCount = int.Parse(tableno) + 1;
+									int tablenum;
+									if (int.TryParse(tableno, out tablenum) && MaxCount <= tablenum)
+										MaxCount = tablenum + 1;
 								}
 							}
 
@@ -2301,8 +2315,9 @@ namespace TelriTix
 										string tableno = table.Name.Replace("사용자 목차양식", "");
 										tableno = tableno.Trim();
 
-										if (MaxCount <= int.Parse(tableno))
-											MaxCount = int.Parse(tableno) + 1;
+										int tablenum;
+										if (int.TryParse(tableno, out tablenum) && MaxCount <= tablenum)
+											MaxCount = tablenum + 1;
 									}
 								}
 
@@ -2493,8 +2508,9 @@ namespace TelriTix
 							string tableno = table.Name.Replace("사용자 목차양식", "");
 							tableno = tableno.Trim();
 
-							if (MaxCount <= int.Parse(tableno))
-								MaxCount = int.Parse(tableno) + 1;
+							int tablenum;
+							if (int.TryParse(tableno, out tablenum) && MaxCount <= tablenum)
+								MaxCount = tablenum + 1;
 						}
 					}
 
@@ -2555,8 +2571,9 @@ namespace TelriTix
 							string tableno = table.Name.Replace("사용자 목차양식", "");
 							tableno = tableno.Trim();
 
-							if (MaxCount <= int.Parse(tableno))
-								MaxCount = int.Parse(tableno) + 1;
+							int tablenum;
+							if (int.TryParse(tableno, out tablenum) && MaxCount <= tablenum)
+								MaxCount = tablenum + 1;
 						}
 					}
 
@@ -2627,8 +2644,9 @@ namespace TelriTix
 								string tableno = table.Name.Replace("사용자 목차양식", "");
 								tableno = tableno.Trim();
 
-								if (MaxCount <= int.Parse(tableno))
-									MaxCount = int.Parse(tableno) + 1;
+								int tablenum;
+								if (int.TryParse(tableno, out tablenum) && MaxCount <= tablenum)
+									MaxCount = tablenum + 1;
 							}
 						}
 
@@ -2684,8 +2702,9 @@ namespace TelriTix
 								string tableno = table.Name.Replace("사용자 목차양식", "");
 								tableno = tableno.Trim();
 
-								if (MaxCount <= int.Parse(tableno))
-									MaxCount = int.Parse(tableno) + 1;
+								int tablenum;
+								if (int.TryParse(tableno, out tablenum) && MaxCount <= tablenum)
+									MaxCount = tablenum + 1;
 							}
 						}
 
@@ -2819,8 +2838,9 @@ namespace TelriTix
 										string tableno = table.Name.Replace("사용자 목차양식", "");
 										tableno = tableno.Trim();
 
-										if (MaxCount <= int.Parse(tableno))
-											MaxCount = int.Parse(tableno) + 1;
+										int tablenum;
+										if (int.TryParse(tableno, out tablenum) && MaxCount <= tablenum)
+											MaxCount = tablenum + 1;
 									}
 								}
 
