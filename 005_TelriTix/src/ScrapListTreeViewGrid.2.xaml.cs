@@ -44,6 +44,10 @@ namespace TelriTix
                     if (article.TopArticle != null)
                     {
                         article.TopArticle.SubArticle.Remove(article);
+                        if (article.TopArticle.SubArticle.Count == 0)
+                        {
+                            article.TopArticle.SubArticle = null;
+                        }
                     }
                     else if(article.SubArticle != null)
                     {
