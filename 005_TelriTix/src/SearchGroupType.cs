@@ -627,9 +627,7 @@ namespace TelriTix
                                 xmlUtil.ParentNodeToAddXmlNodeElement("removeNoGif", "true", filterFactor, doc);
                                 temp = true;
                             }
-                            // When minCharNum is positive, this block and the != 0 block below
-                            // both fire and write minCharNum twice. A negative value is written
-                            // only by the second block.
+                            // minCharNum is sent only when positive; 0 or less means no minimum.
                             if (searchFilter.minCharNum > 0)
                             {
                                 xmlUtil.ParentNodeToAddXmlNodeElement("minCharNum", searchFilter.minCharNum.ToString(), filterFactor, doc);
@@ -639,11 +637,6 @@ namespace TelriTix
                             if (searchFilter.maxCharNum > -1)
                             {
                                 xmlUtil.ParentNodeToAddXmlNodeElement("maxCharNum", searchFilter.maxCharNum.ToString(), filterFactor, doc);
-                                temp = true;
-                            }
-                            if (searchFilter.minCharNum != 0)
-                            {
-                                xmlUtil.ParentNodeToAddXmlNodeElement("minCharNum", searchFilter.minCharNum.ToString(), filterFactor, doc);
                                 temp = true;
                             }
 
