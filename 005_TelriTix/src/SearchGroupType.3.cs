@@ -261,12 +261,6 @@ namespace TelriTix
 						atleastOneSetup = true;
 					}
 
-					if (sf.minCharNum != 0)
-					{
-						xmlo.ParentNodeToAddXmlNodeElement("minCharNum", sf.minCharNum.ToString(), filterFactorEle, doc);
-						atleastOneSetup = true;
-					}
-
 					// An empty string means no media restriction. A null value is sent.
 					if (sf.onlinemedia != "")
 					{
