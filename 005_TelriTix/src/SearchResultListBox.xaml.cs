@@ -302,14 +302,14 @@ namespace TelriTix
                                 {
                                     if (item.IsHideInSearchList == false)
                                     {
-                                        string strDate = item.strMediaDate;
+                                        string strDate = item.strMediaDate.Replace("-", "");
                                         if (strDate.Length > 7)
                                             strDate = strDate.Substring(0, 8);
 
                                         // Two entries count as the same story when the title, the
-                                        // media name and the date all match. The stored date is
-                                        // cut to its first eight characters and compared with the
-                                        // new date once its dashes are removed.
+                                        // media name and the date all match. The stored date has
+                                        // its dashes removed and is cut to its first eight
+                                        // characters, then compared with the dash-free new date.
                                         if (item.strTitle == objArticle.strTitle
                                             && item.strMediaData == objArticle.strMediaData
                                             && strDate == objArticle.strMediaDate.Replace("-", ""))
@@ -803,14 +803,14 @@ namespace TelriTix
                                 {
                                     if (item.IsHideInSearchList == false)
                                     {
-                                        string strDate = item.strMediaDate;
+                                        string strDate = item.strMediaDate.Replace("-", "");
                                         if (strDate.Length > 7)
                                             strDate = strDate.Substring(0, 8);
 
                                         // Two entries count as the same story when the title, the
-                                        // media name and the date all match. The stored date is
-                                        // cut to its first eight characters and compared with the
-                                        // new date once its dashes are removed.
+                                        // media name and the date all match. The stored date has
+                                        // its dashes removed and is cut to its first eight
+                                        // characters, then compared with the dash-free new date.
                                         if (item.strTitle == objArticle.strTitle
                                             && item.strMediaData == objArticle.strMediaData
                                             && strDate == objArticle.strMediaDate.Replace("-", ""))
