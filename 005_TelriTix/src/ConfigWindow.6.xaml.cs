@@ -960,6 +960,8 @@ namespace TelriTix
             // Guards against a click that arrives before the binding has disabled the button.
             if (CheckUserSendEnable == false)
                 return;
+            if (dtpUserSendMailSearchStart.Value == null || dtpUserSendMailSearchEnd.Value == null)
+                return;
 
             // 검색 날짜 설정
             DateTime dtBegin = (DateTime)dtpUserSendMailSearchStart.Value;
