@@ -498,11 +498,6 @@ namespace TelriTix
 
 			mainWnd.Dispatcher.Invoke(new Action(() =>
 			{
-				mainWnd.scrapData.IsScrapSyncProcessing = false;
-			}));
-
-			mainWnd.Dispatcher.Invoke(new Action(() =>
-			{
 				mainWnd.scrapData.OnPropertyChanged("colScrapGroup");
 			}));
 
