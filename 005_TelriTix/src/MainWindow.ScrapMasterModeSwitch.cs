@@ -39,68 +39,55 @@ namespace TelriTix
 				// Stays 1.0 when the right column is not star-sized or either width is zero. The
 				// zero check also prevents division by zero or a NaN ratio.
 				double num = 1.0;
-				bool isStar = this.SearchViewRight.Width.IsStar;
-				if (isStar) {
+				if (this.SearchViewRight.Width.IsStar) {
 					double value = this.SearchViewColumnCenter.Width.Value;
 					double value2 = this.SearchViewRight.Width.Value;
-					bool flag = value != 0.0 && value2 != 0.0;
-					if (flag) {
+					if (value != 0.0 && value2 != 0.0) {
 						num = value2 / value;
 					}
 				}
 				// The setting is written only when the value differs, so an unchanged ratio does
 				// not mark the settings as modified.
-				bool flag2 = Properties.Settings.Default.ArticleViewGridRatioSearch != num;
-				if (flag2) {
+				if (Properties.Settings.Default.ArticleViewGridRatioSearch != num) {
 					Properties.Settings.Default.ArticleViewGridRatioSearch = num;
 				}
 			}
 			// The mode is assigned before the exit and notification calls below, so those calls
 			// see the new mode.
 			this.nMode = mode;
-			bool flag3 = this.articleViewGrid != null;
-			if (flag3) {
+			if (this.articleViewGrid != null) {
 				// The open article view is closed on every real mode change, whichever mode is
 				// next.
 				this.articleViewGrid.articleExit();
 			}
-			bool flag4 = this.gridScrapTempBox != null;
-			if (flag4) {
+			if (this.gridScrapTempBox != null) {
 				this.gridScrapTempBox.MainWindowModeChange(this.nMode);
 			}
 			// Each branch disables only its own mode button and re-enables the others. A button
 			// that is already enabled is not set again.
-			bool flag5 = this.nMode == ViewMode.PaperViewMode;
-			if (flag5) {
+			if (this.nMode == ViewMode.PaperViewMode) {
 				this.newspaperButton.SetValue(UIElement.IsEnabledProperty, false);
-				bool flag6 = !this.newssearchButton.IsEnabled;
-				if (flag6) {
+				if (!this.newssearchButton.IsEnabled) {
 					this.newssearchButton.SetValue(UIElement.IsEnabledProperty, true);
 				}
-				bool flag7 = !this.newseditButton.IsEnabled;
-				if (flag7) {
+				if (!this.newseditButton.IsEnabled) {
 					this.newseditButton.SetValue(UIElement.IsEnabledProperty, true);
 				}
-				bool flag8 = !this.dnaiviewButton.IsEnabled;
-				if (flag8) {
+				if (!this.dnaiviewButton.IsEnabled) {
 					this.dnaiviewButton.SetValue(UIElement.IsEnabledProperty, true);
 				}
-				bool flag9 = !this.assessmentButton.IsEnabled;
-				if (flag9) {
+				if (!this.assessmentButton.IsEnabled) {
 					this.assessmentButton.SetValue(UIElement.IsEnabledProperty, true);
 				}
-				bool flag10 = !this.premiumButton.IsEnabled;
-				if (flag10) {
+				if (!this.premiumButton.IsEnabled) {
 					this.premiumButton.SetValue(UIElement.IsEnabledProperty, true);
 				}
-				bool flag11 = !this.pressreleaseButton.IsEnabled;
-				if (flag11) {
+				if (!this.pressreleaseButton.IsEnabled) {
 					this.pressreleaseButton.SetValue(UIElement.IsEnabledProperty, true);
 				}
 				// Only this branch and the AI and press-release branches consider init. Search,
 				// edit, assessment and premium rebuild only when their layer is hidden.
-				bool flag12 = this.LayerPaperView.Visibility != Visibility.Visible || init;
-				if (flag12) {
+				if (this.LayerPaperView.Visibility != Visibility.Visible || init) {
 					this.LayerPaperView.Visibility = Visibility.Visible;
 					this.LayerSearch.Visibility = Visibility.Collapsed;
 					this.LayerScrapEdit.Visibility = Visibility.Collapsed;
@@ -113,12 +100,10 @@ namespace TelriTix
 					this.MainLayerGrid.ColumnDefinitions[1].Width = new GridLength(10.0);
 					this.MainLayerGrid.ColumnDefinitions[2].MinWidth = this.ScrapGroupColumnMinWidth;
 					this.ScrapListSplitter.SetValue(UIElement.IsEnabledProperty, true);
-					bool scrapListModeInPaperView = Properties.Settings.Default.ScrapListModeInPaperView;
-					if (scrapListModeInPaperView) {
+					if (Properties.Settings.Default.ScrapListModeInPaperView) {
 						// A stored width below the minimum is raised to the minimum and saved back
 						// before use, so the column never opens narrower than its MinWidth.
-						bool flag13 = Properties.Settings.Default.ScrapListWidthInPaperView < this.ScrapGroupColumnMinWidth;
-						if (flag13) {
+						if (Properties.Settings.Default.ScrapListWidthInPaperView < this.ScrapGroupColumnMinWidth) {
 							Properties.Settings.Default.ScrapListWidthInPaperView = this.ScrapGroupColumnMinWidth;
 						}
 						this.MainLayerGrid.ColumnDefinitions[2].Width = new GridLength(Properties.Settings.Default.ScrapListWidthInPaperView);
@@ -148,35 +133,27 @@ namespace TelriTix
 					this.CurrentViewPage.Parent_medium.DownloadAllPageFile();
 				}
 			} else {
-				bool flag14 = this.nMode == ViewMode.SearchMode;
-				if (flag14) {
+				if (this.nMode == ViewMode.SearchMode) {
 					this.newssearchButton.SetValue(UIElement.IsEnabledProperty, false);
-					bool flag15 = !this.newspaperButton.IsEnabled;
-					if (flag15) {
+					if (!this.newspaperButton.IsEnabled) {
 						this.newspaperButton.SetValue(UIElement.IsEnabledProperty, true);
 					}
-					bool flag16 = !this.newseditButton.IsEnabled;
-					if (flag16) {
+					if (!this.newseditButton.IsEnabled) {
 						this.newseditButton.SetValue(UIElement.IsEnabledProperty, true);
 					}
-					bool flag17 = !this.dnaiviewButton.IsEnabled;
-					if (flag17) {
+					if (!this.dnaiviewButton.IsEnabled) {
 						this.dnaiviewButton.SetValue(UIElement.IsEnabledProperty, true);
 					}
-					bool flag18 = !this.assessmentButton.IsEnabled;
-					if (flag18) {
+					if (!this.assessmentButton.IsEnabled) {
 						this.assessmentButton.SetValue(UIElement.IsEnabledProperty, true);
 					}
-					bool flag19 = !this.premiumButton.IsEnabled;
-					if (flag19) {
+					if (!this.premiumButton.IsEnabled) {
 						this.premiumButton.SetValue(UIElement.IsEnabledProperty, true);
 					}
-					bool flag20 = !this.pressreleaseButton.IsEnabled;
-					if (flag20) {
+					if (!this.pressreleaseButton.IsEnabled) {
 						this.pressreleaseButton.SetValue(UIElement.IsEnabledProperty, true);
 					}
-					bool flag21 = this.LayerSearch.Visibility != Visibility.Visible;
-					if (flag21) {
+					if (this.LayerSearch.Visibility != Visibility.Visible) {
 						this.LayerSearch.Visibility = Visibility.Visible;
 						this.LayerPaperView.Visibility = Visibility.Collapsed;
 						this.LayerScrapEdit.Visibility = Visibility.Collapsed;
@@ -186,17 +163,14 @@ namespace TelriTix
 						this.LayerPressRelease.Visibility = Visibility.Collapsed;
 						// The date picker belongs to the paper view, so it is hidden whenever
 						// another layer takes over.
-						bool flag22 = this.gridPaperViewDateSet.Visibility == Visibility.Visible;
-						if (flag22) {
+						if (this.gridPaperViewDateSet.Visibility == Visibility.Visible) {
 							this.gridPaperViewDateSet.Visibility = Visibility.Collapsed;
 						}
 						this.MainLayerGrid.ColumnDefinitions[1].Width = new GridLength(10.0);
 						this.MainLayerGrid.ColumnDefinitions[2].MinWidth = this.ScrapGroupColumnMinWidth;
 						this.ScrapListSplitter.SetValue(UIElement.IsEnabledProperty, true);
-						bool scrapListModeInSearch = Properties.Settings.Default.ScrapListModeInSearch;
-						if (scrapListModeInSearch) {
-							bool flag23 = Properties.Settings.Default.ScrapListWidthInSearch < this.ScrapGroupColumnMinWidth;
-							if (flag23) {
+						if (Properties.Settings.Default.ScrapListModeInSearch) {
+							if (Properties.Settings.Default.ScrapListWidthInSearch < this.ScrapGroupColumnMinWidth) {
 								Properties.Settings.Default.ScrapListWidthInSearch = this.ScrapGroupColumnMinWidth;
 							}
 							this.MainLayerGrid.ColumnDefinitions[2].Width = new GridLength(Properties.Settings.Default.ScrapListWidthInSearch);
@@ -218,35 +192,27 @@ namespace TelriTix
 					// threads on entry.
 					this.StopAllMediumDownloadThread();
 				} else {
-					bool flag24 = this.nMode == ViewMode.ScrapEditMode;
-					if (flag24) {
+					if (this.nMode == ViewMode.ScrapEditMode) {
 						this.newseditButton.SetValue(UIElement.IsEnabledProperty, false);
-						bool flag25 = !this.newssearchButton.IsEnabled;
-						if (flag25) {
+						if (!this.newssearchButton.IsEnabled) {
 							this.newssearchButton.SetValue(UIElement.IsEnabledProperty, true);
 						}
-						bool flag26 = !this.newspaperButton.IsEnabled;
-						if (flag26) {
+						if (!this.newspaperButton.IsEnabled) {
 							this.newspaperButton.SetValue(UIElement.IsEnabledProperty, true);
 						}
-						bool flag27 = !this.dnaiviewButton.IsEnabled;
-						if (flag27) {
+						if (!this.dnaiviewButton.IsEnabled) {
 							this.dnaiviewButton.SetValue(UIElement.IsEnabledProperty, true);
 						}
-						bool flag28 = !this.assessmentButton.IsEnabled;
-						if (flag28) {
+						if (!this.assessmentButton.IsEnabled) {
 							this.assessmentButton.SetValue(UIElement.IsEnabledProperty, true);
 						}
-						bool flag29 = !this.premiumButton.IsEnabled;
-						if (flag29) {
+						if (!this.premiumButton.IsEnabled) {
 							this.premiumButton.SetValue(UIElement.IsEnabledProperty, true);
 						}
-						bool flag30 = !this.pressreleaseButton.IsEnabled;
-						if (flag30) {
+						if (!this.pressreleaseButton.IsEnabled) {
 							this.pressreleaseButton.SetValue(UIElement.IsEnabledProperty, true);
 						}
-						bool flag31 = this.LayerScrapEdit.Visibility != Visibility.Visible;
-						if (flag31) {
+						if (this.LayerScrapEdit.Visibility != Visibility.Visible) {
 							this.LayerScrapEdit.Visibility = Visibility.Visible;
 							this.LayerPaperView.Visibility = Visibility.Collapsed;
 							this.LayerSearch.Visibility = Visibility.Collapsed;
@@ -254,17 +220,14 @@ namespace TelriTix
 							this.LayerAssessmentWebView.Visibility = Visibility.Collapsed;
 							this.LayerPremiumWebView.Visibility = Visibility.Collapsed;
 							this.LayerPressRelease.Visibility = Visibility.Collapsed;
-							bool flag32 = this.gridPaperViewDateSet.Visibility == Visibility.Visible;
-							if (flag32) {
+							if (this.gridPaperViewDateSet.Visibility == Visibility.Visible) {
 								this.gridPaperViewDateSet.Visibility = Visibility.Collapsed;
 							}
 							this.MainLayerGrid.ColumnDefinitions[1].Width = new GridLength(10.0);
 							this.MainLayerGrid.ColumnDefinitions[2].MinWidth = this.ScrapGroupColumnMinWidth;
 							this.ScrapListSplitter.SetValue(UIElement.IsEnabledProperty, true);
-							bool scrapListModeInScrapEdit = Properties.Settings.Default.ScrapListModeInScrapEdit;
-							if (scrapListModeInScrapEdit) {
-								bool flag33 = Properties.Settings.Default.ScrapListWidthInScrapEdit < this.ScrapGroupColumnMinWidth;
-								if (flag33) {
+							if (Properties.Settings.Default.ScrapListModeInScrapEdit) {
+								if (Properties.Settings.Default.ScrapListWidthInScrapEdit < this.ScrapGroupColumnMinWidth) {
 									Properties.Settings.Default.ScrapListWidthInScrapEdit = this.ScrapGroupColumnMinWidth;
 								}
 								this.MainLayerGrid.ColumnDefinitions[2].Width = new GridLength(Properties.Settings.Default.ScrapListWidthInScrapEdit);
@@ -284,35 +247,27 @@ namespace TelriTix
 						this.ScrapEditViewBottom.Height = new GridLength(0.0, GridUnitType.Star);
 						this.StopAllMediumDownloadThread();
 					} else {
-						bool flag34 = this.nMode == ViewMode.AssementMode;
-						if (flag34) {
+						if (this.nMode == ViewMode.AssementMode) {
 							this.assessmentButton.SetValue(UIElement.IsEnabledProperty, false);
-							bool flag35 = !this.newssearchButton.IsEnabled;
-							if (flag35) {
+							if (!this.newssearchButton.IsEnabled) {
 								this.newssearchButton.SetValue(UIElement.IsEnabledProperty, true);
 							}
-							bool flag36 = !this.newspaperButton.IsEnabled;
-							if (flag36) {
+							if (!this.newspaperButton.IsEnabled) {
 								this.newspaperButton.SetValue(UIElement.IsEnabledProperty, true);
 							}
-							bool flag37 = !this.newseditButton.IsEnabled;
-							if (flag37) {
+							if (!this.newseditButton.IsEnabled) {
 								this.newseditButton.SetValue(UIElement.IsEnabledProperty, true);
 							}
-							bool flag38 = !this.premiumButton.IsEnabled;
-							if (flag38) {
+							if (!this.premiumButton.IsEnabled) {
 								this.premiumButton.SetValue(UIElement.IsEnabledProperty, true);
 							}
-							bool flag39 = !this.dnaiviewButton.IsEnabled;
-							if (flag39) {
+							if (!this.dnaiviewButton.IsEnabled) {
 								this.dnaiviewButton.SetValue(UIElement.IsEnabledProperty, true);
 							}
-							bool flag40 = !this.pressreleaseButton.IsEnabled;
-							if (flag40) {
+							if (!this.pressreleaseButton.IsEnabled) {
 								this.pressreleaseButton.SetValue(UIElement.IsEnabledProperty, true);
 							}
-							bool flag41 = this.LayerAssessmentWebView.Visibility != Visibility.Visible;
-							if (flag41) {
+							if (this.LayerAssessmentWebView.Visibility != Visibility.Visible) {
 								// Web-view modes collapse the clip list completely. Column 2's
 								// MinWidth is set to zero before its width, because the column
 								// cannot go below its MinWidth. The splitter gap is also removed.
@@ -330,42 +285,33 @@ namespace TelriTix
 								this.LayerPremiumWebView.Visibility = Visibility.Collapsed;
 								this.LayerDNAiView.Visibility = Visibility.Collapsed;
 								this.LayerPressRelease.Visibility = Visibility.Collapsed;
-								bool flag42 = this.gridPaperViewDateSet.Visibility == Visibility.Visible;
-								if (flag42) {
+								if (this.gridPaperViewDateSet.Visibility == Visibility.Visible) {
 									this.gridPaperViewDateSet.Visibility = Visibility.Collapsed;
 								}
 							}
 							this.StopAllMediumDownloadThread();
 						} else {
-							bool flag43 = this.nMode == ViewMode.PremiumMode;
-							if (flag43) {
+							if (this.nMode == ViewMode.PremiumMode) {
 								this.premiumButton.SetValue(UIElement.IsEnabledProperty, false);
-								bool flag44 = !this.newssearchButton.IsEnabled;
-								if (flag44) {
+								if (!this.newssearchButton.IsEnabled) {
 									this.newssearchButton.SetValue(UIElement.IsEnabledProperty, true);
 								}
-								bool flag45 = !this.newspaperButton.IsEnabled;
-								if (flag45) {
+								if (!this.newspaperButton.IsEnabled) {
 									this.newspaperButton.SetValue(UIElement.IsEnabledProperty, true);
 								}
-								bool flag46 = !this.newseditButton.IsEnabled;
-								if (flag46) {
+								if (!this.newseditButton.IsEnabled) {
 									this.newseditButton.SetValue(UIElement.IsEnabledProperty, true);
 								}
-								bool flag47 = !this.assessmentButton.IsEnabled;
-								if (flag47) {
+								if (!this.assessmentButton.IsEnabled) {
 									this.assessmentButton.SetValue(UIElement.IsEnabledProperty, true);
 								}
-								bool flag48 = !this.dnaiviewButton.IsEnabled;
-								if (flag48) {
+								if (!this.dnaiviewButton.IsEnabled) {
 									this.dnaiviewButton.SetValue(UIElement.IsEnabledProperty, true);
 								}
-								bool flag49 = !this.pressreleaseButton.IsEnabled;
-								if (flag49) {
+								if (!this.pressreleaseButton.IsEnabled) {
 									this.pressreleaseButton.SetValue(UIElement.IsEnabledProperty, true);
 								}
-								bool flag50 = this.LayerPremiumWebView.Visibility != Visibility.Visible;
-								if (flag50) {
+								if (this.LayerPremiumWebView.Visibility != Visibility.Visible) {
 									this.scrapbooksButton.SetImage(0, 0, 32, 32, li.strSkinPath + System.IO.Path.DirectorySeparatorChar.ToString() + "button" + System.IO.Path.DirectorySeparatorChar.ToString() + "btn_scraplist_open.png", 4);
 									this.MainLayerGrid.ColumnDefinitions[1].Width = new GridLength(0.0);
 									this.MainLayerGrid.ColumnDefinitions[2].MinWidth = 0.0;
@@ -377,42 +323,33 @@ namespace TelriTix
 									this.LayerAssessmentWebView.Visibility = Visibility.Collapsed;
 									this.LayerDNAiView.Visibility = Visibility.Collapsed;
 									this.LayerPressRelease.Visibility = Visibility.Collapsed;
-									bool flag51 = this.gridPaperViewDateSet.Visibility == Visibility.Visible;
-									if (flag51) {
+									if (this.gridPaperViewDateSet.Visibility == Visibility.Visible) {
 										this.gridPaperViewDateSet.Visibility = Visibility.Collapsed;
 									}
 								}
 								this.StopAllMediumDownloadThread();
 							} else {
-								bool flag52 = this.nMode == ViewMode.AIAnalysisMode;
-								if (flag52) {
+								if (this.nMode == ViewMode.AIAnalysisMode) {
 									this.dnaiviewButton.SetValue(UIElement.IsEnabledProperty, false);
-									bool flag53 = !this.newssearchButton.IsEnabled;
-									if (flag53) {
+									if (!this.newssearchButton.IsEnabled) {
 										this.newssearchButton.SetValue(UIElement.IsEnabledProperty, true);
 									}
-									bool flag54 = !this.newspaperButton.IsEnabled;
-									if (flag54) {
+									if (!this.newspaperButton.IsEnabled) {
 										this.newspaperButton.SetValue(UIElement.IsEnabledProperty, true);
 									}
-									bool flag55 = !this.newseditButton.IsEnabled;
-									if (flag55) {
+									if (!this.newseditButton.IsEnabled) {
 										this.newseditButton.SetValue(UIElement.IsEnabledProperty, true);
 									}
-									bool flag56 = !this.assessmentButton.IsEnabled;
-									if (flag56) {
+									if (!this.assessmentButton.IsEnabled) {
 										this.assessmentButton.SetValue(UIElement.IsEnabledProperty, true);
 									}
-									bool flag57 = !this.premiumButton.IsEnabled;
-									if (flag57) {
+									if (!this.premiumButton.IsEnabled) {
 										this.premiumButton.SetValue(UIElement.IsEnabledProperty, true);
 									}
-									bool flag58 = !this.pressreleaseButton.IsEnabled;
-									if (flag58) {
+									if (!this.pressreleaseButton.IsEnabled) {
 										this.pressreleaseButton.SetValue(UIElement.IsEnabledProperty, true);
 									}
-									bool flag59 = this.LayerDNAiView.Visibility != Visibility.Visible || init;
-									if (flag59) {
+									if (this.LayerDNAiView.Visibility != Visibility.Visible || init) {
 										this.scrapbooksButton.SetImage(0, 0, 32, 32, li.strSkinPath + System.IO.Path.DirectorySeparatorChar.ToString() + "button" + System.IO.Path.DirectorySeparatorChar.ToString() + "btn_scraplist_open.png", 4);
 										this.MainLayerGrid.ColumnDefinitions[1].Width = new GridLength(0.0);
 										this.MainLayerGrid.ColumnDefinitions[2].MinWidth = 0.0;
@@ -424,22 +361,19 @@ namespace TelriTix
 										this.LayerAssessmentWebView.Visibility = Visibility.Collapsed;
 										this.LayerPremiumWebView.Visibility = Visibility.Collapsed;
 										this.LayerPressRelease.Visibility = Visibility.Collapsed;
-										bool flag60 = this.gridPaperViewDateSet.Visibility == Visibility.Visible;
-										if (flag60) {
+										if (this.gridPaperViewDateSet.Visibility == Visibility.Visible) {
 											this.gridPaperViewDateSet.Visibility = Visibility.Collapsed;
 										}
 									}
 									// The AI page reload is handled only when the web view is
 									// available. The reload timer is stopped first so it cannot
 									// fire during the manual check, and it is then restarted.
-									bool checkWebView = this.CheckWebView;
-									if (checkWebView) {
+									if (this.CheckWebView) {
 										this.DNAiWBReloadTimerStop();
 										// The page reloads only when it was last loaded over 30
 										// minutes ago and the control has finished both its own
 										// initialisation and this window's initialisation.
-										bool flag61 = DateTime.Now > this.dtLastDNAiPageLoaded + new TimeSpan(0, 30, 0) && ((FrameworkElement)this.DNAiWB).IsInitialized && this.isDNAiWBInit;
-										if (flag61) {
+										if (DateTime.Now > this.dtLastDNAiPageLoaded + new TimeSpan(0, 30, 0) && ((FrameworkElement)this.DNAiWB).IsInitialized && this.isDNAiWBInit) {
 											// A failed reload is logged with its HRESULT in hex
 											// and its details. The failure does not stop the mode
 											// switch, and the timer still restarts.
@@ -456,37 +390,29 @@ namespace TelriTix
 										this.DNAiWBReloadTimerStart();
 									}
 								} else {
-									bool flag62 = this.nMode == ViewMode.PressReleaseMode;
-									if (flag62) {
+									if (this.nMode == ViewMode.PressReleaseMode) {
 										this.pressreleaseButton.SetValue(UIElement.IsEnabledProperty, false);
-										bool flag63 = !this.newspaperButton.IsEnabled;
-										if (flag63) {
+										if (!this.newspaperButton.IsEnabled) {
 											this.newspaperButton.SetValue(UIElement.IsEnabledProperty, true);
 										}
-										bool flag64 = !this.newssearchButton.IsEnabled;
-										if (flag64) {
+										if (!this.newssearchButton.IsEnabled) {
 											this.newssearchButton.SetValue(UIElement.IsEnabledProperty, true);
 										}
-										bool flag65 = !this.newseditButton.IsEnabled;
-										if (flag65) {
+										if (!this.newseditButton.IsEnabled) {
 											this.newseditButton.SetValue(UIElement.IsEnabledProperty, true);
 										}
-										bool flag66 = !this.dnaiviewButton.IsEnabled;
-										if (flag66) {
+										if (!this.dnaiviewButton.IsEnabled) {
 											this.dnaiviewButton.SetValue(UIElement.IsEnabledProperty, true);
 										}
-										bool flag67 = !this.assessmentButton.IsEnabled;
-										if (flag67) {
+										if (!this.assessmentButton.IsEnabled) {
 											this.assessmentButton.SetValue(UIElement.IsEnabledProperty, true);
 										}
-										bool flag68 = !this.premiumButton.IsEnabled;
-										if (flag68) {
+										if (!this.premiumButton.IsEnabled) {
 											this.premiumButton.SetValue(UIElement.IsEnabledProperty, true);
 										}
 										// Press release keeps the clip list, unlike the other
 										// web-view modes, and stores its own width and open state.
-										bool flag69 = this.LayerPressRelease.Visibility != Visibility.Visible || init;
-										if (flag69) {
+										if (this.LayerPressRelease.Visibility != Visibility.Visible || init) {
 											this.LayerPressRelease.Visibility = Visibility.Visible;
 											this.LayerPaperView.Visibility = Visibility.Collapsed;
 											this.LayerSearch.Visibility = Visibility.Collapsed;
@@ -497,10 +423,8 @@ namespace TelriTix
 											this.MainLayerGrid.ColumnDefinitions[1].Width = new GridLength(10.0);
 											this.MainLayerGrid.ColumnDefinitions[2].MinWidth = this.ScrapGroupColumnMinWidth;
 											this.ScrapListSplitter.SetValue(UIElement.IsEnabledProperty, true);
-											bool scrapListModeInPressRelease = Properties.Settings.Default.ScrapListModeInPressRelease;
-											if (scrapListModeInPressRelease) {
-												bool flag70 = Properties.Settings.Default.ScrapListWidthInPressRelease < this.ScrapGroupColumnMinWidth;
-												if (flag70) {
+											if (Properties.Settings.Default.ScrapListModeInPressRelease) {
+												if (Properties.Settings.Default.ScrapListWidthInPressRelease < this.ScrapGroupColumnMinWidth) {
 													Properties.Settings.Default.ScrapListWidthInPressRelease = this.ScrapGroupColumnMinWidth;
 												}
 												this.MainLayerGrid.ColumnDefinitions[2].Width = new GridLength(Properties.Settings.Default.ScrapListWidthInPressRelease);
@@ -541,8 +465,7 @@ namespace TelriTix
 		/// </summary>
 		private void OnMaximizeButton()
 		{
-			bool flag = base.WindowState == WindowState.Maximized || this.IsMaximized;
-			if (flag)
+			if (base.WindowState == WindowState.Maximized || this.IsMaximized)
 			{
 				this.MaximizeButton.Visibility = Visibility.Visible;
 				this.RestoreButton.Visibility = Visibility.Collapsed;
@@ -578,14 +501,12 @@ namespace TelriTix
 		/// </summary>
 		private void TitleBarGrid_MouseMove(object sender, global::System.Windows.Input.MouseEventArgs e)
 		{
-			bool flag = this.bReadyDrag_TopMainGrid;
-			if (flag)
+			if (this.bReadyDrag_TopMainGrid)
 			{
 				this.bReadyDrag_TopMainGrid = false;
 				// Dragging a maximised window first restores it to normal and places it under the
 				// cursor before DragMove takes over.
-				bool flag2 = base.WindowState == WindowState.Maximized || this.IsMaximized;
-				if (flag2)
+				if (base.WindowState == WindowState.Maximized || this.IsMaximized)
 				{
 					System.Windows.Point position = global::System.Windows.Input.Mouse.GetPosition(this);
 					System.Windows.Point point = base.PointToScreen(position);
@@ -624,8 +545,7 @@ namespace TelriTix
 		private void TitleBarGrid_MouseLeftButtonDown(object sender, global::System.Windows.Input.MouseButtonEventArgs e)
 		{
 			this.bReadyDrag_TopMainGrid = true;
-			bool flag = e.ClickCount > 1;
-			if (flag)
+			if (e.ClickCount > 1)
 			{
 				this.OnMaximizeButton();
 				this.bReadyDrag_TopMainGrid = false;
@@ -640,11 +560,9 @@ namespace TelriTix
 		private void TitleBarGrid_MouseLeftButtonUp(object sender, global::System.Windows.Input.MouseButtonEventArgs e)
 		{
 			this.bReadyDrag_TopMainGrid = false;
-			bool flag = !this.RestoreButton.Visibility.Equals(Visibility.Visible);
-			if (flag)
+			if (!this.RestoreButton.Visibility.Equals(Visibility.Visible))
 			{
-				bool flag2 = base.WindowState == WindowState.Maximized || this.IsMaximized;
-				if (flag2)
+				if (base.WindowState == WindowState.Maximized || this.IsMaximized)
 				{
 					this.MaximizeButton.Visibility = Visibility.Collapsed;
 					this.RestoreButton.Visibility = Visibility.Visible;
@@ -699,8 +617,7 @@ namespace TelriTix
         /// </summary>
         private void Window_SizeChanged(object sender, RoutedEventArgs e)
 		{
-			bool flag = base.WindowState == WindowState.Maximized;
-			if (flag)
+			if (base.WindowState == WindowState.Maximized)
 			{
 				base.WindowState = WindowState.Normal;
 				this.OnMaximizeButton();
@@ -715,8 +632,7 @@ namespace TelriTix
         /// </summary>
         private void btnSetDate_Click(object sender, RoutedEventArgs e)
 		{
-			bool flag = this.gridPaperViewDateSet.Visibility == Visibility.Collapsed;
-			if (flag)
+			if (this.gridPaperViewDateSet.Visibility == Visibility.Collapsed)
 			{
 				Log4NetUtil.ActionLogWriteToFile("N-001-B-0001");
 				this.gridPaperViewDateSet.Visibility = Visibility.Visible;
