@@ -38,18 +38,18 @@ namespace TelriTix
 			if (mode != ViewMode.SearchMode && this.nMode == ViewMode.SearchMode) {
 				// Stays 1.0 when the right column is not star-sized or either width is zero. The
 				// zero check also prevents division by zero or a NaN ratio.
-				double num = 1.0;
+				double gridRatio = 1.0;
 				if (this.SearchViewRight.Width.IsStar) {
-					double value = this.SearchViewColumnCenter.Width.Value;
-					double value2 = this.SearchViewRight.Width.Value;
-					if (value != 0.0 && value2 != 0.0) {
-						num = value2 / value;
+					double centerWidth = this.SearchViewColumnCenter.Width.Value;
+					double rightWidth = this.SearchViewRight.Width.Value;
+					if (centerWidth != 0.0 && rightWidth != 0.0) {
+						gridRatio = rightWidth / centerWidth;
 					}
 				}
 				// The setting is written only when the value differs, so an unchanged ratio does
 				// not mark the settings as modified.
-				if (Properties.Settings.Default.ArticleViewGridRatioSearch != num) {
-					Properties.Settings.Default.ArticleViewGridRatioSearch = num;
+				if (Properties.Settings.Default.ArticleViewGridRatioSearch != gridRatio) {
+					Properties.Settings.Default.ArticleViewGridRatioSearch = gridRatio;
 				}
 			}
 			// The mode is assigned before the exit and notification calls below, so those calls
@@ -373,7 +373,7 @@ namespace TelriTix
 										// The page reloads only when it was last loaded over 30
 										// minutes ago and the control has finished both its own
 										// initialisation and this window's initialisation.
-										if (DateTime.Now > this.dtLastDNAiPageLoaded + new TimeSpan(0, 30, 0) && ((FrameworkElement)this.DNAiWB).IsInitialized && this.isDNAiWBInit) {
+										if (DateTime.Now > this.dtLastDNAiPageLoaded + new TimeSpan(0, 30, 0) && this.DNAiWB.IsInitialized && this.isDNAiWBInit) {
 											// A failed reload is logged with its HRESULT in hex
 											// and its details. The failure does not stop the mode
 											// switch, and the timer still restarts.
@@ -509,18 +509,18 @@ namespace TelriTix
 				if (base.WindowState == WindowState.Maximized || this.IsMaximized)
 				{
 					System.Windows.Point position = global::System.Windows.Input.Mouse.GetPosition(this);
-					System.Windows.Point point = base.PointToScreen(position);
-					System.Windows.Point point2 = base.PointToScreen(new System.Windows.Point(0.0, 0.0));
+					System.Windows.Point cursorOnScreen = base.PointToScreen(position);
+					System.Windows.Point windowOrigin = base.PointToScreen(new System.Windows.Point(0.0, 0.0));
 					// The cursor's horizontal position as a fraction of the window width. For
 					// example, x = 600 in a window 1200 wide gives 0.5.
-					double num = position.X / base.ActualWidth;
+					double cursorRatioX = position.X / base.ActualWidth;
 					base.WindowState = WindowState.Normal;
-					point2.X += position.X - base.ActualWidth * num;
+					windowOrigin.X += position.X - base.ActualWidth * cursorRatioX;
 					// The window's top is moved so the cursor stays at the same height in the
 					// title bar.
-					point.Y -= position.Y;
-					base.Top = point.Y;
-					base.Left = point2.X;
+					cursorOnScreen.Y -= position.Y;
+					base.Top = cursorOnScreen.Y;
+					base.Left = windowOrigin.X;
 					this.MaximizeButton.Visibility = Visibility.Visible;
 					this.RestoreButton.Visibility = Visibility.Collapsed;
 					this.IsMaximized = false;
@@ -576,11 +576,11 @@ namespace TelriTix
         /// </summary>
         private void MaximizeWindow()
 		{
-			double num = 1.0;
-			double num2 = 1.0;
+			double dpiRatioX = 1.0;
+			double dpiRatioY = 1.0;
 			// The screen values are in device pixels and are scaled by the ratios here into WPF
 			// units. For example, a 1920-pixel width at a ratio of 0.8 gives a width of 1536.
-			ScreenInfoTools.GetScreenDpiRatio(this, out num, out num2);
+			ScreenInfoTools.GetScreenDpiRatio(this, out dpiRatioX, out dpiRatioY);
 			this._restoreLocation = new Rect
 			{
 				Width = base.Width,
@@ -589,10 +589,10 @@ namespace TelriTix
 				Y = base.Top
 			};
 			Screen screen = Screen.FromPoint(System.Windows.Forms.Cursor.Position);
-			base.Height = (double)screen.WorkingArea.Height * num2;
-			base.Width = (double)screen.WorkingArea.Width * num;
-			base.Left = (double)screen.WorkingArea.X * num;
-			base.Top = (double)screen.WorkingArea.Y * num2;
+			base.Height = (double)screen.WorkingArea.Height * dpiRatioY;
+			base.Width = (double)screen.WorkingArea.Width * dpiRatioX;
+			base.Left = (double)screen.WorkingArea.X * dpiRatioX;
+			base.Top = (double)screen.WorkingArea.Y * dpiRatioY;
 			this.IsMaximized = true;
 			// NoResize keeps the edges fixed while the window fills the working area.
 			base.ResizeMode = ResizeMode.NoResize;
