@@ -379,7 +379,7 @@ namespace TelriTix
                             // Message 0x400 is WM_USER, sent to the window handle held in
                             // send_param; the failure and exception paths both send it before the
                             // error is reported.
-                            Util.SendMessage(fileSaveWindow.send_param, (uint)0x400, IntPtr.Zero, IntPtr.Zero);
+                            Util.SendMessage(fileSaveWindow.send_param, (uint)UserWindowsMessages.MSG_FILE_SAVE_THREAD_CLOSE, IntPtr.Zero, IntPtr.Zero);
                             if (fileSaveWindow.strOutput == "")
                             {
                                 CustomMessageBox.Show("저장 실패", Default.MESSAGEBOX_HEADER);
@@ -395,7 +395,7 @@ namespace TelriTix
                     {
                         // If fileSaveWindow were null, this line and the strOutput reads below
                         // would throw before the null check on the next line.
-                        Util.SendMessage(fileSaveWindow.send_param, (uint)0x400, IntPtr.Zero, IntPtr.Zero);
+                        Util.SendMessage(fileSaveWindow.send_param, (uint)UserWindowsMessages.MSG_FILE_SAVE_THREAD_CLOSE, IntPtr.Zero, IntPtr.Zero);
 
                         if (fileSaveWindow != null) { fileSaveWindow.Close(); }
                         Trace.WriteLine(ex.Message);
@@ -655,7 +655,7 @@ namespace TelriTix
                             XmlOpenTo5mf(strRestoredXmlFile, false, true, false, false);
                             // WM_USER sent to send_param once the file is opened; the catch path
                             // sends it as well, so it is sent whether loading succeeds or fails.
-                            Util.SendMessage(this.send_param, (uint)0x400, IntPtr.Zero, IntPtr.Zero);
+                            Util.SendMessage(this.send_param, Constants.WM_USER, IntPtr.Zero, IntPtr.Zero);
                             if (this.setting.EnablePaperArticleUpdateCheck == true)
                             {
                                 string _checkResult = this.scrapData.CheckPaperArticleUpdated(0);
@@ -668,7 +668,7 @@ namespace TelriTix
                     }
                     catch (Exception ex)
                     {
-                        Util.SendMessage(this.send_param, (uint)0x400, IntPtr.Zero, IntPtr.Zero);
+                        Util.SendMessage(this.send_param, Constants.WM_USER, IntPtr.Zero, IntPtr.Zero);
                         Trace.WriteLine(ex.Message);
                     }
                 }
@@ -774,8 +774,7 @@ namespace TelriTix
                                     // After a final 500 ms wait the conversion is counted as
                                     // successful only when the output file exists.
                                     Thread.Sleep(500);
-                                    bool checkresult = File.Exists(strOutputFilePath);
-                                    bSuccessC = checkresult;
+                                    bSuccessC = File.Exists(strOutputFilePath);
                                     break;
                                 }
                             }
