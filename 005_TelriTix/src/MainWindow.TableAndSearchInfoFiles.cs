@@ -51,7 +51,7 @@ namespace TelriTix
                 File.Delete(filePath);
             }
 
-            bool flag1 = false, flag2 = false;
+            bool templateIniUpdated = false, templateZipVerified = false;
             System.Net.WebClient client = new System.Net.WebClient();
             string parameter = "name=Table.ini&dummy=" + new Util().MakeGUID();
             try
@@ -62,7 +62,7 @@ namespace TelriTix
                     File.Delete(filePath.Replace(".new", ""));
                     File.Copy(filePath, filePath.Replace(".new", ""));
                     File.Delete(filePath);
-                    flag1 = true;
+                    templateIniUpdated = true;
                 }
             }
             catch (System.Net.WebException ex)
@@ -76,7 +76,7 @@ namespace TelriTix
                 File.Delete(filePath);
             }
 
-            if (!flag1)
+            if (!templateIniUpdated)
             {
                 return false;
             }
@@ -112,7 +112,7 @@ namespace TelriTix
                 client.DownloadFile("http://" + si.GetServerAddress("SM5_SERVICE_SERVER") + "/scrap_list/sm5_file_out.php?" + parameter, filePath);
                 if (File.Exists(filePath) && serverMd5 != "" && new Util().GetCRCFromFile(filePath) == serverMd5)
                 {
-                    flag2 = true;
+                    templateZipVerified = true;
                 }
             }
             catch (System.Net.WebException ex)
@@ -126,7 +126,7 @@ namespace TelriTix
                 File.Delete(filePath);
             }
 
-            if (flag2)
+            if (templateZipVerified)
             {
                 try
                 {
