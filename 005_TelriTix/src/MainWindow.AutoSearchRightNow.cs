@@ -681,7 +681,7 @@ namespace TelriTix
                 XmlOpenTo5mf(file5mf, false, false, true);
 
                 //loadding bar close
-                Util.SendMessage(this.send_param, 1024u, System.IntPtr.Zero, System.IntPtr.Zero);
+                Util.SendMessage(this.send_param, Constants.WM_USER, System.IntPtr.Zero, System.IntPtr.Zero);
 
                 //기사상태정보 갱신(합본/단독/편집(예정))
                 if (this.setting.EnablePaperArticleUpdateCheck == true)
@@ -695,7 +695,7 @@ namespace TelriTix
             catch (Exception exception)
             {
                 //loadding bar close
-                Util.SendMessage(this.send_param, 1024u, System.IntPtr.Zero, System.IntPtr.Zero);
+                Util.SendMessage(this.send_param, Constants.WM_USER, System.IntPtr.Zero, System.IntPtr.Zero);
                 Trace.WriteLine(exception.Message);
             }
         }
