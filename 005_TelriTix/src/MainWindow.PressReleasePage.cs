@@ -448,10 +448,10 @@ namespace TelriTix
                 DateTime beginD = new DateTime(int.Parse(strBD.Substring(0, 4)), int.Parse(strBD.Substring(4, 2)), int.Parse(strBD.Substring(6, 2)));
                 DateTime endD = new DateTime(int.Parse(strED.Substring(0, 4)), int.Parse(strED.Substring(4, 2)), int.Parse(strED.Substring(6, 2)));
 
-                var date1 = new TimeSpan(1, 0, 0, 0);
+                var oneDay = new TimeSpan(1, 0, 0, 0);
                 // A range of exactly one day either side of the publish date gets the short label.
                 // Any other range shows both dates.
-                if (pubDate - date1 == beginD && pubDate + date1 == endD)
+                if (pubDate - oneDay == beginD && pubDate + oneDay == endD)
                 {
                     btnPressReleaseArticleSearchDateSet.Content = "발행일 ±1 ▼";
                 }
