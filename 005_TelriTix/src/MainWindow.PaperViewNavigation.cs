@@ -398,9 +398,9 @@ namespace TelriTix
                 pw.Show();
 
                 send_param = (new WindowInteropHelper(pw)).Handle;
-                // Message 0x402 to the progress window is expected to lead to a Pulse on the lock
+                // WM_THREAD_START to the progress window is expected to lead to a Pulse on the lock
                 // object passed in Tag. That releases the Wait below.
-                Util.SendMessage(send_param, 0x402, IntPtr.Zero, IntPtr.Zero);
+                Util.SendMessage(send_param, Default.WM_THREAD_START, IntPtr.Zero, IntPtr.Zero);
 
                 System.Windows.Threading.Dispatcher.Run();
             });
@@ -409,12 +409,12 @@ namespace TelriTix
             lock (_lockobj)
             {
                 // Waits up to 2 seconds for the progress window to signal readiness. On timeout,
-                // message 0x400, which is also sent when saving ends, is sent to send_param, and
+                // WM_THREAD_STOP, which is also sent when saving ends, is sent to send_param, and
                 // saving continues anyway.
                 if (!Monitor.Wait(_lockobj, 2000))
                 {
                     Log4NetUtil.LogMessageToFile(LogLevel.Error, "Timeout Error");
-                    Util.SendMessage(send_param, 0x400, IntPtr.Zero, IntPtr.Zero);
+                    Util.SendMessage(send_param, Default.WM_THREAD_STOP, IntPtr.Zero, IntPtr.Zero);
                 }
             }
             try
@@ -451,7 +451,7 @@ namespace TelriTix
 
                 // Closes the progress window and restores the cursor. The catch below does the
                 // same so neither is left behind on failure.
-                Util.SendMessage(send_param, 0x400, IntPtr.Zero, IntPtr.Zero);
+                Util.SendMessage(send_param, Default.WM_THREAD_STOP, IntPtr.Zero, IntPtr.Zero);
                 Mouse.OverrideCursor = null;
 
                 CustomMessageBox.Show("저장 완료", Default.MESSAGEBOX_HEADER, MessageBoxButton.OK, MessageBoxImage.Information, true);
@@ -461,7 +461,7 @@ namespace TelriTix
             catch(Exception ex)
             {
                 Trace.WriteLine(ex.Message);
-                Util.SendMessage(send_param, 0x400, IntPtr.Zero, IntPtr.Zero);
+                Util.SendMessage(send_param, Default.WM_THREAD_STOP, IntPtr.Zero, IntPtr.Zero);
                 Mouse.OverrideCursor = null;
             }
         }

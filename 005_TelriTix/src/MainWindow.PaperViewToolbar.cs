@@ -27,8 +27,8 @@ namespace TelriTix
         /// <summary>
         /// Reloads the current edition from the server. With CheckArticleCountEnable false it
         /// always reapplies the data and reopens the paper. Otherwise it compares the new data with
-        /// the loaded pages and asks before replacing them. Every exit path must send 1024 and
-        /// clear the wait cursor.
+        /// the loaded pages and asks before replacing them. Every exit path must send
+        /// WM_THREAD_STOP and clear the wait cursor.
         /// </summary>
         public void RefreshMedium(bool CheckArticleCountEnable = true)
         {
@@ -58,9 +58,10 @@ namespace TelriTix
                 InputDigitQualityDialog.Show();
 
                 send_param = new WindowInteropHelper(InputDigitQualityDialog).Handle;
-                // Message 1026 is sent to the progress window as soon as it has a handle. Message
-                // 1024, sent on every exit path below, is what this method uses to close it.
-                Util.SendMessage(send_param, 1026u, IntPtr.Zero, IntPtr.Zero);
+                // WM_THREAD_START is sent to the progress window as soon as it has a handle.
+                // WM_THREAD_STOP, sent on every exit path below, is what this method uses to close
+                // it.
+                Util.SendMessage(send_param, Default.WM_THREAD_START, IntPtr.Zero, IntPtr.Zero);
                 // This keeps the progress thread's dispatcher running until that window shuts it
                 // down. Without it the window would have no message loop.
                 System.Windows.Threading.Dispatcher.Run();
@@ -72,12 +73,12 @@ namespace TelriTix
             {
                 // Waits up to 2000 ms for the progress window thread to pulse the lock object,
                 // which it receives through its Tag. On timeout the refresh still goes ahead and
-                // only an error is logged, after which message 1024 is posted to whatever handle
+                // only an error is logged, after which WM_THREAD_STOP is posted to whatever handle
                 // is set at that point.
                 if (!Monitor.Wait(_lockobj, 2000))
                 {
                     Log4NetUtil.LogMessageToFile(LogLevel.Error, "Timeout Error");
-                    Util.SendMessage(send_param, 1024u, IntPtr.Zero, IntPtr.Zero);
+                    Util.SendMessage(send_param, Default.WM_THREAD_STOP, IntPtr.Zero, IntPtr.Zero);
                 }
             }
 
@@ -90,7 +91,7 @@ namespace TelriTix
                     PaperMedium curMedium = curpage.Parent_medium;
                     if (curMedium == null)
                     {
-                        Util.SendMessage(send_param, 1024u, IntPtr.Zero, IntPtr.Zero);
+                        Util.SendMessage(send_param, Default.WM_THREAD_STOP, IntPtr.Zero, IntPtr.Zero);
                         Mouse.OverrideCursor = null;
                         return;
                     }
@@ -133,7 +134,7 @@ namespace TelriTix
                             RefreshInspectionArticleList();
                         }
 
-                        Util.SendMessage(send_param, 1024u, IntPtr.Zero, IntPtr.Zero);
+                        Util.SendMessage(send_param, Default.WM_THREAD_STOP, IntPtr.Zero, IntPtr.Zero);
                         Mouse.OverrideCursor = null;
                     }
                     else
@@ -230,7 +231,7 @@ namespace TelriTix
 
                                 // The progress window is closed before the modal prompt so it does
                                 // not cover the question.
-                                Util.SendMessage(send_param, 1024u, IntPtr.Zero, IntPtr.Zero);
+                                Util.SendMessage(send_param, Default.WM_THREAD_STOP, IntPtr.Zero, IntPtr.Zero);
                                 Mouse.OverrideCursor = null;
                                 if (MessageBoxResult.Yes == CustomMessageBox.Show(_msg, Default.MESSAGEBOX_HEADER, MessageBoxButton.YesNo))
                                 {
@@ -245,7 +246,7 @@ namespace TelriTix
                             }
                             else
                             {
-                                Util.SendMessage(send_param, 1024u, IntPtr.Zero, IntPtr.Zero);
+                                Util.SendMessage(send_param, Default.WM_THREAD_STOP, IntPtr.Zero, IntPtr.Zero);
                                 Mouse.OverrideCursor = null;
                                 CustomMessageBox.Show("신문정보가 변경되지 않았습니다.", Default.MESSAGEBOX_HEADER);
                                 RefreshCurrentPage();
@@ -253,7 +254,7 @@ namespace TelriTix
                         }
                         else
                         {
-                            Util.SendMessage(send_param, 1024u, IntPtr.Zero, IntPtr.Zero);
+                            Util.SendMessage(send_param, Default.WM_THREAD_STOP, IntPtr.Zero, IntPtr.Zero);
                             Mouse.OverrideCursor = null;
                         }
                     }
@@ -292,13 +293,13 @@ namespace TelriTix
                         }
                     }
 
-                    Util.SendMessage(send_param, 1024u, IntPtr.Zero, IntPtr.Zero);
+                    Util.SendMessage(send_param, Default.WM_THREAD_STOP, IntPtr.Zero, IntPtr.Zero);
                     Mouse.OverrideCursor = null;
                 }
             }
             catch (Exception ex)
             {
-                Util.SendMessage(send_param, 1024u, IntPtr.Zero, IntPtr.Zero);
+                Util.SendMessage(send_param, Default.WM_THREAD_STOP, IntPtr.Zero, IntPtr.Zero);
                 Mouse.OverrideCursor = null;
                 Trace.WriteLine(ex.Message);
                 // HResult is logged as eight uppercase hex digits. For example, -2146233088 is

@@ -224,7 +224,7 @@ namespace TelriTix {
                 proginst.Tag = _lockobj;
                 proginst.Show();
                 send_param = new WindowInteropHelper(proginst).Handle;
-                Util.SendMessage(send_param, 1026u, IntPtr.Zero, IntPtr.Zero);
+                Util.SendMessage(send_param, Default.WM_THREAD_START, IntPtr.Zero, IntPtr.Zero);
 
                 System.Windows.Threading.Dispatcher.Run();
             }
@@ -237,7 +237,7 @@ namespace TelriTix {
             lock (_lockobj) {
                 if (!Monitor.Wait(_lockobj, 2000)) {
                     Log4NetUtil.LogMessageToFile(LogLevel.Error, "Timeout Error");
-                    Util.SendMessage(send_param, 1024u, IntPtr.Zero, IntPtr.Zero);
+                    Util.SendMessage(send_param, Default.WM_THREAD_STOP, IntPtr.Zero, IntPtr.Zero);
                 }
             }
 

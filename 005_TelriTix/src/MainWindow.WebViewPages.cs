@@ -67,7 +67,7 @@ namespace TelriTix
                 PW.Show();
 
                 send_param = new WindowInteropHelper(PW).Handle;
-                Util.SendMessage(send_param, 1026u, IntPtr.Zero, IntPtr.Zero);
+                Util.SendMessage(send_param, Default.WM_THREAD_START, IntPtr.Zero, IntPtr.Zero);
                 Dispatcher.Run();
             });
 
@@ -78,7 +78,7 @@ namespace TelriTix
                 if (!Monitor.Wait(_lockobj, 2000))
                 {
                     Log4NetUtil.LogMessageToFile(LogLevel.Error, "Timeout Error");
-                    Util.SendMessage(send_param, 1024u, IntPtr.Zero, IntPtr.Zero);
+                    Util.SendMessage(send_param, Default.WM_THREAD_STOP, IntPtr.Zero, IntPtr.Zero);
                 }
             }
 
@@ -183,7 +183,7 @@ namespace TelriTix
                     continue;
                 }
             }
-            Util.SendMessage(send_param, 1024u, IntPtr.Zero, IntPtr.Zero);
+            Util.SendMessage(send_param, Default.WM_THREAD_STOP, IntPtr.Zero, IntPtr.Zero);
             Mouse.OverrideCursor = null;
 
             if (listFailedArticle.Count > 0)
