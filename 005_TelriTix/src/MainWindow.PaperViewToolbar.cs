@@ -49,15 +49,15 @@ namespace TelriTix
             // keeps animating while this UI thread is blocked on the server call below.
             Thread ds = new Thread(() =>
             {
-                ProgressWindow InputDigitQualityDialog = null;
-                InputDigitQualityDialog = new ProgressWindow(0, "지면 새로고침 중...", "");
-                InputDigitQualityDialog.Left = rt_window.Left + (p.X - InputDigitQualityDialog.Width / 2);
-                InputDigitQualityDialog.Top = rt_window.Top + (p.Y - InputDigitQualityDialog.Height / 2);
-                InputDigitQualityDialog.WindowStartupLocation = WindowStartupLocation.Manual;
-                InputDigitQualityDialog.Tag = _lockobj;
-                InputDigitQualityDialog.Show();
+                ProgressWindow progressWindow = null;
+                progressWindow = new ProgressWindow(0, "지면 새로고침 중...", "");
+                progressWindow.Left = rt_window.Left + (p.X - progressWindow.Width / 2);
+                progressWindow.Top = rt_window.Top + (p.Y - progressWindow.Height / 2);
+                progressWindow.WindowStartupLocation = WindowStartupLocation.Manual;
+                progressWindow.Tag = _lockobj;
+                progressWindow.Show();
 
-                send_param = new WindowInteropHelper(InputDigitQualityDialog).Handle;
+                send_param = new WindowInteropHelper(progressWindow).Handle;
                 // WM_THREAD_START is sent to the progress window as soon as it has a handle.
                 // WM_THREAD_STOP, sent on every exit path below, is what this method uses to close
                 // it.
