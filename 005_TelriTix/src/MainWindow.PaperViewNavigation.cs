@@ -630,8 +630,8 @@ namespace TelriTix
         {
             colDoublePaperViewRatio.Clear();
 
-            double dWidthAdjustRatio = (double)this.PaperViewPageScroll.ActualWidth / (double)page.sizOrgImage.Width;
-            double dHeightAdjustRatio = (double)this.PaperViewPageScroll.ActualHeight / (double)page.sizOrgImage.Height;
+            double dWidthAdjustRatio = this.PaperViewPageScroll.ActualWidth / page.sizOrgImage.Width;
+            double dHeightAdjustRatio = this.PaperViewPageScroll.ActualHeight / page.sizOrgImage.Height;
 
             // 그래도 세로 스크롤이 나오면
             if ((dWidthAdjustRatio * page.sizOrgImage.Height) > this.PaperViewPageScroll.ActualHeight)
@@ -639,7 +639,7 @@ namespace TelriTix
                 // If fitting the width still makes the page taller than the viewport, a vertical
                 // scrollbar will appear. The width is reduced by 18 px to leave room for it. For a
                 // 1000 px viewport and a 2000 px page, this gives 982/2000 = 0.491 instead of 0.5.
-                dWidthAdjustRatio = ((double)this.PaperViewPageScroll.ActualWidth - 18) / (double)page.sizOrgImage.Width;
+                dWidthAdjustRatio = (this.PaperViewPageScroll.ActualWidth - 18) / page.sizOrgImage.Width;
             }
 
             // Truncation to int can collide with a fixed step. For example, a fit ratio of 0.5

@@ -268,8 +268,8 @@ namespace TelriTix
 
                         // The dialog is clamped to stay within the main window's right and bottom
                         // edges, reserving 230 units of width and 520 of height for it.
-                        double margin_right = (double)Left + (double)Width - 230f;
-                        double margin_bottom = (double)Top + (double)Height - 520.0f;
+                        double margin_right = Left + Width - 230f;
+                        double margin_bottom = Top + Height - 520.0f;
 
                         if (mousePosition.X > margin_right)
                         {
