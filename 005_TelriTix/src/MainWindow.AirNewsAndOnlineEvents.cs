@@ -283,7 +283,7 @@ namespace TelriTix
 
                     // The same item template is used by two lists. The ancestor ListView's name
                     // tells which list it is, and if none is found nothing is logged.
-                    ListView parentView = FennevelTools.FindAncestor<ListView>((sender as Button));
+                    ListView parentView = FennevelTools.FindAncestor<ListView>(sender as Button);
                     if(parentView != null)
                     {
                         if(ar.bIsScrapped)
@@ -329,7 +329,7 @@ namespace TelriTix
         {
             try
             {
-                ListView parentView = FennevelTools.FindAncestor<ListView>((sender as Button));
+                ListView parentView = FennevelTools.FindAncestor<ListView>(sender as Button);
                 if (parentView != null)
                 {
                     if (parentView.Name.Equals("lvAirNewsArticle"))
@@ -437,7 +437,7 @@ namespace TelriTix
 
                 if (ar != null)
                 {
-                    ListView parentView = FennevelTools.FindAncestor<ListView>((sender as Grid));
+                    ListView parentView = FennevelTools.FindAncestor<ListView>(sender as Grid);
                     if (parentView != null)
                     {
                         if (parentView.Name.Equals("lvAirNewsArticle"))
