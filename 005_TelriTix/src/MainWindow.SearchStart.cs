@@ -589,9 +589,9 @@ namespace TelriTix
             DateTime dtFinal = new DateTime();
 
             dtBegin = DateTime.Today;
-            TimeSpan taskTestTwo = new TimeSpan(2, 0, 0, 0);
-            TimeSpan taskTestSix = new TimeSpan(6, 0, 0, 0);
-            TimeSpan taskTestThirty = new TimeSpan(30, 0, 0, 0);
+            TimeSpan twoDays = new TimeSpan(2, 0, 0, 0);
+            TimeSpan sixDays = new TimeSpan(6, 0, 0, 0);
+            TimeSpan thirtyDays = new TimeSpan(30, 0, 0, 0);
             TimeSpan oneDay = new TimeSpan(1, 0, 0, 0);
 
             string sStartDate = string.Empty;
@@ -624,13 +624,13 @@ namespace TelriTix
                         break;
                     // Mode 1 spans three calendar days: two days before today through today.
                     case 1:
-                        dtFinal = dtBegin - taskTestTwo;
+                        dtFinal = dtBegin - twoDays;
                         sStartDate = dtFinal.ToString("yyyyMMdd");
                         sEndDate = dtBegin.ToString("yyyyMMdd");
                         break;
                     // Mode 2 spans seven calendar days: six days before today through today.
                     case 2:
-                        dtFinal = dtBegin - taskTestSix;
+                        dtFinal = dtBegin - sixDays;
                         sStartDate = dtFinal.ToString("yyyyMMdd");
                         sEndDate = dtBegin.ToString("yyyyMMdd");
                         break;
@@ -638,7 +638,7 @@ namespace TelriTix
                     // reused here as the end date.
                     case 3:
                         dtFinal = dtBegin + oneDay;
-                        dtBegin = dtBegin + taskTestSix;
+                        dtBegin = dtBegin + sixDays;
                         sStartDate = dtFinal.ToString("yyyyMMdd");
                         sEndDate = dtBegin.ToString("yyyyMMdd");
                         break;
@@ -756,9 +756,9 @@ namespace TelriTix
             DateTime dtFinal = new DateTime();
 
             dtBegin = DateTime.Today;
-            TimeSpan taskTestTwo = new TimeSpan(2, 0, 0, 0);
-            TimeSpan taskTestSix = new TimeSpan(6, 0, 0, 0);
-            TimeSpan taskTestThirty = new TimeSpan(30, 0, 0, 0);
+            TimeSpan twoDays = new TimeSpan(2, 0, 0, 0);
+            TimeSpan sixDays = new TimeSpan(6, 0, 0, 0);
+            TimeSpan thirtyDays = new TimeSpan(30, 0, 0, 0);
             TimeSpan oneDay = new TimeSpan(1, 0, 0, 0);
 
             string sStartDate = string.Empty;
@@ -787,18 +787,18 @@ namespace TelriTix
                         sEndDate = dtBegin.ToString("yyyyMMdd");
                         break;
                     case 1:
-                        dtFinal = dtBegin - taskTestTwo;
+                        dtFinal = dtBegin - twoDays;
                         sStartDate = dtFinal.ToString("yyyyMMdd");
                         sEndDate = dtBegin.ToString("yyyyMMdd");
                         break;
                     case 2:
-                        dtFinal = dtBegin - taskTestSix;
+                        dtFinal = dtBegin - sixDays;
                         sStartDate = dtFinal.ToString("yyyyMMdd");
                         sEndDate = dtBegin.ToString("yyyyMMdd");
                         break;
                     case 3:
                         dtFinal = dtBegin + oneDay;
-                        dtBegin = dtBegin + taskTestSix;
+                        dtBegin = dtBegin + sixDays;
                         sStartDate = dtFinal.ToString("yyyyMMdd");
                         sEndDate = dtBegin.ToString("yyyyMMdd");
                         break;
