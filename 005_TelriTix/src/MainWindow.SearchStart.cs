@@ -304,8 +304,7 @@ namespace TelriTix
             mw.Owner = this;
             // This runs only when the dialog returns true, meaning the user confirmed new media
             // and dates on the group.
-            bool bRes = (bool)mw.ShowDialog();
-            if (bRes)
+            if ((bool)mw.ShowDialog())
             {
                 // The group's new media and date range are copied into every search item before
                 // the refresh, so the re-run uses the new scope.
