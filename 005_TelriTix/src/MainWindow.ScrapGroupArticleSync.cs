@@ -58,13 +58,13 @@ namespace TelriTix
 			// leave no gaps. For example, with three articles where the second has no group, the
 			// orders are 1 and 2.
 			int order = 1;
-			foreach (Article obj in listTemp)
+			foreach (Article article in listTemp)
 			{
-				if (obj != null)
+				if (article != null)
 				{
 					try
 					{
-						ScrapGroup groupInfo = obj.Parent_ScrapGroup;
+						ScrapGroup groupInfo = article.Parent_ScrapGroup;
 						if (groupInfo == null)
 							continue; //.... 유효하지않은 group 아티클 무시한다.
 
@@ -75,7 +75,7 @@ namespace TelriTix
 						articleDoc.AppendChild(articleDoc.CreateElement("Fennevel"));
 						xmlUtil.ParentNodeToAddXmlNodeElement("version", "1.0.0.0", articleDoc.DocumentElement, articleDoc);
 						XmlNode articleNode = articleDoc.CreateNode(XmlNodeType.Element, "Scrap", null);
-						xmlUtil.ParentNodeToAddArticle(obj, articleNode, articleDoc);
+						xmlUtil.ParentNodeToAddArticle(article, articleNode, articleDoc);
 						articleDoc.DocumentElement.AppendChild(articleNode);
 						string xml = articleDoc.InnerXml;
 						articleDoc = null;
@@ -85,14 +85,14 @@ namespace TelriTix
 						string xmlSerialized = Convert.ToBase64String(UTF8Encoding.UTF8.GetBytes(xml));
 						string strMarker = "";
 
-						if (obj.nArticleMode == ArticleMode.OnlineArticle)
+						if (article.nArticleMode == ArticleMode.OnlineArticle)
 						{
 							int nLoop = 0;
 							// Waits up to about 10001 polls of 10 ms (roughly 100 seconds) while
 							// nMakerCnt is still -1, so the markers are taken after the download.
 							// This blocks the calling thread, and after the limit the loop gives
 							// up and sends whatever markers exist.
-							while (obj.nMakerCnt == -1)//... 온라인 뉴스 섹션 강조로 위해 다운로드 전이면 wait
+							while (article.nMakerCnt == -1)//... 온라인 뉴스 섹션 강조로 위해 다운로드 전이면 wait
 							{
 								if (nLoop > 10000)
 									break;
@@ -103,7 +103,7 @@ namespace TelriTix
 
 							// Markers are joined with a ◆ after each one, then Base64-encoded.
 							// Articles with no markers send an empty marker element.
-							foreach (Marker colMarker in obj.colMarker)
+							foreach (Marker colMarker in article.colMarker)
 								strMarker += colMarker.MarkerToString() + "◆";
 
 							if (strMarker != "")
@@ -113,8 +113,8 @@ namespace TelriTix
 						}
 
 						XmlNode ArticleInfoNode = doc.CreateNode(XmlNodeType.Element, "Article", null);
-						xmlUtil.ParentNodeToAddXmlNodeElement("articleSerial", obj.strSerial, ArticleInfoNode, doc);
-						xmlUtil.ParentNodeToAddXmlNodeElement("type", obj.nArticleMode.ToString(), ArticleInfoNode, doc);
+						xmlUtil.ParentNodeToAddXmlNodeElement("articleSerial", article.strSerial, ArticleInfoNode, doc);
+						xmlUtil.ParentNodeToAddXmlNodeElement("type", article.nArticleMode.ToString(), ArticleInfoNode, doc);
 						xmlUtil.ParentNodeToAddXmlNodeElement("folderSeq", groupInfo.FolderServerSeq, ArticleInfoNode, doc);
 						xmlUtil.ParentNodeToAddXmlNodeElement("order", order.ToString(), ArticleInfoNode, doc);
 						xmlUtil.ParentNodeToAddXmlNodeElement("marker", strMarker, ArticleInfoNode, doc);
@@ -189,8 +189,8 @@ namespace TelriTix
 					articlesToRemove.Add(scrapData.colScrapArticle[i]);
 				}
 			}
-			foreach (Article obj in articlesToRemove)
-				scrapData.colScrapArticle.Remove(obj);
+			foreach (Article duplicate in articlesToRemove)
+				scrapData.colScrapArticle.Remove(duplicate);
 			articlesToRemove.Clear();
 
 			if (index == -1)
@@ -299,8 +299,8 @@ namespace TelriTix
 					articlesToRemove.Add(scrapData.colScrapArticle[i]);
 				}
 			}
-			foreach (Article obj in articlesToRemove)
-				scrapData.colScrapArticle.Remove(obj);
+			foreach (Article duplicate in articlesToRemove)
+				scrapData.colScrapArticle.Remove(duplicate);
 			articlesToRemove.Clear();
 
 			article.bIsScrapListSelected = false;
@@ -394,15 +394,15 @@ namespace TelriTix
 				}
 				else
 				{
-					foreach (ScrapGroup obj in scrapData.colScrapGroup)
+					foreach (ScrapGroup group in scrapData.colScrapGroup)
 					{
-						for (int idx = 0; idx < obj.colScrapArticle.Count; idx++)
+						for (int idx = 0; idx < group.colScrapArticle.Count; idx++)
 						{
-							if (obj.colScrapArticle[idx].strSerial == article.strSerial)
+							if (group.colScrapArticle[idx].strSerial == article.strSerial)
 							{
-								obj.colScrapArticle.RemoveAt(idx);
-								obj.OnPropertyChanged("colScrapArticle");
-								obj.OnPropertyChanged("strArticleCount");
+								group.colScrapArticle.RemoveAt(idx);
+								group.OnPropertyChanged("colScrapArticle");
+								group.OnPropertyChanged("strArticleCount");
 								OnPropertyChanged("strAllScrapGroupCount");
 								// Returning here ends the method once the first matching group
 								// copy is removed. The online-article refresh below then does not
@@ -624,45 +624,45 @@ namespace TelriTix
 				// article can change group.colScrapArticle while it is being enumerated.
 				ObservableCollection<Article> cloneCol = new ObservableCollection<Article>();
 
-				foreach (Article obj in group.colScrapArticle)
+				foreach (Article article in group.colScrapArticle)
 				{
-					cloneCol.Add(obj);
+					cloneCol.Add(article);
 					group.OnPropertyChanged("colScrapArticle");
 					group.OnPropertyChanged("strArticleCount");
 				}
 				OnPropertyChanged("strAllScrapGroupCount");
 
 
-				foreach (Article obj in cloneCol)
+				foreach (Article article in cloneCol)
 				{
 					scrapData.IsScrapSyncProcessing = true;
 
-					if (obj.TopArticle != null)
+					if (article.TopArticle != null)
 					{
-						Article topArticle = obj.TopArticle;
-						topArticle.SubArticle.Remove(obj);
+						Article topArticle = article.TopArticle;
+						topArticle.SubArticle.Remove(article);
 
 						// A top article with no remaining sub-articles gets SubArticle set to null
 						// rather than an empty list. The code checks it with a null test.
 						if (topArticle.SubArticle.Count == 0)
 							topArticle.SubArticle = null;
 
-						obj.TopArticle = null;
-						obj.strPrimaryArticleSerial = "";
+						article.TopArticle = null;
+						article.strPrimaryArticleSerial = "";
 
 					}
 					else
 					{
-						if (obj.SubArticle != null)
+						if (article.SubArticle != null)
 						{
 							// When a top article is removed, its first sub-article becomes the new
 							// top, and the remaining sub-articles are re-pointed to it by serial.
-							Article nextArticle = obj.SubArticle[0];
+							Article nextArticle = article.SubArticle[0];
 
-							obj.SubArticle.RemoveAt(0);
+							article.SubArticle.RemoveAt(0);
 
 							nextArticle.TopArticle = null;
-							nextArticle.SubArticle = obj.SubArticle;
+							nextArticle.SubArticle = article.SubArticle;
 							nextArticle.strPrimaryArticleSerial = "";
 
 							foreach (Article arTemp in nextArticle.SubArticle)
@@ -674,14 +674,14 @@ namespace TelriTix
 							if (nextArticle.SubArticle.Count == 0)
 								nextArticle.SubArticle = null;
 
-							obj.SubArticle = null;
+							article.SubArticle = null;
 						}
 					}
 
-					obj.bIsScrapped = false;
+					article.bIsScrapped = false;
 
 					if (articleViewGrid != null)
-						articleViewGrid.OpenArticleInPressReleaseMode(obj);
+						articleViewGrid.OpenArticleInPressReleaseMode(article);
 
 					scrapData.IsScrapSyncProcessing = false;
 				}
@@ -764,19 +764,19 @@ namespace TelriTix
 			{
 				ObservableCollection<Article> cloneCol = new ObservableCollection<Article>();
 
-				foreach (Article obj in group.colScrapArticle)
+				foreach (Article article in group.colScrapArticle)
 				{
-					cloneCol.Add(obj);
+					cloneCol.Add(article);
 					group.OnPropertyChanged("colScrapArticle");
 					group.OnPropertyChanged("strArticleCount");
 				}
 				OnPropertyChanged("strAllScrapGroupCount");
 
-                foreach (Article obj in cloneCol)
+                foreach (Article article in cloneCol)
 				{
 					scrapData.IsScrapSyncProcessing = true;
 
-					obj.bIsScrapped = false;
+					article.bIsScrapped = false;
 
 					scrapData.IsScrapSyncProcessing = false;
 				}
