@@ -857,12 +857,12 @@ namespace TelriTix
             textboxSearchExKeywords.Text = "";
             // The slot at preSelectedIndex (the one the keyword window picked) is read first, then
             // each slot in turn. The first whose text equals what the combo box shows is applied.
-            int i2 = preSelectedIndex;
+            int slot = preSelectedIndex;
 
             for (int i = -1; i < nLimit; i++)
             {
-                if (i >= 0) i2 = i;
-                string text = ini.GetString("Search", "Keyword" + i2.ToString("00"));
+                if (i >= 0) slot = i;
+                string text = ini.GetString("Search", "Keyword" + slot.ToString("00"));
 
                 if (!string.IsNullOrEmpty(text))
                 {
@@ -882,7 +882,7 @@ namespace TelriTix
                         }
 
                         //RM (제외검색) 설정 매뉴얼 선택시 반영
-                        string textRM = ini.GetString("Search", "RmKeyword" + i2.ToString("00"));
+                        string textRM = ini.GetString("Search", "RmKeyword" + slot.ToString("00"));
                         // Exclusion keywords carry their own 0/1 AND/OR prefix. Without a prefix,
                         // the whole value is used as the keywords. When no value is stored, the
                         // exclusion mode defaults to AND.
@@ -908,7 +908,7 @@ namespace TelriTix
                         //검색필드
                         {
 
-                            string searchfield = ini.GetString("Search", "SearchField" + i2.ToString("00"));
+                            string searchfield = ini.GetString("Search", "SearchField" + slot.ToString("00"));
                             // With no stored field setting, the search covers title and contents
                             // but not reporter.
                             if (searchfield == "")
