@@ -16,30 +16,30 @@ namespace TelriTix{
             
             if (type1 == "사용자 매체 순서") {
                 INI iniWS = new INI("Setting", window.ui.strID);
-                string[] median = iniWS.GetString("Media", "Order").Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
+                string[] mediaCodes = iniWS.GetString("Media", "Order").Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
                 
                 ObservableCollection<string> pressList = new ObservableCollection<string>();
-                foreach (string median1 in median) {
-                    string pressed = mainWnd.MediaData.dicCodeMediaName[median1];
-                    pressList.Add(pressed);
+                foreach (string mediaCode in mediaCodes) {
+                    string mediaName = mainWnd.MediaData.dicCodeMediaName[mediaCode];
+                    pressList.Add(mediaName);
                 }
                 
-                ObservableCollection<Article> sample = new ObservableCollection<Article>();
-                foreach (string pressed2 in pressList) {
-                    foreach (Article sample1 in CurScrapGroup.colScrapArticle) {
-                        if (sample1.strMediaData == pressed2) {
-                            sample.Add(sample1);
-                            bool flag = false;
-                            foreach (ArticleOrderGroup listGroup1 in listGroup) {
-                                if (listGroup1.GroupName == pressed2) {
-                                    listGroup1.listArticle.Add(sample1);
-                                    flag = true;
+                ObservableCollection<Article> articles = new ObservableCollection<Article>();
+                foreach (string mediaName in pressList) {
+                    foreach (Article article in CurScrapGroup.colScrapArticle) {
+                        if (article.strMediaData == mediaName) {
+                            articles.Add(article);
+                            bool found = false;
+                            foreach (ArticleOrderGroup existingGroup in listGroup) {
+                                if (existingGroup.GroupName == mediaName) {
+                                    existingGroup.listArticle.Add(article);
+                                    found = true;
                                     break;
                                 }
                             }
-                            if (flag == false) {
-                                ArticleOrderGroup gr = new ArticleOrderGroup(pressed2, type1);
-                                gr.listArticle.Add(sample1);
+                            if (found == false) {
+                                ArticleOrderGroup gr = new ArticleOrderGroup(mediaName, type1);
+                                gr.listArticle.Add(article);
                                 listGroup.Add(gr);
                             }
                         }
@@ -47,194 +47,194 @@ namespace TelriTix{
                 }
 
                 List<Article> notInPressList = new List<Article>();
-                foreach (Article sample1 in CurScrapGroup.colScrapArticle) {
-                    if (sample.IndexOf(sample1) == -1) {
-                        notInPressList.Add(sample1);
+                foreach (Article article in CurScrapGroup.colScrapArticle) {
+                    if (articles.IndexOf(article) == -1) {
+                        notInPressList.Add(article);
                     }
                 }
 
                 notInPressList = notInPressList.OrderBy(a => a.strMediaData).ToList();
 
-                foreach (Article sample1 in notInPressList) {
-                    bool flag = false;
-                    foreach (ArticleOrderGroup listGroup1 in listGroup) {
-                        if (listGroup1.GroupName == sample1.strMediaData) {
-                            listGroup1.listArticle.Add(sample1);
-                            flag = true;
+                foreach (Article article in notInPressList) {
+                    bool found = false;
+                    foreach (ArticleOrderGroup existingGroup in listGroup) {
+                        if (existingGroup.GroupName == article.strMediaData) {
+                            existingGroup.listArticle.Add(article);
+                            found = true;
                             break;
                         }
                     }
-                    if (flag == false) {
-                        ArticleOrderGroup gr = new ArticleOrderGroup(sample1.strMediaData, type1);
-                        gr.listArticle.Add(sample1);
+                    if (found == false) {
+                        ArticleOrderGroup gr = new ArticleOrderGroup(article.strMediaData, type1);
+                        gr.listArticle.Add(article);
                         listGroup.Add(gr);
                     }
                 }
             } else if (type1 == "제목") {
-                List<Article> sample = new List<Article>();
-                foreach (Article sample1 in CurScrapGroup.colScrapArticle) {
-                    sample.Add(sample1);
+                List<Article> articles = new List<Article>();
+                foreach (Article article in CurScrapGroup.colScrapArticle) {
+                    articles.Add(article);
                 }
 
                 if (mode1 == 0) {
-                    sample = sample.OrderBy(a => a.strTitle).ToList();
+                    articles = articles.OrderBy(a => a.strTitle).ToList();
                 } else {
-                    sample = sample.OrderByDescending(a => a.strTitle).ToList();
+                    articles = articles.OrderByDescending(a => a.strTitle).ToList();
                 }
 
-                foreach (Article sample1 in sample) {
-                    bool flag = false;
-                    foreach (ArticleOrderGroup listGroup1 in listGroup) {
-                        if (listGroup1.GroupName == sample1.strTitle) {
-                            listGroup1.listArticle.Add(sample1);
-                            flag = true;
+                foreach (Article article in articles) {
+                    bool found = false;
+                    foreach (ArticleOrderGroup existingGroup in listGroup) {
+                        if (existingGroup.GroupName == article.strTitle) {
+                            existingGroup.listArticle.Add(article);
+                            found = true;
                             break;
                         }
                     }
-                    if (flag == false) {
-                        ArticleOrderGroup gr = new ArticleOrderGroup(sample1.strTitle, type1);
+                    if (found == false) {
+                        ArticleOrderGroup gr = new ArticleOrderGroup(article.strTitle, type1);
 
-                        gr.listArticle.Add(sample1);
+                        gr.listArticle.Add(article);
                         listGroup.Add(gr);
                     }
                 }
             } else if (type1 == "발행일시") {
-                List<Article> sample = new List<Article>();
-                foreach (Article sample1 in CurScrapGroup.colScrapArticle) {
-                    sample.Add(sample1);
+                List<Article> articles = new List<Article>();
+                foreach (Article article in CurScrapGroup.colScrapArticle) {
+                    articles.Add(article);
                 }
 
                 if (mode1 == 0) {
-                    sample = sample.OrderBy(a => a.strMediaDate).ToList();
+                    articles = articles.OrderBy(a => a.strMediaDate).ToList();
                 } else {
-                    sample = sample.OrderByDescending(a => a.strMediaDate).ToList();
+                    articles = articles.OrderByDescending(a => a.strMediaDate).ToList();
                 }
 
-                foreach (Article sample1 in sample) {
-                    bool flag = false;
-                    foreach (ArticleOrderGroup listGroup1 in listGroup) {
-                        if (listGroup1.GroupName == sample1.strMediaDate) {
-                            listGroup1.listArticle.Add(sample1);
-                            flag = true;
+                foreach (Article article in articles) {
+                    bool found = false;
+                    foreach (ArticleOrderGroup existingGroup in listGroup) {
+                        if (existingGroup.GroupName == article.strMediaDate) {
+                            existingGroup.listArticle.Add(article);
+                            found = true;
                             break;
                         }
                     }
-                    if (flag == false) {
-                        ArticleOrderGroup gr = new ArticleOrderGroup(sample1.strMediaDate, type1);
+                    if (found == false) {
+                        ArticleOrderGroup gr = new ArticleOrderGroup(article.strMediaDate, type1);
 
-                        gr.listArticle.Add(sample1);
+                        gr.listArticle.Add(article);
                         listGroup.Add(gr);
                     }
                 }
             } else if (type1 == "매체명") {
-                List<Article> sample = new List<Article>();
-                foreach (Article sample1 in CurScrapGroup.colScrapArticle) {
-                    sample.Add(sample1);
+                List<Article> articles = new List<Article>();
+                foreach (Article article in CurScrapGroup.colScrapArticle) {
+                    articles.Add(article);
                 }
 
                 if (mode1 == 0) {
-                    sample = sample.OrderBy(a => a.strMediaData).ToList();
+                    articles = articles.OrderBy(a => a.strMediaData).ToList();
                 } else {
-                    sample = sample.OrderByDescending(a => a.strMediaData).ToList();
+                    articles = articles.OrderByDescending(a => a.strMediaData).ToList();
                 }
 
-                foreach (Article sample1 in sample) {
-                    bool flag = false;
-                    foreach (ArticleOrderGroup listGroup1 in listGroup) {
-                        if (listGroup1.GroupName == sample1.strMediaData) {
-                            listGroup1.listArticle.Add(sample1);
-                            flag = true;
+                foreach (Article article in articles) {
+                    bool found = false;
+                    foreach (ArticleOrderGroup existingGroup in listGroup) {
+                        if (existingGroup.GroupName == article.strMediaData) {
+                            existingGroup.listArticle.Add(article);
+                            found = true;
                             break;
                         }
                     }
-                    if (flag == false) {
-                        ArticleOrderGroup gr = new ArticleOrderGroup(sample1.strMediaData, type1);
+                    if (found == false) {
+                        ArticleOrderGroup gr = new ArticleOrderGroup(article.strMediaData, type1);
 
-                        gr.listArticle.Add(sample1);
+                        gr.listArticle.Add(article);
                         listGroup.Add(gr);
                     }
                 }
             } else if (type1 == "지면정보") {
-                List<Article> sample = new List<Article>();
-                foreach (Article sample1 in CurScrapGroup.colScrapArticle) {
-                    sample.Add(sample1);
+                List<Article> articles = new List<Article>();
+                foreach (Article article in CurScrapGroup.colScrapArticle) {
+                    articles.Add(article);
                 }
 
                 if (mode1 == 0) {
-                    sample = sample.OrderBy(a => a.strPageName).ToList();
+                    articles = articles.OrderBy(a => a.strPageName).ToList();
                 } else {
-                    sample = sample.OrderByDescending(a => a.strPageName).ToList();
+                    articles = articles.OrderByDescending(a => a.strPageName).ToList();
                 }
 
-                foreach (Article sample1 in sample) {
-                    bool flag = false;
-                    foreach (ArticleOrderGroup listGroup1 in listGroup) {
-                        if (listGroup1.GroupName == sample1.strPageName) {
-                            listGroup1.listArticle.Add(sample1);
-                            flag = true;
+                foreach (Article article in articles) {
+                    bool found = false;
+                    foreach (ArticleOrderGroup existingGroup in listGroup) {
+                        if (existingGroup.GroupName == article.strPageName) {
+                            existingGroup.listArticle.Add(article);
+                            found = true;
                             break;
                         }
                     }
-                    if (flag == false) {
-                        ArticleOrderGroup gr = new ArticleOrderGroup(sample1.strPageName, type1);
+                    if (found == false) {
+                        ArticleOrderGroup gr = new ArticleOrderGroup(article.strPageName, type1);
 
-                        gr.listArticle.Add(sample1);
+                        gr.listArticle.Add(article);
                         listGroup.Add(gr);
                     }
                 }
             } else if (type1 == "카테고리") {
-                List<Article> sample = new List<Article>();
-                foreach (Article sample1 in CurScrapGroup.colScrapArticle) {
-                    sample.Add(sample1);
+                List<Article> articles = new List<Article>();
+                foreach (Article article in CurScrapGroup.colScrapArticle) {
+                    articles.Add(article);
                 }
 
                 if (mode1 == 0) {
-                    sample = sample.OrderBy(a => a.strCategory).ToList();
+                    articles = articles.OrderBy(a => a.strCategory).ToList();
                 } else {
-                    sample = sample.OrderByDescending(a => a.strCategory).ToList();
+                    articles = articles.OrderByDescending(a => a.strCategory).ToList();
                 }
 
-                foreach (Article sample1 in sample) {
-                    bool flag = false;
-                    foreach (ArticleOrderGroup listGroup1 in listGroup) {
-                        if (listGroup1.GroupName == sample1.strCategory) {
-                            listGroup1.listArticle.Add(sample1);
-                            flag = true;
+                foreach (Article article in articles) {
+                    bool found = false;
+                    foreach (ArticleOrderGroup existingGroup in listGroup) {
+                        if (existingGroup.GroupName == article.strCategory) {
+                            existingGroup.listArticle.Add(article);
+                            found = true;
                             break;
                         }
                     }
-                    if (flag == false) {
-                        ArticleOrderGroup gr = new ArticleOrderGroup(sample1.strCategory, type1);
+                    if (found == false) {
+                        ArticleOrderGroup gr = new ArticleOrderGroup(article.strCategory, type1);
 
-                        gr.listArticle.Add(sample1);
+                        gr.listArticle.Add(article);
                         listGroup.Add(gr);
                     }
                 }
             } else if (type1 == "기자명") {
-                List<Article> sample = new List<Article>();
-                foreach (Article sample1 in CurScrapGroup.colScrapArticle) {
-                    sample.Add(sample1);
+                List<Article> articles = new List<Article>();
+                foreach (Article article in CurScrapGroup.colScrapArticle) {
+                    articles.Add(article);
                 }
 
                 if (mode1 == 0) {
-                    sample = sample.OrderBy(a => a.strReporter).ToList();
+                    articles = articles.OrderBy(a => a.strReporter).ToList();
                 } else {
-                    sample = sample.OrderByDescending(a => a.strReporter).ToList();
+                    articles = articles.OrderByDescending(a => a.strReporter).ToList();
                 }
 
-                foreach (Article sample1 in sample) {
-                    bool flag = false;
-                    foreach (ArticleOrderGroup listGroup1 in listGroup) {
-                        if (listGroup1.GroupName == sample1.strReporter) {
-                            listGroup1.listArticle.Add(sample1);
-                            flag = true;
+                foreach (Article article in articles) {
+                    bool found = false;
+                    foreach (ArticleOrderGroup existingGroup in listGroup) {
+                        if (existingGroup.GroupName == article.strReporter) {
+                            existingGroup.listArticle.Add(article);
+                            found = true;
                             break;
                         }
                     }
-                    if (flag == false) {
-                        ArticleOrderGroup gr = new ArticleOrderGroup(sample1.strReporter, type1);
+                    if (found == false) {
+                        ArticleOrderGroup gr = new ArticleOrderGroup(article.strReporter, type1);
 
-                        gr.listArticle.Add(sample1);
+                        gr.listArticle.Add(article);
                         listGroup.Add(gr);
                     }
                 }
@@ -242,8 +242,8 @@ namespace TelriTix{
             if (type2 == "") {   // 정렬 종료
                 ObservableCollection<Article> finallySortList = new ObservableCollection<Article>();                
                 foreach (ArticleOrderGroup gr in listGroup) {
-                    foreach (Article sample1 in gr.listArticle) {
-                        finallySortList.Add(sample1);
+                    foreach (Article article in gr.listArticle) {
+                        finallySortList.Add(article);
                     }
                 }
                 
@@ -256,31 +256,31 @@ namespace TelriTix{
             // 2차 정렬
             if (type2 == "사용자 매체 순서") {
                 INI iniWS = new INI("Setting", window.ui.strID);
-                string[] median = iniWS.GetString("Media", "Order").Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
+                string[] mediaCodes = iniWS.GetString("Media", "Order").Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
 
                 ObservableCollection<string> pressList = new ObservableCollection<string>();
-                foreach (string median1 in median) {
-                    string pressed = mainWnd.MediaData.dicCodeMediaName[median1];
-                    pressList.Add(pressed);
+                foreach (string mediaCode in mediaCodes) {
+                    string mediaName = mainWnd.MediaData.dicCodeMediaName[mediaCode];
+                    pressList.Add(mediaName);
                 }
 
                 foreach (ArticleOrderGroup group in listGroup) {
-                    ObservableCollection<Article> sample = new ObservableCollection<Article>();
-                    foreach (string pressed in pressList) {
-                        foreach (Article sample1 in group.listArticle) {
-                            if (sample1.strMediaData == pressed) {
-                                sample.Add(sample1);
-                                bool flag = false;
+                    ObservableCollection<Article> articles = new ObservableCollection<Article>();
+                    foreach (string mediaName in pressList) {
+                        foreach (Article article in group.listArticle) {
+                            if (article.strMediaData == mediaName) {
+                                articles.Add(article);
+                                bool found = false;
                                 foreach (ArticleOrderGroup group1 in group.listGroup) {
-                                    if (group1.GroupName == pressed) {
-                                        group1.listArticle.Add(sample1);
-                                        flag = true;
+                                    if (group1.GroupName == mediaName) {
+                                        group1.listArticle.Add(article);
+                                        found = true;
                                         break;
                                     }
                                 }
-                                if (flag == false) {
-                                    ArticleOrderGroup gr = new ArticleOrderGroup(pressed, type2);
-                                    gr.listArticle.Add(sample1);
+                                if (found == false) {
+                                    ArticleOrderGroup gr = new ArticleOrderGroup(mediaName, type2);
+                                    gr.listArticle.Add(article);
                                     group.listGroup.Add(gr);
                                 }
                             }
@@ -288,26 +288,26 @@ namespace TelriTix{
                     }
 
                     List<Article> notInPress = new List<Article>();
-                    foreach (Article sample1 in group.listArticle) {
-                        if (sample.IndexOf(sample1) == -1) {
-                            notInPress.Add(sample1);
+                    foreach (Article article in group.listArticle) {
+                        if (articles.IndexOf(article) == -1) {
+                            notInPress.Add(article);
                         }
                     }
 
                     notInPress = notInPress.OrderBy(a => a.strMediaData).ToList();
 
-                    foreach (Article sample1 in notInPress) {
-                        bool flag = false;
+                    foreach (Article article in notInPress) {
+                        bool found = false;
                         foreach (ArticleOrderGroup group1 in group.listGroup) {
-                            if (group1.GroupName == sample1.strMediaData) {
-                                group1.listArticle.Add(sample1);
-                                flag = true;
+                            if (group1.GroupName == article.strMediaData) {
+                                group1.listArticle.Add(article);
+                                found = true;
                                 break;
                             }
                         }
-                        if (flag == false) {
-                            ArticleOrderGroup gr = new ArticleOrderGroup(sample1.strMediaData, type2);
-                            gr.listArticle.Add(sample1);
+                        if (found == false) {
+                            ArticleOrderGroup gr = new ArticleOrderGroup(article.strMediaData, type2);
+                            gr.listArticle.Add(article);
                             group.listGroup.Add(gr);
                         }
                     }
@@ -315,170 +315,170 @@ namespace TelriTix{
             } else {
                 foreach (ArticleOrderGroup group in listGroup) {
                     if (type2 == "제목") {
-                        List<Article> sample = new List<Article>();
-                        foreach (Article sample1 in group.listArticle) {
-                            sample.Add(sample1);
+                        List<Article> articles = new List<Article>();
+                        foreach (Article article in group.listArticle) {
+                            articles.Add(article);
                         }
 
                         if (mode2 == 0) {
-                            sample = sample.OrderBy(a => a.strTitle).ToList();
+                            articles = articles.OrderBy(a => a.strTitle).ToList();
                         } else {
-                            sample = sample.OrderByDescending(a => a.strTitle).ToList();
+                            articles = articles.OrderByDescending(a => a.strTitle).ToList();
                         }
 
-                        foreach (Article sample1 in sample) {
-                            bool flag = false;
+                        foreach (Article article in articles) {
+                            bool found = false;
                             foreach (ArticleOrderGroup group1 in group.listGroup) {
-                                if (group1.GroupName == sample1.strTitle) {
-                                    group1.listArticle.Add(sample1);
-                                    flag = true;
+                                if (group1.GroupName == article.strTitle) {
+                                    group1.listArticle.Add(article);
+                                    found = true;
                                     break;
                                 }
                             }
-                            if (flag == false) {
-                                ArticleOrderGroup gr = new ArticleOrderGroup(sample1.strTitle, type2);
+                            if (found == false) {
+                                ArticleOrderGroup gr = new ArticleOrderGroup(article.strTitle, type2);
 
-                                gr.listArticle.Add(sample1);
+                                gr.listArticle.Add(article);
                                 group.listGroup.Add(gr);
                             }
                         }
                     } else if (type2 == "발행일시") {
-                        List<Article> sample = new List<Article>();
-                        foreach (Article sample1 in group.listArticle) {
-                            sample.Add(sample1);
+                        List<Article> articles = new List<Article>();
+                        foreach (Article article in group.listArticle) {
+                            articles.Add(article);
                         }
 
                         if (mode2 == 0) {
-                            sample = sample.OrderBy(a => a.strMediaDate).ToList();
+                            articles = articles.OrderBy(a => a.strMediaDate).ToList();
                         } else {
-                            sample = sample.OrderByDescending(a => a.strMediaDate).ToList();
+                            articles = articles.OrderByDescending(a => a.strMediaDate).ToList();
                         }
 
-                        foreach (Article sample1 in sample) {
-                            bool flag = false;
+                        foreach (Article article in articles) {
+                            bool found = false;
                             foreach (ArticleOrderGroup group1 in group.listGroup) {
-                                if (group1.GroupName == sample1.strMediaDate) {
-                                    group1.listArticle.Add(sample1);
-                                    flag = true;
+                                if (group1.GroupName == article.strMediaDate) {
+                                    group1.listArticle.Add(article);
+                                    found = true;
                                     break;
                                 }
                             }
-                            if (flag == false) {
-                                ArticleOrderGroup gr = new ArticleOrderGroup(sample1.strMediaDate, type2);
+                            if (found == false) {
+                                ArticleOrderGroup gr = new ArticleOrderGroup(article.strMediaDate, type2);
 
-                                gr.listArticle.Add(sample1);
+                                gr.listArticle.Add(article);
                                 group.listGroup.Add(gr);
                             }
                         }
                     } else if (type2 == "매체명") {
-                        List<Article> sample = new List<Article>();
-                        foreach (Article sample1 in group.listArticle) {
-                            sample.Add(sample1);
+                        List<Article> articles = new List<Article>();
+                        foreach (Article article in group.listArticle) {
+                            articles.Add(article);
                         }
 
                         if (mode2 == 0) {
-                            sample = sample.OrderBy(a => a.strMediaData).ToList();
+                            articles = articles.OrderBy(a => a.strMediaData).ToList();
                         } else {
-                            sample = sample.OrderByDescending(a => a.strMediaData).ToList();
+                            articles = articles.OrderByDescending(a => a.strMediaData).ToList();
                         }
 
-                        foreach (Article sample1 in sample) {
-                            bool flag = false;
+                        foreach (Article article in articles) {
+                            bool found = false;
                             foreach (ArticleOrderGroup group1 in group.listGroup) {
-                                if (group1.GroupName == sample1.strMediaData) {
-                                    group1.listArticle.Add(sample1);
-                                    flag = true;
+                                if (group1.GroupName == article.strMediaData) {
+                                    group1.listArticle.Add(article);
+                                    found = true;
                                     break;
                                 }
                             }
-                            if (flag == false) {
-                                ArticleOrderGroup gr = new ArticleOrderGroup(sample1.strMediaData, type2);
+                            if (found == false) {
+                                ArticleOrderGroup gr = new ArticleOrderGroup(article.strMediaData, type2);
 
-                                gr.listArticle.Add(sample1);
+                                gr.listArticle.Add(article);
                                 group.listGroup.Add(gr);
                             }
                         }
                     } else if (type2 == "지면정보") {
-                        List<Article> sample = new List<Article>();
-                        foreach (Article sample1 in group.listArticle) {
-                            sample.Add(sample1);
+                        List<Article> articles = new List<Article>();
+                        foreach (Article article in group.listArticle) {
+                            articles.Add(article);
                         }
 
                         if (mode2 == 0) {
-                            sample = sample.OrderBy(a => a.strPageName).ToList();
+                            articles = articles.OrderBy(a => a.strPageName).ToList();
                         } else {
-                            sample = sample.OrderByDescending(a => a.strPageName).ToList();
+                            articles = articles.OrderByDescending(a => a.strPageName).ToList();
                         }
 
-                        foreach (Article sample1 in sample) {
-                            bool flag = false;
+                        foreach (Article article in articles) {
+                            bool found = false;
                             foreach (ArticleOrderGroup group1 in group.listGroup) {
-                                if (group1.GroupName == sample1.strPageName) {
-                                    group1.listArticle.Add(sample1);
-                                    flag = true;
+                                if (group1.GroupName == article.strPageName) {
+                                    group1.listArticle.Add(article);
+                                    found = true;
                                     break;
                                 }
                             }
-                            if (flag == false) {
-                                ArticleOrderGroup gr = new ArticleOrderGroup(sample1.strPageName, type2);
+                            if (found == false) {
+                                ArticleOrderGroup gr = new ArticleOrderGroup(article.strPageName, type2);
 
-                                gr.listArticle.Add(sample1);
+                                gr.listArticle.Add(article);
                                 group.listGroup.Add(gr);
                             }
                         }
                     } else if (type2 == "카테고리") {
-                        List<Article> sample = new List<Article>();
-                        foreach (Article sample1 in group.listArticle) {
-                            sample.Add(sample1);
+                        List<Article> articles = new List<Article>();
+                        foreach (Article article in group.listArticle) {
+                            articles.Add(article);
                         }
 
                         if (mode2 == 0) {
-                            sample = sample.OrderBy(a => a.strCategory).ToList();
+                            articles = articles.OrderBy(a => a.strCategory).ToList();
                         } else {
-                            sample = sample.OrderByDescending(a => a.strCategory).ToList();
+                            articles = articles.OrderByDescending(a => a.strCategory).ToList();
                         }
 
-                        foreach (Article sample1 in sample) {
-                            bool flag = false;
+                        foreach (Article article in articles) {
+                            bool found = false;
                             foreach (ArticleOrderGroup group1 in group.listGroup) {
-                                if (group1.GroupName == sample1.strCategory) {
-                                    group1.listArticle.Add(sample1);
-                                    flag = true;
+                                if (group1.GroupName == article.strCategory) {
+                                    group1.listArticle.Add(article);
+                                    found = true;
                                     break;
                                 }
                             }
-                            if (flag == false) {
-                                ArticleOrderGroup gr = new ArticleOrderGroup(sample1.strCategory, type2);
+                            if (found == false) {
+                                ArticleOrderGroup gr = new ArticleOrderGroup(article.strCategory, type2);
 
-                                gr.listArticle.Add(sample1);
+                                gr.listArticle.Add(article);
                                 group.listGroup.Add(gr);
                             }
                         }
                     } else if (type2 == "기자명") {
-                        List<Article> sample = new List<Article>();
-                        foreach (Article sample1 in group.listArticle) {
-                            sample.Add(sample1);
+                        List<Article> articles = new List<Article>();
+                        foreach (Article article in group.listArticle) {
+                            articles.Add(article);
                         }
 
                         if (mode2 == 0) {
-                            sample = sample.OrderBy(a => a.strReporter).ToList();
+                            articles = articles.OrderBy(a => a.strReporter).ToList();
                         } else {
-                            sample = sample.OrderByDescending(a => a.strReporter).ToList();
+                            articles = articles.OrderByDescending(a => a.strReporter).ToList();
                         }
 
-                        foreach (Article sample1 in sample) {
-                            bool flag = false;
+                        foreach (Article article in articles) {
+                            bool found = false;
                             foreach (ArticleOrderGroup group1 in group.listGroup) {
-                                if (group1.GroupName == sample1.strReporter) {
-                                    group1.listArticle.Add(sample1);
-                                    flag = true;
+                                if (group1.GroupName == article.strReporter) {
+                                    group1.listArticle.Add(article);
+                                    found = true;
                                     break;
                                 }
                             }
-                            if (flag == false) {
-                                ArticleOrderGroup gr = new ArticleOrderGroup(sample1.strReporter, type2);
+                            if (found == false) {
+                                ArticleOrderGroup gr = new ArticleOrderGroup(article.strReporter, type2);
 
-                                gr.listArticle.Add(sample1);
+                                gr.listArticle.Add(article);
                                 group.listGroup.Add(gr);
                             }
                         }
@@ -491,8 +491,8 @@ namespace TelriTix{
                 ObservableCollection<Article> finallySortList = new ObservableCollection<Article>();
                 foreach (ArticleOrderGroup group in listGroup) {
                     foreach (ArticleOrderGroup group1 in group.listGroup) {
-                        foreach (Article sample1 in group1.listArticle) {
-                            finallySortList.Add(sample1);
+                        foreach (Article article in group1.listArticle) {
+                            finallySortList.Add(article);
                         }
                     }
                 }
@@ -506,32 +506,32 @@ namespace TelriTix{
             // 3차 정렬
             if (type3 == "사용자 매체 순서") {
                 INI iniWS = new INI("Setting", window.ui.strID);
-                string[] median = iniWS.GetString("Media", "Order").Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
+                string[] mediaCodes = iniWS.GetString("Media", "Order").Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
 
                 ObservableCollection<string> pressList = new ObservableCollection<string>();
-                foreach (string median1 in median) {
-                    string pressed = mainWnd.MediaData.dicCodeMediaName[median1];
-                    pressList.Add(pressed);
+                foreach (string mediaCode in mediaCodes) {
+                    string mediaName = mainWnd.MediaData.dicCodeMediaName[mediaCode];
+                    pressList.Add(mediaName);
                 }
 
                 foreach (ArticleOrderGroup group in listGroup) {
                     foreach (ArticleOrderGroup group1 in group.listGroup) {
-                        ObservableCollection<Article> sample = new ObservableCollection<Article>();
-                        foreach (string pressed in pressList) {
-                            foreach (Article sample1 in group1.listArticle) {
-                                if (sample1.strMediaData == pressed) {
-                                    sample.Add(sample1);
-                                    bool flag = false;
+                        ObservableCollection<Article> articles = new ObservableCollection<Article>();
+                        foreach (string mediaName in pressList) {
+                            foreach (Article article in group1.listArticle) {
+                                if (article.strMediaData == mediaName) {
+                                    articles.Add(article);
+                                    bool found = false;
                                     foreach (ArticleOrderGroup group2 in group1.listGroup) {
-                                        if (group2.GroupName == pressed) {
-                                            group2.listArticle.Add(sample1);
-                                            flag = true;
+                                        if (group2.GroupName == mediaName) {
+                                            group2.listArticle.Add(article);
+                                            found = true;
                                             break;
                                         }
                                     }
-                                    if (flag == false) {
-                                        ArticleOrderGroup gr = new ArticleOrderGroup(pressed, type2);
-                                        gr.listArticle.Add(sample1);
+                                    if (found == false) {
+                                        ArticleOrderGroup gr = new ArticleOrderGroup(mediaName, type2);
+                                        gr.listArticle.Add(article);
                                         group1.listGroup.Add(gr);
                                     }
                                 }
@@ -539,26 +539,26 @@ namespace TelriTix{
                         }
 
                         List<Article> notInPress = new List<Article>();
-                        foreach (Article sample1 in group1.listArticle) {
-                            if (sample.IndexOf(sample1) == -1) {
-                                notInPress.Add(sample1);
+                        foreach (Article article in group1.listArticle) {
+                            if (articles.IndexOf(article) == -1) {
+                                notInPress.Add(article);
                             }
                         }
 
                         notInPress = notInPress.OrderBy(a => a.strMediaData).ToList();
 
-                        foreach (Article sample1 in notInPress) {
-                            bool flag = false;
+                        foreach (Article article in notInPress) {
+                            bool found = false;
                             foreach (ArticleOrderGroup group2 in group1.listGroup) {
-                                if (group2.GroupName == sample1.strMediaData) {
-                                    group2.listArticle.Add(sample1);
-                                    flag = true;
+                                if (group2.GroupName == article.strMediaData) {
+                                    group2.listArticle.Add(article);
+                                    found = true;
                                     break;
                                 }
                             }
-                            if (flag == false) {
-                                ArticleOrderGroup gr = new ArticleOrderGroup(sample1.strMediaData, type2);
-                                gr.listArticle.Add(sample1);
+                            if (found == false) {
+                                ArticleOrderGroup gr = new ArticleOrderGroup(article.strMediaData, type2);
+                                gr.listArticle.Add(article);
                                 group1.listGroup.Add(gr);
                             }
                         }
@@ -568,170 +568,170 @@ namespace TelriTix{
                 foreach (ArticleOrderGroup group in listGroup) {
                     foreach (ArticleOrderGroup group1 in group.listGroup) {
                         if (type3 == "제목") {
-                            List<Article> sample = new List<Article>();
-                            foreach (Article sample1 in group1.listArticle) {
-                                sample.Add(sample1);
+                            List<Article> articles = new List<Article>();
+                            foreach (Article article in group1.listArticle) {
+                                articles.Add(article);
                             }
 
                             if (mode3 == 0) {
-                                sample = sample.OrderBy(a => a.strTitle).ToList();
+                                articles = articles.OrderBy(a => a.strTitle).ToList();
                             } else {
-                                sample = sample.OrderByDescending(a => a.strTitle).ToList();
+                                articles = articles.OrderByDescending(a => a.strTitle).ToList();
                             }
 
-                            foreach (Article sample1 in sample) {
-                                bool flag = false;
+                            foreach (Article article in articles) {
+                                bool found = false;
                                 foreach (ArticleOrderGroup group2 in group1.listGroup) {
-                                    if (group2.GroupName == sample1.strTitle) {
-                                        group2.listArticle.Add(sample1);
-                                        flag = true;
+                                    if (group2.GroupName == article.strTitle) {
+                                        group2.listArticle.Add(article);
+                                        found = true;
                                         break;
                                     }
                                 }
-                                if (flag == false) {
-                                    ArticleOrderGroup gr = new ArticleOrderGroup(sample1.strTitle, type2);
+                                if (found == false) {
+                                    ArticleOrderGroup gr = new ArticleOrderGroup(article.strTitle, type2);
 
-                                    gr.listArticle.Add(sample1);
+                                    gr.listArticle.Add(article);
                                     group1.listGroup.Add(gr);
                                 }
                             }
                         } else if (type3 == "발행일시") {
-                            List<Article> sample = new List<Article>();
-                            foreach (Article sample1 in group1.listArticle) {
-                                sample.Add(sample1);
+                            List<Article> articles = new List<Article>();
+                            foreach (Article article in group1.listArticle) {
+                                articles.Add(article);
                             }
 
                             if (mode3 == 0) {
-                                sample = sample.OrderBy(a => a.strMediaDate).ToList();
+                                articles = articles.OrderBy(a => a.strMediaDate).ToList();
                             } else {
-                                sample = sample.OrderByDescending(a => a.strMediaDate).ToList();
+                                articles = articles.OrderByDescending(a => a.strMediaDate).ToList();
                             }
 
-                            foreach (Article sample1 in sample) {
-                                bool flag = false;
+                            foreach (Article article in articles) {
+                                bool found = false;
                                 foreach (ArticleOrderGroup group2 in group1.listGroup) {
-                                    if (group2.GroupName == sample1.strMediaDate) {
-                                        group2.listArticle.Add(sample1);
-                                        flag = true;
+                                    if (group2.GroupName == article.strMediaDate) {
+                                        group2.listArticle.Add(article);
+                                        found = true;
                                         break;
                                     }
                                 }
-                                if (flag == false) {
-                                    ArticleOrderGroup gr = new ArticleOrderGroup(sample1.strMediaDate, type2);
+                                if (found == false) {
+                                    ArticleOrderGroup gr = new ArticleOrderGroup(article.strMediaDate, type2);
 
-                                    gr.listArticle.Add(sample1);
+                                    gr.listArticle.Add(article);
                                     group1.listGroup.Add(gr);
                                 }
                             }
                         } else if (type3 == "매체명") {
-                            List<Article> sample = new List<Article>();
-                            foreach (Article sample1 in group1.listArticle) {
-                                sample.Add(sample1);
+                            List<Article> articles = new List<Article>();
+                            foreach (Article article in group1.listArticle) {
+                                articles.Add(article);
                             }
 
                             if (mode3 == 0) {
-                                sample = sample.OrderBy(a => a.strMediaData).ToList();
+                                articles = articles.OrderBy(a => a.strMediaData).ToList();
                             } else {
-                                sample = sample.OrderByDescending(a => a.strMediaData).ToList();
+                                articles = articles.OrderByDescending(a => a.strMediaData).ToList();
                             }
 
-                            foreach (Article sample1 in sample) {
-                                bool flag = false;
+                            foreach (Article article in articles) {
+                                bool found = false;
                                 foreach (ArticleOrderGroup group2 in group1.listGroup) {
-                                    if (group2.GroupName == sample1.strMediaData) {
-                                        group2.listArticle.Add(sample1);
-                                        flag = true;
+                                    if (group2.GroupName == article.strMediaData) {
+                                        group2.listArticle.Add(article);
+                                        found = true;
                                         break;
                                     }
                                 }
-                                if (flag == false) {
-                                    ArticleOrderGroup gr = new ArticleOrderGroup(sample1.strMediaData, type2);
+                                if (found == false) {
+                                    ArticleOrderGroup gr = new ArticleOrderGroup(article.strMediaData, type2);
 
-                                    gr.listArticle.Add(sample1);
+                                    gr.listArticle.Add(article);
                                     group1.listGroup.Add(gr);
                                 }
                             }
                         } else if (type3 == "지면정보") {
-                            List<Article> sample = new List<Article>();
-                            foreach (Article sample1 in group1.listArticle) {
-                                sample.Add(sample1);
+                            List<Article> articles = new List<Article>();
+                            foreach (Article article in group1.listArticle) {
+                                articles.Add(article);
                             }
 
                             if (mode3 == 0) {
-                                sample = sample.OrderBy(a => a.strPageName).ToList();
+                                articles = articles.OrderBy(a => a.strPageName).ToList();
                             } else {
-                                sample = sample.OrderByDescending(a => a.strPageName).ToList();
+                                articles = articles.OrderByDescending(a => a.strPageName).ToList();
                             }
 
-                            foreach (Article sample1 in sample) {
-                                bool flag = false;
+                            foreach (Article article in articles) {
+                                bool found = false;
                                 foreach (ArticleOrderGroup group2 in group1.listGroup) {
-                                    if (group2.GroupName == sample1.strPageName) {
-                                        group2.listArticle.Add(sample1);
-                                        flag = true;
+                                    if (group2.GroupName == article.strPageName) {
+                                        group2.listArticle.Add(article);
+                                        found = true;
                                         break;
                                     }
                                 }
-                                if (flag == false) {
-                                    ArticleOrderGroup gr = new ArticleOrderGroup(sample1.strPageName, type2);
+                                if (found == false) {
+                                    ArticleOrderGroup gr = new ArticleOrderGroup(article.strPageName, type2);
 
-                                    gr.listArticle.Add(sample1);
+                                    gr.listArticle.Add(article);
                                     group1.listGroup.Add(gr);
                                 }
                             }
                         } else if (type3 == "카테고리") {
-                            List<Article> sample = new List<Article>();
-                            foreach (Article sample1 in group1.listArticle) {
-                                sample.Add(sample1);
+                            List<Article> articles = new List<Article>();
+                            foreach (Article article in group1.listArticle) {
+                                articles.Add(article);
                             }
 
                             if (mode3 == 0) {
-                                sample = sample.OrderBy(a => a.strCategory).ToList();
+                                articles = articles.OrderBy(a => a.strCategory).ToList();
                             } else {
-                                sample = sample.OrderByDescending(a => a.strCategory).ToList();
+                                articles = articles.OrderByDescending(a => a.strCategory).ToList();
                             }
 
-                            foreach (Article sample1 in sample) {
-                                bool flag = false;
+                            foreach (Article article in articles) {
+                                bool found = false;
                                 foreach (ArticleOrderGroup group2 in group1.listGroup) {
-                                    if (group2.GroupName == sample1.strCategory) {
-                                        group2.listArticle.Add(sample1);
-                                        flag = true;
+                                    if (group2.GroupName == article.strCategory) {
+                                        group2.listArticle.Add(article);
+                                        found = true;
                                         break;
                                     }
                                 }
-                                if (flag == false) {
-                                    ArticleOrderGroup gr = new ArticleOrderGroup(sample1.strCategory, type2);
+                                if (found == false) {
+                                    ArticleOrderGroup gr = new ArticleOrderGroup(article.strCategory, type2);
 
-                                    gr.listArticle.Add(sample1);
+                                    gr.listArticle.Add(article);
                                     group1.listGroup.Add(gr);
                                 }
                             }
                         } else if (type3 == "기자명") {
-                            List<Article> sample = new List<Article>();
-                            foreach (Article sample1 in group1.listArticle) {
-                                sample.Add(sample1);
+                            List<Article> articles = new List<Article>();
+                            foreach (Article article in group1.listArticle) {
+                                articles.Add(article);
                             }
 
                             if (mode3 == 0) {
-                                sample = sample.OrderBy(a => a.strReporter).ToList();
+                                articles = articles.OrderBy(a => a.strReporter).ToList();
                             } else {
-                                sample = sample.OrderByDescending(a => a.strReporter).ToList();
+                                articles = articles.OrderByDescending(a => a.strReporter).ToList();
                             }
 
-                            foreach (Article sample1 in sample) {
-                                bool flag = false;
+                            foreach (Article article in articles) {
+                                bool found = false;
                                 foreach (ArticleOrderGroup group2 in group1.listGroup) {
-                                    if (group2.GroupName == sample1.strReporter) {
-                                        group2.listArticle.Add(sample1);
-                                        flag = true;
+                                    if (group2.GroupName == article.strReporter) {
+                                        group2.listArticle.Add(article);
+                                        found = true;
                                         break;
                                     }
                                 }
-                                if (flag == false) {
-                                    ArticleOrderGroup gr = new ArticleOrderGroup(sample1.strReporter, type2);
+                                if (found == false) {
+                                    ArticleOrderGroup gr = new ArticleOrderGroup(article.strReporter, type2);
 
-                                    gr.listArticle.Add(sample1);
+                                    gr.listArticle.Add(article);
                                     group1.listGroup.Add(gr);
                                 }
                             }
