@@ -161,30 +161,30 @@ namespace TelriTix
 					var filterFactorEle = doc.CreateNode(XmlNodeType.Element, "filterFactor", null);
 					var sf = this.SearchGroup.searchfilter;
 
-					var b1 = sf.removeNoKwTitle;
-					var b2 = sf.removeNoKwLead;
-					var b3 = sf.removeNoKwReporter;
-					var b4 = sf.removeNoKwContent;
+					var removeNoKwTitle = sf.removeNoKwTitle;
+					var removeNoKwLead = sf.removeNoKwLead;
+					var removeNoKwReporter = sf.removeNoKwReporter;
+					var removeNoKwContent = sf.removeNoKwContent;
 
-					if (b1)
+					if (removeNoKwTitle)
 					{
 						xmlo.ParentNodeToAddXmlNodeElement("removeNoKwTitle", "true", filterFactorEle, doc);
 						atleastOneSetup = true;
 					}
 
-					if (b2)
+					if (removeNoKwLead)
 					{
 						xmlo.ParentNodeToAddXmlNodeElement("removeNoKwLead", "true", filterFactorEle, doc);
 						atleastOneSetup = true;
 					}
 
-					if (b3)
+					if (removeNoKwReporter)
 					{
 						xmlo.ParentNodeToAddXmlNodeElement("removeNoKwReporter", "true", filterFactorEle, doc);
 						atleastOneSetup = true;
 					}
 
-					if (b4)
+					if (removeNoKwContent)
 					{
 						xmlo.ParentNodeToAddXmlNodeElement("removeNoKwContent", "true", filterFactorEle, doc);
 						atleastOneSetup = true;
@@ -197,33 +197,33 @@ namespace TelriTix
 
 					filterFactorEle.AppendChild(targetArticleTypeEle);
 
-					var b5 = sf.removePageAd;
-					if (b5)
+					var removePageAd = sf.removePageAd;
+					if (removePageAd)
 					{
 						// removeType and includeType may repeat, once for AdFull and once for
 						// AdPart.
 						xmlo.ParentNodeToAddXmlNodeElement("removeType", "AdFull", targetArticleTypeEle, doc);
 					}
 
-					var b6 = sf.removePartAd;
-					if (b6)
+					var removePartAd = sf.removePartAd;
+					if (removePartAd)
 					{
 						xmlo.ParentNodeToAddXmlNodeElement("removeType", "AdPart", targetArticleTypeEle, doc);
 					}
 
-					var b7 = sf.includePageAd;
-					if (b7)
+					var includePageAd = sf.includePageAd;
+					if (includePageAd)
 					{
 						xmlo.ParentNodeToAddXmlNodeElement("includeType", "AdFull", targetArticleTypeEle, doc);
 					}
 
-					var b8 = sf.includePartAd;
-					if (b8)
+					var includePartAd = sf.includePartAd;
+					if (includePartAd)
 					{
 						xmlo.ParentNodeToAddXmlNodeElement("includeType", "AdPart", targetArticleTypeEle, doc);
 					}
 
-					if (b5 || b6 || b7 || b8) { atleastOneSetup = true; }
+					if (removePageAd || removePartAd || includePageAd || includePartAd) { atleastOneSetup = true; }
 
 
 					if (sf.removePapered)
@@ -625,41 +625,41 @@ namespace TelriTix
 					var filterFactorEle = doc.CreateNode(XmlNodeType.Element, "filterFactor", null);
 					var sf = this.SearchGroup.searchfilter;
 
-					var b1 = sf.removeNoKwTitle;
-					var b2 = sf.removeNoKwLead;
-					var b3 = sf.removeNoKwReporter;
-					var b4 = sf.removeNoKwContent;
+					var removeNoKwTitle = sf.removeNoKwTitle;
+					var removeNoKwLead = sf.removeNoKwLead;
+					var removeNoKwReporter = sf.removeNoKwReporter;
+					var removeNoKwContent = sf.removeNoKwContent;
 
-					if (b1)
+					if (removeNoKwTitle)
 					{
 						xmlo.ParentNodeToAddXmlNodeElement("removeNoKwTitle", "true", filterFactorEle, doc);
 						atleastOneSetup = true;
 					}
 
-					if (b2)
+					if (removeNoKwLead)
 					{
 						xmlo.ParentNodeToAddXmlNodeElement("removeNoKwLead", "true", filterFactorEle, doc);
 						atleastOneSetup = true;
 					}
 
-					if (b3)
+					if (removeNoKwReporter)
 					{
 						xmlo.ParentNodeToAddXmlNodeElement("removeNoKwReporter", "true", filterFactorEle, doc);
 						atleastOneSetup = true;
 					}
 
-					if (b4)
+					if (removeNoKwContent)
 					{
 						xmlo.ParentNodeToAddXmlNodeElement("removeNoKwContent", "true", filterFactorEle, doc);
 						atleastOneSetup = true;
 					}
 
-					var b5 = sf.removePageAd;
-					var b6 = sf.removePartAd;
-					var b7 = sf.includePageAd;
-					var b8 = sf.includePartAd;
+					var removePageAd = sf.removePageAd;
+					var removePartAd = sf.removePartAd;
+					var includePageAd = sf.includePageAd;
+					var includePartAd = sf.includePartAd;
 
-					if (b5 || b6 || b7 || b8) { atleastOneSetup = true; }
+					if (removePageAd || removePartAd || includePageAd || includePartAd) { atleastOneSetup = true; }
 
 
 					if (sf.removePapered)
