@@ -417,7 +417,7 @@ namespace TelriTix
                 send_param = new WindowInteropHelper(win).Handle;
                 // This custom message is based on 0x0400, the Win32 WM_USER base. It is sent only
                 // after the handle exists, so the window receives it.
-                Util.SendMessage(send_param, (uint)(0x0400 + 2), (IntPtr)0, (IntPtr)0);
+                Util.SendMessage(send_param, (uint)E_MESSAGE.MOVE_WINODOW_CENTER, (IntPtr)0, (IntPtr)0);
 
                 // This starts the message loop for this thread. Without it the progress window
                 // would show once and never handle the messages sent to its handle afterwards.
@@ -440,7 +440,7 @@ namespace TelriTix
                     Log4NetUtil.LogMessageToFile(LogLevel.Error, "Timeout Error");
                     // On timeout, the same message that closes the progress window at the end of
                     // the method is sent here too. The request below still goes ahead.
-                    Util.SendMessage(send_param, (uint)(0x0400), (IntPtr)0, (IntPtr)0);
+                    Util.SendMessage(send_param, (uint)E_MESSAGE.CLOSE_WINODOW, (IntPtr)0, (IntPtr)0);
                 }
             }
 
@@ -519,7 +519,7 @@ namespace TelriTix
                                 // If smKeyword is missing, this early return must close the
                                 // progress window and reset the cursor itself, because the cleanup
                                 // at the end of the method is skipped.
-                                Util.SendMessage(send_param, (uint)(0x0400), (IntPtr)0, (IntPtr)0);
+                                Util.SendMessage(send_param, (uint)E_MESSAGE.CLOSE_WINODOW, (IntPtr)0, (IntPtr)0);
                                 Mouse.OverrideCursor = null;
                                 return false;
                             }
@@ -691,7 +691,7 @@ namespace TelriTix
 
             // This closing message is sent on every path that reaches here, including when the
             // HTTP call failed, so the progress window never stays open.
-            Util.SendMessage(send_param, (uint)(0x0400), (IntPtr)0, (IntPtr)0); // 여기 함수안에 처리
+            Util.SendMessage(send_param, (uint)E_MESSAGE.CLOSE_WINODOW, (IntPtr)0, (IntPtr)0); // 여기 함수안에 처리
 
             Mouse.OverrideCursor = null;
 
@@ -731,7 +731,7 @@ namespace TelriTix
                 win.Tag = lockobj;
                 win.Show();
                 send_param = new WindowInteropHelper(win).Handle;
-                Util.SendMessage(send_param, (uint)(0x0400 + 2), (IntPtr)0, (IntPtr)0);
+                Util.SendMessage(send_param, (uint)E_MESSAGE.MOVE_WINODOW_CENTER, (IntPtr)0, (IntPtr)0);
 
                 System.Windows.Threading.Dispatcher.Run();
             });
@@ -743,7 +743,7 @@ namespace TelriTix
                 if (!Monitor.Wait(lockobj, 2000))
                 { // 제시간에 응답이 오지 않으면
                     Log4NetUtil.LogMessageToFile(LogLevel.Error, "Timeout Error");
-                    Util.SendMessage(send_param, (uint)(0x0400), (IntPtr)0, (IntPtr)0);
+                    Util.SendMessage(send_param, (uint)E_MESSAGE.CLOSE_WINODOW, (IntPtr)0, (IntPtr)0);
                 }
             }
 
@@ -781,7 +781,7 @@ namespace TelriTix
                         {
                             // This early return needs the same cleanup as the end of the method,
                             // or the progress window and the wait cursor would stay.
-                            Util.SendMessage(send_param, (uint)(0x0400), (IntPtr)0, (IntPtr)0);
+                            Util.SendMessage(send_param, (uint)E_MESSAGE.CLOSE_WINODOW, (IntPtr)0, (IntPtr)0);
                             Mouse.OverrideCursor = null;
                             return;
                         }
@@ -1058,7 +1058,7 @@ namespace TelriTix
 
             // This runs after both success and failure, and closes the progress window started
             // above.
-            Util.SendMessage(send_param, (uint)(0x0400), (IntPtr)0, (IntPtr)0); // 여기 함수안에 처리
+            Util.SendMessage(send_param, (uint)E_MESSAGE.CLOSE_WINODOW, (IntPtr)0, (IntPtr)0); // 여기 함수안에 처리
 
             Mouse.OverrideCursor = null;
         }

@@ -70,7 +70,7 @@ namespace TelriTix
                 send_param = new WindowInteropHelper(pw).Handle;
                 // This is sent from the progress thread right after its handle exists, before
                 // Dispatcher.Run starts pumping.
-                Util.SendMessage(send_param, 1026u, IntPtr.Zero, IntPtr.Zero);
+                Util.SendMessage(send_param, (uint)E_MESSAGE.MOVE_WINODOW_CENTER, IntPtr.Zero, IntPtr.Zero);
                 //-------------------------
                 Dispatcher.Run();
             });
@@ -94,7 +94,7 @@ namespace TelriTix
                     // send_param holds at this point, which may still be zero if pw has not been
                     // shown yet.
                     Log4NetUtil.LogMessageToFile(LogLevel.Error, "Timeout Error");
-                    Util.SendMessage(send_param, 1024u, IntPtr.Zero, IntPtr.Zero);
+                    Util.SendMessage(send_param, (uint)E_MESSAGE.CLOSE_WINODOW, IntPtr.Zero, IntPtr.Zero);
                 }
             }
             //////////////////////
@@ -115,7 +115,7 @@ namespace TelriTix
 
             // This is the same message as on timeout, sent after the request in every path that
             // returns normally.
-            Util.SendMessage(send_param, 1024u, IntPtr.Zero, IntPtr.Zero);
+            Util.SendMessage(send_param, (uint)E_MESSAGE.CLOSE_WINODOW, IntPtr.Zero, IntPtr.Zero);
             Mouse.OverrideCursor = null;
         }
 
@@ -260,7 +260,7 @@ namespace TelriTix
                 //-------------------------
                 // 편집창 핸들 얻어옴
                 send_param = new WindowInteropHelper(pw).Handle;
-                Util.SendMessage(send_param, 1026u, IntPtr.Zero, IntPtr.Zero);
+                Util.SendMessage(send_param, (uint)E_MESSAGE.MOVE_WINODOW_CENTER, IntPtr.Zero, IntPtr.Zero);
                 //-------------------------
                 Dispatcher.Run();
             });
@@ -280,7 +280,7 @@ namespace TelriTix
                 if (!Monitor.Wait(_lockobj, 2000))
                 {
                     Log4NetUtil.LogMessageToFile(LogLevel.Error, "Timeout Error");
-                    Util.SendMessage(send_param, 1024u, IntPtr.Zero, IntPtr.Zero);
+                    Util.SendMessage(send_param, (uint)E_MESSAGE.CLOSE_WINODOW, IntPtr.Zero, IntPtr.Zero);
                 }
             }
             //////////////////////
@@ -316,7 +316,7 @@ namespace TelriTix
                 // cursor is reset.
                 Trace.WriteLine(exc.Message);
             }
-            Util.SendMessage(send_param, 1024u, IntPtr.Zero, IntPtr.Zero);
+            Util.SendMessage(send_param, (uint)E_MESSAGE.CLOSE_WINODOW, IntPtr.Zero, IntPtr.Zero);
             Mouse.OverrideCursor = null;
 
             if (bSuccess == false)
@@ -996,7 +996,7 @@ namespace TelriTix
                 //-------------------------
                 // 편집창 핸들 얻어옴
                 send_param = new WindowInteropHelper(pw).Handle;
-                Util.SendMessage(send_param, 1026u, IntPtr.Zero, IntPtr.Zero);
+                Util.SendMessage(send_param, (uint)E_MESSAGE.MOVE_WINODOW_CENTER, IntPtr.Zero, IntPtr.Zero);
                 //-------------------------
                 Dispatcher.Run();
             });
@@ -1016,7 +1016,7 @@ namespace TelriTix
                 if (!Monitor.Wait(_lockobj, 2000))
                 {
                     Log4NetUtil.LogMessageToFile(LogLevel.Error, "Timeout Error");
-                    Util.SendMessage(send_param, 1024u, IntPtr.Zero, IntPtr.Zero);
+                    Util.SendMessage(send_param, (uint)E_MESSAGE.CLOSE_WINODOW, IntPtr.Zero, IntPtr.Zero);
                 }
             }
             //////////////////////
@@ -1043,7 +1043,7 @@ namespace TelriTix
             {
                 Trace.WriteLine(exc.Message);
             }
-            Util.SendMessage(send_param, 1024u, IntPtr.Zero, IntPtr.Zero);
+            Util.SendMessage(send_param, (uint)E_MESSAGE.CLOSE_WINODOW, IntPtr.Zero, IntPtr.Zero);
             Mouse.OverrideCursor = null;
 
             if(bSuccess == true)
