@@ -116,7 +116,7 @@ namespace TelriTix
                             // send_param is a field shared with the UI thread. Every later
                             // SendMessage in the click handler targets this handle.
                             send_param = new System.Windows.Interop.WindowInteropHelper(progressWindow).Handle;
-                            Util.SendMessage(send_param, 1026u, System.IntPtr.Zero, System.IntPtr.Zero);
+                            Util.SendMessage(send_param, (uint)E_MESSAGE.MOVE_WINODOW_CENTER, System.IntPtr.Zero, System.IntPtr.Zero);
                             // Dispatcher.Run keeps this thread and its window alive after Show
                             // returns. Without it the thread would end right away.
                             System.Windows.Threading.Dispatcher.Run();
@@ -135,7 +135,7 @@ namespace TelriTix
                     if (!System.Threading.Monitor.Wait(_lockobj, 2000))
                     {
                         Log4NetUtil.LogMessageToFile(LogLevel.Error, "Timeout Error");
-                        Util.SendMessage(send_param, 1024u, System.IntPtr.Zero, System.IntPtr.Zero);
+                        Util.SendMessage(send_param, (uint)E_MESSAGE.CLOSE_WINODOW, System.IntPtr.Zero, System.IntPtr.Zero);
                     }
                 }
 
@@ -144,7 +144,7 @@ namespace TelriTix
                                 , System.Runtime.InteropServices.Marshal.StringToHGlobalUni("잠시만 기다려주세요."));
 
                 str_json = window.si.GetHttpData(httpurl, senddata, 1, false, 30000);
-                Util.SendMessage(send_param, 1024u, System.IntPtr.Zero, System.IntPtr.Zero);
+                Util.SendMessage(send_param, (uint)E_MESSAGE.CLOSE_WINODOW, System.IntPtr.Zero, System.IntPtr.Zero);
 
                 // An empty reply falls through to the message below. Only the cursor is reset
                 // after that.
@@ -175,7 +175,7 @@ namespace TelriTix
                             {
                                 RefreshOnlineArticle();
 
-                                Util.SendMessage(send_param, 1024u, System.IntPtr.Zero, System.IntPtr.Zero);
+                                Util.SendMessage(send_param, (uint)E_MESSAGE.CLOSE_WINODOW, System.IntPtr.Zero, System.IntPtr.Zero);
 
                                 CustomMessageBox.Show("기사 내용 재수집 및 갱신 했습니다.\r\n\r\n" +
                                                         "이미 용지에서 편집중인 기사는 용지에서 삭제 후 \r\n" +
@@ -183,16 +183,16 @@ namespace TelriTix
                             }
                             else
                             {
-                                Util.SendMessage(send_param, 1024u, System.IntPtr.Zero, System.IntPtr.Zero);
+                                Util.SendMessage(send_param, (uint)E_MESSAGE.CLOSE_WINODOW, System.IntPtr.Zero, System.IntPtr.Zero);
                                 CustomMessageBox.Show("기사 재수집 및 갱신을 실패했습니다.", Default.MESSAGEBOX_HEADER, true);
                             }
                         }
                         else
-                            Util.SendMessage(send_param, 1024u, System.IntPtr.Zero, System.IntPtr.Zero);
+                            Util.SendMessage(send_param, (uint)E_MESSAGE.CLOSE_WINODOW, System.IntPtr.Zero, System.IntPtr.Zero);
                     }
                     catch (Exception ex)
                     {
-                        Util.SendMessage(send_param, 1024u, System.IntPtr.Zero, System.IntPtr.Zero);
+                        Util.SendMessage(send_param, (uint)E_MESSAGE.CLOSE_WINODOW, System.IntPtr.Zero, System.IntPtr.Zero);
                         Mouse.OverrideCursor = null;
                         Trace.WriteLine(ex.Message);
                         // This returns before the cursor reset below, so the cursor is cleared

@@ -193,7 +193,7 @@ namespace TelriTix
                         // Message 0x402 is sent to the progress window's handle right after Show;
                         // the same handle later gets 0x400 to end the progress display, so both
                         // ends must use send_param.
-                        Util.SendMessage(send_param, (int)0x402, IntPtr.Zero, IntPtr.Zero);
+                        Util.SendMessage(send_param, (int)E_MESSAGE.MOVE_WINODOW_CENTER, IntPtr.Zero, IntPtr.Zero);
                         // Dispatcher.Run blocks this thread until the dispatcher is shut down, so
                         // the thread lives as long as the progress window does.
                         System.Windows.Threading.Dispatcher.Run();
@@ -209,7 +209,7 @@ namespace TelriTix
                         if (!Monitor.Wait(_lockobj, 2000))
                         {
                             Log4NetUtil.LogMessageToFile(LogLevel.Error, "Timeout Error");
-                            Util.SendMessage(send_param, (int)0x400, IntPtr.Zero, IntPtr.Zero);
+                            Util.SendMessage(send_param, (int)E_MESSAGE.CLOSE_WINODOW, IntPtr.Zero, IntPtr.Zero);
                         }
                     }
 
@@ -304,7 +304,7 @@ namespace TelriTix
                     // Every path that gets past the dialog ends here, sending 0x400 to close the
                     // progress display; the early return for NO_DATA skips this line, leaving the
                     // progress display open.
-                    Util.SendMessage(send_param, (int)0x400, IntPtr.Zero, IntPtr.Zero);
+                    Util.SendMessage(send_param, (int)E_MESSAGE.CLOSE_WINODOW, IntPtr.Zero, IntPtr.Zero);
                 }
             }
         }
