@@ -506,11 +506,11 @@ namespace TelriTix
                 // wheel scroll on that axis is skipped.
                 if (curCanvasSize.Width > 0)
                 {
-                    dWidthRatio = (double)curCanvasSize.Width / CanvasAct.Width;
+                    dWidthRatio = curCanvasSize.Width / CanvasAct.Width;
                 }
                 if (curCanvasSize.Height > 0)
                 {
-                    dHeightRatio = (double)curCanvasSize.Height / CanvasAct.Height;
+                    dHeightRatio = curCanvasSize.Height / CanvasAct.Height;
                 }
 
                 double nX = posArticleGridMouse.X * dWidthRatio;
@@ -667,8 +667,8 @@ namespace TelriTix
                 // fit ratios divide by it. The outline is drawn by CalcPaperViewRatio, and
                 // focusing the article needs that outline, so the order of these three calls
                 // matters.
-                dArticlePageViewImageOgnWidth = (int)bitmapImg.PixelWidth;
-                dArticlePageViewImageOgnHeight = (int)bitmapImg.PixelHeight;
+                dArticlePageViewImageOgnWidth = bitmapImg.PixelWidth;
+                dArticlePageViewImageOgnHeight = bitmapImg.PixelHeight;
                 SetcolDoublePaperViewRatio();
                 // bOpenPage forces a redraw even if the rate is unchanged.
                 CalcPaperViewRatio(false, dArticlePageViewRatio, true);
