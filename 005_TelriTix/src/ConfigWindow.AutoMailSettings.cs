@@ -37,7 +37,7 @@ namespace TelriTix
             Util.GetWindowRect(new WindowInteropHelper(this).Handle, out rt_window);
 
             send_param = IntPtr.Zero;
-            System.Windows.Point movCenterPos = new System.Windows.Point((double)this.ActualWidth / 2, (double)this.ActualHeight / 2);
+            System.Windows.Point movCenterPos = new System.Windows.Point(this.ActualWidth / 2, this.ActualHeight / 2);
 
             // The same object is the monitor for Wait below and the progress window's Tag. Only
             // code that can reach it, here through pw.Tag, can Pulse the wait awake before the
@@ -239,7 +239,7 @@ namespace TelriTix
             Util.GetWindowRect(new WindowInteropHelper(this).Handle, out rt_window);
 
             send_param = IntPtr.Zero;
-            System.Windows.Point movCenterPos = new System.Windows.Point((double)this.ActualWidth / 2, (double)this.ActualHeight / 2);
+            System.Windows.Point movCenterPos = new System.Windows.Point(this.ActualWidth / 2, this.ActualHeight / 2);
 
             object _lockobj = rt_window;
 
@@ -975,7 +975,7 @@ namespace TelriTix
             Util.GetWindowRect(new WindowInteropHelper(this).Handle, out rt_window);
 
             send_param = IntPtr.Zero;
-            System.Windows.Point movCenterPos = new System.Windows.Point((double)this.ActualWidth / 2, (double)this.ActualHeight / 2);
+            System.Windows.Point movCenterPos = new System.Windows.Point(this.ActualWidth / 2, this.ActualHeight / 2);
 
             object _lockobj = rt_window;
 
