@@ -34,7 +34,7 @@ namespace TelriTix
                 // The empty-string check comes after IndexOf, so a null strJsonData throws here
                 // rather than being treated as no data. A payload that begins with no_data, or
                 // that contains "no_data":true anywhere, is counted as zero results.
-                if (strJsonData.IndexOf("no_data") == (int)0 || strJsonData == "" || strJsonData.IndexOf("\"no_data\":true") != (int)-1)
+                if (strJsonData.IndexOf("no_data") == 0 || strJsonData == "" || strJsonData.IndexOf("\"no_data\":true") != -1)
                 {
                     this.SearchGroup.strSearchResultAllCount_Paper = "0";
 
@@ -458,7 +458,7 @@ namespace TelriTix
                 int nTotalPages = 0;
 
                 // Uses the same no-data rules as the print parser. A null input throws here.
-                if (strJsonData.IndexOf("no_data") == (int)0 || strJsonData == "" || strJsonData.IndexOf("\"no_data\":true") != (int)-1)
+                if (strJsonData.IndexOf("no_data") == 0 || strJsonData == "" || strJsonData.IndexOf("\"no_data\":true") != -1)
                 {
                     this.SearchGroup.strSearchResultAllCount_Online = "0";
 
