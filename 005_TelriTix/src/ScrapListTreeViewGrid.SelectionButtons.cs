@@ -1099,40 +1099,40 @@ namespace TelriTix
 
                 if (mediaOrder != "")
                 {
-                    string[] mediaOrderNames = mediaOrder.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
+                    string[] mediaOrderCodes = mediaOrder.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
 
                     ObservableCollection<String> mediaList = new ObservableCollection<string>();
-                    foreach (string name in mediaOrderNames)
+                    foreach (string code in mediaOrderCodes)
                     {
-                        mediaList.Add(name);
+                        mediaList.Add(code);
                     }
 
                     foreach (ScrapGroup scrapGroup in window.scrapData.colScrapGroup)
                     {
                         ObservableCollection<Article> colArticleSort = new ObservableCollection<Article>();
 
-                        // The order file holds media names separated by "|". For each group,
+                        // The order file holds media codes separated by "|". For each group,
                         // articles that match are pulled in the order of that file, and normal or
                         // cropped paper articles are matched through their media code. Articles
                         // that match none keep their previous relative order and are appended at
                         // the end.
-                        foreach (string mediaName in mediaList)
+                        foreach (string mediaCode in mediaList)
                         {
                             foreach (Article article in scrapGroup.colScrapArticle)
                             {
                                 if (article.nArticleMode == ArticleMode.PaperArticle || article.nArticleMode == ArticleMode.CropPaperArticle)
                                 {
-                                    if (window.MediaData.GetMediaCodeByMediaName(article.strMediaData) == mediaName)
+                                    if (window.MediaData.GetMediaCodeByMediaName(article.strMediaData) == mediaCode)
                                     {
                                         colArticleSort.Add(article);
                                     }
                                 }
                                 else
                                 {
-                                    if (window.MediaData.dicCodeMediaName.ContainsKey(mediaName) == true)
+                                    if (window.MediaData.dicCodeMediaName.ContainsKey(mediaCode) == true)
                                     {
-                                        string temp = window.MediaData.dicCodeMediaName[mediaName];
-                                        if (article.strMediaData == temp)
+                                        string mediaName = window.MediaData.dicCodeMediaName[mediaCode];
+                                        if (article.strMediaData == mediaName)
                                         {
                                             colArticleSort.Add(article);
                                         }
