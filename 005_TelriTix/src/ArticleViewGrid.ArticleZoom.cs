@@ -389,15 +389,15 @@ namespace TelriTix
                         SetcolDoubleArticleViewRatio();
                     }
 
-                    if (nArticleViewMode == 1)
+                    if (nArticleViewMode == (int)eArticleViewMode.WIDTH)
                     {
                         dRate = colDoubleArticleViewRatio[nWidthAdjust_colDoubleArticleViewRatioKey];
                     }
-                    else if (nArticleViewMode == 2)
+                    else if (nArticleViewMode == (int)eArticleViewMode.HEIGHT)
                     {
                         dRate = colDoubleArticleViewRatio[nHeightAdjust_colDoubleArticleViewRatioKey];
                     }
-                    else if (nArticleViewMode == 3)
+                    else if (nArticleViewMode == (int)eArticleViewMode.FULL)
                     {
                         // Fit-to-area takes the smaller of the two fit ratios, so the whole image
                         // is visible in both directions.
@@ -410,7 +410,7 @@ namespace TelriTix
                             dRate = colDoubleArticleViewRatio[nWidthAdjust_colDoubleArticleViewRatioKey];
                         }
                     }
-                    else if (nArticleViewMode == 4)
+                    else if (nArticleViewMode == (int)eArticleViewMode.ZOOM)
                     {
                         dRate = colDoubleArticleViewRatio[100];
                     }
@@ -522,7 +522,7 @@ namespace TelriTix
         /// </summary>
         private void articleWidthButton_Click(object sender, RoutedEventArgs e)
         {
-            nArticleViewMode = 1;
+            nArticleViewMode = (int)eArticleViewMode.WIDTH;
             // Action log codes start with N- in home mode. In scrap edit mode they start with
             // E-027 when dahamiarticle is set and E-028 otherwise. The last number identifies the
             // button or wheel action.
@@ -564,7 +564,7 @@ namespace TelriTix
 
         private void articleHeightButton_Click(object sender, RoutedEventArgs e)
         {
-            nArticleViewMode = 2;
+            nArticleViewMode = (int)eArticleViewMode.HEIGHT;
             switch (window.nMode)
             {
                 case ViewMode.HomeMode:
@@ -602,7 +602,7 @@ namespace TelriTix
 
         private void articleAreaButton_Click(object sender, RoutedEventArgs e)
         {
-            nArticleViewMode = 3;
+            nArticleViewMode = (int)eArticleViewMode.FULL;
             switch (window.nMode)
             {
                 case ViewMode.HomeMode:
@@ -640,7 +640,7 @@ namespace TelriTix
 
         private void article100PButton_Click(object sender, RoutedEventArgs e)
         {
-            nArticleViewMode = 4;
+            nArticleViewMode = (int)eArticleViewMode.ZOOM;
             switch (window.nMode)
             {
                 case ViewMode.HomeMode:
@@ -722,26 +722,26 @@ namespace TelriTix
                 {
                     if (key == 100)
                     {
-                        nArticleViewMode = 4;
+                        nArticleViewMode = (int)eArticleViewMode.ZOOM;
                         CalcArticleViewRatio(bWheel);
                         return;
                     }
                     else if (key == nHeightAdjust_colDoubleArticleViewRatioKey)
                     {
-                        nArticleViewMode = 2;
+                        nArticleViewMode = (int)eArticleViewMode.HEIGHT;
                         CalcArticleViewRatio(bWheel);
 
                         return;
                     }
                     else if (key == nWidthAdjust_colDoubleArticleViewRatioKey)
                     {
-                        nArticleViewMode = 1;
+                        nArticleViewMode = (int)eArticleViewMode.WIDTH;
                         CalcArticleViewRatio(bWheel);
                         return;
                     }
                     else
                     {
-                        nArticleViewMode = 0;
+                        nArticleViewMode = (int)eArticleViewMode.NONE;
                         CalcArticleViewRatio(bWheel, colDoubleArticleViewRatio[key]);
                         return;
                     }
@@ -801,19 +801,19 @@ namespace TelriTix
                     }
                     else if (prevKeyValue == nHeightAdjust_colDoubleArticleViewRatioKey)
                     {
-                        nArticleViewMode = 2;
+                        nArticleViewMode = (int)eArticleViewMode.HEIGHT;
                         CalcArticleViewRatio(bWheel);
                         return;
                     }
                     else if (prevKeyValue == nWidthAdjust_colDoubleArticleViewRatioKey)
                     {
-                        nArticleViewMode = 1;
+                        nArticleViewMode = (int)eArticleViewMode.WIDTH;
                         CalcArticleViewRatio(bWheel);
                         return;
                     }
                     else
                     {
-                        nArticleViewMode = 0;
+                        nArticleViewMode = (int)eArticleViewMode.NONE;
                         CalcArticleViewRatio(bWheel, prevRatio);
                         return;
                     }

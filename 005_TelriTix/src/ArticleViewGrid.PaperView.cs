@@ -373,9 +373,9 @@ namespace TelriTix
 
                 // Modes: 1 fits width, 2 fits height, 3 takes the smaller of the two so the whole
                 // page shows, and 4 is 100%. Mode 0 keeps the dRate passed in.
-                if (nArticleViewMode == 1) { dRate = colDoubleArticleViewRatio[nWidthAdjust_colDoubleArticleViewRatioKey]; }
-                else if (nArticleViewMode == 2) { dRate = colDoubleArticleViewRatio[nHeightAdjust_colDoubleArticleViewRatioKey]; }
-                else if (nArticleViewMode == 3)
+                if (nArticleViewMode == (int)eArticleViewMode.WIDTH) { dRate = colDoubleArticleViewRatio[nWidthAdjust_colDoubleArticleViewRatioKey]; }
+                else if (nArticleViewMode == (int)eArticleViewMode.HEIGHT) { dRate = colDoubleArticleViewRatio[nHeightAdjust_colDoubleArticleViewRatioKey]; }
+                else if (nArticleViewMode == (int)eArticleViewMode.FULL)
                 {
                     if (colDoubleArticleViewRatio[nWidthAdjust_colDoubleArticleViewRatioKey] > colDoubleArticleViewRatio[nHeightAdjust_colDoubleArticleViewRatioKey])
                     {
@@ -386,7 +386,7 @@ namespace TelriTix
                         dRate = colDoubleArticleViewRatio[nWidthAdjust_colDoubleArticleViewRatioKey];
                     }
                 }
-                else if (nArticleViewMode == 4) { dRate = colDoubleArticleViewRatio[100]; }
+                else if (nArticleViewMode == (int)eArticleViewMode.ZOOM) { dRate = colDoubleArticleViewRatio[100]; }
 
                 // A zero or infinite rate would collapse or blow up the image size, so the view is
                 // left unchanged.
@@ -783,7 +783,7 @@ namespace TelriTix
                 {
                     if (key == 100)
                     {
-                        nArticleViewMode = 4;
+                        nArticleViewMode = (int)eArticleViewMode.ZOOM;
 
                         CalcPaperViewRatio(bWheel);
 
@@ -791,7 +791,7 @@ namespace TelriTix
                     }
                     else if (key == nHeightAdjust_colDoubleArticleViewRatioKey)
                     {
-                        nArticleViewMode = 2;
+                        nArticleViewMode = (int)eArticleViewMode.HEIGHT;
 
                         CalcPaperViewRatio(bWheel);
 
@@ -799,14 +799,14 @@ namespace TelriTix
                     }
                     else if (key == nWidthAdjust_colDoubleArticleViewRatioKey)
                     {
-                        nArticleViewMode = 1;
+                        nArticleViewMode = (int)eArticleViewMode.WIDTH;
 
                         CalcPaperViewRatio(bWheel);
 
                         break;
                     }
 
-                    nArticleViewMode = 0;
+                    nArticleViewMode = (int)eArticleViewMode.NONE;
 
                     CalcPaperViewRatio(bWheel, colDoubleArticleViewRatio[key]);
 
@@ -830,7 +830,7 @@ namespace TelriTix
 
                     if (nPreKey == nHeightAdjust_colDoubleArticleViewRatioKey)
                     {
-                        nArticleViewMode = 2;
+                        nArticleViewMode = (int)eArticleViewMode.HEIGHT;
 
                         CalcPaperViewRatio(bWheel);
 
@@ -838,14 +838,14 @@ namespace TelriTix
                     }
                     else if (nPreKey == nWidthAdjust_colDoubleArticleViewRatioKey)
                     {
-                        nArticleViewMode = 1;
+                        nArticleViewMode = (int)eArticleViewMode.WIDTH;
 
                         CalcPaperViewRatio(bWheel);
 
                         break;
                     }
 
-                    nArticleViewMode = 0;
+                    nArticleViewMode = (int)eArticleViewMode.NONE;
 
                     CalcPaperViewRatio(bWheel, dPreVal);
 
