@@ -203,7 +203,7 @@ namespace TelriTix
                         //3. 파일열기
                         XmlOpenTo5mf(dummyXmlFilePath, false, false, false, false);
 
-                        Util.SendMessage(send_param, 1024, IntPtr.Zero, IntPtr.Zero);
+                        Util.SendMessage(send_param, Constants.WM_USER, IntPtr.Zero, IntPtr.Zero);
                         if (setting.EnablePaperArticleUpdateCheck)
                         {
                             string strChanged = scrapData.CheckPaperArticleUpdated(0);
@@ -217,7 +217,7 @@ namespace TelriTix
             }
             catch (Exception exc)
             {
-                Util.SendMessage(send_param, 1024, IntPtr.Zero, IntPtr.Zero);
+                Util.SendMessage(send_param, Constants.WM_USER, IntPtr.Zero, IntPtr.Zero);
                 System.Diagnostics.Trace.WriteLine(exc.Message);
             }
         }

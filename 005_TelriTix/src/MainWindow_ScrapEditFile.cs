@@ -395,8 +395,8 @@ namespace TelriTix
 
                     Mouse.OverrideCursor = null;
                     XmlOpenTo5mf(strFilePath5mf, false, false, false, bLoadMemo);
-                    // Message 1024 is posted on both success and failure.
-                    Util.SendMessage(send_param, 1024, IntPtr.Zero, IntPtr.Zero);
+                    // WM_USER is sent on both success and failure.
+                    Util.SendMessage(send_param, Constants.WM_USER, IntPtr.Zero, IntPtr.Zero);
 
                     if (setting.EnablePaperArticleUpdateCheck)
                     {
@@ -410,7 +410,7 @@ namespace TelriTix
                 catch (Exception ex)
                 {
                     Mouse.OverrideCursor = null;
-                    Util.SendMessage(send_param, 1024, IntPtr.Zero, IntPtr.Zero);
+                    Util.SendMessage(send_param, Constants.WM_USER, IntPtr.Zero, IntPtr.Zero);
                     CustomMessageBox.Show("열기 실패 " + ex.Message, Default.MESSAGEBOX_HEADER, true);
                 }
             }
@@ -536,7 +536,7 @@ namespace TelriTix
                 }
 
                 XmlOpenTo5mf(filePath, false, false, false);
-                Util.SendMessage(send_param, 1024, IntPtr.Zero, IntPtr.Zero);
+                Util.SendMessage(send_param, Constants.WM_USER, IntPtr.Zero, IntPtr.Zero);
             }
             catch (Exception ex)
             {
@@ -549,7 +549,7 @@ namespace TelriTix
                     Log4NetUtil.LogMessageToFile(LogLevel.Error, " - StackTrace  : " + ex.StackTrace);
                     Log4NetUtil.LogMessageToFile(LogLevel.Error, " - TargetSite  : " + ex.TargetSite?.ToString());
                 }
-                Util.SendMessage(send_param, 1024, IntPtr.Zero, IntPtr.Zero);
+                Util.SendMessage(send_param, Constants.WM_USER, IntPtr.Zero, IntPtr.Zero);
                 CustomMessageBox.Show("열기 실패\r\n" + ex.Message, Default.MESSAGEBOX_HEADER, true);
             }
         }
