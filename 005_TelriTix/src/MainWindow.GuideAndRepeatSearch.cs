@@ -611,7 +611,7 @@ namespace TelriTix {
         private void repeatSearchGrid_SearchComplete(object sender, RoutedEventArgs e) {
             // After a repeat search, the current-item combo is synced to the index of the group
             // that was searched.
-            cb_current_search_item.SelectedIndex = (int)repeatSearchGrid.SearchGroup.Index;
+            cb_current_search_item.SelectedIndex = repeatSearchGrid.SearchGroup.Index;
         }
 
         private void TextBlock_MouseLeftButtonUp(object sender, MouseButtonEventArgs e) {

@@ -39,7 +39,7 @@ namespace TelriTix
         {
             if (fold == false)
             {
-                gridPressReleaseView.ColumnDefinitions[0].Width = new System.Windows.GridLength((double)1.0, System.Windows.GridUnitType.Star);
+                gridPressReleaseView.ColumnDefinitions[0].Width = new System.Windows.GridLength(1.0, System.Windows.GridUnitType.Star);
                 btnPressReleaseViewFold.Content = "<";
                 gridPressReleaseViewFold.Visibility = Visibility.Visible;
                 borderPressReleaseViewFold.Visibility = Visibility.Hidden;
@@ -47,7 +47,7 @@ namespace TelriTix
             }
             else
             {
-                gridPressReleaseView.ColumnDefinitions[0].Width = new System.Windows.GridLength((double)30);
+                gridPressReleaseView.ColumnDefinitions[0].Width = new System.Windows.GridLength(30);
                 btnPressReleaseViewFold.Content = ">";
                 gridPressReleaseViewFold.Visibility = Visibility.Visible;
                 borderPressReleaseViewFold.Visibility = Visibility.Visible;
@@ -385,8 +385,8 @@ namespace TelriTix
                     PressReleaseSearchArticleViewGrid.articleExit();
                 }
 
-                gridPressReleaseView.ColumnDefinitions[0].Width = new System.Windows.GridLength((double)1.0, System.Windows.GridUnitType.Star);
-                gridPressReleaseView.ColumnDefinitions[1].Width = new System.Windows.GridLength((double)0.0, System.Windows.GridUnitType.Star);
+                gridPressReleaseView.ColumnDefinitions[0].Width = new System.Windows.GridLength(1.0, System.Windows.GridUnitType.Star);
+                gridPressReleaseView.ColumnDefinitions[1].Width = new System.Windows.GridLength(0.0, System.Windows.GridUnitType.Star);
                 gridPressReleaseViewFold.Visibility = System.Windows.Visibility.Hidden;
                 gsPressReleaseViewHor.IsEnabled = true;
 
@@ -400,22 +400,22 @@ namespace TelriTix
 
             if (CurPressRelease == null)
             {
-                PressReleaseArticleListGrid.RowDefinitions[3].Height = new System.Windows.GridLength((double)0.0);
+                PressReleaseArticleListGrid.RowDefinitions[3].Height = new System.Windows.GridLength(0.0);
                 return;
             }
 
             if (CurPressRelease.RelatedArticleSearchGroup == null)
             {
-                PressReleaseArticleListGrid.RowDefinitions[3].Height = new System.Windows.GridLength((double)0.0);
+                PressReleaseArticleListGrid.RowDefinitions[3].Height = new System.Windows.GridLength(0.0);
                 return;
             }
 
             if (CurPressRelease.RelatedArticleSearchGroup.searchfilter.listSubKeyword.Count == 0)
             {
-                PressReleaseArticleListGrid.RowDefinitions[3].Height = new System.Windows.GridLength((double)0.0);
+                PressReleaseArticleListGrid.RowDefinitions[3].Height = new System.Windows.GridLength(0.0);
                 return;
             }
-            PressReleaseArticleListGrid.RowDefinitions[3].Height = new System.Windows.GridLength((double)30.0);
+            PressReleaseArticleListGrid.RowDefinitions[3].Height = new System.Windows.GridLength(30.0);
 
             foreach (SearchSubKeyword ssk in CurPressRelease.RelatedArticleSearchGroup.searchfilter.listSubKeyword)
             {
