@@ -141,10 +141,10 @@ namespace TelriTix
 
         private void ItemGrid_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e) // S-001-E-0015 (검색 결과 리스트에서 기사 클릭하여 기사 열기 이벤트)
         {
-            var o = (sender as Grid);
-            if (o.DataContext is SearchGroupType == false)
+            var itemGrid = (sender as Grid);
+            if (itemGrid.DataContext is SearchGroupType == false)
             {
-                TabItem item = FennevelTools.FindAncestor<TabItem>(o);
+                TabItem item = FennevelTools.FindAncestor<TabItem>(itemGrid);
                 if (item != null)
                 {
                     if (item.Header.Equals("단면 편집"))
@@ -154,7 +154,7 @@ namespace TelriTix
                 }
                 return;
             }
-            SearchGroupType iGroupType = o.DataContext as SearchGroupType;
+            SearchGroupType iGroupType = itemGrid.DataContext as SearchGroupType;
             // Remembers which type tab was clicked, as its position in the group's type order.
             // Group and folder selection copy it, so the same tab stays open when the tree
             // selection changes.
@@ -763,19 +763,19 @@ namespace TelriTix
                                 for (int i = 0; i < group_article.ChildCount + 1; i++) // 유사 그룹 기사 스크랩
                                 {
                                     Article source;
-                                    Article MarkupDeviceArticle = (lvTabPage.Items[group_article_index + i] as Article);
+                                    Article row_article = (lvTabPage.Items[group_article_index + i] as Article);
                                     // If the article is already in the scrap tree, the scrap-tree
                                     // instance is the one whose links get rewired. Otherwise the
                                     // list row itself is used.
-                                    Article MarkupDeviceArticle_Scrap = ScrapListTreeViewGrid.GetScrapGroupArticle(MarkupDeviceArticle.strSerial);
+                                    Article row_article_scrap = ScrapListTreeViewGrid.GetScrapGroupArticle(row_article.strSerial);
 
-                                    if (MarkupDeviceArticle_Scrap == null)
+                                    if (row_article_scrap == null)
                                     {
-                                        source = MarkupDeviceArticle;
+                                        source = row_article;
                                     }
                                     else
                                     {
-                                        source = MarkupDeviceArticle_Scrap;
+                                        source = row_article_scrap;
                                     }
                                     // The first item becomes the head of the new scrap group. It
                                     // must be detached from any previous group first, either by
@@ -828,9 +828,9 @@ namespace TelriTix
                                         // Starts the new group with an empty collection rather
                                         // than null, because the following iterations Add to
                                         // top_article.SubArticle.
-                                        MarkupDeviceArticle.SubArticle = new ObservableCollection<Article>();
-                                        MarkupDeviceArticle.TopArticle = null; // 새로운 Group으로 이동
-                                        top_article = MarkupDeviceArticle;
+                                        row_article.SubArticle = new ObservableCollection<Article>();
+                                        row_article.TopArticle = null; // 새로운 Group으로 이동
+                                        top_article = row_article;
 
                                     }
                                     else
@@ -876,19 +876,19 @@ namespace TelriTix
                                             source.bIsScrapped = false;
                                         }
 
-                                        MarkupDeviceArticle.TopArticle = top_article;
+                                        row_article.TopArticle = top_article;
                                         // This depends on i == 0 having run first and set
                                         // top_article. Without it, this line would dereference
                                         // null.
-                                        top_article.SubArticle.Add(MarkupDeviceArticle);
-                                        MarkupDeviceArticle.strPrimaryArticleSerial = top_article.strSerial;
-                                        MarkupDeviceArticle.SubArticle = null;
+                                        top_article.SubArticle.Add(row_article);
+                                        row_article.strPrimaryArticleSerial = top_article.strSerial;
+                                        row_article.SubArticle = null;
                                     }
                                     // Toggling false then true forces a change even when the flag
                                     // was already true, presumably so that any handler tied to
                                     // bIsScrapped runs again for re-grouped articles.
-                                    MarkupDeviceArticle.bIsScrapped = false;
-                                    MarkupDeviceArticle.bIsScrapped = true;
+                                    row_article.bIsScrapped = false;
+                                    row_article.bIsScrapped = true;
                                 }
                                 // Re-sorting is done only when some group was split and a new head
                                 // promoted, because only then has the order in the scrap tree
