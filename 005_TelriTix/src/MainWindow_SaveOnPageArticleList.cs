@@ -127,21 +127,21 @@ namespace TelriTix
 
                     int tmpSerial = 0;
                     bool bEvening = false;
-                    bool bNetMaskCopying = false;
+                    bool bGapan = false;
 
                     // Scans once to set two flags that every exporter receives. Only articles
-                    // whose mode is the enum default are examined. bNetMaskCopying is set as soon
-                    // as any serial has "01" at characters 10–11, and once it is set the evening
-                    // check is no longer reached for later articles. Serials shorter than 12
-                    // characters would throw here, and the outer catch reports it as a save
-                    // failure.
+                    // whose mode is the enum default are examined. bGapan (the exporters'
+                    // gapan_exist) is set as soon as any serial has "01" at characters 10–11,
+                    // and once it is set the evening check is no longer reached for later
+                    // articles. Serials shorter than 12 characters would throw here, and the
+                    // outer catch reports it as a save failure.
                     foreach (FennevelArticle tmpFennevelArticle in scrapData.colOnScrapPageArticle)
                     {
                         if (tmpFennevelArticle.ParentArticle.nArticleMode == default(ArticleMode))
                         {
-                            if (!bNetMaskCopying && tmpFennevelArticle.ParentArticle.strSerial.Substring(10, 2) == "01")
+                            if (!bGapan && tmpFennevelArticle.ParentArticle.strSerial.Substring(10, 2) == "01")
                             {
-                                bNetMaskCopying = true;
+                                bGapan = true;
                             }
                             else if (!bEvening)
                             {
@@ -280,13 +280,13 @@ namespace TelriTix
                                 // (the same as CSV), 3 is the custom Excel format. Any other value
                                 // leaves bSaveSuccessed false and reports a failure.
                                 if (nExcelSaveType == 1)
-                                    bSaveSuccessed = ex.OnPageArticleExportToExcel(strFileName, bEvening, bNetMaskCopying);
+                                    bSaveSuccessed = ex.OnPageArticleExportToExcel(strFileName, bEvening, bGapan);
                                 else if (nExcelSaveType == 2)
                                     bSaveSuccessed = ex.ArticleListToExcelFileOnBackground_Added(
                                   colArticles, strFileName, setting.bOnlieArticleSaveExcelUrlInTitle,
-                                  setting.bExcelIncludeStatistic, bEvening, bNetMaskCopying);
+                                  setting.bExcelIncludeStatistic, bEvening, bGapan);
                                 else if (nExcelSaveType == 3)
-                                    bSaveSuccessed = ex.OnPageArticleExportToCustomFormatExcel(strFileName, bEvening, bNetMaskCopying);
+                                    bSaveSuccessed = ex.OnPageArticleExportToCustomFormatExcel(strFileName, bEvening, bGapan);
 
                                 break;
 
@@ -320,7 +320,7 @@ namespace TelriTix
                                     // afterwards whatever the result.
                                     tmpFileSaveWindow.Show();
                                     bSaveSuccessed = tmpFileSaveWindow.SaveArticleListAsHML(
-                                        strFileName, userPageSize, bEvening, bNetMaskCopying);
+                                        strFileName, userPageSize, bEvening, bGapan);
                                     tmpFileSaveWindow.Close();
 
                                     Mouse.OverrideCursor = null;
@@ -338,7 +338,7 @@ namespace TelriTix
                                         tmpFileSaveWindow.Owner = this;
                                         tmpFileSaveWindow.Show();
                                         bSaveSuccessed = tmpFileSaveWindow.SaveArticleListAsHML(
-                                            strFileName, userPageSize, bEvening, bNetMaskCopying);
+                                            strFileName, userPageSize, bEvening, bGapan);
                                         tmpFileSaveWindow.Close();
                                         Mouse.OverrideCursor = null;
                                     }
@@ -349,14 +349,14 @@ namespace TelriTix
 
                                 bSaveSuccessed = ex.ArticleListToExcelFileOnBackground_Added(
                                  colArticles, strFileName, setting.bOnlieArticleSaveExcelUrlInTitle,
-                                 setting.bExcelIncludeStatistic, bEvening, bNetMaskCopying);
+                                 setting.bExcelIncludeStatistic, bEvening, bGapan);
 
                                 break;
 
                             case 4:
 
                                 FileSaveWindow tmpFileSaveWindow4 = new FileSaveWindow(this, scrapData);
-                                bSaveSuccessed = tmpFileSaveWindow4.SavePdfTable(strFileName, bEvening, bNetMaskCopying);
+                                bSaveSuccessed = tmpFileSaveWindow4.SavePdfTable(strFileName, bEvening, bGapan);
 
                                 break;
 
@@ -399,7 +399,7 @@ namespace TelriTix
                                 }
 
                                 PPTExportUtil ppt = new PPTExportUtil(this, scrapData);
-                                bSaveSuccessed = ppt.SavePPTTable(strFileName, bEvening, bNetMaskCopying);
+                                bSaveSuccessed = ppt.SavePPTTable(strFileName, bEvening, bGapan);
 
                                 break;
 
@@ -428,7 +428,7 @@ namespace TelriTix
 
                                 string wordType = "word";
                                 WordExportUtil wordExport = new WordExportUtil(this, scrapData);
-                                bSaveSuccessed = wordExport.SaveWordTable(strFileName, wordType, bEvening, bNetMaskCopying);
+                                bSaveSuccessed = wordExport.SaveWordTable(strFileName, wordType, bEvening, bGapan);
 
                                 break;
 
@@ -457,7 +457,7 @@ namespace TelriTix
 
                                 string wordTypeOdt = "odt";
                                 WordExportUtil wordOdt = new WordExportUtil(this, scrapData);
-                                bSaveSuccessed = wordOdt.SaveWordTable(strFileName, wordTypeOdt, bEvening, bNetMaskCopying);
+                                bSaveSuccessed = wordOdt.SaveWordTable(strFileName, wordTypeOdt, bEvening, bGapan);
 
                                 break;
 
