@@ -129,15 +129,15 @@ namespace TelriTix
                     bool bEvening = false;
                     bool bGapan = false;
 
-                    // Scans once to set two flags that every exporter receives. Only articles
-                    // whose mode is the enum default are examined. bGapan (the exporters'
+                    // Scans once to set two flags that every exporter receives. Only paper
+                    // articles are examined. bGapan (the exporters'
                     // gapan_exist) is set as soon as any serial has "01" at characters 10–11,
                     // and once it is set the evening check is no longer reached for later
                     // articles. Serials shorter than 12 characters would throw here, and the
                     // outer catch reports it as a save failure.
                     foreach (FennevelArticle tmpFennevelArticle in scrapData.colOnScrapPageArticle)
                     {
-                        if (tmpFennevelArticle.ParentArticle.nArticleMode == default(ArticleMode))
+                        if (tmpFennevelArticle.ParentArticle.nArticleMode == ArticleMode.PaperArticle)
                         {
                             if (!bGapan && tmpFennevelArticle.ParentArticle.strSerial.Substring(10, 2) == "01")
                             {
