@@ -1060,7 +1060,7 @@ namespace TelriTix
                     }
                     if (articleViewGrid != null)
                     {
-                        articleViewGrid.OpenArticleInPressReleaseMode(sender_article as Article);
+                        articleViewGrid.OpenArticleInPressReleaseMode(sender_article);
                     }
                 }
                 Log4NetUtil.ActionLogWriteToFile("S-012-M-0007");
