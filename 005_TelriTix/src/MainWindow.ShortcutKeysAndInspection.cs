@@ -733,17 +733,17 @@ namespace TelriTix
                 // Payload format is id||mediumCode||serial1||serial2..., Base64-encoded in the
                 // system default encoding. For example "u1||M||s1" with two pages becomes
                 // "u1||M||s1||s2".
-                String foss = ui.strID + "||" + CurrentViewPage.Parent_medium.strMediumCode;
+                String inspectionData = ui.strID + "||" + CurrentViewPage.Parent_medium.strMediumCode;
 
                 foreach (String t in listInspectionPageSerials)
                 {
-                    foss = foss + "||" + t;
+                    inspectionData = inspectionData + "||" + t;
                 }
 
-                foss = Convert.ToBase64String(Encoding.Default.GetBytes(foss));
+                inspectionData = Convert.ToBase64String(Encoding.Default.GetBytes(inspectionData));
                 String host = "http://" + si.GetServerAddress("PAST_DB_SERVER") + "/SmCkLog/PutLog.php";
                 // The GUID dummy parameter makes each request URL unique.
-                String query = ("sm_ck_data=" + foss + "&dummy=" + (new Util()).MakeGUID());
+                String query = ("sm_ck_data=" + inspectionData + "&dummy=" + (new Util()).MakeGUID());
                 String result = si.GetHttpData(host, query, 1, false);
                 if (result.Trim() == "ok") {
                     CustomMessageBox.Show("검수정보 전송 완료", Default.MESSAGEBOX_HEADER, MessageBoxButton.OK, MessageBoxImage.Asterisk, true);
