@@ -886,18 +886,16 @@ namespace TelriTix
                 return nResult; //not checked
             }
 
-            string a = "http://" + si.GetServerAddress("SEARCH_API_SERVER") + "/nsearch/paperCrc";
+            string strURL = "http://" + si.GetServerAddress("SEARCH_API_SERVER") + "/nsearch/paperCrc";
             string chkData = "chk_serial=" + this.strSerial + "&dummy=" + new Util().MakeGUID();
 
-            string e = window.li.strApplicationDataPath;
-            char c = Path.DirectorySeparatorChar;
-            INI temp_ini = new INI(e + c.ToString() + "Server.ini", true);
-            if (temp_ini.GetString("UserServer", "SEARCH_API_PATH") is string b && b != "")
-                a = a.Replace("/nsearch/", b);
+            INI temp_ini = new INI(window.li.strApplicationDataPath + Path.DirectorySeparatorChar.ToString() + "Server.ini", true);
+            if (temp_ini.GetString("UserServer", "SEARCH_API_PATH") is string strSearchApiPath && strSearchApiPath != "")
+                strURL = strURL.Replace("/nsearch/", strSearchApiPath);
             try
             {
                 //method send post
-                string chkValue = si.GetHttpData(a, chkData).Trim();
+                string chkValue = si.GetHttpData(strURL, chkData).Trim();
 
                 //compare crc
                 if(strCRC.ToUpper() == chkValue.ToUpper())
