@@ -44,12 +44,12 @@ namespace TelriTix
 
                 // This is pixels per centimetre at 96 DPI, i.e. 96 / 2.54. It turns the 96-DPI
                 // size held in sizeOrgPixel into centimetres.
-                double b1 = 37.7952766418457;
-                // sizeOrgPixel is already scaled to 96 DPI, so dividing by b1 gives centimetres,
+                double dPitoCmRatio = 37.7952766418457;
+                // sizeOrgPixel is already scaled to 96 DPI, so dividing by dPitoCmRatio gives centimetres,
                 // not pixels. For example, a 3000 px wide scan at ratio 3.0 gives 3000 / 3 /
                 // 42.333 * 96 = 2267.7, and 2267.7 / 37.795 = 60.0 cm.
-                double dwPixelPerCM = (this.sizeOrgPixel.Width) / b1;
-                double dhPixelPerCM = (this.sizeOrgPixel.Height) / b1;
+                double dwPixelPerCM = (this.sizeOrgPixel.Width) / dPitoCmRatio;
+                double dhPixelPerCM = (this.sizeOrgPixel.Height) / dPitoCmRatio;
 
                 string strText = window.setting.ArticleSizeStringFormat;
 
@@ -87,7 +87,7 @@ namespace TelriTix
                         // and height. For example, a 300 x 300 px scan rectangle at ratio 3.0
                         // gives 6.0 cm x 6.0 cm, adding 36.0 square centimetres.
                         dTotal
-                            += (rt.Width / newScale / 42.33333095460331 * 96.0 / b1) * (rt.Height / newScale / 42.33333095460331 * 96.0 / b1);
+                            += (rt.Width / newScale / 42.33333095460331 * 96.0 / dPitoCmRatio) * (rt.Height / newScale / 42.33333095460331 * 96.0 / dPitoCmRatio);
                     }
 
                     dSize = dTotal;
@@ -135,7 +135,7 @@ namespace TelriTix
                         else
                             newScale = 3.0;
 
-                        double b1 = 37.7952766418457;
+                        double dPitoCmRatio = 37.7952766418457;
 
                         System.Drawing.Drawing2D.GraphicsPath gOutPath = new System.Drawing.Drawing2D.GraphicsPath();
 
@@ -152,7 +152,7 @@ namespace TelriTix
                         foreach (var rt in rectOut)
                         {
                             dTotal
-                                += (rt.Width / newScale / 42.33333095460331 * 96.0 / b1) * (rt.Height / newScale / 42.33333095460331 * 96.0 / b1);
+                                += (rt.Width / newScale / 42.33333095460331 * 96.0 / dPitoCmRatio) * (rt.Height / newScale / 42.33333095460331 * 96.0 / dPitoCmRatio);
                         }
 
                         dSize = dTotal;
@@ -184,14 +184,12 @@ namespace TelriTix
         {
             get
             {
-                string a = "";
-
                 // Reading the property first fills the cache, so the field used below is current.
                 // Zero and negative values (-1 for none) display as an empty string.
                 if (this.PaperArticleAreaSize > 0)
                     return _PaperArticleAreaSize.ToString("F1") + "㎠";
 
-                return a;
+                return "";
             }
         }
 
@@ -221,14 +219,14 @@ namespace TelriTix
                         newScale = 3.0;
 
                     // The scan pixels are divided by the publication ratio, then by 42.333, and
-                    // multiplied by 96, giving a 96-DPI pixel size that b1 converts to
+                    // multiplied by 96, giving a 96-DPI pixel size that dPitoCmRatio converts to
                     // centimetres.
                     _sizeOrgPixel
                         = new Size((value.Width / newScale / 42.33333095460331 * 96.0), (value.Height / newScale / 42.33333095460331 * 96.0));
 
-                    double b1 = 37.7952766418457;
-                    double dwPixelPerCM = (this.sizeOrgPixel.Width) / b1;
-                    double dhPixelPerCM = (this.sizeOrgPixel.Height) / b1;
+                    double dPitoCmRatio = 37.7952766418457;
+                    double dwPixelPerCM = (this.sizeOrgPixel.Width) / dPitoCmRatio;
+                    double dhPixelPerCM = (this.sizeOrgPixel.Height) / dPitoCmRatio;
 
                     string strText = window.setting.ArticleSizeStringFormat;
 
@@ -254,7 +252,7 @@ namespace TelriTix
                         foreach (var rt in rectOut)
                         {
                             dTotal
-                                += ((rt.Width / newScale / 42.33333095460331 * 96.0) / b1) * ((rt.Height / newScale / 42.33333095460331 * 96.0) / b1);
+                                += ((rt.Width / newScale / 42.33333095460331 * 96.0) / dPitoCmRatio) * ((rt.Height / newScale / 42.33333095460331 * 96.0) / dPitoCmRatio);
                         }
 
                         dSize = dTotal;
@@ -320,9 +318,9 @@ namespace TelriTix
                     _sizeOrgPixel
                         = new Size((OrigAritlceImageSize.Width / newScale / 42.33333095460331 * 96.0), (OrigAritlceImageSize.Height / newScale / 42.33333095460331 * 96.0));
 
-                    double b1 = 37.7952766418457;
-                    double dwPixelPerCM = (this.sizeOrgPixel.Width) / b1;
-                    double dhPixelPerCM = (this.sizeOrgPixel.Height) / b1;
+                    double dPitoCmRatio = 37.7952766418457;
+                    double dwPixelPerCM = (this.sizeOrgPixel.Width) / dPitoCmRatio;
+                    double dhPixelPerCM = (this.sizeOrgPixel.Height) / dPitoCmRatio;
 
                     string strText = window.setting.ArticleSizeStringFormat;
 
@@ -348,7 +346,7 @@ namespace TelriTix
                         foreach (var rt in rectOut)
                         {
                             dTotal
-                                += ((rt.Width / newScale / 42.33333095460331 * 96.0) / b1) * ((rt.Height / newScale / 42.33333095460331 * 96.0) / b1);
+                                += ((rt.Width / newScale / 42.33333095460331 * 96.0) / dPitoCmRatio) * ((rt.Height / newScale / 42.33333095460331 * 96.0) / dPitoCmRatio);
                         }
 
                         dSize = dTotal;
@@ -396,14 +394,11 @@ namespace TelriTix
                     = new Size((this.sizeOrgArticlePixel.Width / newScale / 42.33333095460331 * 96.0), (this.sizeOrgArticlePixel.Height / newScale / 42.33333095460331 * 96.0));
 
 
-                double b1 = 37.7952766418457;
-                double dwPixelPerCM = (this.sizeOrgPixel.Width) / b1;
+                double dPitoCmRatio = 37.7952766418457;
+                double dwPixelPerCM = (this.sizeOrgPixel.Width) / dPitoCmRatio;
 
 
-                string strText 
-                    = dwPixelPerCM.ToString("F1");
-
-                return strText;
+                return dwPixelPerCM.ToString("F1");
             }
         }
 
@@ -427,13 +422,10 @@ namespace TelriTix
                 _sizeOrgPixel
                     = new Size((this.sizeOrgArticlePixel.Width / newScale / 42.33333095460331 * 96.0), (this.sizeOrgArticlePixel.Height / newScale / 42.33333095460331 * 96.0));
 
-                double b1 = 37.7952766418457;
-                double dhPixelPerCM = (this.sizeOrgPixel.Height) / b1;
+                double dPitoCmRatio = 37.7952766418457;
+                double dhPixelPerCM = (this.sizeOrgPixel.Height) / dPitoCmRatio;
 
-                string strText
-                    = dhPixelPerCM.ToString("F1");
-
-                return strText;
+                return dhPixelPerCM.ToString("F1");
             }
         }
 
@@ -482,15 +474,13 @@ namespace TelriTix
                     = new Size((this.sizeOrgArticlePixel.Width / newScale / 42.33333095460331 * 96.0), (this.sizeOrgArticlePixel.Height / newScale / 42.33333095460331 * 96.0));
 
 
-                double b1 = 37.7952766418457;
+                double dPitoCmRatio = 37.7952766418457;
                 // Multiplying by 10 converts centimetres to millimetres. The 60.0 cm example above
                 // shows as "600", with no decimals (F0).
-                double dwPixelPerCM = (this.sizeOrgPixel.Width) / b1 * 10;
+                double dwPixelPerCM = (this.sizeOrgPixel.Width) / dPitoCmRatio * 10;
 
 
-                string strText = dwPixelPerCM.ToString("F0");
-                
-                return strText;
+                return dwPixelPerCM.ToString("F0");
             }
         }
 
@@ -535,9 +525,7 @@ namespace TelriTix
                 double dPitoCmRatio = 37.7952766418457;
                 double dhPixelPerCM = (this.sizeOrgPixel.Height) / dPitoCmRatio * 10;
 
-                string strHight = dhPixelPerCM.ToString("F0");
-
-                return strHight;
+                return dhPixelPerCM.ToString("F0");
 
             }
         }
@@ -588,10 +576,7 @@ namespace TelriTix
                         += ((rt.Width / dRatio / 42.33333095460331 * 96.0) / dPitoCmRatio) * ((rt.Height / dRatio / 42.33333095460331 * 96.0) / dPitoCmRatio);
                 }
 
-                string strSize
-                    = dTotal.ToString("F1");
-
-                return strSize;
+                return dTotal.ToString("F1");
             }
         }
 
