@@ -48,13 +48,13 @@ namespace TelriTix
                 // sizeOrgPixel is already scaled to 96 DPI, so dividing by dPitoCmRatio gives centimetres,
                 // not pixels. For example, a 3000 px wide scan at ratio 3.0 gives 3000 / 3 /
                 // 42.333 * 96 = 2267.7, and 2267.7 / 37.795 = 60.0 cm.
-                double dwPixelPerCM = (this.sizeOrgPixel.Width) / dPitoCmRatio;
-                double dhPixelPerCM = (this.sizeOrgPixel.Height) / dPitoCmRatio;
+                double dWidthCM = (this.sizeOrgPixel.Width) / dPitoCmRatio;
+                double dHeightCM = (this.sizeOrgPixel.Height) / dPitoCmRatio;
 
                 string strText = window.setting.ArticleSizeStringFormat;
 
-                strText = strText.Replace("%width_cm%", dwPixelPerCM.ToString("F1"));
-                strText = strText.Replace("%height_cm%", dhPixelPerCM.ToString("F1"));
+                strText = strText.Replace("%width_cm%", dWidthCM.ToString("F1"));
+                strText = strText.Replace("%height_cm%", dHeightCM.ToString("F1"));
 
                 // The polygon area costs a region build, so it is done only when the format
                 // actually uses the area placeholder. When it does not, dSize stays -1 and is
@@ -225,13 +225,13 @@ namespace TelriTix
                         = new Size((value.Width / newScale / 42.33333095460331 * 96.0), (value.Height / newScale / 42.33333095460331 * 96.0));
 
                     double dPitoCmRatio = 37.7952766418457;
-                    double dwPixelPerCM = (this.sizeOrgPixel.Width) / dPitoCmRatio;
-                    double dhPixelPerCM = (this.sizeOrgPixel.Height) / dPitoCmRatio;
+                    double dWidthCM = (this.sizeOrgPixel.Width) / dPitoCmRatio;
+                    double dHeightCM = (this.sizeOrgPixel.Height) / dPitoCmRatio;
 
                     string strText = window.setting.ArticleSizeStringFormat;
 
-                    strText = strText.Replace("%width_cm%", dwPixelPerCM.ToString("F1"));
-                    strText = strText.Replace("%height_cm%", dhPixelPerCM.ToString("F1"));
+                    strText = strText.Replace("%width_cm%", dWidthCM.ToString("F1"));
+                    strText = strText.Replace("%height_cm%", dHeightCM.ToString("F1"));
 
                     if (strText.IndexOf("%area_cm%") != -1)
                     {
@@ -319,13 +319,13 @@ namespace TelriTix
                         = new Size((OrigAritlceImageSize.Width / newScale / 42.33333095460331 * 96.0), (OrigAritlceImageSize.Height / newScale / 42.33333095460331 * 96.0));
 
                     double dPitoCmRatio = 37.7952766418457;
-                    double dwPixelPerCM = (this.sizeOrgPixel.Width) / dPitoCmRatio;
-                    double dhPixelPerCM = (this.sizeOrgPixel.Height) / dPitoCmRatio;
+                    double dWidthCM = (this.sizeOrgPixel.Width) / dPitoCmRatio;
+                    double dHeightCM = (this.sizeOrgPixel.Height) / dPitoCmRatio;
 
                     string strText = window.setting.ArticleSizeStringFormat;
 
-                    strText = strText.Replace("%width_cm%", dwPixelPerCM.ToString("F1"));
-                    strText = strText.Replace("%height_cm%", dhPixelPerCM.ToString("F1"));
+                    strText = strText.Replace("%width_cm%", dWidthCM.ToString("F1"));
+                    strText = strText.Replace("%height_cm%", dHeightCM.ToString("F1"));
 
                     if (strText.IndexOf("%area_cm%") != -1)
                     {
@@ -395,10 +395,10 @@ namespace TelriTix
 
 
                 double dPitoCmRatio = 37.7952766418457;
-                double dwPixelPerCM = (this.sizeOrgPixel.Width) / dPitoCmRatio;
+                double dWidthCM = (this.sizeOrgPixel.Width) / dPitoCmRatio;
 
 
-                return dwPixelPerCM.ToString("F1");
+                return dWidthCM.ToString("F1");
             }
         }
 
@@ -423,9 +423,9 @@ namespace TelriTix
                     = new Size((this.sizeOrgArticlePixel.Width / newScale / 42.33333095460331 * 96.0), (this.sizeOrgArticlePixel.Height / newScale / 42.33333095460331 * 96.0));
 
                 double dPitoCmRatio = 37.7952766418457;
-                double dhPixelPerCM = (this.sizeOrgPixel.Height) / dPitoCmRatio;
+                double dHeightCM = (this.sizeOrgPixel.Height) / dPitoCmRatio;
 
-                return dhPixelPerCM.ToString("F1");
+                return dHeightCM.ToString("F1");
             }
         }
 
@@ -477,10 +477,10 @@ namespace TelriTix
                 double dPitoCmRatio = 37.7952766418457;
                 // Multiplying by 10 converts centimetres to millimetres. The 60.0 cm example above
                 // shows as "600", with no decimals (F0).
-                double dwPixelPerCM = (this.sizeOrgPixel.Width) / dPitoCmRatio * 10;
+                double dWidthMM = (this.sizeOrgPixel.Width) / dPitoCmRatio * 10;
 
 
-                return dwPixelPerCM.ToString("F0");
+                return dWidthMM.ToString("F0");
             }
         }
 
@@ -523,9 +523,9 @@ namespace TelriTix
                     = new Size((this.sizeOrgArticlePixel.Width / dRatio / 42.33333095460331 * 96.0), (this.sizeOrgArticlePixel.Height / dRatio / 42.33333095460331 * 96.0));
 
                 double dPitoCmRatio = 37.7952766418457;
-                double dhPixelPerCM = (this.sizeOrgPixel.Height) / dPitoCmRatio * 10;
+                double dHeightMM = (this.sizeOrgPixel.Height) / dPitoCmRatio * 10;
 
-                return dhPixelPerCM.ToString("F0");
+                return dHeightMM.ToString("F0");
 
             }
         }
