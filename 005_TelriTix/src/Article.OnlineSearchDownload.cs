@@ -259,12 +259,12 @@ namespace TelriTix
 
                     List<String> mStr = new List<string>();
 
-                    int num = 0;
+                    int keyIndex = 0;
 
                     foreach (var key in strList)
                     {
                         string keyText = key.Replace("_", " ");
-                        string search = "[KEY" + num.ToString("D3") + "]";
+                        string search = "[KEY" + keyIndex.ToString("D3") + "]";
                         string change = highlightText + keyText + "</span>";
 
                         content1_text = content1_text.Replace(keyText, search);
@@ -274,8 +274,8 @@ namespace TelriTix
 
                         if (!keyText.Equals(keyText.ToUpper()))
                         {
-                            num++;
-                            search = "[KEY" + num.ToString("D3") + "]";
+                            keyIndex++;
+                            search = "[KEY" + keyIndex.ToString("D3") + "]";
                             change = highlightText + keyText.ToUpper() + "</span>";
 
                             content1_text = content1_text.Replace(keyText.ToUpper(), search);
@@ -283,7 +283,7 @@ namespace TelriTix
                             mStr.Add(concat);
                         }
 
-                        num++;
+                        keyIndex++;
 
                     }
 
