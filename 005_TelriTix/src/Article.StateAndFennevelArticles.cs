@@ -374,9 +374,9 @@ namespace TelriTix
                     if (this.window.tcSearchResultTotalTab.SelectedContent is SearchGroupTypeTotal)
                     {
                         SearchGroupTypeTotal selContent = this.window.tcSearchResultTotalTab.SelectedContent as SearchGroupTypeTotal;
-                        foreach (var item0 in selContent.colSearchPageTotal)
+                        foreach (var searchPage in selContent.colSearchPageTotal)
                         {
-                            foreach (Article item in item0.colSearchArticle)
+                            foreach (Article item in searchPage.colSearchArticle)
                             {
                                 if (item.strSerial == this.strSerial)
                                 {
@@ -582,16 +582,16 @@ namespace TelriTix
 
                 foreach (var item in this.window.MediaData.colServicePaper)
                 {
-                    foreach (var item1 in item.colServicePaper)
+                    foreach (var servicePaper in item.colServicePaper)
                     {
                         // A media name without a code mapping ends the inner scan at once, which
                         // leaves the result true.
                         if (!window.MediaData.dicMediaNameCode.ContainsKey(this.strMediaData))
                             break;
 
-                        if (window.MediaData.dicMediaNameCode[this.strMediaData] == item1.strCode)
+                        if (window.MediaData.dicMediaNameCode[this.strMediaData] == servicePaper.strCode)
                         {
-                            bResult = item1.bIsEnabled;
+                            bResult = servicePaper.bIsEnabled;
                             break;
                         }
                     }
