@@ -33,15 +33,15 @@ namespace TelriTix
             // Shared templates are looked up first. The user's own table list (iniL) is only
             // searched if no template matches the default ID.
             INI iniT = new INI("Table" + "\\" + "[Template]" + "\\" + "Table");
-            int nTemplateCount = (int)iniT.GetInteger("Table", "Count", 0);
+            int nTemplateCount = iniT.GetInteger("Table", "Count", 0);
 
             INI iniL = new INI("Table" + "\\" + window.ui.strID + "\\" + "Table");
-            int nUserCount = (int)iniL.GetInteger("Table", "Count", 0);
+            int nUserCount = iniL.GetInteger("Table", "Count", 0);
 
             string defaultID = iniL.GetString("Table", "Default");
 
             INI ini = new INI("Setting", window.ui.strID);
-            int pageorient = (int)ini.GetInteger("SaveOption", "PageOrient", 1);
+            int pageorient = ini.GetInteger("SaveOption", "PageOrient", 1);
             // 최초 설치 후 첫 접속시 Default 문서가 없으므로, Template에서 첫번째를 가져옴
             for (int i = 1; i <= nTemplateCount; i++)
             {
@@ -496,10 +496,10 @@ namespace TelriTix
                                                 int iWidth = 0;
                                                 int iHeight = 0;
 
-                                                iWidth = (int)img.Width;
-                                                iHeight = (int)img.Height;
+                                                iWidth = img.Width;
+                                                iHeight = img.Height;
 
-                                                if ((int)iWidth > 0 && (int)iHeight > 0)
+                                                if (iWidth > 0 && iHeight > 0)
                                                 {
                                                     double left = (double)(bgPanel.rtPosition.Left * stand_x);
                                                     double top = (double)(bgPanel.rtPosition.Top * stand_y);
@@ -1296,8 +1296,8 @@ namespace TelriTix
                                                 // The subtitle image is scaled to the row height,
                                                 // keeping its aspect ratio.
                                                 double sub_ratio = subtitleRow.Height / itemImage.Height;
-                                                double sub_width = (double)((float)itemImage.Width * sub_ratio);
-                                                double sub_height = (double)((float)itemImage.Height * sub_ratio);
+                                                double sub_width = (float)itemImage.Width * sub_ratio;
+                                                double sub_height = (float)itemImage.Height * sub_ratio;
 
                                                 Spire.Pdf.Grid.PdfGridCellContentList itemContentList = new Spire.Pdf.Grid.PdfGridCellContentList();
                                                 Spire.Pdf.Grid.PdfGridCellContent itemContent = new Spire.Pdf.Grid.PdfGridCellContent();
