@@ -41,7 +41,7 @@ namespace TelriTix
             string defaultID = iniL.GetString("Table", "Default");
 
             INI ini = new INI("Setting", window.ui.strID);
-            int pageorient = ini.GetInteger("SaveOption", "PageOrient", 1);
+            int pageorient = ini.GetInteger("SaveOption", "PageOrient", (int)enumPageOrientMode.Portrait);
             // 최초 설치 후 첫 접속시 Default 문서가 없으므로, Template에서 첫번째를 가져옴
             for (int i = 1; i <= nTemplateCount; i++)
             {
@@ -95,7 +95,7 @@ namespace TelriTix
                 if (tmp_ContentsTable.MakePageData())
                 {
                     bool isLandscape = false;
-                    if (pageorient.Equals(0))
+                    if (pageorient.Equals((int)enumPageOrientMode.Landscape))
                         isLandscape = true;
 
                     // Zero-based index of the first page after the contents pages. Article links
@@ -107,7 +107,7 @@ namespace TelriTix
                     DateTime dtTableDate = Convert.ToDateTime(iniSO.GetString("SaveOption", "TableContentDate"));
                     System.Drawing.SizeF size = current_Size;
 
-                    if (pageorient.Equals(0))
+                    if (pageorient.Equals((int)enumPageOrientMode.Landscape))
                     {
                         // Landscape swaps width and height, so every later measurement uses the
                         // rotated page.
@@ -126,7 +126,7 @@ namespace TelriTix
 
                     // In landscape the vertical unit is taken from size.Width, the long side after
                     // the swap.
-                    if (pageorient.Equals(0))
+                    if (pageorient.Equals((int)enumPageOrientMode.Landscape))
                     {
                         stand_y = size.Width / 1000;
                         prev_stand_y = size.Width / ((float)(1122 * adj_dpi_x));
