@@ -792,7 +792,7 @@ namespace TelriTix
                     // The header grid's on-screen height times scaleY gives the height in image
                     // pixels. For example, 30 times 4 gives 120.
                     hh = (int)(((System.Windows.Controls.Grid)vBrush[0].Visual).ActualHeight * scaleY);
-                    sz.Height = (int)hh;
+                    sz.Height = hh;
                     drawingContext.DrawRectangle(new SolidColorBrush(Colors.White), null,
                         new Rect(0, 0, sz.Width, sz.Height));
 
