@@ -204,7 +204,7 @@ namespace TelriTix
                             bool rotateWord = false;
                             // Renders the cover to a temp image file. rotateWord reports whether
                             // the page must be rotated in Word, and maps to rotate flag 1.
-                            System.Drawing.Size originalImageSizeInPixel = coverwindow.SaveToImageFileRotate(CoverFilePath, ".jpg", 3, 80, (int)-1, out rotateWord);
+                            System.Drawing.Size originalImageSizeInPixel = coverwindow.SaveToImageFileRotate(CoverFilePath, ".jpg", 3, 80, -1, out rotateWord);
 
                             coverwindow.Close();
                             coverwindow = null;
@@ -1100,7 +1100,7 @@ namespace TelriTix
                                     if (window.ui.strID == "bizinfo")
                                     {
                                         wdrow.AddCell((int)width, ch.HeaderText, ch.HeaderFont.Size * rate_wid / 100.0 * fontRate, ch.HeaderFont.FontFamily.Name, ch.HeaderFontColor.R, ch.HeaderFontColor.G, ch.HeaderFontColor.B, almethod,
-                                        ch.HeaderFont.Bold, false, (int)FileGenerator.WordGenerator.cWordTable.cBorder.None,
+                                        ch.HeaderFont.Bold, false, FileGenerator.WordGenerator.cWordTable.cBorder.None,
                                         ctTable.HeaderSeparatorColor.R,
                                         ctTable.HeaderSeparatorColor.G,
                                         ctTable.HeaderSeparatorColor.B, new Thickness(
@@ -1113,7 +1113,7 @@ namespace TelriTix
                                     else
                                     {
                                         wdrow.AddCell((int)width, ch.HeaderText, ch.HeaderFont.Size * rate_wid / 100.0 * fontRate, ch.HeaderFont.FontFamily.Name, ch.HeaderFontColor.R, ch.HeaderFontColor.G, ch.HeaderFontColor.B, almethod,
-                                        ch.HeaderFont.Bold, false, (int)FileGenerator.WordGenerator.cWordTable.cBorder.Bottom,
+                                        ch.HeaderFont.Bold, false, FileGenerator.WordGenerator.cWordTable.cBorder.Bottom,
                                         ctTable.HeaderSeparatorColor.R,
                                         ctTable.HeaderSeparatorColor.G,
                                         ctTable.HeaderSeparatorColor.B, new Thickness(
@@ -1232,7 +1232,7 @@ namespace TelriTix
                                 text = text.Replace("%%SubtitleGroup%%", da.ParentArticle.strTitle);
 
                                 addrow.AddCell((int)(divwidth), text, ctTable.SubtitleGroupFont.Size * rate_wid / 100.0 * fontRate, ctTable.SubtitleGroupFont.FontFamily.Name, ctTable.SubtitleGroupFontColor.R, ctTable.SubtitleGroupFontColor.G, ctTable.SubtitleGroupFontColor.B, almethod,
-                                 ctTable.SubtitleGroupFont.Bold, true, (int)FileGenerator.WordGenerator.cWordTable.cBorder.Bottom, 0, 0, 0, new Thickness(0), false, "", "");
+                                 ctTable.SubtitleGroupFont.Bold, true, FileGenerator.WordGenerator.cWordTable.cBorder.Bottom, 0, 0, 0, new Thickness(0), false, "", "");
                                 // Marks the cell as a group subtitle (1). A plain subtitle below
                                 // uses 2.
                                 addrow.m_vtCell[addrow.m_vtCell.Count - 1].n_SType = 1;
@@ -1285,7 +1285,7 @@ namespace TelriTix
                                 text = text.Replace("%%Subtitle%%", da.ParentArticle.strTitle);
 
                                 addrow.AddCell((int)(divwidth), text, ctTable.SubtitleFont.Size * rate_wid / 100.0 * fontRate, ctTable.SubtitleFont.FontFamily.Name, ctTable.SubtitleFontColor.R, ctTable.SubtitleFontColor.G, ctTable.SubtitleFontColor.B, almethod,
-                                 ctTable.SubtitleFont.Bold, true, (int)FileGenerator.WordGenerator.cWordTable.cBorder.Bottom, 0, 0, 0, new Thickness(0), false, "", "");
+                                 ctTable.SubtitleFont.Bold, true, FileGenerator.WordGenerator.cWordTable.cBorder.Bottom, 0, 0, 0, new Thickness(0), false, "", "");
                                 addrow.m_vtCell[addrow.m_vtCell.Count - 1].n_SType = 2;
                             }
                             if (dic_sel_subtitle.ContainsKey(da.ParentArticle.strTitle) == false)
@@ -1726,7 +1726,7 @@ namespace TelriTix
                                             if ((clickable == true && da.IsHighlightInTable == true) == false)
                                             {
                                                 addrow.AddCell((int)width, text, (cell.CellFont.Size * rate_wid / 100.0 * fontRate), cell.CellFont.FontFamily.Name, cell.CellTextColor.R, cell.CellTextColor.G, cell.CellTextColor.B, almethod,
-                                                 cell.CellFont.Bold, false, (int)FileGenerator.WordGenerator.cWordTable.cBorder.Bottom,
+                                                 cell.CellFont.Bold, false, FileGenerator.WordGenerator.cWordTable.cBorder.Bottom,
                                                  ctTable.ContentsSeparatorColor.R,
                                                  ctTable.ContentsSeparatorColor.G,
                                                  ctTable.ContentsSeparatorColor.B, new Thickness(
@@ -1740,7 +1740,7 @@ namespace TelriTix
                                             {
 
                                                 addrow.AddCell((int)width, text, cell.CellFont.Size * rate_wid / 100.0 * fontRate, cell.CellFont.FontFamily.Name, ctTable.ContentsHighlightTextColor.R, ctTable.ContentsHighlightTextColor.G, ctTable.ContentsHighlightTextColor.B, almethod,
-                                                cell.CellFont.Bold, false, (int)FileGenerator.WordGenerator.cWordTable.cBorder.Bottom,
+                                                cell.CellFont.Bold, false, FileGenerator.WordGenerator.cWordTable.cBorder.Bottom,
                                                  ctTable.ContentsSeparatorColor.R,
                                                  ctTable.ContentsSeparatorColor.G,
                                                  ctTable.ContentsSeparatorColor.B, new Thickness(
@@ -2164,7 +2164,7 @@ namespace TelriTix
                                                 if ((clickable == true && da.IsHighlightInTable == true) == false)
                                                 {
                                                     addrow.AddCell((int)width, text, (cell.CellFont.Size * rate_wid / 100.0 * fontRate), cell.CellFont.FontFamily.Name, cell.CellTextColor.R, cell.CellTextColor.G, cell.CellTextColor.B, almethod,
-                                                     cell.CellFont.Bold, false, (int)FileGenerator.WordGenerator.cWordTable.cBorder.Bottom,
+                                                     cell.CellFont.Bold, false, FileGenerator.WordGenerator.cWordTable.cBorder.Bottom,
                                                      ctTable.ContentsSeparatorColor2nd.R,
                                                      ctTable.ContentsSeparatorColor2nd.G,
                                                      ctTable.ContentsSeparatorColor2nd.B, new Thickness(
@@ -2178,7 +2178,7 @@ namespace TelriTix
                                                 {
 
                                                     addrow.AddCell((int)width, text, cell.CellFont.Size * rate_wid / 100.0 * fontRate, cell.CellFont.FontFamily.Name, ctTable.ContentsHighlightTextColor.R, ctTable.ContentsHighlightTextColor.G, ctTable.ContentsHighlightTextColor.B, almethod,
-                                                    cell.CellFont.Bold, false, (int)FileGenerator.WordGenerator.cWordTable.cBorder.Bottom,
+                                                    cell.CellFont.Bold, false, FileGenerator.WordGenerator.cWordTable.cBorder.Bottom,
                                                      ctTable.ContentsSeparatorColor2nd.R,
                                                      ctTable.ContentsSeparatorColor2nd.G,
                                                      ctTable.ContentsSeparatorColor2nd.B, new Thickness(
@@ -2580,7 +2580,7 @@ namespace TelriTix
                             if (arr_item_font_prop.Count() >= 3)
                             {
                                 addrow.AddCell(wdTable.Width, text, double.Parse(arr_item_font_prop[1]) * rate_wid / 100.0 * fontRate, arr_item_font_prop[0], item.ItemFontColor.R, item.ItemFontColor.G, item.ItemFontColor.B, almethod,
-                                    bool.Parse(arr_item_font_prop[2]), true, (int)FileGenerator.WordGenerator.cWordTable.cBorder.Bottom, 255, 255, 255, new Thickness(0), false, "", "");
+                                    bool.Parse(arr_item_font_prop[2]), true, FileGenerator.WordGenerator.cWordTable.cBorder.Bottom, 255, 255, 255, new Thickness(0), false, "", "");
                             }
 
 
