@@ -634,7 +634,7 @@ namespace TelriTix
             // The left border flag is tested on the raw pixel thickness, before the mm conversion.
             // Only widths above 1 pixel count, so exactly 1 gives no left line.
             bool Left_Line_Use = false;
-            if (TableBorderThickness.Left > (double)(1.0))
+            if (TableBorderThickness.Left > 1.0)
                 Left_Line_Use = true;
 
             // A header height of 0 turns the header off even when HeaderVisible is set.
