@@ -145,8 +145,8 @@ namespace TelriTix
                     if (bmpImageArticle == null) return null;
 
                     GC.Collect();
-                    double pixelwidthratio = (double)(bmpImageArticle.PixelWidth / sizeOnPagePixel.Width) * 1;
-                    double pixelheightratio = (double)(bmpImageArticle.PixelHeight / sizeOnPagePixel.Height) * 1;
+                    double pixelwidthratio = (bmpImageArticle.PixelWidth / sizeOnPagePixel.Width) * 1;
+                    double pixelheightratio = (bmpImageArticle.PixelHeight / sizeOnPagePixel.Height) * 1;
 
                     //원본 잘려진 영역  rectArticleCut.X/rectArticleCut.Width 
                     Size articleoriginalsize = new Size((bmpImageArticle.PixelWidth - rectArticleCut.X - rectArticleCut.Width), (bmpImageArticle.PixelHeight - rectArticleCut.Y - rectArticleCut.Height));
