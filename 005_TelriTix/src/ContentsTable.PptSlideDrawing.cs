@@ -493,8 +493,8 @@ namespace TelriTix
             // minus the scaled left and right table margins.
             FileGenerator.PresentationGenerator.cPPTTable cc = pPPTSlide.AddTable(0.0f, (float)(MainTitleHeight * _SlideHeight + DateHeight * _SlideHeight),
                 (float)(pPPTSlide.m_slideWidth - (TableMargin.Left + TableMargin.Right) * _SlideWidth),
-                (float)((TableMargin.Left * _SlideWidth)), (float)((TableMargin.Top * _SlideHeight)),
-                (float)((TableMargin.Right * _SlideWidth)), (float)((TableMargin.Bottom * _SlideHeight)), bIsMainBorder2,
+                (float)(TableMargin.Left * _SlideWidth), (float)(TableMargin.Top * _SlideHeight),
+                (float)(TableMargin.Right * _SlideWidth), (float)(TableMargin.Bottom * _SlideHeight), bIsMainBorder2,
                 new Thickness((TableBorderThickness.Left * _ExcelHeight), (TableBorderThickness.Top * _ExcelHeight),
                 (TableBorderThickness.Right * _ExcelHeight), (TableBorderThickness.Bottom * _ExcelHeight)),
                 TableBorderColor.R, TableBorderColor.G, TableBorderColor.B);
