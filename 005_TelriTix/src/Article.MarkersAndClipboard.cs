@@ -190,12 +190,12 @@ namespace TelriTix
                                 // Mode 0 is a filled highlight with a fully transparent stroke.
                                 // Mode 1 is an underline in the stroke color. Any other mode value
                                 // leaves the marker colors unset.
-                                if (window.setting.nMarkerDefaultMode == 0)
+                                if (window.setting.nMarkerDefaultMode == (int)Setting.HIGHLIGHT_MODE.FILLCOLOR)
                                 {
                                     tempMarker.colorMarkerFillColor = fillColor;
                                     tempMarker.colorMarkerStrokeColor = Color.FromArgb(0, strokeColor.R, strokeColor.G, strokeColor.B);
                                 }
-                                else if (window.setting.nMarkerDefaultMode == 1)
+                                else if (window.setting.nMarkerDefaultMode == (int)Setting.HIGHLIGHT_MODE.SUBRAYLINE)
                                 {
                                     tempMarker.colorMarkerFillColor = strokeColor;
                                     tempMarker.colorMarkerStrokeColor = Color.FromArgb(0, strokeColor.R, strokeColor.G, strokeColor.B);
@@ -230,12 +230,12 @@ namespace TelriTix
                         {
                             Marker tempMarker = new Marker();
                             tempMarker.strWord = str;
-                            if (window.setting.nMarkerDefaultMode == 0)
+                            if (window.setting.nMarkerDefaultMode == (int)Setting.HIGHLIGHT_MODE.FILLCOLOR)
                             {
                                 tempMarker.colorMarkerFillColor = fillColor;
                                 tempMarker.colorMarkerStrokeColor = Color.FromArgb(0, strokeColor.R, strokeColor.G, strokeColor.B);
                             }
-                            else if (window.setting.nMarkerDefaultMode == 1)
+                            else if (window.setting.nMarkerDefaultMode == (int)Setting.HIGHLIGHT_MODE.SUBRAYLINE)
                             {
                                 tempMarker.colorMarkerFillColor = strokeColor;
                                 tempMarker.colorMarkerStrokeColor = Color.FromArgb(0, strokeColor.R, strokeColor.G, strokeColor.B);
@@ -262,12 +262,12 @@ namespace TelriTix
                         {
                             Marker tempMarker = new Marker();
                             tempMarker.strWord = str;
-                            if (window.setting.nMarkerDefaultMode == 0)
+                            if (window.setting.nMarkerDefaultMode == (int)Setting.HIGHLIGHT_MODE.FILLCOLOR)
                             {
                                 tempMarker.colorMarkerFillColor = fillColor;
                                 tempMarker.colorMarkerStrokeColor = Color.FromArgb(0, strokeColor.R, strokeColor.G, strokeColor.B);
                             }
-                            else if (window.setting.nMarkerDefaultMode == 1)
+                            else if (window.setting.nMarkerDefaultMode == (int)Setting.HIGHLIGHT_MODE.SUBRAYLINE)
                             {
                                 tempMarker.colorMarkerFillColor = strokeColor;
                                 tempMarker.colorMarkerStrokeColor = Color.FromArgb(0, strokeColor.R, strokeColor.G, strokeColor.B);

@@ -913,14 +913,14 @@ namespace TelriTix
 
                                 asst.strWord = keyword;
 
-                                if (window.setting.nMarkerDefaultMode == 0)
+                                if (window.setting.nMarkerDefaultMode == (int)Setting.HIGHLIGHT_MODE.FILLCOLOR)
                                 {
                                     asst.colorMarkerFillColor = _fillColor;
                                     // The stroke's alpha is set to 0, so in fill mode only the
                                     // fill is visible.
                                     asst.colorMarkerStrokeColor = System.Drawing.Color.FromArgb(0, _strokeColor.R, _strokeColor.G, _strokeColor.B);
                                 }
-                                else if (window.setting.nMarkerDefaultMode == 1)
+                                else if (window.setting.nMarkerDefaultMode == (int)Setting.HIGHLIGHT_MODE.SUBRAYLINE)
                                 {
                                     asst.colorMarkerFillColor = _strokeColor;
                                     asst.colorMarkerStrokeColor = System.Drawing.Color.FromArgb(0, _strokeColor.R, _strokeColor.G, _strokeColor.B);
@@ -961,12 +961,12 @@ namespace TelriTix
                             
                             asst.strWord = keyword;
                             
-                            if (window.setting.nMarkerDefaultMode == 0)
+                            if (window.setting.nMarkerDefaultMode == (int)Setting.HIGHLIGHT_MODE.FILLCOLOR)
                             {
                                 asst.colorMarkerFillColor = _fillColor;
                                 asst.colorMarkerStrokeColor = System.Drawing.Color.FromArgb(0, _strokeColor.R, _strokeColor.G, _strokeColor.B);
                             }
-                            else if (window.setting.nMarkerDefaultMode == 1)
+                            else if (window.setting.nMarkerDefaultMode == (int)Setting.HIGHLIGHT_MODE.SUBRAYLINE)
                             {
                                 asst.colorMarkerFillColor = _strokeColor;
                                 asst.colorMarkerStrokeColor = System.Drawing.Color.FromArgb(0, _strokeColor.R, _strokeColor.G, _strokeColor.B);
@@ -998,12 +998,12 @@ namespace TelriTix
                             
                             asst.strWord = keyword;
                             
-                            if (window.setting.nMarkerDefaultMode == 0)
+                            if (window.setting.nMarkerDefaultMode == (int)Setting.HIGHLIGHT_MODE.FILLCOLOR)
                             {
                                 asst.colorMarkerFillColor = _fillColor;
                                 asst.colorMarkerStrokeColor = System.Drawing.Color.FromArgb(0, _strokeColor.R, _strokeColor.G, _strokeColor.B);
                             }
-                            else if (window.setting.nMarkerDefaultMode == 1)
+                            else if (window.setting.nMarkerDefaultMode == (int)Setting.HIGHLIGHT_MODE.SUBRAYLINE)
                             {
                                 asst.colorMarkerFillColor = _strokeColor;
                                 asst.colorMarkerStrokeColor = System.Drawing.Color.FromArgb(0, _strokeColor.R, _strokeColor.G, _strokeColor.B);
