@@ -432,8 +432,7 @@ namespace TelriTix
             drawingContext.Close();
             resizedImage.Render(drawingVisual);
 
-            System.Drawing.Image outimg = ImageTools.BitmapSourceToBitmap(resizedImage);
-            return outimg;
+            return ImageTools.BitmapSourceToBitmap(resizedImage);
         }
         public void PlaceCover(bool EnableTextBoxToImage, bool PDFBookmarkMake, bool sukgan_exist, bool gapan_exist)
         {
