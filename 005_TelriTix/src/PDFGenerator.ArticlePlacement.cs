@@ -788,14 +788,14 @@ namespace TelriTix
 
                         // Captions are drawn after the markers and cut fills so that they stay on
                         // top of them.
-                        foreach (object[] obj in articleDrawInformation)
+                        foreach (object[] drawInfo in articleDrawInformation)
                         {
-                            if (((bool)obj[0]))
-                                ptArticle.Graphics.DrawImage((PdfImage)obj[1], (RectangleF)obj[2]);
+                            if ((bool)drawInfo[0])
+                                ptArticle.Graphics.DrawImage((PdfImage)drawInfo[1], (RectangleF)drawInfo[2]);
                             else
                             {
-                                PdfTrueTypeFont pt = (PdfTrueTypeFont)obj[2];
-                                ptArticle.Graphics.DrawString(obj[1].ToString(), pt, (PdfBrush)obj[3], (RectangleF)obj[4]);
+                                PdfTrueTypeFont pt = (PdfTrueTypeFont)drawInfo[2];
+                                ptArticle.Graphics.DrawString(drawInfo[1].ToString(), pt, (PdfBrush)drawInfo[3], (RectangleF)drawInfo[4]);
                             }
                         }
 
