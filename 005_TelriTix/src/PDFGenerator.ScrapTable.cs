@@ -501,10 +501,10 @@ namespace TelriTix
 
                                                 if (iWidth > 0 && iHeight > 0)
                                                 {
-                                                    double left = (double)(bgPanel.rtPosition.Left * stand_x);
-                                                    double top = (double)(bgPanel.rtPosition.Top * stand_y);
-                                                    double width = (double)(bgPanel.rtPosition.Width * stand_x);
-                                                    double height = (double)(bgPanel.rtPosition.Height * stand_y);
+                                                    double left = bgPanel.rtPosition.Left * stand_x;
+                                                    double top = bgPanel.rtPosition.Top * stand_y;
+                                                    double width = bgPanel.rtPosition.Width * stand_x;
+                                                    double height = bgPanel.rtPosition.Height * stand_y;
 
                                                     string strFile = strImageFile;
                                                     current_page.Canvas.DrawImage(Spire.Pdf.Graphics.PdfImage.FromFile(strFile), new System.Drawing.RectangleF((float)left, (float)top, (float)width, (float)height));
@@ -1622,7 +1622,7 @@ namespace TelriTix
                                                     Spire.Pdf.Grid.PdfGridCellContentList itemContentList = new Spire.Pdf.Grid.PdfGridCellContentList();
                                                     Spire.Pdf.Grid.PdfGridCellContent itemContent = new Spire.Pdf.Grid.PdfGridCellContent();
                                                     itemContent.Image = itemimg;
-                                                    itemContent.ImageSize = new System.Drawing.SizeF((float)width, (float)height);
+                                                    itemContent.ImageSize = new System.Drawing.SizeF(width, height);
 
                                                     itemContentList.List.Add(itemContent);
                                                     rowCell.Value = itemContentList;
@@ -1859,7 +1859,7 @@ namespace TelriTix
                                             // 5.
                                             PdfGoToAction mgta = new PdfGoToAction(new PdfDestination(last_page_index + int.Parse(da.ParentScrapPage.index) - 1, new System.Drawing.PointF(0, 0), 1) { Mode = PdfDestinationMode.FitToPage });
 
-                                            double posX_2 = (double)tmp_ContentsTable.TableMargin.Left * (double)(size.Width / 1000);
+                                            double posX_2 = tmp_ContentsTable.TableMargin.Left * (double)(size.Width / 1000);
                                             float posX2 = (float)posX_2;
 
                                             for (int indexcol = 0; indexcol < nCellIndex; indexcol++)
@@ -2176,7 +2176,7 @@ namespace TelriTix
                                                             Spire.Pdf.Grid.PdfGridCellContentList itemContentList = new Spire.Pdf.Grid.PdfGridCellContentList();
                                                             Spire.Pdf.Grid.PdfGridCellContent itemContent = new Spire.Pdf.Grid.PdfGridCellContent();
                                                             itemContent.Image = itemimg;
-                                                            itemContent.ImageSize = new System.Drawing.SizeF((float)width, (float)height);
+                                                            itemContent.ImageSize = new System.Drawing.SizeF(width, height);
 
                                                             itemContentList.List.Add(itemContent);
                                                             rowCell.Value = itemContentList;
@@ -2588,7 +2588,7 @@ namespace TelriTix
                                                             Spire.Pdf.Grid.PdfGridCellContentList itemContentList = new Spire.Pdf.Grid.PdfGridCellContentList();
                                                             Spire.Pdf.Grid.PdfGridCellContent itemContent = new Spire.Pdf.Grid.PdfGridCellContent();
                                                             itemContent.Image = itemimg;
-                                                            itemContent.ImageSize = new System.Drawing.SizeF((float)width, (float)height);
+                                                            itemContent.ImageSize = new System.Drawing.SizeF(width, height);
 
                                                             itemContentList.List.Add(itemContent);
                                                             rowCell.Value = itemContentList;
