@@ -5,7 +5,7 @@ namespace Program.Tests
 {
     /// <summary>
     /// The clean-up rules that every article text from the servers goes through
-    /// (Article.2/4/5, SearchGroupType.7, SearchResultListBox).
+    /// (Article, SearchGroupType, SearchResultListBox).
     /// </summary>
     public class StringUtilTests
     {
