@@ -1008,9 +1008,7 @@ namespace TelriTix
             searchInfoBackupFileWindow.Owner = this;
             try
             {
-                bool? flag = searchInfoBackupFileWindow.ShowDialog();
-                bool flag2 = true;
-                if (flag.GetValueOrDefault() == flag2 & flag != null)
+                if (searchInfoBackupFileWindow.ShowDialog() == true)
                 {
                     if (listView1.Items.Count > 0)
                     {
@@ -1726,9 +1724,7 @@ namespace TelriTix
                     var dialog = new AutoSearchKeywordSetWindow(mediaData, bEnableAutoSearchGroup, ASGroup, info.GroupID, info);
                     dialog.Topmost = true;
                     dialog.Owner = this;
-                    bool? flag = dialog.ShowDialog();
-                    bool flag2 = true;
-                    if (flag.GetValueOrDefault() == flag2 & flag != null)
+                    if (dialog.ShowDialog() == true)
                     {
                         var query = _KeywordCollection.ToList();
                         query = query.Where(x => x.ListIndex.Equals(index)).ToList();
@@ -1809,9 +1805,7 @@ namespace TelriTix
                     var dialog = new AutoSearchReporterSetWindow(mediaData, bEnableAutoSearchGroup_Reporter, ASGroup_Reporter, info.GroupID, info);
                     dialog.Topmost = true;
                     dialog.Owner = this;
-                    bool? flag = dialog.ShowDialog();
-                    bool flag2 = true;
-                    if (flag.GetValueOrDefault() == flag2 & flag != null)
+                    if (dialog.ShowDialog() == true)
                     {
                         var query = _ReporterCollection.ToList();
                         query = query.Where(x => x.ListIndex.Equals(index)).ToList();
@@ -1960,9 +1954,7 @@ namespace TelriTix
                     var dialog = new AutoSearchKeywordSetWindow(mediaData, bEnableAutoSearchGroup, ASGroup, info.GroupID, info);
                     dialog.Topmost = true;
                     dialog.Owner = this;
-                    bool? flag = dialog.ShowDialog();
-                    bool flag2 = true;
-                    if (flag.GetValueOrDefault() == flag2 & flag != null)
+                    if (dialog.ShowDialog() == true)
                     {
                         var query = _KeywordCollection.ToList();
                         query = query.Where(x => x.ListIndex.Equals(_KeywordCollection[nKeywordPos].ListIndex)).ToList();
@@ -2039,9 +2031,7 @@ namespace TelriTix
                     var dialog = new AutoSearchReporterSetWindow(mediaData, bEnableAutoSearchGroup_Reporter, ASGroup_Reporter, info.GroupID, info);
                     dialog.Topmost = true;
                     dialog.Owner = this;
-                    bool? flag = dialog.ShowDialog();
-                    bool flag2 = true;
-                    if (flag.GetValueOrDefault() == flag2 & flag != null)
+                    if (dialog.ShowDialog() == true)
                     {
                         var query = _ReporterCollection.ToList();
                         query = query.Where(x => x.ListIndex.Equals(_ReporterCollection[nKeywordPos].ListIndex)).ToList();
@@ -2820,9 +2810,7 @@ namespace TelriTix
                 var stringAry = ini.GetString("AutoSearch", "Group");
                 AutoSearchGroupNameModifyWindow modifyWindow = new AutoSearchGroupNameModifyWindow(item, stringAry);
                 modifyWindow.Owner = this;
-                bool? flag = modifyWindow.ShowDialog();
-                bool flag2 = true;
-                if (flag.GetValueOrDefault() == flag2 & flag != null)
+                if (modifyWindow.ShowDialog() == true)
                 {
                     string result = modifyWindow.strGroupName;
                     // A rename takes effect only if the name actually changed and is not empty.
@@ -2851,9 +2839,7 @@ namespace TelriTix
                 var stringAry = ini.GetString("AutoSearchReporter", "Group");
                 AutoSearchGroupNameModifyWindow modifyWindow = new AutoSearchGroupNameModifyWindow(item, stringAry);
                 modifyWindow.Owner = this;
-                bool? flag = modifyWindow.ShowDialog();
-                bool flag2 = true;
-                if (flag.GetValueOrDefault() == flag2 & flag != null)
+                if (modifyWindow.ShowDialog() == true)
                 {
                     string result = modifyWindow.strGroupName;
                     if (result != item && result != "")
@@ -3039,8 +3025,7 @@ namespace TelriTix
             kWindow.Topmost = true;
             kWindow.Owner = this;
             isChecked = kWindow.ShowDialog();
-            bool flag = true;
-            if (isChecked.GetValueOrDefault() == flag & isChecked != null)
+            if (isChecked == true)
             {
                 var info = kWindow.ask.Clone();
                 info.ListIndex = _KeywordCollection.Count;
@@ -3063,8 +3048,7 @@ namespace TelriTix
             kWindow.Topmost = true;
             kWindow.Owner = this;
             isChecked = kWindow.ShowDialog();
-            bool flag = true;
-            if (isChecked.GetValueOrDefault() == flag & isChecked != null)
+            if (isChecked == true)
             {
                 var info = kWindow.ask.Clone();
                 info.ListIndex = _ReporterCollection.Count;

@@ -628,10 +628,8 @@ namespace TelriTix
             }
             set
             {
-                bool? value2 = value;
-                bool value3 = true;
                 // Null leaves the addresses unchanged and only raises the change notice.
-                if (value2.GetValueOrDefault() == value3 && value2.HasValue)
+                if (value == true)
                 {
                     foreach (MailAddr ma in this.colMailAddr)
                     {
@@ -640,9 +638,7 @@ namespace TelriTix
                 }
                 else
                 {
-                    value2 = value;
-                    value3 = false;
-                    if (value2.GetValueOrDefault() == value3 && value2.HasValue)
+                    if (value == false)
                     {
                         foreach (MailAddr ma in this.colMailAddr)
                         {

@@ -181,10 +181,8 @@ namespace TelriTix
             openFileDialog.Filter = "Image files (*.jpg, *.jpeg, *.png, *.bmp) | *.jpg; *.jpeg; *.png; *.bmp";
             openFileDialog.Title = "이미지 파일 선택";
             FileInfo item;
-            bool? flag = openFileDialog.ShowDialog();
-            bool flag2 = true;
             // Returns when the dialog was cancelled or closed, that is on a false or null result.
-            if (!flag.GetValueOrDefault() == flag2 || !flag.HasValue)
+            if (openFileDialog.ShowDialog() != true)
             {
                 return;
             }
@@ -222,33 +220,25 @@ namespace TelriTix
             // The reason code sent to the server is the zero-based index of the checked radio
             // button, 0 to 3.
             int errormode = 0;
-            bool? flag = this.radioErrorSelect1.IsChecked;
-            bool flag2 = true;
-            if (flag.GetValueOrDefault() == flag2 && flag.HasValue)
+            if (this.radioErrorSelect1.IsChecked == true)
             {
                 errormode = 0;
             }
             else
             {
-                flag = this.radioErrorSelect2.IsChecked;
-                flag2 = true;
-                if (flag.GetValueOrDefault() == flag2 && flag.HasValue)
+                if (this.radioErrorSelect2.IsChecked == true)
                 {
                     errormode = 1;
                 }
                 else
                 {
-                    flag = this.radioErrorSelect3.IsChecked;
-                    flag2 = true;
-                    if (flag.GetValueOrDefault() == flag2 && flag.HasValue)
+                    if (this.radioErrorSelect3.IsChecked == true)
                     {
                         errormode = 2;
                     }
                     else
                     {
-                        flag = this.radioErrorSelect4.IsChecked;
-                        flag2 = true;
-                        if (flag.GetValueOrDefault() == flag2 && flag.HasValue)
+                        if (this.radioErrorSelect4.IsChecked == true)
                         {
                             errormode = 3;
                         }
