@@ -273,7 +273,7 @@ namespace TelriTix
         /// </summary>
         private void VirtualizingTilePanel_Loaded(object sender, RoutedEventArgs e)
         {
-            MultiPageEditList_VirtualizingTilePanel = (object)sender;
+            MultiPageEditList_VirtualizingTilePanel = sender;
             this.SetVirtualizingTilePanelItemWidth();
         }
         /// <summary>
