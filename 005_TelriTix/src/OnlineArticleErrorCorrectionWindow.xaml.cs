@@ -75,12 +75,12 @@ namespace TelriTix
             string http_parameter = "searchMemberId=" + this.window.ui.strID + "&searchArticleSerial=" + this.ar.strSerial;
             try
             {
-                string text = this.si.GetHttpData(http_url, http_parameter, 0, false, 0);
+                string reply = this.si.GetHttpData(http_url, http_parameter, 0, false, 0);
                 // An empty reply or one containing "not exists" means no report, so the panel
                 // keeps its XAML default of Hidden.
-                if (text != "" && text.IndexOf("not exists") == -1)
+                if (reply != "" && reply.IndexOf("not exists") == -1)
                 {
-                    byte[] bytes = Encoding.UTF8.GetBytes(text);
+                    byte[] bytes = Encoding.UTF8.GetBytes(reply);
                     XmlDocument xmlDocument = new XmlDocument();
                     // Reads the JSON reply through the XML JSON reader, so top-level JSON members
                     // become child elements of "root".
@@ -90,27 +90,27 @@ namespace TelriTix
                         xmlDocument.Load(xmlDictionaryReader);
                         xmlDictionaryReader.Close();
                         XmlNode xmlNode = xmlDocument.SelectSingleNode("//root");
-                        string text2 = "";
-                        string text3 = "";
-                        string text4 = "";
-                        string text5 = "";
-                        foreach (XmlNode xmlNode2 in xmlNode.ChildNodes)
+                        string receivedAt = "";
+                        string processingAt = "";
+                        string completedAt = "";
+                        string status = "";
+                        foreach (XmlNode childNode in xmlNode.ChildNodes)
                         {
-                            if (xmlNode2.Name == "status")
+                            if (childNode.Name == "status")
                             {
-                                text5 = xmlNode2.InnerText;
+                                status = childNode.InnerText;
                             }
-                            else if (xmlNode2.Name == "status0Dt")
+                            else if (childNode.Name == "status0Dt")
                             {
-                                text2 = xmlNode2.InnerText;
+                                receivedAt = childNode.InnerText;
                             }
-                            else if (xmlNode2.Name == "status1Dt")
+                            else if (childNode.Name == "status1Dt")
                             {
-                                text3 = xmlNode2.InnerText;
+                                processingAt = childNode.InnerText;
                             }
-                            else if (xmlNode2.Name == "status2Dt")
+                            else if (childNode.Name == "status2Dt")
                             {
-                                text4 = xmlNode2.InnerText;
+                                completedAt = childNode.InnerText;
                             }
                         }
                         this.state_text = "";
@@ -118,22 +118,22 @@ namespace TelriTix
                         // Status "0" shows its own timestamp (status0Dt), "1" status1Dt and "2"
                         // status2Dt. Any other status, or a timestamp that is not exactly 14
                         // characters, leaves both strings empty and hides the panel.
-                        if (text5 != "" && (text2 != "" || text3 != "" || text4 != "") && text5 == "0" && text2.Length == 14)
+                        if (status != "" && (receivedAt != "" || processingAt != "" || completedAt != "") && status == "0" && receivedAt.Length == 14)
                         {
                             this.state_text = "[요청접수]";
                             // Splits a yyyyMMddHHmmss value into a display form, e.g.
                             // "20240305143015" becomes "2024-03-05 14:30:15".
-                            this.state_datetime = text2.Substring(0, 4) + "-" + text2.Substring(4, 2) + "-" + text2.Substring(6, 2) + " " + text2.Substring(8, 2) + ":" + text2.Substring(10, 2) + ":" + text2.Substring(12, 2);
+                            this.state_datetime = receivedAt.Substring(0, 4) + "-" + receivedAt.Substring(4, 2) + "-" + receivedAt.Substring(6, 2) + " " + receivedAt.Substring(8, 2) + ":" + receivedAt.Substring(10, 2) + ":" + receivedAt.Substring(12, 2);
                         }
-                        else if (text5 == "1" && text3.Length == 14)
+                        else if (status == "1" && processingAt.Length == 14)
                         {
                             this.state_text = "[처리중]";
-                            this.state_datetime = text3.Substring(0, 4) + "-" + text3.Substring(4, 2) + "-" + text3.Substring(6, 2) + " " + text3.Substring(8, 2) + ":" + text3.Substring(10, 2) + ":" + text3.Substring(12, 2);
+                            this.state_datetime = processingAt.Substring(0, 4) + "-" + processingAt.Substring(4, 2) + "-" + processingAt.Substring(6, 2) + " " + processingAt.Substring(8, 2) + ":" + processingAt.Substring(10, 2) + ":" + processingAt.Substring(12, 2);
                         }
-                        else if (text5 == "2" && text4.Length == 14)
+                        else if (status == "2" && completedAt.Length == 14)
                         {
                             this.state_text = "[처리완료]";
-                            this.state_datetime = text4.Substring(0, 4) + "-" + text4.Substring(4, 2) + "-" + text4.Substring(6, 2) + " " + text4.Substring(8, 2) + ":" + text4.Substring(10, 2) + ":" + text4.Substring(12, 2);
+                            this.state_datetime = completedAt.Substring(0, 4) + "-" + completedAt.Substring(4, 2) + "-" + completedAt.Substring(6, 2) + " " + completedAt.Substring(8, 2) + ":" + completedAt.Substring(10, 2) + ":" + completedAt.Substring(12, 2);
                         }
                         if (this.state_text != "" && this.state_datetime != "")
                         {
@@ -207,15 +207,15 @@ namespace TelriTix
         /// </summary>
         private void btnRequest_Click(object sender, RoutedEventArgs e)
         {
-            string text = this.tbUserName.Text.Trim();
-            string text2 = this.tbUserPhone.Text.Trim();
-            if (text != "")
+            string userName = this.tbUserName.Text.Trim();
+            string userPhone = this.tbUserPhone.Text.Trim();
+            if (userName != "")
             {
-                this.window.setting.strErrorCorrectionUserName = text;
+                this.window.setting.strErrorCorrectionUserName = userName;
             }
-            if (text2 != "")
+            if (userPhone != "")
             {
-                this.window.setting.strErrorCorrectionUserPhone = text2;
+                this.window.setting.strErrorCorrectionUserPhone = userPhone;
             }
             // The reason code sent to the server is the zero-based index of the checked radio
             // button, 0 to 3.
@@ -245,17 +245,17 @@ namespace TelriTix
                     }
                 }
             }
-            string text3 = this.tbErrorExplanation.Text.Trim();
-            List<string> list = new List<string>();
+            string explanation = this.tbErrorExplanation.Text.Trim();
+            List<string> filePaths = new List<string>();
             // Duplicate paths are dropped. Only the first entry is ever sent as filepath.
             foreach (FileInfo fileInfo in this.lbFile.Items)
             {
-                if (!list.Contains(fileInfo.FullName))
+                if (!filePaths.Contains(fileInfo.FullName))
                 {
-                    list.Add(fileInfo.FullName);
+                    filePaths.Add(fileInfo.FullName);
                 }
             }
-            if (text == "")
+            if (userName == "")
             {
                 CustomMessageBox.Show("이름을 입력해 주세요.", Default.MESSAGEBOX_HEADER, MessageBoxButton.OK, MessageBoxImage.Asterisk, true);
                 this.tbUserName.SelectAll();
@@ -263,7 +263,7 @@ namespace TelriTix
                 Keyboard.Focus(this.tbUserName);
                 return;
             }
-            if (text2 == "")
+            if (userPhone == "")
             {
                 CustomMessageBox.Show("연락처을 입력해 주세요.", Default.MESSAGEBOX_HEADER, MessageBoxButton.OK, MessageBoxImage.Asterisk, true);
                 this.tbUserPhone.SelectAll();
@@ -273,7 +273,7 @@ namespace TelriTix
             }
             // Only the fourth reason requires a note. For the other reasons an empty note is
             // allowed.
-            if (errormode == 3 && text3 == "")
+            if (errormode == 3 && explanation == "")
             {
                 CustomMessageBox.Show("추가 내용을 입력해 주세요.", Default.MESSAGEBOX_HEADER, MessageBoxButton.OK, MessageBoxImage.Asterisk, true);
                 this.tbErrorExplanation.SelectAll();
@@ -282,13 +282,13 @@ namespace TelriTix
                 return;
             }
             string filepath = "";
-            if (list.Count > 0)
+            if (filePaths.Count > 0)
             {
-                filepath = list[0];
+                filepath = filePaths[0];
             }
             // The wait cursor is cleared inside RequestSend once the upload call returns or fails.
             Mouse.OverrideCursor = Cursors.Wait;
-            this.RequestSend(text, text2, errormode, text3, filepath);
+            this.RequestSend(userName, userPhone, errormode, explanation, filepath);
         }
 
         /// <summary>
@@ -297,61 +297,61 @@ namespace TelriTix
         /// </summary>
         private async void RequestSend(string name, string phone, int errormode, string explanation, string filepath)
         {
-            bool flag = false;
+            bool succeeded = false;
             try
             {
                 string url = "https://api.clipservice.example/oac/api/claims";
-                List<string> list = new List<string>();
-                string text = "memberId=" + this.window.ui.strID;
-                list.Add(text);
-                text = "articleSerial=" + this.ar.strSerial;
-                list.Add(text);
-                text = "articleUrl=" + this.ar.strOnlineArticleURL;
-                list.Add(text);
-                text = "newsTitle=" + this.ar.strTitle;
-                list.Add(text);
-                text = "mediaId=" + this.ar.strOnlineArticleMediaCode;
-                list.Add(text);
-                text = "mediaName=" + this.ar.strMediaData;
-                list.Add(text);
-                text = "writerName=" + name;
-                list.Add(text);
-                text = "writerContact=" + phone;
-                list.Add(text);
-                text = "reason=" + errormode.ToString();
-                list.Add(text);
-                text = "explanation=" + explanation;
-                list.Add(text);
-                string text2 = "";
+                List<string> parameters = new List<string>();
+                string param = "memberId=" + this.window.ui.strID;
+                parameters.Add(param);
+                param = "articleSerial=" + this.ar.strSerial;
+                parameters.Add(param);
+                param = "articleUrl=" + this.ar.strOnlineArticleURL;
+                parameters.Add(param);
+                param = "newsTitle=" + this.ar.strTitle;
+                parameters.Add(param);
+                param = "mediaId=" + this.ar.strOnlineArticleMediaCode;
+                parameters.Add(param);
+                param = "mediaName=" + this.ar.strMediaData;
+                parameters.Add(param);
+                param = "writerName=" + name;
+                parameters.Add(param);
+                param = "writerContact=" + phone;
+                parameters.Add(param);
+                param = "reason=" + errormode.ToString();
+                parameters.Add(param);
+                param = "explanation=" + explanation;
+                parameters.Add(param);
+                string reply = "";
                 if (filepath != "")
                 {
                     // The image part is always labelled image/jpeg, even for png or bmp files.
-                    text2 = await this.si.UploadFileWithParamAsync(url, list, filepath, System.IO.Path.GetFileName(filepath), "file", "image/jpeg", null);
+                    reply = await this.si.UploadFileWithParamAsync(url, parameters, filepath, System.IO.Path.GetFileName(filepath), "file", "image/jpeg", null);
                 }
                 else
                 {
                     // With no image, the same upload call is made with empty file arguments, so
                     // only the form fields are sent.
-                    text2 = await this.si.UploadFileWithParamAsync(url, list, "", "", "", "application/file", null);
+                    reply = await this.si.UploadFileWithParamAsync(url, parameters, "", "", "", "application/file", null);
                 }
                 Mouse.OverrideCursor = null;
                 // Any reply other than "success", empty included, keeps the dialog open so the
                 // user can retry.
-                if (text2 == "" || text2 != "success")
+                if (reply == "" || reply != "success")
                 {
                     CustomMessageBox.Show("요청 실패", Default.MESSAGEBOX_HEADER, MessageBoxButton.OK, MessageBoxImage.Hand, true);
                     return;
                 }
-                flag = true;
+                succeeded = true;
             }
             catch (Exception ex)
             {
                 Trace.WriteLine(ex.Message);
                 Mouse.OverrideCursor = null;
                 CustomMessageBox.Show("요청 실패", Default.MESSAGEBOX_HEADER, MessageBoxButton.OK, MessageBoxImage.Hand, true);
-                flag = false;
+                succeeded = false;
             }
-            if (flag)
+            if (succeeded)
             {
                 base.DialogResult = new bool?(true);
                 base.Close();
