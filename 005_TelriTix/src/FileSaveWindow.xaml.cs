@@ -2882,7 +2882,7 @@ namespace TelriTix
             int nPageTo = iniSetting.GetInteger("SaveOption", "SavePageTo", scrapData.colScrapPage.Count);
 
             bool bFirstPageTableInsert = iniSetting.GetBoolean("SaveOption", "FirstPageTableInsert", false);
-            // HWPUseHighResImage turns on high-resolution images for online articles (b3 below).
+            // HWPUseHighResImage turns on high-resolution images for online articles (bHighResImage below).
             bool bUsePaperRotateAPI = iniSetting.GetBoolean("SaveOption", "HWPUseHighResImage", false);
 
             bool bOpenFile = iniSetting.GetBoolean("SaveOption", "OpenFile", false);
@@ -3202,13 +3202,13 @@ namespace TelriTix
 
                         foreach (FennevelArticle da in scrapPage.colSortedScrapArticles)
                         {
-                            bool b3 = false;
+                            bool bHighResImage = false;
                             // High-res mode applies only to online articles. It uses the
                             // double-size image dimensions and adds the header height to the
                             // vertical scale.
-                            if (bUsePaperRotateAPI && da.ParentArticle.nArticleMode == ArticleMode.OnlineArticle) b3 = true;
+                            if (bUsePaperRotateAPI && da.ParentArticle.nArticleMode == ArticleMode.OnlineArticle) bHighResImage = true;
 
-                            string filename = da.MakeDefaultScrapImageFile(bEnableHighlight, false, true, b3, nImgCompressRatio);
+                            string filename = da.MakeDefaultScrapImageFile(bEnableHighlight, false, true, bHighResImage, nImgCompressRatio);
 
                             System.Threading.Thread.Sleep(10);
                             GC.Collect();
@@ -3219,7 +3219,7 @@ namespace TelriTix
                             else
                             {
                                 System.Windows.Size da_size = da.ScrapImageSize;
-                                if (b3)
+                                if (bHighResImage)
                                 {
                                     da_size = da.ScrapImageSizeX2;
                                 }
@@ -3247,7 +3247,7 @@ namespace TelriTix
                                 }
                                 else
                                 {
-                                    if (!b3)
+                                    if (!bHighResImage)
                                     {
                                         resizeX = da.sizeOnPagePixel.Width / da.ParentArticle.sizeOrgArticlePixel.Width;
                                         resizeY = da.sizeOnPagePixel.Height / da.ParentArticle.sizeOrgArticlePixel.Height;

@@ -83,22 +83,22 @@ namespace TelriTix
             #region 특정 컬럼 제외 계산수식(변동가능)
             // The named column's own width is never summed, so its result does not feed back into
             // itself. Columns whose header is not a GridViewColumnHeader are always summed.
-            foreach (GridViewColumn obj in (listView.View as GridView).Columns)
+            foreach (GridViewColumn column in (listView.View as GridView).Columns)
             {
-                GridViewColumnHeader obj2 = obj.Header as GridViewColumnHeader;
+                GridViewColumnHeader header = column.Header as GridViewColumnHeader;
 
                 if (parameter != null)
                 {
-                    if (obj2 != null)
+                    if (header != null)
                     {
-                        if (obj2.Name.CompareTo(columnName).Equals(0))
+                        if (header.Name.CompareTo(columnName).Equals(0))
                         {
                             continue;
                         }
                     }
                     // With no parameter nothing is summed and no reserve applies, so the whole
                     // usable width is returned.
-                    width += double.IsNaN(obj.Width) ? obj.ActualWidth : obj.Width;
+                    width += double.IsNaN(column.Width) ? column.ActualWidth : column.Width;
                 }
             }
             #endregion

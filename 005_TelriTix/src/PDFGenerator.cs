@@ -1222,26 +1222,26 @@ namespace TelriTix
                                         row.Cells[0].Style.Borders = bdr;
                                     }
 
-                                    string text4 = "";
+                                    string subtitleText = "";
 
                                     if (da.se_subtitle.nSubLevel == 1)
                                     {
-                                        text4 = ct.SubtitleGroupFormat;
-                                        text4 = text4.Replace("%%SubtitleGroup%%", da.ParentArticle.strTitle);
+                                        subtitleText = ct.SubtitleGroupFormat;
+                                        subtitleText = subtitleText.Replace("%%SubtitleGroup%%", da.ParentArticle.strTitle);
                                     }                                    
                                     else
                                     {
-                                        text4 = ct.SubtitleFormat;
-                                        text4 = text4.Replace("%%Subtitle%%", da.ParentArticle.strTitle);
+                                        subtitleText = ct.SubtitleFormat;
+                                        subtitleText = subtitleText.Replace("%%Subtitle%%", da.ParentArticle.strTitle);
                                     }
 
                                     bool is_image = false;
                                     // Only level-2 subtitles can show an image, and only when the
                                     // table maps the formatted text to an image name. If loading
                                     // fails, is_image stays false and the text is shown instead.
-                                    if (da.se_subtitle.nSubLevel == 2 && ct.GetSubtitleImage(text4) != "")
+                                    if (da.se_subtitle.nSubLevel == 2 && ct.GetSubtitleImage(subtitleText) != "")
                                     {
-                                        string path_image = ct.CurTableFolder + Path.DirectorySeparatorChar + "Image" + Path.DirectorySeparatorChar + ct.GetSubtitleImage(text4);
+                                        string path_image = ct.CurTableFolder + Path.DirectorySeparatorChar + "Image" + Path.DirectorySeparatorChar + ct.GetSubtitleImage(subtitleText);
                                         if (File.Exists(path_image))
                                         {
                                             try
@@ -1274,7 +1274,7 @@ namespace TelriTix
 
                                     if (is_image == false)
                                     {
-                                        row.Cells[0].Value = text4;
+                                        row.Cells[0].Value = subtitleText;
                                     }
 
                                     // The first occurrence of a subtitle title is recorded with
@@ -1282,7 +1282,7 @@ namespace TelriTix
                                     // seen again are not recorded.
                                     if (dic_sel_subtitle.Keys.Contains(da.ParentArticle.strTitle) == false)
                                     {
-                                        dic_sel_subtitle.Add(da.ParentArticle.strTitle, new object[] { pdfGrid.Rows.Count - 1, text4, ct.colHeader.FindIndex(x => x.nType.Equals(da.se_subtitle.nSubLevel)), 0, row.Cells[0], null, null });
+                                        dic_sel_subtitle.Add(da.ParentArticle.strTitle, new object[] { pdfGrid.Rows.Count - 1, subtitleText, ct.colHeader.FindIndex(x => x.nType.Equals(da.se_subtitle.nSubLevel)), 0, row.Cells[0], null, null });
                                     }
 
                                     idx_article++;

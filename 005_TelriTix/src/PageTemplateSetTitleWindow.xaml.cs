@@ -48,16 +48,16 @@ namespace TelriTix
                         // Removes the prefix and every dash before parsing, e.g. "새 서식 - 3" gives
                         // "3" and raises new_count to 4. A title that does not parse, such as one
                         // with other words, is traced and skipped.
-                        string text = pageTemplateScrap.strTitle.Replace("새 서식", "");
-                        text = text.Replace("-", "");
-                        text = text.Trim();
-                        int num = 0;
+                        string numberText = pageTemplateScrap.strTitle.Replace("새 서식", "");
+                        numberText = numberText.Replace("-", "");
+                        numberText = numberText.Trim();
+                        int number = 0;
                         try
                         {
-                            num = int.Parse(text);
-                            if (num >= this.new_count)
+                            number = int.Parse(numberText);
+                            if (number >= this.new_count)
                             {
-                                this.new_count = num + 1;
+                                this.new_count = number + 1;
                             }
                         }
                         catch (Exception ex2)
@@ -73,16 +73,16 @@ namespace TelriTix
                 {
                     if (pageTemplateScrap2.strTitle.IndexOf("새 서식") != -1)
                     {
-                        string text2 = pageTemplateScrap2.strTitle.Replace("새 서식", "");
-                        text2 = text2.Replace("-", "");
-                        text2 = text2.Trim();
-                        int num2 = 0;
+                        string numberText = pageTemplateScrap2.strTitle.Replace("새 서식", "");
+                        numberText = numberText.Replace("-", "");
+                        numberText = numberText.Trim();
+                        int number = 0;
                         try
                         {
-                            num2 = int.Parse(text2);
-                            if (num2 >= this.new_count)
+                            number = int.Parse(numberText);
+                            if (number >= this.new_count)
                             {
-                                this.new_count = num2 + 1;
+                                this.new_count = number + 1;
                             }
                         }
                         catch (Exception ex3)
@@ -115,7 +115,7 @@ namespace TelriTix
                 {
                     return;
                 }
-                bool flag = false;
+                bool titleExists = false;
                 if (this.papermode == 0)
                 {
                     foreach (PageTemplateScrap pageTemplateScrap in this.window.colPageTemplateScrap_P)
@@ -125,7 +125,7 @@ namespace TelriTix
                         // as duplicates.
                         if (pageTemplateScrap.strTitle == this.tbTitle.Text.Trim())
                         {
-                            flag = true;
+                            titleExists = true;
                             break;
                         }
                     }
@@ -136,12 +136,12 @@ namespace TelriTix
                     {
                         if (pageTemplateScrap2.strTitle == this.tbTitle.Text.Trim())
                         {
-                            flag = true;
+                            titleExists = true;
                             break;
                         }
                     }
                 }
-                if (flag)
+                if (titleExists)
                 {
                     CustomMessageBox.Show("같은 이름의 서식가 존재합니다.", Default.MESSAGEBOX_HEADER, true);
                     this.tbTitle.Focus();
@@ -169,14 +169,14 @@ namespace TelriTix
             {
                 return;
             }
-            bool flag = false;
+            bool titleExists = false;
             if (this.papermode == 0)
             {
                 foreach (PageTemplateScrap pageTemplateScrap in this.window.colPageTemplateScrap_P)
                 {
                     if (pageTemplateScrap.strTitle == this.tbTitle.Text.Trim())
                     {
-                        flag = true;
+                        titleExists = true;
                         break;
                     }
                 }
@@ -187,12 +187,12 @@ namespace TelriTix
                 {
                     if (pageTemplateScrap2.strTitle == this.tbTitle.Text.Trim())
                     {
-                        flag = true;
+                        titleExists = true;
                         break;
                     }
                 }
             }
-            if (flag)
+            if (titleExists)
             {
                 CustomMessageBox.Show("같은 이름의 서식가 존재합니다.", Default.MESSAGEBOX_HEADER, true);
                 this.tbTitle.Focus();
