@@ -2963,7 +2963,7 @@ namespace TelriTix
                 // Setting backup stops Window_Closing from making a second copy when Close runs.
                 backup = true;
             }
-            base.DialogResult = new bool?(false);
+            base.DialogResult = false;
             base.Close();
         }
 
@@ -2974,7 +2974,7 @@ namespace TelriTix
                 AutoSearchInfoiniBackup();
                 backup = true;
             }
-            base.DialogResult = new bool?(true);
+            base.DialogResult = true;
             base.Close();
         }
 

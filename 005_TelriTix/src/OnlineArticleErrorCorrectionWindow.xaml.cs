@@ -353,7 +353,7 @@ namespace TelriTix
             }
             if (succeeded)
             {
-                base.DialogResult = new bool?(true);
+                base.DialogResult = true;
                 base.Close();
             }
         }

@@ -151,7 +151,7 @@ namespace TelriTix
                 }
                 // Callers read new_title after DialogResult is true. It holds the trimmed text.
                 this.new_title = this.tbTitle.Text.Trim();
-                base.DialogResult = new bool?(true);
+                base.DialogResult = true;
                 base.Close();
             }
         }
@@ -201,13 +201,13 @@ namespace TelriTix
                 return;
             }
             this.new_title = this.tbTitle.Text.Trim();
-            base.DialogResult = new bool?(true);
+            base.DialogResult = true;
             base.Close();
         }
 
         private void btnCancle_Click(object sender, RoutedEventArgs e)
         {
-            base.DialogResult = new bool?(false);
+            base.DialogResult = false;
             base.Close();
         }
 
