@@ -229,7 +229,7 @@ namespace MergePDF_WPF
                             {
                                 try
                                 {
-                                    System.Drawing.Image image = (System.Drawing.Image)imageInfos[i];
+                                    System.Drawing.Image image = imageInfos[i];
                                     PdfBitmap pdfImage = new PdfBitmap(image);
                                     pdfImage.Quality = quality;
                                     // Index i relies on ExtractImages returning images in the same

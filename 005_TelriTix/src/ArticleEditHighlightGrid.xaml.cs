@@ -1443,7 +1443,7 @@ namespace TelriTix
             GridWindow myWindow = null;
             try
             {
-                myWindow = FennevelTools.FindAncestor<GridWindow>(this) as GridWindow;
+                myWindow = FennevelTools.FindAncestor<GridWindow>(this);
             }
             catch (Exception ex)
             {
@@ -1525,7 +1525,7 @@ namespace TelriTix
             GridWindow myWindow = null;
             try
             {
-                myWindow = FennevelTools.FindAncestor<GridWindow>(this) as GridWindow;
+                myWindow = FennevelTools.FindAncestor<GridWindow>(this);
             }
             catch (Exception ex)
             {

@@ -65,7 +65,7 @@ namespace TelriTix
                         {
                             Rectangle marker_object = new Rectangle((int)(marker.markerRect.X * dImgRate), (int)(marker.markerRect.Y * dImgRate), (int)(marker.markerRect.Width * dImgRate), (int)(marker.markerRect.Height * dImgRate));
 
-                            graphic1.FillRectangle(new SolidBrush((System.Drawing.Color)marker.colorMarkerFillColor), marker_object);
+                            graphic1.FillRectangle(new SolidBrush(marker.colorMarkerFillColor), marker_object);
                             graphic1.DrawRectangle(new Pen(marker.colorMarkerStrokeColor, (float)marker.dMarkerStrokeThickness), marker_object);
                         }
                         // Cut boxes are filled after the markers, so they cover any marker that
@@ -73,7 +73,7 @@ namespace TelriTix
                         foreach (FennevelArticle.CuttedRect cutRect in objFennevelArticle.colCuttedRect)
                         {
                             Rectangle cutRectObject = new Rectangle((int)(cutRect.cutRect.X * dImgRate), (int)(cutRect.cutRect.Y * dImgRate), (int)(cutRect.cutRect.Width * dImgRate), (int)(cutRect.cutRect.Height * dImgRate));
-                            graphic1.FillRectangle(new SolidBrush((System.Drawing.Color)cutRect.colorMarkerFillColor), cutRectObject);
+                            graphic1.FillRectangle(new SolidBrush(cutRect.colorMarkerFillColor), cutRectObject);
                         }
                         // Image.FromFile keeps the file locked until Dispose. Releasing it here
                         // lets the file be replaced or redownloaded.
@@ -131,7 +131,7 @@ namespace TelriTix
                             foreach (FennevelArticle.CuttedRect cutRect in objFennevelArticle.colCuttedRect)
                             {
                                 Rectangle cutRectObject = new Rectangle((int)(cutRect.cutRect.X * dImgRate), (int)(cutRect.cutRect.Y * dImgRate), (int)(cutRect.cutRect.Width * dImgRate), (int)(cutRect.cutRect.Height * dImgRate));
-                                graphic1.FillRectangle(new SolidBrush((System.Drawing.Color)cutRect.colorMarkerFillColor), cutRectObject);
+                                graphic1.FillRectangle(new SolidBrush(cutRect.colorMarkerFillColor), cutRectObject);
                             }
                             bitmap.Dispose();
                             bitmap = copied;

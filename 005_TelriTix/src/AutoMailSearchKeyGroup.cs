@@ -338,7 +338,7 @@ namespace TelriTix
         {
             get
             {
-                return (bool)_selected;
+                return _selected;
             }
             set
             {
@@ -371,7 +371,7 @@ namespace TelriTix
         {
             get
             {
-                return (int)_count_paper;
+                return _count_paper;
             }
             set
             {
@@ -398,7 +398,7 @@ namespace TelriTix
         {
             get
             {
-                return (bool)_disable_paper;
+                return _disable_paper;
             }
             set
             {
@@ -411,7 +411,7 @@ namespace TelriTix
         {
             get
             {
-                return (int)_count_online;
+                return _count_online;
             }
             set
             {
@@ -437,7 +437,7 @@ namespace TelriTix
         {
             get
             {
-                return (bool)_disable_online;
+                return _disable_online;
             }
             set
             {
@@ -450,7 +450,7 @@ namespace TelriTix
         {
             get
             {
-                return (int)_count_board;
+                return _count_board;
             }
             set
             {
@@ -483,7 +483,7 @@ namespace TelriTix
         {
             get
             {
-                return (bool)_disable_broad;
+                return _disable_broad;
             }
             set
             {

@@ -85,7 +85,7 @@ namespace TelriTix
                 // The path starts with "//", so the root element is found at any depth. If it is
                 // absent, root is null and the next call throws, which ends in the catch and
                 // returns false.
-                XmlNode root = (XmlNode)xmlDoc.SelectSingleNode("//CustomExcelFormat");
+                XmlNode root = xmlDoc.SelectSingleNode("//CustomExcelFormat");
                 
                 // - SheetOption
                 XmlNode SheetOption = root.SelectSingleNode("SheetOption");
@@ -196,7 +196,7 @@ namespace TelriTix
                 // TextList makes SelectSingleNode return null, so the loop throws. Entries are
                 // appended to listText and never cleared here, so loading twice on one instance
                 // doubles the list.
-                foreach (XmlNode node in root.SelectSingleNode("//TextList").SelectNodes("Text") as XmlNodeList)
+                foreach (XmlNode node in root.SelectSingleNode("//TextList").SelectNodes("Text"))
                 {
                     // Each Text element becomes one entry with the CustomExcelFormatText defaults,
                     // overridden only by the child elements that are present.
@@ -436,7 +436,7 @@ namespace TelriTix
 
                 // ColumnList is required inside Table. Columns are added in document order, and
                 // the list is not cleared first.
-                foreach (XmlNode node in Table.SelectSingleNode("ColumnList").SelectNodes("Column") as XmlNodeList)
+                foreach (XmlNode node in Table.SelectSingleNode("ColumnList").SelectNodes("Column"))
                 {
                     CustomExcelFormatColumn cef = new CustomExcelFormatColumn();
 

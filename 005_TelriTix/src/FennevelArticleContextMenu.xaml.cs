@@ -820,7 +820,7 @@ namespace TelriTix
 
         private void ScrapFennevelArticleSave_Click(object sender, RoutedEventArgs e)
         {
-            FennevelArticle fennevelArticle = (this.fennevelArticle as FennevelArticle);
+            FennevelArticle fennevelArticle = this.fennevelArticle;
 
             //  #764, #794
             String strFileName = fennevelArticle.ParentArticle.strSerial;

@@ -69,7 +69,7 @@ namespace TelriTix
 						return rt;
 					// The group number the server assigns is the key that later requests use, so
 					// the group is only added locally once both fields are present.
-					XmlNode emailGroupnodegroupNo = emailGroupnode.Attributes.GetNamedItem("groupNo") as XmlNode;
+					XmlNode emailGroupnodegroupNo = emailGroupnode.Attributes.GetNamedItem("groupNo");
 					XmlNode emailgroupnodegroupName = emailGroupnode.SelectSingleNode("groupName");
 					if (emailGroupnodegroupNo == null || emailgroupnodegroupName == null)
 						return rt;
@@ -209,8 +209,8 @@ namespace TelriTix
 					XmlNodeList xnlist = emailNoGroupnode.SelectNodes(@"emailInfo");
 					foreach (XmlNode mnode in xnlist)
 					{
-						XmlNode emailInfonodeemailNo = mnode.Attributes.GetNamedItem("emailNo") as XmlNode;
-						XmlNode emailInfonodegroupNo = mnode.Attributes.GetNamedItem("groupNo") as XmlNode;
+						XmlNode emailInfonodeemailNo = mnode.Attributes.GetNamedItem("emailNo");
+						XmlNode emailInfonodegroupNo = mnode.Attributes.GetNamedItem("groupNo");
 						XmlNode emailInfonodename = mnode.SelectSingleNode("name");
 						XmlNode emailInfonodeemail = mnode.SelectSingleNode("email");
 						if (emailInfonodeemailNo != null && emailInfonodegroupNo != null && emailInfonodename != null && emailInfonodeemail != null)
@@ -350,7 +350,7 @@ namespace TelriTix
 
 					foreach (XmlNode gnode in xnlistgroup)
 					{
-						XmlNode groupnodegroupNo = gnode.Attributes.GetNamedItem("groupNo") as XmlNode;
+						XmlNode groupnodegroupNo = gnode.Attributes.GetNamedItem("groupNo");
 						XmlNode groupnodename = gnode.SelectSingleNode("groupName");
 
 						MailGroup mg = new MailGroup();
@@ -361,7 +361,7 @@ namespace TelriTix
 						XmlNodeList xnlist = gnode.SelectNodes(@"emailInfo");
 						foreach (XmlNode mnode in xnlist)
 						{
-							XmlNode emailInfonodeemailNo = mnode.Attributes.GetNamedItem("emailNo") as XmlNode;
+							XmlNode emailInfonodeemailNo = mnode.Attributes.GetNamedItem("emailNo");
 							XmlNode emailInfonodename = mnode.SelectSingleNode("name");
 							XmlNode emailInfonodeemail = mnode.SelectSingleNode("email");
 							if (emailInfonodeemailNo != null && emailInfonodename != null && emailInfonodeemail != null)

@@ -304,10 +304,10 @@ namespace TelriTix
                         if (nMaxPageHeight == 0)
                             nMaxPageHeight = nHeight;
                     }
-                    int nLeft = (int)this.setting.nPageOffsetLeft;
-                    int nTop = (int)this.setting.nPageOffsetTop;
-                    int nRight = (int)this.setting.nPageOffsetRight;
-                    int nBottom = (int)this.setting.nPageOffsetBottom;
+                    int nLeft = this.setting.nPageOffsetLeft;
+                    int nTop = this.setting.nPageOffsetTop;
+                    int nRight = this.setting.nPageOffsetRight;
+                    int nBottom = this.setting.nPageOffsetBottom;
                     ScrapPage newPage = new ScrapPage(nWidth, nHeight, scrapData, nLeft, nTop, nRight, nBottom);
                     lastScrapPage = newPage;
                     newPage.nRotate = nRotate;

@@ -1264,7 +1264,7 @@ namespace TelriTix
 
                 // The clone has its view transform removed, so the outline points come out in page
                 // units. The transform on the drawn Path is left untouched.
-                CombinedGeometry geometry = (currentPath.Data as CombinedGeometry).Clone() as CombinedGeometry;
+                CombinedGeometry geometry = (currentPath.Data as CombinedGeometry).Clone();
                 geometry.Transform = null;
 
                 // Each outline figure becomes its own clipping. A segment that is not a polyline

@@ -836,7 +836,7 @@ namespace TelriTix
         {
             string szCurDate = this.dnSelectedDate.FocusedDate.ToString("yyyyMMdd");
             string szScrapMe = this.comboScrapBook.SelectedItem.ToString();
-            String cat = (string)dicCategoryID[szScrapMe];
+            String cat = dicCategoryID[szScrapMe];
 
             bool bRetFinal = true;
             bool bRequested = false;
@@ -2134,7 +2134,7 @@ namespace TelriTix
                         {
                             if (da.ParentArticle.colFennevelArticle.Count > 1)
                             {
-                                int nSplitIndexCurArticle = (int)da.ParentArticle.colFennevelArticle.IndexOf(da);
+                                int nSplitIndexCurArticle = da.ParentArticle.colFennevelArticle.IndexOf(da);
 
                                 if (nSplitIndexCurArticle == -1)
                                 {
@@ -2147,7 +2147,7 @@ namespace TelriTix
 
                                         foreach (FennevelArticle daChild in da.colFennevelArticle)
                                         {
-                                            int nSplitIndex = (int)da.ParentArticle.colFennevelArticle.IndexOf(daChild);
+                                            int nSplitIndex = da.ParentArticle.colFennevelArticle.IndexOf(daChild);
 
                                             if (nSplitIndex != -1)
                                             {
@@ -2702,7 +2702,7 @@ namespace TelriTix
                         // among the parent's parts, so IndexOf can write -1.
                         if (da.ParentArticle.colFennevelArticle.Count > 1)
                         {
-                            int nSplitIndexCurArticle = (int)da.ParentArticle.colFennevelArticle.IndexOf(da);
+                            int nSplitIndexCurArticle = da.ParentArticle.colFennevelArticle.IndexOf(da);
 
                             xmlUtil.ParentNodeToAddXmlNodeElement("articleSequence", nSplitIndexCurArticle, nArticle, xmlDoc);
                         }

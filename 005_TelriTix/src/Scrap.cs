@@ -498,8 +498,8 @@ namespace TelriTix
                 var da_list = (((ObservableCollection<FennevelArticle>)sender).Where(x => x.se_subtitle.da_child != null && x.se_subtitle.da_child.Equals(da_target.se_subtitle.da_child))).ToList();
                 if (da_list.Count.Equals(2))
                 {
-                    da_list[0].se_subtitle.da_child = (FennevelArticle)da_list[1];
-                    da_list[1].se_subtitle.da_parent = (FennevelArticle)da_list[0];
+                    da_list[0].se_subtitle.da_child = da_list[1];
+                    da_list[1].se_subtitle.da_parent = da_list[0];
                 }
                 else if (da_list.Count > 2)
                 {

@@ -115,7 +115,7 @@ namespace TelriTix
 
 				if (mainWindow.tempBoxMode == TempBoxMode.Right)
 				{
-					ColumnDefinition centerGridDefinition = ((ColumnDefinition)mainWindow.ScrapPageEditCenterGrid.ColumnDefinitions[2]);
+					ColumnDefinition centerGridDefinition = mainWindow.ScrapPageEditCenterGrid.ColumnDefinitions[2];
 					// Anything under 60 px is treated as collapsed; the closed state is 0 and the
 					// docked minimum is 30.
 					if (centerGridDefinition.Width.Value < 60)
@@ -125,7 +125,7 @@ namespace TelriTix
 				}
 				else
 				{
-					RowDefinition centerGridDefinition = ((RowDefinition)mainWindow.ScrapPageEditCenterGrid.RowDefinitions[2]);
+					RowDefinition centerGridDefinition = mainWindow.ScrapPageEditCenterGrid.RowDefinitions[2];
 					if (centerGridDefinition.Height.Value < 60)
 					{
 						centerGridDefinition.Height = new GridLength(TelriTix.Properties.Settings.Default.ScrapTempBoxSizeY);
@@ -157,7 +157,7 @@ namespace TelriTix
 
 				if (mainWindow.tempBoxMode == TempBoxMode.Right)
 				{
-					ColumnDefinition centerGridDefinition = ((ColumnDefinition)mainWindow.ScrapPageEditCenterGrid.ColumnDefinitions[2]);
+					ColumnDefinition centerGridDefinition = mainWindow.ScrapPageEditCenterGrid.ColumnDefinitions[2];
 					// Only an open area (over 60 px) is collapsed; a 0 or 30 px area is left
 					// alone.
 					if (centerGridDefinition.Width.Value > 60)
@@ -167,7 +167,7 @@ namespace TelriTix
 				}
 				else
 				{
-					RowDefinition centerGridDefinition = ((RowDefinition)mainWindow.ScrapPageEditCenterGrid.RowDefinitions[2]);
+					RowDefinition centerGridDefinition = mainWindow.ScrapPageEditCenterGrid.RowDefinitions[2];
 					if (centerGridDefinition.Height.Value > 60)
 					{
 						centerGridDefinition.Height = new GridLength(0);
@@ -227,7 +227,7 @@ namespace TelriTix
 							{
 								if (TelriTix.Properties.Settings.Default.ScrapTempBoxPositionMode == TempBoxMode.Bottom)
 								{
-									((RowDefinition)this.mainWindow.ScrapPageEditCenterGrid.RowDefinitions[2]).Height = new GridLength(TelriTix.Properties.Settings.Default.ScrapTempBoxSizeY);
+									this.mainWindow.ScrapPageEditCenterGrid.RowDefinitions[2].Height = new GridLength(TelriTix.Properties.Settings.Default.ScrapTempBoxSizeY);
 									this.btnTempBoxOpenB.SetToolTip("보관함 고정하기");
 									this.btnTempBoxOpenR.SetToolTip("보관함 고정하기");
 									this.btnTempBoxOpenB.Content = "보관함 ▼";
@@ -236,7 +236,7 @@ namespace TelriTix
 								}
 								else if (TelriTix.Properties.Settings.Default.ScrapTempBoxPositionMode == TempBoxMode.Right)
 								{
-									((ColumnDefinition)this.mainWindow.ScrapPageEditCenterGrid.ColumnDefinitions[2]).Width = new GridLength(TelriTix.Properties.Settings.Default.ScrapTempBoxSizeX);
+									this.mainWindow.ScrapPageEditCenterGrid.ColumnDefinitions[2].Width = new GridLength(TelriTix.Properties.Settings.Default.ScrapTempBoxSizeX);
 									this.btnTempBoxOpenB.SetToolTip("보관함 고정하기");
 									this.btnTempBoxOpenR.SetToolTip("보관함 고정하기");
 									this.btnTempBoxOpenR.Content = new TextBlock { Inlines = { "보", new LineBreak(), "관", new LineBreak(), "함", new LineBreak(), new LineBreak(), "▶" } };
@@ -302,11 +302,11 @@ namespace TelriTix
 					RowDefinitions[0].Height = new GridLength(30);
 					this.ColumnDefinitions[0].Width = new GridLength(0);
 
-					((ColumnDefinition)this.mainWindow.ScrapPageEditCenterGrid.ColumnDefinitions[2]).MinWidth = 0;
-					((ColumnDefinition)this.mainWindow.ScrapPageEditCenterGrid.ColumnDefinitions[2]).Width = new GridLength(0);
+					this.mainWindow.ScrapPageEditCenterGrid.ColumnDefinitions[2].MinWidth = 0;
+					this.mainWindow.ScrapPageEditCenterGrid.ColumnDefinitions[2].Width = new GridLength(0);
 
-					((RowDefinition)this.mainWindow.ScrapPageEditCenterGrid.RowDefinitions[2]).MinHeight = 0;
-					((RowDefinition)this.mainWindow.ScrapPageEditCenterGrid.RowDefinitions[2]).Height = new GridLength(0);
+					this.mainWindow.ScrapPageEditCenterGrid.RowDefinitions[2].MinHeight = 0;
+					this.mainWindow.ScrapPageEditCenterGrid.RowDefinitions[2].Height = new GridLength(0);
 					this.btnTempBoxOpenB.SetImage(0, 0, 87, 20, mainWindow.li.strSkinPath + System.IO.Path.DirectorySeparatorChar + "button" + System.IO.Path.DirectorySeparatorChar + "btn_box_pin.png");
 					this.btnTempBoxOpenR.SetImage(0, 0, 20, 87, mainWindow.li.strSkinPath + System.IO.Path.DirectorySeparatorChar + "button" + System.IO.Path.DirectorySeparatorChar + "btn_box_pin_h.png");
 
@@ -334,13 +334,13 @@ namespace TelriTix
 
 				double gridSizeY = TelriTix.Properties.Settings.Default.ScrapTempBoxSizeY;
 
-				((ColumnDefinition)this.mainWindow.ScrapPageEditCenterGrid.ColumnDefinitions[2]).MinWidth = 0;
-				((ColumnDefinition)this.mainWindow.ScrapPageEditCenterGrid.ColumnDefinitions[2]).Width = new GridLength(0);
+				this.mainWindow.ScrapPageEditCenterGrid.ColumnDefinitions[2].MinWidth = 0;
+				this.mainWindow.ScrapPageEditCenterGrid.ColumnDefinitions[2].Width = new GridLength(0);
 
-				((RowDefinition)this.mainWindow.ScrapPageEditCenterGrid.RowDefinitions[2]).MinHeight = 30;
+				this.mainWindow.ScrapPageEditCenterGrid.RowDefinitions[2].MinHeight = 30;
 				if (TelriTix.Properties.Settings.Default.ScrapTempBoxDefaultOpenMode == true)
 				{
-					((RowDefinition)this.mainWindow.ScrapPageEditCenterGrid.RowDefinitions[2]).Height = new GridLength(gridSizeY);
+					this.mainWindow.ScrapPageEditCenterGrid.RowDefinitions[2].Height = new GridLength(gridSizeY);
 					this.btnTempBoxOpenB.SetToolTip("보관함 고정 해제하기");
 					this.btnTempBoxOpenR.SetToolTip("보관함 고정 해제하기");
 					this.btnTempBoxOpenB.Content = "보관함 ▼";
@@ -387,15 +387,15 @@ namespace TelriTix
 				RowDefinitions[0].Height = new GridLength(0);
 				this.ColumnDefinitions[0].Width = new GridLength(30);
 
-				((RowDefinition)this.mainWindow.ScrapPageEditCenterGrid.RowDefinitions[2]).MinHeight = 0;
-				((RowDefinition)this.mainWindow.ScrapPageEditCenterGrid.RowDefinitions[2]).Height = new GridLength(0);
+				this.mainWindow.ScrapPageEditCenterGrid.RowDefinitions[2].MinHeight = 0;
+				this.mainWindow.ScrapPageEditCenterGrid.RowDefinitions[2].Height = new GridLength(0);
 
 				double gridSizeX = TelriTix.Properties.Settings.Default.ScrapTempBoxSizeX;
 
-				((ColumnDefinition)this.mainWindow.ScrapPageEditCenterGrid.ColumnDefinitions[2]).MinWidth = 30;
+				this.mainWindow.ScrapPageEditCenterGrid.ColumnDefinitions[2].MinWidth = 30;
 				if (TelriTix.Properties.Settings.Default.ScrapTempBoxDefaultOpenMode == true)
 				{
-					((ColumnDefinition)this.mainWindow.ScrapPageEditCenterGrid.ColumnDefinitions[2]).Width = new GridLength(gridSizeX);
+					this.mainWindow.ScrapPageEditCenterGrid.ColumnDefinitions[2].Width = new GridLength(gridSizeX);
 					this.btnTempBoxOpenR.Content = new TextBlock { Inlines = { "보", new LineBreak(), "관", new LineBreak(), "함", new LineBreak(), new LineBreak(), "▶" } };
 					this.btnTempBoxOpenB.SetImage(0, 0, 87, 20, mainWindow.li.strSkinPath + System.IO.Path.DirectorySeparatorChar + "button" + System.IO.Path.DirectorySeparatorChar + "btn_box_pin.png");
 					this.btnTempBoxOpenR.SetImage(0, 0, 20, 87, mainWindow.li.strSkinPath + System.IO.Path.DirectorySeparatorChar + "button" + System.IO.Path.DirectorySeparatorChar + "btn_box_pin_h.png");
@@ -742,7 +742,7 @@ namespace TelriTix
 
 				if (mainWindow.tempBoxMode == TempBoxMode.Right)
 				{
-					ColumnDefinition centerGridDefinition = ((ColumnDefinition)mainWindow.ScrapPageEditCenterGrid.ColumnDefinitions[2]);
+					ColumnDefinition centerGridDefinition = mainWindow.ScrapPageEditCenterGrid.ColumnDefinitions[2];
 					if (centerGridDefinition.Width.Value < 60)
 					{
 						centerGridDefinition.Width = new GridLength(TelriTix.Properties.Settings.Default.ScrapTempBoxSizeX);
@@ -750,7 +750,7 @@ namespace TelriTix
 				}
 				else
 				{
-					RowDefinition centerGridDefinition = ((RowDefinition)mainWindow.ScrapPageEditCenterGrid.RowDefinitions[2]);
+					RowDefinition centerGridDefinition = mainWindow.ScrapPageEditCenterGrid.RowDefinitions[2];
 					if (centerGridDefinition.Height.Value < 60)
 					{
 						centerGridDefinition.Height = new GridLength(TelriTix.Properties.Settings.Default.ScrapTempBoxSizeY);
@@ -961,7 +961,7 @@ namespace TelriTix
 
 				if (mainWindow.tempBoxMode == TempBoxMode.Right)
 				{
-					ColumnDefinition centerGridDefinition = ((ColumnDefinition)mainWindow.ScrapPageEditCenterGrid.ColumnDefinitions[2]);
+					ColumnDefinition centerGridDefinition = mainWindow.ScrapPageEditCenterGrid.ColumnDefinitions[2];
 					if (centerGridDefinition.Width.Value < 60)
 					{
 						centerGridDefinition.Width = new GridLength(TelriTix.Properties.Settings.Default.ScrapTempBoxSizeX);
@@ -969,7 +969,7 @@ namespace TelriTix
 				}
 				else
 				{
-					RowDefinition centerGridDefinition = ((RowDefinition)mainWindow.ScrapPageEditCenterGrid.RowDefinitions[2]);
+					RowDefinition centerGridDefinition = mainWindow.ScrapPageEditCenterGrid.RowDefinitions[2];
 					if (centerGridDefinition.Height.Value < 60)
 					{
 						centerGridDefinition.Height = new GridLength(TelriTix.Properties.Settings.Default.ScrapTempBoxSizeY);
@@ -999,7 +999,7 @@ namespace TelriTix
 
 			if (mainWindow.tempBoxMode == TempBoxMode.Right)
 			{
-				ColumnDefinition centerGridDefinition = ((ColumnDefinition)mainWindow.ScrapPageEditCenterGrid.ColumnDefinitions[2]);
+				ColumnDefinition centerGridDefinition = mainWindow.ScrapPageEditCenterGrid.ColumnDefinitions[2];
 				if (centerGridDefinition.Width.Value < 60)
 				{
 					centerGridDefinition.Width = new GridLength(TelriTix.Properties.Settings.Default.ScrapTempBoxSizeX);
@@ -1012,7 +1012,7 @@ namespace TelriTix
 			}
 			else
 			{
-				RowDefinition centerGridDefinition = ((RowDefinition)mainWindow.ScrapPageEditCenterGrid.RowDefinitions[2]);
+				RowDefinition centerGridDefinition = mainWindow.ScrapPageEditCenterGrid.RowDefinitions[2];
 				if (centerGridDefinition.Height.Value < 60)
 				{
 					centerGridDefinition.Height = new GridLength(TelriTix.Properties.Settings.Default.ScrapTempBoxSizeY);
@@ -1040,7 +1040,7 @@ namespace TelriTix
 
 			if (mainWindow.tempBoxMode == TempBoxMode.Right)
 			{
-				ColumnDefinition centerGridDefinition = ((ColumnDefinition)mainWindow.ScrapPageEditCenterGrid.ColumnDefinitions[2]);
+				ColumnDefinition centerGridDefinition = mainWindow.ScrapPageEditCenterGrid.ColumnDefinitions[2];
 				if (centerGridDefinition.Width.Value < 60)
 				{
 					centerGridDefinition.Width = new GridLength(TelriTix.Properties.Settings.Default.ScrapTempBoxSizeX);
@@ -1053,7 +1053,7 @@ namespace TelriTix
 			}
 			else
 			{
-				RowDefinition centerGridDefinition = ((RowDefinition)mainWindow.ScrapPageEditCenterGrid.RowDefinitions[2]);
+				RowDefinition centerGridDefinition = mainWindow.ScrapPageEditCenterGrid.RowDefinitions[2];
 				if (centerGridDefinition.Height.Value < 60)
 				{
 					centerGridDefinition.Height = new GridLength(TelriTix.Properties.Settings.Default.ScrapTempBoxSizeY);
@@ -1161,7 +1161,7 @@ namespace TelriTix
 
 			if (mainWindow.tempBoxMode == TempBoxMode.Right)
 			{
-				ColumnDefinition centerGridDefinition = ((ColumnDefinition)mainWindow.ScrapPageEditCenterGrid.ColumnDefinitions[2]);
+				ColumnDefinition centerGridDefinition = mainWindow.ScrapPageEditCenterGrid.ColumnDefinitions[2];
 				if (centerGridDefinition.Width.Value < 60)
 				{
 					centerGridDefinition.Width = new GridLength(TelriTix.Properties.Settings.Default.ScrapTempBoxSizeX);
@@ -1169,7 +1169,7 @@ namespace TelriTix
 			}
 			else
 			{
-				RowDefinition centerGridDefinition = ((RowDefinition)mainWindow.ScrapPageEditCenterGrid.RowDefinitions[2]);
+				RowDefinition centerGridDefinition = mainWindow.ScrapPageEditCenterGrid.RowDefinitions[2];
 				if (centerGridDefinition.Height.Value < 60)
 				{
 					centerGridDefinition.Height = new GridLength(TelriTix.Properties.Settings.Default.ScrapTempBoxSizeY);

@@ -376,23 +376,23 @@ namespace TelriTix
             item.rm_keyword = "";
             IsCustomQueryMode = true;
 
-            item.condition = (SearchItemCondition)SearchItemCondition.a;
-            if (_strAndOr == "o") { item.condition = (SearchItemCondition)SearchItemCondition.o; }
-            item.rm_condition = (SearchItemCondition)SearchItemCondition.a;
-            if (_strAndOr_RM == "o") { item.rm_condition = (SearchItemCondition)SearchItemCondition.o; }
+            item.condition = SearchItemCondition.a;
+            if (_strAndOr == "o") { item.condition = SearchItemCondition.o; }
+            item.rm_condition = SearchItemCondition.a;
+            if (_strAndOr_RM == "o") { item.rm_condition = SearchItemCondition.o; }
             // These read the fields set just above, not parameters: title and content are always
             // true and reporter is false.
             if (_bCheckFieldTitle) { item.listSearchFields.Add(SearchItemField.title); }
             if (_bCheckFieldContents) { item.listSearchFields.Add(SearchItemField.content); }
             if (_bCheckFieldReporter) { item.listSearchFields.Add(SearchItemField.writer); }
-            item.searchType = (SearchItemType)SearchItemType.bigram;
-            if (_IsMorpMode) { item.searchType = (SearchItemType)SearchItemType.morp; }
+            item.searchType = SearchItemType.bigram;
+            if (_IsMorpMode) { item.searchType = SearchItemType.morp; }
             item.tKeyword = "";
-            item.tCondition = (SearchItemCondition)SearchItemCondition.a;
+            item.tCondition = SearchItemCondition.a;
             item.cKeyword = "";
-            item.cCondition = (SearchItemCondition)SearchItemCondition.a;
+            item.cCondition = SearchItemCondition.a;
             item.wKeyword = "";
-            item.wCondition = (SearchItemCondition)SearchItemCondition.a;
+            item.wCondition = SearchItemCondition.a;
 
             string tmpMediaString = _strMediaSearchData;
             tmpMediaString = tmpMediaString.Replace("jtb0_", "");
@@ -583,23 +583,23 @@ namespace TelriTix
             item.mltkeyword = ParentPressRelease.MltKeyword;
             item.customQuery = "";
             item.keyword = "";
-            item.condition = (SearchItemCondition)SearchItemCondition.a;
+            item.condition = SearchItemCondition.a;
 
             // _strAndOr and the field flags are the field initialisers here ("a", title and
             // content true, reporter false), because this constructor never assigns them.
-            if (_strAndOr == "o") { item.condition = (SearchItemCondition)SearchItemCondition.o; }
-            item.rm_condition = (SearchItemCondition)SearchItemCondition.a;
-            if (_strAndOr_RM == "o") { item.rm_condition = (SearchItemCondition)SearchItemCondition.o; }
+            if (_strAndOr == "o") { item.condition = SearchItemCondition.o; }
+            item.rm_condition = SearchItemCondition.a;
+            if (_strAndOr_RM == "o") { item.rm_condition = SearchItemCondition.o; }
             if (_bCheckFieldTitle) { item.listSearchFields.Add(SearchItemField.title); }
             if (_bCheckFieldContents) { item.listSearchFields.Add(SearchItemField.content); }
             if (_bCheckFieldReporter) { item.listSearchFields.Add(SearchItemField.writer); }
-            item.searchType = (SearchItemType)SearchItemType.bigram;
+            item.searchType = SearchItemType.bigram;
             item.tKeyword = "";
-            item.tCondition = (SearchItemCondition)SearchItemCondition.a;
+            item.tCondition = SearchItemCondition.a;
             item.cKeyword = "";
-            item.cCondition = (SearchItemCondition)SearchItemCondition.a;
+            item.cCondition = SearchItemCondition.a;
             item.wKeyword = "";
-            item.wCondition = (SearchItemCondition)SearchItemCondition.a;
+            item.wCondition = SearchItemCondition.a;
 
             string tmpMediaString = _strMediaSearchData;
             tmpMediaString = tmpMediaString.Replace("jtb0_", "");

@@ -297,7 +297,7 @@ namespace TelriTix
                     // The box's origin in window coordinates, paired with the whole row's size.
                     // Window_MouseDown treats clicks inside this rectangle as part of the edit.
                     save_rt = new Rect(relativePoint.X, relativePoint.Y, lvi.ActualWidth, lvi.ActualHeight);
-                    pre_obj = data as SubtitleExp_DIV;
+                    pre_obj = data;
 
                     // Queued on the dispatcher so focus and selection happen after this visibility
                     // change finishes.

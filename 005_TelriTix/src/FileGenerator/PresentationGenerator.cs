@@ -499,7 +499,7 @@ namespace TelriTix.FileGenerator
                     // Margins are treated as fractions of the slide width, not absolute sizes. For
                     // example, a left margin of 0.05 on A4 gives 0.05*540 = 27. The results are
                     // truncated to int.
-                    float f_ratio = (float)m_slideWidth;
+                    float f_ratio = m_slideWidth;
 
                     m_nMargin_Left = (int)(margin_left * f_ratio);
                     m_nMargin_Top = (int)(margin_top * f_ratio);

@@ -2378,7 +2378,7 @@ namespace TelriTix.FileGenerator
 
 				if (bPageMargin == true)
 				{
-					float scaleRate = (float)m_PageWidth;
+					float scaleRate = m_PageWidth;
 					m_nMargin_Left = (int)(margin_left * scaleRate);
 					m_nMargin_Top = (int)(margin_top * scaleRate);
 					m_nMargin_Right = (int)(margin_right * scaleRate);
