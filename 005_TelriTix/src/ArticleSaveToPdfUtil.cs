@@ -47,7 +47,7 @@ namespace TelriTix {
                 // Set before the message is sent so the waiting thread can close the window
                 // through this handle later.
                 this.send_param = new System.Windows.Interop.WindowInteropHelper(progressWin).Handle;
-                Util.SendMessage(send_param, 1026u, IntPtr.Zero, IntPtr.Zero);
+                Util.SendMessage(send_param, Default.WM_THREAD_START, IntPtr.Zero, IntPtr.Zero);
 
                 System.Windows.Threading.Dispatcher.Run();
             });
@@ -60,7 +60,7 @@ namespace TelriTix {
                 if (!Monitor.Wait(_lockobj, 2000))
                 {
                     Log4NetUtil.LogMessageToFile(LogLevel.Error, "Timeout Error");
-                    Util.SendMessage(send_param, 1024u, IntPtr.Zero, IntPtr.Zero);
+                    Util.SendMessage(send_param, Default.WM_THREAD_STOP, IntPtr.Zero, IntPtr.Zero);
                 }
             }
 
@@ -187,7 +187,7 @@ namespace TelriTix {
 
             // Closes the progress window on every path, including after an exception in the export
             // loop.
-            Util.SendMessage(send_param, 1024u, IntPtr.Zero, IntPtr.Zero);
+            Util.SendMessage(send_param, Default.WM_THREAD_STOP, IntPtr.Zero, IntPtr.Zero);
 
             return success;
         }

@@ -99,7 +99,7 @@ namespace TelriTix
                     if (!Monitor.Wait(_lockobj, 2000))
                     {
                         Log4NetUtil.LogMessageToFile(LogLevel.Error, "Timeout Error");
-                        Util.SendMessage(send_param, 1024u, IntPtr.Zero, IntPtr.Zero);
+                        Util.SendMessage(send_param, Default.WM_THREAD_STOP, IntPtr.Zero, IntPtr.Zero);
                     }
                 }
 
@@ -141,7 +141,7 @@ namespace TelriTix
                 }
                 // The progress window is sent its closing message on every path after polling,
                 // including timeout and failure.
-                Util.SendMessage(send_param, 1024u, IntPtr.Zero, IntPtr.Zero);
+                Util.SendMessage(send_param, Default.WM_THREAD_STOP, IntPtr.Zero, IntPtr.Zero);
 
                 if (!bProcessComplete)
                     return;
@@ -165,7 +165,7 @@ namespace TelriTix
             catch (Exception ex)
             {
                 CustomMessageBox.Show("열기 실패 " + ex.Message, Default.MESSAGEBOX_HEADER, true);
-                Util.SendMessage(send_param, 1024u, IntPtr.Zero, IntPtr.Zero);
+                Util.SendMessage(send_param, Default.WM_THREAD_STOP, IntPtr.Zero, IntPtr.Zero);
             }
         }
 

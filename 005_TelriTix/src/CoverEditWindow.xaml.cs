@@ -2578,7 +2578,7 @@ namespace TelriTix
                         // thread. It stays IntPtr.Zero (set on line 2598) until the progress
                         // window has been shown.
                         send_param = new WindowInteropHelper(progress_win).Handle;
-                        Util.SendMessage(send_param, 1026u, IntPtr.Zero, IntPtr.Zero);
+                        Util.SendMessage(send_param, Default.WM_THREAD_START, IntPtr.Zero, IntPtr.Zero);
 
                         System.Windows.Threading.Dispatcher.Run();
 
@@ -2598,7 +2598,7 @@ namespace TelriTix
                         if (!Monitor.Wait(objlockobj, 2000))
                         {
                             Log4NetUtil.LogMessageToFile(LogLevel.Error, "Timeout Error");
-                            Util.SendMessage(send_param, 1024u, IntPtr.Zero, IntPtr.Zero);
+                            Util.SendMessage(send_param, Default.WM_THREAD_STOP, IntPtr.Zero, IntPtr.Zero);
                         }
                     }
 
@@ -2606,7 +2606,7 @@ namespace TelriTix
 
                     // Sent once UploadCoverFile returns, whatever its result, so the progress
                     // window gets the same message on success and on failure.
-                    Util.SendMessage(send_param, 1024u, IntPtr.Zero, IntPtr.Zero);
+                    Util.SendMessage(send_param, Default.WM_THREAD_STOP, IntPtr.Zero, IntPtr.Zero);
                 }
             }
             catch (Exception e)

@@ -80,7 +80,7 @@ namespace TelriTix
 					progWnd.Show();
 
 					this.send_param = new System.Windows.Interop.WindowInteropHelper(progWnd).Handle;
-					Util.SendMessage(this.send_param, 1026u,
+					Util.SendMessage(this.send_param, Default.WM_THREAD_START,
 						IntPtr.Zero, IntPtr.Zero);
 					System.Windows.Threading.Dispatcher.Run();
 				});
@@ -92,7 +92,7 @@ namespace TelriTix
 					if (!System.Threading.Monitor.Wait(_lockobj, 2000))
 					{
 						Log4NetUtil.LogMessageToFile(LogLevel.Error, "Timeout Error");
-						Util.SendMessage(this.send_param, 1024u,
+						Util.SendMessage(this.send_param, Default.WM_THREAD_STOP,
 									IntPtr.Zero, IntPtr.Zero);
 					}
 				}
@@ -142,7 +142,7 @@ namespace TelriTix
 
 			if (_showprogress)
 			{
-				Util.SendMessage(this.send_param, 1024u,
+				Util.SendMessage(this.send_param, Default.WM_THREAD_STOP,
 						IntPtr.Zero, IntPtr.Zero);
 
 				Mouse.OverrideCursor = null;
@@ -242,7 +242,7 @@ namespace TelriTix
 					}
 					this.XmlOpenTo5mf(strScrapDataPath, false, false, false, false);
 					
-					Util.SendMessage(this.send_param, 1024u,
+					Util.SendMessage(this.send_param, Default.WM_THREAD_STOP,
 										IntPtr.Zero, IntPtr.Zero);
 
 					if (this.setting.EnablePaperArticleUpdateCheck)	//제본상품 신규판 체크
@@ -256,7 +256,7 @@ namespace TelriTix
 				}
 				catch (Exception exp)
 				{
-					Util.SendMessage(this.send_param, 1024u,
+					Util.SendMessage(this.send_param, Default.WM_THREAD_STOP,
 										IntPtr.Zero, IntPtr.Zero);
 
 					MessageBox.Show("열기 실패 " + exp.Message, TelriTix.Properties.Default.MESSAGEBOX_HEADER);
@@ -459,7 +459,7 @@ namespace TelriTix
 								nPageArticleCount++;
 								nArticleCount++;
 							}
-							Util.SendMessage(this.send_param_pdf, 1025u,
+							Util.SendMessage(this.send_param_pdf, (uint)UserWindowsMessages.MSG_FILE_SAVE_UPDATE_PROGRESSBAR,
 												new System.IntPtr(nPdfPagecount), new System.IntPtr(nTotalPage));
 
 							pdfState.PDFPageCount++;
@@ -524,7 +524,7 @@ namespace TelriTix
 				{
 					Util.SendMessage(wParam, 1095u,
 													IntPtr.Zero, IntPtr.Zero);
-					Util.SendMessage(this.send_param_pdf, 1024u,
+					Util.SendMessage(this.send_param_pdf, Default.WM_THREAD_STOP,
 										IntPtr.Zero, IntPtr.Zero);
 
 					CustomMessageBox.Show("PDF가 저장되었습니다.", TelriTix.Properties.Default.MESSAGEBOX_HEADER,

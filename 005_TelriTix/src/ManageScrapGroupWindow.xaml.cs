@@ -1625,7 +1625,7 @@ namespace TelriTix
                     // send_param is written by the worker thread; messages 1026 and 1024 go to the
                     // progress window, and their meaning is defined by that window.
                     send_param = new System.Windows.Interop.WindowInteropHelper(pw).Handle;
-                    Util.SendMessage(send_param, 1026u, System.IntPtr.Zero, System.IntPtr.Zero);
+                    Util.SendMessage(send_param, Default.WM_THREAD_START, System.IntPtr.Zero, System.IntPtr.Zero);
                     System.Windows.Threading.Dispatcher.Run();
                 }));
             bs.SetApartmentState(System.Threading.ApartmentState.STA);
@@ -1637,7 +1637,7 @@ namespace TelriTix
                 if (!System.Threading.Monitor.Wait(_lockobj, 2000))
                 {
                     Log4NetUtil.LogMessageToFile(LogLevel.Error, "Timeout Error");
-                    Util.SendMessage(send_param, 1024u, System.IntPtr.Zero, System.IntPtr.Zero);
+                    Util.SendMessage(send_param, Default.WM_THREAD_STOP, System.IntPtr.Zero, System.IntPtr.Zero);
                 }
             }
 
@@ -1769,7 +1769,7 @@ namespace TelriTix
             window.scrapData.OnPropertyChanged("colScrapGroup");
             window.scrapData.OnPropertyChanged("colArchiveScrapGroup");
 
-            Util.SendMessage(send_param, 1024u, System.IntPtr.Zero, System.IntPtr.Zero);
+            Util.SendMessage(send_param, Default.WM_THREAD_STOP, System.IntPtr.Zero, System.IntPtr.Zero);
             Mouse.OverrideCursor = null;
 
             this.lbScrapGroupSync.UpdateLayout();

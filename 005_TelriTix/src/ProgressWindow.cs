@@ -124,17 +124,17 @@ namespace TelriTix
             switch (msg)
             {
                 // 0x0400 stops this window's dispatcher, ending the thread that runs it.
-                case 0x0400:
+                case (int)UserWindowsMessages.MSG_FILE_SAVE_THREAD_CLOSE:
                     this.Dispatcher.InvokeShutdown();
                     break;
                 // 0x0401 shows a counter from the two integer parameters, e.g. wParam 3 and lParam
                 // 10 give "3 / 10".
-                case 0x0401:
+                case (int)UserWindowsMessages.MSG_FILE_SAVE_UPDATE_PROGRESSBAR:
                     viewmodel.WaitingMsg2 = wParam.ToInt32().ToString() + " / " + lParam.ToInt32().ToString();
                     break;
                 // 0x0402 wakes one thread waiting on Tag; Tag must be set to a shared non-null
                 // object before this arrives, or lock throws.
-                case 0x0402:
+                case (int)UserWindowsMessages.MSG_FILE_SAVE_SHOW_WINDOW:
                     lock (this.Tag)
                     {
                         Monitor.Pulse(this.Tag);
@@ -143,11 +143,11 @@ namespace TelriTix
                 // 0x0403 and 0x0404 read UTF-16 strings from pointers in the parameters; that
                 // memory must stay valid until the message is handled, so these must be sent, not
                 // posted.
-                case 0x0403:
+                case (int)UserWindowsMessages.MSG_FILE_SAVE_CHANGE_STATUS_MESSAGE:
                     viewmodel.WaitingMsg1 = (Marshal.PtrToStringUni(wParam));
                     viewmodel.WaitingMsg2 = ("");
                     break;
-                case 0x0404:
+                case (int)UserWindowsMessages.MSG_FILE_SAVE_PDF:
                     viewmodel.WaitingMsg1 = (Marshal.PtrToStringUni(wParam));
                     viewmodel.WaitingMsg2 = (Marshal.PtrToStringUni(lParam));
                     break;

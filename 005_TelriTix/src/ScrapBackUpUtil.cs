@@ -44,7 +44,7 @@ namespace TelriTix
                 // the yyyyMMddHHmmss names sorting in time order. An empty folder makes Last
                 // throw, which ends in the "not found" message below.
                 window.XmlOpenTo5mf(Enumerable.Last(aFile), true, false, false, false);
-                Util.SendMessage(window.send_param, 1024u, IntPtr.Zero, IntPtr.Zero);
+                Util.SendMessage(window.send_param, Default.WM_THREAD_STOP, IntPtr.Zero, IntPtr.Zero);
 
                 if (window.setting.EnablePaperArticleUpdateCheck)
                 {
@@ -57,7 +57,7 @@ namespace TelriTix
             {
                 // Sent on failure as well, so the UI gets the same notification whether or not the
                 // restore succeeded.
-                Util.SendMessage(window.send_param, 1024u, IntPtr.Zero, IntPtr.Zero);
+                Util.SendMessage(window.send_param, Default.WM_THREAD_STOP, IntPtr.Zero, IntPtr.Zero);
                 CustomMessageBox.Show("복구 파일을 찾지 못하였습니다.\r\n" + BackupFolder, Default.MESSAGEBOX_HEADER, true);
                 Trace.WriteLine(ex.ToString());
             }
@@ -71,7 +71,7 @@ namespace TelriTix
             try
             {
                 window.XmlOpenTo5mf(strFilePath, true, false, false, false);
-                Util.SendMessage(window.send_param, 1024u, IntPtr.Zero, IntPtr.Zero);
+                Util.SendMessage(window.send_param, Default.WM_THREAD_STOP, IntPtr.Zero, IntPtr.Zero);
 
                 if (window.setting.EnablePaperArticleUpdateCheck)
                 {
@@ -83,7 +83,7 @@ namespace TelriTix
             }
             catch (Exception ex)
             {
-                Util.SendMessage(window.send_param, 1024u, IntPtr.Zero, IntPtr.Zero);
+                Util.SendMessage(window.send_param, Default.WM_THREAD_STOP, IntPtr.Zero, IntPtr.Zero);
                 CustomMessageBox.Show("복구 파일을 열지 못하였습니다.\r\n" + strFilePath, Default.MESSAGEBOX_HEADER, true);
                 Trace.WriteLine(ex.ToString());
                 return false;
