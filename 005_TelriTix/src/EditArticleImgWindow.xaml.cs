@@ -799,7 +799,7 @@ namespace TelriTix
             window.setting.isDivideCalled = false;
             window.setting.isDivideAuto = false;
             window.setting.divideCnt = 0;
-            Util.SendMessage(send_param, 0x400, IntPtr.Zero, IntPtr.Zero);
+            Util.SendMessage(send_param, Constants.WM_USER, IntPtr.Zero, IntPtr.Zero);
         }
 
         /// <summary>

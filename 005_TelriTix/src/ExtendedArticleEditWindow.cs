@@ -348,7 +348,7 @@ namespace TelriTix
         {
             // The window signals the handle in send_param with message 1024 before tearing down
             // its editor.
-            Util.SendMessage(send_param, 1024u, System.IntPtr.Zero, System.IntPtr.Zero);
+            Util.SendMessage(send_param, Constants.WM_USER, System.IntPtr.Zero, System.IntPtr.Zero);
             try
             {
 
