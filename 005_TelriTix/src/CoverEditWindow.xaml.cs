@@ -2652,7 +2652,7 @@ namespace TelriTix
             // Width and height are cast to int before being multiplied by ratio, and the DPI grows
             // with ratio so the layout keeps the same proportions. Example: 793 with ratio 2 gives
             // 1586 pixels at 192 DPI.
-            RenderTargetBitmap renderBmp = new RenderTargetBitmap((int)cs.nDefaultCoverSizeWidth * ratio, (int)cs.nDefaultCoverSizeHeight * ratio, 96 * ratio, 96 * ratio, PixelFormats.Pbgra32);
+            RenderTargetBitmap renderBmp = new RenderTargetBitmap(cs.nDefaultCoverSizeWidth * ratio, cs.nDefaultCoverSizeHeight * ratio, 96 * ratio, 96 * ratio, PixelFormats.Pbgra32);
             renderBmp.Render(dCanvas);
             MemoryStream ms = new MemoryStream();
             BmpBitmapEncoder en = new BmpBitmapEncoder();

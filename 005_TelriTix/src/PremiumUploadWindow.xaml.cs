@@ -1832,7 +1832,7 @@ namespace TelriTix
                             case 0:
                             case 2:
                                 headerX = (int)(da.pointOnPagePixel.X * scale);
-                                headerY = (int)((double)(da.pointOnPagePixel.Y + (double)(da.HeadHeightPixel)) * scale);
+                                headerY = (int)((double)(da.pointOnPagePixel.Y + da.HeadHeightPixel) * scale);
                                 // headerX is already scaled at this point, and the sum is scaled
                                 // again together with the unscaled width. The two rotation cases
                                 // therefore do not use the same formula for the right edge.
@@ -1843,7 +1843,7 @@ namespace TelriTix
                             case 3:
                                 headerX = (int)((double)(da.pointOnPagePixel.X) * scale);
                                 headerY = (int)((double)(da.pointOnPagePixel.Y) * scale);
-                                headerX2 = (int)(((double)(da.pointOnPagePixel.X) + (double)(da.HeadHeightPixel) + (double)(da.sizeOnPagePixel.Height)) * scale);
+                                headerX2 = (int)((da.pointOnPagePixel.X + da.HeadHeightPixel + da.sizeOnPagePixel.Height) * scale);
                                 headerY2 = (int)(((int)(da.pointOnPagePixel.Y) + (int)(da.sizeOnPagePixel.Width)) * scale);
                                 break;
                         }
@@ -2454,7 +2454,7 @@ namespace TelriTix
                         case 0:
                         case 2:
                             headerX = (int)(da.pointOnPagePixel.X * scale);
-                            headerY = (int)((double)(da.pointOnPagePixel.Y + (double)(da.HeadHeightPixel)) * scale);
+                            headerY = (int)((double)(da.pointOnPagePixel.Y + da.HeadHeightPixel) * scale);
                             headerX2 = (int)((headerX + (int)(da.sizeOnPagePixel.Width)) * scale);
                             headerY2 = (int)(((int)(da.pointOnPagePixel.Y) + (int)(da.sizeOnPagePixel.Height)) * scale);
                             break;
@@ -2462,7 +2462,7 @@ namespace TelriTix
                         case 3:
                             headerX = (int)((double)(da.pointOnPagePixel.X) * scale);
                             headerY = (int)((double)(da.pointOnPagePixel.Y) * scale);
-                            headerX2 = (int)(((double)(da.pointOnPagePixel.X) + (double)(da.HeadHeightPixel) + (double)(da.sizeOnPagePixel.Height)) * scale);
+                            headerX2 = (int)((da.pointOnPagePixel.X + da.HeadHeightPixel + da.sizeOnPagePixel.Height) * scale);
                             headerY2 = (int)(((int)(da.pointOnPagePixel.Y) + (int)(da.sizeOnPagePixel.Width)) * scale);
                             break;
                     }
