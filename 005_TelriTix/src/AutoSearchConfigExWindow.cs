@@ -3016,16 +3016,14 @@ namespace TelriTix
         private void bt_keyword_add_Click(object sender, RoutedEventArgs e)
         {
             int selGroup = lbGroup.SelectedIndex;
-            bool? isChecked = checkBoxEnableGroup.IsChecked;
-            if (!isChecked.Value)
+            if (!checkBoxEnableGroup.IsChecked.Value)
             {
                 selGroup = -1;
             }
             var kWindow = new AutoSearchKeywordSetWindow(mediaData, bEnableAutoSearchGroup, ASGroup, selGroup, null);
             kWindow.Topmost = true;
             kWindow.Owner = this;
-            isChecked = kWindow.ShowDialog();
-            if (isChecked == true)
+            if (kWindow.ShowDialog() == true)
             {
                 var info = kWindow.ask.Clone();
                 info.ListIndex = _KeywordCollection.Count;
@@ -3039,16 +3037,14 @@ namespace TelriTix
         private void bt_keyword_add_Reporter_Click(object sender, RoutedEventArgs e)
         {
             int selGroup = lbGroup_Reporter.SelectedIndex;
-            bool? isChecked = checkBoxEnableGroup_Reporter.IsChecked;
-            if (!isChecked.Value)
+            if (!checkBoxEnableGroup_Reporter.IsChecked.Value)
             {
                 selGroup = -1;
             }
             var kWindow = new AutoSearchReporterSetWindow(mediaData, bEnableAutoSearchGroup_Reporter, ASGroup_Reporter, selGroup, null);
             kWindow.Topmost = true;
             kWindow.Owner = this;
-            isChecked = kWindow.ShowDialog();
-            if (isChecked == true)
+            if (kWindow.ShowDialog() == true)
             {
                 var info = kWindow.ask.Clone();
                 info.ListIndex = _ReporterCollection.Count;
