@@ -27,7 +27,6 @@ using DevExpress.XtraRichEdit.API.Native;
 
 using Spire.Pdf.Annotations;
 
-using System.Windows.Media;
 
 using System.Diagnostics;
 

@@ -8,7 +8,6 @@ using System.Drawing;
 using System.Drawing.Text;
 using System.ComponentModel;
 
-using System.Collections.Generic;
 
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Core;
