@@ -1,5 +1,5 @@
 // Stand-in for DevExpress.Spreadsheet.BorderLineStyle (DevExpress Spreadsheet, not served by a registry).
-// A border line style. 005_TelriTix reads the names from its export format settings,
+// A border line style. TelriTix reads the names from its export format settings,
 // so all the line styles of the .xlsx format are here.
 namespace DevExpress.Spreadsheet
 {

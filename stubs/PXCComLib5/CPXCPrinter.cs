@@ -1,7 +1,7 @@
 // Stand-in for PXCComLib5.CPXCPrinter, the PDF-XChange printer driver's COM object (a device
 // driver that no package serves, and not installed here). Creating it fails as COM creation
 // does without the driver: "class not registered" (REGDB_E_CLASSNOTREG). The members are
-// those 005_TelriTix's FileSaveWindow names.
+// those TelriTix's FileSaveWindow names.
 using System.Runtime.InteropServices;
 
 namespace PXCComLib5

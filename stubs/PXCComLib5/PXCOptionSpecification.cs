@@ -1,5 +1,5 @@
 // Stand-in for PXCComLib5.PXCOptionSpecification, option values of the PDF-XChange printer driver
-// (a device driver that no package serves). Only the member 005_TelriTix uses. The numbers
+// (a device driver that no package serves). Only the member TelriTix uses. The numbers
 // are the stand-in's own: the driver's are not documented here, and the
 // stand-in printer reads none of them.
 namespace PXCComLib5

@@ -1,5 +1,5 @@
 // Stand-in for WpfScreenHelper.Screen (WpfScreenHelper library, not served by a registry).
-// Only what 005_TelriTix calls: AllScreens and Bounds, answered from the real screens through
+// Only what TelriTix calls: AllScreens and Bounds, answered from the real screens through
 // System.Windows.Forms.Screen, with Bounds as a WPF Rect in device-independent units (the
 // screen's pixels divided by the system DPI scale), the units of a WPF window's Left and Top.
 using System.Collections.Generic;

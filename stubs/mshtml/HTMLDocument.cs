@@ -1,6 +1,6 @@
 // Stand-in for mshtml.HTMLDocument (the COM interop of Internet Explorer's document, which no
 // package serves). A plain stand-in: the browser engine's document is not rebuilt. Only what
-// 005_TelriTix calls: focus(). A WebBrowser document that is not the engine's own does not
+// TelriTix calls: focus(). A WebBrowser document that is not the engine's own does not
 // implement it, so the caller's cast fails into its catch.
 namespace mshtml
 {

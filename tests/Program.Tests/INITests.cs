@@ -6,7 +6,7 @@ using Xunit;
 namespace Program.Tests
 {
     /// <summary>
-    /// The one INI reader and writer (005's INI.cs, as TelriTix builds it).
+    /// The one INI reader and writer (TelriTix's INI.cs, as TelriTix builds it).
     /// </summary>
     public class INITests
     {

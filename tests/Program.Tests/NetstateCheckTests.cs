@@ -10,7 +10,7 @@ using Xunit;
 namespace Program.Tests
 {
     /// <summary>
-    /// 004 NetstateCheck: the test plan it reads from Check.ini and the log of download times.
+    /// NetstateCheck: the test plan it reads from Check.ini and the log of download times.
     /// </summary>
     public class NetstateCheckTests
     {

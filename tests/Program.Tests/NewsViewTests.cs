@@ -8,7 +8,7 @@ using Xunit;
 namespace Program.Tests
 {
     /// <summary>
-    /// 005's paper, online and broadcast views: what they send the servers (through ServerInfo
+    /// TelriTix's paper, online and broadcast views: what they send the servers (through ServerInfo
     /// and Util).
     /// </summary>
     public class NewsViewTests

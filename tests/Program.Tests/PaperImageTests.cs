@@ -5,7 +5,7 @@ using Xunit;
 namespace Program.Tests
 {
     /// <summary>
-    /// 005's paper view brightness (gamma) adjustment, as MainWindow.DrawPage and the article view
+    /// TelriTix's paper view brightness (gamma) adjustment, as MainWindow.DrawPage and the article view
     /// make their ".gamma" images.
     /// </summary>
     public class PaperImageTests

@@ -8,7 +8,7 @@ using Xunit;
 namespace Program.Tests
 {
     /// <summary>
-    /// 003 SM5Restore: the server information it asks for first (005's ServerInfo, linked in) and
+    /// SM5Restore: the server information it asks for first (TelriTix's ServerInfo, linked in) and
     /// the CRC test that decides which installed files are restored.
     /// </summary>
     [Collection("Server.ini")]

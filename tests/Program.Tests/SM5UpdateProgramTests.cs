@@ -14,7 +14,7 @@ using Xunit;
 namespace Program.Tests
 {
     /// <summary>
-    /// 006 SM5UpdateProgram, the library whose classes TelriTix uses by name.
+    /// SM5UpdateProgram, the library whose classes TelriTix uses by name.
     /// </summary>
     public class SM5UpdateProgramTests
     {

@@ -8,7 +8,7 @@ using Xunit;
 namespace Program.Tests
 {
     /// <summary>
-    /// 005's help mail: HelpMailSendWindow hands its fields and attachments to
+    /// TelriTix's help mail: HelpMailSendWindow hands its fields and attachments to
     /// ServerInfo.UploadFilesWithParamAsyncForHelpMail, which posts them as one form.
     /// </summary>
     public class TelriTixHelpTests

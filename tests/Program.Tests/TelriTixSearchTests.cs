@@ -10,7 +10,7 @@ using Xunit;
 namespace Program.Tests
 {
     /// <summary>
-    /// 005's search jobs where their logic runs without WPF: the auto-search groups read back
+    /// TelriTix's search jobs where their logic runs without WPF: the auto-search groups read back
     /// from SearchInfo, the names of the SearchInfo backups, the press-release sort options, and
     /// the search request's round trip.
     /// </summary>

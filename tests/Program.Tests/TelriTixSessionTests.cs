@@ -5,7 +5,7 @@ using Xunit;
 namespace Program.Tests
 {
     /// <summary>
-    /// 005's login settings: LoginConfiguration saves Server.ini and calls Init again on the login
+    /// TelriTix's login settings: LoginConfiguration saves Server.ini and calls Init again on the login
     /// window's ServerInfo (TelriTix's own), so the next connection uses them.
     /// </summary>
     [Collection("Server.ini")]

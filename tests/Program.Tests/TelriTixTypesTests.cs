@@ -6,7 +6,7 @@ using Xunit;
 namespace Program.Tests
 {
     /// <summary>
-    /// 005's login answer, media list order and the sort rules the search and backup lists use.
+    /// TelriTix's login answer, media list order and the sort rules the search and backup lists use.
     /// </summary>
     public class TelriTixTypesTests
     {

@@ -1,4 +1,4 @@
-// Stand-in for DevExpress: maps the XAML namespaces that 005_TelriTix's views use to the stand-in's editors.
+// Stand-in for DevExpress: maps the XAML namespaces that TelriTix's views use to the stand-in's editors.
 using System.Windows.Markup;
 
 [assembly: XmlnsDefinition("http://schemas.devexpress.com/winfx/2008/xaml/editors", "DevExpress.Xpf.Editors")]

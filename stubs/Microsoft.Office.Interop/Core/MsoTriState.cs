@@ -1,6 +1,6 @@
 // Stand-in for Microsoft.Office.Core.MsoTriState: a tri-state flag.
 // Part of the stand-in for office.dll's shared Office types, which no package serves.
-// Numbers as the Office API documents them; only the members 005_TelriTix uses.
+// Numbers as the Office API documents them; only the members TelriTix uses.
 namespace Microsoft.Office.Core
 {
     public enum MsoTriState

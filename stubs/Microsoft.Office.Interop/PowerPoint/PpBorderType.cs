@@ -1,6 +1,6 @@
 // Stand-in for Microsoft.Office.Interop.PowerPoint.PpBorderType: a table border side.
 // Part of the stand-in for the PowerPoint COM interop, which no package serves.
-// Numbers as the Office API documents them; only the members 005_TelriTix uses.
+// Numbers as the Office API documents them; only the members TelriTix uses.
 namespace Microsoft.Office.Interop.PowerPoint
 {
     public enum PpBorderType

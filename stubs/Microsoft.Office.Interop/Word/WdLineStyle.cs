@@ -1,6 +1,6 @@
 // Stand-in for Microsoft.Office.Interop.Word.WdLineStyle: a border line style.
 // Part of the stand-in for the Word COM interop, which no package serves.
-// Numbers as the Office API documents them; only the members 005_TelriTix uses.
+// Numbers as the Office API documents them; only the members TelriTix uses.
 namespace Microsoft.Office.Interop.Word
 {
     public enum WdLineStyle

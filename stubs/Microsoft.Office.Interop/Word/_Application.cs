@@ -1,6 +1,6 @@
 // Stand-in for Microsoft.Office.Interop.Word._Application (the Word COM interop, which no package
 // serves). Word is a host program: a plain stand-in that keeps in memory what the code puts in.
-// Only the members 005_TelriTix's WordGenerator calls.
+// Only the members TelriTix's WordGenerator calls.
 
 namespace Microsoft.Office.Interop.Word
 {

@@ -1,7 +1,7 @@
 // Stand-in for Spire.Pdf (no package registry serves it), backed by PDFsharp.
 namespace Spire.Pdf.Graphics
 {
-    // 005 parses "0", "1" and "2" into this enum, so the values are Left, Center, Right in that order.
+    // TelriTix parses "0", "1" and "2" into this enum, so the values are Left, Center, Right in that order.
     public enum PdfTextAlignment
     {
         Left = 0,

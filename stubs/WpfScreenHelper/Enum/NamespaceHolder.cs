@@ -1,5 +1,5 @@
 // Stand-in for the WpfScreenHelper.Enum namespace (WpfScreenHelper library, not served by a
-// registry). 005_TelriTix imports it in three files and uses nothing from it; this holder only
+// registry). TelriTix imports it in three files and uses nothing from it; this holder only
 // makes the namespace exist.
 namespace WpfScreenHelper.Enum
 {

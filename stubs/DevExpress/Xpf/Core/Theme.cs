@@ -1,4 +1,4 @@
-// Stand-in for DevExpress (Xpf.Core Theme): a named theme as 005_TelriTix creates and registers it.
+// Stand-in for DevExpress (Xpf.Core Theme): a named theme as TelriTix creates and registers it.
 // Themes are the look of the DevExpress renderer; this plain stand-in keeps nothing of them.
 using System;
 

@@ -1,5 +1,5 @@
 // Stand-in for DevExpress (Xpf.Editors ComboBoxEdit): a WPF ComboBox under the DevExpress names that
-// 005_TelriTix uses. EditValue is the selected item, or the typed text when the text is editable;
+// TelriTix uses. EditValue is the selected item, or the typed text when the text is editable;
 // setting it selects the matching item or shows the value as text.
 using System;
 using System.Windows;

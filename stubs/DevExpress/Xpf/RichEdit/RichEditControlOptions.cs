@@ -1,5 +1,5 @@
 // Stand-in for DevExpress (Xpf.RichEdit editor options): the options of the rich-text editor that
-// 005_TelriTix sets.
+// TelriTix sets.
 namespace DevExpress.Xpf.RichEdit
 {
     public class RichEditControlOptions

@@ -1,7 +1,7 @@
 namespace NetstateCheck.UTIL
 {
     /// <summary>
-    /// The name MainWindow uses for the one INI reader and writer, 005's TelriTix.INI.
+    /// The name MainWindow uses for the one INI reader and writer, TelriTix.INI.
     /// </summary>
     public class INI : TelriTix.INI
     {

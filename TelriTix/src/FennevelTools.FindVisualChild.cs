@@ -4,7 +4,7 @@ using System.Windows.Media;
 namespace TelriTix
 {
     /// <summary>
-    /// FindVisualChild stands in a file of its own so that 006's ImageButton can link it without the
+    /// FindVisualChild stands in a file of its own so that SM5UpdateProgram's ImageButton can link it without the
     /// rest of FennevelTools.
     /// </summary>
     public static partial class FennevelTools

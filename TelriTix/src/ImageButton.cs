@@ -1,7 +1,7 @@
 namespace TelriTix
 {
     /// <summary>
-    /// 006's ImageButton under the name the XAML uses (local:ImageButton in clr-namespace:TelriTix).
+    /// SM5UpdateProgram's ImageButton under the name the XAML uses (local:ImageButton in clr-namespace:TelriTix).
     /// </summary>
     public class ImageButton : SM5UpdateProgram.ImageButton
     {

@@ -10,7 +10,7 @@ using TelriTix;
 namespace SM5UpdateProgram
 {
     /// <summary>
-    /// The part of 006's ImageTools that works on TelriTix's own types and files. Both parts make
+    /// The part of SM5UpdateProgram's ImageTools that works on TelriTix's own types and files. Both parts make
     /// the one ImageTools class that TelriTix calls.
     /// </summary>
     public static partial class ImageTools
