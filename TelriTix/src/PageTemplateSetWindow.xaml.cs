@@ -251,7 +251,7 @@ namespace TelriTix
             {
                 // The stored selection is matched by title. With duplicate titles the last match
                 // wins, and with no match the first item is chosen below.
-                string ssel = ini.GetString("SelectPageTemplate_P", "Name");
+                string selectedTitle = ini.GetString("SelectPageTemplate_P", "Name");
                 for (int i = 0; i < nPageTemplateCount_P; i++)
                 {
                     // Every template shares the one canvas. Its scrap page object holds the state
@@ -262,7 +262,7 @@ namespace TelriTix
                     scrapBackground = pageTemplateScrap.sp.PageTemplatePageBackground;
                     pageTemplateScrap.strTitle = ini.GetString("PageTemplateList_P" + i / 10 + (i % 10), "Name");
                     pageTemplateScrap.strPtzFileName = ini.GetString("PageTemplateList_P" + i / 10 + (i % 10), "File");
-                    if (ssel == pageTemplateScrap.strTitle)
+                    if (selectedTitle == pageTemplateScrap.strTitle)
                     {
                         nCurSelectIndex_P = i;
                     }
@@ -470,14 +470,14 @@ namespace TelriTix
             }
             if (nPageTemplateCount_L != 0)
             {
-                string ssel = ini.GetString("SelectPageTemplate_L", "Name");
+                string selectedTitle = ini.GetString("SelectPageTemplate_L", "Name");
                 for (int i = 0; i < nPageTemplateCount_L; i++)
                 {
                     PageTemplateScrap pageTemplateScrap = new PageTemplateScrap(dCanvas);
                     scrapBackground = pageTemplateScrap.sp.PageTemplatePageBackground;
                     pageTemplateScrap.strTitle = ini.GetString("PageTemplateList_L" + i / 10 + (i % 10), "Name");
                     pageTemplateScrap.strPtzFileName = ini.GetString("PageTemplateList_L" + i / 10 + (i % 10), "File");
-                    if (ssel == pageTemplateScrap.strTitle)
+                    if (selectedTitle == pageTemplateScrap.strTitle)
                     {
                         nCurSelectIndex_L = i;
                     }
@@ -929,8 +929,7 @@ namespace TelriTix
             PageTemplateSetTitleWindow pageTemplateTitleWindow = new PageTemplateSetTitleWindow(this);
             pageTemplateTitleWindow.Topmost = true;
             pageTemplateTitleWindow.Owner = this;
-            bool? _result11 = pageTemplateTitleWindow.ShowDialog();
-            if (_result11 == true)
+            if (pageTemplateTitleWindow.ShowDialog() == true)
             {
                 strInputPageTemplateTitle = pageTemplateTitleWindow.new_title;
                 AddNewPageTemplateList();
@@ -1307,8 +1306,7 @@ namespace TelriTix
             // before copying.
             TextValueChangeWindow window = new TextValueChangeWindow("서식 양식명 입력", strTitle, "추가");
             window.Owner = this;
-            bool? _result11 = window.ShowDialog();
-            if (_result11 == true)
+            if (window.ShowDialog() == true)
             {
                 strTitle = window.ResultText;
                 if (papermode == 0)
@@ -1770,13 +1768,13 @@ namespace TelriTix
                 // The smaller factor is used for both sides to keep the aspect ratio. For example,
                 // with a 700 wide area, a 1400 x 700 image and a 1000 high area, the factors are
                 // 0.5 and 1, so 0.5 applies and the image becomes 700 x 350.
-                double rrr = 1;
+                double scale = 1;
                 if (ratioWidth > ratioHeight)
-                    rrr = ratioHeight;
+                    scale = ratioHeight;
                 else
-                    rrr = ratioWidth;
-                width *= rrr;
-                height *= rrr;
+                    scale = ratioWidth;
+                width *= scale;
+                height *= scale;
 
                 // The flag is off while size and position are set, then back on after LoadArticle.
                 // This is the same pattern as loading from XML.
@@ -1805,13 +1803,13 @@ namespace TelriTix
                 if (pageSize.Height - colPageTemplateScrap_L[nCurSelectIndex_L].sp.OffsetLeftTop.Height - colPageTemplateScrap_L[nCurSelectIndex_L].sp.OffsetRightBottom.Height < height)
                     ratioHeight = (pageSize.Height - colPageTemplateScrap_L[nCurSelectIndex_L].sp.OffsetLeftTop.Height - colPageTemplateScrap_L[nCurSelectIndex_L].sp.OffsetRightBottom.Height) / height;
 
-                double rrr = 1;
+                double scale = 1;
                 if (ratioWidth > ratioHeight)
-                    rrr = ratioHeight;
+                    scale = ratioHeight;
                 else
-                    rrr = ratioWidth;
-                width *= rrr;
-                height *= rrr;
+                    scale = ratioWidth;
+                width *= scale;
+                height *= scale;
 
                 da.bAddScrapPageWork = false;
                 da.sizeOnPagePixel = new Size(width, height);
