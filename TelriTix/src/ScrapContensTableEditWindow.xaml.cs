@@ -1091,7 +1091,7 @@ namespace TelriTix
 
 			double w_rate = width / 793;
 			double h_rate = height / 1122;
-			double rate2 = 793.0 / 1122.0;
+			double pageAspectRatio = 793.0 / 1122.0;
 
 			double canvasWidth = 0;
 			double canvasHeight = 0;
@@ -1099,12 +1099,12 @@ namespace TelriTix
 			if (w_rate > h_rate)
 			{
 				canvasHeight = height;
-				canvasWidth = canvasHeight * rate2;
+				canvasWidth = canvasHeight * pageAspectRatio;
 			}
 			else
 			{
 				canvasWidth = width;
-				canvasHeight = canvasWidth / rate2;
+				canvasHeight = canvasWidth / pageAspectRatio;
 			}
 
 			viewboxCanvas.Width = canvasWidth;
@@ -1371,21 +1371,21 @@ namespace TelriTix
 		/// Every realized row is put back in display mode. Rows that are not realized have no
 		/// container and are skipped.
 		/// </summary>
-		private void TableNameModifyInit(TextBlock tb = null, bool b = false)
+		private void TableNameModifyInit(TextBlock tb = null, bool updateCurrentIndex = false)
 		{
 			for (int i = 0; i < lbTable.Items.Count; i++)
 			{
 				ListBoxItem container = lbTable.ItemContainerGenerator.ContainerFromItem(lbTable.Items[i]) as ListBoxItem;
 				if (container != null)
 				{
-					var b2 = FindVisualChild<TextBlock>(container);
-					b2.Visibility = Visibility.Visible;
+					var nameBlock = FindVisualChild<TextBlock>(container);
+					nameBlock.Visibility = Visibility.Visible;
 
-					var b3 = FindVisualChild<TextBox>(container);
-					b3.Visibility = Visibility.Collapsed;
+					var nameBox = FindVisualChild<TextBox>(container);
+					nameBox.Visibility = Visibility.Collapsed;
 
-					if (b == true)
-						if (tb.Text == b2.Text)
+					if (updateCurrentIndex == true)
+						if (tb.Text == nameBlock.Text)
 							CurTableIndex = i + 1;
 				}
 			}
