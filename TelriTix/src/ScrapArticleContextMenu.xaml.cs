@@ -106,16 +106,16 @@ namespace TelriTix
             //연관기사의 조판처리
             if (window.setting.RelatedArticlePlacementEnable)
             {
-                var tyeArticles = new List<Article>();
+                var articlesWithSubArticles = new List<Article>();
                 foreach (var article in articles)
                 {
-                    tyeArticles.Add(article);
+                    articlesWithSubArticles.Add(article);
                     if(article.SubArticle != null)
                     {
-                        tyeArticles.AddRange(article.SubArticle);
+                        articlesWithSubArticles.AddRange(article.SubArticle);
                     }
                 }
-                ScrapPageUtil.AddFennevelArticle(tyeArticles, AddArticleMode.NArticleToOnePage, false);
+                ScrapPageUtil.AddFennevelArticle(articlesWithSubArticles, AddArticleMode.NArticleToOnePage, false);
             }
             else
             {
@@ -138,16 +138,16 @@ namespace TelriTix
             //연관기사의 조판처리
             if (window.setting.RelatedArticlePlacementEnable)
             {
-                var tyeArticles = new List<Article>();
+                var articlesWithSubArticles = new List<Article>();
                 foreach (var article in articles)
                 {
-                    tyeArticles.Add(article);
+                    articlesWithSubArticles.Add(article);
                     if (article.SubArticle != null)
                     {
-                        tyeArticles.AddRange(article.SubArticle);
+                        articlesWithSubArticles.AddRange(article.SubArticle);
                     }
                 }
-                ScrapPageUtil.AddFennevelArticle(tyeArticles, AddArticleMode.OneArticleToOnePage, false);
+                ScrapPageUtil.AddFennevelArticle(articlesWithSubArticles, AddArticleMode.OneArticleToOnePage, false);
             }
             else
             {
@@ -385,10 +385,10 @@ namespace TelriTix
                         checkedArticle.Add(clickedArticle);
                     }
 
-                    // teyArticle ends as 0 (no grouping items), 1 (one grouped article: untie and
+                    // tieMenuState ends as 0 (no grouping items), 1 (one grouped article: untie and
                     // change main), 2 (only ungrouped articles: tie) or 3 (any other mix: untie
                     // only). A grouped article is one with a TopArticle or a SubArticle list.
-                    int teyArticle = 0;
+                    int tieMenuState = 0;
                     //묶침기사 혹은 대표기사 여부 체크 : 현재 우클릭한 기사가 묶침기사 or 대표기사 인지 체크 : 
                     //    0 == 선택한 기사가 모두 대표기사 아님, 1 - 연관기사(메인기사 있음), 2 - 혼합, 3 - 연관기사(연관기사1 << = 메인기사) 
 
@@ -400,36 +400,36 @@ namespace TelriTix
                         // [grouped, grouped] gives 3.
                         if (article.TopArticle != null || article.SubArticle != null)
                         {
-                            if (teyArticle == 0)
+                            if (tieMenuState == 0)
                             {
-                                teyArticle = 1;
+                                tieMenuState = 1;
                             }
                             else
                             {
-                                teyArticle = 3;
+                                tieMenuState = 3;
                                 break;
                             }
                         }
                         else
                         {
-                            if (teyArticle == 1)
+                            if (tieMenuState == 1)
                             {
-                                teyArticle = 3;
+                                tieMenuState = 3;
                                 break;
                             }
                             else
                             {
-                                teyArticle = 2;
+                                tieMenuState = 2;
                             }
                         }
                     }
                     // A single ungrouped article cannot be tied to anything, so state 2 from one
                     // article is turned into 0 and the grouping items are hidden.
-                    if (checkedArticle.Count == 1 && teyArticle == 2)
+                    if (checkedArticle.Count == 1 && tieMenuState == 2)
                     {
-                        teyArticle = 0;
+                        tieMenuState = 0;
                     }
-                    switch (teyArticle)
+                    switch (tieMenuState)
                     {
                         case 0:
                             Separator3.Visibility = Visibility.Collapsed; 
