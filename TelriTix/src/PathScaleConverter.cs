@@ -42,18 +42,18 @@ namespace TelriTix
 
                 path = new PathGeometry();
 
-                PathFigure pascalsTriangleFigure = new PathFigure();
-                pascalsTriangleFigure.IsClosed = false;
+                PathFigure lineFigure = new PathFigure();
+                lineFigure.IsClosed = false;
                 // Point.Parse reads "x,y" text, so each bound value must have a ToString result in
                 // that form.
-                pascalsTriangleFigure.StartPoint = Point.Parse(values[2].ToString());
+                lineFigure.StartPoint = Point.Parse(values[2].ToString());
 
                 for (int index = 3; index < values.Length; index++)
                 {
-                    pascalsTriangleFigure.Segments.Add(new LineSegment(Point.Parse(values[index].ToString()), true));
+                    lineFigure.Segments.Add(new LineSegment(Point.Parse(values[index].ToString()), true));
                 }
 
-                path.Figures.Add(pascalsTriangleFigure);
+                path.Figures.Add(lineFigure);
                 path.Transform = new ScaleTransform(lineScale[0], lineScale[1]);
                 // The stroke is set to twice the larger scale, so the line keeps a thickness of 2
                 // in the coordinate space. A scale of 2x2 gives a stroke of 4.
