@@ -272,10 +272,10 @@ namespace TelriTix
 				Trace.WriteLine(e.Message);
 			}
 			
-			string pararms = mainWindow.li.strAppPath + Path.DirectorySeparatorChar + "Converter" + Path.DirectorySeparatorChar + "smConvert.exe";
+			string converterPath = mainWindow.li.strAppPath + Path.DirectorySeparatorChar + "Converter" + Path.DirectorySeparatorChar + "smConvert.exe";
 			
 			Thread.Sleep(500);
-			System.Diagnostics.Process.Start(pararms, src3mf + " " + dst5tz + " aef");			
+			System.Diagnostics.Process.Start(converterPath, src3mf + " " + dst5tz + " aef");			
 			
 			int idx = 0;
 			bool bfinish = false;
@@ -464,10 +464,10 @@ namespace TelriTix
 			}
 			else
 			{
-				DateTime ddd = DateTime.MinValue;
-				if(DateTime.TryParse(button.Content.ToString().Trim().Replace(" ", "").Replace("년", "-").Replace("월", "-") + "1", out ddd))
+				DateTime shownMonth = DateTime.MinValue;
+				if(DateTime.TryParse(button.Content.ToString().Trim().Replace(" ", "").Replace("년", "-").Replace("월", "-") + "1", out shownMonth))
 				{
-					month = ddd.ToString("yyyy-MM");
+					month = shownMonth.ToString("yyyy-MM");
 				}
 			}
 			
@@ -573,10 +573,10 @@ namespace TelriTix
 			}
 			else
 			{
-				DateTime ddd = DateTime.MinValue;
-				if(DateTime.TryParse(button.Content.ToString().Trim().Replace(" ", "").Replace("년", "-").Replace("월", "-") + "1", out ddd))
+				DateTime shownMonth = DateTime.MinValue;
+				if(DateTime.TryParse(button.Content.ToString().Trim().Replace(" ", "").Replace("년", "-").Replace("월", "-") + "1", out shownMonth))
 				{
-					month = ddd.ToString("yyyy-MM");
+					month = shownMonth.ToString("yyyy-MM");
 				}
 			}
 			
