@@ -961,11 +961,11 @@ namespace TelriTix
                     r_height = r_height / this.fennevelArticle.ParentArticle.window.ThumbnailViewRatio;
                 }
 
-                double buramikakunin_rateX = this.fennevelArticle.ParentArticle.sizeOrgArticlePixel.Width / this.fennevelArticle.sizeOnPagePixel.Width;
-                double buramikakunin_rateY = this.fennevelArticle.ParentArticle.sizeOrgArticlePixel.Height / this.fennevelArticle.sizeOnPagePixel.Height;
+                double orgToPageRateX = this.fennevelArticle.ParentArticle.sizeOrgArticlePixel.Width / this.fennevelArticle.sizeOnPagePixel.Width;
+                double orgToPageRateY = this.fennevelArticle.ParentArticle.sizeOrgArticlePixel.Height / this.fennevelArticle.sizeOnPagePixel.Height;
 
-                r_width = r_width * buramikakunin_rateX;
-                r_height = r_height * buramikakunin_rateY;
+                r_width = r_width * orgToPageRateX;
+                r_height = r_height * orgToPageRateY;
 
                 //移動量から、記事の切取領域をオフセットさせる
                 Point cutOffset = new Point(this.SizeCutObject.RenderTransform.Value.OffsetX, this.SizeCutObject.RenderTransform.Value.OffsetY);
@@ -975,12 +975,12 @@ namespace TelriTix
 
                 // The int casts truncate toward zero. The new left and top of the cut are the old
                 // cut origin plus the move in original pixels.
-                var _nOffsetX = (int)(org_rect.X + cutOffset.X / this.fennevelArticle.ParentArticle.window.ScrapEditViewRatio * buramikakunin_rateX);
-                var _nOffsetY = (int)(org_rect.Y + cutOffset.Y / this.fennevelArticle.ParentArticle.window.ScrapEditViewRatio * buramikakunin_rateY);
+                var _nOffsetX = (int)(org_rect.X + cutOffset.X / this.fennevelArticle.ParentArticle.window.ScrapEditViewRatio * orgToPageRateX);
+                var _nOffsetY = (int)(org_rect.Y + cutOffset.Y / this.fennevelArticle.ParentArticle.window.ScrapEditViewRatio * orgToPageRateY);
                 if (this.fennevelArticle.IsThumbMode)
                 {
-                    _nOffsetX = (int)(org_rect.X + cutOffset.X / this.fennevelArticle.ParentArticle.window.ThumbnailViewRatio * buramikakunin_rateX);
-                    _nOffsetY = (int)(org_rect.Y + cutOffset.Y / this.fennevelArticle.ParentArticle.window.ThumbnailViewRatio * buramikakunin_rateY);
+                    _nOffsetX = (int)(org_rect.X + cutOffset.X / this.fennevelArticle.ParentArticle.window.ThumbnailViewRatio * orgToPageRateX);
+                    _nOffsetY = (int)(org_rect.Y + cutOffset.Y / this.fennevelArticle.ParentArticle.window.ThumbnailViewRatio * orgToPageRateY);
                 }
 
                 // Width and height are whatever is left of the original image after the new origin
