@@ -228,7 +228,7 @@ namespace TelriTix
             double ex = 0;
             double ey = 0;
             double iw = (double)nPageSizeWidth / (double)nPageSizeHeight;
-            double cw = (double)imageSize.Width / (double)imageSize.Height;
+            double cw = imageSize.Width / imageSize.Height;
 
             // The integer product is divided before it is widened to double, so the margin is
             // truncated; a zero nPageSizeHeight makes iw infinite and zero nPageSizeWidth throws
