@@ -394,22 +394,22 @@ namespace TelriTix
 
 				// An unknown sort name returns after the adorner has already been moved, leaving
 				// the new marker shown with no reordering done.
-				var ArticletName = SortAdorner.GetSortValueNameByColumnName(column);
+				var sortName = SortAdorner.GetSortValueNameByColumnName(column);
 				Func<Article, object> orderBy = null;
 
-				if (ArticletName == "strTitle")
+				if (sortName == "strTitle")
 					orderBy = (a) => a.strTitle;
-				else if (ArticletName == "strMediaData")
+				else if (sortName == "strMediaData")
 					orderBy = (a) => a.strMediaData;
-				else if (ArticletName == "strMediaDate")
+				else if (sortName == "strMediaDate")
 					orderBy = (a) => a.strMediaDate;
-				else if (ArticletName == "strPageName")
+				else if (sortName == "strPageName")
 					orderBy = (a) => a.strPageName;
-				else if (ArticletName == "strReporter")
+				else if (sortName == "strReporter")
 					orderBy = (a) => a.strReporter;
-				else if (ArticletName == "strCategory")
+				else if (sortName == "strCategory")
 					orderBy = (a) => a.strCategory;
-				else if (ArticletName == "strSerial")
+				else if (sortName == "strSerial")
 					orderBy = (a) => a.strSerial;
 				else
 					return;
@@ -427,23 +427,23 @@ namespace TelriTix
 						// is followed immediately by its own SubArticle children sorted with the
 						// same key, so children stay grouped under their parent instead of being
 						// sorted among the top-level items.
-						foreach (Article ceo in tempCollection)
+						foreach (Article article in tempCollection)
 						{
-							if (ceo.TopArticle == null)
+							if (article.TopArticle == null)
 							{
-								if (ceo.SubArticle != null)
+								if (article.SubArticle != null)
 								{
-									AscendingCollection.Add(ceo);
+									AscendingCollection.Add(article);
 
-									ceo.SubArticle = new ObservableCollection<Article>(ceo.SubArticle.OrderBy(orderBy));
-									foreach (Article subChild in ceo.SubArticle)
+									article.SubArticle = new ObservableCollection<Article>(article.SubArticle.OrderBy(orderBy));
+									foreach (Article subChild in article.SubArticle)
 									{
 										AscendingCollection.Add(subChild);
 									}
 								}
 								else
 								{
-									AscendingCollection.Add(ceo);
+									AscendingCollection.Add(article);
 								}
 							}
 						}
@@ -456,23 +456,23 @@ namespace TelriTix
 						ObservableCollection<Article> tempCollection = new ObservableCollection<Article>(group.colScrapArticle.OrderByDescending(orderBy));
 						ObservableCollection<Article> DescendingCollection = new ObservableCollection<Article>();
 
-						foreach (Article ceo in tempCollection)
+						foreach (Article article in tempCollection)
 						{
-							if (ceo.TopArticle == null)
+							if (article.TopArticle == null)
 							{
-								if (ceo.SubArticle != null)
+								if (article.SubArticle != null)
 								{
-									DescendingCollection.Add(ceo);
+									DescendingCollection.Add(article);
 
-									ceo.SubArticle = new ObservableCollection<Article>(ceo.SubArticle.OrderByDescending(orderBy));
-									foreach (Article subChild in ceo.SubArticle)
+									article.SubArticle = new ObservableCollection<Article>(article.SubArticle.OrderByDescending(orderBy));
+									foreach (Article subChild in article.SubArticle)
 									{
 										DescendingCollection.Add(subChild);
 									}
 								}
 								else
 								{
-									DescendingCollection.Add(ceo);
+									DescendingCollection.Add(article);
 								}
 							}
 						}
@@ -924,9 +924,9 @@ namespace TelriTix
 				#region TreeViewType code
 				if (!IsListViewMode)
 				{
-					foreach (ScrapGroup sgCeo in window.scrapData.colScrapGroup)
+					foreach (ScrapGroup group in window.scrapData.colScrapGroup)
 					{
-						foreach (Article aChild in sgCeo.colScrapArticle)
+						foreach (Article aChild in group.colScrapArticle)
 						{
 							if (aChild.TopArticle == null)
 							{
