@@ -792,9 +792,9 @@ namespace TelriTix
                 if (bAddMode == false)
                 {
                     List<Article> list = new List<Article>();
-                    foreach (Article OldEdit in colScrapArticle)
+                    foreach (Article scrappedArticle in colScrapArticle)
                     {
-                        list.Add(OldEdit);
+                        list.Add(scrappedArticle);
                     }
                     foreach (Article oArticle in list)
                     {
@@ -1086,7 +1086,7 @@ namespace TelriTix
             string params_str = "smId=" + window.ui.strID + "&groupId=" + window.ui.strGroupID + "&seq=" + _swf.ShareWorkFileKey + "&dummy=" + strDummy;
 
 
-            string tempFolderPath = window.li.strTempPath + @"\" + strDummy + ".5mz";
+            string tempFilePath = window.li.strTempPath + @"\" + strDummy + ".5mz";
 
             Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait;
             try
@@ -1096,10 +1096,10 @@ namespace TelriTix
                 try
                 {
                     window.busyMainWindow.IsBusy = true;
-                    DownloadShareWorkFilePath = tempFolderPath;
+                    DownloadShareWorkFilePath = tempFilePath;
                     client.DownloadFileCompleted += new AsyncCompletedEventHandler(DownloadFileCompleteCallback);
                     client.DownloadProgressChanged += new DownloadProgressChangedEventHandler(DownloadProgressCallback);
-                    client.DownloadFileAsync(Uri, tempFolderPath);
+                    client.DownloadFileAsync(Uri, tempFilePath);
                 }
                 catch (WebException WE)
                 {
