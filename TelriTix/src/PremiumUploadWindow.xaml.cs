@@ -1015,31 +1015,31 @@ namespace TelriTix
                     {
                         bMakedFirst = true;
 
-                        XmlNode nodePageName = xmlDoc.CreateNode(XmlNodeType.Element, "rotateInfo", null);
-                        nodePageName.InnerText = sp.nRotate.ToString();
-                        XmlNode nodePage = xmlDoc.CreateNode(XmlNodeType.Element, "pageNum", null);
-                        nodePage.InnerText = "0";
-                        XmlNode nodeRoot = xmlDoc.CreateNode(XmlNodeType.Element, "scrapPage", null);
+                        XmlNode nodeRotateInfo = xmlDoc.CreateNode(XmlNodeType.Element, "rotateInfo", null);
+                        nodeRotateInfo.InnerText = sp.nRotate.ToString();
+                        XmlNode nodePageNum = xmlDoc.CreateNode(XmlNodeType.Element, "pageNum", null);
+                        nodePageNum.InnerText = "0";
+                        XmlNode nodeScrapPage = xmlDoc.CreateNode(XmlNodeType.Element, "scrapPage", null);
 
-                        nodeRoot.AppendChild(nodePageName);
-                        nodeRoot.AppendChild(nodePage);
+                        nodeScrapPage.AppendChild(nodeRotateInfo);
+                        nodeScrapPage.AppendChild(nodePageNum);
 
-                        xmlDoc.DocumentElement.AppendChild(nodeRoot);
+                        xmlDoc.DocumentElement.AppendChild(nodeScrapPage);
                     }
 
                     {
-                        XmlNode nodePageName = xmlDoc.CreateNode(XmlNodeType.Element, "rotateInfo", null);
-                        nodePageName.InnerText = sp.nRotate.ToString();
-                        XmlNode nodePage = xmlDoc.CreateNode(XmlNodeType.Element, "pageNum", null);
+                        XmlNode nodeRotateInfo = xmlDoc.CreateNode(XmlNodeType.Element, "rotateInfo", null);
+                        nodeRotateInfo.InnerText = sp.nRotate.ToString();
+                        XmlNode nodePageNum = xmlDoc.CreateNode(XmlNodeType.Element, "pageNum", null);
                         // Page numbers are shifted by the count already on the server, so appended
                         // pages follow the existing ones.
-                        nodePage.InnerText = (Int32.Parse(sp.index) + nPreviousUploadedScrapPageCount).ToString();
-                        XmlNode nodeRoot = xmlDoc.CreateNode(XmlNodeType.Element, "scrapPage", null);
+                        nodePageNum.InnerText = (Int32.Parse(sp.index) + nPreviousUploadedScrapPageCount).ToString();
+                        XmlNode nodeScrapPage = xmlDoc.CreateNode(XmlNodeType.Element, "scrapPage", null);
 
-                        nodeRoot.AppendChild(nodePageName);
-                        nodeRoot.AppendChild(nodePage);
+                        nodeScrapPage.AppendChild(nodeRotateInfo);
+                        nodeScrapPage.AppendChild(nodePageNum);
 
-                        xmlDoc.DocumentElement.AppendChild(nodeRoot);
+                        xmlDoc.DocumentElement.AppendChild(nodeScrapPage);
                     }
                 }
                 xmlDoc.Save(Filepath);
