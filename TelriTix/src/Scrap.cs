@@ -729,10 +729,10 @@ namespace TelriTix
                 XmlNode ByArticleListNode = doc.CreateNode(XmlNodeType.Element, "ScrapList", null);
                 foreach (ScrapGroup group in colScrapGroup)
                 {
-                    foreach (Article obj in group.colScrapArticle)
+                    foreach (Article article in group.colScrapArticle)
                     {
-                        if (obj.nArticleMode != ArticleMode.UserMakeArticle)
-                            xmlUtil.ParentNodeToAddArticle(obj, ByArticleListNode, doc);
+                        if (article.nArticleMode != ArticleMode.UserMakeArticle)
+                            xmlUtil.ParentNodeToAddArticle(article, ByArticleListNode, doc);
                     }
                 }
 
@@ -1815,35 +1815,35 @@ namespace TelriTix
                     }
 
                     XmlNode PageBackgroundNode = PageNode.SelectSingleNode("ScrapBackground");
-                    XmlNode path = PageBackgroundNode.SelectSingleNode("strPageTemplateVerImagePath");
-                    if (path != null)
+                    XmlNode backgroundItemNode = PageBackgroundNode.SelectSingleNode("strPageTemplateVerImagePath");
+                    if (backgroundItemNode != null)
                     {
-                        oPage.PageTemplatePageBackground.strPageTemplateVerImagePath = path.InnerText;
+                        oPage.PageTemplatePageBackground.strPageTemplateVerImagePath = backgroundItemNode.InnerText;
                     }
-                    path = PageBackgroundNode.SelectSingleNode("strPageTemplateHorImagePath");
-                    if (path != null)
+                    backgroundItemNode = PageBackgroundNode.SelectSingleNode("strPageTemplateHorImagePath");
+                    if (backgroundItemNode != null)
                     {
-                        oPage.PageTemplatePageBackground.strPageTemplateHorImagePath = path.InnerText;
+                        oPage.PageTemplatePageBackground.strPageTemplateHorImagePath = backgroundItemNode.InnerText;
                     }
-                    path = PageBackgroundNode.SelectSingleNode("ImageSizeRatio");
-                    if (path != null)
+                    backgroundItemNode = PageBackgroundNode.SelectSingleNode("ImageSizeRatio");
+                    if (backgroundItemNode != null)
                     {
-                        oPage.PageTemplatePageBackground.ImageSizeRatio = Convert.ToInt32(path.InnerText);
+                        oPage.PageTemplatePageBackground.ImageSizeRatio = Convert.ToInt32(backgroundItemNode.InnerText);
                     }
-                    path = PageBackgroundNode.SelectSingleNode("ImageAlphaRatio");
-                    if (path != null)
+                    backgroundItemNode = PageBackgroundNode.SelectSingleNode("ImageAlphaRatio");
+                    if (backgroundItemNode != null)
                     {
-                        oPage.PageTemplatePageBackground.ImageAlphaRatio = Convert.ToInt32(path.InnerText);
+                        oPage.PageTemplatePageBackground.ImageAlphaRatio = Convert.ToInt32(backgroundItemNode.InnerText);
                     }
-                    path = PageBackgroundNode.SelectSingleNode("ImageDrawType");
-                    if (path != null)
+                    backgroundItemNode = PageBackgroundNode.SelectSingleNode("ImageDrawType");
+                    if (backgroundItemNode != null)
                     {
-                        oPage.PageTemplatePageBackground.ImageDrawType = Convert.ToInt32(path.InnerText);
+                        oPage.PageTemplatePageBackground.ImageDrawType = Convert.ToInt32(backgroundItemNode.InnerText);
                     }
-                    path = PageBackgroundNode.SelectSingleNode("bOffsetBackground");
-                    if (path != null)
+                    backgroundItemNode = PageBackgroundNode.SelectSingleNode("bOffsetBackground");
+                    if (backgroundItemNode != null)
                     {
-                        oPage.PageTemplatePageBackground.bOffsetBackground = Convert.ToBoolean(Convert.ToInt32(path.InnerText));
+                        oPage.PageTemplatePageBackground.bOffsetBackground = Convert.ToBoolean(Convert.ToInt32(backgroundItemNode.InnerText));
                     }
 
                     XmlNodeList nodes = pageDoc.SelectNodes("/Fennevel/Scrap/ScrapPage/FennevelArticle");
@@ -1915,35 +1915,35 @@ namespace TelriTix
                     }
 
                     XmlNode PageBackgroundNode = PageNode.SelectSingleNode("ScrapBackground");
-                    XmlNode path = PageBackgroundNode.SelectSingleNode("strPageTemplateVerImagePath");
-                    if (path != null)
+                    XmlNode backgroundItemNode = PageBackgroundNode.SelectSingleNode("strPageTemplateVerImagePath");
+                    if (backgroundItemNode != null)
                     {
-                        oPage.PageTemplatePageBackground.strPageTemplateVerImagePath = path.InnerText;
+                        oPage.PageTemplatePageBackground.strPageTemplateVerImagePath = backgroundItemNode.InnerText;
                     }
-                    path = PageBackgroundNode.SelectSingleNode("strPageTemplateHorImagePath");
-                    if (path != null)
+                    backgroundItemNode = PageBackgroundNode.SelectSingleNode("strPageTemplateHorImagePath");
+                    if (backgroundItemNode != null)
                     {
-                        oPage.PageTemplatePageBackground.strPageTemplateHorImagePath = path.InnerText;
+                        oPage.PageTemplatePageBackground.strPageTemplateHorImagePath = backgroundItemNode.InnerText;
                     }
-                    path = PageBackgroundNode.SelectSingleNode("ImageSizeRatio");
-                    if (path != null)
+                    backgroundItemNode = PageBackgroundNode.SelectSingleNode("ImageSizeRatio");
+                    if (backgroundItemNode != null)
                     {
-                        oPage.PageTemplatePageBackground.ImageSizeRatio = Convert.ToInt32(path.InnerText);
+                        oPage.PageTemplatePageBackground.ImageSizeRatio = Convert.ToInt32(backgroundItemNode.InnerText);
                     }
-                    path = PageBackgroundNode.SelectSingleNode("ImageAlphaRatio");
-                    if (path != null)
+                    backgroundItemNode = PageBackgroundNode.SelectSingleNode("ImageAlphaRatio");
+                    if (backgroundItemNode != null)
                     {
-                        oPage.PageTemplatePageBackground.ImageAlphaRatio = Convert.ToInt32(path.InnerText);
+                        oPage.PageTemplatePageBackground.ImageAlphaRatio = Convert.ToInt32(backgroundItemNode.InnerText);
                     }
-                    path = PageBackgroundNode.SelectSingleNode("ImageDrawType");
-                    if (path != null)
+                    backgroundItemNode = PageBackgroundNode.SelectSingleNode("ImageDrawType");
+                    if (backgroundItemNode != null)
                     {
-                        oPage.PageTemplatePageBackground.ImageDrawType = Convert.ToInt32(path.InnerText);
+                        oPage.PageTemplatePageBackground.ImageDrawType = Convert.ToInt32(backgroundItemNode.InnerText);
                     }
-                    path = PageBackgroundNode.SelectSingleNode("bOffsetBackground");
-                    if (path != null)
+                    backgroundItemNode = PageBackgroundNode.SelectSingleNode("bOffsetBackground");
+                    if (backgroundItemNode != null)
                     {
-                        oPage.PageTemplatePageBackground.bOffsetBackground = Convert.ToBoolean(Convert.ToInt32(path.InnerText));
+                        oPage.PageTemplatePageBackground.bOffsetBackground = Convert.ToBoolean(Convert.ToInt32(backgroundItemNode.InnerText));
                     }
 
                     XmlNodeList nodes = pageDoc.SelectNodes("/Fennevel/Scrap/ScrapPage/FennevelArticle");
