@@ -340,42 +340,42 @@ namespace TelriTix
                             }
                             XmlNode xnScrapPageBG = xn.SelectSingleNode("ScrapBackground");
                             //스크랩페이지배경 세로경로
-                            XmlNode xnScrapPageBGVer = xnScrapPageBG.SelectSingleNode("strPageTemplateVerImagePath");
-                            if (xnScrapPageBGVer != null)
+                            XmlNode xnScrapPageBGItem = xnScrapPageBG.SelectSingleNode("strPageTemplateVerImagePath");
+                            if (xnScrapPageBGItem != null)
                             {
-                                pageTemplateScrap.sp.PageTemplatePageBackground.strPageTemplateVerImagePath = xnScrapPageBGVer.InnerText;
+                                pageTemplateScrap.sp.PageTemplatePageBackground.strPageTemplateVerImagePath = xnScrapPageBGItem.InnerText;
                             }
                             //스크랩페이지배경 가로경로
-                            xnScrapPageBGVer = xnScrapPageBG.SelectSingleNode("strPageTemplateHorImagePath");
-                            if (xnScrapPageBGVer != null)
+                            xnScrapPageBGItem = xnScrapPageBG.SelectSingleNode("strPageTemplateHorImagePath");
+                            if (xnScrapPageBGItem != null)
                             {
-                                pageTemplateScrap.sp.PageTemplatePageBackground.strPageTemplateHorImagePath = xnScrapPageBGVer.InnerText;
+                                pageTemplateScrap.sp.PageTemplatePageBackground.strPageTemplateHorImagePath = xnScrapPageBGItem.InnerText;
                             }
                             //스크랩페이지베경 크기
-                            xnScrapPageBGVer = xnScrapPageBG.SelectSingleNode("ImageSizeRatio");
-                            if (xnScrapPageBGVer != null)
+                            xnScrapPageBGItem = xnScrapPageBG.SelectSingleNode("ImageSizeRatio");
+                            if (xnScrapPageBGItem != null)
                             {
-                                pageTemplateScrap.sp.PageTemplatePageBackground.ImageSizeRatio = Convert.ToInt32(xnScrapPageBGVer.InnerText);
+                                pageTemplateScrap.sp.PageTemplatePageBackground.ImageSizeRatio = Convert.ToInt32(xnScrapPageBGItem.InnerText);
                             }
                             //스크랩페이지베경 투명틀
-                            xnScrapPageBGVer = xnScrapPageBG.SelectSingleNode("ImageAlphaRatio");
-                            if (xnScrapPageBGVer != null)
+                            xnScrapPageBGItem = xnScrapPageBG.SelectSingleNode("ImageAlphaRatio");
+                            if (xnScrapPageBGItem != null)
                             {
-                                pageTemplateScrap.sp.PageTemplatePageBackground.ImageAlphaRatio = Convert.ToInt32(xnScrapPageBGVer.InnerText);
+                                pageTemplateScrap.sp.PageTemplatePageBackground.ImageAlphaRatio = Convert.ToInt32(xnScrapPageBGItem.InnerText);
                             }
                             //스크랩페이지베경 그리기방식
-                            xnScrapPageBGVer = xnScrapPageBG.SelectSingleNode("ImageDrawType");
-                            if (xnScrapPageBGVer != null)
+                            xnScrapPageBGItem = xnScrapPageBG.SelectSingleNode("ImageDrawType");
+                            if (xnScrapPageBGItem != null)
                             {
-                                pageTemplateScrap.sp.PageTemplatePageBackground.ImageDrawType = Convert.ToInt32(xnScrapPageBGVer.InnerText);
+                                pageTemplateScrap.sp.PageTemplatePageBackground.ImageDrawType = Convert.ToInt32(xnScrapPageBGItem.InnerText);
                             }
                             //스크랩페이지베경 여백기준
-                            xnScrapPageBGVer = xnScrapPageBG.SelectSingleNode("bOffsetBackground");
-                            if (xnScrapPageBGVer != null)
+                            xnScrapPageBGItem = xnScrapPageBG.SelectSingleNode("bOffsetBackground");
+                            if (xnScrapPageBGItem != null)
                             {
                                 // The flag is stored as 0 or 1 text, so it is parsed as an integer
                                 // before converting to bool.
-                                pageTemplateScrap.sp.PageTemplatePageBackground.bOffsetBackground = Convert.ToBoolean(Convert.ToInt32(xnScrapPageBGVer.InnerText));
+                                pageTemplateScrap.sp.PageTemplatePageBackground.bOffsetBackground = Convert.ToBoolean(Convert.ToInt32(xnScrapPageBGItem.InnerText));
                             }
 
                             XmlNodeList nodeList = xmlDoc.SelectNodes("/Fennevel/Scrap/ScrapPage/FennevelArticle");
@@ -535,40 +535,40 @@ namespace TelriTix
                             }
                             XmlNode xnScrapPageBG = xn.SelectSingleNode("ScrapBackground");
                             //스크랩페이지배경 세로경로
-                            XmlNode xnScrapPageBGVer = xnScrapPageBG.SelectSingleNode("strPageTemplateVerImagePath");
-                            if (xnScrapPageBGVer != null)
+                            XmlNode xnScrapPageBGItem = xnScrapPageBG.SelectSingleNode("strPageTemplateVerImagePath");
+                            if (xnScrapPageBGItem != null)
                             {
-                                pageTemplateScrap.sp.PageTemplatePageBackground.strPageTemplateVerImagePath = xnScrapPageBGVer.InnerText;
+                                pageTemplateScrap.sp.PageTemplatePageBackground.strPageTemplateVerImagePath = xnScrapPageBGItem.InnerText;
                             }
                             //스크랩페이지배경 가로경로
-                            xnScrapPageBGVer = xnScrapPageBG.SelectSingleNode("strPageTemplateHorImagePath");
-                            if (xnScrapPageBGVer != null)
+                            xnScrapPageBGItem = xnScrapPageBG.SelectSingleNode("strPageTemplateHorImagePath");
+                            if (xnScrapPageBGItem != null)
                             {
-                                pageTemplateScrap.sp.PageTemplatePageBackground.strPageTemplateHorImagePath = xnScrapPageBGVer.InnerText;
+                                pageTemplateScrap.sp.PageTemplatePageBackground.strPageTemplateHorImagePath = xnScrapPageBGItem.InnerText;
                             }
                             //스크랩페이지베경 크기
-                            xnScrapPageBGVer = xnScrapPageBG.SelectSingleNode("ImageSizeRatio");
-                            if (xnScrapPageBGVer != null)
+                            xnScrapPageBGItem = xnScrapPageBG.SelectSingleNode("ImageSizeRatio");
+                            if (xnScrapPageBGItem != null)
                             {
-                                pageTemplateScrap.sp.PageTemplatePageBackground.ImageSizeRatio = Convert.ToInt32(xnScrapPageBGVer.InnerText);
+                                pageTemplateScrap.sp.PageTemplatePageBackground.ImageSizeRatio = Convert.ToInt32(xnScrapPageBGItem.InnerText);
                             }
                             //스크랩페이지베경 투명틀
-                            xnScrapPageBGVer = xnScrapPageBG.SelectSingleNode("ImageAlphaRatio");
-                            if (xnScrapPageBGVer != null)
+                            xnScrapPageBGItem = xnScrapPageBG.SelectSingleNode("ImageAlphaRatio");
+                            if (xnScrapPageBGItem != null)
                             {
-                                pageTemplateScrap.sp.PageTemplatePageBackground.ImageAlphaRatio = Convert.ToInt32(xnScrapPageBGVer.InnerText);
+                                pageTemplateScrap.sp.PageTemplatePageBackground.ImageAlphaRatio = Convert.ToInt32(xnScrapPageBGItem.InnerText);
                             }
                             //스크랩페이지베경 그리기방식
-                            xnScrapPageBGVer = xnScrapPageBG.SelectSingleNode("ImageDrawType");
-                            if (xnScrapPageBGVer != null)
+                            xnScrapPageBGItem = xnScrapPageBG.SelectSingleNode("ImageDrawType");
+                            if (xnScrapPageBGItem != null)
                             {
-                                pageTemplateScrap.sp.PageTemplatePageBackground.ImageDrawType = Convert.ToInt32(xnScrapPageBGVer.InnerText);
+                                pageTemplateScrap.sp.PageTemplatePageBackground.ImageDrawType = Convert.ToInt32(xnScrapPageBGItem.InnerText);
                             }
                             //스크랩페이지베경 여백기준
-                            xnScrapPageBGVer = xnScrapPageBG.SelectSingleNode("bOffsetBackground");
-                            if (xnScrapPageBGVer != null)
+                            xnScrapPageBGItem = xnScrapPageBG.SelectSingleNode("bOffsetBackground");
+                            if (xnScrapPageBGItem != null)
                             {
-                                pageTemplateScrap.sp.PageTemplatePageBackground.bOffsetBackground = Convert.ToBoolean(Convert.ToInt32(xnScrapPageBGVer.InnerText));
+                                pageTemplateScrap.sp.PageTemplatePageBackground.bOffsetBackground = Convert.ToBoolean(Convert.ToInt32(xnScrapPageBGItem.InnerText));
                             }
                             XmlNodeList nodeList = xmlDoc.SelectNodes("/Fennevel/Scrap/ScrapPage/FennevelArticle");
                             if (nodeList != null)
