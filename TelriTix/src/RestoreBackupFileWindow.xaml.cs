@@ -59,9 +59,9 @@ namespace TelriTix
                 {
                     if (Path.GetFileName(filepath).Length == 14)
                     {
-                        SearchInfoBackupFileData b = new SearchInfoBackupFileData(filepath);
-                        if (b.FilePath != "")
-                            lstBackupFileData.Add(b);
+                        SearchInfoBackupFileData backupFile = new SearchInfoBackupFileData(filepath);
+                        if (backupFile.FilePath != "")
+                            lstBackupFileData.Add(backupFile);
                     }
                 }
             }
@@ -76,10 +76,10 @@ namespace TelriTix
         {
             try
             {
-                var rows = ((MenuItem)e.OriginalSource).DataContext;
-                if (rows is SearchInfoBackupFileData)
+                var clickedItem = ((MenuItem)e.OriginalSource).DataContext;
+                if (clickedItem is SearchInfoBackupFileData)
                 {
-                    File.Delete(((SearchInfoBackupFileData)rows).FilePath);
+                    File.Delete(((SearchInfoBackupFileData)clickedItem).FilePath);
                     GetFileList();
                 }
             }
