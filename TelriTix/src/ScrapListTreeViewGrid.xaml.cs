@@ -145,31 +145,31 @@ namespace TelriTix
 					// pass on the first load.
 					if (FennevelTools.FindVisualChild<TreeViewItem>(treeScrapArticleList, 0) != null)
 					{
-						ScrollViewer s2 = FennevelTools.FindVisualChild<ScrollViewer>(treeScrapArticleList, 0);
-						if (s2 != null)
+						ScrollViewer scrollViewer = FennevelTools.FindVisualChild<ScrollViewer>(treeScrapArticleList, 0);
+						if (scrollViewer != null)
 						{
-							ScrollBar sb2 = FennevelTools.FindVisualChild<ScrollBar>(s2, 0);
-							if (sb2 != null)
+							ScrollBar verticalBar = FennevelTools.FindVisualChild<ScrollBar>(scrollViewer, 0);
+							if (verticalBar != null)
 							{
-								// The second ScrollBar is found by searching past sb2, so sb2 is
-								// the first bar in visual order and sb1 is the next one; the two
-								// handlers depend on that order being vertical first, horizontal
-								// second.
-								ScrollBar sb1 = FennevelTools.FindVisualChild<ScrollBar>(s2, sb2);
-								if (sb1 != null)
+								// The second ScrollBar is found by searching past verticalBar, so
+								// verticalBar is the first bar in visual order and horizontalBar is
+								// the next one; the two handlers depend on that order being vertical
+								// first, horizontal second.
+								ScrollBar horizontalBar = FennevelTools.FindVisualChild<ScrollBar>(scrollViewer, verticalBar);
+								if (horizontalBar != null)
 								{
 									// The horizontal scrollbar's offset is mirrored onto the
 									// header grid's left margin so the column headers scroll
 									// sideways in step with the tree rows.
-									sb1.ValueChanged += delegate (object s, RoutedPropertyChangedEventArgs<double> e1) {
-										this.scraplistDataGrid.Margin = new Thickness(-s2.HorizontalOffset, 0, 0, 0);
+									horizontalBar.ValueChanged += delegate (object s, RoutedPropertyChangedEventArgs<double> e1) {
+										this.scraplistDataGrid.Margin = new Thickness(-scrollViewer.HorizontalOffset, 0, 0, 0);
 									};
 
 									// The vertical scrollbar walks every nested
 									// VirtualVerStackPanelForTreeView and invalidates its measure,
 									// because each nested level has its own virtualizing panel and
 									// only the outermost one would otherwise re-measure on scroll.
-									sb2.ValueChanged += delegate (object s, RoutedPropertyChangedEventArgs<double> e1) {
+									verticalBar.ValueChanged += delegate (object s, RoutedPropertyChangedEventArgs<double> e1) {
 										VirtualVerStackPanelForTreeView panel = FennevelTools.FindVisualChild<VirtualVerStackPanelForTreeView>(treeScrapArticleList, 0);
 										// 스크롤이 될 때에, 모든 객체가 제대로 화면에 보이도록 Panel 을 강제로 업데이트 한다.
 										while (panel != null)
