@@ -763,9 +763,9 @@ namespace TelriTix
 
                 if (win.ShowDialog() == true)
                 {
-                    foreach (var subArtilce in win.TopArticle.SubArticle)
+                    foreach (var subArticle in win.TopArticle.SubArticle)
                     {
-                        subArtilce.bIsScrapListSelected = false;
+                        subArticle.bIsScrapListSelected = false;
                     }
                     window.ScrapListTreeViewGrid.TyeScrapArticleSort(win.TopArticle);
                 }
