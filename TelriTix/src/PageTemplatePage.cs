@@ -230,9 +230,8 @@ namespace TelriTix
             double iw = (double)nPageSizeWidth / (double)nPageSizeHeight;
             double cw = imageSize.Width / imageSize.Height;
 
-            // The integer product is divided before it is widened to double, so the margin is
-            // truncated; a zero nPageSizeHeight makes iw infinite and zero nPageSizeWidth throws
-            // here.
+            // imageSize is in double, so the margin is not truncated; a zero nPageSizeHeight
+            // makes iw infinite.
             if (iw > cw)
                 ey = (imageSize.Height - nPageSizeHeight * imageSize.Width / nPageSizeWidth) / 2;
             else
