@@ -365,9 +365,9 @@ namespace TelriTix
 
                 if (colSearchGroupFolder.Count > 0)
                 {
-                    foreach (var _colSearchGroupFolder in colSearchGroupFolder)
+                    foreach (var childFolder in colSearchGroupFolder)
                     {
-                        foreach (var searchGroup in _colSearchGroupFolder.colSearchGroup)
+                        foreach (var searchGroup in childFolder.colSearchGroup)
                         {
                             // "-" and "" mean there is no result yet and are skipped. Any other
                             // value that is not an integer makes int.Parse throw.
@@ -383,11 +383,11 @@ namespace TelriTix
 
                 if (colSearchGroup.Count > 0)
                 {
-                    foreach (var _colSearchGroup in colSearchGroup)
+                    foreach (var ownGroup in colSearchGroup)
                     {
-                        if (_colSearchGroup.strSearchResultAllCount_Paper != "-" && _colSearchGroup.strSearchResultAllCount_Paper != "")
+                        if (ownGroup.strSearchResultAllCount_Paper != "-" && ownGroup.strSearchResultAllCount_Paper != "")
                         {
-                            var totalPaperCount = int.Parse(_colSearchGroup.strSearchResultAllCount_Paper);
+                            var totalPaperCount = int.Parse(ownGroup.strSearchResultAllCount_Paper);
                             _TotalPaperArticleCount += totalPaperCount;
                         }
                     }
@@ -404,18 +404,18 @@ namespace TelriTix
         {
             get
             {
-                int _TotalPaperArticleCount = 0;
+                int _TotalOnlineArticleCount = 0;
 
                 if (colSearchGroupFolder.Count > 0)
                 {
-                    foreach (var _colSearchGroupFolder in colSearchGroupFolder)
+                    foreach (var childFolder in colSearchGroupFolder)
                     {
-                        foreach (var searchGroup in _colSearchGroupFolder.colSearchGroup)
+                        foreach (var searchGroup in childFolder.colSearchGroup)
                         {
                             if (searchGroup.strSearchResultAllCount_Online != "-" && searchGroup.strSearchResultAllCount_Online != "")
                             {
-                                var totalPaperCount = int.Parse(searchGroup.strSearchResultAllCount_Online);
-                                _TotalPaperArticleCount += totalPaperCount;
+                                var onlineCount = int.Parse(searchGroup.strSearchResultAllCount_Online);
+                                _TotalOnlineArticleCount += onlineCount;
                             }
                         }
                     }
@@ -423,16 +423,16 @@ namespace TelriTix
 
                 if (colSearchGroup.Count > 0)
                 {
-                    foreach (var _colSearchGroup in colSearchGroup)
+                    foreach (var ownGroup in colSearchGroup)
                     {
-                        if (_colSearchGroup.strSearchResultAllCount_Online != "-" && _colSearchGroup.strSearchResultAllCount_Online != "")
+                        if (ownGroup.strSearchResultAllCount_Online != "-" && ownGroup.strSearchResultAllCount_Online != "")
                         {
-                            var totalPaperCount = int.Parse(_colSearchGroup.strSearchResultAllCount_Online);
-                            _TotalPaperArticleCount += totalPaperCount;
+                            var onlineCount = int.Parse(ownGroup.strSearchResultAllCount_Online);
+                            _TotalOnlineArticleCount += onlineCount;
                         }
                     }
                 }
-                return _TotalPaperArticleCount;
+                return _TotalOnlineArticleCount;
             }
         }
 
@@ -443,18 +443,18 @@ namespace TelriTix
         {
             get
             {
-                int _TotalPaperArticleCount = 0;
+                int _TotalAirnewsArticleCount = 0;
 
                 if (colSearchGroupFolder.Count > 0)
                 {
-                    foreach (var _colSearchGroupFolder in colSearchGroupFolder)
+                    foreach (var childFolder in colSearchGroupFolder)
                     {
-                        foreach (var searchGroup in _colSearchGroupFolder.colSearchGroup)
+                        foreach (var searchGroup in childFolder.colSearchGroup)
                         {
                             if (searchGroup.strSearchResultAllCount_AirNews != "-" && searchGroup.strSearchResultAllCount_AirNews != "")
                             {
-                                var totalPaperCount = int.Parse(searchGroup.strSearchResultAllCount_AirNews);
-                                _TotalPaperArticleCount += totalPaperCount;
+                                var airNewsCount = int.Parse(searchGroup.strSearchResultAllCount_AirNews);
+                                _TotalAirnewsArticleCount += airNewsCount;
                             }
                         }
                     }
@@ -462,16 +462,16 @@ namespace TelriTix
 
                 if (colSearchGroup.Count > 0)
                 {
-                    foreach (var _colSearchGroup in colSearchGroup)
+                    foreach (var ownGroup in colSearchGroup)
                     {
-                        if (_colSearchGroup.strSearchResultAllCount_AirNews != "-" && _colSearchGroup.strSearchResultAllCount_AirNews != "")
+                        if (ownGroup.strSearchResultAllCount_AirNews != "-" && ownGroup.strSearchResultAllCount_AirNews != "")
                         {
-                            var totalPaperCount = int.Parse(_colSearchGroup.strSearchResultAllCount_AirNews);
-                            _TotalPaperArticleCount += totalPaperCount;
+                            var airNewsCount = int.Parse(ownGroup.strSearchResultAllCount_AirNews);
+                            _TotalAirnewsArticleCount += airNewsCount;
                         }
                     }
                 }
-                return _TotalPaperArticleCount;
+                return _TotalAirnewsArticleCount;
             }
         }
 
