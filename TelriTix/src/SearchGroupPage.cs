@@ -123,8 +123,8 @@ namespace TelriTix
             // These are positions in the group's type order and are used as indexes into
             // colSearchGroupType. They assume that list follows listSearchTypeOrder; a type
             // missing from the list gives -1, and indexing with it would throw.
-            int nPortalIndex = SearchGroupType.SearchGroup.searchData.listSearchTypeOrder.IndexOf(SearchGroupPageType.Paper);
-            int nOnlineInex = SearchGroupType.SearchGroup.searchData.listSearchTypeOrder.IndexOf(SearchGroupPageType.Online);
+            int nPaperIndex = SearchGroupType.SearchGroup.searchData.listSearchTypeOrder.IndexOf(SearchGroupPageType.Paper);
+            int nOnlineIndex = SearchGroupType.SearchGroup.searchData.listSearchTypeOrder.IndexOf(SearchGroupPageType.Online);
             int nAirNewsIndex = SearchGroupType.SearchGroup.searchData.listSearchTypeOrder.IndexOf(SearchGroupPageType.AirNews);
             int nUnionIndex = SearchGroupType.SearchGroup.searchData.listSearchTypeOrder.IndexOf(SearchGroupPageType.Union);
 
@@ -253,13 +253,13 @@ namespace TelriTix
 
                         if (art.nArticleMode == ArticleMode.PaperArticle)
                         {
-                            if (!SearchGroupType.SearchGroup.colSearchGroupType[nPortalIndex].colAllSearchArticle.Contains(art))
-                                SearchGroupType.SearchGroup.colSearchGroupType[nPortalIndex].colAllSearchArticle.Add(art);
+                            if (!SearchGroupType.SearchGroup.colSearchGroupType[nPaperIndex].colAllSearchArticle.Contains(art))
+                                SearchGroupType.SearchGroup.colSearchGroupType[nPaperIndex].colAllSearchArticle.Add(art);
                         }
                         else if (art.nArticleMode == ArticleMode.OnlineArticle)
                         {
-                            if (!SearchGroupType.SearchGroup.colSearchGroupType[nOnlineInex].colAllSearchArticle.Contains(art))
-                                SearchGroupType.SearchGroup.colSearchGroupType[nOnlineInex].colAllSearchArticle.Add(art);
+                            if (!SearchGroupType.SearchGroup.colSearchGroupType[nOnlineIndex].colAllSearchArticle.Contains(art))
+                                SearchGroupType.SearchGroup.colSearchGroupType[nOnlineIndex].colAllSearchArticle.Add(art);
                         }
                         else if (art.nArticleMode == ArticleMode.AirNewsArticle)
                         {

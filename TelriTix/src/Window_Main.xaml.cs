@@ -34,12 +34,13 @@ namespace TelriTix
                         //오류로그인지 전체 삭제인지 플래그 변수 0 -> 전체 삭제, 다른 숫자->오류로그
                         try
                         {
-                            int normalExitCode = 0;//웹 삭제
-                            int promptExitCode = 30; // 기본 30초
-                            // The cleaner gets one argument of three fields joined by '|': mode,
-                            // seconds and user id. With mode 0 and 30 seconds the argument is
-                            // "0|30|" followed by the id.
-                            Process.Start("SM5Cleaner.exe", normalExitCode.ToString() + "|" + promptExitCode.ToString() + "|" + ui.strID);
+                            int nDelTerm = 0;//웹 삭제
+                            int nLogDelTerm = 30; // 기본 30초
+                            // The cleaner gets one argument of three fields joined by '|': the
+                            // age limit in days for files, the age limit in days for log files,
+                            // and the user id. With 0 and 30 the argument is "0|30|" followed by
+                            // the id.
+                            Process.Start("SM5Cleaner.exe", nDelTerm.ToString() + "|" + nLogDelTerm.ToString() + "|" + ui.strID);
                         }
                         catch (Exception exp)
                         {
