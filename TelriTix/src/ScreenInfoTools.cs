@@ -19,7 +19,6 @@ namespace TelriTix
         static public void GetScreenDpiRatio(MainWindow _win, out double _ratioX, out double _ratioY)
         {
 
-            MainWindow window = _win;
             double rx = 1; // 초기값
             double ry = 1; // 초기값
 
@@ -28,17 +27,17 @@ namespace TelriTix
             {
                 // The result is null until the window has a presentation source. The values then
                 // stay at 1, as they do when an error is caught.
-                var source = PresentationSource.FromVisual(window);
+                var source = PresentationSource.FromVisual(_win);
 
                 if (source != null)
                 {
-                    // M11 is the device scale, for example 1.5 at 144 DPI. In that case wtd is 144
+                    // M11 is the device scale, for example 1.5 at 144 DPI. In that case dpiX is 144
                     // and the ratio is 96 / 144 ≈ 0.667.
-                    double wtd = 96 * source.CompositionTarget.TransformToDevice.M11;
-                    double htd = 96 * source.CompositionTarget.TransformToDevice.M22;
+                    double dpiX = 96 * source.CompositionTarget.TransformToDevice.M11;
+                    double dpiY = 96 * source.CompositionTarget.TransformToDevice.M22;
 
-                    rx = 96 / wtd;
-                    ry = 96 / htd;
+                    rx = 96 / dpiX;
+                    ry = 96 / dpiY;
                 }
             }
             catch (Exception ex)
@@ -51,16 +50,15 @@ namespace TelriTix
         }
 
 
-        static public void GetScreenDpi(MainWindow _win, out double _ratioX, out double _ratioY)
+        static public void GetScreenDpi(MainWindow _win, out double _dpiX, out double _dpiY)
         {
-            MainWindow window = _win;
             double rx = 96; // 초기값
             double ry = 96; // 초기값
 
             //  인치당 픽셀 수 가져오기
             try
             {
-                var source = PresentationSource.FromVisual(window);
+                var source = PresentationSource.FromVisual(_win);
 
                 if (source != null)
                 {
@@ -75,8 +73,8 @@ namespace TelriTix
                 System.Diagnostics.Trace.WriteLine(ex.Message);
             }
 
-            _ratioX = rx;
-            _ratioY = ry;
+            _dpiX = rx;
+            _dpiY = ry;
         }
 
 

@@ -36,21 +36,21 @@ namespace TelriTix
             // has fewer than 8 characters. ParseExact throws on non-digit text.
             if (scrapCreateDate.Length >= 8)
             {
-                var culture2 = CultureInfo.CreateSpecificCulture("ko-KR");
-                DateTime dateScrapCreateDate = DateTime.ParseExact(scrapCreateDate.Substring(0, 8), "yyyyMMdd",culture2);
+                var koreanCulture = CultureInfo.CreateSpecificCulture("ko-KR");
+                DateTime dateScrapCreateDate = DateTime.ParseExact(scrapCreateDate.Substring(0, 8), "yyyyMMdd",koreanCulture);
                 if (articleDateShowOption > 0)
                 {
                     // Example: 20230501 gives "2023년 5월 1일 월요일".
-                    value = value + dateScrapCreateDate.ToString("yyyy년 M월 d일 dddd", culture2);
+                    value = value + dateScrapCreateDate.ToString("yyyy년 M월 d일 dddd", koreanCulture);
                 }
             }
             else if (articleDate != null && articleDate.Length > 8)
             {
-                var culture1 = CultureInfo.CreateSpecificCulture("ko-KR");
-                DateTime dateTrendDate = DateTime.ParseExact(articleDate.Substring(0, 8), "yyyyMMdd", culture1);
+                var koreanCulture = CultureInfo.CreateSpecificCulture("ko-KR");
+                DateTime dateArticleDate = DateTime.ParseExact(articleDate.Substring(0, 8), "yyyyMMdd", koreanCulture);
                 if (articleDateShowOption > 0)
                 {
-                    value = value + dateTrendDate.ToString("yyyy년 M월 d일 dddd", culture1);
+                    value = value + dateArticleDate.ToString("yyyy년 M월 d일 dddd", koreanCulture);
                 }
             }
             
