@@ -62,10 +62,10 @@ namespace TelriTix
                 // here.
                 if(System.IO.Path.GetFileName(filepath).Length == 18)
                 {
-                    SearchInfoBackupFileData b = new SearchInfoBackupFileData(filepath);
-                    if(b.FilePath != "")
+                    SearchInfoBackupFileData backupFile = new SearchInfoBackupFileData(filepath);
+                    if(backupFile.FilePath != "")
                     {
-                        lstBackupFileData.Add(b);
+                        lstBackupFileData.Add(backupFile);
                     }
                 }
             }
@@ -80,16 +80,16 @@ namespace TelriTix
         {
             try
             {
-                var rows = ((MenuItem)e.OriginalSource).DataContext;
-                if (rows == null)
+                var row = ((MenuItem)e.OriginalSource).DataContext;
+                if (row == null)
                     return;
 
-                if (rows is SearchInfoBackupFileData)
+                if (row is SearchInfoBackupFileData)
                 {
                     // The file is deleted before the row is removed, so if the delete throws, the
                     // row stays listed.
-                    File.Delete(((SearchInfoBackupFileData)rows).FilePath);
-                    lstBackupFileData.Remove((SearchInfoBackupFileData)rows);
+                    File.Delete(((SearchInfoBackupFileData)row).FilePath);
+                    lstBackupFileData.Remove((SearchInfoBackupFileData)row);
 
                     // Resetting ItemsSource to null is needed because a List raises no change
                     // events, and reassigning the same instance would not refresh the view.

@@ -172,8 +172,7 @@ namespace TelriTix
             if (iniServer != null)
             {
                 //기존 http 통신 로그 전체 작성
-                bool bok = iniServer.GetBoolean("API", "AllHttpLog", false);
-                bAllHttpLog = bok;
+                bAllHttpLog = iniServer.GetBoolean("API", "AllHttpLog", false);
 
                 //__serverSwitch__.php||/api/__serverSwitch__.php+__eventList__.php||/api/__eventList__.php
                 string strChange = iniServer.GetString("API", "Change");

@@ -674,10 +674,10 @@ namespace TelriTix
             {
                 // When the selection is cleared, SelectedItem is null and the resulting exception
                 // is caught, so CurKey keeps its last value.
-                string c = ((sender as ListView).SelectedItem as MobileScrapDevice).deviceKey;
-                if (c != CurKey)
+                string deviceKey = ((sender as ListView).SelectedItem as MobileScrapDevice).deviceKey;
+                if (deviceKey != CurKey)
                 {
-                    CurKey = c;
+                    CurKey = deviceKey;
                 }
             }
             catch (Exception ex) { Trace.WriteLine(ex.Message); }
@@ -715,19 +715,19 @@ namespace TelriTix
             // window.
             Thread thr_progress = new Thread(new ThreadStart(delegate ()
             {
-                ProgressWindow art = null;
-                art = new ProgressWindow(0, msg);
+                ProgressWindow progressWindow = null;
+                progressWindow = new ProgressWindow(0, msg);
                 // The progress window is centered on the owner window. The screen rectangle gives
                 // the offset and half of ActualWidth and ActualHeight gives the center. For
                 // example, Left 100 with width 800 and a 300-wide dialog gives 100 + 400 - 150 =
                 // 350.
-                art.Left = rt_window.Left + (pt.X - art.Width / 2);
-                art.Top = rt_window.Top + (pt.Y - art.Height / 2);
-                art.WindowStartupLocation = WindowStartupLocation.Manual;
-                art.Tag = _lockobj;
-                art.Show();
+                progressWindow.Left = rt_window.Left + (pt.X - progressWindow.Width / 2);
+                progressWindow.Top = rt_window.Top + (pt.Y - progressWindow.Height / 2);
+                progressWindow.WindowStartupLocation = WindowStartupLocation.Manual;
+                progressWindow.Tag = _lockobj;
+                progressWindow.Show();
 
-                send_param = new System.Windows.Interop.WindowInteropHelper(art).Handle;
+                send_param = new System.Windows.Interop.WindowInteropHelper(progressWindow).Handle;
                 Util.SendMessage(send_param, (uint)EmThreadMsg.WM_PROGRESS_MESSAGE_SHOW, IntPtr.Zero, IntPtr.Zero);
 
                 System.Windows.Threading.Dispatcher.Run();

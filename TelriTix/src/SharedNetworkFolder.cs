@@ -157,12 +157,12 @@ namespace TelriTix
         {
             // Flag 1 is CONNECT_UPDATE_PROFILE. fForce 0 lets the call fail rather than close open
             // files.
-            int U = WNetCancelConnection2A(netpath, 1, 0);
-            if (U != 0)
+            int nResult = WNetCancelConnection2A(netpath, 1, 0);
+            if (nResult != 0)
             {
                 // Unlike the connect method, a failure here is thrown as a Win32Exception that
                 // carries the native code.
-                Exception ex = new System.ComponentModel.Win32Exception(U);
+                Exception ex = new System.ComponentModel.Win32Exception(nResult);
                 throw ex;
             }
         } 
