@@ -555,36 +555,36 @@ namespace TelriTix
                         xmlUtil.ParentNodeToAddXmlNodeElement("sm_id", this.SearchGroup.sm_id, commonFactor, doc);
                         xmlUtil.ParentNodeToAddXmlNodeElement("application", this.SearchGroup.application, commonFactor, doc);
                         // filterFactor is built apart from the tree and attached only when at
-                        // least one filter wrote something (temp), so a filter set with nothing
-                        // active sends no filterFactor.
+                        // least one filter wrote something (bFilterAdded), so a filter set with
+                        // nothing active sends no filterFactor.
                         if (this.SearchGroup.IsSetFilter)
                         {
-                            bool temp = false;
+                            bool bFilterAdded = false;
                             XmlNode filterFactor = doc.CreateNode(XmlNodeType.Element, "filterFactor", null);
                             SearchFilter searchFilter = this.SearchGroup.searchfilter;
 
                             if (searchFilter.removeNoKwTitle)
                             {
                                 xmlUtil.ParentNodeToAddXmlNodeElement("removeNoKwTitle", "true", filterFactor, doc);
-                                temp = true;
+                                bFilterAdded = true;
                             }
                             if (searchFilter.removeNoKwLead)
                             {
                                 xmlUtil.ParentNodeToAddXmlNodeElement("removeNoKwLead", "true", filterFactor, doc);
-                                temp = true;
+                                bFilterAdded = true;
                             }
                             if (searchFilter.removeNoKwReporter)
                             {
                                 xmlUtil.ParentNodeToAddXmlNodeElement("removeNoKwReporter", "true", filterFactor, doc);
-                                temp = true;
+                                bFilterAdded = true;
                             }
                             if (searchFilter.removeNoKwContent)
                             {
                                 xmlUtil.ParentNodeToAddXmlNodeElement("removeNoKwContent", "true", filterFactor, doc);
-                                temp = true;
+                                bFilterAdded = true;
                             }
                             // targetArticleType is always added to filterFactor, but it alone does
-                            // not set temp; only an ad option does.
+                            // not set bFilterAdded; only an ad option does.
                             XmlNode targetArticleType = doc.CreateNode(XmlNodeType.Element, "targetArticleType", null);
                             filterFactor.AppendChild(targetArticleType);
                             if (searchFilter.removePageAd)
@@ -605,57 +605,57 @@ namespace TelriTix
                             }
                             if (searchFilter.removePageAd || searchFilter.removePartAd || searchFilter.includePageAd || searchFilter.includePartAd)
                             {
-                                temp = true;
+                                bFilterAdded = true;
                             }
                             if (searchFilter.removePapered)
                             {
                                 xmlUtil.ParentNodeToAddXmlNodeElement("removePapered", "true", filterFactor, doc);
-                                temp = true;
+                                bFilterAdded = true;
                             }
                             if (searchFilter.removeNoPhoto)
                             {
                                 xmlUtil.ParentNodeToAddXmlNodeElement("removeNoPhoto", "true", filterFactor, doc);
-                                temp = true;
+                                bFilterAdded = true;
                             }
                             if (searchFilter.removeNoVideo)
                             {
                                 xmlUtil.ParentNodeToAddXmlNodeElement("removeNoVideo", "true", filterFactor, doc);
-                                temp = true;
+                                bFilterAdded = true;
                             }
                             if (searchFilter.removeNoGif)
                             {
                                 xmlUtil.ParentNodeToAddXmlNodeElement("removeNoGif", "true", filterFactor, doc);
-                                temp = true;
+                                bFilterAdded = true;
                             }
                             // minCharNum is sent only when positive; 0 or less means no minimum.
                             if (searchFilter.minCharNum > 0)
                             {
                                 xmlUtil.ParentNodeToAddXmlNodeElement("minCharNum", searchFilter.minCharNum.ToString(), filterFactor, doc);
-                                temp = true;
+                                bFilterAdded = true;
                             }
                             // maxCharNum uses -1 as "no limit", so 0 is sent as a real maximum.
                             if (searchFilter.maxCharNum > -1)
                             {
                                 xmlUtil.ParentNodeToAddXmlNodeElement("maxCharNum", searchFilter.maxCharNum.ToString(), filterFactor, doc);
-                                temp = true;
+                                bFilterAdded = true;
                             }
 
                             if (searchFilter.papermedia != "")
                             {
                                 xmlUtil.ParentNodeToAddXmlNodeElement("paper", searchFilter.papermedia, filterFactor, doc);
-                                temp = true;
+                                bFilterAdded = true;
                             }
 
                             foreach (string item in searchFilter.listCategorySec)
                             {
                                 xmlUtil.ParentNodeToAddXmlNodeCDATAElement("categorySec", item, filterFactor, doc);
-                                temp = true;
+                                bFilterAdded = true;
                             }
                             // Article kinds only mark the filter active; no element is written for
                             // them.
                             foreach (string item in searchFilter.listArticleKinds)
                             {
-                                temp = true;
+                                bFilterAdded = true;
                             }
                             // Disabled sub-keywords are skipped completely. Enabled ones become
                             // keywordAnd or keywordNot, depending on isAnd.
@@ -671,11 +671,11 @@ namespace TelriTix
                                     {
                                         xmlUtil.ParentNodeToAddXmlNodeElement("keywordNot", kwItem.keyword, filterFactor, doc);
                                     }
-                                    temp = true;
+                                    bFilterAdded = true;
                                 }
                             }                            
 
-                            if (temp == true)
+                            if (bFilterAdded == true)
                                 root.AppendChild(filterFactor);
                         }                      
                     }

@@ -260,7 +260,7 @@ namespace TelriTix
         public string GetGroupColorString(string _groupname)
         {
             // Unknown names get an alpha of 00, a fully transparent colour.
-            string ss = "#00FFFFFF";
+            string strColor = "#00FFFFFF";
             int index = -1;
 
             if (colGroup.Contains(_groupname))
@@ -274,17 +274,17 @@ namespace TelriTix
                 // reached.
                 switch (index % 7)
                 {
-                    case 0: ss = "#AADFDFDF"; break;
-                    case 1: ss = "#AACEC1ED"; break;
-                    case 2: ss = "#AAA9DEDD"; break;
-                    case 3: ss = "#AAB7EFCA"; break;
-                    case 4: ss = "#AAB1EA7F"; break;
-                    case 5: ss = "#AAFFD65C"; break;
-                    case 6: ss = "#AAFD6A7A"; break;
+                    case 0: strColor = "#AADFDFDF"; break;
+                    case 1: strColor = "#AACEC1ED"; break;
+                    case 2: strColor = "#AAA9DEDD"; break;
+                    case 3: strColor = "#AAB7EFCA"; break;
+                    case 4: strColor = "#AAB1EA7F"; break;
+                    case 5: strColor = "#AAFFD65C"; break;
+                    case 6: strColor = "#AAFD6A7A"; break;
                     default: break;
                 }
             }
-            return ss;
+            return strColor;
         }
 
         #endregion
