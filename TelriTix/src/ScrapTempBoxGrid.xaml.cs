@@ -1405,26 +1405,26 @@ namespace TelriTix
 		/// </summary>
 		private void tempScrapArticleListView_MouseDoubleClick(object sender, MouseButtonEventArgs e)
 		{
-			ListView tmp = null;
+			ListView visibleListView = null;
 			switch (ThumbnailSizeMode)
 			{
 				case 0:
-					tmp = tempScrapArticleListViewS;
+					visibleListView = tempScrapArticleListViewS;
 					break;
 				case 1:
-					tmp = tempScrapArticleListView;
+					visibleListView = tempScrapArticleListView;
 					break;
 				case 2:
-					tmp = tempScrapArticleListViewL;
+					visibleListView = tempScrapArticleListViewL;
 					break;
 				case 3:
-					tmp = tempScrapArticleListViewXL;
+					visibleListView = tempScrapArticleListViewXL;
 					break;
 			}
 
-			// If ThumbnailSizeMode is outside 0 to 3, tmp stays null here; Grid_Loaded clamps the
-			// loaded value to that range.
-			Article article = tmp.SelectedItem as Article;
+			// If ThumbnailSizeMode is outside 0 to 3, visibleListView stays null here; Grid_Loaded
+			// clamps the loaded value to that range.
+			Article article = visibleListView.SelectedItem as Article;
 			if (article == null)
 			{
 				return;
@@ -1435,24 +1435,24 @@ namespace TelriTix
 
 		public void tempScrapArticleListView_SelectedItems_Delete()
 		{
-			ListView tmp = null;
+			ListView visibleListView = null;
 			switch (ThumbnailSizeMode)
 			{
 				case 0:
-					tmp = tempScrapArticleListViewS;
+					visibleListView = tempScrapArticleListViewS;
 					break;
 				case 1:
-					tmp = tempScrapArticleListView;
+					visibleListView = tempScrapArticleListView;
 					break;
 				case 2:
-					tmp = tempScrapArticleListViewL;
+					visibleListView = tempScrapArticleListViewL;
 					break;
 				case 3:
-					tmp = tempScrapArticleListViewXL;
+					visibleListView = tempScrapArticleListViewXL;
 					break;
 			}
 
-			if (tmp.SelectedItems.Count == 0)
+			if (visibleListView.SelectedItems.Count == 0)
 			{
 				return;
 			}
@@ -1461,7 +1461,7 @@ namespace TelriTix
 				// The selection is copied first because removing items from the bound collection
 				// changes SelectedItems while it is being enumerated.
 				ObservableCollection<FennevelClass.Article> listrToDelete = new ObservableCollection<Article>();
-				foreach (Article article in tmp.SelectedItems)
+				foreach (Article article in visibleListView.SelectedItems)
 				{
 					listrToDelete.Add(article);
 				}
@@ -1565,46 +1565,46 @@ namespace TelriTix
 
 		private void btnSelectedArticle_AllSelect_Click(object sender, RoutedEventArgs e)
 		{
-			ListView tmp = null;
+			ListView visibleListView = null;
 			switch (ThumbnailSizeMode)
 			{
 				case 0:
-					tmp = tempScrapArticleListViewS;
+					visibleListView = tempScrapArticleListViewS;
 					break;
 				case 1:
-					tmp = tempScrapArticleListView;
+					visibleListView = tempScrapArticleListView;
 					break;
 				case 2:
-					tmp = tempScrapArticleListViewL;
+					visibleListView = tempScrapArticleListViewL;
 					break;
 				case 3:
-					tmp = tempScrapArticleListViewXL;
+					visibleListView = tempScrapArticleListViewXL;
 					break;
 			}
 
 			Log4NetUtil.ActionLogWriteToFile("E-039-B-0008");
 			foreach (Article article in mainWindow.scrapData.colScrapTempBoxArticle)
 			{
-				tmp.SelectedItems.Add(article);
+				visibleListView.SelectedItems.Add(article);
 			}
 		}
 
 		private void btnSelectedArticle_NArticleToOnePage_Click(object sender, RoutedEventArgs e)
 		{
-			ListView tmp = null;
+			ListView visibleListView = null;
 			switch (ThumbnailSizeMode)
 			{
 				case 0:
-					tmp = tempScrapArticleListViewS;
+					visibleListView = tempScrapArticleListViewS;
 					break;
 				case 1:
-					tmp = tempScrapArticleListView;
+					visibleListView = tempScrapArticleListView;
 					break;
 				case 2:
-					tmp = tempScrapArticleListViewL;
+					visibleListView = tempScrapArticleListViewL;
 					break;
 				case 3:
-					tmp = tempScrapArticleListViewXL;
+					visibleListView = tempScrapArticleListViewXL;
 					break;
 			}
 
@@ -1612,7 +1612,7 @@ namespace TelriTix
 			// The selection is copied before placing, because placement may change the box and
 			// with it SelectedItems.
 			ObservableCollection<FennevelClass.Article> listrToRemove = new ObservableCollection<Article>();
-			foreach (Article article in tmp.SelectedItems)
+			foreach (Article article in visibleListView.SelectedItems)
 			{
 				listrToRemove.Add(article);
 			}
@@ -1621,25 +1621,25 @@ namespace TelriTix
 
 		private void btnSelectedArticle_OneArticleToOnePage_Click(object sender, RoutedEventArgs e)
 		{
-			ListView tmp = null;
+			ListView visibleListView = null;
 			switch (ThumbnailSizeMode)
 			{
 				case 0:
-					tmp = tempScrapArticleListViewS;
+					visibleListView = tempScrapArticleListViewS;
 					break;
 				case 1:
-					tmp = tempScrapArticleListView;
+					visibleListView = tempScrapArticleListView;
 					break;
 				case 2:
-					tmp = tempScrapArticleListViewL;
+					visibleListView = tempScrapArticleListViewL;
 					break;
 				case 3:
-					tmp = tempScrapArticleListViewXL;
+					visibleListView = tempScrapArticleListViewXL;
 					break;
 			}
 			Log4NetUtil.ActionLogWriteToFile("E-039-B-0010");
 			ObservableCollection<FennevelClass.Article> listrToRemove = new ObservableCollection<Article>();
-			foreach (Article article in tmp.SelectedItems)
+			foreach (Article article in visibleListView.SelectedItems)
 			{
 				listrToRemove.Add(article);
 			}

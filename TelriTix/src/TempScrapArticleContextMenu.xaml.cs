@@ -53,23 +53,23 @@ namespace TelriTix
 		// 選択したペーパーを「Ｎ記事 1Pにまとめる」で貼付け
 		private void btnScrapList_NArticleToOnePage_Click(object sender, RoutedEventArgs e)
 		{
-			ListView list= null;
+			ListView visibleListView = null;
 
 			// Each thumbnail size mode from 0 to 3 shows a different list view, so the selection
 			// must be read from the one currently shown.
 			switch (window.gridScrapTempBox.ThumbnailSizeMode)
 			{
 				case 0:
-					list= window.gridScrapTempBox.tempScrapArticleListViewS;
+					visibleListView = window.gridScrapTempBox.tempScrapArticleListViewS;
 					break;
 				case 1:
-					list= window.gridScrapTempBox.tempScrapArticleListView;
+					visibleListView = window.gridScrapTempBox.tempScrapArticleListView;
 					break;
 				case 2:
-					list = window.gridScrapTempBox.tempScrapArticleListViewL;
+					visibleListView = window.gridScrapTempBox.tempScrapArticleListViewL;
 					break;
 				case 3:
-					list = window.gridScrapTempBox.tempScrapArticleListViewXL;
+					visibleListView = window.gridScrapTempBox.tempScrapArticleListViewXL;
 					break;
 			}
 
@@ -81,7 +81,7 @@ namespace TelriTix
 
 			// 最初に選択してある記事を抽出
 			// 記事を添付の対象にしておく
-			foreach (Article a in list.SelectedItems)
+			foreach (Article a in visibleListView.SelectedItems)
 			{
 				items.Add(a);
 			}
@@ -93,20 +93,20 @@ namespace TelriTix
 		// 選択したペーパーを「1記事 1Pにまとめる」で貼付け
 		private void btnScrapList_OneArticleToOnePage_Click(object sender, RoutedEventArgs e)
 		{
-			ListView list = null;
+			ListView visibleListView = null;
 			switch (window.gridScrapTempBox.ThumbnailSizeMode)
 			{
 				case 0:
-					list = window.gridScrapTempBox.tempScrapArticleListViewS;
+					visibleListView = window.gridScrapTempBox.tempScrapArticleListViewS;
 					break;
 				case 1:
-					list = window.gridScrapTempBox.tempScrapArticleListView;
+					visibleListView = window.gridScrapTempBox.tempScrapArticleListView;
 					break;
 				case 2:
-					list = window.gridScrapTempBox.tempScrapArticleListViewL;
+					visibleListView = window.gridScrapTempBox.tempScrapArticleListViewL;
 					break;
 				case 3:
-					list = window.gridScrapTempBox.tempScrapArticleListViewXL;
+					visibleListView = window.gridScrapTempBox.tempScrapArticleListViewXL;
 					break;
 			}
 
@@ -116,7 +116,7 @@ namespace TelriTix
 
 			// 最初に選択してある記事を抽出
 			// 記事を添付の対象にしておく
-			foreach (Article a in list.SelectedItems)
+			foreach (Article a in visibleListView.SelectedItems)
 			{
 				items.Add(a);
 			}
