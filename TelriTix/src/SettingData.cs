@@ -2234,12 +2234,12 @@ namespace TelriTix
                 return;
             }
 
-            string[] strPaperCodes = strUserPaperGamma.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
-            foreach (string strPaperCode in strPaperCodes)
+            string[] strGammaEntries = strUserPaperGamma.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
+            foreach (string strGammaEntry in strGammaEntries)
             {
                 try
                 {
-                    string[] strInfos = strPaperCode.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                    string[] strInfos = strGammaEntry.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                     if (strInfos.Length == 2)
                     {
                         string strCode = strInfos[0];

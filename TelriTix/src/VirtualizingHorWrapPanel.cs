@@ -267,18 +267,18 @@ namespace TelriTix
             // Half a tile width is added so the index rounds to the nearest gap. x = 50 with
             // ItemWidth 90 and margin 5 gives (50 + 45) / 95 = 1.
             var intX = (int)( ( pt.X + ItemWidth / 2 ) / ( ItemWidth + VirtualizingHorWrapPanel_Margin ) );
-            var temp1 = intY * icColum + intX;
+            var insertIndex = intY * icColum + intX;
             // The index is kept in 0..ItemCount, and pt is moved to where the insert marker is
             // drawn.
-            if ( temp1 < 0 )
+            if ( insertIndex < 0 )
             {
-                temp1 = 0;
+                insertIndex = 0;
                 var rect = GetChildRect ( 0 );
                 pt = new Point ( rect.Left, rect.Top + VirtualizingHorWrapPanel_Margin );
             }
-            else if ( temp1 > ItemCount )
+            else if ( insertIndex > ItemCount )
             {
-                temp1 = ItemCount;
+                insertIndex = ItemCount;
                 // Places the marker after the last item, one margin to its right.
                 var rect = GetChildRect ( ItemCount - 1 );
                 pt = new Point ( rect.Right + VirtualizingHorWrapPanel_Margin, rect.Top );
@@ -287,7 +287,7 @@ namespace TelriTix
             {
                 pt = new Point ( intX * ( ItemWidth + VirtualizingHorWrapPanel_Margin ), intY * ( ItemHeight + VirtualizingHorWrapPanel_Margin ) + VirtualizingHorWrapPanel_Margin );
             }
-            return temp1;
+            return insertIndex;
         }
 
         /// <summary>
