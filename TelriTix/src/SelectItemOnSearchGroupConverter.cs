@@ -24,29 +24,29 @@ namespace TelriTix
                 return null;
 
             // values[1] must be a boxed int and a valid index into colSearchGroupType.
-            int value = (int)values[1];
+            int typeIndex = (int)values[1];
 
             Object retTagObject = null;
-            if (searchResultGroup.colSearchGroupType[value].Type == SearchGroupPageType.Paper)
+            if (searchResultGroup.colSearchGroupType[typeIndex].Type == SearchGroupPageType.Paper)
             {
                 retTagObject = searchResultGroup.searchfilter.papermedia;
                 // An empty filter string is shown as the "선택안함" label.
                 if (retTagObject.Equals(""))
                     retTagObject = "선택안함";
             }
-            else if (searchResultGroup.colSearchGroupType[value].Type == SearchGroupPageType.Online)
+            else if (searchResultGroup.colSearchGroupType[typeIndex].Type == SearchGroupPageType.Online)
             {
                 retTagObject = searchResultGroup.searchfilter.onlinemedia;
                 if (retTagObject.Equals(""))
                     retTagObject = "선택안함";
             }
-            else if (searchResultGroup.colSearchGroupType[value].Type == SearchGroupPageType.AirNews)
+            else if (searchResultGroup.colSearchGroupType[typeIndex].Type == SearchGroupPageType.AirNews)
             {
                 retTagObject = searchResultGroup.searchfilter.airmedia;
                 if (retTagObject.Equals(""))
                     retTagObject = "선택안함";
             }
-            else if (searchResultGroup.colSearchGroupType[value].Type == SearchGroupPageType.Union)
+            else if (searchResultGroup.colSearchGroupType[typeIndex].Type == SearchGroupPageType.Union)
             {
                 // For Union the first secondary category is shown, or the label when the list is
                 // empty.

@@ -43,11 +43,11 @@ namespace TelriTix
 
             // This constant flag tells the rectangle converter which of the two rectangles it is
             // filling; true is the offset rectangle.
-            Boolean bIsOffsetBackgourn = true;
+            Boolean bIsOffsetRect = true;
 
             // An empty path binds the source value itself.
             Binding bindingIsOffsetBackground = new Binding("");
-            bindingIsOffsetBackground.Source = bIsOffsetBackgourn;
+            bindingIsOffsetBackground.Source = bIsOffsetRect;
             multiBinding.Bindings.Add(bindingIsOffsetBackground);
             multiBinding.Converter = new scrapPageBackground_Rectangle();
 
@@ -65,10 +65,10 @@ namespace TelriTix
             bindingOffsetBackground.Source = scrapPage.scrapPageBackground;
             multiBinding.Bindings.Add(bindingOffsetBackground);
 
-            bIsOffsetBackgourn = false;
+            bIsOffsetRect = false;
 
             bindingIsOffsetBackground = new Binding("");
-            bindingIsOffsetBackground.Source = bIsOffsetBackgourn;
+            bindingIsOffsetBackground.Source = bIsOffsetRect;
             multiBinding.Bindings.Add(bindingIsOffsetBackground);
             multiBinding.Converter = new scrapPageBackground_Rectangle();
 
