@@ -124,12 +124,13 @@ namespace TelriTix
 
             try
             {
-                // Arguments go to the cleaner as one pipe-separated string in the order cache
-                // size, JSON temp size, user id, e.g. "10|30|<id>". The cleaner is started by bare
-                // file name, so it is resolved against the current working directory.
-                int nKeepCacheSize = 10;
-                int nKeepJsonTempSize = 30;
-                Process.Start("SM5Cleaner.exe", nKeepCacheSize + "|" + nKeepJsonTempSize + "|" + ui.strID);
+                // Arguments go to the cleaner as one pipe-separated string in the order age limit
+                // in days for files, age limit in days for log files, user id, e.g. "10|30|<id>".
+                // The cleaner is started by bare file name, so it is resolved against the current
+                // working directory.
+                int nDelTerm = 10;
+                int nLogDelTerm = 30;
+                Process.Start("SM5Cleaner.exe", nDelTerm + "|" + nLogDelTerm + "|" + ui.strID);
             }
             catch (Exception except)
             {

@@ -35,7 +35,7 @@ namespace TelriTix
                         try
                         {
                             int nDelTerm = 0;//웹 삭제
-                            int nLogDelTerm = 30; // 기본 30초
+                            int nLogDelTerm = 30; // 기본 30일
                             // The cleaner gets one argument of three fields joined by '|': the
                             // age limit in days for files, the age limit in days for log files,
                             // and the user id. With 0 and 30 the argument is "0|30|" followed by
