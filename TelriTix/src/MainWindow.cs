@@ -283,7 +283,7 @@ namespace TelriTix {
         /// </summary>
         public bool CheckWebView = false;
 
-        private bool bflag;
+        private bool bOpeningPassedFile;
 
         /// <summary>
         /// When true, the search uses the time-of-day range below as well as the dates.

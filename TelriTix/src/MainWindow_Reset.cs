@@ -298,40 +298,40 @@ namespace TelriTix
 			{
 				try
 				{
-					if (!bflag)
+					if (!bOpeningPassedFile)
 					{
-						bflag = true;
+						bOpeningPassedFile = true;
 
-						int intCount = 0;
-						string strBasePath, strMainWindowHandle;
+						int nLineCount = 0;
+						string strProcessInfoPath, strMainWindowHandle;
 						IntPtr intMainWindowHandle = System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle;
 
 						strMainWindowHandle = intMainWindowHandle.ToString();
-						strBasePath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData)
+						strProcessInfoPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData)
 										+ System.IO.Path.DirectorySeparatorChar + "Fennevel"
 										+ System.IO.Path.DirectorySeparatorChar + "TelriTix"
 										+ System.IO.Path.DirectorySeparatorChar + "Temp"
 										+ System.IO.Path.DirectorySeparatorChar + strMainWindowHandle
 										+ System.IO.Path.DirectorySeparatorChar + "Processinfo.txt";
 
-						string[] VRsDBInformation = new string[3];
+						string[] processInfoLines = new string[3];
 						string line;
-						using (System.IO.StreamReader file = new System.IO.StreamReader(strBasePath, Encoding.Default))
+						using (System.IO.StreamReader file = new System.IO.StreamReader(strProcessInfoPath, Encoding.Default))
 						{
 							while ((line = file.ReadLine()) != null)
 							{
-								VRsDBInformation[intCount] = line;
-								intCount++;
+								processInfoLines[nLineCount] = line;
+								nLineCount++;
 							}
 						}
 
-						this.mzOpenFile(VRsDBInformation[0]);
-						bflag = false;
+						this.mzOpenFile(processInfoLines[0]);
+						bOpeningPassedFile = false;
 					}
 				}
 				catch (Exception e)
 				{
-					bflag = false;
+					bOpeningPassedFile = false;
 					MessageBox.Show(e.ToString());
 				}
 			}
@@ -385,8 +385,7 @@ namespace TelriTix
 						}
 					}
 
-					PDFInfo _info = new PDFInfo();
-					_info = (PDFInfo)System.Runtime.InteropServices.Marshal.PtrToStructure(wParam, typeof(PDFInfo));
+					PDFInfo _info = (PDFInfo)System.Runtime.InteropServices.Marshal.PtrToStructure(wParam, typeof(PDFInfo));
 
 					PDFGenerator pdfGenerator = new PDFGenerator(this, pageSizeFind);
 					int nPdfPagecount = 1;
@@ -419,11 +418,11 @@ namespace TelriTix
 								{
 									if (item.ParentArticle.nArticleMode == ArticleMode.TextBoxArticle)
 									{
-										bool bCheck2 = pdfGenerator.PlaceFennevelArticleOnPage(item, page, ePrintHighlight, ePrintOutline, ePrintPageNumber,
+										bool bPlaced = pdfGenerator.PlaceFennevelArticleOnPage(item, page, ePrintHighlight, ePrintOutline, ePrintPageNumber,
 																		ePrintTextBoxToImage, bPdfBookmarkMake, setting, _info.PDFFilePath, _info.nAttempt, 
 																		nArticleCount, nTotalPage, ePDFUseHighResImage, nPageFlag);
 
-										if (!bCheck2)
+										if (!bPlaced)
 										{
 											isBroke = true;
 											Log4NetUtil.LogMessageToFile(LogLevel.Info, "PDF가 정상적으로 저장되지 않았습니다.");
@@ -494,8 +493,7 @@ namespace TelriTix
 					bool bPdfUseOrgImageFile = ini.GetBoolean("SaveOption", "PDFUseOrgImageFile", true);
 					string strBasePath = System.AppDomain.CurrentDomain.BaseDirectory;
 
-					PDFInfo _info = new PDFInfo();
-					_info = (PDFInfo)System.Runtime.InteropServices.Marshal.PtrToStructure(wParam, typeof(PDFInfo));
+					PDFInfo _info = (PDFInfo)System.Runtime.InteropServices.Marshal.PtrToStructure(wParam, typeof(PDFInfo));
 
 					System.IO.FileInfo fi = new System.IO.FileInfo(_info.PDFFilePath);
 					string[] fileEntries = System.IO.Directory.GetFiles(li.strTempPath, fi.Name.Replace(".pdf", "") + "_*.pdf");
@@ -537,8 +535,8 @@ namespace TelriTix
 
 		public bool DownloadCoverFile()
 		{
-			INI ass = new INI("ExSetting");
-			if (ass.GetBoolean("Option", "SettingUploadDisable", false))
+			INI ini = new INI("ExSetting");
+			if (ini.GetBoolean("Option", "SettingUploadDisable", false))
 				return false;
 
 			bool bCheck = false;
@@ -594,8 +592,8 @@ namespace TelriTix
 		}
 		private async System.Threading.Tasks.Task<bool> DownloadCoverFileAsync()
 		{
-			INI ass = new INI("ExSetting");
-			if (ass.GetBoolean("Option", "SettingUploadDisable", false))
+			INI ini = new INI("ExSetting");
+			if (ini.GetBoolean("Option", "SettingUploadDisable", false))
 				return false;
 
 			bool bCheck = false;
@@ -651,8 +649,8 @@ namespace TelriTix
 		}
 		public bool DownloadPageTemplateFile()
 		{
-			INI ass = new INI("ExSetting");
-			if (ass.GetBoolean("Option", "SettingUploadDisable", false))
+			INI ini = new INI("ExSetting");
+			if (ini.GetBoolean("Option", "SettingUploadDisable", false))
 				return false;
 
 			bool bCheck = false;
@@ -708,8 +706,8 @@ namespace TelriTix
 		}
 		private async System.Threading.Tasks.Task<bool> DownloadPageTemplateFileAsync()
 		{
-			INI ass = new INI("ExSetting");
-			if (ass.GetBoolean("Option", "SettingUploadDisable", false))
+			INI ini = new INI("ExSetting");
+			if (ini.GetBoolean("Option", "SettingUploadDisable", false))
 				return false;
 
 			bool bCheck = false;
