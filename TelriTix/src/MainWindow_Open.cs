@@ -221,7 +221,6 @@ namespace TelriTix
                         {
                             if (dupArticle.strSerial == newArticle.strSerial)
                             {
-                                newArticle = null;
                                 newArticle = dupArticle;
                                 break;
                             }
@@ -264,8 +263,8 @@ namespace TelriTix
                 GetFennevelAritlceFromXml(xmlFennevelArticle, null, null, bListCloudSyncMode);
             }
 
-            int nMaxPageWidth = 0;
-            int nMaxPageHeight = 0;
+            int nFirstPageWidth = 0;
+            int nFirstPageHeight = 0;
             ScrapPage lastScrapPage = null;
 
             if (!AddToListOnly)
@@ -293,16 +292,16 @@ namespace TelriTix
                     if (xmlTempNode != null)
                     {
                         nWidth = Convert.ToInt32(xmlTempNode.InnerText);
-                        if (nMaxPageWidth == 0)
-                            nMaxPageWidth = nWidth;
+                        if (nFirstPageWidth == 0)
+                            nFirstPageWidth = nWidth;
                     }
                     int nHeight = 1122;
                     xmlTempNode = xmlScrapPage.SelectSingleNode("nPageSizeHeight");
                     if (xmlTempNode != null)
                     {
                         nHeight = Convert.ToInt32(xmlTempNode.InnerText);
-                        if (nMaxPageHeight == 0)
-                            nMaxPageHeight = nHeight;
+                        if (nFirstPageHeight == 0)
+                            nFirstPageHeight = nHeight;
                     }
                     int nLeft = this.setting.nPageOffsetLeft;
                     int nTop = this.setting.nPageOffsetTop;
@@ -409,15 +408,15 @@ namespace TelriTix
             // that stores a height, swapped so that width is never larger than height. For
             // example, 1122 x 793 becomes width 793 and height 1122. With no stored sizes, both
             // stay 0.
-            if (nMaxPageWidth < nMaxPageHeight)
+            if (nFirstPageWidth < nFirstPageHeight)
             {
-                this.scrapData.nDefaultPageSizeWidth = nMaxPageWidth;
-                this.scrapData.nDefaultPageSizeHeight = nMaxPageHeight;
+                this.scrapData.nDefaultPageSizeWidth = nFirstPageWidth;
+                this.scrapData.nDefaultPageSizeHeight = nFirstPageHeight;
             }
             else
             {
-                this.scrapData.nDefaultPageSizeWidth = nMaxPageHeight;
-                this.scrapData.nDefaultPageSizeHeight = nMaxPageWidth;
+                this.scrapData.nDefaultPageSizeWidth = nFirstPageHeight;
+                this.scrapData.nDefaultPageSizeHeight = nFirstPageWidth;
             }
 
 
@@ -438,7 +437,7 @@ namespace TelriTix
 
             // Adds an article to the list unless an article with the same serial is already there,
             // so each serial is downloaded once. The check is a linear scan.
-            Action<Article, List<Article>> TempListFromArticle = new Action<Article, List<Article>>((ar, list) =>
+            Action<Article, List<Article>> AddArticleOnce = new Action<Article, List<Article>>((ar, list) =>
             {
                 bool bDuplicateCheck = false;
                 foreach (Article szar in list)
@@ -454,7 +453,7 @@ namespace TelriTix
             });
             // A composite item contributes only its UserMakeArticle children. A single item
             // contributes its own parent article, but only when that article is UserMakeArticle.
-            Action<FennevelArticle, List<Article>> TempParentArticle = new Action<FennevelArticle, List<Article>>((da, list) =>
+            Action<FennevelArticle, List<Article>> AddUserMadeParentArticles = new Action<FennevelArticle, List<Article>>((da, list) =>
             {
                 if (da.colFennevelArticle.Count > 0)
                 {
@@ -462,7 +461,7 @@ namespace TelriTix
                     {
                         Article TempArticle = daGrid.ParentArticle;
                         if (TempArticle.nArticleMode == ArticleMode.UserMakeArticle)
-                            TempListFromArticle(TempArticle, list);
+                            AddArticleOnce(TempArticle, list);
                     }
                 }
                 else
@@ -470,7 +469,7 @@ namespace TelriTix
                     Article TempArticle = da.ParentArticle;
                     if (TempArticle.nArticleMode != ArticleMode.UserMakeArticle)
                         return;
-                    TempListFromArticle(TempArticle, list);
+                    AddArticleOnce(TempArticle, list);
                 }
             });
             List<Article> scrapArticleList = new List<Article>();
@@ -481,7 +480,7 @@ namespace TelriTix
             {
                 foreach (Article article in this.scrapData.colScrapArticle)
                 {
-                    TempListFromArticle(article, scrapArticleList);
+                    AddArticleOnce(article, scrapArticleList);
                 }
 
             }
@@ -490,17 +489,17 @@ namespace TelriTix
 
                 foreach (Article article in this.scrapData.colScrapTempBoxArticle)
                 {
-                    TempListFromArticle(article, scrapArticleList);
+                    AddArticleOnce(article, scrapArticleList);
                 }
 
                 foreach (FennevelArticle fennevelArticle in this.scrapData.colOnScrapPageArticle)
                 {
-                    TempParentArticle(fennevelArticle, scrapArticleList);
+                    AddUserMadeParentArticles(fennevelArticle, scrapArticleList);
                     canvasAndPageList.Add(fennevelArticle);
                 }
                 foreach (FennevelArticle fennevelArticle in this.scrapData.colOnScrapCanvasArticle)
                 {
-                    TempParentArticle(fennevelArticle, scrapArticleList);
+                    AddUserMadeParentArticles(fennevelArticle, scrapArticleList);
                     canvasAndPageList.Add(fennevelArticle);
                 }
 
