@@ -243,7 +243,7 @@ namespace TelriTix
             {
                 string code = strCode[i];
                 string[] strPoint = strCode[i + 1].Split(',');
-                int[] itemp = new int[] {
+                int[] nMargin = new int[] {
                     Convert.ToInt32(strPoint[0])
                     ,Convert.ToInt32(strPoint[1])
                     ,Convert.ToInt32(strPoint[2])
@@ -251,11 +251,11 @@ namespace TelriTix
                 // A repeated code overwrites the earlier margin, so the last entry wins.
                 if (!dicCodeMargin.ContainsKey(strCode[i]))
                 {
-                    dicCodeMargin.Add(code,itemp);
+                    dicCodeMargin.Add(code,nMargin);
                 }
                 else
                 {
-                    dicCodeMargin[code] = itemp;
+                    dicCodeMargin[code] = nMargin;
                 }
             }
         }
@@ -651,9 +651,9 @@ namespace TelriTix
                 {
                     if(page.strLocalOgnPath.IndexOf("Download.png") == -1)
                     {
-                        string fis = page.strLocalOgnPath;
+                        string strBrokenFilePath = page.strLocalOgnPath;
                         page.strLocalOgnPath = li.strSkinPath + Path.DirectorySeparatorChar + "Download.png";
-                        File.Delete(fis);
+                        File.Delete(strBrokenFilePath);
                     }
                 }
                 catch (IOException iex)
@@ -666,15 +666,14 @@ namespace TelriTix
 
             // When the page's tree item has not been generated yet, for example inside a
             // virtualized or collapsed branch, the virtual lookup is used to bring it into view.
-            Object oc = GetTreeViewItem(page, treeArticleList);
-            if(oc == null)
+            ItemsControl pageItem = GetTreeViewItem(page, treeArticleList);
+            if(pageItem == null)
             {
                 GetVirtualTreeViewItem(treeArticleList, page);
             }
             else
             {
-                ItemsControl ic = (ItemsControl)oc;
-                ic.BringIntoView();
+                pageItem.BringIntoView();
             }
 
             MakeHighlightMakerOnPaperView();
@@ -824,8 +823,8 @@ namespace TelriTix
                 BitmapImage img = null;
                 if (gamma != 0.0f && gamma != 1f)
                 {
-                    string uri = filepath + ".gamma";
-                    if (!File.Exists(uri))
+                    string strGammaFile = filepath + ".gamma";
+                    if (!File.Exists(strGammaFile))
                     {
                         Bitmap bitmap = ImageTools.BitmapImage2Bitmap(ImageTools.BitmapImageFromUri(new Uri(filepath)));
                         Bitmap bitmap_adjust = ImageTools.AdjustGamma(bitmap, gamma, 1);
@@ -834,12 +833,12 @@ namespace TelriTix
                         EncoderParameters myEncoderParameters = new EncoderParameters(1);
                         EncoderParameter myEncoderParameter = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, 90L);
                         myEncoderParameters.Param[0] = myEncoderParameter;
-                        bitmap_adjust.Save(uri, jpgeEncoder, myEncoderParameters);
+                        bitmap_adjust.Save(strGammaFile, jpgeEncoder, myEncoderParameters);
                         img = ImageTools.BitmapToImageSource(bitmap_adjust);
                     }
                     else
                     {
-                        img = ImageTools.BitmapImageFromUri(new Uri(uri));
+                        img = ImageTools.BitmapImageFromUri(new Uri(strGammaFile));
                     }
                 }
                 else
@@ -868,9 +867,7 @@ namespace TelriTix
         {
             if (e.AddedItems.Count > 0)
             {
-                Page changedPage = null;
-
-                changedPage = e.AddedItems[e.AddedItems.Count - 1] as Page;
+                Page changedPage = e.AddedItems[e.AddedItems.Count - 1] as Page;
                 if (changedPage != null)
                 {
                     if (changedPage.Parent_medium != null)
