@@ -92,7 +92,7 @@ namespace TelriTix
                     ++count;
 
                     String message = "온라인 기사 재수집 및 갱신 중... (" + count.ToString() + "/" + listarticle.Count.ToString() + ")";
-                    Util.SendMessage(send_param, 1028u, Marshal.StringToHGlobalUni(message), IntPtr.Zero);
+                    Util.SendMessage(send_param, (uint)UserWindowsMessages.MSG_FILE_SAVE_PDF, Marshal.StringToHGlobalUni(message), IntPtr.Zero);
 
                     if (article.nArticleMode != ArticleMode.OnlineArticle) continue;
 
