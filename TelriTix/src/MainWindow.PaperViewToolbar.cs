@@ -567,18 +567,18 @@ namespace TelriTix
 
 
                 int pageProgress = 1;
-                string title = "";
+                string paperDate = "";
                 string mediaName = "";
                 foreach (Page _page in curPaperMedium.colPage)
                 {
                     #region 파일명 설정
 
-                    // Title and media name are taken once, from the first page. Serial characters
+                    // The date and media name are taken once, from the first page. Serial characters
                     // 0 to 7 give the date, for example 20240105 becomes 2024-01-05. Characters 8
                     // to 11 are the medium code, and an unknown code throws KeyNotFoundException,
                     // which ends the whole save.
-                    if (title == "")
-                        title = _page.strSerial.Substring(0, 4) + "-" + _page.strSerial.Substring(4, 2) + "-" + _page.strSerial.Substring(6, 2);
+                    if (paperDate == "")
+                        paperDate = _page.strSerial.Substring(0, 4) + "-" + _page.strSerial.Substring(4, 2) + "-" + _page.strSerial.Substring(6, 2);
                     if (mediaName == "")
                         mediaName = MediaData.dicCodeMediaName[_page.strSerial.Substring(8, 4)];
 
@@ -589,14 +589,14 @@ namespace TelriTix
                     if (setting.nTypeArticleSaveFileName == 0)
                     {
                         string tempPathBuffer = mediaName + "_";
-                        tempPathBuffer += title + "_";
+                        tempPathBuffer += paperDate + "_";
                         tempPathBuffer += _page.strName.ToUpper();
                         tempPathBuffer = new Util().CleanFileName(tempPathBuffer);
                         _filename = tempPathBuffer;
                     }
                     else if (setting.nTypeArticleSaveFileName == 1)
                     {
-                        string tempPathBuffer = title + "_";
+                        string tempPathBuffer = paperDate + "_";
                         tempPathBuffer += mediaName + "_";
                         tempPathBuffer += _page.strName.ToUpper();
                         tempPathBuffer = new Util().CleanFileName(tempPathBuffer);
@@ -613,7 +613,7 @@ namespace TelriTix
 
                         tempFilename += setting.strCustomArticleSaveFileName;
 
-                        string articleDate = title;
+                        string articleDate = paperDate;
                         if (articleDate.Length > 10)
                             articleDate = articleDate.Substring(0, 10);
                         CultureInfo artDetailProvider = CultureInfo.CreateSpecificCulture("ko-KR");
@@ -826,7 +826,7 @@ namespace TelriTix
             // Characters 8 to 11 of the image file name are taken as the paper code. A file name
             // shorter than 12 characters throws here.
             string paperCode = System.IO.Path.GetFileName(CurrentViewPage.strLocalOgnPath).Substring(8,4);
-            int codex = 0, codey = 0;
+            int marginX = 0, marginY = 0;
             // The per-paper margin offsets apply only to "_cut" or "cut." images. For "org" images
             // they are scaled by 1/0.7, so a margin of 35 becomes 50.
             if (DicCodeMargin.ContainsKey(paperCode))
@@ -835,24 +835,24 @@ namespace TelriTix
                 if (CurrentViewPage.strLocalOgnPath.IndexOf("_cut") != -1 ||
                     CurrentViewPage.strLocalOgnPath.IndexOf("cut.") != -1)
                 {
-                    int[] code = DicCodeMargin[paperCode];
+                    int[] margin = DicCodeMargin[paperCode];
                     if (CurrentViewPage.strLocalOgnPath.IndexOf("org") != -1)
                     {
                         double ogdnRatio = 1.4285714285714286;
-                        codex = Convert.ToInt32(code[0] * ogdnRatio);
-                        codey = Convert.ToInt32(code[1] * ogdnRatio);
+                        marginX = Convert.ToInt32(margin[0] * ogdnRatio);
+                        marginY = Convert.ToInt32(margin[1] * ogdnRatio);
                     }
                     else
                     {
-                        codex = code[0];
-                        codey = code[1];
+                        marginX = margin[0];
+                        marginY = margin[1];
                     }
                 }
             }
 
             // Master points cover the whole source image in original coordinates, shifted by the
             // margin. The closing point repeats the first one so the outline is closed.
-            tmpx = 0 + codex * ratio; tmpy = 0 + codey * ratio;
+            tmpx = 0 + marginX * ratio; tmpy = 0 + marginY * ratio;
             tmpw = CurrentViewPage.sizOrgImage.Width * ratio;
             tmph = CurrentViewPage.sizOrgImage.Height * ratio;
             masterpoints.Add(new Point(tmpx, tmpy));
@@ -885,11 +885,11 @@ namespace TelriTix
             newpoly.Points = detailpoints;
             newpoly.ContextMenu = new ArticleContextMenu();
             newpoly.Stroke = new SolidColorBrush(Colors.Red);
-            DoubleCollection points = new DoubleCollection();
-            points.Add(2);
-            points.Add(1);
+            DoubleCollection dashes = new DoubleCollection();
+            dashes.Add(2);
+            dashes.Add(1);
             newpoly.StrokeThickness = 3;
-            newpoly.StrokeDashArray = points;
+            newpoly.StrokeDashArray = dashes;
             newpoly.Name = polyname;
             newpoly.Fill = new SolidColorBrush(Color.FromArgb(50, 255, 0, 0));
             PaperViewPagePolygon.Children.Add(newpoly);
