@@ -584,10 +584,10 @@ namespace TelriTix
             sk.strKeywordExclude = strKeywordExclude;
 
             #region 날짜 생성
-            DateTime dtBegin = new DateTime();
-            DateTime dtFinal = new DateTime();
+            DateTime dtEnd = new DateTime();
+            DateTime dtStart = new DateTime();
 
-            dtBegin = DateTime.Today;
+            dtEnd = DateTime.Today;
             TimeSpan twoDays = new TimeSpan(2, 0, 0, 0);
             TimeSpan sixDays = new TimeSpan(6, 0, 0, 0);
             TimeSpan thirtyDays = new TimeSpan(30, 0, 0, 0);
@@ -618,28 +618,28 @@ namespace TelriTix
                 {
                     // 오늘
                     case 0:
-                        sStartDate = dtBegin.ToString("yyyyMMdd");
-                        sEndDate = dtBegin.ToString("yyyyMMdd");
+                        sStartDate = dtEnd.ToString("yyyyMMdd");
+                        sEndDate = dtEnd.ToString("yyyyMMdd");
                         break;
                     // Mode 1 spans three calendar days: two days before today through today.
                     case 1:
-                        dtFinal = dtBegin - twoDays;
-                        sStartDate = dtFinal.ToString("yyyyMMdd");
-                        sEndDate = dtBegin.ToString("yyyyMMdd");
+                        dtStart = dtEnd - twoDays;
+                        sStartDate = dtStart.ToString("yyyyMMdd");
+                        sEndDate = dtEnd.ToString("yyyyMMdd");
                         break;
                     // Mode 2 spans seven calendar days: six days before today through today.
                     case 2:
-                        dtFinal = dtBegin - sixDays;
-                        sStartDate = dtFinal.ToString("yyyyMMdd");
-                        sEndDate = dtBegin.ToString("yyyyMMdd");
+                        dtStart = dtEnd - sixDays;
+                        sStartDate = dtStart.ToString("yyyyMMdd");
+                        sEndDate = dtEnd.ToString("yyyyMMdd");
                         break;
-                    // Mode 3 looks forward, from tomorrow through six days after today. dtBegin is
-                    // reused here as the end date.
+                    // Mode 3 looks forward, from tomorrow through six days after today, so dtEnd
+                    // moves forward from today here.
                     case 3:
-                        dtFinal = dtBegin + oneDay;
-                        dtBegin = dtBegin + sixDays;
-                        sStartDate = dtFinal.ToString("yyyyMMdd");
-                        sEndDate = dtBegin.ToString("yyyyMMdd");
+                        dtStart = dtEnd + oneDay;
+                        dtEnd = dtEnd + sixDays;
+                        sStartDate = dtStart.ToString("yyyyMMdd");
+                        sEndDate = dtEnd.ToString("yyyyMMdd");
                         break;
                 }
             }
@@ -751,10 +751,10 @@ namespace TelriTix
             INI ini = new INI("SearchInfoManual", ui.strID);
 
             #region 날짜 구하기
-            DateTime dtBegin = new DateTime();
-            DateTime dtFinal = new DateTime();
+            DateTime dtEnd = new DateTime();
+            DateTime dtStart = new DateTime();
 
-            dtBegin = DateTime.Today;
+            dtEnd = DateTime.Today;
             TimeSpan twoDays = new TimeSpan(2, 0, 0, 0);
             TimeSpan sixDays = new TimeSpan(6, 0, 0, 0);
             TimeSpan thirtyDays = new TimeSpan(30, 0, 0, 0);
@@ -782,24 +782,24 @@ namespace TelriTix
                 {
                     // 오늘
                     case 0:
-                        sStartDate = dtBegin.ToString("yyyyMMdd");
-                        sEndDate = dtBegin.ToString("yyyyMMdd");
+                        sStartDate = dtEnd.ToString("yyyyMMdd");
+                        sEndDate = dtEnd.ToString("yyyyMMdd");
                         break;
                     case 1:
-                        dtFinal = dtBegin - twoDays;
-                        sStartDate = dtFinal.ToString("yyyyMMdd");
-                        sEndDate = dtBegin.ToString("yyyyMMdd");
+                        dtStart = dtEnd - twoDays;
+                        sStartDate = dtStart.ToString("yyyyMMdd");
+                        sEndDate = dtEnd.ToString("yyyyMMdd");
                         break;
                     case 2:
-                        dtFinal = dtBegin - sixDays;
-                        sStartDate = dtFinal.ToString("yyyyMMdd");
-                        sEndDate = dtBegin.ToString("yyyyMMdd");
+                        dtStart = dtEnd - sixDays;
+                        sStartDate = dtStart.ToString("yyyyMMdd");
+                        sEndDate = dtEnd.ToString("yyyyMMdd");
                         break;
                     case 3:
-                        dtFinal = dtBegin + oneDay;
-                        dtBegin = dtBegin + sixDays;
-                        sStartDate = dtFinal.ToString("yyyyMMdd");
-                        sEndDate = dtBegin.ToString("yyyyMMdd");
+                        dtStart = dtEnd + oneDay;
+                        dtEnd = dtEnd + sixDays;
+                        sStartDate = dtStart.ToString("yyyyMMdd");
+                        sEndDate = dtEnd.ToString("yyyyMMdd");
                         break;
                 }
             }
