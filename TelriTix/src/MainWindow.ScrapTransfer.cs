@@ -171,13 +171,13 @@ namespace TelriTix
                 // The marker list is replaced, not merged, so markers from a former load of this
                 // placement are dropped.
                 fennevelArticle.colMarker = new System.Collections.ObjectModel.ObservableCollection<Marker>();
-                string temp = childnode.InnerText;
-                if (temp != null || temp != "")
+                string strMarkers = childnode.InnerText;
+                if (strMarkers != null || strMarkers != "")
                 {
                     // Markers are joined with '◆', the same separator AddArticleToScrapGroupSync
                     // writes. Blank pieces, such as the empty one after a trailing '◆', are
                     // skipped. For example, "a◆b◆" yields two markers.
-                    string[] strValues = temp.Split(new[] { '◆' });
+                    string[] strValues = strMarkers.Split(new[] { '◆' });
                     foreach (string strRow in strValues)
                     {
                         string strName = strRow.Trim();
@@ -704,12 +704,12 @@ namespace TelriTix
                 // The splitter has already resized row 2, so its current height is read back and
                 // saved as the new temp box height. A height of 60 or less saves 200 instead, so
                 // the next start never restores a nearly hidden box.
-                var se = ScrapPageEditCenterGrid.RowDefinitions[2].Height.Value;
+                var tempBoxHeight = ScrapPageEditCenterGrid.RowDefinitions[2].Height.Value;
                 Log4NetUtil.ActionLogWriteToFile("E-039-M-0023");
 
-                if (se > 60)
+                if (tempBoxHeight > 60)
                 {
-                    Properties.Settings.Default.ScrapTempBoxSizeY = se;
+                    Properties.Settings.Default.ScrapTempBoxSizeY = tempBoxHeight;
                     Properties.Settings.Default.Save();
 
                 }
@@ -732,11 +732,11 @@ namespace TelriTix
             {
                 // The same rule applies to the width, plus an upper bound. A width over 1020 is
                 // clamped both on screen and in settings, and a width of 60 or less saves 200.
-                var se = ScrapPageEditCenterGrid.ColumnDefinitions[2].Width.Value;
+                var tempBoxWidth = ScrapPageEditCenterGrid.ColumnDefinitions[2].Width.Value;
                 Log4NetUtil.ActionLogWriteToFile("E-039-M-0023");
-                if (se > 60)
+                if (tempBoxWidth > 60)
                 {
-                    if (se > 1020)
+                    if (tempBoxWidth > 1020)
                     {
                         ScrapPageEditCenterGrid.ColumnDefinitions[2].Width = new GridLength(1020);
                         Properties.Settings.Default.ScrapTempBoxSizeX = 1020;
@@ -744,7 +744,7 @@ namespace TelriTix
                     }
                     else
                     {
-                        Properties.Settings.Default.ScrapTempBoxSizeX = se;
+                        Properties.Settings.Default.ScrapTempBoxSizeX = tempBoxWidth;
                         Properties.Settings.Default.Save();
                     }
 
