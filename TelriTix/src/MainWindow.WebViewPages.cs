@@ -53,7 +53,7 @@ namespace TelriTix
 
             send_param = IntPtr.Zero;
             Point ptCenter = new Point(this.ActualWidth / 2, this.ActualHeight / 2);
-            Object _lockobj = (Object)rt_window;
+            Object _lockobj = rt_window;
             Thread t = new Thread(() =>
             {
                 ProgressWindow PW;
@@ -230,12 +230,12 @@ namespace TelriTix
                     }
                 }
 
-                for (int orz = 0; orz < 40; ++orz)
+                for (int cropIndex = 0; cropIndex < 40; ++cropIndex)
                 {
 
                     String extension = Path.GetExtension(arr_filename);
                     if (String.IsNullOrEmpty(extension)) break;
-                    String arr_filename_replace = arr_filename.Replace(extension, "_cr" + orz.ToString("D4") + extension);
+                    String arr_filename_replace = arr_filename.Replace(extension, "_cr" + cropIndex.ToString("D4") + extension);
                     if (File.Exists(arr_filename_replace))
                     {
 
