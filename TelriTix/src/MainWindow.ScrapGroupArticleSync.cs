@@ -541,7 +541,7 @@ namespace TelriTix
 
 				if (strResponse.IndexOf("<success><![CDATA[true]]></success>") > -1 || strResponse.IndexOf("<success>true</success>") > -1)
 				{
-					List<Article> bAr = new List<Article>();
+					List<Article> listDeleted = new List<Article>();
 
 					XmlDocument doc = new XmlDocument();
 					doc.LoadXml(strResponse);
@@ -560,7 +560,7 @@ namespace TelriTix
 								if (ar.strSerial == nodeArticleSerial.InnerText
 									&& ar.Parent_ScrapGroup.FolderServerSeq == nodeFolderSeq.InnerText)
 								{
-									bAr.Add(ar);
+									listDeleted.Add(ar);
 									// Removing from listTemp while iterating it is only possible
 									// because of the break right after. Each matched article
 									// leaves the list, so a later info entry cannot claim it
@@ -574,7 +574,7 @@ namespace TelriTix
 
 					// Only articles that the server confirmed as deleted are unscrapped locally.
 					// The others keep their state.
-					foreach (Article ar in bAr)
+					foreach (Article ar in listDeleted)
 					{
 						// The flag is set around each bIsScrapped change so that the change is not
 						// synced back to the server, which already deleted the article.
