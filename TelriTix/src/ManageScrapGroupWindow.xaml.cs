@@ -233,7 +233,7 @@ namespace TelriTix
                         return;
                     }
 
-                    bool bDulBukCheck = false;
+                    bool bDuplicate = false;
 
                     string strNewScrapGroup = tbNewScrapGroup.Text;
 
@@ -241,12 +241,12 @@ namespace TelriTix
                     {
                         if (strNewScrapGroup == scrapGroup.strName)
                         {
-                            bDulBukCheck = true;
+                            bDuplicate = true;
                             break;
                         }
                     }
 
-                    if (!bDulBukCheck)
+                    if (!bDuplicate)
                     {
                         Log4NetUtil.ActionLogWriteToFile("E-041-K-0002");	// 스크랩 그룹 추가창 - 스크랩 그룹 추가 : 엔터키
                         AddScrapGroup(strNewScrapGroup);
@@ -277,20 +277,20 @@ namespace TelriTix
 
                     string strNewScrapGroup = tbNewScrapGroupSync.Text;
 
-                    bool bDulBukCheck = false;
+                    bool bDuplicate = false;
 
                     // 스크랩 리스트 중복 확인
                     foreach (ScrapGroup scrapGroup in colScrapGroupSync)
                     {
                         if (scrapGroup.strName.Equals(strNewScrapGroup))
                         {
-                            bDulBukCheck = true;
+                            bDuplicate = true;
                             break;
                         }
                     }
 
                     // 보관함 리스트 중복 확인
-                    if (!bDulBukCheck)
+                    if (!bDuplicate)
                     {
                         // In select mode colArchiveScrapGroup is never loaded, so reaching this
                         // loop in that mode would throw; the outer catch only traces it.
@@ -298,13 +298,13 @@ namespace TelriTix
                         {
                             if (archiveScrapGroup.GroupName.Equals(strNewScrapGroup))
                             {
-                                bDulBukCheck = true;
+                                bDuplicate = true;
                                 break;
                             }
                         }
                     }
 
-                    if (bDulBukCheck)
+                    if (bDuplicate)
                     {
                         CustomMessageBox.Show("이미 존재하는 그룹명입니다.", Default.MESSAGEBOX_HEADER, true);
                         tbNewScrapGroupSync.SelectAll();
@@ -449,32 +449,32 @@ namespace TelriTix
                     return;
                 }
 
-                bool bDulBukCheck = false;
+                bool bDuplicate = false;
 
                 // 스크랩 리스트 중복 확인
                 foreach (ScrapGroup scrapGroup in colScrapGroupSync)
                 {
                     if (scrapGroup.strName.Equals(strNewScrapGroup))
                     {
-                        bDulBukCheck = true;
+                        bDuplicate = true;
                         break;
                     }
                 }
 
                 // 보관함 리스트 중복 확인
-                if (!bDulBukCheck)
+                if (!bDuplicate)
                 {
                     foreach (ArchiveScrapGroup archiveScrapGroup in colArchiveScrapGroup)
                     {
                         if (archiveScrapGroup.GroupName.Equals(strNewScrapGroup))
                         {
-                            bDulBukCheck = true;
+                            bDuplicate = true;
                             break;
                         }
                     }
                 }
 
-                if (bDulBukCheck)
+                if (bDuplicate)
                 {
                     CustomMessageBox.Show("이미 존재하는 그룹명입니다.", Default.MESSAGEBOX_HEADER, true);
                     tbNewScrapGroupSync.SelectAll();
