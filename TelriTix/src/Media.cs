@@ -871,7 +871,7 @@ namespace TelriTix
 					{
 						continue;
 					}
-					bool bFlag = false;
+					bool bKindFound = false;
 
 					// Throws KeyNotFoundException when the served code is missing from the code
 					// list. SetMediaCodeDataFromXml must have run first, and only XmlException is
@@ -899,7 +899,7 @@ namespace TelriTix
 							_media.strKind = mk.strKind;
 							mk.colServicePaper.Add(_media);
 							
-							bFlag = true;
+							bKindFound = true;
 							foreach (MediumName temp in listTempMedium)
 							{
 								if (temp.strCode == _media.strCode)
@@ -911,7 +911,7 @@ namespace TelriTix
 						}
 					}
 
-					if (bFlag == false)
+					if (bKindFound == false)
 					{
 						MediumKind _paperKind = new MediumKind();
 						_paperKind.strKind = mediaKind.Substring(1);
@@ -946,7 +946,7 @@ namespace TelriTix
 						{
 							continue;
 						}
-						bool bFlag = false;
+						bool bKindFound = false;
 						string sKind = temp.strKind;
 
 						foreach (MediumKind mk in colServicePaper)
@@ -955,11 +955,11 @@ namespace TelriTix
 							{
 								temp.strKind = mk.strKind;
 								mk.colServicePaper.Add(temp);
-								bFlag = true;
+								bKindFound = true;
 							}
 						}
 
-						if (bFlag == false)
+						if (bKindFound == false)
 						{
 							MediumKind _paperKind = new MediumKind();
 							_paperKind.strKind = sKind.Substring(1);
