@@ -118,8 +118,8 @@ namespace TelriTix
             {
                 // i from 0 to 20 gives 100% to 300% in steps of 10, for example i = 5 gives
                 // "150%". The handler strips "%" before parsing.
-                int nn = i * 10 + 100;
-                cbStyleLineSpace.Items.Add(nn.ToString() + "%");
+                int nLineSpacePercent = i * 10 + 100;
+                cbStyleLineSpace.Items.Add(nLineSpacePercent.ToString() + "%");
             }
 
             // 팝업창 오픈시 기본 값 읽기
@@ -332,18 +332,18 @@ namespace TelriTix
 
             // "as string" gives null when there is no selection or the item is not a string. That
             // case is skipped below.
-            object obj_check_for_selected_index = cbStyleFontSize.SelectedValue as string;
-            string check_for_selected_index;
+            object objSelectedValue = cbStyleFontSize.SelectedValue as string;
+            string strSelectedValue;
 
             try
             {
-                if (obj_check_for_selected_index != null && (string)obj_check_for_selected_index != "")
+                if (objSelectedValue != null && (string)objSelectedValue != "")
                 {
-                    check_for_selected_index = (string)obj_check_for_selected_index;
-                    check_for_selected_index = check_for_selected_index.Replace("pt", "");
+                    strSelectedValue = (string)objSelectedValue;
+                    strSelectedValue = strSelectedValue.Replace("pt", "");
                     // A text without a number throws here. The catch below only logs it, and the
                     // setting stays unchanged.
-                    int _value = Int32.Parse(check_for_selected_index);
+                    int _value = Int32.Parse(strSelectedValue);
 
 
                     if (PressReleaseViewMode == false)
@@ -375,21 +375,21 @@ namespace TelriTix
                 return;
             }
 
-            object obj_check_for_selected_index = cbStyleFontName.SelectedValue as string;
-            string check_for_selected_index;
+            object objSelectedValue = cbStyleFontName.SelectedValue as string;
+            string strSelectedValue;
 
             try
             {
-                if (obj_check_for_selected_index != null && (string)obj_check_for_selected_index != "")
+                if (objSelectedValue != null && (string)objSelectedValue != "")
                 {
-                    check_for_selected_index = (string)obj_check_for_selected_index;
+                    strSelectedValue = (string)objSelectedValue;
 
 
 
                     // Typeface changes have no effect in press release mode.
                     if (PressReleaseViewMode == false)
                     {
-                        window.setting.strOnlineArticleViewContentsDefaultFontName = check_for_selected_index;
+                        window.setting.strOnlineArticleViewContentsDefaultFontName = strSelectedValue;
                         grid.ChangeOnlineArticleStyle();
                     }
                 }
@@ -408,16 +408,16 @@ namespace TelriTix
                 return;
             }
 
-            object obj_check_for_selected_index = cbStyleLineSpace.SelectedValue as string;
-            string check_for_selected_index;
+            object objSelectedValue = cbStyleLineSpace.SelectedValue as string;
+            string strSelectedValue;
 
             try
             {
-                if (obj_check_for_selected_index != null && (string)obj_check_for_selected_index != "")
+                if (objSelectedValue != null && (string)objSelectedValue != "")
                 {
-                    check_for_selected_index = (string)obj_check_for_selected_index;
-                    check_for_selected_index = check_for_selected_index.Replace("%", "");
-                    int _value = Int32.Parse(check_for_selected_index);
+                    strSelectedValue = (string)objSelectedValue;
+                    strSelectedValue = strSelectedValue.Replace("%", "");
+                    int _value = Int32.Parse(strSelectedValue);
 
                     if (PressReleaseViewMode == false)
                     {
