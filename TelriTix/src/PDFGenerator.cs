@@ -973,21 +973,21 @@ namespace TelriTix
                         yPositionTable = size.Height - yPositionTable;
                         offset_tb = offset_tb + ct.TableMargin.Top * h_ratio;
 
-                        List<ContentsTableColumnHeader> rows = new List<ContentsTableColumnHeader>();
+                        List<ContentsTableColumnHeader> visibleHeaders = new List<ContentsTableColumnHeader>();
                         foreach (ContentsTableColumnHeader header in ct.colHeader.ToList())
                         {                            
                             // Hidden or zero-width columns are left out of the grid, so column
                             // indices here count visible headers only.
                             if (!header.HeaderHide && header.HeaderWidth != 0)
-                                rows.Add(header);
+                                visibleHeaders.Add(header);
                         }    
 
                         PdfGrid pdfGrid = new PdfGrid();
                         pdfGrid.Style.CellPadding = new PdfPaddings(2, 1, 2, 1);
 
-                        pdfGrid.Columns.Add(rows.Count);                            //20191010
+                        pdfGrid.Columns.Add(visibleHeaders.Count);                            //20191010
                         int icol = 0;
-                        foreach (ContentsTableColumnHeader d in rows)
+                        foreach (ContentsTableColumnHeader d in visibleHeaders)
                         {
                             // Column widths are template units scaled to the page. For example, a
                             // width of 200 on a 595-wide page gives 119.
@@ -1023,7 +1023,7 @@ namespace TelriTix
                                 rowH.Style.BackgroundBrush = phb;
 
                                 int idx_header = 0;
-                                foreach (ContentsTableColumnHeader header in rows)
+                                foreach (ContentsTableColumnHeader header in visibleHeaders)
                                 {
                                     rowH.Cells[idx_header].Style.Font = phFont[ct.colHeader.IndexOf(header)];
                                     rowH.Cells[idx_header].Style.TextBrush = phBrush[ct.colHeader.IndexOf(header)];
@@ -1049,7 +1049,7 @@ namespace TelriTix
 
                                     bdrH.Top = pt;
 
-                                    if (idx_header == rows.Count - 1)
+                                    if (idx_header == visibleHeaders.Count - 1)
                                         bdrH.Right = py;
                                     else
                                         bdrH.Right = phr;
