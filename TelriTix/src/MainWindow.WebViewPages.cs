@@ -230,12 +230,12 @@ namespace TelriTix
                     }
                 }
 
-                for (int cropIndex = 0; cropIndex < 40; ++cropIndex)
+                for (int copyIndex = 0; copyIndex < 40; ++copyIndex)
                 {
 
                     String extension = Path.GetExtension(arr_filename);
                     if (String.IsNullOrEmpty(extension)) break;
-                    String arr_filename_replace = arr_filename.Replace(extension, "_cr" + cropIndex.ToString("D4") + extension);
+                    String arr_filename_replace = arr_filename.Replace(extension, "_cr" + copyIndex.ToString("D4") + extension);
                     if (File.Exists(arr_filename_replace))
                     {
 
