@@ -401,7 +401,7 @@ namespace TelriTix
                     }
                 }
             }
-            else if (mode == default(ArticleMode) || mode == ArticleMode.CropPaperArticle)
+            else if (mode == ArticleMode.PaperArticle || mode == ArticleMode.CropPaperArticle)
             {
                 string code = this.window.MediaData.GetMediaCodeByMediaName(medianame);
                 if (code != "")

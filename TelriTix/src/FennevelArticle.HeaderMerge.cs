@@ -357,7 +357,7 @@ public partial class FennevelArticle : Grid
     {
         // Only articles in the default mode are merged. Every other early exit returns "" to mean
         // that no file was produced.
-        if (ParentArticle.nArticleMode != default(ArticleMode))
+        if (ParentArticle.nArticleMode != ArticleMode.PaperArticle)
             return "";
         if (ArticleInfoHeaderImagFilePath == "" || ParentArticle.strArticleImageLocalPath == "")
             return "";

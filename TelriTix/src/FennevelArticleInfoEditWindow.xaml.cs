@@ -173,7 +173,7 @@ namespace TelriTix
                                 string mediacode = "";
                                 if (ar != null)
                                 {
-                                    if (ar.nArticleMode == default(ArticleMode) || ar.nArticleMode == ArticleMode.CropPaperArticle)
+                                    if (ar.nArticleMode == ArticleMode.PaperArticle || ar.nArticleMode == ArticleMode.CropPaperArticle)
                                     {
                                         // For paper-derived articles the media code is taken from
                                         // characters 8 to 11 of the serial, so the serial must be
@@ -268,7 +268,7 @@ namespace TelriTix
                             da.ParentArticle.strArticleLogoImageLocalPath = window.exlogoinfo.GetMediaLogoFilePath(ar.nArticleMode, medianame);
                         }
                     }
-                    else if (ar.nArticleMode == default(ArticleMode) || ar.nArticleMode == ArticleMode.CropPaperArticle)
+                    else if (ar.nArticleMode == ArticleMode.PaperArticle || ar.nArticleMode == ArticleMode.CropPaperArticle)
                     {
                         // Paper-derived articles keep their parent data unchanged; the edits are
                         // stored only in the _table fields, and media name comes from the plain
@@ -430,7 +430,7 @@ namespace TelriTix
                             // code stays empty.
                             if (ar != null)
                             {
-                                if (ar.nArticleMode == default(ArticleMode) || ar.nArticleMode == ArticleMode.CropPaperArticle)
+                                if (ar.nArticleMode == ArticleMode.PaperArticle || ar.nArticleMode == ArticleMode.CropPaperArticle)
                                 {
                                     mediacode = ar.strSerial.Substring(8, 4);
                                 }
@@ -546,7 +546,7 @@ namespace TelriTix
                     tbArticleCategoryBorder.Visibility = Visibility.Hidden;
                     tbArticlePageNameBorder.Visibility = Visibility.Hidden;
                 }
-                else if (ar.nArticleMode == default(ArticleMode) || ar.nArticleMode == ArticleMode.CropPaperArticle)
+                else if (ar.nArticleMode == ArticleMode.PaperArticle || ar.nArticleMode == ArticleMode.CropPaperArticle)
                 {
                     // Media and date are fixed for paper-derived articles: the combo box is
                     // disabled and hidden, and the date is shown as read-only text.
