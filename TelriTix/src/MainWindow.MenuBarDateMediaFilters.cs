@@ -868,7 +868,7 @@ namespace TelriTix
                 // MediumName node loads content.
                 if (newItemType.Name.Equals("MediumGroup"))
                 {
-                    MediumGroup? selectedMediumGroup = (MediumGroup)e.NewValue as MediumGroup;
+                    MediumGroup? selectedMediumGroup = (MediumGroup)e.NewValue;
                     if (selectedMediumGroup == null)
                     {
                         Mouse.OverrideCursor = null;
@@ -904,7 +904,7 @@ namespace TelriTix
                 }
                 else if (newItemType.Name.Equals("MediumKind"))
                 {
-                    MediumKind? selectedMediumKind = (MediumKind)e.NewValue as MediumKind;
+                    MediumKind? selectedMediumKind = (MediumKind)e.NewValue;
                     if (selectedMediumKind == null)
                     {
                         Mouse.OverrideCursor = null;

@@ -879,7 +879,7 @@ namespace TelriTix
                     {
                         // The dragged data is the item's group object, and only the Move effect is
                         // offered.
-                        DragDrop.DoDragDrop(item, (item as ListBoxItem).DataContext, System.Windows.DragDropEffects.Move);
+                        DragDrop.DoDragDrop(item, item.DataContext, System.Windows.DragDropEffects.Move);
 
                     }
                 }

@@ -605,7 +605,7 @@ namespace TelriTix
                 {
                     if (treeItem is TreeViewItem)
                     {
-                        (treeItem as TreeViewItem).IsSelected = true;
+                        treeItem.IsSelected = true;
                     }
                 }
             }
