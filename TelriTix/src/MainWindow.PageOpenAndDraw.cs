@@ -608,9 +608,9 @@ namespace TelriTix
                         bindrSerial.Source = page;
                         bindingPoints.Bindings.Add(bindrSerial);
 
-                        Binding bindPolygon = new Binding("DicCodeMargin");
-                        bindPolygon.Source = this;
-                        bindingPoints.Bindings.Add(bindPolygon);
+                        Binding bindCodeMargin = new Binding("DicCodeMargin");
+                        bindCodeMargin.Source = this;
+                        bindingPoints.Bindings.Add(bindCodeMargin);
 
                         Binding bindingArticle = new Binding();
                         bindingArticle.Source = th;
@@ -1017,20 +1017,20 @@ namespace TelriTix
                     {
                         // When a top article is removed, its first sub-article becomes the new
                         // top. The remaining subs are moved to it and re-linked to its serial.
-                        Article oldTopArticle = select_article.SubArticle[0];
+                        Article newTopArticle = select_article.SubArticle[0];
                         select_article.SubArticle.RemoveAt(0);
-                        oldTopArticle.TopArticle = null;
-                        oldTopArticle.SubArticle = select_article.SubArticle;
-                        oldTopArticle.strPrimaryArticleSerial = "";
+                        newTopArticle.TopArticle = null;
+                        newTopArticle.SubArticle = select_article.SubArticle;
+                        newTopArticle.strPrimaryArticleSerial = "";
 
-                        foreach (Article sub in oldTopArticle.SubArticle)
+                        foreach (Article sub in newTopArticle.SubArticle)
                         {
-                            sub.TopArticle = oldTopArticle;
-                            sub.strPrimaryArticleSerial = oldTopArticle.strSerial;
+                            sub.TopArticle = newTopArticle;
+                            sub.strPrimaryArticleSerial = newTopArticle.strSerial;
                         }
-                        if (oldTopArticle.SubArticle.Count == 0)
+                        if (newTopArticle.SubArticle.Count == 0)
                         {
-                            oldTopArticle.SubArticle = null;
+                            newTopArticle.SubArticle = null;
                         }
                         select_article.SubArticle = null;
 
