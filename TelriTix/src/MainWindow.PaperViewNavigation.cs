@@ -432,19 +432,19 @@ namespace TelriTix
                     // Page 형식
                     Page page = (Page)item;
 
-                    string strSaveFile = "png";
+                    string strSaveExtension = "png";
                     if (bPngOrJpg == false)
                     {
-                        strSaveFile = "jpg";
+                        strSaveExtension = "jpg";
                     }
 
                     // File names are the first 8 characters of the page serial, the page name and
                     // a fixed front-page suffix. strSerial must have at least 8 characters or
                     // Substring throws.
-                    string strSaveFileName = page.strSerial.Substring(0, 8) + "_" + page.strName + "_001면." + strSaveFile;
+                    string strSaveFileName = page.strSerial.Substring(0, 8) + "_" + page.strName + "_001면." + strSaveExtension;
                     string strSaveFullName = strSaveDir + System.IO.Path.DirectorySeparatorChar + strSaveFileName;
 
-                    page.DownloadPageOgnFile(strSaveFullName, strSaveFile);
+                    page.DownloadPageOgnFile(strSaveFullName, strSaveExtension);
 
                     nPageCnt++;
                 }
@@ -734,15 +734,15 @@ namespace TelriTix
             // during wheel zoom.
             Point ptMouse = Mouse.GetPosition(PaperViewPageScroll);  // 스크롤 화면 내의 마우스 위치
             Point ptScrollCanvas = Mouse.GetPosition(PaperViewPageCanvas);  // 캔버스 안의 마우스 위치
-            Size scrollSize = new Size(this.PaperViewPageCanvas.ActualWidth, this.PaperViewPageCanvas.ActualHeight);  // 캔버스 폭
+            Size oldCanvasSize = new Size(this.PaperViewPageCanvas.ActualWidth, this.PaperViewPageCanvas.ActualHeight);  // 캔버스 폭
 
-            Size oldScrollSize = new Size(0, 0);
+            Size newCanvasSize = new Size(0, 0);
             // The canvas gets an explicit size only when the scaled image overflows the scroll
             // viewer, so scrollbars appear. Otherwise NaN lets it size itself.
             if (PaperViewPageScroll.ActualWidth - PaperViewPageImage.Width < 0)
             {
                 PaperViewPageCanvas.Width = PaperViewPageImage.Width;
-                oldScrollSize.Width = PaperViewPageImage.Width;
+                newCanvasSize.Width = PaperViewPageImage.Width;
             }
             else
             {
@@ -752,7 +752,7 @@ namespace TelriTix
             if (PaperViewPageScroll.ActualHeight - PaperViewPageImage.Height < 0)
             {
                 PaperViewPageCanvas.Height = PaperViewPageImage.Height;
-                oldScrollSize.Height = PaperViewPageImage.Height;
+                newCanvasSize.Height = PaperViewPageImage.Height;
             }
             else
             {
@@ -762,14 +762,14 @@ namespace TelriTix
             double rateDiffWidth = 0;
             // The ratio stays 0 on an axis that does not overflow. The x or y below is then 0, and
             // no wheel-driven scroll happens on that axis.
-            if (oldScrollSize.Width > 0)
+            if (newCanvasSize.Width > 0)
             {
-                rateDiffWidth = oldScrollSize.Width / scrollSize.Width;
+                rateDiffWidth = newCanvasSize.Width / oldCanvasSize.Width;
             }
             double rateDiffHeight = 0;
-            if (oldScrollSize.Height > 0)
+            if (newCanvasSize.Height > 0)
             {
-                rateDiffHeight = oldScrollSize.Height / scrollSize.Height;
+                rateDiffHeight = newCanvasSize.Height / oldCanvasSize.Height;
             }
 
             // 확대된 캔버스 위에서의 커서 상대 위치
