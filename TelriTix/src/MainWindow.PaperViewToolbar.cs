@@ -104,7 +104,7 @@ namespace TelriTix
 
                     // The first eight characters of a page serial are treated as a yyyyMMdd date.
                     // A shorter serial throws here and ends up in the catch below.
-                    string serial = curpage.strSerial.Substring(0, 8);
+                    string strDate = curpage.strSerial.Substring(0, 8);
                     string medCode = curMedium.strMediumCode;
                     string pagenName = curpage.strName;
 
@@ -113,14 +113,14 @@ namespace TelriTix
                     CultureInfo provider = CultureInfo.InvariantCulture;
                     // ParseExact throws if that prefix is not a valid date, and the catch then
                     // closes the progress window.
-                    DateTime d = DateTime.ParseExact(serial, "yyyyMMdd", provider);                    
+                    DateTime d = DateTime.ParseExact(strDate, "yyyyMMdd", provider);                    
                     TimeSpan span = viewDate.Subtract(d);
                     string resData = "";
 
                     string url = "http://" + si.GetServerAddress("SM_SERVICE_DB_SERVER") + "/prescrap/all_info_new2.php";
                     // The serial sent to the server is the date followed by the medium code. The
                     // GUID dummy value makes every request unique.
-                    string postdata = "serial=" + serial + medCode + "&id=" + ui.strID + "&dummy=" + new Util().MakeGUID();
+                    string postdata = "serial=" + strDate + medCode + "&id=" + ui.strID + "&dummy=" + new Util().MakeGUID();
                     resData = si.GetHttpData(url, postdata);
 
 
@@ -130,7 +130,7 @@ namespace TelriTix
                     {
                         if (curMedium.SetMediumFromString(resData))
                         {
-                            OpenPaper(medCode, serial, pagenName);
+                            OpenPaper(medCode, strDate, pagenName);
                             RefreshInspectionArticleList();
                         }
 
@@ -239,7 +239,7 @@ namespace TelriTix
                                     // because the temporary medium is discarded.
                                     if (curMedium.SetMediumFromString(resData))
                                     {
-                                        OpenPaper(medCode, serial, pagenName);
+                                        OpenPaper(medCode, strDate, pagenName);
                                         RefreshInspectionArticleList();
                                     }
                                 }
@@ -266,7 +266,7 @@ namespace TelriTix
                     // page.
                     if (CurPaperCode != "")
                     {
-                        string serial = CurDate.ToString("yyyyMMdd");
+                        string strDate = CurDate.ToString("yyyyMMdd");
                         string medCode = CurPaperCode;
                         DateTime viewDate = DateTime.Today;
 
@@ -276,12 +276,12 @@ namespace TelriTix
                         string resData = "";
 
                         string url = "http://" + si.GetServerAddress("SM_SERVICE_DB_SERVER") + "/prescrap/all_info_new2.php";
-                        string postdata = "serial=" + serial + medCode + "&id=" + ui.strID + "&dummy=" + new Util().MakeGUID();
+                        string postdata = "serial=" + strDate + medCode + "&id=" + ui.strID + "&dummy=" + new Util().MakeGUID();
                         resData = si.GetHttpData(url, postdata);
 
                         // The already cached medium for this code and date is reused. A new one is
                         // created only when none is cached.
-                        PaperMedium curMedium = mediaData.GetPaperMediumByCode(medCode, serial);
+                        PaperMedium curMedium = mediaData.GetPaperMediumByCode(medCode, strDate);
                         if (curMedium == null)
                         {
                             curMedium = new PaperMedium(this);
@@ -289,7 +289,7 @@ namespace TelriTix
                         }
                         if (curMedium.SetMediumFromString(resData))
                         {
-                            OpenPaper(medCode, serial, "");
+                            OpenPaper(medCode, strDate, "");
                         }
                     }
 
