@@ -103,8 +103,8 @@ namespace TelriTix
 
 							// Markers are joined with a ◆ after each one, then Base64-encoded.
 							// Articles with no markers send an empty marker element.
-							foreach (Marker colMarker in article.colMarker)
-								strMarker += colMarker.MarkerToString() + "◆";
+							foreach (Marker marker in article.colMarker)
+								strMarker += marker.MarkerToString() + "◆";
 
 							if (strMarker != "")
 							{
@@ -735,13 +735,13 @@ namespace TelriTix
 				string strGroups = ini.GetString("Scrap", "GroupList");
 				// Without sync, the group list is kept in settings as names separated by '|'.
 				// Empty entries are dropped, and every entry with the deleted name is removed.
-				string[] pathList = strGroups.Split(new Char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
+				string[] groupNames = strGroups.Split(new Char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
 
 				strGroups = "";
-				foreach (string path in pathList)
+				foreach (string groupName in groupNames)
 				{
-					if (path != group.strName)
-						strGroups = strGroups + path + "|";
+					if (groupName != group.strName)
+						strGroups = strGroups + groupName + "|";
 				}
 				ini.SetString("Scrap", "GroupList", strGroups);
 			}
