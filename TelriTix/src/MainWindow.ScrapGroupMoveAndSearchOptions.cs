@@ -268,17 +268,17 @@ namespace TelriTix
 
                         // The dialog is clamped to stay within the main window's right and bottom
                         // edges, reserving 230 units of width and 520 of height for it.
-                        double margin_right = Left + Width - 230f;
-                        double margin_bottom = Top + Height - 520.0f;
+                        double maxLeft = Left + Width - 230f;
+                        double maxTop = Top + Height - 520.0f;
 
-                        if (mousePosition.X > margin_right)
+                        if (mousePosition.X > maxLeft)
                         {
-                            mousePosition.X = margin_right;
+                            mousePosition.X = maxLeft;
                         }
 
-                        if (mousePosition.Y > margin_bottom)
+                        if (mousePosition.Y > maxTop)
                         {
-                            mousePosition.Y = margin_bottom;
+                            mousePosition.Y = maxTop;
                         }
 
                         _window.Left = mousePosition.X;
