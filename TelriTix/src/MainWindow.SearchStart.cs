@@ -195,17 +195,17 @@ namespace TelriTix
             }
             // After removal, subfolders that became empty are collected and pruned from their
             // root.
-            List<SearchGroupFolder> colSearchGroupFolder = new List<SearchGroupFolder>();
+            List<SearchGroupFolder> emptyFolders = new List<SearchGroupFolder>();
             foreach (SearchGroupFolder rootFolder in searchData.colSearchGroupFolder)
             {
                 foreach (SearchGroupFolder folder in rootFolder.colSearchGroupFolder)
                 {
                     if (folder.colSearchGroup.Count == 0)
                     {
-                        colSearchGroupFolder.Add(folder);
+                        emptyFolders.Add(folder);
                     }
                 }
-                foreach (SearchGroupFolder folder in colSearchGroupFolder)
+                foreach (SearchGroupFolder folder in emptyFolders)
                 {
                     rootFolder.colSearchGroupFolder.Remove(folder);
                 }
@@ -308,14 +308,14 @@ namespace TelriTix
             {
                 // The group's new media and date range are copied into every search item before
                 // the refresh, so the re-run uses the new scope.
-                foreach (SearchItem si in selectedSearchGroup.searchItemGroup.listSearchItemAndGroup)
+                foreach (SearchItem searchItem in selectedSearchGroup.searchItemGroup.listSearchItemAndGroup)
                 {
-                    si.papermedia = selectedSearchGroup.strMediaSearchData;
-                    si.onlinemedia = selectedSearchGroup.strMediaSearchDataOnline;
-                    si.airmedia = selectedSearchGroup.strMediaSearchDataAirNews;
-                    si.begin_date = selectedSearchGroup.strBeginDate;
-                    si.begin_date_ex = selectedSearchGroup.strBeginDateEx;
-                    si.end_date = selectedSearchGroup.strEndDate;
+                    searchItem.papermedia = selectedSearchGroup.strMediaSearchData;
+                    searchItem.onlinemedia = selectedSearchGroup.strMediaSearchDataOnline;
+                    searchItem.airmedia = selectedSearchGroup.strMediaSearchDataAirNews;
+                    searchItem.begin_date = selectedSearchGroup.strBeginDate;
+                    searchItem.begin_date_ex = selectedSearchGroup.strBeginDateEx;
+                    searchItem.end_date = selectedSearchGroup.strEndDate;
                 }
                 SelectedSearchRefresh(selectedSearchGroup);
             }
@@ -364,17 +364,17 @@ namespace TelriTix
 
             // Subfolders left with no groups are removed afterwards, so the tree shows no empty
             // folders.
-            List<SearchGroupFolder> colSearchGroupFolder = new List<SearchGroupFolder>();
+            List<SearchGroupFolder> emptyFolders = new List<SearchGroupFolder>();
             foreach (SearchGroupFolder rootFolder in searchData.colSearchGroupFolder)
             {
                 foreach (SearchGroupFolder folder in rootFolder.colSearchGroupFolder)
                 {
                     if (folder.colSearchGroup.Count == 0)
                     {
-                        colSearchGroupFolder.Add(folder);
+                        emptyFolders.Add(folder);
                     }
                 }
-                foreach (SearchGroupFolder folder in colSearchGroupFolder)
+                foreach (SearchGroupFolder folder in emptyFolders)
                 {
                     rootFolder.colSearchGroupFolder.Remove(folder);
                 }
