@@ -139,7 +139,7 @@ namespace TelriTix
                     }
                 }
 
-                Util.SendMessage(send_param, 1028u
+                Util.SendMessage(send_param, (uint)UserWindowsMessages.MSG_FILE_SAVE_PDF
                                 , System.Runtime.InteropServices.Marshal.StringToHGlobalUni("기사 재수집 중입니다.")
                                 , System.Runtime.InteropServices.Marshal.StringToHGlobalUni("잠시만 기다려주세요."));
 

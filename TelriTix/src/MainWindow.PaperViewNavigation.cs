@@ -427,7 +427,7 @@ namespace TelriTix
                     string strChangeText = "모든 1면 지면 저장 중... (" + nPageCnt.ToString() + "/" + nAllCnt.ToString() + ")";
                     // Each progress update allocates an unmanaged copy of the text with
                     // StringToHGlobalUni.
-                    Util.SendMessage(send_param, (uint)UserWindowsMessages.MSG_FILE_SAVE_PDF, Marshal.StringToHGlobalUni(strChangeText), IntPtr.Zero);
+                    Util.SendMessage(send_param, (int)UserWindowsMessages.MSG_FILE_SAVE_PDF, Marshal.StringToHGlobalUni(strChangeText), IntPtr.Zero);
 
                     // Page 형식
                     Page page = (Page)item;
