@@ -393,14 +393,14 @@ namespace TelriTix
                     if (UseSukganBeforeDate == true)
                     {
                         //석간예외처리
-                        var exceptionMediaNames = key.Media.Split(new char[] { '_' }, StringSplitOptions.RemoveEmptyEntries).ToList();
+                        var exceptionMediaCodes = key.Media.Split(new char[] { '_' }, StringSplitOptions.RemoveEmptyEntries).ToList();
                         var isJustEx = true;
-                        foreach (String eMediaNames in exceptionMediaNames)
+                        foreach (String mediaCode in exceptionMediaCodes)
                         {
                             try
                             {
-                                var test = this.mediaData.dicCodeMediaName[eMediaNames];
-                                if (this.mediaData.dicMediaNameKind[test].IndexOf("석간") == -1)
+                                var mediaName = this.mediaData.dicCodeMediaName[mediaCode];
+                                if (this.mediaData.dicMediaNameKind[mediaName].IndexOf("석간") == -1)
                                 {
                                     isJustEx = false;
                                     break;
@@ -452,13 +452,13 @@ namespace TelriTix
                     // than four characters throws and turns the rule off for this key.
                     if (GapanDateChange == true)
                     {
-                        var exceptionMediaNames = key.Media.Split(new char[] { '_' }, StringSplitOptions.RemoveEmptyEntries).ToList();
+                        var exceptionMediaCodes = key.Media.Split(new char[] { '_' }, StringSplitOptions.RemoveEmptyEntries).ToList();
                         var isJustEx = true;
-                        foreach (String eMediaNames in exceptionMediaNames)
+                        foreach (String mediaCode in exceptionMediaCodes)
                         {
                             try
                             {
-                                var mediaKindCode = eMediaNames.Substring(2, 2);
+                                var mediaKindCode = mediaCode.Substring(2, 2);
                                 if (mediaKindCode != "01")
                                 {
                                     isJustEx = false;
@@ -510,14 +510,14 @@ namespace TelriTix
                     if (ReporterUseSukganBeforeDate == true)
                     {
                         //석간예외처리
-                        var exceptionMediaNames = key.Media.Split(new char[] { '_' }, StringSplitOptions.RemoveEmptyEntries).ToList();
+                        var exceptionMediaCodes = key.Media.Split(new char[] { '_' }, StringSplitOptions.RemoveEmptyEntries).ToList();
                         var isJustEx = true;
-                        foreach (String eMediaNames in exceptionMediaNames)
+                        foreach (String mediaCode in exceptionMediaCodes)
                         {
                             try
                             {
-                                var test = this.mediaData.dicCodeMediaName[eMediaNames];
-                                if (this.mediaData.dicMediaNameKind[test].IndexOf("석간") == -1)
+                                var mediaName = this.mediaData.dicCodeMediaName[mediaCode];
+                                if (this.mediaData.dicMediaNameKind[mediaName].IndexOf("석간") == -1)
                                 {
                                     isJustEx = false;
                                     break;
@@ -564,13 +564,13 @@ namespace TelriTix
                     Boolean isExceptionDateMedia = false;
                     if (ReporterGapanDateChange == true)
                     {
-                        var exceptionMediaNames = key.Media.Split(new char[] { '_' }, StringSplitOptions.RemoveEmptyEntries).ToList();
+                        var exceptionMediaCodes = key.Media.Split(new char[] { '_' }, StringSplitOptions.RemoveEmptyEntries).ToList();
                         var isJustEx = true;
-                        foreach (String eMediaNames in exceptionMediaNames)
+                        foreach (String mediaCode in exceptionMediaCodes)
                         {
                             try
                             {
-                                var mediaKindCode = eMediaNames.Substring(2, 2);
+                                var mediaKindCode = mediaCode.Substring(2, 2);
                                 if (mediaKindCode != "01")
                                 {
                                     isJustEx = false;
