@@ -654,11 +654,11 @@ namespace TelriTix
             {
                 // The ratios scale the cut rectangle from original pixels to page pixels. For
                 // example, a width of 400 against an original of 800 gives 0.5. With a cut Left of
-                // 100 and Width of 200, dCutArea_Height is 400 - (50 + 100) = 250.
+                // 100 and Width of 200, dCutArea_Width is 400 - (50 + 100) = 250.
                 double dRatioX = (_sizeOnPagePixel.Width / ParentArticle.sizeOrgPixel.Width);
                 double dRatioY = (_sizeOnPagePixel.Height / ParentArticle.sizeOrgPixel.Height);
-                double dCutArea_Height = _sizeOnPagePixel.Width - (rectArticleCut_For_sizeOrgPixel.Left * dRatioX + rectArticleCut_For_sizeOrgPixel.Width * dRatioX);
-                double dCutArea_Width = _sizeOnPagePixel.Height - (rectArticleCut_For_sizeOrgPixel.Top * dRatioY + rectArticleCut_For_sizeOrgPixel.Height * dRatioY);
+                double dCutArea_Width = _sizeOnPagePixel.Width - (rectArticleCut_For_sizeOrgPixel.Left * dRatioX + rectArticleCut_For_sizeOrgPixel.Width * dRatioX);
+                double dCutArea_Height = _sizeOnPagePixel.Height - (rectArticleCut_For_sizeOrgPixel.Top * dRatioY + rectArticleCut_For_sizeOrgPixel.Height * dRatioY);
 
                 double dRemainWidth = ParentScrapPage.nPageSizeWidth - _pointOnPagePixel.X;
                 double dRemainHeight = ParentScrapPage.nPageSizeHeight - _pointOnPagePixel.Y;
@@ -666,8 +666,8 @@ namespace TelriTix
                 // For example, on a 1000 px wide page with X at 900, dRemainWidth is 100.
                 // dSubWidth is then 250 - 100 = 150. Because 150 > 100, the article counts as
                 // having left the page.
-                double dSubWidth = dCutArea_Height - dRemainWidth;
-                double dSubHeight = dCutArea_Width - dRemainHeight;
+                double dSubWidth = dCutArea_Width - dRemainWidth;
+                double dSubHeight = dCutArea_Height - dRemainHeight;
 
                 if (dSubWidth > dRemainWidth || dSubHeight > dRemainHeight)
                 {
@@ -695,9 +695,9 @@ namespace TelriTix
                         // edge. Using the example above: 1000 - 125 - 5 = 870. The backing field
                         // is written directly here.
                         if (dSubWidth > dRemainWidth)
-                            _pointOnPagePixel.X = ParentScrapPage.nPageSizeWidth - (dCutArea_Height / 2) - 5;
+                            _pointOnPagePixel.X = ParentScrapPage.nPageSizeWidth - (dCutArea_Width / 2) - 5;
                         if (dSubHeight > dRemainHeight)
-                            _pointOnPagePixel.Y = ParentScrapPage.nPageSizeHeight - (dCutArea_Width / 2) - 5;
+                            _pointOnPagePixel.Y = ParentScrapPage.nPageSizeHeight - (dCutArea_Height / 2) - 5;
                     }
                 }
             }
@@ -810,9 +810,9 @@ namespace TelriTix
             // example, with a height of 600 against an original of 1200 (ratio 0.5), a cut Y of
             // 200 and a cut Height of 600 give 600 - 100 - 300 = 200. The column below uses X and
             // Width the same way.
-            double dwidthRatio = (sizeOnPagePixel.Height - rectArticleCut.Y * (sizeOnPagePixel.Height / ParentArticle.sizeOrgArticlePixel.Height) - rectArticleCut.Height * (sizeOnPagePixel.Height / ParentArticle.sizeOrgArticlePixel.Height));
+            double dMiddleRowHeight = (sizeOnPagePixel.Height - rectArticleCut.Y * (sizeOnPagePixel.Height / ParentArticle.sizeOrgArticlePixel.Height) - rectArticleCut.Height * (sizeOnPagePixel.Height / ParentArticle.sizeOrgArticlePixel.Height));
 
-            VisualBrushGrid.RowDefinitions.Last().Height = new GridLength(dwidthRatio);
+            VisualBrushGrid.RowDefinitions.Last().Height = new GridLength(dMiddleRowHeight);
 
             VisualBrushGrid.RowDefinitions.Add(new RowDefinition());
             VisualBrushGrid.RowDefinitions.Last().Height = GridLength.Auto;
@@ -825,9 +825,9 @@ namespace TelriTix
             VisualBrushGrid.ColumnDefinitions.Add(new ColumnDefinition());
 
 
-            double dheightRatio = (sizeOnPagePixel.Width - rectArticleCut.X * (sizeOnPagePixel.Width / ParentArticle.sizeOrgArticlePixel.Width) - rectArticleCut.Width * (sizeOnPagePixel.Width / ParentArticle.sizeOrgArticlePixel.Width));
+            double dMiddleColumnWidth = (sizeOnPagePixel.Width - rectArticleCut.X * (sizeOnPagePixel.Width / ParentArticle.sizeOrgArticlePixel.Width) - rectArticleCut.Width * (sizeOnPagePixel.Width / ParentArticle.sizeOrgArticlePixel.Width));
                 
-            VisualBrushGrid.ColumnDefinitions.Last().Width = new GridLength(dheightRatio);
+            VisualBrushGrid.ColumnDefinitions.Last().Width = new GridLength(dMiddleColumnWidth);
 
             VisualBrushGrid.ColumnDefinitions.Add(new ColumnDefinition());
             VisualBrushGrid.ColumnDefinitions.Last().Width = GridLength.Auto;
