@@ -82,8 +82,8 @@ namespace TelriTix
                 }
 
                 string cldt = "000000";
-                System.Drawing.Color colExtentedArticleContentsDefaultFontColor = this.window.setting.colExtentedArticleDateDefaultFontColor;
-                cldt = string.Format("{0:X2}{1:X2}{2:X2}", (int)colExtentedArticleContentsDefaultFontColor.R, (int)colExtentedArticleContentsDefaultFontColor.G, (int)colExtentedArticleContentsDefaultFontColor.B);
+                System.Drawing.Color colExtentedArticleDateDefaultFontColor = this.window.setting.colExtentedArticleDateDefaultFontColor;
+                cldt = string.Format("{0:X2}{1:X2}{2:X2}", (int)colExtentedArticleDateDefaultFontColor.R, (int)colExtentedArticleDateDefaultFontColor.G, (int)colExtentedArticleDateDefaultFontColor.B);
 
                 string strDanmujadtFont = "맑은 고딕";
                 strDanmujadtFont = this.window.setting.strExtentedArticleDateDefaultFontName;
@@ -103,8 +103,8 @@ namespace TelriTix
 
 
                 string clct = "000000";
-                System.Drawing.Color colExtentedArticleContentsDefaultFontColor2 = this.window.setting.colExtentedArticleContentsDefaultFontColor;
-                clct = string.Format("{0:X2}{1:X2}{2:X2}", (int)colExtentedArticleContentsDefaultFontColor2.R, (int)colExtentedArticleContentsDefaultFontColor2.G, (int)colExtentedArticleContentsDefaultFontColor2.B);
+                System.Drawing.Color colExtentedArticleContentsDefaultFontColor = this.window.setting.colExtentedArticleContentsDefaultFontColor;
+                clct = string.Format("{0:X2}{1:X2}{2:X2}", (int)colExtentedArticleContentsDefaultFontColor.R, (int)colExtentedArticleContentsDefaultFontColor.G, (int)colExtentedArticleContentsDefaultFontColor.B);
 
                 string strDanmujactFont = "맑은 고딕";
                 strDanmujactFont = this.window.setting.strExtentedArticleContentsDefaultFontName;
@@ -119,7 +119,7 @@ namespace TelriTix
                 strDanmujactParagraphSpacingl = window.setting.nExtentedArticleContentsDefaultParagraphSpace.ToString();
 
                 System.Drawing.Color colOnlineArticleViewContentsDefaultFontColor = this.window.setting.colOnlineArticleViewContentsDefaultFontColor;
-                contentviewcolorstring = string.Format("{0:X2}{1:X2}{2:X2}", (int)colExtentedArticleContentsDefaultFontColor2.R, (int)colExtentedArticleContentsDefaultFontColor2.G, (int)colExtentedArticleContentsDefaultFontColor2.B);
+                contentviewcolorstring = string.Format("{0:X2}{1:X2}{2:X2}", (int)colExtentedArticleContentsDefaultFontColor.R, (int)colExtentedArticleContentsDefaultFontColor.G, (int)colExtentedArticleContentsDefaultFontColor.B);
 
                 contentviewfontname = window.setting.strOnlineArticleViewContentsDefaultFontName;
 
