@@ -445,11 +445,11 @@ namespace TelriTix
                 l_strAirnewsParaPlain = "mode=content" + "&newsId=" + strAirNewsID;
             }
 
-            Util strCryptUtil = new Util();
+            Util cryptUtil = new Util();
             String l_strAirnewsCypher;
-            l_strAirnewsCypher = strCryptUtil.AirNewsAPIParamEncrypt(l_strAirnewsParaPlain, window.ui.strID);
+            l_strAirnewsCypher = cryptUtil.AirNewsAPIParamEncrypt(l_strAirnewsParaPlain, window.ui.strID);
 
-            String strQuery = "smId=" + window.ui.strID + "&ev2=" + l_strAirnewsCypher + "&dummy=" + strCryptUtil.MakeGUID();
+            String strQuery = "smId=" + window.ui.strID + "&ev2=" + l_strAirnewsCypher + "&dummy=" + cryptUtil.MakeGUID();
 
             String strBufferInfo = null;
             int nCount = 0;

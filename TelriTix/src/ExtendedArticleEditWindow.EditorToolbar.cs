@@ -81,12 +81,12 @@ namespace TelriTix
                         string strLastFourLetter = "";
                         string strLastFiveLetter = "";
 
-                        int strQuestionMarkIndex = strClipboardTextUpper.IndexOf("?");
+                        int nQuestionMarkIndex = strClipboardTextUpper.IndexOf("?");
 
-                        if (strQuestionMarkIndex != -1)
+                        if (nQuestionMarkIndex != -1)
                         {
-                            strLastFourLetter = strClipboardTextUpper.Substring(strQuestionMarkIndex - 4, 4);
-                            strLastFiveLetter = strClipboardTextUpper.Substring(strQuestionMarkIndex - 5, 5);
+                            strLastFourLetter = strClipboardTextUpper.Substring(nQuestionMarkIndex - 4, 4);
+                            strLastFiveLetter = strClipboardTextUpper.Substring(nQuestionMarkIndex - 5, 5);
                         }
                         else
                         {

@@ -234,34 +234,34 @@ namespace TelriTix
                 //설정에 날짜정보가 없는 경우 or 날짜가 다른경우
                 INI iniFile = new INI("ExSetting");
 
-                bool nMemoryNoticeShow = true;
-                string nStoredDate = iniFile.GetString("Infomation", "NotShowDate");
+                bool bMemoryNoticeShow = true;
+                string strStoredDate = iniFile.GetString("Infomation", "NotShowDate");
 
-                if (nStoredDate == null)
+                if (strStoredDate == null)
                 {
-                    nMemoryNoticeShow = true;
+                    bMemoryNoticeShow = true;
                 }
                 else
                 {
-                    if (nStoredDate == "")
+                    if (strStoredDate == "")
                     {
-                        nMemoryNoticeShow = true;
+                        bMemoryNoticeShow = true;
                     }
                     else
                     {
-                        if (nStoredDate != DateTime.Today.ToString("yyyyMMdd"))
+                        if (strStoredDate != DateTime.Today.ToString("yyyyMMdd"))
                         {
-                            nMemoryNoticeShow = true;
+                            bMemoryNoticeShow = true;
                         }
                         else
                         {
-                            nMemoryNoticeShow = false;
+                            bMemoryNoticeShow = false;
                         }
 
                     }
                 }
 
-                if (nMemoryNoticeShow)
+                if (bMemoryNoticeShow)
                 {
                     if (nFreeDriveSpace < 2 && freePhysicalMemoryBytes < 500)
                     {

@@ -238,16 +238,16 @@ namespace TelriTix
                             // serial, so the serial must be at least 12 characters long or
                             // Substring throws and the outer catch ends the whole marker pass.
                             string strCropCode = page.strSerial.Substring(8, 4);
-                            int[] strMarginArr;
-                            if (dicCodeMargin.TryGetValue(strCropCode, out strMarginArr) == true)
+                            int[] nMarginArr;
+                            if (dicCodeMargin.TryGetValue(strCropCode, out nMarginArr) == true)
                             {
                                 // Margins are taken only when the entry holds exactly four values.
                                 // Otherwise the margins stay at zero, but the "org" scaling below
                                 // still runs on those zeros.
-                                if (strMarginArr.Length == 4)
+                                if (nMarginArr.Length == 4)
                                 {
-                                    nDisplayMarginLeft = Convert.ToInt32(strMarginArr[0] * dViewRatio);
-                                    nDisplayMarginTop = Convert.ToInt32(strMarginArr[1] * dViewRatio);
+                                    nDisplayMarginLeft = Convert.ToInt32(nMarginArr[0] * dViewRatio);
+                                    nDisplayMarginTop = Convert.ToInt32(nMarginArr[1] * dViewRatio);
                                 }
 
                                 // Paths that contain "org" have their margins scaled again by the

@@ -73,9 +73,9 @@ namespace TelriTix
         private void SaveScrapPageToFile()
         {
             int pagecount = this.scrapData.colScrapPage.Count;
-            int colOnScrapPageArticle = this.scrapData.colOnScrapPageArticle.Count;
-            int colScrapArticle = this.scrapData.colScrapArticle.Count;
-            if (colOnScrapPageArticle == 0 && colScrapArticle == 0)
+            int nOnScrapPageArticleCount = this.scrapData.colOnScrapPageArticle.Count;
+            int nScrapArticleCount = this.scrapData.colScrapArticle.Count;
+            if (nOnScrapPageArticleCount == 0 && nScrapArticleCount == 0)
             {
                 return;
             }

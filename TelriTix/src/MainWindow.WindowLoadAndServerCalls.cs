@@ -254,7 +254,7 @@ namespace TelriTix
 
         public int CheckOnlineSearchDisable()
         {
-            int strResult = 1; // 1 = enable, 0 = disable
+            int nResult = 1; // 1 = enable, 0 = disable
             try
             {
                 string enc_userid_online = Convert.ToBase64String(System.Text.ASCIIEncoding.Default.GetBytes(ui.strID));
@@ -266,14 +266,14 @@ namespace TelriTix
                 if (strResponse != null && strResponse != "")
                 {
                     strResponse = strResponse.Trim();
-                    strResult = Int32.Parse(strResponse);
+                    nResult = Int32.Parse(strResponse);
                 }
             }
             catch (Exception ex)
             {
                 Trace.WriteLine(ex.Message);
             }
-            return strResult;
+            return nResult;
         }
 
         public void GetOnlineServiceMediaList()

@@ -134,14 +134,14 @@ namespace TelriTix
                     double width = (da.sizeOnPagePixel.Width - (da.rectArticleCut.Left + da.rectArticleCut.Width) * resize_rate) * adj_dpi_x * fZoom;
                     double height = (da.sizeOnPagePixel.Height + da.HeaderHeightPixel - (da.rectArticleCut.Top + da.rectArticleCut.Height) * resize_rateH) * adj_dpi_y * fZoom;
 
-                    Spire.Pdf.Graphics.PdfGraphicsState dPage = null;
+                    Spire.Pdf.Graphics.PdfGraphicsState savedCanvasState = null;
                     switch (da.nRotateArticle)
                     {
                         case 0:
                             break;
                         case 1:
                             {
-                                dPage = current_page.Canvas.Save();
+                                savedCanvasState = current_page.Canvas.Save();
                                 current_page.Canvas.RotateTransform(90);
                                 current_page.Canvas.TranslateTransform(0, -sz.Width);
 
@@ -156,7 +156,7 @@ namespace TelriTix
                             break;
                         case 2:
                             {
-                                dPage = current_page.Canvas.Save();
+                                savedCanvasState = current_page.Canvas.Save();
                                 current_page.Canvas.RotateTransform(180);
                                 current_page.Canvas.TranslateTransform(-sz.Width, -sz.Height);
 
@@ -169,7 +169,7 @@ namespace TelriTix
                             break;
                         case 3:
                             {
-                                dPage = current_page.Canvas.Save();
+                                savedCanvasState = current_page.Canvas.Save();
                                 current_page.Canvas.RotateTransform(270);
                                 current_page.Canvas.TranslateTransform(-sz.Height, 0);
 
@@ -223,9 +223,9 @@ namespace TelriTix
                         case 2:
                         case 3:
                             {
-                                if (dPage != null)
+                                if (savedCanvasState != null)
                                 {
-                                    current_page.Canvas.Restore(dPage);
+                                    current_page.Canvas.Restore(savedCanvasState);
                                 }
                             }
                             break;
