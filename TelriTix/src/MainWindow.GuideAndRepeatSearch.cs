@@ -643,7 +643,7 @@ namespace TelriTix {
             }
         }
         #endregion
-        private async void test(SearchGroup sg) {
+        private async void RerunSearch(SearchGroup sg) {
             await sg.SearchThreadStart();
         }
         private void cb_item_SelectedIndexChanged(object sender, RoutedEventArgs e) {
@@ -690,9 +690,9 @@ namespace TelriTix {
                 break;
             }
 
-            // The search reruns after every filter change. test is async void, so the handler does
-            // not wait for it to finish.
-            test(selectedSearchGroup);
+            // The search reruns after every filter change. RerunSearch is async void, so the
+            // handler does not wait for it to finish.
+            RerunSearch(selectedSearchGroup);
         }
 
         private void btn_cancel_delete_Click(object sender, RoutedEventArgs e) {
