@@ -81,7 +81,7 @@ namespace NetstateCheck {
                     // numbers nIndex from 0 without gaps.
                     nCur = nCount = item.nIndex + 1;
 
-                    string Url = "filepath=" + item.strParaFilepath + "&userid=" + wndMain._FileInfoList.strParaUserid + "&dummy=" + item.strParaDummy;
+                    string strQuery = "filepath=" + item.strParaFilepath + "&userid=" + wndMain._FileInfoList.strParaUserid + "&dummy=" + item.strParaDummy;
 
                     // 저장 경로 체크
                     string strTempPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) + "/Fennevel/TelriTix/Temp";
@@ -107,7 +107,7 @@ namespace NetstateCheck {
                     System.Net.WebClient client = new System.Net.WebClient();
                     // DownloadFile blocks this worker thread. If any download throws, the loop
                     // stops and the catch below shows the message through WorkResult.
-                    client.DownloadFile(new System.Uri(wndMain._FileInfoList.strServer + "?" + Url), strFilePath);
+                    client.DownloadFile(new System.Uri(wndMain._FileInfoList.strServer + "?" + strQuery), strFilePath);
                     sw.Stop();
                     nTotalTime = nTotalTime + sw.ElapsedMilliseconds;
                     // The size is divided by 1024 twice, and {1:f} prints two decimals.
