@@ -39,7 +39,7 @@ namespace SM5Restore
 		string ChangeUpExe = "";
 		string ChangeZipDll = "";
 
-		Dictionary<string, int> dic_test_count = new Dictionary<string, int>();
+		Dictionary<string, int> dicExtractedEntryCount = new Dictionary<string, int>();
 		List<string> listFailServer = new List<string>();
 		Action<string, string> navigate_dir;
 
@@ -432,20 +432,20 @@ namespace SM5Restore
 				if (e.EventType.Equals(ZipProgressEventType.Extracting_AfterExtractEntry))
 				{
 					string ArchiveName = e.ArchiveName;
-					string Split = "◆";
+					string separator = "◆";
 					string strKey;
 
 					int idx = e.CurrentEntry.FileName.LastIndexOf("/");
 
-					strKey = ArchiveName + Split + (idx.Equals(-1) ? e.CurrentEntry.FileName : e.CurrentEntry.FileName.Substring(0, e.CurrentEntry.FileName.LastIndexOf("/")));
+					strKey = ArchiveName + separator + (idx.Equals(-1) ? e.CurrentEntry.FileName : e.CurrentEntry.FileName.Substring(0, e.CurrentEntry.FileName.LastIndexOf("/")));
 
-					if (!dic_test_count.ContainsKey(strKey))
+					if (!dicExtractedEntryCount.ContainsKey(strKey))
 					{
-						dic_test_count.Add(strKey, 0);
+						dicExtractedEntryCount.Add(strKey, 0);
 					}
 					else
 					{
-						dic_test_count[strKey] = dic_test_count[strKey] + 1;
+						dicExtractedEntryCount[strKey] = dicExtractedEntryCount[strKey] + 1;
 					}
 
 					if (e.CurrentEntry.IsDirectory) return;
