@@ -309,11 +309,11 @@ namespace TelriTix
 
 
 
-                BitmapImage brush = null;
+                BitmapImage bitmapImage = null;
                 try
                 {
-                    brush = new BitmapImage();
-                    brush.BeginInit();
+                    bitmapImage = new BitmapImage();
+                    bitmapImage.BeginInit();
                     // Encoding to PNG in memory hands WPF a copy of the pixels, so the
                     // System.Drawing bitmap can be disposed below. The stream stays referenced by
                     // the BitmapImage.
@@ -321,13 +321,13 @@ namespace TelriTix
                     bitMap.Save(memoryStream, System.Drawing.Imaging.ImageFormat.Png);
                     memoryStream.Seek(0, System.IO.SeekOrigin.Begin);
 
-                    brush.StreamSource = memoryStream;
-                    brush.EndInit();
+                    bitmapImage.StreamSource = memoryStream;
+                    bitmapImage.EndInit();
 
                     // The pixel size is kept as the original size, which the grid uses for its
                     // view ratio.
-                    grid.dArticleViewImageOgnWidth = brush.PixelWidth;
-                    grid.dArticleViewImageOgnHeight = brush.PixelHeight;
+                    grid.dArticleViewImageOgnWidth = bitmapImage.PixelWidth;
+                    grid.dArticleViewImageOgnHeight = bitmapImage.PixelHeight;
                 }
                 catch (Exception ex)
                 {
@@ -336,9 +336,9 @@ namespace TelriTix
                         bitMap.Dispose();
                         bitMap = null;
                     }
-                    if (brush != null)
+                    if (bitmapImage != null)
                     {
-                        brush = null;
+                        bitmapImage = null;
                     }
                     string errorString = ex.Message;
                     return null;
@@ -353,9 +353,9 @@ namespace TelriTix
                         bitMap.Dispose();
                         bitMap = null;
                     }
-                    if (brush != null)
+                    if (bitmapImage != null)
                     {
-                        brush = null;
+                        bitmapImage = null;
                     }
 
                     return null;
@@ -380,7 +380,7 @@ namespace TelriTix
                 // Tagging the image with its article lets the reuse check recognise it.
                 grid.ArticleImage.Tag = article;
 
-				return brush;
+				return bitmapImage;
             }
             else
             {

@@ -220,20 +220,20 @@ namespace TelriTix
 
 
 
-				BitmapImage brush = null;
+				BitmapImage bitmapImage = null;
 				try
 				{
-					brush = new BitmapImage();
-					brush.BeginInit();
+					bitmapImage = new BitmapImage();
+					bitmapImage.BeginInit();
 					System.IO.MemoryStream memoryStream = new System.IO.MemoryStream();
 					bitMap.Save(memoryStream, System.Drawing.Imaging.ImageFormat.Png);
 					memoryStream.Seek(0, System.IO.SeekOrigin.Begin);
 
-					brush.StreamSource = memoryStream;
-					brush.EndInit();
+					bitmapImage.StreamSource = memoryStream;
+					bitmapImage.EndInit();
 
-					window.dArticleViewImageOgnWidth = brush.PixelWidth;
-					window.dArticleViewImageOgnHeight = brush.PixelHeight;
+					window.dArticleViewImageOgnWidth = bitmapImage.PixelWidth;
+					window.dArticleViewImageOgnHeight = bitmapImage.PixelHeight;
 					// The window ratio is reset to 1 each time a new image is built.
 					window.dArticleViewRatio = 1;
 				}
@@ -244,9 +244,9 @@ namespace TelriTix
 						bitMap.Dispose();
 						bitMap = null;
 					}
-					if (brush != null)
+					if (bitmapImage != null)
 					{
-						brush = null;
+						bitmapImage = null;
 					}
 					string errorString = ex.Message;
 					return null;
@@ -261,9 +261,9 @@ namespace TelriTix
 						bitMap.Dispose();
 						bitMap = null;
 					}
-					if (brush != null)
+					if (bitmapImage != null)
 					{
-						brush = null;
+						bitmapImage = null;
 					}
 
 					return null;
@@ -280,7 +280,7 @@ namespace TelriTix
 				window.SetArticleView(true);
 				window.ArticleImage.Tag = article;
 
-				return brush;
+				return bitmapImage;
 			}
 			else
 			{
