@@ -210,10 +210,10 @@ namespace TelriTix
 			// dateText but not dateTextEdited or the header. Spaces, dashes and colons are removed
 			// so that a value like "yyyy-MM-dd HH:mm" becomes twelve digits, of which the first
 			// eight are read as yyyyMMdd.
-			string tempDate2 = dateText.Text;
-			tempDate2 = tempDate2.Replace(" ", "");
-			tempDate2 = tempDate2.Replace("-", "");
-			tempDate2 = tempDate2.Replace(":", "");
+			string strDateDigits = dateText.Text;
+			strDateDigits = strDateDigits.Replace(" ", "");
+			strDateDigits = strDateDigits.Replace("-", "");
+			strDateDigits = strDateDigits.Replace(":", "");
 
 			// The length test is on the text before stripping. ParseExact throws if the first
 			// eight remaining characters are not a valid yyyyMMdd date. Shorter text leaves
@@ -221,10 +221,10 @@ namespace TelriTix
 			if (dateText.Text.Length >= 8)
 			{
 				CultureInfo ci1 = CultureInfo.CreateSpecificCulture("ko-KR");
-				DateTime tempDate1 = DateTime.ParseExact(tempDate2.Substring(0, 8), "yyyyMMdd", ci1);
+				DateTime dateMedia = DateTime.ParseExact(strDateDigits.Substring(0, 8), "yyyyMMdd", ci1);
 				// This uses Korean culture so that the month, day and weekday come out in Korean
 				// form.
-				dateTextEdited.Text = tempDate1.ToString("yyyy년 M월 d일 dddd", ci1);
+				dateTextEdited.Text = dateMedia.ToString("yyyy년 M월 d일 dddd", ci1);
 			}
 
 
@@ -432,13 +432,13 @@ namespace TelriTix
 		public Image image = new Image();
 		public ArticleImageData(FennevelArticle _article) : base(_article)
 		{
-			Binding _test = new Binding("strImagePath")
+			Binding _imagePathBinding = new Binding("strImagePath")
 			{
 				Source = this,
 				Converter = new CheckArticleImageLocalPath()
 			};
 
-			image.SetBinding(Image.SourceProperty, _test);
+			image.SetBinding(Image.SourceProperty, _imagePathBinding);
 			// The height is assigned once, so a later change to dImageHeight does not resize this
 			// Image.
 			image.Height = dImageHeight;
@@ -456,13 +456,13 @@ namespace TelriTix
         {
 			Image tempImage = new Image();
 
-			Binding _test = new Binding("strImagePath")
+			Binding _imagePathBinding = new Binding("strImagePath")
 			{
 				Source = this,
 				Converter = new CheckArticleImageLocalPath()
 			};
 
-			tempImage.SetBinding(Image.SourceProperty, _test);
+			tempImage.SetBinding(Image.SourceProperty, _imagePathBinding);
 			tempImage.Height = dImageHeight;
 
 			return tempImage;
@@ -540,31 +540,31 @@ namespace TelriTix
 
 			// The converter receives, in order, the logo path, the Image itself, the height and
 			// the height ratio.
-			Binding _test = new Binding("strArticleLogoImageLocalPath")
+			Binding _logoPathBinding = new Binding("strArticleLogoImageLocalPath")
 			{
 				Source = fennevelArticle.ParentArticle
 			};
 			// An empty path with Source set to the Image passes the Image object itself as a
 			// value, so the converter can act on that target element.
-			Binding _height = new Binding("")
+			Binding _imageBinding = new Binding("")
 			{
 				Source = image
 			};
 
-			Binding _height2 = new Binding("dImageHeight")
+			Binding _heightBinding = new Binding("dImageHeight")
 			{
 				Source = this
 			};
 
-			Binding _height3 = new Binding("dImageHeightRatio")
+			Binding _heightRatioBinding = new Binding("dImageHeightRatio")
 			{
 				Source = this
 			};
 
-			logoImageBinding.Bindings.Add(_test);
-			logoImageBinding.Bindings.Add(_height);
-			logoImageBinding.Bindings.Add(_height2);
-			logoImageBinding.Bindings.Add(_height3);
+			logoImageBinding.Bindings.Add(_logoPathBinding);
+			logoImageBinding.Bindings.Add(_imageBinding);
+			logoImageBinding.Bindings.Add(_heightBinding);
+			logoImageBinding.Bindings.Add(_heightRatioBinding);
 
 			logoImageBinding.Converter = new CheckLogoImageConverter();
 
@@ -613,31 +613,31 @@ namespace TelriTix
 			if (!bExLogo)
             {
 				MultiBinding logoImageBinding = new MultiBinding();
-				Binding _test = new Binding("strArticleLogoImageLocalPath")
+				Binding _logoPathBinding = new Binding("strArticleLogoImageLocalPath")
 				{
 					Source = fennevelArticle.ParentArticle
 				};
 				// The clone binds to itself, not to the original image, so that the converter sees
 				// the Image it fills.
-				Binding _height = new Binding("")
+				Binding _imageBinding = new Binding("")
 				{
 					Source = tempImage
 				};
 
-				Binding _height2 = new Binding("dImageHeight")
+				Binding _heightBinding = new Binding("dImageHeight")
 				{
 					Source = this
 				};
 
-				Binding _height3 = new Binding("dImageHeightRatio")
+				Binding _heightRatioBinding = new Binding("dImageHeightRatio")
 				{
 					Source = this
 				};
 
-				logoImageBinding.Bindings.Add(_test);
-				logoImageBinding.Bindings.Add(_height);
-				logoImageBinding.Bindings.Add(_height2);
-				logoImageBinding.Bindings.Add(_height3);
+				logoImageBinding.Bindings.Add(_logoPathBinding);
+				logoImageBinding.Bindings.Add(_imageBinding);
+				logoImageBinding.Bindings.Add(_heightBinding);
+				logoImageBinding.Bindings.Add(_heightRatioBinding);
 				
 				logoImageBinding.Converter = new CheckLogoImageConverter();
 
