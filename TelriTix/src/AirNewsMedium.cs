@@ -283,9 +283,9 @@ namespace TelriTix
                         if (xmlArticle == null)
                             continue;
 
-                        string strTemp = window.MediaData.GetAirNewsMediaNameByCode(code);
+                        string strMediaName = window.MediaData.GetAirNewsMediaNameByCode(code);
 
-                        Article article = new Article(si, window, ArticleMode.AirNewsArticle, date, strTemp);
+                        Article article = new Article(si, window, ArticleMode.AirNewsArticle, date, strMediaName);
                         article.strOnlineArticleMediaCode = code;
 
                         foreach (XmlNode childnode in xmlArticle.ChildNodes)

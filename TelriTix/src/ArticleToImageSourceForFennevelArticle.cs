@@ -50,7 +50,7 @@ namespace TelriTix
                         // truncates. For example, 1000/2000 gives 0, not 0.5. Both marker and cut
                         // coordinates are scaled by the width rate only.
                         double dImgRate = bitmap.Width / objParentArticle.sizeOrgArticlePixel.Width;
-                        double showJebon_heigt_rate = bitmap.Height / objParentArticle.sizeOrgArticlePixel.Height;
+                        double dImgHeightRate = bitmap.Height / objParentArticle.sizeOrgArticlePixel.Height;
 
                         // The image is copied onto a 24bpp canvas cleared to white. Transparent
                         // areas become white, and drawing works even for indexed-format sources
@@ -121,7 +121,7 @@ namespace TelriTix
                         if (objFennevelArticle.colCuttedRect.Count > 0)
                         {
                             double dImgRate = bitmap.Width / objParentArticle.sizeOrgArticlePixel.Width;
-                            double showJebon_heigt_rate = bitmap.Height / objParentArticle.sizeOrgArticlePixel.Height;
+                            double dImgHeightRate = bitmap.Height / objParentArticle.sizeOrgArticlePixel.Height;
                             Image copied = new Bitmap(bitmap.Width, bitmap.Height, PixelFormat.Format24bppRgb);
                             Graphics graphic1 = System.Drawing.Graphics.FromImage(copied);
                             graphic1.Clear(System.Drawing.Color.White);
