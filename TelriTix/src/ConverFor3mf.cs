@@ -1218,19 +1218,19 @@ namespace TelriTix
                                 {
                                     // The colour is stored as a decimal integer whose hex digits
                                     // run in blue-green-red order. For example 1193046 is "123456"
-                                    // in hex, which gives R=0x56, G=0x34, B=0x12. The crossed
-                                    // names hex16_/hex18_ are what perform that swap.
+                                    // in hex, which gives R=0x56, G=0x34, B=0x12, so the digit
+                                    // pairs are read from the right.
                                     int color = int.Parse(strTBFontColor);
                                     // "X6" pads to at least six digits, so small values such as
                                     // 255 become "0000FF". A value above 0xFFFFFF gives more than
                                     // six digits, and only the first six are read.
-                                    string str = color.ToString("X6");
-                                    string hex16 = str.Substring(0, 2);
-                                    string hex18 = str.Substring(2, 2);
-                                    int hex14 = Convert.ToInt32(str.Substring(4, 2), 16);
-                                    int hex16_ = Convert.ToInt32(hex18, 16);
-                                    int hex18_ = Convert.ToInt32(hex16, 16);
-                                    article.colTBText = Color.FromArgb(255, (byte)hex14, (byte)hex16_, (byte)hex18_);
+                                    string strHex = color.ToString("X6");
+                                    string strBlue = strHex.Substring(0, 2);
+                                    string strGreen = strHex.Substring(2, 2);
+                                    int nRed = Convert.ToInt32(strHex.Substring(4, 2), 16);
+                                    int nGreen = Convert.ToInt32(strGreen, 16);
+                                    int nBlue = Convert.ToInt32(strBlue, 16);
+                                    article.colTBText = Color.FromArgb(255, (byte)nRed, (byte)nGreen, (byte)nBlue);
                                 }
                                 else
                                 {
