@@ -2535,22 +2535,22 @@ namespace TelriTix
                 // The bundle is written beside the user's cover folder, not inside it, so
                 // AddDirectory on line 2589 never packs the zip into itself. Any earlier bundle is
                 // deleted first so the save starts from scratch.
-                string strGuid = window.li.strCoverPath + System.IO.Path.DirectorySeparatorChar + window.ui.strID + "_cover.zip";
-                string strFileName = Path.GetFileName(strGuid);
+                string strZipPath = window.li.strCoverPath + System.IO.Path.DirectorySeparatorChar + window.ui.strID + "_cover.zip";
+                string strFileName = Path.GetFileName(strZipPath);
 
-                if (File.Exists(strGuid))
+                if (File.Exists(strZipPath))
                 {
-                    File.Delete(strGuid);
+                    File.Delete(strZipPath);
                 }
 
                 Encoding enc = Encoding.GetEncoding(51949);
                 using (ZipFile zip = new ZipFile(strFileName, enc))
                 {
                     zip.AddDirectory(window.li.strCoverPath + System.IO.Path.DirectorySeparatorChar + window.ui.strID);
-                    zip.Save(strGuid);
+                    zip.Save(strZipPath);
                 }
 
-                if (File.Exists(strGuid))
+                if (File.Exists(strZipPath))
                 {
                     RECT rt_window = new RECT();
                     Util.GetWindowRect(new WindowInteropHelper(window).Handle, out rt_window);
@@ -2602,7 +2602,7 @@ namespace TelriTix
                         }
                     }
 
-                    UploadCoverFile(strGuid);
+                    UploadCoverFile(strZipPath);
 
                     // Sent once UploadCoverFile returns, whatever its result, so the progress
                     // window gets the same message on success and on failure.
