@@ -1500,10 +1500,10 @@ namespace TelriTix
                 }
                 else if (dependObj is Canvas)
                 {
-                    Canvas test2 = (Canvas)dependObj;
-                    if (test2.Children.Contains(article))
+                    Canvas parentCanvas = (Canvas)dependObj;
+                    if (parentCanvas.Children.Contains(article))
                     {
-                        (test2).Children.Remove(article);
+                        parentCanvas.Children.Remove(article);
                     }
                 }
             }
