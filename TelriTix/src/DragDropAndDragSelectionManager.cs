@@ -517,8 +517,7 @@ namespace TelriTix
 
                     // 두느 조건은 마우스 망가짐 방지가 주 용도
                     // 게다가 Drag & Drop 시작하기 전에 한번 생크를 거니까 안전...
-                    int temp1 = this.IndexUnderDragCursor;
-                    canInitiateDrag = temp1 > -1;
+                    canInitiateDrag = this.IndexUnderDragCursor > -1;
 
                     if (this.CanStartDragOperation)
                         this.DragAndDrop(index, true);
@@ -840,11 +839,11 @@ namespace TelriTix
             {
                 // listView 물리 Bound 정보
                 Rect bounds = VisualTreeHelper.GetDescendantBounds(target);
-                var ppp = pannel as VirtualizingWrapPanel;
-                if (ppp != null)
+                var wrapPanel = pannel as VirtualizingWrapPanel;
+                if (wrapPanel != null)
                 {
-                    bounds.Width = ppp.ItemWidth;
-                    bounds.Height = ppp.ItemHeight;
+                    bounds.Width = wrapPanel.ItemWidth;
+                    bounds.Height = wrapPanel.ItemHeight;
                 }
 
                 // 마우스 위치 좌표

@@ -365,7 +365,7 @@ namespace TelriTix
             // Keys are item indices, so the payload stays in grid order whatever order the items
             // were selected in. The dictionary itself is the drag data, and DragEnter checks for
             // this exact type.
-            var draggedAlumnas = new SortedDictionary<int, T>();  //작업중인 상태 (selection adorner) 일 때는  draggedAlumnas.Count ==1 
+            var draggedItems = new SortedDictionary<int, T>();  //작업중인 상태 (selection adorner) 일 때는  draggedItems.Count ==1 
 
             // When the selected item is an Article with bIsScrapListSelected set, every Article
             // flagged that way is dragged, whatever the grid selection is. Only if that finds
@@ -376,25 +376,25 @@ namespace TelriTix
                 {
                     if ((dataGrid.Items[i] as Article) != null && (dataGrid.Items[i] as Article).bIsScrapListSelected == true)
                     {
-                        draggedAlumnas[i] = dataGrid.Items[i] as T;
+                        draggedItems[i] = dataGrid.Items[i] as T;
                     }
                 }
             }
 
-            if (draggedAlumnas.Count == 0)
+            if (draggedItems.Count == 0)
             {
                 foreach (T item in dataGrid.SelectedItems)
                 {
                     // IndexOf returns -1 for an item no longer in Items, so several such items
                     // would all share the key -1 and only the last one would be kept.
-                    draggedAlumnas[dataGrid.Items.IndexOf(item)] = item;
+                    draggedItems[dataGrid.Items.IndexOf(item)] = item;
                 }
             }
 
             // The row under the press must be part of the dragged set. Otherwise the drag is
             // refused, so pressing on an unselected row never drags some other selection.
             var candidateItem = dataGrid.Items[nSelectedIndex] as T;
-            if (draggedAlumnas.ContainsValue(candidateItem) == false)
+            if (draggedItems.ContainsValue(candidateItem) == false)
             {
                 return false;
             }
@@ -402,7 +402,7 @@ namespace TelriTix
             var itemToDrag = this.GetDataGridRow(nSelectedIndex);
             if (itemToDrag == null) return false;
 
-            AdornerLayer layer = InitializeAdornerLayer(itemToDrag, draggedAlumnas);
+            AdornerLayer layer = InitializeAdornerLayer(itemToDrag, draggedItems);
             this.isDragInProgress = true;
             this.indexToSelect = nSelectedIndex;
 
@@ -412,7 +412,7 @@ namespace TelriTix
                 // DoDragDrop blocks until the drop ends. All cleanup below runs afterwards, so the
                 // dragged-row flag, the highlight and the adorner are reset even when the drop is
                 // cancelled.
-                DragDrop.DoDragDrop(dataGrid, draggedAlumnas, effects);
+                DragDrop.DoDragDrop(dataGrid, draggedItems, effects);
             }
             catch (NullReferenceException ex)
             {
