@@ -172,13 +172,13 @@ namespace TelriTix
                 chkSukganStartDateChangeEnable.Content = "석간매체만 선택한 키워드 이전 날짜 포함 검색 (월요일 : 최근 4일)";
             }
 
-            var daeasu = ini.GetBoolean("AutoSearch", "TodayOnlineSearchDateExtend", false);
-            cbBiginDateExtend.IsChecked = daeasu;
+            var bDateExtend = ini.GetBoolean("AutoSearch", "TodayOnlineSearchDateExtend", false);
+            cbBiginDateExtend.IsChecked = bDateExtend;
             // The extension length is stored as days 1–7 and shown as combo index 0–6. For
             // example, a stored 3 selects "3일".
-            var daeasuday = ini.GetInteger("AutoSearch", "TodayOnlineSearchDateExtendDay", 1);
-            cbBiginDateExtendDay.SelectedIndex = daeasuday - 1;
-            cbBiginDateExtendDay.IsEnabled = daeasu;
+            var nDateExtendDay = ini.GetInteger("AutoSearch", "TodayOnlineSearchDateExtendDay", 1);
+            cbBiginDateExtendDay.SelectedIndex = nDateExtendDay - 1;
+            cbBiginDateExtendDay.IsEnabled = bDateExtend;
 
 
             bSukganStartDateChangeEnable = ini.GetBoolean("AutoSearch", "SukganBeforeDate", false);
@@ -203,11 +203,11 @@ namespace TelriTix
                 chkSukganStartDateChangeEnable_Reporter.Content = "석간매체만 선택한 기자명은 이전 날짜 포함 검색 (월요일 : 최근 4일)";
             }
 
-            var daeasu_Reporter = ini.GetBoolean("AutoSearchReporter", "TodayOnlineSearchDateExtend", false);
-            cbBiginDateExtend_Reporter.IsChecked = daeasu_Reporter;
-            var daeasuday_Reporter = ini.GetInteger("AutoSearchReporter", "TodayOnlineSearchDateExtendDay", 1);
-            cbBiginDateExtendDay_Reporter.SelectedIndex = daeasuday_Reporter - 1;
-            cbBiginDateExtendDay_Reporter.IsEnabled = daeasu_Reporter;
+            var bDateExtend_Reporter = ini.GetBoolean("AutoSearchReporter", "TodayOnlineSearchDateExtend", false);
+            cbBiginDateExtend_Reporter.IsChecked = bDateExtend_Reporter;
+            var nDateExtendDay_Reporter = ini.GetInteger("AutoSearchReporter", "TodayOnlineSearchDateExtendDay", 1);
+            cbBiginDateExtendDay_Reporter.SelectedIndex = nDateExtendDay_Reporter - 1;
+            cbBiginDateExtendDay_Reporter.IsEnabled = bDateExtend_Reporter;
 
             bSukganStartDateChangeEnable_Reporter = ini.GetBoolean("AutoSearchReporter", "SukganBeforeDate", false);
             chkSukganStartDateChangeEnable_Reporter.IsChecked = bSukganStartDateChangeEnable_Reporter;
@@ -2173,8 +2173,8 @@ namespace TelriTix
         {
             try
             {
-                var MI = (e.OriginalSource as MenuItem).Parent as ContextMenu;
-                var info = MI.DataContext as AutoSearchKey;
+                var contextMenu = (e.OriginalSource as MenuItem).Parent as ContextMenu;
+                var info = contextMenu.DataContext as AutoSearchKey;
                 int index = _KeywordCollection.IndexOf(info);
                 if (index > 0)
                 {
@@ -2194,8 +2194,8 @@ namespace TelriTix
         {
             try
             {
-                var MI = (e.OriginalSource as MenuItem).Parent as ContextMenu;
-                var info = MI.DataContext as AutoSearchKey;
+                var contextMenu = (e.OriginalSource as MenuItem).Parent as ContextMenu;
+                var info = contextMenu.DataContext as AutoSearchKey;
                 int index = _ReporterCollection.IndexOf(info);
                 if (index > 0)
                 {
@@ -2216,8 +2216,8 @@ namespace TelriTix
         {
             try
             {
-                var MI = (e.OriginalSource as MenuItem).Parent as ContextMenu;
-                var info = MI.DataContext as AutoSearchKey;
+                var contextMenu = (e.OriginalSource as MenuItem).Parent as ContextMenu;
+                var info = contextMenu.DataContext as AutoSearchKey;
                 int index = _KeywordCollection.IndexOf(info);
                 if (index > 0)
                 {
@@ -2237,8 +2237,8 @@ namespace TelriTix
         {
             try
             {
-                var MI = (e.OriginalSource as MenuItem).Parent as ContextMenu;
-                var info = MI.DataContext as AutoSearchKey;
+                var contextMenu = (e.OriginalSource as MenuItem).Parent as ContextMenu;
+                var info = contextMenu.DataContext as AutoSearchKey;
                 int index = _ReporterCollection.IndexOf(info);
                 if (index > 0)
                 {
@@ -2259,8 +2259,8 @@ namespace TelriTix
         {
             try
             {
-                var MI = (e.OriginalSource as MenuItem).Parent as ContextMenu;
-                var info = MI.DataContext as AutoSearchKey;
+                var contextMenu = (e.OriginalSource as MenuItem).Parent as ContextMenu;
+                var info = contextMenu.DataContext as AutoSearchKey;
                 int index = _KeywordCollection.IndexOf(info);
                 // On the last item IndexOf gives Count - 1 and nothing happens. An item not found
                 // gives -1 and is then removed and reinserted at 0.
@@ -2282,8 +2282,8 @@ namespace TelriTix
         {
             try
             {
-                var MI = (e.OriginalSource as MenuItem).Parent as ContextMenu;
-                var info = MI.DataContext as AutoSearchKey;
+                var contextMenu = (e.OriginalSource as MenuItem).Parent as ContextMenu;
+                var info = contextMenu.DataContext as AutoSearchKey;
                 int index = _ReporterCollection.IndexOf(info);
                 if (index < _ReporterCollection.Count - 1)
                 {
@@ -2303,8 +2303,8 @@ namespace TelriTix
         {
             try
             {
-                var MI = (e.OriginalSource as MenuItem).Parent as ContextMenu;
-                var info = MI.DataContext as AutoSearchKey;
+                var contextMenu = (e.OriginalSource as MenuItem).Parent as ContextMenu;
+                var info = contextMenu.DataContext as AutoSearchKey;
                 int index = _KeywordCollection.IndexOf(info);
                 if (index < _KeywordCollection.Count - 1)
                 {
@@ -2324,8 +2324,8 @@ namespace TelriTix
         {
             try
             {
-                var MI = (e.OriginalSource as MenuItem).Parent as ContextMenu;
-                var info = MI.DataContext as AutoSearchKey;
+                var contextMenu = (e.OriginalSource as MenuItem).Parent as ContextMenu;
+                var info = contextMenu.DataContext as AutoSearchKey;
                 int index = _ReporterCollection.IndexOf(info);
                 if (index < _ReporterCollection.Count - 1)
                 {
