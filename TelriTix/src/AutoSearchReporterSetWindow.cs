@@ -205,33 +205,33 @@ namespace TelriTix
 			// letters/digits, Hangul syllables, the CJK range, '&', '-', '.' and '·' becomes a
 			// space, and runs of spaces collapse to one. Example: " Kim\t-Lee!! " ends as "Kim
 			// -Lee".
-			string temp = tb_keyword.Text.Trim();
-			temp = temp.Replace("\t", " ");
+			string strReporter = tb_keyword.Text.Trim();
+			strReporter = strReporter.Replace("\t", " ");
 			// '-' is parked as '〓' before the regex and restored after it, so hyphens survive the
 			// cleanup; any '〓' the user typed also comes back as '-'.
-			temp = temp.Replace("-", "〓");
-            temp = Regex.Replace(temp, @"[^a-zA-Z0-9가-힣一-龥&〓.·]", " ", RegexOptions.Singleline);
-			temp = temp.Replace("〓", "-");
-			while (temp.IndexOf("  ") != -1)
+			strReporter = strReporter.Replace("-", "〓");
+            strReporter = Regex.Replace(strReporter, @"[^a-zA-Z0-9가-힣一-龥&〓.·]", " ", RegexOptions.Singleline);
+			strReporter = strReporter.Replace("〓", "-");
+			while (strReporter.IndexOf("  ") != -1)
 			{
-				temp = temp.Replace("  ", " ");
+				strReporter = strReporter.Replace("  ", " ");
 			}
-			temp = temp.TrimStart();
-			temp = temp.TrimEnd();
+			strReporter = strReporter.TrimStart();
+			strReporter = strReporter.TrimEnd();
 
-			string[] arrTemp = temp.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			string[] arrWords = strReporter.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 			string result = "";
-			for (int i = 0; i < arrTemp.Length; i++)
+			for (int i = 0; i < arrWords.Length; i++)
 			{
-				if (arrTemp[i] != "")
-					result += arrTemp[i] + " ";
+				if (arrWords[i] != "")
+					result += arrWords[i] + " ";
 			}
-			temp = result.Trim();
+			strReporter = result.Trim();
 
             // The cleaned text is written back even when it ends up empty, so input made only of
             // stripped symbols silently leaves the dialog open with a blank box and no message.
-            tb_keyword.Text = temp;
-            if (temp == "")
+            tb_keyword.Text = strReporter;
+            if (strReporter == "")
 			{
 				return;
 			}
@@ -251,7 +251,7 @@ namespace TelriTix
 			// The key is always saved as a reporter-field search (title and contents off, AND, no
 			// exclusions, no custom query), whatever it held before when an existing key was
 			// passed in.
-			ask.Keyword = temp;
+			ask.Keyword = strReporter;
 			ask.ExKeyword = "";
 			ask.Option = "AND";
             ask.OptionRM = "";

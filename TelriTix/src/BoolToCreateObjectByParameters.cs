@@ -35,13 +35,13 @@ namespace TelriTix
                     strParam = strlist[2];
                 }
 
-                var strRedoundList = strParam.Split(new string[] { "," }, StringSplitOptions.None);
+                var strArgList = strParam.Split(new string[] { "," }, StringSplitOptions.None);
 
                 List<object> objParams = new List<object>();
 
-                foreach (var strRedound in strRedoundList)
+                foreach (var strArg in strArgList)
                 {
-                    var strSplits = strRedound.Split(new string[] { "/" }, StringSplitOptions.None);
+                    var strSplits = strArg.Split(new string[] { "/" }, StringSplitOptions.None);
 
                     // Parsing stops at the first entry that is not exactly one type/value pair,
                     // and all later entries are dropped.
