@@ -37,9 +37,9 @@ namespace TelriTix
         {
             try
             {
-                Theme theme2010Blue = new Theme("TelriTix", "DevExpress.Xpf.Themes.TelriTix.v16.1", "Standard Themes", null, null);
-                theme2010Blue.AssemblyName = "DevExpress.Xpf.Themes.TelriTix.v16.1";
-                ThemeManager.SetTheme(this, theme2010Blue);
+                Theme theme = new Theme("TelriTix", "DevExpress.Xpf.Themes.TelriTix.v16.1", "Standard Themes", null, null);
+                theme.AssemblyName = "DevExpress.Xpf.Themes.TelriTix.v16.1";
+                ThemeManager.SetTheme(this, theme);
             }
             catch (Exception e)
             {
@@ -234,9 +234,9 @@ namespace TelriTix
         {
             try
             {
-                Theme theme2010Blue = new Theme("TelriTix", "DevExpress.Xpf.Themes.TelriTix.v16.1", "Standard Themes", null, null);
-                theme2010Blue.AssemblyName = "DevExpress.Xpf.Themes.TelriTix.v16.1";
-                ThemeManager.SetTheme(this, theme2010Blue);
+                Theme theme = new Theme("TelriTix", "DevExpress.Xpf.Themes.TelriTix.v16.1", "Standard Themes", null, null);
+                theme.AssemblyName = "DevExpress.Xpf.Themes.TelriTix.v16.1";
+                ThemeManager.SetTheme(this, theme);
             }
             catch (Exception e)
             {

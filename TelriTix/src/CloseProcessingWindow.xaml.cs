@@ -26,9 +26,9 @@ namespace TelriTix
             {
                 // If the theme cannot be applied, the error is only written to the trace output
                 // and the window opens with the default look.
-                Theme uiin = new Theme("TelriTix", "DevExpress.Xpf.Themes.TelriTix.v16.1", "Standard Themes");
-                uiin.AssemblyName = "DevExpress.Xpf.Themes.TelriTix.v16.1";
-                DevExpress.Xpf.Core.ThemeManager.SetTheme(this, uiin);
+                Theme theme = new Theme("TelriTix", "DevExpress.Xpf.Themes.TelriTix.v16.1", "Standard Themes");
+                theme.AssemblyName = "DevExpress.Xpf.Themes.TelriTix.v16.1";
+                DevExpress.Xpf.Core.ThemeManager.SetTheme(this, theme);
             }
             catch (Exception e)
             {

@@ -202,9 +202,9 @@ namespace TelriTix
         {
             try
             {
-                Theme uiin = new Theme("TelriTix", "DevExpress.Xpf.Themes.TelriTix.v16.1", "Standard Themes");
-                uiin.AssemblyName = "DevExpress.Xpf.Themes.TelriTix.v16.1";
-                DevExpress.Xpf.Core.ThemeManager.SetTheme(this, uiin);
+                Theme theme = new Theme("TelriTix", "DevExpress.Xpf.Themes.TelriTix.v16.1", "Standard Themes");
+                theme.AssemblyName = "DevExpress.Xpf.Themes.TelriTix.v16.1";
+                DevExpress.Xpf.Core.ThemeManager.SetTheme(this, theme);
             }
             catch (Exception e)
             {
