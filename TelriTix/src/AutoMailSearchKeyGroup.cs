@@ -62,33 +62,33 @@ namespace TelriTix
             {
                 bool? checkedState = null;
 
-                bool check1 = true;
-                bool check2 = true;
+                bool bAllSelected = true;
+                bool bNoneSelected = true;
 
-                // A single pass sets check1 false on any unselected key and check2 false on any
-                // selected key, so both stay true only for an empty list.
+                // A single pass sets bAllSelected false on any unselected key and bNoneSelected
+                // false on any selected key, so both stay true only for an empty list.
                 foreach (AutoMailSearchKey k in listAutoMailSearchKey)
                 {
                     if (!(k.selected))
                     {
-                        check1 = false;
+                        bAllSelected = false;
                     }
                     else if (k.selected)
                     {
-                        check2 = false;
+                        bNoneSelected = false;
                     }
                 }
 
-                if (check1)
+                if (bAllSelected)
                 {
                     checkedState = true;
                 }
-                else if (check2)
+                else if (bNoneSelected)
                 {
                     checkedState = false;
                 }
                 // This overrides the all-selected result above, because an empty list leaves
-                // check1 true.
+                // bAllSelected true.
                 if(listAutoMailSearchKey.Count == 0)
                 {
                     checkedState = false;
