@@ -461,9 +461,9 @@ namespace TelriTix {
                 // Page 1 is the cover. If it is outside the range, nStartPageOriginal turns to 0
                 // and the cover is left out.
                 if (nEndCoverPage == 1) {
-                    int nTemp = 1;
-                    if (pages.Contains(nTemp)) {
-                        pages.Remove(nTemp);
+                    int nCoverPage = 1;
+                    if (pages.Contains(nCoverPage)) {
+                        pages.Remove(nCoverPage);
                         nStartPageOriginal = 1;
                     } else {
                         nStartPageOriginal = 0;
@@ -675,9 +675,9 @@ namespace TelriTix {
                 }
 
                 if (nEndCoverPage == 1) {
-                    int nTemp = 1;
-                    if (pages.Contains(nTemp)) {
-                        pages.Remove(nTemp);
+                    int nCoverPage = 1;
+                    if (pages.Contains(nCoverPage)) {
+                        pages.Remove(nCoverPage);
                         nStartPageOriginal = 1;
                     } else {
                         nStartPageOriginal = 0;
