@@ -555,7 +555,7 @@ namespace TelriTix
                                                bool airMediaDisable,
                                                bool onlineAllSearch)
         {
-            string num;
+            string mediaListNum;
 
             // bChangedSelectedMedia reflects only the most recent callback. A second selection
             // that restores the original lists resets it to false, even if an earlier one changed
@@ -585,9 +585,9 @@ namespace TelriTix
 
             // The button uses the counts passed back by the media dialog rather than counting the
             // returned strings again.
-            num = mediaCnt.ToString();
+            mediaListNum = mediaCnt.ToString();
             if (bPaperMediaDisable)
-                num = "-";
+                mediaListNum = "-";
 
             string onlinemediaListNum;
             onlinemediaListNum = onlinemediaCnt.ToString();
@@ -601,11 +601,11 @@ namespace TelriTix
 
             if (!mediaData.AirNewsEnable)
             {
-                strAutoMediaCount = "신문 " + num + " | 온라인 " + onlinemediaListNum;
+                strAutoMediaCount = "신문 " + mediaListNum + " | 온라인 " + onlinemediaListNum;
             }
             else
             {
-                strAutoMediaCount = "신문 " + num + " | 온라인 " + onlinemediaListNum + " | 방송 " + airmediaListNum;
+                strAutoMediaCount = "신문 " + mediaListNum + " | 온라인 " + onlinemediaListNum + " | 방송 " + airmediaListNum;
             }
             bt_select_target.Content = strAutoMediaCount;
         }

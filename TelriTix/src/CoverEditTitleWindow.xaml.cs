@@ -44,19 +44,19 @@ namespace TelriTix
             {
                 if (_cover.strTitle.IndexOf("새 표지") != -1)
                 {
-                    string num = _cover.strTitle.Replace("새 표지", "");
+                    string strNumber = _cover.strTitle.Replace("새 표지", "");
                     // Dashes and spaces are stripped so "새 표지 - 3" reduces to "3" before parsing.
-                    num = num.Replace("-", "");
-                    num = num.Trim();
-                    int _num = 0;
+                    strNumber = strNumber.Replace("-", "");
+                    strNumber = strNumber.Trim();
+                    int nNumber = 0;
                     // A title with the prefix but extra text fails to parse and is skipped,
                     // leaving new_count unchanged.
                     try
                     {
-                        _num = int.Parse(num);
-                        if (_num >= new_count)
+                        nNumber = int.Parse(strNumber);
+                        if (nNumber >= new_count)
                         {
-                            new_count = _num + 1;
+                            new_count = nNumber + 1;
                         }
                     }
                     catch (Exception ex)
