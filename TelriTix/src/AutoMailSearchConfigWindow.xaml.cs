@@ -117,7 +117,7 @@ namespace TelriTix
             object _lockobj = (object)rt_window; 
             // The progress window runs on its own thread with its own dispatcher, so it stays
             // drawn while this UI thread is blocked in the HTTP request below.
-            Thread ask = new Thread(() =>
+            Thread progressThread = new Thread(() =>
             {
                 ProgressWindow pw = null;
                 pw = new ProgressWindow(false, "서버에서 설정 받아오는 중...");
@@ -135,8 +135,8 @@ namespace TelriTix
             });
             // WPF windows can only be created on an STA thread, so the apartment must be set
             // before Start.
-            ask.SetApartmentState(ApartmentState.STA);
-            ask.Start();
+            progressThread.SetApartmentState(ApartmentState.STA);
+            progressThread.Start();
             lock (_lockobj)
             {
                 // This waits up to 2000 ms for a pulse on _lockobj. On timeout the failure is
