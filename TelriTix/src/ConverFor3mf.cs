@@ -1381,12 +1381,12 @@ namespace TelriTix
                                 // strMediaData, and a fifth part, if present, is a Unix time in
                                 // seconds.
                                 string[] values = strPageSize.Split(new string[] { ":|:|" }, StringSplitOptions.None);
-                                string tempetherror = "";
+                                string strMediaData = "";
                                 if (values.Length > 1)
                                 {
-                                    tempetherror = values[1];
+                                    strMediaData = values[1];
                                 }
-                                article.strMediaData = tempetherror;
+                                article.strMediaData = strMediaData;
                                 // Line breaks are stored as the literal text "$r$n" so that
                                 // content fits on one line of the converted file.
                                 article.strContents = strOnlineContents.Replace("$r$n", "\r\n");
@@ -1408,10 +1408,10 @@ namespace TelriTix
                                 article.strTitle = strTitle;
                                 article.sizeOrgArticlePixel = new System.Windows.Size(width, height);
                                 string[] values = strPageSize.Split(new string[] { ":|:|" }, StringSplitOptions.None);
-                                string tempetherror = "";
+                                string strMediaData = "";
                                 if (values.Length > 1)
                                 {
-                                    tempetherror = values[1];
+                                    strMediaData = values[1];
                                 }
                                 if (values.Length > 4)
                                 {
@@ -1425,7 +1425,7 @@ namespace TelriTix
                                     article.strOnlineArticleDateTime = converted.ToString("yyyyMMddHHmm");
                                     article.strMediaDate = converted.ToString("yyyy-MM-dd");
                                 }
-                                article.strMediaData = tempetherror;
+                                article.strMediaData = strMediaData;
                                 article.strContents = strOnlineContents.Replace("$r$n", "\r\n");
                                 ReadAefFile(article, strTempAefFile);
                                 FennevelArticle newdahamiArticle = null;

@@ -676,16 +676,16 @@ namespace TelriTix
                 {
                     // alignTBTextBlock is read first, and alignHorTBTextBox below replaces it when
                     // both are present. Justify has no mapping and leaves the default.
-                    System.Windows.TextAlignment temp = (System.Windows.TextAlignment)Enum.Parse(typeof(System.Windows.TextAlignment), node.InnerText);
-                    if (temp == System.Windows.TextAlignment.Left)
+                    System.Windows.TextAlignment textAlignment = (System.Windows.TextAlignment)Enum.Parse(typeof(System.Windows.TextAlignment), node.InnerText);
+                    if (textAlignment == System.Windows.TextAlignment.Left)
                     {
                         article.alignHorTBTextBox = HorizontalAlignment.Left;
                     }
-                    else if (temp == System.Windows.TextAlignment.Center)
+                    else if (textAlignment == System.Windows.TextAlignment.Center)
                     {
                         article.alignHorTBTextBox = HorizontalAlignment.Center;
                     }
-                    else if (temp == System.Windows.TextAlignment.Right)
+                    else if (textAlignment == System.Windows.TextAlignment.Right)
                     {
                         article.alignHorTBTextBox = HorizontalAlignment.Right;
                     }
