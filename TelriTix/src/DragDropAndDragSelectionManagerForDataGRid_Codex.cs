@@ -451,15 +451,13 @@ namespace TelriTix
         {
             if (dataGrid.ItemContainerGenerator.Status != GeneratorStatus.ContainersGenerated) return null;
 
-            var row = dataGrid.ItemContainerGenerator.ContainerFromIndex(index) as DataGridRow;
-            return row;
+            return dataGrid.ItemContainerGenerator.ContainerFromIndex(index) as DataGridRow;
         }
 
         private DataGridRow GetDataGridRow(T dataItem)
         {
             if (dataGrid.ItemContainerGenerator.Status != GeneratorStatus.ContainersGenerated) return null;
-            var row = dataGrid.ItemContainerGenerator.ContainerFromItem(dataItem) as DataGridRow;
-            return row;
+            return dataGrid.ItemContainerGenerator.ContainerFromItem(dataItem) as DataGridRow;
         }
 
         private int GetCurrentIndex(GetPositionDelegate getPosition)
