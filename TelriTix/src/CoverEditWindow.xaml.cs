@@ -433,7 +433,7 @@ namespace TelriTix
                             foreach (XmlNode n in Scraparticlelist)
                             {
                                 // An empty folder makes article images resolve from the shared
-                                // article folder (line 828), where line 577 copied them.
+                                // article folder, where loading the covers copied them.
                                 FennevelArticle da = GetFennevelAritlceFromCoverXml(n,temp.sp,"");
                                 if(da != null)
                                 {
@@ -811,7 +811,7 @@ namespace TelriTix
             lbCover.SelectedItem = colCoverScrap[colCoverScrap.Count - 1];
 
             DefaultTextBox();
-            // The first save on line 991 always skips the upload. This second save runs after the
+            // The first save above always skips the upload. This second save runs after the
             // default text boxes exist, so they are stored too, and it uploads only when this is
             // the first cover in the list.
             SaveCoverListToIni(bFirst);
@@ -925,7 +925,7 @@ namespace TelriTix
                         return;
                     }
 
-                    // strCoverNameOld is captured when the editor is shown (line 2894), so an
+                    // strCoverNameOld is captured when the editor is shown (tbInputCoverListName_IsVisibleChanged), so an
                     // unchanged name closes the editor without a duplicate error against itself.
                     if (strCoverNameOld == tb.Text.Trim())
                     {
@@ -1020,7 +1020,7 @@ namespace TelriTix
                             return;
                         }
 
-                        // This path commits tb.Text as typed, while the Enter path (line 1130)
+                        // This path commits tb.Text as typed, while the Enter path (tbInputCoverListName_KeyDown)
                         // trims it. The duplicate check above compares the trimmed text.
                         colCoverScrap[i].strTitle = tbloc.Text = tb.Text;
                         tb.Visibility = Visibility.Collapsed;
@@ -1070,7 +1070,7 @@ namespace TelriTix
                 else
                 {
                     // Tries "title_복사본", then "(1)" to "(101)". After that it gives up and offers
-                    // the last candidate even if it is taken; the check at line 1257 still rejects
+                    // the last candidate even if it is taken; the check after the dialog below still rejects
                     // a duplicate.
                     if (nIndex <= 100)
                     {
@@ -1547,7 +1547,7 @@ namespace TelriTix
             da.bShowFennevelArticleData = false;
 
             // Zero means "not given", so a box cannot be placed at exactly 0. The fallback is
-            // ptTBPosition, which line 1654 set to the page's top-left offset, truncated to int.
+            // ptTBPosition, which SetTextBoxArticleData above set to the page's top-left offset, truncated to int.
             if (posX == 0)
             {
                 posX = article.ptTBPosition.X;
@@ -2469,7 +2469,7 @@ namespace TelriTix
                         if (cs != null)
                         {
                             // Every save writes each cover to a new GUID-named .coz file. The
-                            // cleanup at line 2552 then deletes every file in the folder that is
+                            // cleanup below then deletes every file in the folder that is
                             // not in templist, so last save's files are removed. If SaveCov
                             // throws, the catch skips that cleanup, and files from both saves
                             // remain.
@@ -2533,7 +2533,7 @@ namespace TelriTix
             try
             {
                 // The bundle is written beside the user's cover folder, not inside it, so
-                // AddDirectory on line 2589 never packs the zip into itself. Any earlier bundle is
+                // AddDirectory below never packs the zip into itself. Any earlier bundle is
                 // deleted first so the save starts from scratch.
                 string strZipPath = window.li.strCoverPath + System.IO.Path.DirectorySeparatorChar + window.ui.strID + "_cover.zip";
                 string strFileName = Path.GetFileName(strZipPath);
@@ -2575,7 +2575,7 @@ namespace TelriTix
                         progress_win.Show();
 
                         // The handle is written on the worker thread and read here on the calling
-                        // thread. It stays IntPtr.Zero (set on line 2598) until the progress
+                        // thread. It stays IntPtr.Zero (reset above) until the progress
                         // window has been shown.
                         send_param = new WindowInteropHelper(progress_win).Handle;
                         Util.SendMessage(send_param, Default.WM_THREAD_START, IntPtr.Zero, IntPtr.Zero);
@@ -2584,7 +2584,7 @@ namespace TelriTix
 
                     });
 
-                    // A WPF window needs an STA thread. Dispatcher.Run on line 2615 keeps that
+                    // A WPF window needs an STA thread. Dispatcher.Run below keeps that
                     // thread's message loop alive after Show, so the progress window stays
                     // responsive while this thread blocks in the upload.
                     worker_thread.SetApartmentState(ApartmentState.STA);    //window 생성을 위해 thread 정보를 지정해야 된다고 함. 
@@ -2625,7 +2625,7 @@ namespace TelriTix
             if(bUse == true)
             {
                 // Fixed defaults for a new cover: a title, a date placeholder and a hint, all
-                // bold, at preset positions that line 1671 scales by the view ratio.
+                // bold, at preset positions that AddTextBoxOnCover scales by the view ratio.
                 AddTextBoxOnCover("오늘의 스크랩", "돋움", 49, 227, 250, true);
                 AddTextBoxOnCover("%%날짜%%", "바탕", 30, 259, 500, true);
                 AddTextBoxOnCover("필요한 그림과 글자를 추가하세요.", "바탕체", 19, 235, 800, true);
@@ -2947,7 +2947,7 @@ namespace TelriTix
         private void radioCoverPageRotateMode0_Checked(object sender, RoutedEventArgs e)
         {
             this.dCanvas.Width = 793;
-            // Portrait size. The landscape handler on line 2954 swaps the two values.
+            // Portrait size. The landscape handler (radioCoverPageRotateMode1_Checked) swaps the two values.
             this.dCanvas.Height = 1122;
         }
 
