@@ -23,9 +23,9 @@ namespace TelriTix
         {
             double width = 0.00; 
             string columnName = "";
-            double validation = 0;
+            double reserve = 0;
             ListView listView;
-            double half;
+            double usableWidth;
             if (parameter != null)
             {
                 // The parameter has the form "ColumnName*Reserve*ReserveWhenFalse". The reserve
@@ -38,7 +38,7 @@ namespace TelriTix
                 {
                     // double.Parse uses the current thread culture, so the reserve must be written
                     // in a number format that culture reads.
-                    validation = double.Parse(strlist[1]);
+                    reserve = double.Parse(strlist[1]);
                 }
 
                 //바인딩된 가입되어 Listview를 출력하기 위해 바인딩 처리된 bool 계열의 변수 컬럼이 간혹 false로 내려올때 
@@ -60,11 +60,11 @@ namespace TelriTix
                 {
                     if (strlist.Count() > 2)
                     {
-                        validation = double.Parse(strlist[2]);
+                        reserve = double.Parse(strlist[2]);
                     }
                     else
                     {
-                        validation = 0;
+                        reserve = 0;
                     }
                 }
             }
@@ -78,7 +78,7 @@ namespace TelriTix
             // Usable width is the window width minus the ListView's left margin counted for both
             // sides, a fixed 20 and the system scrollbar width. For example, 1000 - 2*10 - 20 - 17
             // = 943.
-            half = (parentWindow.Width - (listView.Margin.Left * 2) - 20 - SystemParameters.ScrollWidth);
+            usableWidth = (parentWindow.Width - (listView.Margin.Left * 2) - 20 - SystemParameters.ScrollWidth);
 
             #region 특정 컬럼 제외 계산수식(변동가능)
             // The named column's own width is never summed, so its result does not feed back into
@@ -104,7 +104,7 @@ namespace TelriTix
             #endregion
             // The result is not clamped and can be negative when the other columns are wider than
             // the window. Example: 943 - (600 + 40) = 303.
-            width = half - (width + validation);
+            width = usableWidth - (width + reserve);
 
             return width;
         }
