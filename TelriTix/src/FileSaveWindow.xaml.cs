@@ -2883,7 +2883,7 @@ namespace TelriTix
 
             bool bFirstPageTableInsert = iniSetting.GetBoolean("SaveOption", "FirstPageTableInsert", false);
             // HWPUseHighResImage turns on high-resolution images for online articles (bHighResImage below).
-            bool bUsePaperRotateAPI = iniSetting.GetBoolean("SaveOption", "HWPUseHighResImage", false);
+            bool bUseHighResImage = iniSetting.GetBoolean("SaveOption", "HWPUseHighResImage", false);
 
             bool bOpenFile = iniSetting.GetBoolean("SaveOption", "OpenFile", false);
 
@@ -3206,7 +3206,7 @@ namespace TelriTix
                             // High-res mode applies only to online articles. It uses the
                             // double-size image dimensions and adds the header height to the
                             // vertical scale.
-                            if (bUsePaperRotateAPI && da.ParentArticle.nArticleMode == ArticleMode.OnlineArticle) bHighResImage = true;
+                            if (bUseHighResImage && da.ParentArticle.nArticleMode == ArticleMode.OnlineArticle) bHighResImage = true;
 
                             string filename = da.MakeDefaultScrapImageFile(bEnableHighlight, false, true, bHighResImage, nImgCompressRatio);
 
