@@ -82,9 +82,9 @@ namespace TelriTix
         public static void LoginInfoWriteToFile(string login_info)
         {
             // login_info is written as is, without encoding, unlike the spec info.
-            var spec_xml_tag = "<LOGIN>" + login_info + "</LOGIN>";
+            var login_xml_tag = "<LOGIN>" + login_info + "</LOGIN>";
 
-            actionlog.Info(spec_xml_tag);
+            actionlog.Info(login_xml_tag);
         }
 
         public static void ActionLogWriteToFile(string action_code)
