@@ -90,8 +90,8 @@ namespace TelriTix
         {
             try
             {
-                double dTemp = (double)this.silderGammaValue.Value;
-                string text = dTemp.ToString("F1");
+                double dGamma = this.silderGammaValue.Value;
+                string text = dGamma.ToString("F1");
                 // The slider snaps to 0.1 steps, so "F1" shows its value exactly. Setting the text
                 // restarts the delay timer, which then stores the value in the article.
                 this.tbGammaValue.Text = text;
@@ -137,33 +137,33 @@ namespace TelriTix
                 // The text box is accepted only if it has no '.', or exactly one '.' followed by
                 // at most one digit. Examples: "2", "2.5" and "2." pass; "2.55" and "1.2.3" are
                 // ignored until the next edit.
-                bool bTempCheckFlag = true;
-                string dTemp = tbGammaValue.Text;
-                int iTemp = dTemp.IndexOf('.');
+                bool bValidText = true;
+                string strGamma = tbGammaValue.Text;
+                int nFirstDot = strGamma.IndexOf('.');
 
-                int iTempLast = dTemp.LastIndexOf('.');
+                int nLastDot = strGamma.LastIndexOf('.');
 
-                if (iTemp == -1 && iTempLast == -1)
+                if (nFirstDot == -1 && nLastDot == -1)
                 {
-                    bTempCheckFlag = true;
+                    bValidText = true;
                 }
-                else if (iTemp != iTempLast)
+                else if (nFirstDot != nLastDot)
                 {
-                    bTempCheckFlag = false;
+                    bValidText = false;
                 }
-                else if ((iTempLast + 2) < dTemp.Length)
+                else if ((nLastDot + 2) < strGamma.Length)
                 {
-                    bTempCheckFlag = false;
+                    bValidText = false;
                 }
-                else if ((iTempLast + 1) == dTemp.Length)
+                else if ((nLastDot + 1) == strGamma.Length)
                 {
                     // Only the local copy loses its trailing '.'; the parse below reads the text
                     // box itself, so "2." is parsed from the box as is.
-                    dTemp = dTemp.Replace(".", "");
-                    bTempCheckFlag = true;
+                    strGamma = strGamma.Replace(".", "");
+                    bValidText = true;
                 }
 
-                if (bTempCheckFlag == false)
+                if (bValidText == false)
                 {
                     return;
                 }
@@ -252,31 +252,31 @@ namespace TelriTix
 
             try
             {
-                bool bTempCheckFlag = true;
-                string dTemp = tbGammaValue.Text;
-                int iTemp = dTemp.IndexOf('.');
+                bool bValidText = true;
+                string strGamma = tbGammaValue.Text;
+                int nFirstDot = strGamma.IndexOf('.');
 
-                int iTempLast = dTemp.LastIndexOf('.');
+                int nLastDot = strGamma.LastIndexOf('.');
 
-                if (iTemp == -1 && iTempLast == -1)
+                if (nFirstDot == -1 && nLastDot == -1)
                 {
-                    bTempCheckFlag = true;
+                    bValidText = true;
                 }
-                else if (iTemp != iTempLast)
+                else if (nFirstDot != nLastDot)
                 {
-                    bTempCheckFlag = false;
+                    bValidText = false;
                 }
-                else if ((iTempLast + 2) < dTemp.Length)
+                else if ((nLastDot + 2) < strGamma.Length)
                 {
-                    bTempCheckFlag = false;
+                    bValidText = false;
                 }
-                else if ((iTempLast + 1) == dTemp.Length)
+                else if ((nLastDot + 1) == strGamma.Length)
                 {
-                    dTemp = dTemp.Replace(".", "");
-                    bTempCheckFlag = true;
+                    strGamma = strGamma.Replace(".", "");
+                    bValidText = true;
                 }
 
-                if (bTempCheckFlag == true)
+                if (bValidText == true)
                 {
                     // Clamped to the same 0 to 20 range as the slider. This value is not written
                     // to the current article here; only its last delayed, accepted value applies.
