@@ -115,19 +115,19 @@ namespace TelriTix
                     // here after the loop instead of while the collection is being iterated.
                     colMailGroup.Remove(_mg);
 					rt = true;
-                    List<MailAddr> list = new List<MailAddr>();
+                    List<MailAddr> deletedAddrs = new List<MailAddr>();
 					foreach (MailAddr ma in _mg.colMailAddr)
 					{
 						// An address whose delete fails is kept in the orphaned group's
 						// collection.
 						if (DelMailAddr(ma, false))
-							list.Add(ma);
+							deletedAddrs.Add(ma);
 					}
-                    foreach (MailAddr ma in list)
+                    foreach (MailAddr ma in deletedAddrs)
 					{
 						_mg.colMailAddr.Remove(ma);
 					}
-					list.Clear();
+					deletedAddrs.Clear();
 				}
 				catch (Exception exp)
 				{
@@ -413,8 +413,8 @@ namespace TelriTix
 
 
 				int j = xml.IndexOf(@"""", i + 7);
-				string kk = xml.Substring(i, j - i + 1);
-				xml = xml.Replace(kk, "");
+				string declaration = xml.Substring(i, j - i + 1);
+				xml = xml.Replace(declaration, "");
 			}
 			while (true)
 			{
@@ -423,8 +423,8 @@ namespace TelriTix
 					break;
 
 				int j = xml.IndexOf(@"""", i + 19);
-				string kk = xml.Substring(i, j - i + 1);
-				xml = xml.Replace(kk, "");
+				string declaration = xml.Substring(i, j - i + 1);
+				xml = xml.Replace(declaration, "");
 			}
 
             while (true)
@@ -434,8 +434,8 @@ namespace TelriTix
                     break;
 
                 int j = xml.IndexOf(@"""", i + 19);
-                string kk = xml.Substring(i, j - i + 1);
-                xml = xml.Replace(kk, "");
+                string declaration = xml.Substring(i, j - i + 1);
+                xml = xml.Replace(declaration, "");
             }
             while (true)
 			{
@@ -444,8 +444,8 @@ namespace TelriTix
 					break;
 
 				int j = xml.IndexOf(@"""", i + 14);
-				string kk = xml.Substring(i, j - i + 1);
-				xml = xml.Replace(kk, "");
+				string declaration = xml.Substring(i, j - i + 1);
+				xml = xml.Replace(declaration, "");
 			}
 			while (true)
 			{
@@ -454,8 +454,8 @@ namespace TelriTix
 					break;
 
 				int j = xml.IndexOf(@"""", i + 20);
-				string kk = xml.Substring(i, j - i + 1);
-				xml = xml.Replace(kk, "");
+				string declaration = xml.Substring(i, j - i + 1);
+				xml = xml.Replace(declaration, "");
 			}
 
 			while (true)
@@ -465,8 +465,8 @@ namespace TelriTix
 					break;
 
 				int j = xml.IndexOf(@"""", i + 17);
-				string kk = xml.Substring(i, j - i + 1);
-				xml = xml.Replace(kk, "");
+				string declaration = xml.Substring(i, j - i + 1);
+				xml = xml.Replace(declaration, "");
 			}
 
             while (true)
@@ -476,8 +476,8 @@ namespace TelriTix
                     break;
 
                 int j = xml.IndexOf(@"""", i + 19);
-                string kk = xml.Substring(i, j - i + 1);
-                xml = xml.Replace(kk, "");
+                string declaration = xml.Substring(i, j - i + 1);
+                xml = xml.Replace(declaration, "");
             }
             // Only element prefixes are removed; prefixed attributes stay as they are.
             xml = xml.Replace("<searchResult:", "<");
