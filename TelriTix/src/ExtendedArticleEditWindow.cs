@@ -54,7 +54,7 @@ namespace TelriTix
             // The return value is not used here.
             window.MediaData.GetMediaCodeByMediaName(strMediaName);
 
-            List<string> list = new List<string>();
+            List<string> logoOrNameList = new List<string>();
             // A logo file path is added when one is found, otherwise the plain outlet name, so the
             // list mixes paths and names in display order.
             if ((strMediaName != null) && (strMediaName != ""))
@@ -63,11 +63,11 @@ namespace TelriTix
                 logopath = window.exlogoinfo.GetMediaLogoFilePath(ArticleMode.UserMakeArticle, strMediaName);
                 if (logopath != "")
                 {
-                    list.Add(logopath);
+                    logoOrNameList.Add(logopath);
                 }
                 else
                 {
-                    list.Add(strMediaName);
+                    logoOrNameList.Add(strMediaName);
                 }
             }
             if (ListExMedia.Count > 0)
@@ -79,11 +79,11 @@ namespace TelriTix
                     logopath = window.exlogoinfo.GetMediaLogoFilePath(ArticleMode.UserMakeArticle, exmedianame);
                     if (logopath != "")
                     {
-                        list.Add(logopath);
+                        logoOrNameList.Add(logopath);
                     }
                     else
                     {
-                        list.Add(exmedianame);
+                        logoOrNameList.Add(exmedianame);
                     }
                 }
             }
@@ -95,7 +95,7 @@ namespace TelriTix
 
             int loopcount = 0;
             int imagecount = 0;
-            foreach (var path in list)
+            foreach (var path in logoOrNameList)
             {
                 DocumentPosition position;
                 // The first entry creates the three empty header paragraphs and writes at offset
@@ -223,8 +223,7 @@ namespace TelriTix
                         document.Paragraphs.Insert(position);
                     }
                     range = document.Paragraphs[1].Range;
-                    var poistion = range.Start;
-                    richEdit.Document.InsertText(poistion, strArticleDate + " " + strArticleTime);
+                    richEdit.Document.InsertText(range.Start, strArticleDate + " " + strArticleTime);
 
                     range = document.Paragraphs[1].Range;
                     CharacterProperties cp = document.BeginUpdateCharacters(range);
