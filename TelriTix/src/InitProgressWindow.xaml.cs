@@ -119,7 +119,6 @@ namespace TelriTix
         private void _backgroundWorker_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
             string ProgressState;
-            int ProgressPercentage = e.ProgressPercentage;
 
             switch (e.ProgressPercentage)
             {
