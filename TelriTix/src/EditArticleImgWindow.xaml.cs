@@ -230,13 +230,13 @@ namespace TelriTix
                 else
                 {
                     deleteText();
-                    var index = 0.0;
+                    var rowsBottom = 0.0;
                     // Walks the cumulative star heights to find the row that contains the click.
                     // This relies on the star values still matching pixel heights.
                     for (var i = 0; i < mainGrid.RowDefinitions.Count; i++)
                     {
-                        index += mainGrid.RowDefinitions[i].Height.Value;
-                        if (clickedY < index)
+                        rowsBottom += mainGrid.RowDefinitions[i].Height.Value;
+                        if (clickedY < rowsBottom)
                         {
                             Boolean isAddInMiddle = false;
                             // Rows shorter than 200 px are not split. The labels removed above are
@@ -249,7 +249,7 @@ namespace TelriTix
                             }
 
                             //row height 계산
-                            var bottomRowHeight = index - (clickedY + mainGrid.RowDefinitions[1].ActualHeight);
+                            var bottomRowHeight = rowsBottom - (clickedY + mainGrid.RowDefinitions[1].ActualHeight);
                             var topRowHeight = mainGrid.RowDefinitions[i].ActualHeight -
                                                (bottomRowHeight + mainGrid.RowDefinitions[1].ActualHeight);
                             var row1 = new RowDefinition
@@ -355,31 +355,31 @@ namespace TelriTix
                                 // The highest index after the shift. If its key is missing, it is
                                 // filled from the entry two below, because nothing has been
                                 // shifted into it yet.
-                                var monsterLMaxkKey = splitterLDic.Last();
-                                foreach (var grid in splitterLDic2.Reverse())
+                                var lastSplitterLEntry = splitterLDic.Last();
+                                foreach (var splitterEntry in splitterLDic2.Reverse())
                                 {
-                                    var id = Int32.Parse(grid.Key.Split(new[] {@"splitterL"}, StringSplitOptions.None)[1]);
+                                    var id = Int32.Parse(splitterEntry.Key.Split(new[] {@"splitterL"}, StringSplitOptions.None)[1]);
                                     if (i < id)
                                     {
-                                        if (!splitterLDic2.ContainsKey("splitterL" + monsterLMaxkKey.Key))
+                                        if (!splitterLDic2.ContainsKey("splitterL" + lastSplitterLEntry.Key))
                                         {
-                                            splitterLDic2.Add("splitterL" + monsterLMaxkKey.Key,
-                                                splitterLDic2["splitterL" + (monsterLMaxkKey.Key - 2)]);
+                                            splitterLDic2.Add("splitterL" + lastSplitterLEntry.Key,
+                                                splitterLDic2["splitterL" + (lastSplitterLEntry.Key - 2)]);
                                         }
 
                                         splitterLDic2["splitterL" + (id + 2)] = splitterLDic2[splitterLDic[id]];
                                     }
                                 }
 
-                                foreach (var grid in splitterRDic2.Reverse())
+                                foreach (var splitterEntry in splitterRDic2.Reverse())
                                 {
-                                    var id = Int32.Parse(grid.Key.Split(new[] {@"splitterR"}, StringSplitOptions.None)[1]);
+                                    var id = Int32.Parse(splitterEntry.Key.Split(new[] {@"splitterR"}, StringSplitOptions.None)[1]);
                                     if (i < id)
                                     {
-                                        if (!splitterRDic2.ContainsKey("splitterR" + monsterLMaxkKey.Key))
+                                        if (!splitterRDic2.ContainsKey("splitterR" + lastSplitterLEntry.Key))
                                         {
-                                            splitterRDic2.Add("splitterR" + monsterLMaxkKey.Key,
-                                                splitterRDic2["splitterR" + (monsterLMaxkKey.Key - 2)]);
+                                            splitterRDic2.Add("splitterR" + lastSplitterLEntry.Key,
+                                                splitterRDic2["splitterR" + (lastSplitterLEntry.Key - 2)]);
                                         }
 
                                         splitterRDic2["splitterR" + (id + 2)] = splitterRDic2[splitterRDic[id]];
@@ -455,16 +455,16 @@ namespace TelriTix
                 addText();
                 // ToList takes a copy, so the map can be written to while it is looped over. Each
                 // later splitter moves up by two rows.
-                foreach (var grid in splitterLDic2.ToList())
+                foreach (var splitterEntry in splitterLDic2.ToList())
                 {
-                    var key = Int32.Parse(grid.Key.Split(new[] {@"splitterL"}, StringSplitOptions.None)[1]);
+                    var key = Int32.Parse(splitterEntry.Key.Split(new[] {@"splitterL"}, StringSplitOptions.None)[1]);
                     if (row == key)
                     {
-                        mainGrid.Children.Remove(grid.Value);
+                        mainGrid.Children.Remove(splitterEntry.Value);
                     }
                     else if (row < key)
                     {
-                        var spliter = grid.Value;
+                        var spliter = splitterEntry.Value;
                         var spliterKey = "splitterL" + (key - 2);
                         spliter.Name = spliterKey;
                         splitterLDic2[spliterKey] = spliter;
@@ -472,16 +472,16 @@ namespace TelriTix
                     }
                 }
 
-                foreach (var grid in splitterRDic2.ToList())
+                foreach (var splitterEntry in splitterRDic2.ToList())
                 {
-                    var key = Int32.Parse(grid.Key.Split(new[] {@"splitterR"}, StringSplitOptions.None)[1]);
+                    var key = Int32.Parse(splitterEntry.Key.Split(new[] {@"splitterR"}, StringSplitOptions.None)[1]);
                     if (row == key)
                     {
-                        mainGrid.Children.Remove(grid.Value);
+                        mainGrid.Children.Remove(splitterEntry.Value);
                     }
                     else if (row < key)
                     {
-                        var spliter = grid.Value;
+                        var spliter = splitterEntry.Value;
                         var spliterKey = "splitterR" + (key - 2);
                         spliter.Name = spliterKey;
                         splitterRDic2[spliterKey] = spliter;
@@ -703,17 +703,17 @@ namespace TelriTix
             // The preview is fitted into gridPrev by the smaller of the width and height ratios.
             // For example, with gridPrev at 230×700 and the grid at 600×1500, the ratios are 0.383
             // and 0.467, so 0.383 gives a 230×575 thumbnail.
-            var mainGridAspectRatio = this.gridPrev.ActualWidth / this.mainGrid.ActualWidth;
-            var mainGridAspectRatio2 = this.gridPrev.ActualHeight / this.mainGrid.ActualHeight;
-            if (mainGridAspectRatio2 < mainGridAspectRatio)
+            var widthRatio = this.gridPrev.ActualWidth / this.mainGrid.ActualWidth;
+            var heightRatio = this.gridPrev.ActualHeight / this.mainGrid.ActualHeight;
+            if (heightRatio < widthRatio)
             {
-                this.thumbPrev.Height = mainGridAspectRatio2 * this.mainGrid.ActualHeight;
-                this.thumbPrev.Width = mainGridAspectRatio2 * this.mainGrid.ActualWidth;
+                this.thumbPrev.Height = heightRatio * this.mainGrid.ActualHeight;
+                this.thumbPrev.Width = heightRatio * this.mainGrid.ActualWidth;
             }
             else
             {
-                this.thumbPrev.Height = mainGridAspectRatio * this.mainGrid.ActualHeight;
-                this.thumbPrev.Width = mainGridAspectRatio * this.mainGrid.ActualWidth;
+                this.thumbPrev.Height = widthRatio * this.mainGrid.ActualHeight;
+                this.thumbPrev.Width = widthRatio * this.mainGrid.ActualWidth;
             }
 
             // A thumbnail that fills the 230-plus px width is shrunk to 80%, which gives 184×460
