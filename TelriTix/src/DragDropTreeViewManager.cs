@@ -381,8 +381,8 @@ namespace TelriTix {
                     itemToDrag.Add(0, selectedTreeItem);
                 }
 
-                ItemsControl initialized = GetTreeViewItem(SelectedItem);
-                if(initialized == null)
+                ItemsControl pressedContainer = GetTreeViewItem(SelectedItem);
+                if(pressedContainer == null)
                     return false;
                 try {
                     // Starts the global mouse hook, so wheel scrolling keeps working while
@@ -393,16 +393,16 @@ namespace TelriTix {
                 } catch(Exception ex) {
                     Trace.WriteLine(ex.Message);
                 }
-                AdornerLayer adornerLayer = InitializeAdornerLayer(initialized, itemToDrag.Values);
+                AdornerLayer adornerLayer = InitializeAdornerLayer(pressedContainer, itemToDrag.Values);
 
                 isDragInProgress = true;
                 itemToSelect = SelectedItem;
-                TreeViewItemDragState.SetIsBeingDragged(initialized, true);
+                TreeViewItemDragState.SetIsBeingDragged(pressedContainer, true);
 
                 // Blocks until the drag ends; the drop handler runs inside this call.
                 DragDrop.DoDragDrop(TreeView, itemToDrag, allowedEffects);
 
-                TreeViewItemDragState.SetIsBeingDragged(initialized, false);
+                TreeViewItemDragState.SetIsBeingDragged(pressedContainer, false);
                 isDragInProgress = false;
                 itemToSelect = null;
 
@@ -586,17 +586,17 @@ namespace TelriTix {
                 return null;
 
             ItemsControl find = null;
-            ItemsControl artidcleIsOpend = null;
+            ItemsControl lastArticleRow = null;
             for(int i = 0; i < treeViewItem.Items.Count; ++i) {
                 find = treeViewItem.ItemContainerGenerator.ContainerFromIndex(i) as ItemsControl;
 
                 if(find == null) {
-                    if(artidcleIsOpend != null) {
-                        return artidcleIsOpend;
+                    if(lastArticleRow != null) {
+                        return lastArticleRow;
                     }
                 } else {
                     if(((find as TreeViewItem).Header) is Article) {
-                        artidcleIsOpend = find;
+                        lastArticleRow = find;
                     }
                     find = GetTreeViewItemTest(find);
 
@@ -607,8 +607,8 @@ namespace TelriTix {
 
             }
 
-            if(artidcleIsOpend != null) {
-                return artidcleIsOpend;
+            if(lastArticleRow != null) {
+                return lastArticleRow;
             }
 
             return find;
@@ -649,18 +649,18 @@ namespace TelriTix {
             System.Windows.Media.DrawingContext dc = drawingVisual.RenderOpen();
             System.Windows.Media.VisualBrush visualBrush = new System.Windows.Media.VisualBrush(itemToDrag);
 
-            int artvCount = dragItems.Count;
+            int dragCount = dragItems.Count;
 
             // The badge's black box is one row-height minus 4 wide for each digit of the count.
             // For example, with a 24-high row and 150 items, it is 20 × 3 = 60 wide.
-            double HDWidth = itemToDrag.RenderSize.Height - 4; // 직사각형의 너비 = 항목 세로길이 - 4
-            if(artvCount >= 10000000) HDWidth = HDWidth * 8;
-            else if(artvCount >= 1000000) HDWidth = HDWidth * 7;
-            else if(artvCount >= 100000) HDWidth = HDWidth * 6;
-            else if(artvCount >= 10000) HDWidth = HDWidth * 5;
-            else if(artvCount >= 1000) HDWidth = HDWidth * 4;
-            else if(artvCount >= 100) HDWidth = HDWidth * 3;
-            else if(artvCount >= 10) HDWidth = HDWidth * 2;
+            double badgeWidth = itemToDrag.RenderSize.Height - 4; // 직사각형의 너비 = 항목 세로길이 - 4
+            if(dragCount >= 10000000) badgeWidth = badgeWidth * 8;
+            else if(dragCount >= 1000000) badgeWidth = badgeWidth * 7;
+            else if(dragCount >= 100000) badgeWidth = badgeWidth * 6;
+            else if(dragCount >= 10000) badgeWidth = badgeWidth * 5;
+            else if(dragCount >= 1000) badgeWidth = badgeWidth * 4;
+            else if(dragCount >= 100) badgeWidth = badgeWidth * 3;
+            else if(dragCount >= 10) badgeWidth = badgeWidth * 2;
 
 
             System.Windows.Media.Color rColor = new System.Windows.Media.Color();
@@ -670,10 +670,10 @@ namespace TelriTix {
             Typeface typeface = new Typeface(new System.Windows.Media.FontFamily("굴림체"), System.Windows.FontStyles.Normal, System.Windows.FontWeights.Regular, System.Windows.FontStretches.Normal);
             // The count is drawn in white at the row height minus 4 on top of the black box, over
             // an image of the dragged row.
-            FormattedText formattedText = new FormattedText(artvCount + "", CultureInfo.InvariantCulture, System.Windows.FlowDirection.LeftToRight, typeface, (itemToDrag.RenderSize.Height - 4), new System.Windows.Media.SolidColorBrush(rColor));
+            FormattedText formattedText = new FormattedText(dragCount + "", CultureInfo.InvariantCulture, System.Windows.FlowDirection.LeftToRight, typeface, (itemToDrag.RenderSize.Height - 4), new System.Windows.Media.SolidColorBrush(rColor));
 
             dc.DrawRectangle(visualBrush, new System.Windows.Media.Pen(System.Windows.Media.Brushes.Transparent, 0), (new System.Windows.Rect(new System.Windows.Point(0, 0), new System.Windows.Size(itemToDrag.RenderSize.Width, itemToDrag.RenderSize.Height))));
-            dc.DrawRectangle(System.Windows.Media.Brushes.Black, new System.Windows.Media.Pen(System.Windows.Media.Brushes.Transparent, 0), (new System.Windows.Rect(new System.Windows.Point(0, 0), new System.Windows.Size(HDWidth, itemToDrag.RenderSize.Height))));
+            dc.DrawRectangle(System.Windows.Media.Brushes.Black, new System.Windows.Media.Pen(System.Windows.Media.Brushes.Transparent, 0), (new System.Windows.Rect(new System.Windows.Point(0, 0), new System.Windows.Size(badgeWidth, itemToDrag.RenderSize.Height))));
             dc.DrawText(formattedText, new System.Windows.Point(2, 2));
 
             dc.Close();
