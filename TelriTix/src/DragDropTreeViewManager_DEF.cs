@@ -287,9 +287,9 @@ namespace TelriTix
         return;
       }
 
-      TreeViewItem targetTarget = this.GetCurrentItem();
+      TreeViewItem dropTarget = this.GetCurrentItem();
 
-      if (targetTarget == null)
+      if (dropTarget == null)
       {
         return;
       }
@@ -302,7 +302,7 @@ namespace TelriTix
       SortedDictionary<int, T> data = e.Data.GetData(typeof(SortedDictionary<int, T>)) as SortedDictionary<int, T>;
 
       // Dropping a single item onto itself is a no-op.
-      if (data.Values.Count == 1 && targetTarget.DataContext == data.Values.ElementAt(0))
+      if (data.Values.Count == 1 && dropTarget.DataContext == data.Values.ElementAt(0))
       {
         return;
       }
@@ -310,13 +310,13 @@ namespace TelriTix
       try
       {
         object beforeSelectedItem = this.TreeView.SelectedItem;
-        T targetData = targetTarget.DataContext as T;
+        T targetData = dropTarget.DataContext as T;
 
         // A target with no children source is a leaf, so the dragged items go into its parent's
         // list beside it.
-        if (targetTarget.ItemsSource == null)
+        if (dropTarget.ItemsSource == null)
         {
-          System.Windows.Controls.ItemsControl parent = GetParentTreeViewItem(targetTarget.DataContext);
+          System.Windows.Controls.ItemsControl parent = GetParentTreeViewItem(dropTarget.DataContext);
 
           if (parent != null)
           {
@@ -422,7 +422,7 @@ namespace TelriTix
           foreach (T item in data.Values)
           {
             // Items already directly under the target are left where they are.
-            if (targetTarget.Items.Contains(item) == false && RemoveTreeViewItem(item))
+            if (dropTarget.Items.Contains(item) == false && RemoveTreeViewItem(item))
             {
               dataCollection.Add(item);
             }
@@ -463,7 +463,7 @@ namespace TelriTix
               }
             }
 
-            treeviewStruct.PropertyChanged_oc_tvSource(targetTarget, SourceCol, true);
+            treeviewStruct.PropertyChanged_oc_tvSource(dropTarget, SourceCol, true);
           }
         }
 
@@ -596,14 +596,14 @@ namespace TelriTix
         // Create a representation of the selected items that can be passed to a drop target.
         SortedDictionary<int, T> data = new SortedDictionary<int, T>();
         T selected = this.TreeView.SelectedItem as T;
-        ICollection<T> lt = this.SelectedItems;
+        ICollection<T> selection = this.SelectedItems;
         // The multi-selection is dragged only when it includes the focused item; otherwise only
         // that item is dragged.
-        if (lt.Contains(selected))
+        if (selection.Contains(selected))
         {
-          for (int i = 0; i < lt.Count; i++)
+          for (int i = 0; i < selection.Count; i++)
           {
-            data.Add(i, lt.ElementAt(i));
+            data.Add(i, selection.ElementAt(i));
           }
         }
         else
@@ -947,58 +947,58 @@ namespace TelriTix
       {
         VisualBrush vb = new VisualBrush(itemToDrag);
 
-        int n = dragItems.Count;
+        int dragCount = dragItems.Count;
         // The count box is one row-height wide per digit, e.g. a 20-pixel row and 150 items give a
         // box 16 * 3 = 48 pixels wide.
-        double putWidth = itemToDrag.RenderSize.Height - 4;
-        if (n >= 10000000)
+        double badgeWidth = itemToDrag.RenderSize.Height - 4;
+        if (dragCount >= 10000000)
         {
-          putWidth *= 8;
+          badgeWidth *= 8;
         }
-        else if (n >= 1000000)
+        else if (dragCount >= 1000000)
         {
-          putWidth *= 7;
+          badgeWidth *= 7;
         }
-        else if (n >= 100000)
+        else if (dragCount >= 100000)
         {
-          putWidth *= 6;
+          badgeWidth *= 6;
         }
-        else if (n >= 10000)
+        else if (dragCount >= 10000)
         {
-          putWidth *= 5;
+          badgeWidth *= 5;
         }
-        else if (n >= 1000)
+        else if (dragCount >= 1000)
         {
-          putWidth *= 4;
+          badgeWidth *= 4;
         }
-        else if (n >= 100)
+        else if (dragCount >= 100)
         {
-          putWidth *= 3;
+          badgeWidth *= 3;
         }
-        else if (n >= 10)
+        else if (dragCount >= 10)
         {
-          putWidth *= 2;
+          badgeWidth *= 2;
         }
 
-        System.Windows.Media.Color c2;
-        c2 = new System.Windows.Media.Color();
-        c2.A = 255;
-        c2.R = 255;
-        c2.G = 255;
-        c2.B = 255;
+        System.Windows.Media.Color textColor;
+        textColor = new System.Windows.Media.Color();
+        textColor.A = 255;
+        textColor.R = 255;
+        textColor.G = 255;
+        textColor.B = 255;
 
         Typeface tf = new Typeface(new FontFamily("굴림체"), FontStyles.Normal, FontWeights.Regular, FontStretches.Normal);
         var text = new FormattedText(
-         n.ToString(),
+         dragCount.ToString(),
          System.Globalization.CultureInfo.InvariantCulture,
          FlowDirection.LeftToRight,
          tf,
          itemToDrag.RenderSize.Height - 4,
-         new SolidColorBrush(c2)
+         new SolidColorBrush(textColor)
         );
 
         dc.DrawRectangle(vb, new System.Windows.Media.Pen(Brushes.Transparent, 0), new Rect(0, 0, itemToDrag.RenderSize.Width, itemToDrag.RenderSize.Height));
-        dc.DrawRectangle(Brushes.Black, new System.Windows.Media.Pen(Brushes.Transparent, 0), new Rect(0, 0, putWidth, itemToDrag.RenderSize.Height));
+        dc.DrawRectangle(Brushes.Black, new System.Windows.Media.Pen(Brushes.Transparent, 0), new Rect(0, 0, badgeWidth, itemToDrag.RenderSize.Height));
         dc.DrawText(text, new System.Windows.Point(2, 2));
 
         dc.Close();
