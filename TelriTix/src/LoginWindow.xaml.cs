@@ -428,8 +428,8 @@ namespace TelriTix
                 //팝업 공지
                 bool bShowing = true;
                 DateTime today = DateTime.Today;
-                DateTime notice = new DateTime(2017, 10, 9);
-                if (today <= notice)
+                DateTime noticeLastDay = new DateTime(2017, 10, 9);
+                if (today <= noticeLastDay)
                 {
                     INI ini = new INI("ExSetting");	// Execute File Name
                     String _notice = ini.GetString("Notece", "2017fall_pop01");
@@ -521,17 +521,17 @@ namespace TelriTix
                 CustomMessageBox.Show("서버정보를 받아오지 못했습니다. 인터넷 연결상태나 방화벽을 확인 바랍니다.\r\n\r\n(sm5.clipservice.example 서버 연결 확인 바랍니다.)", Properties.Default.MESSAGEBOX_HEADER, MessageBoxButton.OK, MessageBoxImage.Exclamation, true);
             }
 
-            Boolean bInX = false;
+            Boolean bOnAnyScreen = false;
             System.Windows.Point windowPos = new System.Windows.Point(Properties.Settings.Default.WindowPosLeft, Properties.Settings.Default.WindowPosTop);
             foreach (Screen screen in WpfScreenHelper.Screen.AllScreens)
             {
                 if( screen.Bounds.Contains(windowPos) == true )
                 {
-                    bInX = true;
+                    bOnAnyScreen = true;
                     break;
                 }
             }
-            if( bInX == false )
+            if( bOnAnyScreen == false )
             {
                 window.Left = 0;
                 window.Top = 0;
