@@ -167,11 +167,11 @@ namespace TelriTix
                             // a parent makes GetAdorners throw. The catch only traces the error,
                             // and selection still takes effect.
                             AdornerLayer layer = AdornerLayer.GetAdornerLayer(this.Parent as Visual);  // draw adorners to adorner layer
-                            Adorner[] list = layer.GetAdorners(this);
+                            Adorner[] adorners = layer.GetAdorners(this);
                             // The adorner layer can re-add this adorner on its own after a layout
                             // change, and GetAdorners would then return two copies (one
                             // collapsed), so adding again is skipped once it is already present.
-                            if (list != null && list.Contains(_resizingAdorner)) return;    //이미 추가되어진 경우, Adorner LayoutChange에 의해 또 자동으로 추가되는 경우가 발생시, Adorner가 두개 리턴됨(하나는 Visibility Collapse상태)
+                            if (adorners != null && adorners.Contains(_resizingAdorner)) return;    //이미 추가되어진 경우, Adorner LayoutChange에 의해 또 자동으로 추가되는 경우가 발생시, Adorner가 두개 리턴됨(하나는 Visibility Collapse상태)
                             layer.Add(_resizingAdorner);
                         }
                         catch (Exception ex)
@@ -184,8 +184,8 @@ namespace TelriTix
                         try
                         {
                             AdornerLayer layer = AdornerLayer.GetAdornerLayer(this.Parent as Visual);  // draw adorners to adorner layer
-                            Adorner[] list = layer.GetAdorners(this);
-                            if (list != null && list.Contains(_resizingAdorner)) layer.Remove(_resizingAdorner);
+                            Adorner[] adorners = layer.GetAdorners(this);
+                            if (adorners != null && adorners.Contains(_resizingAdorner)) layer.Remove(_resizingAdorner);
                         }
                         catch (Exception ex)
                         {
@@ -270,8 +270,8 @@ namespace TelriTix
                         AdornerLayer layer = AdornerLayer.GetAdornerLayer(CoverEditWnd.colCoverScrap[CoverEditWnd.nCurSelectIndex].sp.scrapCanvas);  // draw adorners to adorner layer
                         try
                         {
-                            Adorner[] list = layer.GetAdorners(this);
-                            if (list != null && list.Contains(_resizingCoverAdorner)) return;    //이미 추가되어진 경우, Adorner LayoutChange에 의해 또 자동으로 추가되는 경우가 발생시, Adorner가 두개 리턴됨(하나는 Visibility Collapse상태)
+                            Adorner[] adorners = layer.GetAdorners(this);
+                            if (adorners != null && adorners.Contains(_resizingCoverAdorner)) return;    //이미 추가되어진 경우, Adorner LayoutChange에 의해 또 자동으로 추가되는 경우가 발생시, Adorner가 두개 리턴됨(하나는 Visibility Collapse상태)
                             layer.Add(_resizingCoverAdorner);
                         }
                         catch (Exception ex)
@@ -284,8 +284,8 @@ namespace TelriTix
                         AdornerLayer layer = AdornerLayer.GetAdornerLayer(CoverEditWnd.colCoverScrap[CoverEditWnd.nCurSelectIndex].sp.scrapCanvas);  // draw adorners to adorner layer
                         try
                         {
-                            Adorner[] list = layer.GetAdorners(this);
-                            if (list != null && list.Contains(_resizingCoverAdorner)) layer.Remove(_resizingCoverAdorner);
+                            Adorner[] adorners = layer.GetAdorners(this);
+                            if (adorners != null && adorners.Contains(_resizingCoverAdorner)) layer.Remove(_resizingCoverAdorner);
                         }
                         catch (Exception ex)
                         {
@@ -321,8 +321,8 @@ namespace TelriTix
                             AdornerLayer layer = AdornerLayer.GetAdornerLayer(PageTemplateSetWnd.CurPageTemplate.sp.scrapCanvas);  // draw adorners to adorner layer
                             try
                             {
-                                Adorner[] list = layer.GetAdorners(this);
-                                if (list != null && list.Contains(_resizingPageTemplateAdorner)) return;    //이미 추가되어진 경우, Adorner LayoutChange에 의해 또 자동으로 추가되는 경우가 발생시, Adorner가 두개 리턴됨(하나는 Visibility Collapse상태)
+                                Adorner[] adorners = layer.GetAdorners(this);
+                                if (adorners != null && adorners.Contains(_resizingPageTemplateAdorner)) return;    //이미 추가되어진 경우, Adorner LayoutChange에 의해 또 자동으로 추가되는 경우가 발생시, Adorner가 두개 리턴됨(하나는 Visibility Collapse상태)
                                 layer.Add(_resizingPageTemplateAdorner);
                             }
                             catch (Exception ex)
@@ -338,8 +338,8 @@ namespace TelriTix
                             AdornerLayer layer = AdornerLayer.GetAdornerLayer(PageTemplateSetWnd.CurPageTemplate.sp.scrapCanvas);  // draw adorners to adorner layer
                             try
                             {
-                                Adorner[] list = layer.GetAdorners(this);
-                                if (list != null && list.Contains(_resizingPageTemplateAdorner)) layer.Remove(_resizingPageTemplateAdorner);
+                                Adorner[] adorners = layer.GetAdorners(this);
+                                if (adorners != null && adorners.Contains(_resizingPageTemplateAdorner)) layer.Remove(_resizingPageTemplateAdorner);
                             }
                             catch (Exception ex)
                             {
@@ -606,8 +606,7 @@ namespace TelriTix
                 // property.
                 try
                 {
-                    double ret = (double)this.GetValue(FennevelArticle.dHeadHeightPixelProperty);
-                    HeaderHeightPixel = ret;
+                    HeaderHeightPixel = (double)this.GetValue(FennevelArticle.dHeadHeightPixelProperty);
                 }
                 catch (Exception ex)
                 {
