@@ -625,10 +625,10 @@ namespace TelriTix
             // of any other type are ignored.
             FennevelArticle pCtrl = sender as FennevelArticle;
             if (pCtrl != null)
-                pCtrl.OnCustomerChanged();
+                pCtrl.OnHeadHeightPixelChanged();
         }
 
-        protected virtual void OnCustomerChanged()
+        protected virtual void OnHeadHeightPixelChanged()
         {
             OnPropertyChanged("dHeadHeightPixel");
         }
