@@ -125,14 +125,14 @@ namespace TelriTix
                     fileList.Add(fi.FullName);
                 }
 
-                var x = await si.UploadFilesWithParamAsyncForHelpMail(domain, script, paramList, fileList);
+                var response = await si.UploadFilesWithParamAsyncForHelpMail(domain, script, paramList, fileList);
                 // An empty or null response sets no flag and logs nothing, but the user still sees
                 // the failure message.
-                if (x != null && x != "")
+                if (response != null && response != "")
                 {
                     // Success is judged only by this exact marker in the response text; any other
                     // body counts as a failure and is logged along with the script URL.
-                    if (x.IndexOf("<result:result>success</result:result>") != -1)
+                    if (response.IndexOf("<result:result>success</result:result>") != -1)
                     {
                         ret = true;
                     }
@@ -142,7 +142,7 @@ namespace TelriTix
                         Log4NetUtil.LogMessageToFile(LogLevel.Error, logMessage);
                         logMessage = " - script : " + script;
                         Log4NetUtil.LogMessageToFile(LogLevel.Error, logMessage);
-                        logMessage = " - response : " + x;
+                        logMessage = " - response : " + response;
                         Log4NetUtil.LogMessageToFile(LogLevel.Error, logMessage);
                     }
                 }
