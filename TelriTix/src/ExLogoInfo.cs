@@ -222,10 +222,10 @@ namespace TelriTix
             if (window.MediaData.dicMediaNameCode.ContainsKey(medianame) && !yhon)
             {
                 // 기본 설치된것부터 찾는다.
-                string logo = window.MediaData.dicMediaNameCode[medianame];
-                if (logo != "")
+                string mediaCode = window.MediaData.dicMediaNameCode[medianame];
+                if (mediaCode != "")
                 {
-                    ret = this.window.li.strLogoPath + Path.DirectorySeparatorChar + logo + ".png";
+                    ret = this.window.li.strLogoPath + Path.DirectorySeparatorChar + mediaCode + ".png";
                     if (!File.Exists(ret))
                         ret = "";
                 }
