@@ -784,18 +784,18 @@ namespace TelriTix
                     SortedDictionary<int, FennevelArticle> data = e.Data.GetData(typeof(SortedDictionary<int, FennevelArticle>)) as SortedDictionary<int, FennevelArticle>;
                     // This is true when all dragged articles come from the same page. Dropping
                     // them back onto that same page is ignored here.
-                    bool ssss = true;
-                    ScrapPage check = data.Values.First().ParentScrapPage;
+                    bool bSameSourcePage = true;
+                    ScrapPage sourcePage = data.Values.First().ParentScrapPage;
                     foreach (FennevelArticle item in data.Values)
                     {
-                        if (item.ParentScrapPage != check)
+                        if (item.ParentScrapPage != sourcePage)
                         {
-                            ssss = false;
+                            bSameSourcePage = false;
                             break;
                         }
                     }
                     int index = IndexUnderDragCursor;
-                    if (ssss && index != -1 && MultiPageEditList.Items[index] == check)
+                    if (bSameSourcePage && index != -1 && MultiPageEditList.Items[index] == sourcePage)
                     {
                         if (GetScrapPage(IndexUnderDragCursor) != null)
                         {
@@ -860,17 +860,17 @@ namespace TelriTix
                 if (e.Data.GetDataPresent(typeof(SortedDictionary<int, FennevelArticle>)))
                 {
                     SortedDictionary<int, FennevelArticle> data = e.Data.GetData(typeof(SortedDictionary<int, FennevelArticle>)) as SortedDictionary<int, FennevelArticle>;
-                    bool ssss = true;
-                    ScrapPage check = data.Values.First().ParentScrapPage;
+                    bool bSameSourcePage = true;
+                    ScrapPage sourcePage = data.Values.First().ParentScrapPage;
                     foreach (FennevelArticle item in data.Values)
                     {
-                        if (item.ParentScrapPage != check)
+                        if (item.ParentScrapPage != sourcePage)
                         {
-                            ssss = false;
+                            bSameSourcePage = false;
                             break;
                         }
                     }
-                    if (ssss && index != -1 && MultiPageEditList.Items[index] == check)
+                    if (bSameSourcePage && index != -1 && MultiPageEditList.Items[index] == sourcePage)
                     {
                         if (GetScrapPage(index) != null)
                         {
