@@ -1331,29 +1331,29 @@ namespace TelriTix
 				// Tracks the smallest on-screen top-left of the dragged articles relative to
 				// MousePointGrid. It is used later to turn the mouse-down point into an offset
 				// inside the drag image.
-				Point mouseDownPoint = new Point(10000000, 10000000);
+				Point dragTopLeft = new Point(10000000, 10000000);
 
 				foreach (FennevelArticle fennevelArticle in draggedItems.Values)
 				{
 					// The full box includes the left and right margins and the head and tail bands
 					// around the article body.
-					Rect dp = new Rect(fennevelArticle.pointOnPagePixel.X, fennevelArticle.pointOnPagePixel.Y, fennevelArticle.dLeftWidthPixel + fennevelArticle.dRightWidthPixel + fennevelArticle.ArticleWidthOnPage, fennevelArticle.dHeadHeightPixel + fennevelArticle.dTailHeightPixel + fennevelArticle.ArticleHeightOnPage);
+					Rect articleBox = new Rect(fennevelArticle.pointOnPagePixel.X, fennevelArticle.pointOnPagePixel.Y, fennevelArticle.dLeftWidthPixel + fennevelArticle.dRightWidthPixel + fennevelArticle.ArticleWidthOnPage, fennevelArticle.dHeadHeightPixel + fennevelArticle.dTailHeightPixel + fennevelArticle.ArticleHeightOnPage);
 					int rotArt = fennevelArticle.nRotateArticle;
 					// For rotations 1 and 3 the article is turned a quarter, so the width and
 					// height of the bounding box swap places.
 					if (rotArt == 1 || rotArt == 3)
 					{
-						dp = new Rect(fennevelArticle.pointOnPagePixel.X, fennevelArticle.pointOnPagePixel.Y, fennevelArticle.dHeadHeightPixel + fennevelArticle.dTailHeightPixel + fennevelArticle.ArticleHeightOnPage, fennevelArticle.dLeftWidthPixel + fennevelArticle.dRightWidthPixel + fennevelArticle.ArticleWidthOnPage);
+						articleBox = new Rect(fennevelArticle.pointOnPagePixel.X, fennevelArticle.pointOnPagePixel.Y, fennevelArticle.dHeadHeightPixel + fennevelArticle.dTailHeightPixel + fennevelArticle.ArticleHeightOnPage, fennevelArticle.dLeftWidthPixel + fennevelArticle.dRightWidthPixel + fennevelArticle.ArticleWidthOnPage);
 					}
-					if (orgPoint.X > dp.X) orgPoint.X = dp.X;
-					if (orgPoint.Y > dp.Y) orgPoint.Y = dp.Y;
-					if (maxPoint.X < dp.X + dp.Width) maxPoint.X = dp.X + dp.Width;
-					if (maxPoint.Y < dp.Y + dp.Height) maxPoint.Y = dp.Y + dp.Height;
+					if (orgPoint.X > articleBox.X) orgPoint.X = articleBox.X;
+					if (orgPoint.Y > articleBox.Y) orgPoint.Y = articleBox.Y;
+					if (maxPoint.X < articleBox.X + articleBox.Width) maxPoint.X = articleBox.X + articleBox.Width;
+					if (maxPoint.Y < articleBox.Y + articleBox.Height) maxPoint.Y = articleBox.Y + articleBox.Height;
 
 					Point p = new Point(0, 0);
 					p = fennevelArticle.TranslatePoint(p, this.MousePointGrid);
-					if (p.X < mouseDownPoint.X) mouseDownPoint.X = p.X;
-					if (p.Y < mouseDownPoint.Y) mouseDownPoint.Y = p.Y;
+					if (p.X < dragTopLeft.X) dragTopLeft.X = p.X;
+					if (p.Y < dragTopLeft.Y) dragTopLeft.Y = p.Y;
 				}
 
 				// The bounds are in page pixels until here. After this they are in screen units at
@@ -1381,31 +1381,31 @@ namespace TelriTix
 						}
 						
 						
-						Rect dp = new Rect(fennevelArticle.pointOnPagePixel.X, fennevelArticle.pointOnPagePixel.Y, fennevelArticle.ArticleWidthOnPage + fennevelArticle.dLeftWidthPixel + fennevelArticle.dRightWidthPixel, fennevelArticle.ArticleHeightOnPage + fennevelArticle.dHeadHeightPixel + fennevelArticle.dTailHeightPixel);
+						Rect articleBox = new Rect(fennevelArticle.pointOnPagePixel.X, fennevelArticle.pointOnPagePixel.Y, fennevelArticle.ArticleWidthOnPage + fennevelArticle.dLeftWidthPixel + fennevelArticle.dRightWidthPixel, fennevelArticle.ArticleHeightOnPage + fennevelArticle.dHeadHeightPixel + fennevelArticle.dTailHeightPixel);
 						int rotArt = fennevelArticle.nRotateArticle;
 						if (rotArt == 1 || rotArt == 3)
 						{
-							dp = new Rect(fennevelArticle.pointOnPagePixel.X, fennevelArticle.pointOnPagePixel.Y, fennevelArticle.dHeadHeightPixel + fennevelArticle.dTailHeightPixel + fennevelArticle.ArticleHeightOnPage, fennevelArticle.dLeftWidthPixel + fennevelArticle.dRightWidthPixel + fennevelArticle.ArticleWidthOnPage);
+							articleBox = new Rect(fennevelArticle.pointOnPagePixel.X, fennevelArticle.pointOnPagePixel.Y, fennevelArticle.dHeadHeightPixel + fennevelArticle.dTailHeightPixel + fennevelArticle.ArticleHeightOnPage, fennevelArticle.dLeftWidthPixel + fennevelArticle.dRightWidthPixel + fennevelArticle.ArticleWidthOnPage);
 						}
 						if (IsThumbnailMode == false)
 						{
 
-							dp.X *= window.ScrapEditViewRatio;
-							dp.Y *= window.ScrapEditViewRatio;
-							dp.Width *= window.ScrapEditViewRatio;
-							dp.Height *= window.ScrapEditViewRatio;
+							articleBox.X *= window.ScrapEditViewRatio;
+							articleBox.Y *= window.ScrapEditViewRatio;
+							articleBox.Width *= window.ScrapEditViewRatio;
+							articleBox.Height *= window.ScrapEditViewRatio;
 						}
 						else
 						{
-							dp.X *= window.ThumbnailViewRatio;
-							dp.Y *= window.ThumbnailViewRatio;
-							dp.Width *= window.ThumbnailViewRatio;
-							dp.Height *= window.ThumbnailViewRatio;
+							articleBox.X *= window.ThumbnailViewRatio;
+							articleBox.Y *= window.ThumbnailViewRatio;
+							articleBox.Width *= window.ThumbnailViewRatio;
+							articleBox.Height *= window.ThumbnailViewRatio;
 						}
 
 						// Each article is drawn relative to orgPoint, so the left-most or top-most
 						// article lands at 0 inside the drag image.
-						drawingContext.DrawRectangle(vb, null, new Rect(dp.X - orgPoint.X, dp.Y - orgPoint.Y, dp.Width, dp.Height));
+						drawingContext.DrawRectangle(vb, null, new Rect(articleBox.X - orgPoint.X, articleBox.Y - orgPoint.Y, articleBox.Width, articleBox.Height));
 					}
 					// The red frame outlines the whole drag image.
 					drawingContext.DrawRectangle(null, new Pen(Brushes.Red, 1), new Rect(0, 0, adornerSize.Width, adornerSize.Height));
@@ -1424,8 +1424,8 @@ namespace TelriTix
 				// The offset is the grab point inside the image. For example, a mouse-down at
 				// (250,180) over articles whose top-left is at (200,150) gives (50,30), so the
 				// image stays under the cursor at the same spot.
-				ptMouseDown.X -= mouseDownPoint.X;
-				ptMouseDown.Y -= mouseDownPoint.Y;
+				ptMouseDown.X -= dragTopLeft.X;
+				ptMouseDown.Y -= dragTopLeft.Y;
 				dragAdorner.SetOffsets(ptMouseDown.X, ptMouseDown.Y);
 			}
 			catch (Exception e)
@@ -1515,14 +1515,14 @@ namespace TelriTix
 		{
 			foreach (FennevelArticle fennevelArticle in draggedItems.Values)
 			{
-				Point mv = point;
+				Point delta = point;
 				// Every dragged article moves by the same delta: the drop point minus the
 				// mouse-down point in curLPoint. A zero delta skips MovePoint.
-				mv.X -= curLPoint.X;
-				mv.Y -= curLPoint.Y;
-				if (mv.X != 0 || mv.Y != 0)
+				delta.X -= curLPoint.X;
+				delta.Y -= curLPoint.Y;
+				if (delta.X != 0 || delta.Y != 0)
 				{
-					fennevelArticle.MovePoint(mv, true);
+					fennevelArticle.MovePoint(delta, true);
 				}
 			}
 			// Forces layout so the new positions show before the next input.
