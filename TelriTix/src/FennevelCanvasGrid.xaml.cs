@@ -1558,7 +1558,7 @@ namespace TelriTix
 					CustomMessageBox.Show("올바르지 않은 포멧입니다.", Default.MESSAGEBOX_HEADER, true);
 					return;
 				}
-				bool singlepage = true;
+				bool bDropInsidePage = true;
 				Point dropPntArticle = MouseUtilities.GetMousePosition(MousePointGrid);
 				ScrapPage ePage = ScrapPageUtil.CurrentEditPage;
 				double pageW = ePage.nPageSizeWidth * window.ScrapEditViewRatio;
@@ -1573,11 +1573,11 @@ namespace TelriTix
 				// the canvas.
 				if (dropPntArticle.X < pageW && dropPntArticle.Y < pageH)
 				{
-					singlepage = true;
+					bDropInsidePage = true;
 				}
 				else
 				{
-					singlepage = false;
+					bDropInsidePage = false;
 				}
 
 				
@@ -1594,7 +1594,7 @@ namespace TelriTix
 					Log4NetUtil.ActionLogWriteToFile("E-033-M-0075");
 				}
 
-				if (singlepage == true)
+				if (bDropInsidePage == true)
 				{
 					AddArticleMode addmode = AddArticleMode.OneArticleToThisPage;
 					if (window.setting.ScrapPageDropModeSelectEnable == true)
