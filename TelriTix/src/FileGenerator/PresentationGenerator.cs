@@ -152,19 +152,19 @@ namespace TelriTix.FileGenerator
                 string s = "";
                 // Sums the row heights for the table height and finds the widest row for the
                 // column count. These are used for the header and for full-row spans.
-                double p = m_vtRow[0].Height;
+                double tableHeight = m_vtRow[0].Height;
                 maxCol = m_vtRow[0].GetColCount();
 
                 for (int i = 1; i < m_vtRow.Count; i++)
                 {
-                    p += m_vtRow[i].Height;
+                    tableHeight += m_vtRow[i].Height;
 
                     if (maxCol < m_vtRow[i].GetColCount())
                     {
                         maxCol = m_vtRow[i].GetColCount();
                     }
                 }
-                s += string.Format(TABLE_START, maxCol, m_vtRow.Count, nObjCount, p, Width, X, Y, Left, Top, Right, Bottom);
+                s += string.Format(TABLE_START, maxCol, m_vtRow.Count, nObjCount, tableHeight, Width, X, Y, Left, Top, Right, Bottom);
 
                 if (ThickBoder)
                 {
@@ -585,23 +585,23 @@ namespace TelriTix.FileGenerator
                 // Makes X a whole number without losing the right edge. The fractional part of X
                 // is added to the width, and X is then moved up to the next integer. For example,
                 // X 10.4 with width 20.3 becomes X 11 with width 20.7 before the width is rounded.
-                double n_Width = rect.X - (int)rect.X;
+                double dFraction = rect.X - (int)rect.X;
 
-                rect.Width += n_Width;
+                rect.Width += dFraction;
                 rect.X = (int)rect.X;
 
-                if (n_Width != 0)
+                if (dFraction != 0)
                 {
                     rect.X = rect.X + 1;
                 }
 
                 // Rounds the width up to a whole number whenever it has a fraction, so 20.7
                 // becomes 21. This keeps the integer rectangle from clipping text.
-                n_Width = rect.Width - (int)rect.Width;
+                dFraction = rect.Width - (int)rect.Width;
 
                 rect.Width = (int)rect.Width;
 
-                if (n_Width != 0)
+                if (dFraction != 0)
                 {
                     rect.Width = rect.Width + 1;
                 }
@@ -609,21 +609,21 @@ namespace TelriTix.FileGenerator
                 // Handles Y and height the same way as X and width: the height absorbs the
                 // fractional part of Y, Y moves to the next integer, and the height is then
                 // rounded up.
-                n_Width = rect.Y - (int)rect.Y;
+                dFraction = rect.Y - (int)rect.Y;
 
-                rect.Height += n_Width;
+                rect.Height += dFraction;
 
                 rect.Y = (int)rect.Y;
 
-                if (n_Width != 0)
+                if (dFraction != 0)
                 {
                     rect.Y = rect.Y + 1;
                 }
 
-                n_Width = rect.Height - (int)rect.Height;
+                dFraction = rect.Height - (int)rect.Height;
                 rect.Height = (int)rect.Height;
 
-                if (n_Width != 0)
+                if (dFraction != 0)
                 {
                     rect.Height = rect.Height + 1;
                 }

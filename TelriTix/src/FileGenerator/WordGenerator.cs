@@ -2466,36 +2466,36 @@ namespace TelriTix.FileGenerator
 				}
 
 				// 텍스트 왼쪽 밀림방지
-				double dKey1 = rect.X - (int)rect.X;
-				rect.Width = rect.Width + dKey1;
+				double dFraction = rect.X - (int)rect.X;
+				rect.Width = rect.Width + dFraction;
 				rect.X = (int)rect.X;
 
-				if (dKey1 != 0)
+				if (dFraction != 0)
 				{
 					rect.X = rect.X + 1;
 				}
 
-				dKey1 = rect.Width - (int)rect.Width;
+				dFraction = rect.Width - (int)rect.Width;
 				rect.Width = (int)rect.Width;
 
-				if (dKey1 != 0)
+				if (dFraction != 0)
 				{
 					rect.Width = rect.Width + 1;
 				}
 
-				dKey1 = rect.Y - (int)rect.Y;
-				rect.Height = rect.Height + dKey1;
+				dFraction = rect.Y - (int)rect.Y;
+				rect.Height = rect.Height + dFraction;
 				rect.Y = (int)rect.Y;
 
-				if (dKey1 != 0)
+				if (dFraction != 0)
 				{
 					rect.Y = rect.Y + 1;
 				}
 
-				dKey1 = rect.Height - (int)rect.Height;
+				dFraction = rect.Height - (int)rect.Height;
 				rect.Height = (int)rect.Height;
 
-				if (dKey1 != 0)
+				if (dFraction != 0)
 				{
 					rect.Height = rect.Height + 1;
 				}
