@@ -33,7 +33,7 @@ namespace TelriTix.FileGenerator
 
 			cWordTable wt = null;
 
-			int sktest = 0;
+			int nCoverInserted = 0;
 
 			// A new Word instance is started on every call. It is only closed by the Quit at the
 			// end of the try block, so an exception thrown before that leaves the instance
@@ -41,9 +41,6 @@ namespace TelriTix.FileGenerator
 			Microsoft.Office.Interop.Word.Application oWord = new Microsoft.Office.Interop.Word.Application();
 			oDoc = new Microsoft.Office.Interop.Word.Document();
 			
-			DateTime dtDateTime = System.DateTime.Now;
-			long fileName = dtDateTime.Ticks;
-			string fullPath = fileName.ToString();
 
 			oDoc.PageSetup.PaperSize = WdPaperSize.wdPaperA4;
 			oDoc.ActiveWindow.View.Type = WdViewType.wdPrintView;
@@ -724,9 +721,9 @@ namespace TelriTix.FileGenerator
 				j = 0;
 			}
 
-			// sktest is never set in this method, so the first word of the document, which is the
+			// nCoverInserted is never set in this method, so the first word of the document, which is the
 			// break inserted at the start, is always deleted.
-			if (sktest == 0)
+			if (nCoverInserted == 0)
 			{
 				oDoc.Words.First.Select();
 				oDoc.Words.First.Delete(ref oMissing, ref oMissing);
@@ -799,7 +796,7 @@ namespace TelriTix.FileGenerator
 
 			cWordTable wt = null;
 
-			int sktest = 0;
+			int nCoverInserted = 0;
 
 			bool isAddedTable = false;
 			List<KeyValuePair<cWordTable, Table>> addedTables = new List<KeyValuePair<cWordTable, Table>>();
@@ -812,9 +809,6 @@ namespace TelriTix.FileGenerator
 			Microsoft.Office.Interop.Word.Application oWord = new Microsoft.Office.Interop.Word.Application();
 			oDoc = new Microsoft.Office.Interop.Word.Document();
 			
-			DateTime dtDateTime = System.DateTime.Now;
-			long fileName = dtDateTime.Ticks;
-			string fullPath = fileName.ToString();
 
 			// 용지 크기 변경
 			if (nPageSizeType == 0)
@@ -873,9 +867,9 @@ namespace TelriTix.FileGenerator
                         oDoc.Application.ActiveDocument.Shapes.AddPicture(
                                     ca.m_name, ref oMissing, ref oMissing, ca.m_rect.X, ca.m_rect.Y, w, h, ref oMissing);
 
-                        // sktest marks that the first word is now part of the cover, so the
+                        // nCoverInserted marks that the first word is now part of the cover, so the
                         // cleanup at the end does not delete it.
-                        sktest = 1;
+                        nCoverInserted = 1;
                     }
                 }
             }
@@ -1760,7 +1754,7 @@ namespace TelriTix.FileGenerator
 			
 			// The leading break is removed only when no cover image was placed on it, because
 			// otherwise the first word belongs to the cover section.
-			if (sktest == 0)
+			if (nCoverInserted == 0)
 			{
 				oDoc.Words.First.Select();
 				oDoc.Words.First.Delete(ref oMissing, ref oMissing);
