@@ -791,7 +791,6 @@ namespace TelriTix.FileGenerator
                         {
                             cPPTTable aTable = (cPPTTable)m_vtPages[i].m_vtObj[j]; // table obj in pages
 
-                            int n = aTable.m_vtRow.Count;
                             int nRowCount = aTable.m_vtRow.Count;
                             int nCol = aTable.GetColCount();
                             int nRow = 0;
@@ -1525,7 +1524,6 @@ namespace TelriTix.FileGenerator
                         {
                             cPPTTable aTable = (cPPTTable)m_vtPages[i].m_vtObj[j]; 
 
-                            int n = aTable.m_vtRow.Count;
                             int nRowCount = aTable.m_vtRow.Count;
                             int nCol = aTable.GetColCount();
                             int nRow = 0;
