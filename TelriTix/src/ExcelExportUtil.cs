@@ -479,14 +479,14 @@ namespace TelriTix
             // Adds the remainder to the ASCII code of 'A'. rest is 0..25 for non-negative num, so
             // the result stays between 'A' and 'Z'.
             b[0] += (byte)rest;
-            string abc = System.Text.Encoding.ASCII.GetString(b);
+            string letters = System.Text.Encoding.ASCII.GetString(b);
 
             num = (num / 26) - 1;
             if (num > -1)
             {
-                abc = abc.Insert(0, DecToAlphabet(num));
+                letters = letters.Insert(0, DecToAlphabet(num));
             }
-            return abc;
+            return letters;
         }
 
         /// <summary>
@@ -659,7 +659,7 @@ namespace TelriTix
                     int cellIndex = headerIndex;
                     // All template font sizes and heights are scaled by 0.6 when written to the
                     // sheet. For example, a template font size of 20 becomes 12.
-                    double MM = 0.6;
+                    double dSheetScale = 0.6;
 
 
                     int nColumnHeader = 0;
@@ -687,7 +687,7 @@ namespace TelriTix
                         {
                             rngFomart_FirstPageOnly.Font.UnderlineType = DevExpress.Spreadsheet.UnderlineType.None;
                         }
-                        rngFomart_FirstPageOnly.Font.Size = (ctTmp.MainTitleFont.Size) * MM;
+                        rngFomart_FirstPageOnly.Font.Size = (ctTmp.MainTitleFont.Size) * dSheetScale;
                         rngFomart_FirstPageOnly.Font.Bold = ctTmp.MainTitleFont.Bold;
                         rngFomart_FirstPageOnly.Font.Italic = ctTmp.MainTitleFont.Italic;
                         rngFomart_FirstPageOnly.Font.Color = System.Drawing.Color.FromArgb(ctTmp.MainTitleFontColor.A, ctTmp.MainTitleFontColor.R, ctTmp.MainTitleFontColor.G, ctTmp.MainTitleFontColor.B); ;
@@ -718,7 +718,7 @@ namespace TelriTix
                         {
                             rngFomart_FirstPageOnly.Alignment.Vertical = (DevExpress.Spreadsheet.SpreadsheetVerticalAlignment.Bottom);
                         }
-                        rngFomart_FirstPageOnly.RowHeight = (ctTmp.MainTitleHeight) * MM;
+                        rngFomart_FirstPageOnly.RowHeight = (ctTmp.MainTitleHeight) * dSheetScale;
 
                         string strFormat_H = ctTmp.MainTitleText;
                         // Tokens are matched in full including their "%%" delimiters, so a longer
@@ -772,7 +772,7 @@ namespace TelriTix
                         {
                             rngFomart_DateFirstPageOnly.Font.UnderlineType = DevExpress.Spreadsheet.UnderlineType.None;
                         }
-                        rngFomart_DateFirstPageOnly.Font.Size = (ctTmp.DateFont.Size) * MM;
+                        rngFomart_DateFirstPageOnly.Font.Size = (ctTmp.DateFont.Size) * dSheetScale;
                         rngFomart_DateFirstPageOnly.Font.Bold = ctTmp.DateFont.Bold;
                         rngFomart_DateFirstPageOnly.Font.Italic = ctTmp.DateFont.Italic;
                         rngFomart_DateFirstPageOnly.Font.Color = System.Drawing.Color.FromArgb(ctTmp.DateFontColor.A, ctTmp.DateFontColor.R, ctTmp.DateFontColor.G, ctTmp.DateFontColor.B); ;
@@ -803,7 +803,7 @@ namespace TelriTix
                         {
                             rngFomart_DateFirstPageOnly.Alignment.Vertical = (DevExpress.Spreadsheet.SpreadsheetVerticalAlignment.Bottom);
                         }
-                        rngFomart_DateFirstPageOnly.RowHeight = (ctTmp.DateHeight) * MM;
+                        rngFomart_DateFirstPageOnly.RowHeight = (ctTmp.DateHeight) * dSheetScale;
 
                         string strFormat_D = ctTmp.DateFormat;
                         strFormat_D = strFormat_D.Replace("%%날짜%%", dtToday.ToString("yyyy년 MM월 dd일"));
@@ -864,7 +864,7 @@ namespace TelriTix
                             rngFomart_Header = sheet.Range.FromLTRB(nColumnHeaderIndex, headerIndex, nColumnHeaderIndex, headerIndex);
 
                             rngFomart_Header.Font.Name = col2.HeaderFont.Name;
-                            rngFomart_Header.Font.Size = (col2.HeaderFont.Size) * MM;
+                            rngFomart_Header.Font.Size = (col2.HeaderFont.Size) * dSheetScale;
                             rngFomart_Header.Font.Bold = col2.HeaderFont.Bold;
                             rngFomart_Header.Font.Italic = col2.HeaderFont.Italic;
                             rngFomart_Header.Font.Color = System.Drawing.Color.FromArgb(col2.HeaderFontColor.A, col2.HeaderFontColor.R, col2.HeaderFontColor.G, col2.HeaderFontColor.B); ;
@@ -904,7 +904,7 @@ namespace TelriTix
                         // column A to the last visible header.
                         rngFomart_Header = sheet.Range.FromLTRB(0, headerIndex, nColumnHeaderIndex - 1, headerIndex);
                         rngFomart_Header.FillColor = System.Drawing.Color.FromArgb(ctTmp.HeaderBackGroundColor.A, ctTmp.HeaderBackGroundColor.R, ctTmp.HeaderBackGroundColor.G, ctTmp.HeaderBackGroundColor.B);
-                        rngFomart_Header.RowHeight = (ctTmp.HeaderHeight) * MM;
+                        rngFomart_Header.RowHeight = (ctTmp.HeaderHeight) * dSheetScale;
                     }
                     #endregion
 
@@ -944,7 +944,7 @@ namespace TelriTix
                             if (da.se_subtitle.nSubLevel == 1)
                             {
                                 rngFomart_Contents.Font.Name = ctTmp.SubtitleGroupFont.Name;
-                                rngFomart_Contents.Font.Size = (ctTmp.SubtitleGroupFont.Size) * MM;
+                                rngFomart_Contents.Font.Size = (ctTmp.SubtitleGroupFont.Size) * dSheetScale;
                                 rngFomart_Contents.Font.Bold = ctTmp.SubtitleGroupFont.Bold;
                                 rngFomart_Contents.Font.Italic = ctTmp.SubtitleGroupFont.Italic;
                                 rngFomart_Contents.Font.Color = System.Drawing.Color.FromArgb(ctTmp.SubtitleGroupFontColor.A, ctTmp.SubtitleGroupFontColor.R, ctTmp.SubtitleGroupFontColor.G, ctTmp.SubtitleGroupFontColor.B); ;
@@ -977,12 +977,12 @@ namespace TelriTix
                                 }
 
                                 rngFomart_Contents.FillColor = System.Drawing.Color.FromArgb(ctTmp.SubtitleGroupBackGroundColor.A, ctTmp.SubtitleGroupBackGroundColor.R, ctTmp.SubtitleGroupBackGroundColor.G, ctTmp.SubtitleGroupBackGroundColor.B);
-                                rngFomart_Contents.RowHeight = (ctTmp.SubtitleGroupHeight) * MM;
+                                rngFomart_Contents.RowHeight = (ctTmp.SubtitleGroupHeight) * dSheetScale;
                             }
                             else
                             {
                                 rngFomart_Contents.Font.Name = ctTmp.SubtitleFont.Name;
-                                rngFomart_Contents.Font.Size = (ctTmp.SubtitleFont.Size) * MM;
+                                rngFomart_Contents.Font.Size = (ctTmp.SubtitleFont.Size) * dSheetScale;
                                 rngFomart_Contents.Font.Bold = ctTmp.SubtitleFont.Bold;
                                 rngFomart_Contents.Font.Italic = ctTmp.SubtitleFont.Italic;
                                 rngFomart_Contents.Font.Color = System.Drawing.Color.FromArgb(ctTmp.SubtitleFontColor.A, ctTmp.SubtitleFontColor.R, ctTmp.SubtitleFontColor.G, ctTmp.SubtitleFontColor.B); ;
@@ -1015,7 +1015,7 @@ namespace TelriTix
                                 }
 
                                 rngFomart_Contents.FillColor = System.Drawing.Color.FromArgb(ctTmp.SubtitleBackGroundColor.A, ctTmp.SubtitleBackGroundColor.R, ctTmp.SubtitleBackGroundColor.G, ctTmp.SubtitleBackGroundColor.B);
-                                rngFomart_Contents.RowHeight = (ctTmp.SubtitleHeight) * MM;
+                                rngFomart_Contents.RowHeight = (ctTmp.SubtitleHeight) * dSheetScale;
                             }
 
                             ContentsTableSubTitle scSub = colContentsTableSubTitle[nSubTitlePos];
@@ -1029,9 +1029,9 @@ namespace TelriTix
                         else
                         {
                             DevExpress.Spreadsheet.Range rngFomart = null;
-                            int Pi = 0;
+                            int nPackedCol = 0;
                             // Cells are looked up by template column position, but written to the
-                            // packed position Pi. colArticleCell must have at least as many
+                            // packed position nPackedCol. colArticleCell must have at least as many
                             // entries as colHeader.
                             for (int col3 = 0; col3 < ctTmp.colHeader.Count; col3++)
                             {
@@ -1039,11 +1039,11 @@ namespace TelriTix
                                 if (tcCell.CellWidth == 0 || tcCell.CellHide == true || ctTmp.colHeader[col3].nType != 0)
                                     continue;
 
-                                string strLTRB_Contents = DecToAlphabet(Pi) + (nRowIndex - nArticleSkipRow + cellIndex + 1).ToString();
-                                rngFomart = sheet.Range.FromLTRB(Pi, nRowIndex - nArticleSkipRow + ((ctTmp.HeaderVisible == true) ? (cellIndex + 1) : cellIndex), Pi, nRowIndex - nArticleSkipRow + ((ctTmp.HeaderVisible == true) ? (cellIndex + 1) : cellIndex));
+                                string strLTRB_Contents = DecToAlphabet(nPackedCol) + (nRowIndex - nArticleSkipRow + cellIndex + 1).ToString();
+                                rngFomart = sheet.Range.FromLTRB(nPackedCol, nRowIndex - nArticleSkipRow + ((ctTmp.HeaderVisible == true) ? (cellIndex + 1) : cellIndex), nPackedCol, nRowIndex - nArticleSkipRow + ((ctTmp.HeaderVisible == true) ? (cellIndex + 1) : cellIndex));
 
                                 rngFomart.Font.Name = tcCell.CellFont.Name;
-                                rngFomart.Font.Size = (tcCell.CellFont.Size) * MM;
+                                rngFomart.Font.Size = (tcCell.CellFont.Size) * dSheetScale;
                                 rngFomart.Font.Bold = tcCell.CellFont.Bold;
                                 rngFomart.Font.Italic = tcCell.CellFont.Italic;
                                 rngFomart.Font.Color = System.Drawing.Color.FromArgb(tcCell.CellTextColor.A, tcCell.CellTextColor.R, tcCell.CellTextColor.G, tcCell.CellTextColor.B); ;
@@ -1161,13 +1161,13 @@ namespace TelriTix
                                     strFormat_Contents = strFormat_Contents.Replace("%%MEDIA_TYPE%%", s4);
                                 }
 
-                                sheet.Cells[nRowIndex - nArticleSkipRow + ((ctTmp.HeaderVisible == true) ? (cellIndex + 1) : cellIndex), Pi + MainHeaderIndex].SetValueFromText(strFormat_Contents);
-                                Pi++;
+                                sheet.Cells[nRowIndex - nArticleSkipRow + ((ctTmp.HeaderVisible == true) ? (cellIndex + 1) : cellIndex), nPackedCol + MainHeaderIndex].SetValueFromText(strFormat_Contents);
+                                nPackedCol++;
                             }
                             // The row height is applied through the last formatted cell, so it
                             // sets the height of the whole row. If every column is skipped,
                             // rngFomart is still null at this point.
-                            rngFomart.RowHeight = (ctTmp.ContentsHeight) * MM;
+                            rngFomart.RowHeight = (ctTmp.ContentsHeight) * dSheetScale;
                             nArticlePos++;
                         }
                     }
@@ -2591,7 +2591,7 @@ namespace TelriTix
 
                                     headerCode = headerCode.Replace("%%KEYWORDS%%", da.strSearchResultKeywords);
 
-                                    var IsNagative = "";
+                                    var sentimentText = "";
                                     if (da.IsSentimentRateInfoExist == true)
                                     {
                                         // Sentiment mapping: any positive value except 99 is "긍정",
@@ -2599,18 +2599,18 @@ namespace TelriTix
                                         // missing rate all leave the cell empty.
                                         if (da.Sentiment > 0 && da.Sentiment != 99)
                                         {
-                                            IsNagative = "긍정";
+                                            sentimentText = "긍정";
                                         }
                                         else if (da.Sentiment == 0)
                                         {
-                                            IsNagative = "중립";
+                                            sentimentText = "중립";
                                         }
                                         else if (da.Sentiment == -1)
                                         {
-                                            IsNagative = "부정";
+                                            sentimentText = "부정";
                                         }
                                     }
-                                    headerCode = headerCode.Replace("%%NAGATIVE%%", IsNagative);
+                                    headerCode = headerCode.Replace("%%NAGATIVE%%", sentimentText);
 
                                     var strsubtitle = da.strSubTitle;
                                     // The repeated "\n\n" → "\n" passes collapse runs of blank
