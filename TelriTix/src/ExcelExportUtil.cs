@@ -2196,21 +2196,21 @@ namespace TelriTix
                         if (item.Value == true)
                         {
                             KeyValuePair<string, string> value = item.Key;
-                            string temp = value.Key;
+                            string headerLabel = value.Key;
 
                             string strLTRB_Header = DecToAlphabet(colOffset) + rowOffset.ToString();
                             DevExpress.Spreadsheet.Range rngFomart_Header = sheet.Range.FromLTRB(colOffset, rowOffset, colOffset, rowOffset);
                             rngFomart_Header.Font.Bold = true;
                             rngFomart_Header.Alignment.Horizontal = DevExpress.Spreadsheet.SpreadsheetHorizontalAlignment.Center;
                             rngFomart_Header.Alignment.Vertical = (DevExpress.Spreadsheet.SpreadsheetVerticalAlignment.Center);
-                            sheet.Cells[rowOffset, colOffset].SetValueFromText(temp);
+                            sheet.Cells[rowOffset, colOffset].SetValueFromText(headerLabel);
 
                             // Widths are in millimetres, because book.Unit is set to Millimeter
                             // before they are applied below. They are collected in the same order
                             // the header cells are written, one per selected column. A label
                             // missing from this switch adds no width, which shifts every later
                             // width one column to the left.
-                            switch (temp)
+                            switch (headerLabel)
                             {
                                 case "기사 제목":
                                 case "부제목":
@@ -2963,7 +2963,7 @@ namespace TelriTix
                     if (item.Value == true)
                     {
                         KeyValuePair<string, string> value = item.Key;
-                        string temp = value.Key;
+                        string headerLabel = value.Key;
 
                         string strLTRB_Header = DecToAlphabet(colOffset) + rowOffset.ToString();
                         DevExpress.Spreadsheet.Range rngFomart_Header = sheet.Range.FromLTRB(colOffset, rowOffset, colOffset, rowOffset);
@@ -2971,7 +2971,7 @@ namespace TelriTix
                         rngFomart_Header.Alignment.Horizontal = DevExpress.Spreadsheet.SpreadsheetHorizontalAlignment.Center;
                         rngFomart_Header.Alignment.Vertical = (DevExpress.Spreadsheet.SpreadsheetVerticalAlignment.Center);
 
-                        sheet.Cells[rowOffset, colOffset].SetValueFromText(temp);
+                        sheet.Cells[rowOffset, colOffset].SetValueFromText(headerLabel);
 
                         colOffset++;
                     }
