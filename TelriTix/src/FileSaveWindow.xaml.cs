@@ -1339,10 +1339,6 @@ namespace TelriTix
                 // driver's sheet size.
                 bUsePaperRotateAPI = false;
 
-                int nImageResolution = 200;
-
-                double compressRatio = (double)nImageResolution / 96.0;
-
                 // The driver becomes the system default printer so PrintDialog below prints to it.
                 // It must be restored afterwards, which happens at RestoreDefaultPrinter below, in
                 // the error and file-saved callbacks, and on window closing.
@@ -2639,10 +2635,6 @@ namespace TelriTix
                     window.pdfState.PDFFilePath = filepath;
                 }
 
-                int nImageResolution = 200;
-
-                double compressRatio = (double)nImageResolution / 96.0;
-
                 // PdfPaperSizeMode 0/1/2 select A4/B4/A3. Any other value keeps A4.
                 int pdfSizeMode = nPaperSize;
 
@@ -3034,21 +3026,21 @@ namespace TelriTix
                     Util.SendMessage(send_param, (uint)UserWindowsMessages.MSG_FILE_SAVE_CHANGE_STATUS_MESSAGE, Marshal.StringToHGlobalUni(strMessage), IntPtr.Zero);
                     scrapData.MakeContentsTable(false);
 
-                    int scrapOrient = 0;
-                    ScrapPage __123pge = scrapData.colScrapPage[0];
+                    int nTableBaseWidth = 0;
+                    ScrapPage firstPage = scrapData.colScrapPage[0];
                     // The first page's width is used when its rotation matches the chosen
                     // orientation (PageOrient 1 means nRotate 0); otherwise its height is used.
                     // This gives the width the table is laid out against.
-                    if (__123pge.nRotate == (nScrapOrient.Equals(1) ? 0 : 1))
+                    if (firstPage.nRotate == (nScrapOrient.Equals(1) ? 0 : 1))
                     {
-                        scrapOrient = __123pge.nPageSizeWidth;
+                        nTableBaseWidth = firstPage.nPageSizeWidth;
                     }
                     else
                     {
-                        scrapOrient = __123pge.nPageSizeHeight;
+                        nTableBaseWidth = firstPage.nPageSizeHeight;
                     }
 
-                    FileGenerator.HMLGenerator.cHMLPage tableHMLPage = new FileGenerator.HMLGenerator.cHMLPage(nScrapOrient.Equals(1) ? 0 : 1, pagewidth, pageheight, true, scrapOrient, __123pge.OffsetLeftTop.Width, __123pge.OffsetLeftTop.Height, __123pge.OffsetRightBottom.Width, __123pge.OffsetRightBottom.Height, _hml);
+                    FileGenerator.HMLGenerator.cHMLPage tableHMLPage = new FileGenerator.HMLGenerator.cHMLPage(nScrapOrient.Equals(1) ? 0 : 1, pagewidth, pageheight, true, nTableBaseWidth, firstPage.OffsetLeftTop.Width, firstPage.OffsetLeftTop.Height, firstPage.OffsetRightBottom.Width, firstPage.OffsetRightBottom.Height, _hml);
 
                     scrapData.ScrapContentsTable.MakePages(ref tableHMLPage, _hml, sukgan_exist, gapan_exist);
 
