@@ -1708,7 +1708,7 @@ namespace TelriTix
                                             case 1:
                                                 TransformGroup transgroup = new TransformGroup();
                                                 transgroup.Children.Add(new RotateTransform(90));
-                                                double curImgWidh = (((double)da.ArticleHeightOnPage + da.dHeadHeightPixel)) * scaleFactor;
+                                                double curImgWidh = (da.ArticleHeightOnPage + da.dHeadHeightPixel) * scaleFactor;
                                                 double curImgHeigth = (0);
                                                 transgroup.Children.Add(new TranslateTransform(curImgWidh, curImgHeigth));
                                                 img11.RenderTransform = transgroup;
@@ -1716,8 +1716,8 @@ namespace TelriTix
                                             case 2:
                                                 TransformGroup transgroup1 = new TransformGroup();
                                                 transgroup1.Children.Add(new RotateTransform(180));
-                                                double curImgWidh1 = ((double)da.ArticleWidthOnPage) * scaleFactor;
-                                                double curImgHeigth1 = (((double)da.ArticleHeightOnPage + da.dHeadHeightPixel)) * scaleFactor;
+                                                double curImgWidh1 = da.ArticleWidthOnPage * scaleFactor;
+                                                double curImgHeigth1 = (da.ArticleHeightOnPage + da.dHeadHeightPixel) * scaleFactor;
                                                 transgroup1.Children.Add(new TranslateTransform(curImgWidh1, curImgHeigth1));
                                                 img11.RenderTransform = transgroup1;
                                                 break;
@@ -1725,7 +1725,7 @@ namespace TelriTix
                                                 TransformGroup transgroup2 = new TransformGroup();
                                                 transgroup2.Children.Add(new RotateTransform(270));
                                                 double curImgWidh2 = (0);
-                                                double curImgHeigth2 = ((double)da.ArticleWidthOnPage) * scaleFactor;
+                                                double curImgHeigth2 = da.ArticleWidthOnPage * scaleFactor;
                                                 transgroup2.Children.Add(new TranslateTransform(curImgWidh2, curImgHeigth2));
                                                 img11.RenderTransform = transgroup2;
                                                 break;
@@ -1938,7 +1938,7 @@ namespace TelriTix
                                                 case 1:
                                                     TransformGroup transgroup = new TransformGroup();
                                                     transgroup.Children.Add(new RotateTransform(90));
-                                                    double curImgWidh = (((double)da.ArticleHeightOnPage + da.dHeadHeightPixel)) * scaleFactorHor;
+                                                    double curImgWidh = (da.ArticleHeightOnPage + da.dHeadHeightPixel) * scaleFactorHor;
                                                     double curImgHeigth = (0);
                                                     transgroup.Children.Add(new TranslateTransform(curImgWidh, curImgHeigth));
                                                     img11.RenderTransform = transgroup;
@@ -1946,8 +1946,8 @@ namespace TelriTix
                                                 case 2:
                                                     TransformGroup transgroup1 = new TransformGroup();
                                                     transgroup1.Children.Add(new RotateTransform(180));
-                                                    double curImgWidh1 = ((double)da.ArticleWidthOnPage) * scaleFactorHor;
-                                                    double curImgHeigth1 = (((double)da.ArticleHeightOnPage + da.dHeadHeightPixel)) * scaleFactorHor;
+                                                    double curImgWidh1 = da.ArticleWidthOnPage * scaleFactorHor;
+                                                    double curImgHeigth1 = (da.ArticleHeightOnPage + da.dHeadHeightPixel) * scaleFactorHor;
                                                     transgroup1.Children.Add(new TranslateTransform(curImgWidh1, curImgHeigth1));
                                                     img11.RenderTransform = transgroup1;
                                                     break;
@@ -1955,7 +1955,7 @@ namespace TelriTix
                                                     TransformGroup transgroup2 = new TransformGroup();
                                                     transgroup2.Children.Add(new RotateTransform(270));
                                                     double curImgWidh2 = (0);
-                                                    double curImgHeigth2 = ((double)da.ArticleWidthOnPage) * scaleFactorHor;
+                                                    double curImgHeigth2 = da.ArticleWidthOnPage * scaleFactorHor;
                                                     transgroup2.Children.Add(new TranslateTransform(curImgWidh2, curImgHeigth2));
                                                     img11.RenderTransform = transgroup2;
                                                     break;
@@ -2091,7 +2091,7 @@ namespace TelriTix
                                             case 1:
                                                 transgroup.Children.Add(new RotateTransform(90));
                                                 transgroup2.Children.Add(new RotateTransform(90));
-                                                double curImgWidh = (((double)da.ArticleHeightOnPage + da.dHeadHeightPixel)) * scaleFactor;
+                                                double curImgWidh = (da.ArticleHeightOnPage + da.dHeadHeightPixel) * scaleFactor;
                                                 double curImgHeigth = (0);
                                                 transgroup.Children.Add(new TranslateTransform(curImgWidh, curImgHeigth));
                                                 transgroup2.Children.Add(new TranslateTransform(curImgWidh, curImgHeigth));
@@ -2099,8 +2099,8 @@ namespace TelriTix
                                             case 2:
                                                 transgroup.Children.Add(new RotateTransform(180));
                                                 transgroup2.Children.Add(new RotateTransform(180));
-                                                double curImgWidh1 = ((double)da.ArticleWidthOnPage) * scaleFactor;
-                                                double curImgHeigth1 = (((double)da.ArticleHeightOnPage + da.dHeadHeightPixel)) * scaleFactor;
+                                                double curImgWidh1 = da.ArticleWidthOnPage * scaleFactor;
+                                                double curImgHeigth1 = (da.ArticleHeightOnPage + da.dHeadHeightPixel) * scaleFactor;
                                                 transgroup.Children.Add(new TranslateTransform(curImgWidh1, curImgHeigth1));
                                                 transgroup2.Children.Add(new TranslateTransform(curImgWidh1, curImgHeigth1));
                                                 break;
@@ -2108,7 +2108,7 @@ namespace TelriTix
                                                 transgroup.Children.Add(new RotateTransform(270));
                                                 transgroup2.Children.Add(new RotateTransform(270));
                                                 double curImgWidh2 = (0);
-                                                double curImgHeigth2 = ((double)da.ArticleWidthOnPage) * scaleFactor;
+                                                double curImgHeigth2 = da.ArticleWidthOnPage * scaleFactor;
                                                 transgroup.Children.Add(new TranslateTransform(curImgWidh2, curImgHeigth2));
                                                 transgroup2.Children.Add(new TranslateTransform(curImgWidh2, curImgHeigth2));
                                                 break;
