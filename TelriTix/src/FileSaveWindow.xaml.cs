@@ -2565,9 +2565,9 @@ namespace TelriTix
         {
             try
             {
-                var t = Type.GetTypeFromCLSID(new Guid("24DFB749-780D-41B4-9BE3-8894D202B944"));
-                var i = (CPXCControlEx)Activator.CreateInstance(t);
-                if (i != null)
+                var driverType = Type.GetTypeFromCLSID(new Guid("24DFB749-780D-41B4-9BE3-8894D202B944"));
+                var driverControl = (CPXCControlEx)Activator.CreateInstance(driverType);
+                if (driverControl != null)
                 {
                     bDriverCheck = true;
                 }
