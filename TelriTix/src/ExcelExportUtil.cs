@@ -1128,37 +1128,37 @@ namespace TelriTix
                                 // online or broadcast give an empty value.
                                 if (ctTmp.MediaTypeNameOption != null)
                                 {
-                                    string s4 = "";
+                                    string mediaTypeName = "";
                                     if (da.ParentArticle.nArticleMode == ArticleMode.PaperArticle || da.ParentArticle.nArticleMode == ArticleMode.CropPaperArticle)
                                     {
-                                        s4 = ctTmp.MediaTypeNameOption.paperArticleName;
+                                        mediaTypeName = ctTmp.MediaTypeNameOption.paperArticleName;
                                     }
                                     else if (da.ParentArticle.nArticleMode == ArticleMode.OnlineArticle || da.ParentArticle.nArticleMode == ArticleMode.UserMakeArticle)
                                     {
-                                        s4 = ctTmp.MediaTypeNameOption.onlineArticleName;
+                                        mediaTypeName = ctTmp.MediaTypeNameOption.onlineArticleName;
                                     }
                                     else if (da.ParentArticle.nArticleMode == ArticleMode.AirNewsArticle)
                                     {
-                                        s4 = ctTmp.MediaTypeNameOption.airnewsArticleName;
+                                        mediaTypeName = ctTmp.MediaTypeNameOption.airnewsArticleName;
                                     }
-                                    strFormat_Contents = strFormat_Contents.Replace("%%MEDIA_TYPE%%", s4);
+                                    strFormat_Contents = strFormat_Contents.Replace("%%MEDIA_TYPE%%", mediaTypeName);
                                 }
                                 else
                                 {
-                                    string s4 = "";
+                                    string mediaTypeName = "";
                                     if (da.ParentArticle.nArticleMode == ArticleMode.PaperArticle || da.ParentArticle.nArticleMode == ArticleMode.CropPaperArticle)
                                     {
-                                        s4 = "지면";
+                                        mediaTypeName = "지면";
                                     }
                                     else if (da.ParentArticle.nArticleMode == ArticleMode.OnlineArticle || da.ParentArticle.nArticleMode == ArticleMode.UserMakeArticle)
                                     {
-                                        s4 = "온라인";
+                                        mediaTypeName = "온라인";
                                     }
                                     else if (da.ParentArticle.nArticleMode == ArticleMode.AirNewsArticle)
                                     {
-                                        s4 = "방송";
+                                        mediaTypeName = "방송";
                                     }
-                                    strFormat_Contents = strFormat_Contents.Replace("%%MEDIA_TYPE%%", s4);
+                                    strFormat_Contents = strFormat_Contents.Replace("%%MEDIA_TYPE%%", mediaTypeName);
                                 }
 
                                 sheet.Cells[nRowIndex - nArticleSkipRow + ((ctTmp.HeaderVisible == true) ? (cellIndex + 1) : cellIndex), nPackedCol + MainHeaderIndex].SetValueFromText(strFormat_Contents);
