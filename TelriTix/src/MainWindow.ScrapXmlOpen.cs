@@ -547,7 +547,7 @@ namespace TelriTix {
 
 
 
-            Action<Article, List<Article>> TempListFromArticle = (ar, list) => {
+            Action<Article, List<Article>> AddArticleOnce = (ar, list) => {
                 bool t_find = false;
                 foreach (Article a in list) {
                     if (a.strSerial == ar.strSerial) {
@@ -565,7 +565,7 @@ namespace TelriTix {
                     foreach (FennevelArticle dda in da.colFennevelArticle) {
                         Article ar = dda.ParentArticle;
                         if (ar.nArticleMode == ArticleMode.PaperArticle) {
-                            TempListFromArticle(ar, list);
+                            AddArticleOnce(ar, list);
                         }
                     }
                 } else {
@@ -573,7 +573,7 @@ namespace TelriTix {
                     if (ar.nArticleMode != ArticleMode.PaperArticle) {
                         return;
                     }
-                    TempListFromArticle(ar, list);
+                    AddArticleOnce(ar, list);
                 }
             };
 
@@ -583,12 +583,12 @@ namespace TelriTix {
 
             if (setting.ScrapListCloudSyncEnable == false || (AddToListOnly == true)) {
                 foreach (Article ar in scrapData.colScrapArticle) {
-                    TempListFromArticle(ar, templistArticle2);
+                    AddArticleOnce(ar, templistArticle2);
                 }
             }
             if (AddToListOnly == false) {
                 foreach (Article ar in scrapData.colScrapTempBoxArticle) {
-                    TempListFromArticle(ar, templistArticle2);
+                    AddArticleOnce(ar, templistArticle2);
                 }
 
                 foreach (FennevelArticle da in scrapData.colOnScrapPageArticle) {
