@@ -674,10 +674,10 @@ namespace TelriTix {
                 // all of its subcategories.
                 selectedSearchGroup.ClearCategorySec();
                 if (cbe.SelectedIndex > 0) {
-                    od dummy = new od();
-                    dummy.tmp_val = ((KeyValuePair<object, string>)cbe.SelectedItem).Value;
-                    selectedSearchGroup.AddCategorySec(dummy.tmp_val);
-                    var maincat = selectedSearchGroup.ListCategory.Where(dummy.bym).FirstOrDefault();
+                    CategoryNameMatch categoryMatch = new CategoryNameMatch();
+                    categoryMatch.strCategoryName = ((KeyValuePair<object, string>)cbe.SelectedItem).Value;
+                    selectedSearchGroup.AddCategorySec(categoryMatch.strCategoryName);
+                    var maincat = selectedSearchGroup.ListCategory.Where(categoryMatch.Matches).FirstOrDefault();
                     foreach (var cat in maincat.ListSubCategory) {
                         selectedSearchGroup.AddCategorySec(cat.CategoryName);
                     }

@@ -4,13 +4,13 @@ namespace TelriTix
     /// Holds the category picked in the search result filter and matches it against the search
     /// group's main categories.
     /// </summary>
-    public class od
+    public class CategoryNameMatch
     {
-        public string tmp_val = "";
+        public string strCategoryName = "";
 
-        public bool bym(PaperCategory x)
+        public bool Matches(PaperCategory x)
         {
-            return x.CategoryName == tmp_val;
+            return x.CategoryName == strCategoryName;
         }
     }
 }
