@@ -5,7 +5,7 @@ namespace Program.Tests
 {
     /// <summary>
     /// The clean-up rules that every article text from the servers goes through
-    /// (Article, SearchGroupType, SearchResultListBox).
+    /// (Article, SearchGroupType).
     /// </summary>
     public class StringUtilTests
     {
