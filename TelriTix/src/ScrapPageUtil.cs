@@ -228,34 +228,34 @@ namespace TelriTix
                 ScrapWorkUtil.AddScrapPageWork(scrapPage,
                     bRotatePage: true);                
 
-                int width = scrapPage.nPageSizeHeight;
-                int height = scrapPage.nPageSizeWidth;
+                int swappedWidth = scrapPage.nPageSizeHeight;
+                int swappedHeight = scrapPage.nPageSizeWidth;
 
                 if (scrapPage.nRotate == 1)
                 {
-                    if (width < height)
+                    if (swappedWidth < swappedHeight)
                     {
-                        scrapPage.nPageSizeHeight = height;
-                        scrapPage.nPageSizeWidth = width;
+                        scrapPage.nPageSizeHeight = swappedHeight;
+                        scrapPage.nPageSizeWidth = swappedWidth;
                     }
                     else
                     {
-                        scrapPage.nPageSizeHeight = width;
-                        scrapPage.nPageSizeWidth = height;
+                        scrapPage.nPageSizeHeight = swappedWidth;
+                        scrapPage.nPageSizeWidth = swappedHeight;
                     }
                     scrapPage.nRotate = 0;
                 }
                 else
                 {
-                    if (width > height)
+                    if (swappedWidth > swappedHeight)
                     {
-                        scrapPage.nPageSizeHeight = height;
-                        scrapPage.nPageSizeWidth = width;
+                        scrapPage.nPageSizeHeight = swappedHeight;
+                        scrapPage.nPageSizeWidth = swappedWidth;
                     }
                     else
                     {
-                        scrapPage.nPageSizeHeight = width;
-                        scrapPage.nPageSizeWidth = height;
+                        scrapPage.nPageSizeHeight = swappedWidth;
+                        scrapPage.nPageSizeWidth = swappedHeight;
                     }
                     scrapPage.nRotate = 1;
                 }
@@ -1060,7 +1060,7 @@ namespace TelriTix
                 {
                     if (IsEqualUseMargin(fennevelArticle.rectArticleCut.Y, rectArticleCut.Y, gap))
                     {
-                        double temp = fennevelArticle.rectArticleCut.Height;
+                        double oldCutHeight = fennevelArticle.rectArticleCut.Height;
 
                         System.Windows.Rect rectTemp = fennevelArticle.rectArticleCut;
 
@@ -1070,7 +1070,7 @@ namespace TelriTix
                         // right/bottom. This converts the top remainder into a bottom trim for the
                         // new piece.
                         rectArticleCut.Y = ParentArticle.sizeOrgArticlePixel.Height - rectTemp.Height;
-                        rectArticleCut.Height = temp;
+                        rectArticleCut.Height = oldCutHeight;
 
                         fennevelArticle.rectArticleCut = rectTemp;
                     }
@@ -1095,13 +1095,13 @@ namespace TelriTix
                 {
                     if (IsEqualUseMargin(fennevelArticle.rectArticleCut.X, rectArticleCut.X, gap) == true)
                     {
-                        double temp = fennevelArticle.rectArticleCut.Width;
+                        double oldCutWidth = fennevelArticle.rectArticleCut.Width;
 
                         System.Windows.Rect rectTemp = fennevelArticle.rectArticleCut;
                         rectTemp.Width = rectArticleCut.Width;
 
                         rectArticleCut.X = ParentArticle.sizeOrgArticlePixel.Width - rectTemp.Width;
-                        rectArticleCut.Width = temp;
+                        rectArticleCut.Width = oldCutWidth;
 
                         fennevelArticle.rectArticleCut = rectTemp;
                     }
@@ -4119,7 +4119,7 @@ namespace TelriTix
         {
             INI ini = new INI("Setting", window.ui.strID);
             String userTemplateCount = ini.GetString("TextBox", "UserTemplateCount");
-            bool bOnlyMove = true;
+            bool bNoTemplateChosen = true;
             System.Windows.Media.Color fontcolor = System.Windows.Media.Colors.Black;
             int nHorAlignMode = 1;
             int nVerAlignMode = 1;
@@ -4250,11 +4250,11 @@ namespace TelriTix
                         {
                             return;
                         }
-                        bOnlyMove = true;
+                        bNoTemplateChosen = true;
                     }
                     else
                     {
-                        bOnlyMove = false;
+                        bNoTemplateChosen = false;
                         TemplateTextboxInfo toUse = (TemplateTextboxInfo)tempTemplateText.Tag;
                         contents = toUse.strText;
                         fontname = toUse.strFont;
@@ -4334,7 +4334,7 @@ namespace TelriTix
 
             // Without a chosen template the text colour is always opaque black.
             System.Windows.Media.Color color = System.Windows.Media.Color.FromArgb((byte)255, (byte)red, (byte)green, (byte)blue);
-            if (bOnlyMove == false)
+            if (bNoTemplateChosen == false)
                 color = fontcolor;
 
             art.SetTextBoxArticleData(contents, ftFont, color, szTextbox, new System.Windows.Point((int)DefaultPositionX, (int)DefaultPositionY), fontsize, nHorAlignMode, nVerAlignMode,false,colBorder,dBorderThickness);
