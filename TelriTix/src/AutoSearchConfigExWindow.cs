@@ -1326,9 +1326,9 @@ namespace TelriTix
                     // The server answers with base64 text of a zip archive. A malformed answer
                     // throws here and falls through to the catch, which copies the backup back
                     // when the INI is missing.
-                    byte[] imageBytes = Convert.FromBase64String(window.si.GetHttpData(url, postString, 1, false, 0));
+                    byte[] zipBytes = Convert.FromBase64String(window.si.GetHttpData(url, postString, 1, false, 0));
                     FileStream fileStream = new FileStream(currentDirectory + "/SearchInfo_SM3.zip", FileMode.Create);
-                    fileStream.Write(imageBytes, 0, imageBytes.Length);
+                    fileStream.Write(zipBytes, 0, zipBytes.Length);
                     fileStream.Close();
                     using (ZipFile zip = ZipFile.Read(currentDirectory + "/SearchInfo_SM3.zip"))
                     {
