@@ -935,7 +935,7 @@ namespace TelriTix
                         string strCategory = "";
                         string strCoordinate = "";
                         string strReporter = "";
-                        string strScrapGroup = "";
+                        string strScrapCoordinate = "";
 
                         string strEtc = "";
                         string strImageSize = "";
@@ -984,10 +984,9 @@ namespace TelriTix
                                     catch (Exception ex)
                                     { System.Diagnostics.Trace.WriteLine(ex.Message); }
                                     break;
-                                // Key 12 holds the clipping's coordinates, even though it is
-                                // stored in strScrapGroup.
+                                // Key 12 holds the clipping's coordinates on the page.
                                 case "12": // 스크랩 좌표
-                                    try { strScrapGroup = ls[1]; }
+                                    try { strScrapCoordinate = ls[1]; }
                                     catch (Exception ex)
                                     { System.Diagnostics.Trace.WriteLine(ex.Message); }
                                     break;
@@ -1070,7 +1069,7 @@ namespace TelriTix
                                 double pointTop = 0;
                                 double sizeWidth = 100;
                                 double sizeHeight = 30;
-                                string[] xy = strScrapGroup.Split(new char[] { ',' });
+                                string[] xy = strScrapCoordinate.Split(new char[] { ',' });
                                 // Fewer than four comma-separated values leaves the default 100×30
                                 // box at the origin. A value that is present but not a number
                                 // throws, and that clipping is skipped by the catch below.
@@ -1161,7 +1160,7 @@ namespace TelriTix
                             double pointTop = 0;
                             double sizeWidth = 100;
                             double sizeHeight = 30;
-                            string[] xy = strScrapGroup.Split(new char[] { ',' });
+                            string[] xy = strScrapCoordinate.Split(new char[] { ',' });
                             if (xy.Length > 3)
                             {
                                 // Text-box, image and imported clippings use the same scaling as
@@ -1204,7 +1203,7 @@ namespace TelriTix
                             double pointTop = 0;
                             double sizeWidth = 100;
                             double sizeHeight = 30;
-                            string[] xy = strScrapGroup.Split(new char[] { ',' });
+                            string[] xy = strScrapCoordinate.Split(new char[] { ',' });
                             if (xy.Length > 3)
                             {
                                 pointLeft = double.Parse(xy[0]) * 2.276 * dPaperRatio;
@@ -1334,7 +1333,7 @@ namespace TelriTix
                             double pointTop = 0;
                             double sizeWidth = 100;
                             double sizeHeight = 30;
-                            string[] xy = strScrapGroup.Split(new char[] { ',' });
+                            string[] xy = strScrapCoordinate.Split(new char[] { ',' });
                             if (xy.Length > 3)
                             {
                                 pointLeft = double.Parse(xy[0]) * 2.276 * dPaperRatio;
@@ -1453,7 +1452,7 @@ namespace TelriTix
                             double pointTop = 0;
                             double sizeWidth = 100;
                             double sizeHeight = 30;
-                            string[] xy = strScrapGroup.Split(new char[] { ',' });
+                            string[] xy = strScrapCoordinate.Split(new char[] { ',' });
                             if (xy.Length > 3)
                             {
                                 pointLeft = double.Parse(xy[0]) * 2.276 * dPaperRatio;
