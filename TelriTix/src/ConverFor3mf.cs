@@ -1618,7 +1618,7 @@ namespace TelriTix
                     {
                         tempstr = all.Substring(bIdx + 7, eIdx - bIdx - 7);
                         string[] lines = tempstr.Replace("\r\n", "\n").Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
-                        string str = "";
+                        string imageFileList = "";
                         foreach (string l in lines)
                         {
                             string[] ls = l.Split(new char[] { '▩' }, StringSplitOptions.RemoveEmptyEntries);
@@ -1638,7 +1638,7 @@ namespace TelriTix
                                     File.Copy(realFilePath, realSaveFilePath);
                                     // The list is built as "name|" per image, and only images that
                                     // copied successfully are listed.
-                                    str += lStr + "|";
+                                    imageFileList += lStr + "|";
                                 }
                                 catch (Exception ex)
                                 {
@@ -1646,7 +1646,7 @@ namespace TelriTix
                                 }
                             }
                         }
-                        ar.strAefCompatibleArticleImageFileList = str;
+                        ar.strAefCompatibleArticleImageFileList = imageFileList;
                     }
                 }
                 catch (Exception ex)
