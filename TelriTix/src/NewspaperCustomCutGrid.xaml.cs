@@ -770,8 +770,8 @@ namespace TelriTix
                 {
                     sCode = System.IO.Path.GetFileName(window.CurrentViewPage.strLocalOgnPath).Substring(8, 4);
 
-                    int dTempWidth = 0;
-                    int dTempHeight = 0;
+                    int nMarginLeft = 0;
+                    int nMarginTop = 0;
 
                     // Margins from DicCodeMargin are added only for "cut" images whose media code
                     // has an entry. Otherwise the offset stays 0. In the paper view, "org" images
@@ -784,13 +784,13 @@ namespace TelriTix
                             if (window.CurrentViewPage.strLocalOgnPath.IndexOf("org") != -1)
                             {
                                 double dd = 357d / 250d;
-                                dTempWidth = Convert.ToInt32(item[0] * dd);
-                                dTempHeight = Convert.ToInt32(item[1] * dd);
+                                nMarginLeft = Convert.ToInt32(item[0] * dd);
+                                nMarginTop = Convert.ToInt32(item[1] * dd);
                             }
                             else
                             {
-                                dTempWidth = item[0];
-                                dTempHeight = item[1];
+                                nMarginLeft = item[0];
+                                nMarginTop = item[1];
                             }
                         }
                     }
@@ -798,9 +798,9 @@ namespace TelriTix
                     // 300 at ratio 0.5 with margin 20 and template 1 gives 620.
                     foreach (Line line in currentLines)
                     {
-                        Points.Add(new Point((line.X1 / window.dPaperViewRatio * dTemplateSize) + (dTempWidth * dTemplateSize), (line.Y1 / window.dPaperViewRatio * dTemplateSize) + (dTempHeight * dTemplateSize)));
+                        Points.Add(new Point((line.X1 / window.dPaperViewRatio * dTemplateSize) + (nMarginLeft * dTemplateSize), (line.Y1 / window.dPaperViewRatio * dTemplateSize) + (nMarginTop * dTemplateSize)));
                     }
-                    Points.Add(new Point((currentLines.Last().X2 / window.dPaperViewRatio * dTemplateSize) + (dTempWidth * dTemplateSize), (currentLines.Last().Y2 / window.dPaperViewRatio * dTemplateSize) + (dTempHeight * dTemplateSize)));
+                    Points.Add(new Point((currentLines.Last().X2 / window.dPaperViewRatio * dTemplateSize) + (nMarginLeft * dTemplateSize), (currentLines.Last().Y2 / window.dPaperViewRatio * dTemplateSize) + (nMarginTop * dTemplateSize)));
                     
                     if(Points.First().X != Points.Last().X || Points.First().Y != Points.Last().Y)
                     {   
@@ -813,24 +813,24 @@ namespace TelriTix
                 {
                     sCode = grid.article.strSerial.Substring(8, 4);
 
-                    int dTempWidth = 0;
-                    int dTempHeight = 0;
+                    int nMarginLeft = 0;
+                    int nMarginTop = 0;
 
                     if (window.DicCodeMargin.ContainsKey(sCode))
                     {
                         if (curpage.strLocalOgnPath.IndexOf("_cut") != -1 || curpage.strLocalOgnPath.IndexOf("cut.") != -1)
                         {
                             int[] item = window.DicCodeMargin[sCode];
-                            dTempWidth = item[0];
-                            dTempHeight = item[1];
+                            nMarginLeft = item[0];
+                            nMarginTop = item[1];
                         }
                     }
 
                     foreach (Line line in currentLines)
                     {
-                        Points.Add(new Point( (line.X1 / grid.dArticleViewRatio* dTemplateSize) + (dTempWidth * dTemplateSize), (line.Y1 / grid.dArticleViewRatio* dTemplateSize) + (dTempHeight * dTemplateSize)));
+                        Points.Add(new Point( (line.X1 / grid.dArticleViewRatio* dTemplateSize) + (nMarginLeft * dTemplateSize), (line.Y1 / grid.dArticleViewRatio* dTemplateSize) + (nMarginTop * dTemplateSize)));
                     }
-                    Points.Add(new Point((currentLines.Last().X2 / grid.dArticleViewRatio* dTemplateSize) + (dTempWidth * dTemplateSize), (currentLines.Last().Y2 / grid.dArticleViewRatio* dTemplateSize) + (dTempHeight * dTemplateSize)));
+                    Points.Add(new Point((currentLines.Last().X2 / grid.dArticleViewRatio* dTemplateSize) + (nMarginLeft * dTemplateSize), (currentLines.Last().Y2 / grid.dArticleViewRatio* dTemplateSize) + (nMarginTop * dTemplateSize)));
 
                     if (Points.First().X != Points.Last().X || Points.First().Y != Points.Last().Y)
                     {
@@ -1040,8 +1040,8 @@ namespace TelriTix
                         else
                         {
                             string sCode = System.IO.Path.GetFileName(window.CurrentViewPage.strLocalOgnPath).Substring(8, 4);
-                            int dTempWidth = 0;
-                            int dTempHeight = 0;
+                            int nMarginLeft = 0;
+                            int nMarginTop = 0;
 
                             if (window.DicCodeMargin.ContainsKey(sCode))
                             {
@@ -1051,18 +1051,18 @@ namespace TelriTix
                                     if (window.CurrentViewPage.strLocalOgnPath.IndexOf("org") != -1)
                                     {
                                         double dd = 357d / 250d;
-                                        dTempWidth = Convert.ToInt32(item[0] * dd);
-                                        dTempHeight = Convert.ToInt32(item[1] * dd);
+                                        nMarginLeft = Convert.ToInt32(item[0] * dd);
+                                        nMarginTop = Convert.ToInt32(item[1] * dd);
                                     }
                                     else
                                     {
-                                        dTempWidth = item[0];
-                                        dTempHeight = item[1];
+                                        nMarginLeft = item[0];
+                                        nMarginTop = item[1];
                                     }
                                 }
                             }
-                            double x = r.Margin.Left / window.dPaperViewRatio * dTemplateSize + ( dTempWidth * dTemplateSize);
-                            double y = r.Margin.Top / window.dPaperViewRatio * dTemplateSize + (dTempHeight * dTemplateSize);
+                            double x = r.Margin.Left / window.dPaperViewRatio * dTemplateSize + ( nMarginLeft * dTemplateSize);
+                            double y = r.Margin.Top / window.dPaperViewRatio * dTemplateSize + (nMarginTop * dTemplateSize);
                             double width = r.Width / window.dPaperViewRatio * dTemplateSize;
                             double height = r.Height / window.dPaperViewRatio * dTemplateSize;
                             Points.Add(new Point(x, y));
@@ -1101,9 +1101,9 @@ namespace TelriTix
                         // has no entry, 3 is used.
                         nwidth = nwidth / dRatio / 42.33333095460331 * 96;
                         nheight = nheight / dRatio / 42.33333095460331 * 96;
-                        double totalRange = 37.7952766418457;
-                        double dResultWidth = nwidth / totalRange;
-                        double dResultHeight = nheight / totalRange;
+                        double dPitoCmRatio = 37.7952766418457;
+                        double dResultWidth = nwidth / dPitoCmRatio;
+                        double dResultHeight = nheight / dPitoCmRatio;
                         string strSizeInfo = dResultWidth.ToString("F1") + " x " + dResultHeight.ToString("F1") + " cm";
                         
                         if (tbRectSize != null)
@@ -1133,20 +1133,20 @@ namespace TelriTix
                     else
                     {
                         string sCode = System.IO.Path.GetFileName(curpage.strLocalOgnPath).Substring(8, 4);
-                        int dTempWidth = 0;
-                        int dTempHeight = 0;
+                        int nMarginLeft = 0;
+                        int nMarginTop = 0;
 
                         if (window.DicCodeMargin.ContainsKey(sCode))
                         {
                             if (curpage.strLocalOgnPath.IndexOf("_cut") != -1 || curpage.strLocalOgnPath.IndexOf("cut.") != -1)
                             {
                                 int[] item = window.DicCodeMargin[sCode];
-                                dTempWidth = item[0];
-                                dTempHeight = item[1];
+                                nMarginLeft = item[0];
+                                nMarginTop = item[1];
                             }
                         }
-                        double x = r.Margin.Left / grid.dArticleViewRatio * dTemplateSize +  (dTempWidth * dTemplateSize);
-                        double y = r.Margin.Top / grid.dArticleViewRatio * dTemplateSize + (dTempHeight * dTemplateSize);
+                        double x = r.Margin.Left / grid.dArticleViewRatio * dTemplateSize +  (nMarginLeft * dTemplateSize);
+                        double y = r.Margin.Top / grid.dArticleViewRatio * dTemplateSize + (nMarginTop * dTemplateSize);
                         double width = r.Width / grid.dArticleViewRatio * dTemplateSize;
                         double height = r.Height / grid.dArticleViewRatio * dTemplateSize;
 
@@ -1183,9 +1183,9 @@ namespace TelriTix
                             dRatio = 3;
                         nwidth = nwidth / dRatio / 42.33333095460331 * 96;
                         nheight = nheight / dRatio / 42.33333095460331 * 96;
-                        double totalRange = 37.7952766418457;
-                        double dResultWidth = nwidth / totalRange;
-                        double dResultHeight = nheight / totalRange;
+                        double dPitoCmRatio = 37.7952766418457;
+                        double dResultWidth = nwidth / dPitoCmRatio;
+                        double dResultHeight = nheight / dPitoCmRatio;
                         string strSizeInfo = dResultWidth.ToString("F1") + " x " + dResultHeight.ToString("F1") + " cm";
                         
                         if (tbRectSize != null)
@@ -1283,8 +1283,8 @@ namespace TelriTix
                         if (nMode == 0)
                         {
                             string sCode = System.IO.Path.GetFileName(window.CurrentViewPage.strLocalOgnPath).Substring(8, 4);
-                            int dTempWidth = 0;
-                            int dTempHeight = 0;
+                            int nMarginLeft = 0;
+                            int nMarginTop = 0;
 
                             if (window.DicCodeMargin.ContainsKey(sCode))
                             {
@@ -1294,41 +1294,41 @@ namespace TelriTix
                                     if (window.CurrentViewPage.strLocalOgnPath.IndexOf("org") != -1)
                                     {
                                         double dd = 357d / 250d;
-                                        dTempWidth = Convert.ToInt32(item[0] * dd);
-                                        dTempHeight = Convert.ToInt32(item[1] * dd);
+                                        nMarginLeft = Convert.ToInt32(item[0] * dd);
+                                        nMarginTop = Convert.ToInt32(item[1] * dd);
                                     }
                                     else
                                     {
-                                        dTempWidth = item[0];
-                                        dTempHeight = item[1];
+                                        nMarginLeft = item[0];
+                                        nMarginTop = item[1];
                                     }
                                 }
                             }
 
                             foreach (Point pt in Points)
                             {
-                                CustomPointsList.Add(new Point(pt.X * dTemplateSize + (dTempWidth * dTemplateSize), pt.Y * dTemplateSize + (dTempHeight * dTemplateSize)));
+                                CustomPointsList.Add(new Point(pt.X * dTemplateSize + (nMarginLeft * dTemplateSize), pt.Y * dTemplateSize + (nMarginTop * dTemplateSize)));
                             }
                             CustomCutArticle(window, window.CurrentViewPage, CustomPointsList.Clone(), window.listPaperViewMarker);
                         }
                         else if (nMode == 1)
                         {
                             string sCode = System.IO.Path.GetFileName(curpage.strLocalOgnPath).Substring(8, 4);
-                            int dTempWidth = 0;
-                            int dTempHeight = 0;
+                            int nMarginLeft = 0;
+                            int nMarginTop = 0;
                             if (window.DicCodeMargin.ContainsKey(sCode))
                             {
                                 if (curpage.strLocalOgnPath.IndexOf("_cut") != -1 || curpage.strLocalOgnPath.IndexOf("cut.") != -1)
                                 {
                                     int[] sOffSet = window.DicCodeMargin[sCode];
-                                    dTempWidth = sOffSet[0];
-                                    dTempHeight = sOffSet[1];
+                                    nMarginLeft = sOffSet[0];
+                                    nMarginTop = sOffSet[1];
                                 }
                             }
 
                             foreach (Point pt in Points)
                             {
-                                CustomPointsList.Add(new Point(pt.X * dTemplateSize + (dTempWidth * dTemplateSize), pt.Y * dTemplateSize + (dTempHeight * dTemplateSize)));
+                                CustomPointsList.Add(new Point(pt.X * dTemplateSize + (nMarginLeft * dTemplateSize), pt.Y * dTemplateSize + (nMarginTop * dTemplateSize)));
                             }
 
                             CustomCutArticle(window, grid, curpage, CustomPointsList.Clone(), grid.article.colMarker.ToList());
