@@ -564,14 +564,14 @@ namespace TelriTix
                 {
                     try
                     {
-                        double oldsize = (double)child.Tag;
+                        double oldRatio = (double)child.Tag;
                         child.Tag = window.dPaperViewRatio;
                         if (child as Line != null)
                         {
-                            (child as Line).X1 = (child as Line).X1 * window.dPaperViewRatio / oldsize;
-                            (child as Line).X2 = (child as Line).X2 * window.dPaperViewRatio / oldsize;
-                            (child as Line).Y1 = (child as Line).Y1 * window.dPaperViewRatio / oldsize;
-                            (child as Line).Y2 = (child as Line).Y2 * window.dPaperViewRatio / oldsize;
+                            (child as Line).X1 = (child as Line).X1 * window.dPaperViewRatio / oldRatio;
+                            (child as Line).X2 = (child as Line).X2 * window.dPaperViewRatio / oldRatio;
+                            (child as Line).Y1 = (child as Line).Y1 * window.dPaperViewRatio / oldRatio;
+                            (child as Line).Y2 = (child as Line).Y2 * window.dPaperViewRatio / oldRatio;
                         }
                         else if (child as Polygon != null)
                         {
@@ -579,7 +579,7 @@ namespace TelriTix
                             PointCollection newPoints = new PointCollection();
                             foreach (Point pt in polygon.Points)
                             {
-                                newPoints.Add(new Point(pt.X * window.dPaperViewRatio / oldsize, pt.Y * window.dPaperViewRatio / oldsize ));
+                                newPoints.Add(new Point(pt.X * window.dPaperViewRatio / oldRatio, pt.Y * window.dPaperViewRatio / oldRatio ));
                             }
                             polygon.Points = newPoints;
                         }
@@ -594,13 +594,13 @@ namespace TelriTix
                             // with it. Otherwise a drag in progress jumps after a resize.
                             if(child == currentRect)
                             {
-                                currentRectPoint.X = currentRectPoint.X * window.dPaperViewRatio / oldsize;
-                                currentRectPoint.Y = currentRectPoint.Y * window.dPaperViewRatio / oldsize;
+                                currentRectPoint.X = currentRectPoint.X * window.dPaperViewRatio / oldRatio;
+                                currentRectPoint.Y = currentRectPoint.Y * window.dPaperViewRatio / oldRatio;
                             }
 
-                            child.Width = child.Width * window.dPaperViewRatio / oldsize;
-                            child.Height = child.Height * window.dPaperViewRatio / oldsize;
-                            child.Margin = new Thickness(child.Margin.Left * window.dPaperViewRatio / oldsize, child.Margin.Top * window.dPaperViewRatio / oldsize, 0, 0);
+                            child.Width = child.Width * window.dPaperViewRatio / oldRatio;
+                            child.Height = child.Height * window.dPaperViewRatio / oldRatio;
+                            child.Margin = new Thickness(child.Margin.Left * window.dPaperViewRatio / oldRatio, child.Margin.Top * window.dPaperViewRatio / oldRatio, 0, 0);
                         }
                     }
                     catch (Exception ex)
@@ -616,14 +616,14 @@ namespace TelriTix
                     try
                     {
 
-                        double oldsize = (double)child.Tag;
+                        double oldRatio = (double)child.Tag;
                         child.Tag = grid.dArticleViewRatio;
                         if (child as Line != null)
                         {
-                            (child as Line).X1 = (child as Line).X1 * grid.dArticleViewRatio / oldsize;
-                            (child as Line).X2 = (child as Line).X2 * grid.dArticleViewRatio / oldsize;
-                            (child as Line).Y1 = (child as Line).Y1 * grid.dArticleViewRatio / oldsize;
-                            (child as Line).Y2 = (child as Line).Y2 * grid.dArticleViewRatio / oldsize;
+                            (child as Line).X1 = (child as Line).X1 * grid.dArticleViewRatio / oldRatio;
+                            (child as Line).X2 = (child as Line).X2 * grid.dArticleViewRatio / oldRatio;
+                            (child as Line).Y1 = (child as Line).Y1 * grid.dArticleViewRatio / oldRatio;
+                            (child as Line).Y2 = (child as Line).Y2 * grid.dArticleViewRatio / oldRatio;
                         }
                         else if (child as Polygon != null)
                         {
@@ -631,7 +631,7 @@ namespace TelriTix
                             PointCollection newPoints = new PointCollection();
                             foreach (Point pt in polygon.Points)
                             {
-                                newPoints.Add(new Point(pt.X * grid.dArticleViewRatio / oldsize, pt.Y * grid.dArticleViewRatio / oldsize ));
+                                newPoints.Add(new Point(pt.X * grid.dArticleViewRatio / oldRatio, pt.Y * grid.dArticleViewRatio / oldRatio ));
                             }
                             polygon.Points = newPoints;
                         }
@@ -644,13 +644,13 @@ namespace TelriTix
                         {
                             if(child == currentRect)
                             {
-                                currentRectPoint.X = currentRectPoint.X * grid.dArticleViewRatio / oldsize;
-                                currentRectPoint.Y = currentRectPoint.Y * grid.dArticleViewRatio / oldsize;
+                                currentRectPoint.X = currentRectPoint.X * grid.dArticleViewRatio / oldRatio;
+                                currentRectPoint.Y = currentRectPoint.Y * grid.dArticleViewRatio / oldRatio;
                             }
 
-                            child.Width = child.Width * grid.dArticleViewRatio / oldsize;
-                            child.Height = child.Height * grid.dArticleViewRatio / oldsize;
-                            child.Margin = new Thickness(child.Margin.Left * grid.dArticleViewRatio / oldsize, child.Margin.Top * grid.dArticleViewRatio / oldsize, 0, 0);
+                            child.Width = child.Width * grid.dArticleViewRatio / oldRatio;
+                            child.Height = child.Height * grid.dArticleViewRatio / oldRatio;
+                            child.Margin = new Thickness(child.Margin.Left * grid.dArticleViewRatio / oldRatio, child.Margin.Top * grid.dArticleViewRatio / oldRatio, 0, 0);
                         }
                     }
                     catch (Exception ex)
@@ -1320,9 +1320,9 @@ namespace TelriTix
                             {
                                 if (curpage.strLocalOgnPath.IndexOf("_cut") != -1 || curpage.strLocalOgnPath.IndexOf("cut.") != -1)
                                 {
-                                    int[] sOffSet = window.DicCodeMargin[sCode];
-                                    nMarginLeft = sOffSet[0];
-                                    nMarginTop = sOffSet[1];
+                                    int[] margin = window.DicCodeMargin[sCode];
+                                    nMarginLeft = margin[0];
+                                    nMarginTop = margin[1];
                                 }
                             }
 
