@@ -984,19 +984,19 @@ namespace TelriTix
         {
             get 
             {
-                string bla = strContents;
+                string flatContents = strContents;
                 
-                bla = bla.Replace("\t", "");
-                bla = bla.Replace("\r", "");
-                bla = bla.Replace("\n", "");
-                if ( bla == "" )
+                flatContents = flatContents.Replace("\t", "");
+                flatContents = flatContents.Replace("\r", "");
+                flatContents = flatContents.Replace("\n", "");
+                if ( flatContents == "" )
                 {
                     strHighlightContentsKeyword = "";
-                    return bla;
+                    return flatContents;
                 }
                 // Contents shorter than 150 characters are returned whole; only the keyword that
                 // will be highlighted is chosen here.
-                if (bla.Length < 150)
+                if (flatContents.Length < 150)
                 {
                     string[] keywords = strSearchResultKeywords.Split(new char[] { ' ' } , StringSplitOptions.RemoveEmptyEntries);
                     if ( keywords.Length == 0 )
@@ -1007,14 +1007,14 @@ namespace TelriTix
                     {
                         for ( int i = 0; i < keywords.Length; i ++ )
                         {
-                            if (bla.IndexOf(keywords[i]) != -1)
+                            if (flatContents.IndexOf(keywords[i]) != -1)
                             {
                                 strHighlightContentsKeyword = keywords[i];
                                 break;
                             }
                         }
                     }
-                    return bla;
+                    return flatContents;
                 }
                 string strRet = "";
                 try
@@ -1022,7 +1022,7 @@ namespace TelriTix
                     string[] keywords = strSearchResultKeywords.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                     if (keywords.Length == 0)
                     {
-                        strRet = bla.Substring(0, 149) + "…";
+                        strRet = flatContents.Substring(0, 149) + "…";
                         strHighlightContentsKeyword = "";
                     }
                     else
@@ -1030,7 +1030,7 @@ namespace TelriTix
                         bool bFound = false;
                         for (int i = 0; i < keywords.Length; i ++ )
                         {
-                            int targetIndex = bla.IndexOf(keywords[i]);
+                            int targetIndex = flatContents.IndexOf(keywords[i]);
                             if (targetIndex != -1)
                             {
                                 // The window starts before the hit by a fifth of the space left by
@@ -1039,13 +1039,13 @@ namespace TelriTix
                                 targetIndex -= (148 - keywords[0].Length) / 5;
                                 if (targetIndex < 1)
                                 {
-                                    if (bla.Length > 148)
+                                    if (flatContents.Length > 148)
                                     {
-                                        strRet = bla.Substring(0, 149) + "…";
+                                        strRet = flatContents.Substring(0, 149) + "…";
                                     }
                                     else
                                     {
-                                        strRet = bla.Substring(0, bla.Length);
+                                        strRet = flatContents.Substring(0, flatContents.Length);
                                     }
                                 }
                                 else
@@ -1054,27 +1054,27 @@ namespace TelriTix
                                     {
                                         // If 148 characters cannot follow the start, the window is
                                         // moved back so it ends at the end of the text.
-                                        if (bla.Length - targetIndex > 147)
+                                        if (flatContents.Length - targetIndex > 147)
                                         {
-                                            strRet = "…" + bla.Substring(targetIndex, 148) + "…";
+                                            strRet = "…" + flatContents.Substring(targetIndex, 148) + "…";
                                         }
                                         else
                                         {
-                                            targetIndex = bla.Length - 148;
+                                            targetIndex = flatContents.Length - 148;
                                             if (targetIndex < 1)
                                             {
-                                                if (bla.Length > 148)
+                                                if (flatContents.Length > 148)
                                                 {
-                                                    strRet = bla.Substring(0, 149) + "…";
+                                                    strRet = flatContents.Substring(0, 149) + "…";
                                                 }
                                                 else
                                                 {
-                                                    strRet = bla.Substring(0, bla.Length);
+                                                    strRet = flatContents.Substring(0, flatContents.Length);
                                                 }
                                             }
                                             else
                                             {
-                                                strRet = "…" + bla.Substring(targetIndex, 148) + "…";
+                                                strRet = "…" + flatContents.Substring(targetIndex, 148) + "…";
                                             }
                                         }
                                     }
@@ -1093,13 +1093,13 @@ namespace TelriTix
 
                         if (bFound == false)
                         {
-                            if (bla.Length > 148)
+                            if (flatContents.Length > 148)
                             {
-                                strRet = bla.Substring(0, 149) + "…";
+                                strRet = flatContents.Substring(0, 149) + "…";
                             }
                             else
                             {
-                                strRet = bla.Substring(0, bla.Length);
+                                strRet = flatContents.Substring(0, flatContents.Length);
                             }
                             strHighlightContentsKeyword = "";
                         }
