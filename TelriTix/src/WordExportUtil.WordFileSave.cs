@@ -390,7 +390,7 @@ namespace TelriTix
                             // segments are dropped.
                             string[] arrSplit = strMediaSortOrder.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
 
-                            List<string> lt_codes = new List<string>();
+                            List<string> lt_media_names = new List<string>();
                             foreach (string code in arrSplit)
                             {
                                 try
@@ -398,7 +398,7 @@ namespace TelriTix
                                     // Codes missing from dicCodeMediaName throw
                                     // KeyNotFoundException here. They are logged and left out of
                                     // the ordering.
-                                    lt_codes.Add(window.MediaData.dicCodeMediaName[code]);
+                                    lt_media_names.Add(window.MediaData.dicCodeMediaName[code]);
                                 }
                                 catch (Exception ee)
                                 {
@@ -413,7 +413,7 @@ namespace TelriTix
                             {
                                 // Articles are matched by media name, not by code, once the codes
                                 // are translated.
-                                if (lt_codes.IndexOf(da.medianame_table) != -1)
+                                if (lt_media_names.IndexOf(da.medianame_table) != -1)
                                 {
                                     lt_specific.Add(da);
                                 }
@@ -424,11 +424,11 @@ namespace TelriTix
 
                             }
                             // 지정된 매체 순서에 맞게 정렬
-                            foreach (string str in lt_codes)
+                            foreach (string mediaName in lt_media_names)
                             {
                                 foreach (FennevelArticle da in lt_specific)
                                 {
-                                    if (str == da.medianame_table)
+                                    if (mediaName == da.medianame_table)
                                     {
                                         lt_specific_sorted.Add(da);
                                     }
