@@ -1634,21 +1634,21 @@ namespace TelriTix
                                         // upper-cased. %%PAGE_L2%% keeps the last two characters
                                         // of a three-character page. Example: "A12면" gives "A12"
                                         // for %%PAGE%% and "12" for %%PAGE_L2%%.
-                                        string ttest = da.pagename_table.Replace("면", "");
-                                        ttest = ttest.Trim();
-                                        ttest = ttest.ToUpper();
-                                        text = text.Replace("%%PAGE%%", ttest);
+                                        string pageName = da.pagename_table.Replace("면", "");
+                                        pageName = pageName.Trim();
+                                        pageName = pageName.ToUpper();
+                                        text = text.Replace("%%PAGE%%", pageName);
 
 
-                                        string ttest2 = ttest;
+                                        string pageNameL2 = pageName;
 
-                                        if (ttest2.Length == 3)
+                                        if (pageNameL2.Length == 3)
                                         {
-                                            ttest2 = ttest2.Substring(1, 2);
+                                            pageNameL2 = pageNameL2.Substring(1, 2);
                                         }
 
 
-                                        text = text.Replace("%%PAGE_L2%%", ttest2);
+                                        text = text.Replace("%%PAGE_L2%%", pageNameL2);
                                         text = text.Replace("%%PAGE_M%%", da.pagename_table);
                                         text = text.Replace("%%PAPERPAGE%%", da.index);
 
@@ -1684,37 +1684,37 @@ namespace TelriTix
                                         // article modes get an empty label.
                                         if (ctTable.MediaTypeNameOption != null)
                                         {
-                                            string str = "";
+                                            string mediaTypeName = "";
                                             if (da.ParentArticle.nArticleMode == ArticleMode.PaperArticle || da.ParentArticle.nArticleMode == ArticleMode.CropPaperArticle)
                                             {
-                                                str = ctTable.MediaTypeNameOption.paperArticleName;
+                                                mediaTypeName = ctTable.MediaTypeNameOption.paperArticleName;
                                             }
                                             else if (da.ParentArticle.nArticleMode == ArticleMode.OnlineArticle || da.ParentArticle.nArticleMode == ArticleMode.UserMakeArticle)
                                             {
-                                                str = ctTable.MediaTypeNameOption.onlineArticleName;
+                                                mediaTypeName = ctTable.MediaTypeNameOption.onlineArticleName;
                                             }
                                             else if (da.ParentArticle.nArticleMode == ArticleMode.AirNewsArticle)
                                             {
-                                                str = ctTable.MediaTypeNameOption.airnewsArticleName;
+                                                mediaTypeName = ctTable.MediaTypeNameOption.airnewsArticleName;
                                             }
-                                            text = text.Replace("%%MEDIA_TYPE%%", str);
+                                            text = text.Replace("%%MEDIA_TYPE%%", mediaTypeName);
                                         }
                                         else
                                         {
-                                            string str = "";
+                                            string mediaTypeName = "";
                                             if (da.ParentArticle.nArticleMode == ArticleMode.PaperArticle || da.ParentArticle.nArticleMode == ArticleMode.CropPaperArticle)
                                             {
-                                                str = "지면";
+                                                mediaTypeName = "지면";
                                             }
                                             else if (da.ParentArticle.nArticleMode == ArticleMode.OnlineArticle || da.ParentArticle.nArticleMode == ArticleMode.UserMakeArticle)
                                             {
-                                                str = "온라인";
+                                                mediaTypeName = "온라인";
                                             }
                                             else if (da.ParentArticle.nArticleMode == ArticleMode.AirNewsArticle)
                                             {
-                                                str = "방송";
+                                                mediaTypeName = "방송";
                                             }
-                                            text = text.Replace("%%MEDIA_TYPE%%", str);
+                                            text = text.Replace("%%MEDIA_TYPE%%", mediaTypeName);
                                         }
 
                                         if (da.bIsSubtitle == false)
@@ -2082,21 +2082,21 @@ namespace TelriTix
 
 
 
-                                            string ttest = da.pagename_table.Replace("면", "");
-                                            ttest = ttest.Trim();
-                                            ttest = ttest.ToUpper();
-                                            text = text.Replace("%%PAGE%%", ttest);
+                                            string pageName = da.pagename_table.Replace("면", "");
+                                            pageName = pageName.Trim();
+                                            pageName = pageName.ToUpper();
+                                            text = text.Replace("%%PAGE%%", pageName);
 
 
-                                            string ttest2 = ttest;
+                                            string pageNameL2 = pageName;
 
-                                            if (ttest2.Length == 3)
+                                            if (pageNameL2.Length == 3)
                                             {
-                                                ttest2 = ttest2.Substring(1, 2);
+                                                pageNameL2 = pageNameL2.Substring(1, 2);
                                             }
 
 
-                                            text = text.Replace("%%PAGE_L2%%", ttest2);
+                                            text = text.Replace("%%PAGE_L2%%", pageNameL2);
                                             text = text.Replace("%%PAGE_M%%", da.pagename_table);
                                             text = text.Replace("%%PAPERPAGE%%", da.index);
                                             text = text.Replace("%%REPORTER%%", da.reporter_table);
@@ -2122,37 +2122,37 @@ namespace TelriTix
 
                                             if (ctTable.MediaTypeNameOption != null)
                                             {
-                                                string str = "";
+                                                string mediaTypeName = "";
                                                 if (da.ParentArticle.nArticleMode == ArticleMode.PaperArticle || da.ParentArticle.nArticleMode == ArticleMode.CropPaperArticle)
                                                 {
-                                                    str = ctTable.MediaTypeNameOption.paperArticleName;
+                                                    mediaTypeName = ctTable.MediaTypeNameOption.paperArticleName;
                                                 }
                                                 else if (da.ParentArticle.nArticleMode == ArticleMode.OnlineArticle || da.ParentArticle.nArticleMode == ArticleMode.UserMakeArticle)
                                                 {
-                                                    str = ctTable.MediaTypeNameOption.onlineArticleName;
+                                                    mediaTypeName = ctTable.MediaTypeNameOption.onlineArticleName;
                                                 }
                                                 else if (da.ParentArticle.nArticleMode == ArticleMode.AirNewsArticle)
                                                 {
-                                                    str = ctTable.MediaTypeNameOption.airnewsArticleName;
+                                                    mediaTypeName = ctTable.MediaTypeNameOption.airnewsArticleName;
                                                 }
-                                                text = text.Replace("%%MEDIA_TYPE%%", str);
+                                                text = text.Replace("%%MEDIA_TYPE%%", mediaTypeName);
                                             }
                                             else
                                             {
-                                                string str = "";
+                                                string mediaTypeName = "";
                                                 if (da.ParentArticle.nArticleMode == ArticleMode.PaperArticle || da.ParentArticle.nArticleMode == ArticleMode.CropPaperArticle)
                                                 {
-                                                    str = "지면";
+                                                    mediaTypeName = "지면";
                                                 }
                                                 else if (da.ParentArticle.nArticleMode == ArticleMode.OnlineArticle || da.ParentArticle.nArticleMode == ArticleMode.UserMakeArticle)
                                                 {
-                                                    str = "온라인";
+                                                    mediaTypeName = "온라인";
                                                 }
                                                 else if (da.ParentArticle.nArticleMode == ArticleMode.AirNewsArticle)
                                                 {
-                                                    str = "방송";
+                                                    mediaTypeName = "방송";
                                                 }
-                                                text = text.Replace("%%MEDIA_TYPE%%", str);
+                                                text = text.Replace("%%MEDIA_TYPE%%", mediaTypeName);
                                             }
 
 
