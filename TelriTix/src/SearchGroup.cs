@@ -1165,14 +1165,14 @@ namespace TelriTix
 
                 // The media strings must not be null. The shown count is the number of non-empty
                 // '_'-separated codes. For example, "a_b_" counts 2; an empty string counts 0.
-                string[] strArray = this.strMediaSearchData.Split(new char[] { '_' }, StringSplitOptions.RemoveEmptyEntries);
-                string[] strArray1 = this.strMediaSearchDataOnline.Split(new char[] { '_' }, StringSplitOptions.RemoveEmptyEntries);
+                string[] paperCodes = this.strMediaSearchData.Split(new char[] { '_' }, StringSplitOptions.RemoveEmptyEntries);
+                string[] onlineCodes = this.strMediaSearchDataOnline.Split(new char[] { '_' }, StringSplitOptions.RemoveEmptyEntries);
 
                 _strKeywordInfo3 += " | ";
                 // A disabled media kind shows "-" in place of its count.
                 if (this.bPaperMediaSearchDisable == false)
                 {
-                    _strKeywordInfo3 += ("매체:" + strArray.Length.ToString());
+                    _strKeywordInfo3 += ("매체:" + paperCodes.Length.ToString());
                 }
                 else
                 {
@@ -1180,7 +1180,7 @@ namespace TelriTix
                 }
                 if (this.bOnlineMediaSearchDisable == false)
                 {
-                    _strKeywordInfo3 += ("/" + strArray1.Length.ToString());
+                    _strKeywordInfo3 += ("/" + onlineCodes.Length.ToString());
                 }
                 else
                 {
@@ -1188,10 +1188,10 @@ namespace TelriTix
                 }
                 if (window.MediaData.AirNewsEnable)
                 {
-                    var strArray2 = this.strMediaSearchDataAirNews.Split(new char[] { '_' }, StringSplitOptions.RemoveEmptyEntries);
+                    var airNewsCodes = this.strMediaSearchDataAirNews.Split(new char[] { '_' }, StringSplitOptions.RemoveEmptyEntries);
                     if (this.bAirNewsMediaSearchDisable == false)
                     {
-                        _strKeywordInfo3 += ("/" + strArray2.Length.ToString());
+                        _strKeywordInfo3 += ("/" + airNewsCodes.Length.ToString());
                     }
                     else
                     {
@@ -1234,13 +1234,13 @@ namespace TelriTix
                     }
                 }
 
-                var strArray = this.strMediaSearchData.Split(new char[] { '_' }, StringSplitOptions.RemoveEmptyEntries);
-                var strArray1 = this.strMediaSearchDataOnline.Split(new char[] { '_' }, StringSplitOptions.RemoveEmptyEntries);
+                var paperCodes = this.strMediaSearchData.Split(new char[] { '_' }, StringSplitOptions.RemoveEmptyEntries);
+                var onlineCodes = this.strMediaSearchDataOnline.Split(new char[] { '_' }, StringSplitOptions.RemoveEmptyEntries);
 
                 _strKeywordInfo2 += " | ";
                 if (this.bPaperMediaSearchDisable == false)
                 {
-                    _strKeywordInfo2 += ("매체:" + strArray.Length.ToString());
+                    _strKeywordInfo2 += ("매체:" + paperCodes.Length.ToString());
                 }
                 else
                 {
@@ -1248,7 +1248,7 @@ namespace TelriTix
                 }
                 if (this.bOnlineMediaSearchDisable == false)
                 {
-                    _strKeywordInfo2 += ("/" + strArray1.Length.ToString());
+                    _strKeywordInfo2 += ("/" + onlineCodes.Length.ToString());
                 }
                 else
                 {
@@ -1257,10 +1257,10 @@ namespace TelriTix
 
                 if (window.MediaData.AirNewsEnable)
                 {
-                    var strArray2 = this.strMediaSearchDataAirNews.Split(new char[] { '_' }, StringSplitOptions.RemoveEmptyEntries);
+                    var airNewsCodes = this.strMediaSearchDataAirNews.Split(new char[] { '_' }, StringSplitOptions.RemoveEmptyEntries);
                     if (this.bAirNewsMediaSearchDisable == false)
                     {
-                        _strKeywordInfo2 += ("/" + strArray2.Length.ToString());
+                        _strKeywordInfo2 += ("/" + airNewsCodes.Length.ToString());
                     }
                     else
                     {
