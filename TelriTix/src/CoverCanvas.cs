@@ -1168,40 +1168,40 @@ namespace TelriTix
                 if (childElement.GetType().Name == "FennevelArticle")
                 {
                     FennevelArticle childFennevelArticle = childElement as FennevelArticle;
-                    double tmp = Canvas.GetLeft(childElement);
-                    if (tmp < this.dMinusFieldX)
-                        this.dMinusFieldX = tmp;
+                    double dLeft = Canvas.GetLeft(childElement);
+                    if (dLeft < this.dMinusFieldX)
+                        this.dMinusFieldX = dLeft;
                     // Articles are sized from their page pixel extents (border parts plus body)
                     // scaled by the view ratio, not from DesiredSize. Other children use
                     // DesiredSize.
-                    tmp += (childFennevelArticle.dLeftWidthPixel + childFennevelArticle.dRightWidthPixel + childFennevelArticle.ArticleWidthOnPage) * ScrapEditViewRatio;
-                    if (resultSize.Width < tmp)
-                        resultSize.Width = tmp;
+                    dLeft += (childFennevelArticle.dLeftWidthPixel + childFennevelArticle.dRightWidthPixel + childFennevelArticle.ArticleWidthOnPage) * ScrapEditViewRatio;
+                    if (resultSize.Width < dLeft)
+                        resultSize.Width = dLeft;
 
-                    double tmp2 = Canvas.GetTop(childElement);
-                    if (tmp2 < this.dMinusFieldY)
-                        this.dMinusFieldY = tmp2;
-                    tmp2 += (childFennevelArticle.dHeadHeightPixel + childFennevelArticle.dTailHeightPixel + childFennevelArticle.ArticleHeightOnPage) * ScrapEditViewRatio;
-                    if (resultSize.Height < tmp2)
-                        resultSize.Height = tmp2;
+                    double dTop = Canvas.GetTop(childElement);
+                    if (dTop < this.dMinusFieldY)
+                        this.dMinusFieldY = dTop;
+                    dTop += (childFennevelArticle.dHeadHeightPixel + childFennevelArticle.dTailHeightPixel + childFennevelArticle.ArticleHeightOnPage) * ScrapEditViewRatio;
+                    if (resultSize.Height < dTop)
+                        resultSize.Height = dTop;
                 }
                 else
                 {
-                    double tmp = Canvas.GetLeft(childElement);
-                    if (tmp < this.dMinusFieldX)
-                        this.dMinusFieldX = tmp;
+                    double dLeft = Canvas.GetLeft(childElement);
+                    if (dLeft < this.dMinusFieldX)
+                        this.dMinusFieldX = dLeft;
 
-                    tmp += childElement.DesiredSize.Width;
-                    if (resultSize.Width < tmp)
-                        resultSize.Width = tmp;
+                    dLeft += childElement.DesiredSize.Width;
+                    if (resultSize.Width < dLeft)
+                        resultSize.Width = dLeft;
                
 
-                double tmp2 = Canvas.GetTop(childElement);
-                if (tmp2 < this.dMinusFieldY)
-                    this.dMinusFieldY = tmp2;
-                    tmp2 += childElement.DesiredSize.Height;
-                    if (resultSize.Height < tmp2)
-                        resultSize.Height = tmp2;
+                double dTop = Canvas.GetTop(childElement);
+                if (dTop < this.dMinusFieldY)
+                    this.dMinusFieldY = dTop;
+                    dTop += childElement.DesiredSize.Height;
+                    if (resultSize.Height < dTop)
+                        resultSize.Height = dTop;
                 }
             }
             // Example: one child at left -30 reaching 500 gives a width of 500 - (-30) = 530.
