@@ -808,13 +808,13 @@ namespace TelriTix
             fennevelArticle.ParentScrapPage = page;
             thumbnailFennevelArticle.ParentScrapPage = page;
 
-            bool bIsCoatingPage = false;
+            bool bOnScrapCanvas = false;
             if (page == null)
-                bIsCoatingPage = true;
+                bOnScrapCanvas = true;
 
             colFennevelArticle.Add(fennevelArticle);
 
-            if (bIsCoatingPage == false)
+            if (bOnScrapCanvas == false)
             {
                 page.colScrapArticle.Add(fennevelArticle);
                 page.colScrapArticleThumb.Add(thumbnailFennevelArticle);
@@ -887,16 +887,16 @@ namespace TelriTix
                 }
             }
 
-            bool bIsScrapPage = false;
+            bool bOnScrapCanvas = false;
             if (page == null)
-                bIsScrapPage = true;
+                bOnScrapCanvas = true;
 
             fennevelArticle.ParentScrapPage = page;
             colFennevelArticle.Add(fennevelArticle);
 
             thumbnailFennevelArticle.ParentScrapPage = page;
 
-            if (bIsScrapPage == false)
+            if (bOnScrapCanvas == false)
             {
                 page.colScrapArticle.Add(fennevelArticle);
                 page.colScrapArticleThumb.Add(thumbnailFennevelArticle);
@@ -978,14 +978,14 @@ namespace TelriTix
             if (fennevelArticle == null)
                 fennevelArticle = new FennevelArticle(this.window, this, _win);
 
-            bool bIsCoatingPage = false;
+            bool bOnScrapCanvas = false;
             if (page == null)
-                bIsCoatingPage = true;
+                bOnScrapCanvas = true;
 
             fennevelArticle.ParentCoverPage = page;
             colFennevelArticle.Add(fennevelArticle);
 
-            if (bIsCoatingPage == false)
+            if (bOnScrapCanvas == false)
             {
                 page.colScrapArticle.Add(fennevelArticle);
 
@@ -1028,14 +1028,14 @@ namespace TelriTix
             if (fennevelArticle == null)
                 fennevelArticle = new FennevelArticle(this.window, this, _win);
 
-            bool bIsCoatingPage = false;
+            bool bOnScrapCanvas = false;
             if (page == null)
-                bIsCoatingPage = true;
+                bOnScrapCanvas = true;
 
             fennevelArticle.ParentPageTemplatePage = page;
             colFennevelArticle.Add(fennevelArticle);
 
-            if (bIsCoatingPage == false)
+            if (bOnScrapCanvas == false)
             {
                 page.colScrapArticle.Add(fennevelArticle);
 
