@@ -3261,7 +3261,7 @@ namespace TelriTix
                         send_param = new System.Windows.Interop.WindowInteropHelper(progress).Handle;
                         // These are private window messages sent to the progress window; their
                         // handling lives in ProgressWindow.
-                        Util.SendMessage(send_param, 0x0400 + 2, IntPtr.Zero, IntPtr.Zero);
+                        Util.SendMessage(send_param, Constants.WM_USER + 2, IntPtr.Zero, IntPtr.Zero);
                         // Dispatcher.Run blocks this thread until its dispatcher shuts down, so
                         // the window stays alive until it is told to close.
                         System.Windows.Threading.Dispatcher.Run();
@@ -3274,14 +3274,14 @@ namespace TelriTix
                         // timeout the same message as after the upload is sent straight away.
                         if (!System.Threading.Monitor.Wait(_lockobj, 2000))
                         {
-                            Util.SendMessage(send_param, 0x0400 + 0, IntPtr.Zero, IntPtr.Zero);
+                            Util.SendMessage(send_param, Constants.WM_USER, IntPtr.Zero, IntPtr.Zero);
                         }
                     }
 
                     // The upload result is ignored here; only the trace output records whether the
                     // server accepted the file.
                     UploadPageTemplateFile(fullPath);
-                    Util.SendMessage(send_param, 0x0400 + 0, IntPtr.Zero, IntPtr.Zero);
+                    Util.SendMessage(send_param, Constants.WM_USER, IntPtr.Zero, IntPtr.Zero);
                 }
             }
             catch (Exception e)
