@@ -1068,18 +1068,18 @@ namespace TelriTix
                 _dicSubtitleImage.Clear();
 
                 // Empty entries are dropped, so a leading, trailing or doubled ◆ adds nothing.
-                foreach (var d in _SubtitleImageDicString.Split(new char[] { '◆' }, StringSplitOptions.RemoveEmptyEntries))
+                foreach (var entry in _SubtitleImageDicString.Split(new char[] { '◆' }, StringSplitOptions.RemoveEmptyEntries))
                 {
-                    var dd = d.Split(new char[] { '◇' }, StringSplitOptions.RemoveEmptyEntries);
+                    var keyAndImage = entry.Split(new char[] { '◇' }, StringSplitOptions.RemoveEmptyEntries);
 
                     // Only pairs are kept. An entry with no ◇, or with more than one part left
                     // after splitting, is ignored without an error.
-                    if (dd.Length == 2)
+                    if (keyAndImage.Length == 2)
                     {
                         // When a key repeats, the first mapping wins and later ones are ignored,
                         // so Add never throws on a duplicate key.
-                        if (!_dicSubtitleImage.ContainsKey(dd[0]))
-                            _dicSubtitleImage.Add(dd[0], dd[1]);
+                        if (!_dicSubtitleImage.ContainsKey(keyAndImage[0]))
+                            _dicSubtitleImage.Add(keyAndImage[0], keyAndImage[1]);
                     }
                 }
 
