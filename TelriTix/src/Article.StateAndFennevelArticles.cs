@@ -511,10 +511,10 @@ namespace TelriTix
 
                 bool bNaverResult = this.window.MediaData.ListNaverMedia.Exists(x => x == this.strMediaData);
 
-                bool bResult = false;
-                bResult = this.window.MediaData.ListDaumMedia.Exists(x => x == this.strMediaData);
+                bool bDaumResult = false;
+                bDaumResult = this.window.MediaData.ListDaumMedia.Exists(x => x == this.strMediaData);
 
-                if (bNaverResult || bResult)
+                if (bNaverResult || bDaumResult)
                     return true;
 
                 return false;
