@@ -61,7 +61,7 @@ namespace TelriTix
             bool bChangeZipDll = false;
             bool bYonhapness = false;
 
-            string strAssessment = "";
+            string strUpdatedVersion = "";
 
             int nParamIndex = 0;
             try
@@ -74,9 +74,9 @@ namespace TelriTix
                     if (listCmdString.IndexOf("-Updated:") > -1)
                     {
                         bUpdatedRun = true;
-                        strAssessment = listCmdString;
-                        strAssessment = strAssessment.Replace("-Updated:", "");
-                        strAssessment = strAssessment.Trim();
+                        strUpdatedVersion = listCmdString;
+                        strUpdatedVersion = strUpdatedVersion.Replace("-Updated:", "");
+                        strUpdatedVersion = strUpdatedVersion.Trim();
                     }
                 else if (listCmdString.IndexOf("-ChangeUpExe") > -1)
                 {
@@ -213,23 +213,23 @@ namespace TelriTix
 
             try
             {
-                // 전체 : totalVisibleMemoryBytes / 실제 가용 : freePhysicalMemoryBytes
+                // 전체 : totalVisibleMemoryMB / 실제 가용 : freePhysicalMemoryMB
                 System.Management.ManagementObjectCollection moc = new System.Management.ManagementClass("Win32_OperatingSystem").GetInstances();
 
-                int totalVisibleMemoryBytes;
-                int freePhysicalMemoryBytes;
+                int totalVisibleMemoryMB;
+                int freePhysicalMemoryMB;
 
-                totalVisibleMemoryBytes = 0;
-                freePhysicalMemoryBytes = 0;
+                totalVisibleMemoryMB = 0;
+                freePhysicalMemoryMB = 0;
 
                 foreach (System.Management.ManagementObject mo in moc)
                 {
-                    totalVisibleMemoryBytes = int.Parse(mo["TotalVisibleMemorySize"].ToString());
-                    freePhysicalMemoryBytes = int.Parse(mo["FreePhysicalMemory"].ToString());
+                    totalVisibleMemoryMB = int.Parse(mo["TotalVisibleMemorySize"].ToString());
+                    freePhysicalMemoryMB = int.Parse(mo["FreePhysicalMemory"].ToString());
                 }
 
-                totalVisibleMemoryBytes /= 1024;
-                freePhysicalMemoryBytes /= 1024;
+                totalVisibleMemoryMB /= 1024;
+                freePhysicalMemoryMB /= 1024;
 
                 //설정에 날짜정보가 없는 경우 or 날짜가 다른경우
                 INI iniFile = new INI("ExSetting");
@@ -263,17 +263,17 @@ namespace TelriTix
 
                 if (bMemoryNoticeShow)
                 {
-                    if (nFreeDriveSpace < 2 && freePhysicalMemoryBytes < 500)
+                    if (nFreeDriveSpace < 2 && freePhysicalMemoryMB < 500)
                     {
-                        MemoryNoticeWindow memoryNoticeWindow_dialog = new MemoryNoticeWindow(this, nFreeDriveSpace, freePhysicalMemoryBytes);
+                        MemoryNoticeWindow memoryNoticeWindow_dialog = new MemoryNoticeWindow(this, nFreeDriveSpace, freePhysicalMemoryMB);
                         memoryNoticeWindow_dialog.ShowDialog();
                     }
-                    else if (nFreeDriveSpace >= 2 && freePhysicalMemoryBytes < 500)
+                    else if (nFreeDriveSpace >= 2 && freePhysicalMemoryMB < 500)
                     {
-                        MemoryNoticeWindow memoryNoticeWindow_dialog = new MemoryNoticeWindow(this, 0, freePhysicalMemoryBytes);
+                        MemoryNoticeWindow memoryNoticeWindow_dialog = new MemoryNoticeWindow(this, 0, freePhysicalMemoryMB);
                         memoryNoticeWindow_dialog.ShowDialog();
                     }
-                    else if (nFreeDriveSpace < 2 && freePhysicalMemoryBytes >= 500)
+                    else if (nFreeDriveSpace < 2 && freePhysicalMemoryMB >= 500)
                     {
                         MemoryNoticeWindow memoryNoticeWindow_dialog = new MemoryNoticeWindow(this, nFreeDriveSpace, 0);
                         memoryNoticeWindow_dialog.ShowDialog();
@@ -297,7 +297,7 @@ namespace TelriTix
 
             
 
-            loginDialog = new LoginWindow(this, bUpdatedRun, strAssessment, bChangeUpExe, bChangeZipDll,bYonhapness);
+            loginDialog = new LoginWindow(this, bUpdatedRun, strUpdatedVersion, bChangeUpExe, bChangeZipDll,bYonhapness);
 
             // Display LoginWindow
             if (loginDialog.ShowDialog() == false)
@@ -367,10 +367,10 @@ namespace TelriTix
                 SyvazoOnLogo.Visibility = System.Windows.Visibility.Visible;
             }
             
-            String strATicleFilePath = new INI("ExSetting", ui.strID).GetString("ScrapPage", "DefaultPaperSize");
-            if (strATicleFilePath == "") strATicleFilePath = "A4";
+            String strDefaultPaperSize = new INI("ExSetting", ui.strID).GetString("ScrapPage", "DefaultPaperSize");
+            if (strDefaultPaperSize == "") strDefaultPaperSize = "A4";
 
-            string strPaperSize = strATicleFilePath;
+            string strPaperSize = strDefaultPaperSize;
 
             if (strPaperSize == "B4")
             {
