@@ -1768,22 +1768,22 @@ namespace TelriTix
             // 세로
             if (nCountP != 0)
             {
-                string SelectedArticleFile = ini.GetString("SelectPageTemplate_P", "File");
+                string SelectedPageTemplateFile = ini.GetString("SelectPageTemplate_P", "File");
 
-                string SelectedArticleFileExtractPath = window.li.strTempPath + Path.DirectorySeparatorChar + SelectedArticleFile.Substring(0, SelectedArticleFile.Length - 4);
-                string SelectedArticleFileExtractScrapArticlePath = SelectedArticleFileExtractPath + Path.DirectorySeparatorChar + @"ScrapArticle";
+                string SelectedPageTemplateFileExtractPath = window.li.strTempPath + Path.DirectorySeparatorChar + SelectedPageTemplateFile.Substring(0, SelectedPageTemplateFile.Length - 4);
+                string SelectedPageTemplateFileExtractScrapArticlePath = SelectedPageTemplateFileExtractPath + Path.DirectorySeparatorChar + @"ScrapArticle";
 
-                using (ZipFile zip = ZipFile.Read(SelectPageTemplateFilePath + Path.DirectorySeparatorChar + SelectedArticleFile))
+                using (ZipFile zip = ZipFile.Read(SelectPageTemplateFilePath + Path.DirectorySeparatorChar + SelectedPageTemplateFile))
                 {
-                    foreach (ZipEntry ZipFile in zip)
+                    foreach (ZipEntry entry in zip)
                     {
-                        ZipFile.ExtractWithPassword(SelectedArticleFileExtractPath, ExtractExistingFileAction.OverwriteSilently, "ZIP_PASSWORD_PLACEHOLDER");
+                        entry.ExtractWithPassword(SelectedPageTemplateFileExtractPath, ExtractExistingFileAction.OverwriteSilently, "ZIP_PASSWORD_PLACEHOLDER");
                     }
                 }
 
-                if (Directory.Exists(SelectedArticleFileExtractScrapArticlePath))
+                if (Directory.Exists(SelectedPageTemplateFileExtractScrapArticlePath))
                 {
-                    foreach (string extractedfile in Directory.GetFiles(SelectedArticleFileExtractScrapArticlePath))
+                    foreach (string extractedfile in Directory.GetFiles(SelectedPageTemplateFileExtractScrapArticlePath))
                     {
                         string filename = Path.GetFileName(extractedfile);
                         string toPath = window.li.strScrapArticlePath + Path.DirectorySeparatorChar + filename;
@@ -1797,7 +1797,7 @@ namespace TelriTix
                 try
                 {
                     XmlDocument pageDoc = new XmlDocument();
-                    pageDoc.Load(SelectedArticleFileExtractPath + @"\" + SelectedArticleFile.Replace(".ptz", ".ptf"));
+                    pageDoc.Load(SelectedPageTemplateFileExtractPath + @"\" + SelectedPageTemplateFile.Replace(".ptz", ".ptf"));
 
                     PageTemplatePage oPage = new PageTemplatePage(793, 1122);
 
@@ -1868,22 +1868,22 @@ namespace TelriTix
             // 가로
             if (nCountL != 0)
             {
-                string SelectedArticleFile = ini.GetString("SelectPageTemplate_L", "File");
+                string SelectedPageTemplateFile = ini.GetString("SelectPageTemplate_L", "File");
 
-                string SelectedArticleFileExtractPath = window.li.strTempPath + Path.DirectorySeparatorChar + SelectedArticleFile.Substring(0, SelectedArticleFile.Length - 4);
-                string SelectedArticleFileExtractScrapArticlePath = SelectedArticleFileExtractPath + Path.DirectorySeparatorChar + @"ScrapArticle";
+                string SelectedPageTemplateFileExtractPath = window.li.strTempPath + Path.DirectorySeparatorChar + SelectedPageTemplateFile.Substring(0, SelectedPageTemplateFile.Length - 4);
+                string SelectedPageTemplateFileExtractScrapArticlePath = SelectedPageTemplateFileExtractPath + Path.DirectorySeparatorChar + @"ScrapArticle";
 
-                using (ZipFile zip = ZipFile.Read(SelectPageTemplateFilePath + Path.DirectorySeparatorChar + SelectedArticleFile))
+                using (ZipFile zip = ZipFile.Read(SelectPageTemplateFilePath + Path.DirectorySeparatorChar + SelectedPageTemplateFile))
                 {
-                    foreach (ZipEntry ZipFile in zip)
+                    foreach (ZipEntry entry in zip)
                     {
-                        ZipFile.ExtractWithPassword(SelectedArticleFileExtractPath, ExtractExistingFileAction.OverwriteSilently, "ZIP_PASSWORD_PLACEHOLDER");
+                        entry.ExtractWithPassword(SelectedPageTemplateFileExtractPath, ExtractExistingFileAction.OverwriteSilently, "ZIP_PASSWORD_PLACEHOLDER");
                     }
                 }
 
-                if (Directory.Exists(SelectedArticleFileExtractScrapArticlePath))
+                if (Directory.Exists(SelectedPageTemplateFileExtractScrapArticlePath))
                 {
-                    foreach (string extractedfile in Directory.GetFiles(SelectedArticleFileExtractScrapArticlePath))
+                    foreach (string extractedfile in Directory.GetFiles(SelectedPageTemplateFileExtractScrapArticlePath))
                     {
                         string filename = Path.GetFileName(extractedfile);
                         string toPath = window.li.strScrapArticlePath + Path.DirectorySeparatorChar + filename;
@@ -1897,7 +1897,7 @@ namespace TelriTix
                 try
                 {
                     XmlDocument pageDoc = new XmlDocument();
-                    pageDoc.Load(SelectedArticleFileExtractPath + @"\" + SelectedArticleFile.Replace(".ptz", ".ptf"));
+                    pageDoc.Load(SelectedPageTemplateFileExtractPath + @"\" + SelectedPageTemplateFile.Replace(".ptz", ".ptf"));
 
                     PageTemplatePage oPage = new PageTemplatePage(793, 1122);
 
