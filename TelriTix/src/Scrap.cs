@@ -555,9 +555,9 @@ namespace TelriTix
             }
             else
             {
-                foreach (Article Before in _sg.colScrapArticle)
+                foreach (Article scrappedArticle in _sg.colScrapArticle)
                 {
-                    colScrapArticle.Remove(Before);
+                    colScrapArticle.Remove(scrappedArticle);
                 }
 
                 _sg.colScrapArticle.Clear();
@@ -1000,11 +1000,11 @@ namespace TelriTix
                         book.GroupID = window.ui.strGroupID;
                         book.IsMyBook = true;
 
-                        for (int stackIndex = colScrapBook.Count() - 1; stackIndex > -1; stackIndex--)
+                        for (int bookIndex = colScrapBook.Count() - 1; bookIndex > -1; bookIndex--)
                         {
-                            if (colScrapBook[stackIndex].IsMyBook == true)
+                            if (colScrapBook[bookIndex].IsMyBook == true)
                             {
-                                colScrapBook.Insert(stackIndex + 1, book);
+                                colScrapBook.Insert(bookIndex + 1, book);
                                 break;
                             }
                         }
