@@ -1611,12 +1611,12 @@ namespace TelriTix
 			Log4NetUtil.ActionLogWriteToFile("E-039-B-0009");
 			// The selection is copied before placing, because placement may change the box and
 			// with it SelectedItems.
-			ObservableCollection<FennevelClass.Article> listrToRemove = new ObservableCollection<Article>();
+			ObservableCollection<FennevelClass.Article> listToPlace = new ObservableCollection<Article>();
 			foreach (Article article in visibleListView.SelectedItems)
 			{
-				listrToRemove.Add(article);
+				listToPlace.Add(article);
 			}
-			ScrapPageUtil.AddFennevelArticle(listrToRemove, AddArticleMode.NArticleToOnePage, false);
+			ScrapPageUtil.AddFennevelArticle(listToPlace, AddArticleMode.NArticleToOnePage, false);
 		}
 
 		private void btnSelectedArticle_OneArticleToOnePage_Click(object sender, RoutedEventArgs e)
@@ -1638,13 +1638,13 @@ namespace TelriTix
 					break;
 			}
 			Log4NetUtil.ActionLogWriteToFile("E-039-B-0010");
-			ObservableCollection<FennevelClass.Article> listrToRemove = new ObservableCollection<Article>();
+			ObservableCollection<FennevelClass.Article> listToPlace = new ObservableCollection<Article>();
 			foreach (Article article in visibleListView.SelectedItems)
 			{
-				listrToRemove.Add(article);
+				listToPlace.Add(article);
 			}
 
-			ScrapPageUtil.AddFennevelArticle(listrToRemove, AddArticleMode.OneArticleToOnePage, false);
+			ScrapPageUtil.AddFennevelArticle(listToPlace, AddArticleMode.OneArticleToOnePage, false);
 		}
 
 		/// <summary>
