@@ -787,7 +787,7 @@ namespace TelriTix
         /// </summary>
         private AdornerLayer InitializeAdornerLayer(SortedDictionary<int, FennevelArticle> draggedItems)
         {
-            Point ptStart4ScrapBackground = new Point(1E7, 1E7);
+            Point ptStart4ArticleOnGrid = new Point(1E7, 1E7);
             Point ptStart4ScrapArticle = new Point(1E7, 1E7);
             Point ptEnd4ScrapArticle = new Point(-1E7, -1E7);
 
@@ -813,10 +813,10 @@ namespace TelriTix
 
                 Point pt = new Point(0, 0);
                 pt = draggedItem.TranslatePoint(pt, parentGrid);
-                if (pt.X < ptStart4ScrapBackground.X)
-                    ptStart4ScrapBackground.X = pt.X;
-                if (pt.Y < ptStart4ScrapBackground.Y)
-                    ptStart4ScrapBackground.Y = pt.Y;
+                if (pt.X < ptStart4ArticleOnGrid.X)
+                    ptStart4ArticleOnGrid.X = pt.X;
+                if (pt.Y < ptStart4ArticleOnGrid.Y)
+                    ptStart4ArticleOnGrid.Y = pt.Y;
             }
             // Bounds are computed in page pixels and then scaled by the zoom, because the snapshot
             // is drawn at screen scale.
@@ -868,8 +868,8 @@ namespace TelriTix
 
             // The press point is stored relative to the leftmost and topmost article's screen
             // position. Subtracting it while dragging keeps the grab point under the cursor.
-            ptMouseDown.X -= ptStart4ScrapBackground.X;
-            ptMouseDown.Y -= ptStart4ScrapBackground.Y;
+            ptMouseDown.X -= ptStart4ArticleOnGrid.X;
+            ptMouseDown.Y -= ptStart4ArticleOnGrid.Y;
             dragAdorner.SetOffsets(ptMouseDown.X, ptMouseDown.Y);
 
             return adornerLayer;
@@ -994,11 +994,11 @@ namespace TelriTix
                             // article is selected only when it lies fully inside the rubber band.
                             // Any child that is not fully contained is deselected on each mouse
                             // move.
-                            Rect chidlArticleSize = new Rect(Canvas.GetLeft(childArticle) - dMinusFieldX + dCanvasMargin, Canvas.GetTop(childArticle) - dMinusFieldY + dCanvasMargin
+                            Rect childArticleRect = new Rect(Canvas.GetLeft(childArticle) - dMinusFieldX + dCanvasMargin, Canvas.GetTop(childArticle) - dMinusFieldY + dCanvasMargin
                                 , childArticle.MainGrid.ActualWidth* ScrapEditViewRatio
                                 , childArticle.MainGrid.ActualHeight* ScrapEditViewRatio);
 
-                            if (selectionRect.Contains(chidlArticleSize))
+                            if (selectionRect.Contains(childArticleRect))
                             {
                                 Log4NetUtil.ActionLogWriteToFile("E-013-M-0001");
 
