@@ -156,7 +156,7 @@ namespace TelriTix
 
                 returnResult.AddRange(new int[5]);
 
-                int nItemCount = 0;
+                int nCheckedCnt = 0;
                 int nAllCnt = 0;
                 int nNaverCnt = 0;
                 int nDaumCnt = 0;
@@ -176,13 +176,13 @@ namespace TelriTix
                             returnResult[k] += v[k];
                     }
 
-                    nItemCount = x.Count(y => y.Check == true && y.Code != null);
+                    nCheckedCnt = x.Count(y => y.Check == true && y.Code != null);
                     nAllCnt = x.Count(y => y.Code != null);
                     nNaverCnt = x.Count(y => y.IsNaver == true && y.Code != null);
                     nDaumCnt = x.Count(y => y.IsDaum == true && y.Code != null);
                     nNaverOrDaumCnt = x.Count(y => y.IsNaverDaum == true && y.Code != null);
 
-                    int[] tmpArray = { nItemCount, nAllCnt, nNaverCnt, nDaumCnt, nNaverOrDaumCnt };
+                    int[] tmpArray = { nCheckedCnt, nAllCnt, nNaverCnt, nDaumCnt, nNaverOrDaumCnt };
 
                     for(int j = 0; j < 5; j++)
                         returnResult[j] += tmpArray[j];
@@ -433,7 +433,7 @@ namespace TelriTix
 
                 returnResult.AddRange(new int[5]);
 
-                int nItemCount = 0;
+                int nCheckedCnt = 0;
                 int nAllCnt = 0;
                 int nNaverCnt = 0;
                 int nDaumCnt = 0;
@@ -451,13 +451,13 @@ namespace TelriTix
                             returnResult[k] += v[k];
                     }
 
-                    nItemCount = x.Count(y => y.Check == true && y.Code != null);
+                    nCheckedCnt = x.Count(y => y.Check == true && y.Code != null);
                     nAllCnt = x.Count(y => y.Code != null);
                     nNaverCnt = x.Count(y => y.IsNaver == true && y.Code != null);
                     nDaumCnt = x.Count(y => y.IsDaum == true && y.Code != null);
                     nNaverOrDaumCnt = x.Count(y => y.IsNaverDaum == true && y.Code != null);
 
-                    int[] tmpArray = { nItemCount, nAllCnt, nNaverCnt, nDaumCnt, nNaverOrDaumCnt };
+                    int[] tmpArray = { nCheckedCnt, nAllCnt, nNaverCnt, nDaumCnt, nNaverOrDaumCnt };
 
                     for (int j = 0; j < 5; j++)
                         returnResult[j] += tmpArray[j];
@@ -726,7 +726,7 @@ namespace TelriTix
 
                 returnResult.AddRange(new int[5]);
 
-                int nItemCount = 0;
+                int nCheckedCnt = 0;
                 int nAllCnt = 0;
                 int nNaverCnt = 0;
                 int nDaumCnt = 0;
@@ -744,13 +744,13 @@ namespace TelriTix
                             returnResult[k] += v[k];
                     }
 
-                    nItemCount = x.Count(y => y.Check == true && y.Code != null);
+                    nCheckedCnt = x.Count(y => y.Check == true && y.Code != null);
                     nAllCnt = x.Count(y => y.Code != null);
                     nNaverCnt = x.Count(y => y.IsNaver == true && y.Code != null);
                     nDaumCnt = x.Count(y => y.IsDaum == true && y.Code != null);
                     nNaverOrDaumCnt = x.Count(y => y.IsNaverDaum == true && y.Code != null);
 
-                    int[] tmpArray = { nItemCount, nAllCnt, nNaverCnt, nDaumCnt, nNaverOrDaumCnt };
+                    int[] tmpArray = { nCheckedCnt, nAllCnt, nNaverCnt, nDaumCnt, nNaverOrDaumCnt };
 
                     for (int j = 0; j < 5; j++)
                         returnResult[j] += tmpArray[j];
@@ -1450,28 +1450,28 @@ namespace TelriTix
         /// Runs the action on leaves only, meaning nodes without lt_content. Group nodes are never
         /// passed to it.
         /// </summary>
-        private void bottom_collection_w_action(MediaList _this, Action<MediaList> _action)
+        private void bottom_collection_w_action(MediaList node, Action<MediaList> _action)
         {
-            if (_this.lt_content != null)
+            if (node.lt_content != null)
             {
-                foreach (MediaList ml in _this.lt_content)
+                foreach (MediaList ml in node.lt_content)
                 {
                     bottom_collection_w_action(ml, _action);
                 }
             }
             else
-                _action(_this);
+                _action(node);
         }
 
         /// <summary>
         /// Runs the action on every node, parents before children.
         /// </summary>
-        private void each_collection_w_action(MediaList _this, Action<MediaList> _action)
+        private void each_collection_w_action(MediaList node, Action<MediaList> _action)
         {
-            _action(_this);
+            _action(node);
 
-            if (_this.lt_content != null)
-                foreach (MediaList ml in _this.lt_content)
+            if (node.lt_content != null)
+                foreach (MediaList ml in node.lt_content)
                 {
                     each_collection_w_action(ml, _action);
                 }
