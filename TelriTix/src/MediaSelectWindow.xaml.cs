@@ -2285,8 +2285,8 @@ namespace TelriTix
 
         /// <summary>
         /// The current period mode's button is disabled so that it reads as selected. The date
-        /// editors are editable only in user-period mode. Case labels 0 to 3 must stay equal to the
-        /// FILTER_ constants. Any other value is stored but changes no controls.
+        /// editors are editable only in user-period mode. Any value other than the FILTER_ constants
+        /// is stored but changes no controls.
         /// </summary>
         public int nSearchPeriodMode
         {
@@ -2299,7 +2299,7 @@ namespace TelriTix
                 {
                     default:
                         return;
-                    case 0:
+                    case FILTER_TODAY:
                         this.btnToday.IsEnabled = false;
                         this.btn3Day.IsEnabled = true;
                         this.btn7Day.IsEnabled = true;
@@ -2307,7 +2307,7 @@ namespace TelriTix
                         this.deStart.IsEnabled = false;
                         this.deEnd.IsEnabled = false;
                         break;
-                    case 1:
+                    case FILTER_3DAY:
                         this.btnToday.IsEnabled = true;
                         this.btn3Day.IsEnabled = false;
                         this.btn7Day.IsEnabled = true;
@@ -2316,7 +2316,7 @@ namespace TelriTix
                         this.deEnd.IsEnabled = false;
 
                         break;
-                    case 2:
+                    case FILTER_7DAYS:
                         this.btnToday.IsEnabled = true;
                         this.btn3Day.IsEnabled = true;
                         this.btn7Day.IsEnabled = false;
@@ -2325,7 +2325,7 @@ namespace TelriTix
                         this.deEnd.IsEnabled = false;
 
                         break;
-                    case 3:
+                    case FILTER_USERPERIOD:
                         this.btnToday.IsEnabled = true;
                         this.btn3Day.IsEnabled = true;
                         this.btn7Day.IsEnabled = true;
