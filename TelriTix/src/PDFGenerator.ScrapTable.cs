@@ -1825,8 +1825,8 @@ namespace TelriTix
                                         // minus the cell padding.
                                         if (rowCell.Style.Font.MeasureString(itemText2).Width > table.Columns[nCellIndex].Width)
                                         {
-                                            float foot = (float)rowCell.Style.Font.MeasureString("...").Width;
-                                            while (itemText2.Length > 0 && rowCell.Style.Font.MeasureString(itemText2).Width + foot >= table.Columns[nCellIndex].Width - (table.Columns[nCellIndex].Grid.Style.CellPadding.Left + table.Columns[nCellIndex].Grid.Style.CellPadding.Right))
+                                            float ellipsisWidth = rowCell.Style.Font.MeasureString("...").Width;
+                                            while (itemText2.Length > 0 && rowCell.Style.Font.MeasureString(itemText2).Width + ellipsisWidth >= table.Columns[nCellIndex].Width - (table.Columns[nCellIndex].Grid.Style.CellPadding.Left + table.Columns[nCellIndex].Grid.Style.CellPadding.Right))
                                             {
                                                 itemText2 = itemText2.Remove(itemText2.Length - 1);
 
@@ -2367,8 +2367,8 @@ namespace TelriTix
 
                                             if (rowCell.Style.Font.MeasureString(itemText2).Width > table.Columns[nCellIndex].Width)
                                             {
-                                                float foot = (float)rowCell.Style.Font.MeasureString("...").Width;
-                                                while (itemText2.Length > 0 && rowCell.Style.Font.MeasureString(itemText2).Width + foot >= table.Columns[nCellIndex].Width - (table.Columns[nCellIndex].Grid.Style.CellPadding.Left + table.Columns[nCellIndex].Grid.Style.CellPadding.Right))
+                                                float ellipsisWidth = rowCell.Style.Font.MeasureString("...").Width;
+                                                while (itemText2.Length > 0 && rowCell.Style.Font.MeasureString(itemText2).Width + ellipsisWidth >= table.Columns[nCellIndex].Width - (table.Columns[nCellIndex].Grid.Style.CellPadding.Left + table.Columns[nCellIndex].Grid.Style.CellPadding.Right))
                                                 {
                                                     itemText2 = itemText2.Remove(itemText2.Length - 1);
 
@@ -2776,8 +2776,8 @@ namespace TelriTix
 
                                             if (rowCell.Style.Font.MeasureString(itemText2).Width > table.Columns[nCellIndex].Width)
                                             {
-                                                float foot = (float)rowCell.Style.Font.MeasureString("...").Width;
-                                                while (itemText2.Length > 0 && rowCell.Style.Font.MeasureString(itemText2).Width + foot >= table.Columns[nCellIndex].Width - (table.Columns[nCellIndex].Grid.Style.CellPadding.Left + table.Columns[nCellIndex].Grid.Style.CellPadding.Right))
+                                                float ellipsisWidth = rowCell.Style.Font.MeasureString("...").Width;
+                                                while (itemText2.Length > 0 && rowCell.Style.Font.MeasureString(itemText2).Width + ellipsisWidth >= table.Columns[nCellIndex].Width - (table.Columns[nCellIndex].Grid.Style.CellPadding.Left + table.Columns[nCellIndex].Grid.Style.CellPadding.Right))
                                                 {
                                                     itemText2 = itemText2.Remove(itemText2.Length - 1);
 
