@@ -611,11 +611,11 @@ namespace TelriTix
 
                                         // Panel border width is taken unscaled from the bottom
                                         // thickness only.
-                                        PdfPen PenBrush = new PdfPen(new PdfSolidBrush(new PdfRGBColor(System.Drawing.Color.FromArgb(bgPanel.PanelBorderColor.R, bgPanel.PanelBorderColor.G, bgPanel.PanelBorderColor.B))), (float)bgPanel.PanelBorderThickness.Bottom);
-                                        PdfBrush Pencolor = new PdfSolidBrush(new PdfRGBColor(System.Drawing.Color.FromArgb(bgPanel.PanelBackGroundColor.R, bgPanel.PanelBackGroundColor.G, bgPanel.PanelBackGroundColor.B)));
+                                        PdfPen panelBorderPen = new PdfPen(new PdfSolidBrush(new PdfRGBColor(System.Drawing.Color.FromArgb(bgPanel.PanelBorderColor.R, bgPanel.PanelBorderColor.G, bgPanel.PanelBorderColor.B))), (float)bgPanel.PanelBorderThickness.Bottom);
+                                        PdfBrush panelBackgroundBrush = new PdfSolidBrush(new PdfRGBColor(System.Drawing.Color.FromArgb(bgPanel.PanelBackGroundColor.R, bgPanel.PanelBackGroundColor.G, bgPanel.PanelBackGroundColor.B)));
 
 
-                                        current_page.Canvas.DrawRectangle(PenBrush, Pencolor, rt2);
+                                        current_page.Canvas.DrawRectangle(panelBorderPen, panelBackgroundBrush, rt2);
                                         if (strContents != "")
                                         {
                                             PdfBrush itemcolor = new PdfSolidBrush(new PdfRGBColor(System.Drawing.Color.FromArgb(bgPanel.ContentsColor.R, bgPanel.ContentsColor.G, bgPanel.ContentsColor.B)));
