@@ -803,8 +803,8 @@ namespace TelriTix.FileGenerator
 
 			// 1032 × 729 points is the B4 size that CWordPage also uses. Here both values go into
 			// PageSetup directly because Word is given no paper-size constant for it.
-			float dtextwidth = 1032;
-			float dtextheight = 729;
+			float fB4Height = 1032;
+			float fB4Width = 729;
 
 			Microsoft.Office.Interop.Word.Application oWord = new Microsoft.Office.Interop.Word.Application();
 			oDoc = new Microsoft.Office.Interop.Word.Document();
@@ -817,10 +817,9 @@ namespace TelriTix.FileGenerator
 			}
 			else if (nPageSizeType == 1)
 			{
-				// The variable names look swapped, but the result is correct: the height is set to
-				// 1032 and the width to 729, which is portrait B4.
-				oDoc.PageSetup.PageHeight = dtextwidth;
-				oDoc.PageSetup.PageWidth = dtextheight;
+				// The height is set to 1032 and the width to 729, which is portrait B4.
+				oDoc.PageSetup.PageHeight = fB4Height;
+				oDoc.PageSetup.PageWidth = fB4Width;
 			}
 			else if (nPageSizeType == 2) //A3
 			{
