@@ -1389,12 +1389,11 @@ namespace TelriTix.FileGenerator
 
 			//이 밑에 부분에서 첫페이지, 내용, 뒷면 이미지 오브젝트를 오버레이 해 줌
 
-			bool bLandscape = false;
+			bool bReuseCurrentSection = false;
 			// When there are no cover or table pages, the first overlay page reuses the current
-			// section instead of inserting a break, which avoids a leading blank page. The flag
-			// name does not match its use.
+			// section instead of inserting a break, which avoids a leading blank page.
 			if ((nCoverPagesCount + nTablePagesCount) == 0)
-				bLandscape = true;
+				bReuseCurrentSection = true;
 
 			int pagePos = 1;
 
@@ -1405,9 +1404,9 @@ namespace TelriTix.FileGenerator
 			{
 				if (m_vtPages[vi].m_nPageRoate == 1)
 				{
-					if (bLandscape)
+					if (bReuseCurrentSection)
 					{
-						bLandscape = false;
+						bReuseCurrentSection = false;
 					}
 					else
 					{
@@ -1442,9 +1441,9 @@ namespace TelriTix.FileGenerator
 				}
 				else
 				{
-					if (bLandscape)
+					if (bReuseCurrentSection)
 					{
-						bLandscape = false;
+						bReuseCurrentSection = false;
 					}
 					else
 					{
