@@ -2388,56 +2388,56 @@ namespace TelriTix.FileGenerator
 				// lacks that picture.
 				if (!File.Exists(filename)) return;
 
-				cWordArticle wt = new cWordArticle();
+				cWordArticle ca = new cWordArticle();
 
 
 				// A cover picture is never a last-page object. Non-cover pictures can be deferred
 				// to the end of the table section.
 				if (cover)
 				{
-					wt.m_nType = WordObjType.FormCover;
+					ca.m_nType = WordObjType.FormCover;
 				}
 				else
 				{
-					wt.m_nType = WordObjType.FormArticle;
+					ca.m_nType = WordObjType.FormArticle;
 					if (bIsLastPageOnly)
 					{
-						wt.m_nType = WordObjType.FormArticleLastPage;
+						ca.m_nType = WordObjType.FormArticleLastPage;
 					}
 				}
 
-				wt.m_name = filename;
-				wt.m_rect = new Rect((int)rect.X, (int)rect.Y, (int)rect.Width, (int)rect.Height);
-				wt.m_orgW = orgW;
-				wt.m_orgH = orgH;
-				wt.m_cover = cover;
-				wt.m_format = format;
+				ca.m_name = filename;
+				ca.m_rect = new Rect((int)rect.X, (int)rect.Y, (int)rect.Width, (int)rect.Height);
+				ca.m_orgW = orgW;
+				ca.m_orgH = orgH;
+				ca.m_cover = cover;
+				ca.m_format = format;
 
-				wt.m_bOutline = bOutline;//이미지 테두리
-				wt.m_UrlLink = urllink;//이미지 하이퍼 url
-				wt.m_strSerail = _strSerial;
+				ca.m_bOutline = bOutline;//이미지 테두리
+				ca.m_UrlLink = urllink;//이미지 하이퍼 url
+				ca.m_strSerail = _strSerial;
 
 				
-				wt.m_bBackground = bBackground;
+				ca.m_bBackground = bBackground;
 
 				// Rotation codes 0 to 3 map to 0, 90, 180 and 270 degrees clockwise. Any other
 				// code leaves m_RotateAngle null, and the export switch then skips rotation.
 				switch (rotate)//이미지 회전 각 처리
 				{
 					case 0:
-						wt.m_RotateAngle = "0";
+						ca.m_RotateAngle = "0";
 						break;
 					case 1:
-						wt.m_RotateAngle = "90";
+						ca.m_RotateAngle = "90";
 						break;
 					case 2:
-						wt.m_RotateAngle = "180";
+						ca.m_RotateAngle = "180";
 						break;
 					case 3:
-						wt.m_RotateAngle = "270";
+						ca.m_RotateAngle = "270";
 						break;
 				}
-				m_vtObj.Add(wt);
+				m_vtObj.Add(ca);
 
 				m_nArticleCount++;
 			}
