@@ -96,9 +96,9 @@ namespace TelriTix
                 // Nothing is drawn and 0 is returned when MakePageData reports no page data.
                 if (ct.MakePageData())
                 {
-                    bool save_both = false;
+                    bool isLandscape = false;
 
-                    CalcTablePageCount(ct, save_both);
+                    CalcTablePageCount(ct, isLandscape);
 
                     int cnt_page = pdoc.Pages.Count;
 
