@@ -1584,11 +1584,11 @@ namespace TelriTix
 
                                     if (bSetLogoImage == false)
                                     {
-                                        bool force_cut = false;
-                                        // force_cut enables the highlight text colour below and
+                                        bool isTitleCell = false;
+                                        // isTitleCell enables the highlight text colour below and
                                         // marks the cell as a title cell.
                                         if (cellFormat.CompareTo("%%TITLE%%") == 0 || cellFormat.CompareTo("%%TITLE_LINK%%") == 0)
-                                            force_cut = true;
+                                            isTitleCell = true;
 
                                         // %%TITLE_LINK%% is rewritten to %%TITLE%% before titles
                                         // are filled in, so both placeholders get the same title
@@ -1834,7 +1834,7 @@ namespace TelriTix
                                         // The highlight text colour applies only to title cells.
                                         // The highlight background applies to every cell of a
                                         // highlighted article.
-                                        if (force_cut && da.IsHighlightInTable &&
+                                        if (isTitleCell && da.IsHighlightInTable &&
                                              ct.EnableContentsHighlightText)
                                             com.Style.TextBrush =
                                                 new PdfSolidBrush(new PdfRGBColor(ct.ContentsHighlightTextColor.R,
@@ -1851,7 +1851,7 @@ namespace TelriTix
 
                                         SizeF s = com.Style.Font.MeasureString(Cell_Txt);
 
-                                        if (force_cut == true)
+                                        if (isTitleCell == true)
                                         {
                                             float x = (float)(ct.TableMargin.Left * w_ratio);
                                             for (int n = 0; n < k; n++)
