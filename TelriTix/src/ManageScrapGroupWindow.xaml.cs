@@ -1610,7 +1610,7 @@ namespace TelriTix
             // The RECT is boxed into one object so that both threads share a single lock instance;
             // the progress window gets it through Tag and is expected to Pulse it.
             object _lockobj = rt_window;
-            System.Threading.Thread bs = new System.Threading.Thread(
+            System.Threading.Thread progressThread = new System.Threading.Thread(
                 new System.Threading.ThreadStart(() =>
                 {
                     // Progress바 작업
@@ -1622,18 +1622,18 @@ namespace TelriTix
 
                     pw.Tag = _lockobj;
                     pw.Show();
-                    // send_param is written by the worker thread; messages 1026 and 1024 go to the
+                    // send_param is written by the worker thread; WM_THREAD_START and WM_THREAD_STOP go to the
                     // progress window, and their meaning is defined by that window.
                     send_param = new System.Windows.Interop.WindowInteropHelper(pw).Handle;
                     Util.SendMessage(send_param, Default.WM_THREAD_START, System.IntPtr.Zero, System.IntPtr.Zero);
                     System.Windows.Threading.Dispatcher.Run();
                 }));
-            bs.SetApartmentState(System.Threading.ApartmentState.STA);
-            bs.Start();
+            progressThread.SetApartmentState(System.Threading.ApartmentState.STA);
+            progressThread.Start();
             lock (_lockobj)
             {
                 // Waits up to 2 s for the progress window to signal it is ready; on timeout it
-                // logs the error, sends 1024 and carries on with the refresh.
+                // logs the error, sends WM_THREAD_STOP and carries on with the refresh.
                 if (!System.Threading.Monitor.Wait(_lockobj, 2000))
                 {
                     Log4NetUtil.LogMessageToFile(LogLevel.Error, "Timeout Error");
