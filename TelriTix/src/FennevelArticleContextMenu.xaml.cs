@@ -822,7 +822,6 @@ namespace TelriTix
         {
             FennevelArticle fennevelArticle = this.fennevelArticle;
 
-            //  #764, #794
             String strFileName = fennevelArticle.ParentArticle.strSerial;
             SaveFileDialog fileDialog = new SaveFileDialog();
 
@@ -838,7 +837,7 @@ namespace TelriTix
                 strFileName += fennevelArticle.ParentArticle.strTitle + "_";
                 strFileName += fennevelArticle.ParentArticle.strMediaDate;
                 strFileName = new Util().CleanFileName(strFileName);
-            } else if (mainWindow.setting.nTypeArticleSaveFileName == 1)        // 날짜_매체명_(page명 우선, title 차선 선택 가능), #868
+            } else if (mainWindow.setting.nTypeArticleSaveFileName == 1)        // 날짜_매체명_(page명 우선, title 차선 선택 가능)
             {
                 strFileName = "";
                 strFileName += fennevelArticle.ParentArticle.strMediaDate + "_";
@@ -934,7 +933,6 @@ namespace TelriTix
                 if (fileDialog.ShowDialog() == true)
                 {
 
-                    // #764
                     if (bSingle)
                     {
                         Log4NetUtil.ActionLogWriteToFile("E-026-C-0073");
@@ -952,7 +950,6 @@ namespace TelriTix
                     mainWindow.setting.strLastArticleSaveFileExt = strExt;
                     if (fennevelArticle.SaveToImageFile(strSaveFileName, strExt, 100,true, true,true,1.0,0,0,0,0, mainWindow.setting.bArticleSaveOutlineEnable) != null)
                     {
-                        //  #764
                         String strOnlyFileName = fileDialog.FileName;
                         // Only the part after the last backslash is shown in the message, so the
                         // user sees the file name without the folder.
