@@ -184,8 +184,8 @@ namespace TelriTix
                         dicAPITestChange.Clear();
                     listAPITestChange.Clear();
 
-                    string[] strRangMiri = strChange.Split(new char[] { '+' }, StringSplitOptions.RemoveEmptyEntries);
-                    foreach(string strNow in strRangMiri)
+                    string[] strChangePairs = strChange.Split(new char[] { '+' }, StringSplitOptions.RemoveEmptyEntries);
+                    foreach(string strNow in strChangePairs)
                     {
                         string[] strNowList = strNow.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
                         if(strNowList.Length == 2)
