@@ -19,7 +19,7 @@ namespace TelriTix
 {
     public class ServerInfo : INotifyPropertyChanged
     {
-        private bool bFroxyEnable = true;
+        private bool bProxyEnable = true;
         private bool _LoadingGetHttpData;
 
         /// <summary>
@@ -105,7 +105,7 @@ namespace TelriTix
                 strLoginServerOld = strLoginServerOld,
                 strSM5Server = strSM5Server,
                 strSM5ServerIP = strSM5ServerIP,
-                bFroxyEnable = bFroxyEnable,
+                bProxyEnable = bProxyEnable,
                 nPastTerm = nPastTerm,
                 UseDomainDisable = UseDomainDisable,
                 strApplicationDataPath = strApplicationDataPath,
@@ -157,7 +157,7 @@ namespace TelriTix
                 TimeOut = iniServer.GetInteger("Server", "TimeOut", 10000);
                 ConnectionLeaseTimeout = iniServer.GetInteger("Server", "ConnectionLeaseTimeout", 10000);
                 MaxIdleTime = iniServer.GetInteger("Server", "MaxIdleTime", 10000);
-                bFroxyEnable = iniServer.GetBoolean("Server", "bFroxyEnable", true);
+                bProxyEnable = iniServer.GetBoolean("Server", "bFroxyEnable", true);
             }
 
             if(UseDomainDisable)
@@ -525,7 +525,7 @@ namespace TelriTix
                 {
                     request.Method = "POST";
                 }
-                if (this.bFroxyEnable)
+                if (this.bProxyEnable)
                 {
                     request.Proxy = wpProxyInfo;
                 }
@@ -703,7 +703,7 @@ namespace TelriTix
                             request.ServicePoint.MaxIdleTime = this.MaxIdleTime;
                         }
                         
-                        if (this.bFroxyEnable)
+                        if (this.bProxyEnable)
                         {
                             request.Proxy = wpProxyInfo;
                         }
@@ -804,7 +804,7 @@ namespace TelriTix
                         request.ServicePoint.ConnectionLeaseTimeout = this.ConnectionLeaseTimeout;
                         request.ServicePoint.MaxIdleTime = this.MaxIdleTime;
                     }
-                    if (this.bFroxyEnable)
+                    if (this.bProxyEnable)
                     {
                         request.Proxy = wpProxyInfo;
                     }
@@ -933,7 +933,7 @@ namespace TelriTix
                     {
                         request.Method = "POST";
                     }
-                    if (this.bFroxyEnable)
+                    if (this.bProxyEnable)
                     {
                         request.Proxy = wpProxyInfo;
                     }
