@@ -1080,7 +1080,7 @@ namespace TelriTix
             send_param = IntPtr.Zero;
             Point pt = new Point(this.ActualWidth / 2, this.ActualHeight / 2);
             object _lockobj = (object)rt_window;
-            Thread t = new Thread(() =>
+            Thread progressThread = new Thread(() =>
             {
                 ProgressWindow pw = null;
                 pw = new ProgressWindow(false, "설정 서버에 전송 중...");
@@ -1093,8 +1093,8 @@ namespace TelriTix
                 Util.SendMessage(send_param, Default.WM_THREAD_START, IntPtr.Zero, IntPtr.Zero);
                 System.Windows.Threading.Dispatcher.Run();
             });
-            t.SetApartmentState(ApartmentState.STA);
-            t.Start();
+            progressThread.SetApartmentState(ApartmentState.STA);
+            progressThread.Start();
             lock (_lockobj)
             {
                 if (!Monitor.Wait(_lockobj, 2000))
