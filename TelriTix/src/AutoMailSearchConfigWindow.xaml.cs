@@ -959,35 +959,35 @@ namespace TelriTix
         {
             get
             {
-                bool? allchecked;
-                bool allChecked, allEmpty;
+                bool? checkState;
+                bool allChecked, allUnchecked;
 
-                allchecked = null;
+                checkState = null;
                 // Both flags start true only when there is at least one group, so an empty list
                 // can yield neither true nor null from the loop.
                 allChecked = (listSearchKeyword.Count > 0 ? true : false);
-                allEmpty = (listSearchKeyword.Count > 0 ? true : false);
+                allUnchecked = (listSearchKeyword.Count > 0 ? true : false);
 
                 foreach (AutoMailSearchKeyGroup autoMailSearchKeyGroup in listSearchKeyword)
                 {
                     if (autoMailSearchKeyGroup.selected == false)
                         allChecked = false;
                     else if (autoMailSearchKeyGroup.selected == true)
-                        allEmpty = false;
+                        allUnchecked = false;
                     else
                     {
                         allChecked = false;
-                        allEmpty = false;
+                        allUnchecked = false;
                     }
                 }
                 if (allChecked)
-                    allchecked = true;
-                else if (allEmpty)
-                    allchecked = false;
+                    checkState = true;
+                else if (allUnchecked)
+                    checkState = false;
                 // An empty list always reads false, whatever the loop produced.
                 if (listSearchKeyword.Count == 0)
-                    allchecked = false;
-                return allchecked;
+                    checkState = false;
+                return checkState;
             }
             // Setting true or false applies that value to every group. Null, the third state,
             // changes nothing. The XAML checkbox is not three-state, so only true or false come
@@ -1018,33 +1018,33 @@ namespace TelriTix
         {
             get
             {
-                bool? allchecked;
-                bool allChecked, allEmpty;
+                bool? checkState;
+                bool allChecked, allUnchecked;
 
-                allchecked = null;
+                checkState = null;
                 allChecked = (listSearchReporter.Count > 0 ? true : false);
-                allEmpty = (listSearchReporter.Count > 0 ? true : false);
+                allUnchecked = (listSearchReporter.Count > 0 ? true : false);
 
                 foreach (AutoMailSearchKeyGroup autoMailSearchKeyGroup in listSearchReporter)
                 {
                     if (autoMailSearchKeyGroup.selected == false)
                         allChecked = false;
                     else if (autoMailSearchKeyGroup.selected == true)
-                        allEmpty = false;
+                        allUnchecked = false;
                     else
                     {
                         allChecked = false;
-                        allEmpty = false;
+                        allUnchecked = false;
                     }
                 }
                 if (allChecked)
-                    allchecked = true;
-                else if (allEmpty)
-                    allchecked = false;
+                    checkState = true;
+                else if (allUnchecked)
+                    checkState = false;
                 // With no reporter groups the box always reads false.
                 if (listSearchReporter.Count == 0)
-                    allchecked = false;
-                return allchecked;
+                    checkState = false;
+                return checkState;
             }
             set
             {
