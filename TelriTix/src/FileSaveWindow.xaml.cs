@@ -738,13 +738,13 @@ namespace TelriTix
 
                                         // The size ratio is stored as a percentage, so 100 gives
                                         // 1.0 (original size) and 50 gives 0.5.
-                                        double compressRadio = nFileSizeRatio / 100.0;
+                                        double sizeRatio = nFileSizeRatio / 100.0;
 
                                         // The extension is passed without its dot, e.g. "jpg". The
                                         // fixed true/false arguments are the same for every
                                         // article.
                                         theArticle.SaveToImageFile(filenamesave, ext.Replace(".", ""), nCompressRatio,
-                                            bEnableHighlight, true, false, compressRadio, nArticleMarginTop, nArticleMarginBottom, nArticleMarginLeft, nArticleMarginRight, window.setting.bArticleSaveOutlineEnable);
+                                            bEnableHighlight, true, false, sizeRatio, nArticleMarginTop, nArticleMarginBottom, nArticleMarginLeft, nArticleMarginRight, window.setting.bArticleSaveOutlineEnable);
 
                                         // In per-article mode the bar restarts on each page: it
                                         // shows l out of that page's article count.
