@@ -951,27 +951,27 @@ namespace TelriTix
             List<String> fileList = new List<string>();
             // Archive layout: "ScrapData.5mf" (the XML) plus a "ScrapArticle" folder with the
             // article and background files, both at the root of a fresh GUID temp folder.
-            string targetZipFilePath = "ScrapData.5mf";
-            string targetZipFilePath2 = windowMain.li.strTempPath + System.IO.Path.DirectorySeparatorChar + (new Util().MakeGUID());
+            string xmlFileName = "ScrapData.5mf";
+            string tempFolderPath = windowMain.li.strTempPath + System.IO.Path.DirectorySeparatorChar + (new Util().MakeGUID());
             // Retries with new GUIDs until the folder name is unused, so leftovers from earlier
             // saves are never mixed in.
             while (true)
             {
-                if (!Directory.Exists(targetZipFilePath2))
+                if (!Directory.Exists(tempFolderPath))
                 {
-                    Directory.CreateDirectory(targetZipFilePath2);
+                    Directory.CreateDirectory(tempFolderPath);
                     break;
                 }
                 else
                 {
-                    targetZipFilePath2 = windowMain.li.strTempPath + "\\" + (new Util().MakeGUID());
+                    tempFolderPath = windowMain.li.strTempPath + "\\" + (new Util().MakeGUID());
                 }
             }
-            string path = targetZipFilePath2 + @"\ScrapArticle";
+            string path = tempFolderPath + @"\ScrapArticle";
             Directory.CreateDirectory(path);
 
             // If writing the XML fails, nothing is zipped and the temp folder is left in place.
-            if (!XmlSaveTo5mf(targetZipFilePath2 + System.IO.Path.DirectorySeparatorChar + targetZipFilePath))
+            if (!XmlSaveTo5mf(tempFolderPath + System.IO.Path.DirectorySeparatorChar + xmlFileName))
             {
                 ScrapBackUpUtil.StartBackupTimer();
 
@@ -1289,7 +1289,7 @@ namespace TelriTix
             using (ZipFile zip = new ZipFile())
             {
                 zip.Password = "ZIP_PASSWORD_PLACEHOLDER";
-                zip.AddDirectory(targetZipFilePath2);
+                zip.AddDirectory(tempFolderPath);
                 zip.Save(strFilePath);
             }
 
