@@ -1471,13 +1471,13 @@ namespace TelriTix
                     pageheight = 1587;
                 }
 
-                Size sizeHor = new Size(pagewidth, pageheight);
-                // sizeVer is the same sheet with width and height swapped, used for landscape
+                Size sizePortrait = new Size(pagewidth, pageheight);
+                // sizeLandscape is the same sheet with width and height swapped, used for landscape
                 // pages.
-                Size sizeVer = new Size(pageheight, pagewidth);
+                Size sizeLandscape = new Size(pageheight, pagewidth);
 
                 FixedDocument saveDoc = new FixedDocument();
-                saveDoc.DocumentPaginator.PageSize = sizeHor;
+                saveDoc.DocumentPaginator.PageSize = sizePortrait;
 
                 int pageNo = 1;
 
@@ -1523,16 +1523,16 @@ namespace TelriTix
 
                     PageContent pageContent01 = new PageContent();
                     FixedPage fixedPage01 = new FixedPage();
-                    fixedPage01.Measure(new Size(sizeHor.Width, sizeHor.Height));
-                    fixedPage01.Arrange(new System.Windows.Rect(new System.Windows.Point(), new Size(sizeHor.Width, sizeHor.Height)));
+                    fixedPage01.Measure(new Size(sizePortrait.Width, sizePortrait.Height));
+                    fixedPage01.Arrange(new System.Windows.Rect(new System.Windows.Point(), new Size(sizePortrait.Width, sizePortrait.Height)));
                     fixedPage01.Background = System.Windows.Media.Brushes.White;
-                    fixedPage01.Width = sizeHor.Width;
-                    fixedPage01.Height = sizeHor.Height;
+                    fixedPage01.Width = sizePortrait.Width;
+                    fixedPage01.Height = sizePortrait.Height;
 
                     System.Windows.Controls.Image imgH11 = new System.Windows.Controls.Image();
                     imgH11.Source = new ImageSourceConverter().ConvertFromString(coverfilepath) as ImageSource;
-                    imgH11.Width = sizeHor.Width;
-                    imgH11.Height = sizeHor.Height;
+                    imgH11.Width = sizePortrait.Width;
+                    imgH11.Height = sizePortrait.Height;
                     imgH11.Stretch = Stretch.Fill;
 
                     fixedPage01.Children.Add(imgH11);
@@ -1553,11 +1553,11 @@ namespace TelriTix
                     {
                         PageContent pageContent01 = new PageContent();
                         FixedPage fixedPage01 = new FixedPage();
-                        fixedPage01.Measure(new Size(sizeHor.Width, sizeHor.Height));
-                        fixedPage01.Arrange(new System.Windows.Rect(new System.Windows.Point(), new Size(sizeHor.Width, sizeHor.Height)));
+                        fixedPage01.Measure(new Size(sizePortrait.Width, sizePortrait.Height));
+                        fixedPage01.Arrange(new System.Windows.Rect(new System.Windows.Point(), new Size(sizePortrait.Width, sizePortrait.Height)));
                         fixedPage01.Background = System.Windows.Media.Brushes.White;
-                        fixedPage01.Width = sizeHor.Width;
-                        fixedPage01.Height = sizeHor.Height;
+                        fixedPage01.Width = sizePortrait.Width;
+                        fixedPage01.Height = sizePortrait.Height;
 
                         DummyCanvasWindow _tmpDummy = new DummyCanvasWindow(window);
                         if (_tablePage.backCanvas != null)
@@ -1600,8 +1600,8 @@ namespace TelriTix
 
                         System.Windows.Controls.Image img11 = new System.Windows.Controls.Image();
                         img11.Source = new ImageSourceConverter().ConvertFromString(strTempPath) as ImageSource;
-                        img11.Width = sizeHor.Width;
-                        img11.Height = sizeHor.Height;
+                        img11.Width = sizePortrait.Width;
+                        img11.Height = sizePortrait.Height;
                         img11.Stretch = Stretch.Fill;
 
                         fixedPage01.Children.Add(img11);
@@ -1640,11 +1640,11 @@ namespace TelriTix
                             // 793-wide sheet gives 793 / 971 ≈ 0.817.
                             PageContent pageContent01 = new PageContent();
                             FixedPage fixedPage01 = new FixedPage();
-                            fixedPage01.Measure(new Size(sizeHor.Width, sizeHor.Height));
-                            fixedPage01.Arrange(new System.Windows.Rect(new System.Windows.Point(), new Size(sizeHor.Width, sizeHor.Height)));
+                            fixedPage01.Measure(new Size(sizePortrait.Width, sizePortrait.Height));
+                            fixedPage01.Arrange(new System.Windows.Rect(new System.Windows.Point(), new Size(sizePortrait.Width, sizePortrait.Height)));
                             fixedPage01.Background = System.Windows.Media.Brushes.White;
-                            fixedPage01.Width = sizeHor.Width;
-                            fixedPage01.Height = sizeHor.Height;
+                            fixedPage01.Width = sizePortrait.Width;
+                            fixedPage01.Height = sizePortrait.Height;
 
                             foreach (FennevelArticle da in scrapPage.colSortedScrapArticles)
                             {
@@ -1823,12 +1823,12 @@ namespace TelriTix
                                 label.HorizontalContentAlignment = HorizontalAlignment.Center;
                                 label.FontSize = (13) * scaleFactor;
                                 label.Height = ((13) * scaleFactor) + 15;
-                                label.Width = sizeHor.Width - (margin * 2);
+                                label.Width = sizePortrait.Width - (margin * 2);
 
                                 // The left offset uses the label's height, not a margin, so the
                                 // label starts a little in from the left edge.
                                 FixedPage.SetLeft(label, label.Height);
-                                FixedPage.SetTop(label, sizeHor.Height - label.Height - margin + 15);
+                                FixedPage.SetTop(label, sizePortrait.Height - label.Height - margin + 15);
 
                                 fixedPage01.Children.Add(label);
                             }
@@ -1843,11 +1843,11 @@ namespace TelriTix
                                 textblock.TextAlignment = TextAlignment.Center;
                                 textblock.FontSize = (13) * scaleFactor;
                                 textblock.Height = ((13) * scaleFactor);
-                                textblock.Width = sizeHor.Width - (margin * 2);
+                                textblock.Width = sizePortrait.Width - (margin * 2);
                                 textblock.Foreground = new SolidColorBrush(System.Windows.Media.Color.FromRgb(0xff, 0xff, 0xff));
 
                                 FixedPage.SetLeft(textblock, textblock.Height);
-                                FixedPage.SetTop(textblock, sizeHor.Height - textblock.Height - margin);
+                                FixedPage.SetTop(textblock, sizePortrait.Height - textblock.Height - margin);
 
                                 fixedPage01.Children.Add(textblock);
 
@@ -1856,8 +1856,8 @@ namespace TelriTix
                             // Measure and Arrange are run again at the sheet size after the
                             // children are added, so the layout is final before the page is added
                             // to the document.
-                            fixedPage01.Measure(sizeHor);
-                            fixedPage01.Arrange(new System.Windows.Rect(new System.Windows.Point(), sizeHor));
+                            fixedPage01.Measure(sizePortrait);
+                            fixedPage01.Arrange(new System.Windows.Rect(new System.Windows.Point(), sizePortrait));
                             fixedPage01.UpdateLayout();
                             pageContent01.Child = fixedPage01;
                             saveDoc.Pages.Add(pageContent01);
@@ -1879,11 +1879,11 @@ namespace TelriTix
 
                                 PageContent pageContent01 = new PageContent();
                                 FixedPage fixedPage01 = new FixedPage();
-                                fixedPage01.Measure(new Size(sizeVer.Width, sizeVer.Height));
-                                fixedPage01.Arrange(new System.Windows.Rect(new System.Windows.Point(), new Size(sizeVer.Width, sizeVer.Height)));
+                                fixedPage01.Measure(new Size(sizeLandscape.Width, sizeLandscape.Height));
+                                fixedPage01.Arrange(new System.Windows.Rect(new System.Windows.Point(), new Size(sizeLandscape.Width, sizeLandscape.Height)));
                                 fixedPage01.Background = System.Windows.Media.Brushes.White;
-                                fixedPage01.Width = sizeVer.Width;
-                                fixedPage01.Height = sizeVer.Height;
+                                fixedPage01.Width = sizeLandscape.Width;
+                                fixedPage01.Height = sizeLandscape.Height;
 
                                 foreach (FennevelArticle da in scrapPage.colSortedScrapArticles)
                                 {
@@ -1997,17 +1997,17 @@ namespace TelriTix
                                     label.HorizontalContentAlignment = HorizontalAlignment.Center;
                                     label.FontSize = (13) * scaleFactorHor;
                                     label.Height = ((13) * scaleFactorHor) + 15;
-                                    label.Width = sizeVer.Width - (margin * 2);
+                                    label.Width = sizeLandscape.Width - (margin * 2);
 
                                     FixedPage.SetLeft(label, label.Height);
-                                    FixedPage.SetTop(label, sizeVer.Height - label.Height - margin + 15);
+                                    FixedPage.SetTop(label, sizeLandscape.Height - label.Height - margin + 15);
 
                                     fixedPage01.Children.Add(label);
                                 }
 
 
-                                fixedPage01.Measure(sizeVer);
-                                fixedPage01.Arrange(new Rect(new System.Windows.Point(), sizeVer));
+                                fixedPage01.Measure(sizeLandscape);
+                                fixedPage01.Arrange(new Rect(new System.Windows.Point(), sizeLandscape));
                                 fixedPage01.UpdateLayout();
                                 pageContent01.Child = fixedPage01;
                                 saveDoc.Pages.Add(pageContent01);
@@ -2024,11 +2024,11 @@ namespace TelriTix
 
                                 PageContent pageContent01 = new PageContent();
                                 FixedPage fixedPage01 = new FixedPage();
-                                fixedPage01.Measure(new Size(sizeVer.Width, sizeVer.Height));
-                                fixedPage01.Arrange(new System.Windows.Rect(new System.Windows.Point(), new Size(sizeVer.Width, sizeVer.Height)));
+                                fixedPage01.Measure(new Size(sizeLandscape.Width, sizeLandscape.Height));
+                                fixedPage01.Arrange(new System.Windows.Rect(new System.Windows.Point(), new Size(sizeLandscape.Width, sizeLandscape.Height)));
                                 fixedPage01.Background = System.Windows.Media.Brushes.White;
-                                fixedPage01.Width = sizeVer.Width;
-                                fixedPage01.Height = sizeVer.Height;
+                                fixedPage01.Width = sizeLandscape.Width;
+                                fixedPage01.Height = sizeLandscape.Height;
 
                                 foreach (FennevelArticle da in scrapPage.colSortedScrapArticles)
                                 {
@@ -2210,7 +2210,7 @@ namespace TelriTix
                                     label.TextAlignment = TextAlignment.Center;
                                     label.FontSize = (13) * scaleFactor;
                                     label.Height = ((13) * scaleFactor) + 12;
-                                    label.Width = sizeVer.Height - (marginScale * 2);
+                                    label.Width = sizeLandscape.Height - (marginScale * 2);
 
                                     FixedPage.SetLeft(label, 0);
                                     FixedPage.SetTop(label, 0);
@@ -2220,7 +2220,7 @@ namespace TelriTix
                                     // The page number is turned -90° and placed near the right and
                                     // bottom edges of the sheet, so it reads along the page's own
                                     // bottom edge.
-                                    transgroup.Children.Add(new TranslateTransform(sizeVer.Width - margin * scaleFactor - margin * scaleFactor, sizeVer.Height - marginScale));
+                                    transgroup.Children.Add(new TranslateTransform(sizeLandscape.Width - margin * scaleFactor - margin * scaleFactor, sizeLandscape.Height - marginScale));
                                     label.RenderTransform = transgroup;
 
                                     fixedPage01.Children.Add(label);
@@ -2237,22 +2237,22 @@ namespace TelriTix
                                     label.TextAlignment = TextAlignment.Center;
                                     label.FontSize = (13) * scaleFactor;
                                     label.Height = ((13) * scaleFactor);
-                                    label.Width = sizeVer.Height - (marginScale * 2);
+                                    label.Width = sizeLandscape.Height - (marginScale * 2);
                                     label.Foreground = new SolidColorBrush(System.Windows.Media.Color.FromRgb(0xff, 0xff, 0xff));
                                     FixedPage.SetLeft(label, 0);
                                     FixedPage.SetTop(label, 0);
 
                                     TransformGroup transgroup = new TransformGroup();
                                     transgroup.Children.Add(new RotateTransform(-90));
-                                    transgroup.Children.Add(new TranslateTransform(sizeVer.Width - margin * scaleFactor - margin * scaleFactor, sizeVer.Height - marginScale));
+                                    transgroup.Children.Add(new TranslateTransform(sizeLandscape.Width - margin * scaleFactor - margin * scaleFactor, sizeLandscape.Height - marginScale));
                                     label.RenderTransform = transgroup;
 
                                     fixedPage01.Children.Add(label);
 
                                 }
 
-                                fixedPage01.Measure(sizeVer);
-                                fixedPage01.Arrange(new Rect(new System.Windows.Point(), sizeVer));
+                                fixedPage01.Measure(sizeLandscape);
+                                fixedPage01.Arrange(new Rect(new System.Windows.Point(), sizeLandscape));
                                 fixedPage01.UpdateLayout();
                                 pageContent01.Child = fixedPage01;
                                 saveDoc.Pages.Add(pageContent01);
