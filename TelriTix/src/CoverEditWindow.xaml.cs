@@ -863,8 +863,8 @@ namespace TelriTix
                     TextBlock tbloc = FindVisualChild<TextBlock>(lbi);
                     tbloc.Visibility = Visibility.Visible;
 
-                    TextBox tblock = FindVisualChild<TextBox>(lbi);
-                    tblock.Visibility = Visibility.Collapsed;
+                    TextBox tb = FindVisualChild<TextBox>(lbi);
+                    tb.Visibility = Visibility.Collapsed;
 
                     // Compares by title to find the selected row's index, so nCurSelectIndex
                     // follows the ListBox selection. With no selection the index is left as is.
