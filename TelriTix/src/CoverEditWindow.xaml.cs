@@ -246,7 +246,8 @@ namespace TelriTix
                 mainGrid = new Grid();
             }
             // The square 1122 grid holds the canvas in both orientations, 793 x 1122 and 1122 x
-            // 793 (lines 2948 and 2954), without resizing the host.
+            // 793 (set by the radioCoverPageRotateMode0/1_Checked handlers), without resizing the
+            // host.
             mainGrid.Width = 1122;   //1122
             mainGrid.Height = 1122;  //1122
 
