@@ -1936,14 +1936,14 @@ namespace TelriTix
 						reader.Close();
 
 						XmlElement root = doc.DocumentElement;
-						XmlNode errorNode = doc.SelectSingleNode("//root");
-						if (errorNode.Name == "error")
+						XmlNode rootNode = doc.SelectSingleNode("//root");
+						if (rootNode.Name == "error")
 						{
 							return -1;
 						}
 						else
 						{
-							foreach (XmlNode node in errorNode.ChildNodes)
+							foreach (XmlNode node in rootNode.ChildNodes)
 							{
 								try
 								{
