@@ -1813,7 +1813,7 @@ namespace TelriTix
             }
             // Records, for each starting row, the level and span length of the first subtitle that
             // starts there. Level-2 spans use it to find a group ending on the same row.
-            Dictionary<int, int[]> test = new Dictionary<int, int[]>();
+            Dictionary<int, int[]> spanByStartRow = new Dictionary<int, int[]>();
             foreach (var item in dic_sel_subtitle)
             {
                 var pA_ = window.scrapData.colSubtitle.First((x) => x.ParentArticle.strTitle.Equals(item.Key));
@@ -1836,9 +1836,9 @@ namespace TelriTix
                 int column = (int)item.Value[2];
                         
 
-                if (!test.ContainsKey(idx_insert))
+                if (!spanByStartRow.ContainsKey(idx_insert))
                 {
-                    test.Add(idx_insert, new int[] { pA_.se_subtitle.nSubLevel, nRowspan });                   
+                    spanByStartRow.Add(idx_insert, new int[] { pA_.se_subtitle.nSubLevel, nRowspan });                   
                 }
 
                         
@@ -1887,11 +1887,11 @@ namespace TelriTix
                     // A group span that ends on the same row as this subtitle decides the end-row
                     // fill. An empty match compares equal to default and falls back to the second
                     // colour entry.
-                    KeyValuePair<int, int[]> result = test.FirstOrDefault(x => (x.Key+x.Value[1]).Equals(idx_insert+nRowspan));
+                    KeyValuePair<int, int[]> result = spanByStartRow.FirstOrDefault(x => (x.Key+x.Value[1]).Equals(idx_insert+nRowspan));
                     
                     for (int n = column_str; n < tb.m_vtRow[idx_insert].m_vtCell.Count; n++)
                     {
-                        tb.m_vtRow[idx_insert].m_vtCell[n].m_nBorderFill = test[idx_insert][0].Equals(1) ? pColor[2] : pColor[3];
+                        tb.m_vtRow[idx_insert].m_vtCell[n].m_nBorderFill = spanByStartRow[idx_insert][0].Equals(1) ? pColor[2] : pColor[3];
                     }
 
                     for (int n = column_str; n < tb.m_vtRow[idx_insert + nRowspan - 1].m_vtCell.Count; n++)
