@@ -273,7 +273,7 @@ namespace TelriTix
 
             // Running number for %%INDEX%%. It starts at 1 and advances only for rows that stay in
             // the table, so removed rows do not consume a number.
-            int HWPArticlePaperPage = 1;
+            int HWPArticleIndex = 1;
             // Background panels are placed in list order, and the first one marked last-page-only
             // ends the loop. Any panel after it is skipped even if it is not itself
             // last-page-only.
@@ -904,7 +904,7 @@ namespace TelriTix
 
                             // %%INDEX%% is the running row number, not the article's own index.
                             // %%PAPERPAGE%% below uses the article's index.
-                            result = result.Replace("%%INDEX%%", HWPArticlePaperPage.ToString());
+                            result = result.Replace("%%INDEX%%", HWPArticleIndex.ToString());
                             result = result.Replace("%%TITLE_LINK%%", "%%TITLE%%");
                             result = result.Replace("%%TITLE%%", pOPA.title_table);
                     
@@ -1267,7 +1267,7 @@ namespace TelriTix
                                 else if (result.IndexOf("%%ARTICLE_SUBTITLE%%") != (-1))
                                     result = result.Replace("%%ARTICLE_SUBTITLE%%", pOPA.subtitle_table);
 
-                                result = result.Replace("%%INDEX%%", HWPArticlePaperPage.ToString());
+                                result = result.Replace("%%INDEX%%", HWPArticleIndex.ToString());
                                 result = result.Replace("%%TITLE_LINK%%", "%%TITLE%%");
                                 result = result.Replace("%%TITLE%%", pOPA.title_table);
 
@@ -1550,7 +1550,7 @@ namespace TelriTix
                                 else if (result.IndexOf("%%ARTICLE_SUBTITLE%%") != (-1))
                                     result = result.Replace("%%ARTICLE_SUBTITLE%%", pOPA.subtitle_table);
 
-                                result = result.Replace("%%INDEX%%", HWPArticlePaperPage.ToString());
+                                result = result.Replace("%%INDEX%%", HWPArticleIndex.ToString());
                                 result = result.Replace("%%TITLE_LINK%%", "%%TITLE%%");
                                 result = result.Replace("%%TITLE%%", pOPA.title_table);
 
@@ -1803,7 +1803,7 @@ namespace TelriTix
                     }
                     else
                     {
-                        ++HWPArticlePaperPage;
+                        ++HWPArticleIndex;
                     }
                 }
                 catch (Exception se)
