@@ -39,7 +39,7 @@ namespace TelriTix
             //2013.03.27
             // 2개 이상의 매체에서 중복된 경우를 제거함.
             this.colScrap.Clear();
-            string strPrevMediName = "";
+            string strPrevDate = "";
             string strPrevTitle = "";
             string strPrevMediaName = "";
             // Only consecutive duplicates are dropped, because each article is compared only with
@@ -49,10 +49,10 @@ namespace TelriTix
             foreach (FennevelArticle da in window.scrapData.colOnScrapPageArticle)
             {
                 if (da.IsHideInTable) continue;
-                if (strPrevMediName != da.date_table || strPrevTitle != da.title_table || strPrevMediaName != da.medianame_table)
+                if (strPrevDate != da.date_table || strPrevTitle != da.title_table || strPrevMediaName != da.medianame_table)
                 {
                     this.colScrap.Add(da);
-                    strPrevMediName = da.date_table;
+                    strPrevDate = da.date_table;
                     strPrevTitle = da.title_table;
                     strPrevMediaName = da.medianame_table;
                 }
