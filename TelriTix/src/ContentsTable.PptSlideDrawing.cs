@@ -27,7 +27,7 @@ namespace TelriTix
             {
                 return;
             }
-            bool DoneLoadTableBackgroundPanel = false;
+            bool DoneLoadTableDateText = false;
             bool DoneLoadTableMainTitleText = false;
             INI ini_setting = new INI("Setting", window.ui.strID);
             string strDate = ini_setting.GetString("SaveOption", "TableContentDate");
@@ -391,9 +391,9 @@ namespace TelriTix
             }
 
             // 2013.03.11 테이블 날짜 추가
-            if (DoneLoadTableBackgroundPanel == false)
+            if (DoneLoadTableDateText == false)
             {
-                DoneLoadTableBackgroundPanel = true;
+                DoneLoadTableDateText = true;
                 string str_date = DateFormat;
                 // The date line sits below the title band, measured from MainTitleHeight rather
                 // than from the title's own margin and height.
