@@ -158,7 +158,7 @@ namespace TelriTix
             double _SlideHeight = pPPTSlide.m_slideHeight / 1000.0;
             // Line thicknesses are scaled against the slide height divided by 1122, not 1000, so
             // they follow a separate scale from the positions.
-            double _ExcelHeight = pPPTSlide.m_slideHeight / 1122.0;
+            double _LineThicknessScale = pPPTSlide.m_slideHeight / 1122.0;
             double _RotateHeight = 1;
             // For a rotated slide the vertical scales are taken from the slide width, and
             // _RotateHeight holds the height-to-width ratio. Only the footer font sizes use that
@@ -166,7 +166,7 @@ namespace TelriTix
             if (pPPTSlide.m_bRotate.Equals(1))
             {
                 _SlideHeight = pPPTSlide.m_slideWidth / 1000.0;
-                _ExcelHeight = pPPTSlide.m_slideWidth / 1122.0;
+                _LineThicknessScale = pPPTSlide.m_slideWidth / 1122.0;
                 _RotateHeight = (pPPTSlide.m_slideHeight / pPPTSlide.m_slideWidth);
             }
             int curPage = 1; //이거 추가 2014.09.22
@@ -387,7 +387,7 @@ namespace TelriTix
                 double title_size = (MainTitleFont.Size * _SlideWidth / 100.0) * 0.85f;
                 pPPTSlide.AddText(r_title, MainTitleFont.FontFamily.Name, str_title, MainTitleFontColor.R, MainTitleFontColor.G, MainTitleFontColor.B,
                                   MainTitleFont.Bold, underline, MainTitleFont.Italic, title_size, align, MainTitleVAlign.GetHashCode(), false, 0,
-                                  MainTitleUnderLineColor.R, MainTitleUnderLineColor.G, MainTitleUnderLineColor.B, new Thickness(0, 0, 0, (MainTitleUnderLineThickness.Bottom * _ExcelHeight)), 0, 0, 0);
+                                  MainTitleUnderLineColor.R, MainTitleUnderLineColor.G, MainTitleUnderLineColor.B, new Thickness(0, 0, 0, (MainTitleUnderLineThickness.Bottom * _LineThicknessScale)), 0, 0, 0);
             }
 
             // 2013.03.11 테이블 날짜 추가
@@ -495,8 +495,8 @@ namespace TelriTix
                 (float)(pPPTSlide.m_slideWidth - (TableMargin.Left + TableMargin.Right) * _SlideWidth),
                 (float)(TableMargin.Left * _SlideWidth), (float)(TableMargin.Top * _SlideHeight),
                 (float)(TableMargin.Right * _SlideWidth), (float)(TableMargin.Bottom * _SlideHeight), bIsMainBorder2,
-                new Thickness((TableBorderThickness.Left * _ExcelHeight), (TableBorderThickness.Top * _ExcelHeight),
-                (TableBorderThickness.Right * _ExcelHeight), (TableBorderThickness.Bottom * _ExcelHeight)),
+                new Thickness((TableBorderThickness.Left * _LineThicknessScale), (TableBorderThickness.Top * _LineThicknessScale),
+                (TableBorderThickness.Right * _LineThicknessScale), (TableBorderThickness.Bottom * _LineThicknessScale)),
                 TableBorderColor.R, TableBorderColor.G, TableBorderColor.B);
             int onscrap_row_num = 0;
             int onscrap_real_num = 0;
@@ -507,8 +507,8 @@ namespace TelriTix
                 FileGenerator.PresentationGenerator.cPPTTable.cPPTRow pRow = cc.AddRow((float)(HeaderHeight * _SlideHeight),
                     HeaderBackGroundColor.R, HeaderBackGroundColor.G, HeaderBackGroundColor.B,
                     HeaderBottomLineColor.R, HeaderBottomLineColor.G, HeaderBottomLineColor.B,
-                    new Thickness((HeaderBottomLineThickness.Left * _ExcelHeight), (HeaderBottomLineThickness.Top * _ExcelHeight),
-                    (HeaderBottomLineThickness.Right * _ExcelHeight), (HeaderBottomLineThickness.Bottom * _ExcelHeight)), false,
+                    new Thickness((HeaderBottomLineThickness.Left * _LineThicknessScale), (HeaderBottomLineThickness.Top * _LineThicknessScale),
+                    (HeaderBottomLineThickness.Right * _LineThicknessScale), (HeaderBottomLineThickness.Bottom * _LineThicknessScale)), false,
                     "", "", 0, 0, 0, new Thickness(), false);
                 // Header cells are skipped by their own HeaderHide and HeaderWidth flags,
                 // independently of the article cells. The two lists need to hide matching columns
@@ -530,16 +530,16 @@ namespace TelriTix
                         pRow.AddCell(size, ctch.HeaderText, (ctch.HeaderFont.Size * _SlideWidth) / 100.0, ctch.HeaderFont.Name,
                                  ctch.HeaderFontColor.R, ctch.HeaderFontColor.G, ctch.HeaderFontColor.B, align, ctch.HeaderFont.Bold, false, 3,
                                  HeaderSeparatorColor.R, HeaderSeparatorColor.G, HeaderSeparatorColor.B,
-                                 new Thickness((HeaderSeparatorThickness.Left * _ExcelHeight), (HeaderSeparatorThickness.Top * _ExcelHeight),
-                                 (HeaderSeparatorThickness.Right * _ExcelHeight), (HeaderSeparatorThickness.Bottom * _ExcelHeight)), false, "", true);
+                                 new Thickness((HeaderSeparatorThickness.Left * _LineThicknessScale), (HeaderSeparatorThickness.Top * _LineThicknessScale),
+                                 (HeaderSeparatorThickness.Right * _LineThicknessScale), (HeaderSeparatorThickness.Bottom * _LineThicknessScale)), false, "", true);
                     }
                     else
                     {
                         pRow.AddCell(size, ctch.HeaderText, (ctch.HeaderFont.Size * _SlideWidth) / 100.0, ctch.HeaderFont.Name,
                                  ctch.HeaderFontColor.R, ctch.HeaderFontColor.G, ctch.HeaderFontColor.B, align, ctch.HeaderFont.Bold, false, 2,
                                  HeaderSeparatorColor.R, HeaderSeparatorColor.G, HeaderSeparatorColor.B,
-                                 new Thickness((HeaderSeparatorThickness.Left * _ExcelHeight), (HeaderSeparatorThickness.Top * _ExcelHeight),
-                                 (HeaderSeparatorThickness.Right * _ExcelHeight), (HeaderSeparatorThickness.Bottom * _ExcelHeight)), false, "", true);
+                                 new Thickness((HeaderSeparatorThickness.Left * _LineThicknessScale), (HeaderSeparatorThickness.Top * _LineThicknessScale),
+                                 (HeaderSeparatorThickness.Right * _LineThicknessScale), (HeaderSeparatorThickness.Bottom * _LineThicknessScale)), false, "", true);
                     }
                 }
                 // After the header, onscrap_row_num stays fixed at the header row count, 0 or 1.
@@ -586,11 +586,11 @@ namespace TelriTix
                         FileGenerator.PresentationGenerator.cPPTTable.cPPTRow pSubRow = cc.AddRow((float)(SubtitleGroupHeight * _SlideHeight),
                                   SubtitleGroupBackGroundColor.R, SubtitleGroupBackGroundColor.G, SubtitleGroupBackGroundColor.B,
                                   SubtitleGroupBottomLineColor.R, SubtitleGroupBottomLineColor.G, SubtitleGroupBottomLineColor.B,
-                                  new Thickness((SubtitleGroupBottomLineThickness.Left * _ExcelHeight), (SubtitleGroupBottomLineThickness.Top * _ExcelHeight),
-                                  (SubtitleGroupBottomLineThickness.Right * _ExcelHeight), (SubtitleGroupBottomLineThickness.Bottom * _ExcelHeight)), true, "", "",
+                                  new Thickness((SubtitleGroupBottomLineThickness.Left * _LineThicknessScale), (SubtitleGroupBottomLineThickness.Top * _LineThicknessScale),
+                                  (SubtitleGroupBottomLineThickness.Right * _LineThicknessScale), (SubtitleGroupBottomLineThickness.Bottom * _LineThicknessScale)), true, "", "",
                                   SubtitleGroupTopLineColor.R, SubtitleGroupTopLineColor.G, SubtitleGroupTopLineColor.B,
-                                  new Thickness((SubtitleGroupTopLineThickness.Left * _ExcelHeight), (SubtitleGroupTopLineThickness.Top * _ExcelHeight),
-                                  (SubtitleGroupTopLineThickness.Right * _ExcelHeight), (SubtitleGroupTopLineThickness.Bottom * _ExcelHeight)), (onscrap_real_num.Equals(onscrap_row_num)) ? true : false);
+                                  new Thickness((SubtitleGroupTopLineThickness.Left * _LineThicknessScale), (SubtitleGroupTopLineThickness.Top * _LineThicknessScale),
+                                  (SubtitleGroupTopLineThickness.Right * _LineThicknessScale), (SubtitleGroupTopLineThickness.Bottom * _LineThicknessScale)), (onscrap_real_num.Equals(onscrap_row_num)) ? true : false);
                         subtitle_temp = SubtitleGroupFormat;
                         subtitle_temp = subtitle_temp.Replace("%%SubtitleGroup%%", da.ParentArticle.strTitle); //이거 수정함. 20141030
                         // A subtitle row holds a single cell as wide as the whole table instead of
@@ -611,11 +611,11 @@ namespace TelriTix
                         FileGenerator.PresentationGenerator.cPPTTable.cPPTRow pSubRow = cc.AddRow((float)(SubtitleHeight * _SlideHeight),
                                   SubtitleBackGroundColor.R, SubtitleBackGroundColor.G, SubtitleBackGroundColor.B,
                                   SubtitleBottomLineColor.R, SubtitleBottomLineColor.G, SubtitleBottomLineColor.B,
-                                  new Thickness((SubtitleBottomLineThickness.Left * _ExcelHeight), (SubtitleBottomLineThickness.Top * _ExcelHeight),
-                                  (SubtitleBottomLineThickness.Right * _ExcelHeight), (SubtitleBottomLineThickness.Bottom * _ExcelHeight)), true, "", "",
+                                  new Thickness((SubtitleBottomLineThickness.Left * _LineThicknessScale), (SubtitleBottomLineThickness.Top * _LineThicknessScale),
+                                  (SubtitleBottomLineThickness.Right * _LineThicknessScale), (SubtitleBottomLineThickness.Bottom * _LineThicknessScale)), true, "", "",
                                   SubtitleTopLineColor.R, SubtitleTopLineColor.G, SubtitleTopLineColor.B,
-                                  new Thickness((SubtitleTopLineThickness.Left * _ExcelHeight), (SubtitleTopLineThickness.Top * _ExcelHeight),
-                                  (SubtitleTopLineThickness.Right * _ExcelHeight), (SubtitleTopLineThickness.Bottom * _ExcelHeight)), (onscrap_real_num.Equals(onscrap_row_num)) ? true : false);
+                                  new Thickness((SubtitleTopLineThickness.Left * _LineThicknessScale), (SubtitleTopLineThickness.Top * _LineThicknessScale),
+                                  (SubtitleTopLineThickness.Right * _LineThicknessScale), (SubtitleTopLineThickness.Bottom * _LineThicknessScale)), (onscrap_real_num.Equals(onscrap_row_num)) ? true : false);
                         subtitle_temp = SubtitleFormat;
                         subtitle_temp = subtitle_temp.Replace("%%Subtitle%%", da.ParentArticle.strTitle); //이거 수정함. 20141030
                         pSubRow.AddCell(cc.Width, subtitle_temp, (SubtitleFont.Size * _SlideWidth) / 100.0, SubtitleFont.Name,
@@ -647,8 +647,8 @@ namespace TelriTix
                 FileGenerator.PresentationGenerator.cPPTTable.cPPTRow pRow = cc.AddRow((float)(ContentsHeight * _SlideHeight),
                            ContentsBackGroundColor.R, ContentsBackGroundColor.G, ContentsBackGroundColor.B,
                            ContentsRowLineColor.R, ContentsRowLineColor.G, ContentsRowLineColor.B,
-                           new Thickness((ContentsRowLineThickness.Left * _ExcelHeight), (ContentsRowLineThickness.Top * _ExcelHeight),
-                           (ContentsRowLineThickness.Right * _ExcelHeight), (ContentsRowLineThickness.Bottom * _ExcelHeight)), false, new XmlUtil().XMLCharacterEscape(hyperlink), str_uuid, 0, 0, 0, new Thickness(), false);
+                           new Thickness((ContentsRowLineThickness.Left * _LineThicknessScale), (ContentsRowLineThickness.Top * _LineThicknessScale),
+                           (ContentsRowLineThickness.Right * _LineThicknessScale), (ContentsRowLineThickness.Bottom * _LineThicknessScale)), false, new XmlUtil().XMLCharacterEscape(hyperlink), str_uuid, 0, 0, 0, new Thickness(), false);
 
                 // 20150908
                 // 2014.09.18
@@ -753,8 +753,8 @@ namespace TelriTix
                                     // check.
                                     pRow.AddImage(size, MediaLogoHeight, ((int)LogoFillMode).ToString(), //2014.11.25
                                                     ctac.CellHAlign, ctac.CellVAlign,
-                                                    new Thickness((ContentsSeparatorThickness.Left * _ExcelHeight), (ContentsSeparatorThickness.Top * _ExcelHeight),
-                                                    (ContentsSeparatorThickness.Right * _ExcelHeight), (ContentsSeparatorThickness.Bottom * _ExcelHeight)), exLogoFilePath);
+                                                    new Thickness((ContentsSeparatorThickness.Left * _LineThicknessScale), (ContentsSeparatorThickness.Top * _LineThicknessScale),
+                                                    (ContentsSeparatorThickness.Right * _LineThicknessScale), (ContentsSeparatorThickness.Bottom * _LineThicknessScale)), exLogoFilePath);
                                     continue;
                                 }
                                 else
@@ -911,16 +911,16 @@ namespace TelriTix
                             pRow.AddCell(size, temp, (ctac.CellFont.Size * _SlideWidth) / 100.0, ctac.CellFont.Name,
                                  ctac.CellTextColor.R, ctac.CellTextColor.G, ctac.CellTextColor.B, align, ctac.CellFont.Bold, false, 2,
                                  ContentsSeparatorColor.R, ContentsSeparatorColor.G, ContentsSeparatorColor.B,
-                                 new Thickness((ContentsSeparatorThickness.Left * _ExcelHeight), (ContentsSeparatorThickness.Top * _ExcelHeight),
-                                 (ContentsSeparatorThickness.Right * _ExcelHeight), (ContentsSeparatorThickness.Bottom * _ExcelHeight)), bHighlightStr, "", false);
+                                 new Thickness((ContentsSeparatorThickness.Left * _LineThicknessScale), (ContentsSeparatorThickness.Top * _LineThicknessScale),
+                                 (ContentsSeparatorThickness.Right * _LineThicknessScale), (ContentsSeparatorThickness.Bottom * _LineThicknessScale)), bHighlightStr, "", false);
                         }
                         else
                         {
                             pRow.AddCell(size, temp, (ctac.CellFont.Size * _SlideWidth) / 100.0, ctac.CellFont.Name,
                                     ContentsHighlightTextColor.R, ContentsHighlightTextColor.G, ContentsHighlightTextColor.B, align, ctac.CellFont.Bold, false, 2,
                                     ContentsSeparatorColor.R, ContentsSeparatorColor.G, ContentsSeparatorColor.B,
-                                    new Thickness((ContentsSeparatorThickness.Left * _ExcelHeight), (ContentsSeparatorThickness.Top * _ExcelHeight),
-                                    (ContentsSeparatorThickness.Right * _ExcelHeight), (ContentsSeparatorThickness.Bottom * _ExcelHeight)), bHighlightStr, "", false);
+                                    new Thickness((ContentsSeparatorThickness.Left * _LineThicknessScale), (ContentsSeparatorThickness.Top * _LineThicknessScale),
+                                    (ContentsSeparatorThickness.Right * _LineThicknessScale), (ContentsSeparatorThickness.Bottom * _LineThicknessScale)), bHighlightStr, "", false);
                         }
                     }
                     // 셀 내용에 소제목 관련 두개의 문자열이 들어가고 DB에 셀 내용이 존재 할 때 하이라이트된 행과 이 셀의 공간을 병합
@@ -962,8 +962,8 @@ namespace TelriTix
                     FileGenerator.PresentationGenerator.cPPTTable.cPPTRow pRow2 = cc.AddRow((float)(ContentsHeight * _SlideHeight),
                         ContentsBackGroundColor.R, ContentsBackGroundColor.G, ContentsBackGroundColor.B,
                         ContentsRowLineColor2nd.R, ContentsRowLineColor2nd.G, ContentsRowLineColor2nd.B,
-                        new Thickness((ContentsSeparatorThickness2nd.Left * _ExcelHeight), (ContentsSeparatorThickness2nd.Top * _ExcelHeight),
-                        (ContentsSeparatorThickness2nd.Right * _ExcelHeight), (ContentsRowLineThickness2nd.Bottom * _ExcelHeight)), false, new XmlUtil().XMLCharacterEscape(hyperlink), str_uuid, 0, 0, 0, new Thickness(), false);
+                        new Thickness((ContentsSeparatorThickness2nd.Left * _LineThicknessScale), (ContentsSeparatorThickness2nd.Top * _LineThicknessScale),
+                        (ContentsSeparatorThickness2nd.Right * _LineThicknessScale), (ContentsRowLineThickness2nd.Bottom * _LineThicknessScale)), false, new XmlUtil().XMLCharacterEscape(hyperlink), str_uuid, 0, 0, 0, new Thickness(), false);
 
                     // Reset so that a merge in the first line does not carry over to the second
                     // line. A merge detected in the second line does not remove pRow2.
@@ -1024,8 +1024,8 @@ namespace TelriTix
                                         {
                                             pRow2.AddImage(size, MediaLogoHeight, ((int)LogoFillMode).ToString(), //2014.11.25
                                                             ctac.CellHAlign, ctac.CellVAlign,
-                                                            new Thickness((ContentsSeparatorThickness.Left * _ExcelHeight), (ContentsSeparatorThickness.Top * _ExcelHeight),
-                                                            (ContentsSeparatorThickness.Right * _ExcelHeight), (ContentsSeparatorThickness.Bottom * _ExcelHeight)), exLogoFilePath);
+                                                            new Thickness((ContentsSeparatorThickness.Left * _LineThicknessScale), (ContentsSeparatorThickness.Top * _LineThicknessScale),
+                                                            (ContentsSeparatorThickness.Right * _LineThicknessScale), (ContentsSeparatorThickness.Bottom * _LineThicknessScale)), exLogoFilePath);
                                             continue;
                                         }
                                         else
@@ -1170,16 +1170,16 @@ namespace TelriTix
                                     pRow2.AddCell(size, temp, (ctac.CellFont.Size * _SlideWidth) / 100.0, ctac.CellFont.Name,
                                          ctac.CellTextColor.R, ctac.CellTextColor.G, ctac.CellTextColor.B, align, ctac.CellFont.Bold, false, 2,
                                          ContentsSeparatorColor2nd.R, ContentsSeparatorColor2nd.G, ContentsSeparatorColor2nd.B,
-                                         new Thickness((ContentsSeparatorThickness2nd.Left * _ExcelHeight), (ContentsSeparatorThickness2nd.Top * _ExcelHeight),
-                                         (ContentsSeparatorThickness2nd.Right * _ExcelHeight), (ContentsSeparatorThickness2nd.Bottom * _ExcelHeight)), bHighlightStr, "", false);
+                                         new Thickness((ContentsSeparatorThickness2nd.Left * _LineThicknessScale), (ContentsSeparatorThickness2nd.Top * _LineThicknessScale),
+                                         (ContentsSeparatorThickness2nd.Right * _LineThicknessScale), (ContentsSeparatorThickness2nd.Bottom * _LineThicknessScale)), bHighlightStr, "", false);
                                 }
                                 else
                                 {
                                     pRow2.AddCell(size, temp, (ctac.CellFont.Size * _SlideWidth) / 100.0, ctac.CellFont.Name,
                                             ContentsHighlightTextColor.R, ContentsHighlightTextColor.G, ContentsHighlightTextColor.B, align, ctac.CellFont.Bold, false, 2,
                                             ContentsSeparatorColor2nd.R, ContentsSeparatorColor2nd.G, ContentsSeparatorColor2nd.B,
-                                            new Thickness((ContentsSeparatorThickness2nd.Left * _ExcelHeight), (ContentsSeparatorThickness2nd.Top * _ExcelHeight),
-                                            (ContentsSeparatorThickness2nd.Right * _ExcelHeight), (ContentsSeparatorThickness2nd.Bottom * _ExcelHeight)), bHighlightStr, "", false);
+                                            new Thickness((ContentsSeparatorThickness2nd.Left * _LineThicknessScale), (ContentsSeparatorThickness2nd.Top * _LineThicknessScale),
+                                            (ContentsSeparatorThickness2nd.Right * _LineThicknessScale), (ContentsSeparatorThickness2nd.Bottom * _LineThicknessScale)), bHighlightStr, "", false);
                                 }
                             }
                             // 셀 내용에 소제목 관련 두개의 문자열이 들어가고 DB에 셀 내용이 존재 할 때 하이라이트된 행과 이 셀의 공간을 병합
@@ -1258,8 +1258,8 @@ namespace TelriTix
                                         {
                                             pRow2.AddImage(size, MediaLogoHeight, ((int)LogoFillMode).ToString(), //2014.11.25
                                                             ctac.CellHAlign, ctac.CellVAlign,
-                                                            new Thickness((ContentsSeparatorThickness.Left * _ExcelHeight), (ContentsSeparatorThickness.Top * _ExcelHeight),
-                                                            (ContentsSeparatorThickness.Right * _ExcelHeight), (ContentsSeparatorThickness.Bottom * _ExcelHeight)), exLogoFilePath);
+                                                            new Thickness((ContentsSeparatorThickness.Left * _LineThicknessScale), (ContentsSeparatorThickness.Top * _LineThicknessScale),
+                                                            (ContentsSeparatorThickness.Right * _LineThicknessScale), (ContentsSeparatorThickness.Bottom * _LineThicknessScale)), exLogoFilePath);
                                             continue;
                                         }
                                         else
@@ -1404,16 +1404,16 @@ namespace TelriTix
                                     pRow2.AddCell(size, temp, (ctac.CellFont.Size * _SlideWidth) / 100.0, ctac.CellFont.Name,
                                          ctac.CellTextColor.R, ctac.CellTextColor.G, ctac.CellTextColor.B, align, ctac.CellFont.Bold, false, 2,
                                          ContentsSeparatorColor2nd.R, ContentsSeparatorColor2nd.G, ContentsSeparatorColor2nd.B,
-                                         new Thickness((ContentsSeparatorThickness2nd.Left * _ExcelHeight), (ContentsSeparatorThickness2nd.Top * _ExcelHeight),
-                                         (ContentsSeparatorThickness2nd.Right * _ExcelHeight), (ContentsSeparatorThickness2nd.Bottom * _ExcelHeight)), bHighlightStr, "", false);
+                                         new Thickness((ContentsSeparatorThickness2nd.Left * _LineThicknessScale), (ContentsSeparatorThickness2nd.Top * _LineThicknessScale),
+                                         (ContentsSeparatorThickness2nd.Right * _LineThicknessScale), (ContentsSeparatorThickness2nd.Bottom * _LineThicknessScale)), bHighlightStr, "", false);
                                 }
                                 else
                                 {
                                     pRow2.AddCell(size, temp, (ctac.CellFont.Size * _SlideWidth) / 100.0, ctac.CellFont.Name,
                                             ContentsHighlightTextColor.R, ContentsHighlightTextColor.G, ContentsHighlightTextColor.B, align, ctac.CellFont.Bold, false, 2,
                                             ContentsSeparatorColor2nd.R, ContentsSeparatorColor2nd.G, ContentsSeparatorColor2nd.B,
-                                            new Thickness((ContentsSeparatorThickness2nd.Left * _ExcelHeight), (ContentsSeparatorThickness2nd.Top * _ExcelHeight),
-                                            (ContentsSeparatorThickness2nd.Right * _ExcelHeight), (ContentsSeparatorThickness2nd.Bottom * _ExcelHeight)), bHighlightStr, "", false);
+                                            new Thickness((ContentsSeparatorThickness2nd.Left * _LineThicknessScale), (ContentsSeparatorThickness2nd.Top * _LineThicknessScale),
+                                            (ContentsSeparatorThickness2nd.Right * _LineThicknessScale), (ContentsSeparatorThickness2nd.Bottom * _LineThicknessScale)), bHighlightStr, "", false);
                                 }
                             }
                             // 셀 내용에 소제목 관련 두개의 문자열이 들어가고 DB에 셀 내용이 존재 할 때 하이라이트된 행과 이 셀의 공간을 병합
@@ -1465,8 +1465,8 @@ namespace TelriTix
                         // span. Later entries at that index read the first one's level.
                         if (!tmp_rows_setting.ContainsKey(idx_insert)) tmp_rows_setting.Add(idx_insert, new int[] { curr_subtitle.se_subtitle.nSubLevel, RowSpanCnt });
                         var tmpBorders = new List<List<FileGenerator.PresentationGenerator.cPPTTable.cBorder>>();
-                        Thickness tmpPxBorder = new Thickness(ContentsSeparatorThickness.Left * _ExcelHeight, SubtitleGroupTopLineThickness.Top * _ExcelHeight,
-                                                              ContentsSeparatorThickness.Right * _ExcelHeight, ContentsRowLineThickness.Bottom * _ExcelHeight);
+                        Thickness tmpPxBorder = new Thickness(ContentsSeparatorThickness.Left * _LineThicknessScale, SubtitleGroupTopLineThickness.Top * _LineThicknessScale,
+                                                              ContentsSeparatorThickness.Right * _LineThicknessScale, ContentsRowLineThickness.Bottom * _LineThicknessScale);
                         // The border sets are: 0 and 1 for group top and bottom, 2 and 3 for
                         // subtitle top and bottom. Each color array is in left, top, right, bottom
                         // order, matching the Thickness.
@@ -1476,24 +1476,24 @@ namespace TelriTix
                             new byte[] { ContentsSeparatorColor.R, ContentsSeparatorColor.G, ContentsSeparatorColor.B },
                             new byte[] { ContentsRowLineColor.R, ContentsRowLineColor.G, ContentsRowLineColor.B }}));
 
-                        tmpPxBorder = new Thickness(ContentsSeparatorThickness.Left * _ExcelHeight, ContentsRowLineThickness.Top * _ExcelHeight,
-                                                              ContentsSeparatorThickness.Right * _ExcelHeight, SubtitleGroupBottomLineThickness.Bottom * _ExcelHeight);
+                        tmpPxBorder = new Thickness(ContentsSeparatorThickness.Left * _LineThicknessScale, ContentsRowLineThickness.Top * _LineThicknessScale,
+                                                              ContentsSeparatorThickness.Right * _LineThicknessScale, SubtitleGroupBottomLineThickness.Bottom * _LineThicknessScale);
                         tmpBorders.Add(FileGenerator.PresentationGenerator.match_neighbor(tmpPxBorder, new byte[][]{
                             new byte[] { ContentsSeparatorColor.R, ContentsSeparatorColor.G, ContentsSeparatorColor.B },
                             new byte[] { ContentsRowLineColor.R, ContentsRowLineColor.G, ContentsRowLineColor.B },
                             new byte[] { ContentsSeparatorColor.R, ContentsSeparatorColor.G, ContentsSeparatorColor.B },
                             new byte[] { SubtitleGroupBottomLineColor.R, SubtitleGroupBottomLineColor.G, SubtitleGroupBottomLineColor.B }}));
 
-                        tmpPxBorder = new Thickness(ContentsSeparatorThickness.Left * _ExcelHeight, SubtitleTopLineThickness.Top * _ExcelHeight,
-                                                              ContentsSeparatorThickness.Right * _ExcelHeight, ContentsRowLineThickness.Bottom * _ExcelHeight);
+                        tmpPxBorder = new Thickness(ContentsSeparatorThickness.Left * _LineThicknessScale, SubtitleTopLineThickness.Top * _LineThicknessScale,
+                                                              ContentsSeparatorThickness.Right * _LineThicknessScale, ContentsRowLineThickness.Bottom * _LineThicknessScale);
                         tmpBorders.Add(FileGenerator.PresentationGenerator.match_neighbor(tmpPxBorder, new byte[][]{
                             new byte[] { ContentsSeparatorColor.R, ContentsSeparatorColor.G, ContentsSeparatorColor.B },
                             new byte[] { SubtitleTopLineColor.R, SubtitleTopLineColor.G, SubtitleTopLineColor.B },
                             new byte[] { ContentsSeparatorColor.R, ContentsSeparatorColor.G, ContentsSeparatorColor.B },
                             new byte[] { ContentsRowLineColor.R, ContentsRowLineColor.G, ContentsRowLineColor.B }}));
 
-                        tmpPxBorder = new Thickness(ContentsSeparatorThickness.Left * _ExcelHeight, ContentsRowLineThickness.Top * _ExcelHeight,
-                                                              ContentsSeparatorThickness.Right * _ExcelHeight, SubtitleBottomLineThickness.Bottom * _ExcelHeight);
+                        tmpPxBorder = new Thickness(ContentsSeparatorThickness.Left * _LineThicknessScale, ContentsRowLineThickness.Top * _LineThicknessScale,
+                                                              ContentsSeparatorThickness.Right * _LineThicknessScale, SubtitleBottomLineThickness.Bottom * _LineThicknessScale);
                         tmpBorders.Add(FileGenerator.PresentationGenerator.match_neighbor(tmpPxBorder, new byte[][]{
                             new byte[] { ContentsSeparatorColor.R, ContentsSeparatorColor.G, ContentsSeparatorColor.B },
                             new byte[] { ContentsRowLineColor.R, ContentsRowLineColor.G, ContentsRowLineColor.B },
@@ -1529,16 +1529,16 @@ namespace TelriTix
                         // are rebuilt to carry the top line too.
                         if (RowSpanCnt.Equals(1))
                         {
-                            tmpPxBorder = new Thickness(ContentsSeparatorThickness.Left * _ExcelHeight, SubtitleGroupTopLineThickness.Top * _ExcelHeight,
-                                                ContentsSeparatorThickness.Right * _ExcelHeight, SubtitleGroupBottomLineThickness.Bottom * _ExcelHeight);
+                            tmpPxBorder = new Thickness(ContentsSeparatorThickness.Left * _LineThicknessScale, SubtitleGroupTopLineThickness.Top * _LineThicknessScale,
+                                                ContentsSeparatorThickness.Right * _LineThicknessScale, SubtitleGroupBottomLineThickness.Bottom * _LineThicknessScale);
                             tmpBorders[1] = FileGenerator.PresentationGenerator.match_neighbor(tmpPxBorder, new byte[][]{
                             new byte[] { ContentsSeparatorColor.R, ContentsSeparatorColor.G, ContentsSeparatorColor.B },
                             new byte[] { SubtitleGroupTopLineColor.R, SubtitleGroupTopLineColor.G, SubtitleGroupTopLineColor.B },
                             new byte[] { ContentsSeparatorColor.R, ContentsSeparatorColor.G, ContentsSeparatorColor.B },
                             new byte[] { SubtitleGroupBottomLineColor.R, SubtitleGroupBottomLineColor.G, SubtitleGroupBottomLineColor.B }});
 
-                            tmpPxBorder = new Thickness(ContentsSeparatorThickness.Left * _ExcelHeight, SubtitleTopLineThickness.Top * _ExcelHeight,
-                                                              ContentsSeparatorThickness.Right * _ExcelHeight, SubtitleBottomLineThickness.Bottom * _ExcelHeight);
+                            tmpPxBorder = new Thickness(ContentsSeparatorThickness.Left * _LineThicknessScale, SubtitleTopLineThickness.Top * _LineThicknessScale,
+                                                              ContentsSeparatorThickness.Right * _LineThicknessScale, SubtitleBottomLineThickness.Bottom * _LineThicknessScale);
                             tmpBorders[3] = FileGenerator.PresentationGenerator.match_neighbor(tmpPxBorder, new byte[][]{
                             new byte[] { ContentsSeparatorColor.R, ContentsSeparatorColor.G, ContentsSeparatorColor.B },
                             new byte[] { SubtitleTopLineColor.R, SubtitleTopLineColor.G, SubtitleTopLineColor.B },
@@ -1624,8 +1624,8 @@ namespace TelriTix
                             // with the group's bottom line instead of the subtitle's.
                             if (RowSpanCnt.Equals(1) & over_spanned)
                             {
-                                tmpPxBorder = new Thickness(ContentsSeparatorThickness.Left * _ExcelHeight, SubtitleTopLineThickness.Top * _ExcelHeight,
-                                                ContentsSeparatorThickness.Right * _ExcelHeight, SubtitleGroupBottomLineThickness.Bottom * _ExcelHeight);
+                                tmpPxBorder = new Thickness(ContentsSeparatorThickness.Left * _LineThicknessScale, SubtitleTopLineThickness.Top * _LineThicknessScale,
+                                                ContentsSeparatorThickness.Right * _LineThicknessScale, SubtitleGroupBottomLineThickness.Bottom * _LineThicknessScale);
 
                                 tmpBorders[3] = FileGenerator.PresentationGenerator.match_neighbor(tmpPxBorder, new byte[][]{
                                                 new byte[] { ContentsSeparatorColor.R, ContentsSeparatorColor.G, ContentsSeparatorColor.B },
