@@ -169,7 +169,7 @@ namespace TelriTix
                 _LineThicknessScale = pPPTSlide.m_slideWidth / 1122.0;
                 _RotateHeight = (pPPTSlide.m_slideHeight / pPPTSlide.m_slideWidth);
             }
-            int curPage = 1; //이거 추가 2014.09.22
+            int curArticleIndex = 1; //이거 추가 2014.09.22
             //배경 그림들 그리기
             foreach (ContentsTableBackgroundPanel ctbp in listBackPanel)
             {
@@ -701,7 +701,7 @@ namespace TelriTix
                     string temp = ctac.CellTextFormat;
                     // %%INDEX%% is the running article number. It advances only for rows that stay
                     // in the table.
-                    temp = temp.Replace("%%INDEX%%", curPage.ToString());
+                    temp = temp.Replace("%%INDEX%%", curArticleIndex.ToString());
                     bool bHighlightStr = false;
                     // Highlighting applies only when the cell format is exactly the title token,
                     // not when the title is embedded in other text.
@@ -945,13 +945,13 @@ namespace TelriTix
                 }
                 if (bIsSubtitle)
                 {
-                    // The anchor row is removed and curPage is not advanced. The row index stored
+                    // The anchor row is removed and curArticleIndex is not advanced. The row index stored
                     // for it (Count - 1) now points at the next row to be added.
                     cc.m_vtRow.RemoveAt(cc.m_vtRow.Count - 1);
                 }
                 else
                 {
-                    curPage++;
+                    curArticleIndex++;
                 }
 
                 // 2차 표시를 원할 시, ContentsTable내의 컬럼들에 대해 두번 그림
@@ -981,7 +981,7 @@ namespace TelriTix
                             else if (ctac.CellHAlign == HorizontalAlignment.Center)
                                 align = 1;
                             string temp = ctac.CellTextFormat;
-                            temp = temp.Replace("%%INDEX%%", curPage.ToString());
+                            temp = temp.Replace("%%INDEX%%", curArticleIndex.ToString());
                             bool bHighlightStr = false;
                             if (temp.CompareTo("%%TITLE%%") == 0 || temp.CompareTo("%%TITLE_LINK%%") == 0)
                             {
@@ -1215,7 +1215,7 @@ namespace TelriTix
                             else if (ctac.CellHAlign == HorizontalAlignment.Center)
                                 align = 1;
                             string temp = ctac.CellTextFormat;
-                            temp = temp.Replace("%%INDEX%%", curPage.ToString());
+                            temp = temp.Replace("%%INDEX%%", curArticleIndex.ToString());
                             bool bHighlightStr = false;
                             if (temp.CompareTo("%%TITLE%%") == 0 || temp.CompareTo("%%TITLE_LINK%%") == 0)
                             {
