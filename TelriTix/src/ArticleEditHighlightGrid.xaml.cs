@@ -277,15 +277,15 @@ namespace TelriTix
                         return;
                     // The menu's PlacementTarget is set to this grid in the right-click handler,
                     // so a menu opened any other way does nothing.
-                    ArticleEditHighlightGrid menuarticle = menuItem.Parent is ContextMenu ? (menuItem.Parent as ContextMenu).PlacementTarget as ArticleEditHighlightGrid : null;
-                    if (menuarticle == null)
+                    ArticleEditHighlightGrid menuTarget = menuItem.Parent is ContextMenu ? (menuItem.Parent as ContextMenu).PlacementTarget as ArticleEditHighlightGrid : null;
+                    if (menuTarget == null)
                         return;
-                    ArticleEditHighlightGrid parentWindow = menuItem.Parent is ContextMenu ? FennevelTools.FindAncestor<ArticleEditHighlightGrid>(menuarticle) : null;
-                    if (parentWindow == null)
+                    ArticleEditHighlightGrid editorGrid = menuItem.Parent is ContextMenu ? FennevelTools.FindAncestor<ArticleEditHighlightGrid>(menuTarget) : null;
+                    if (editorGrid == null)
                         return;
                     Marker marker = (s as MenuItem).DataContext as Marker;
                     if (marker != null)
-                        parentWindow.MakerColorChange(marker);
+                        editorGrid.MakerColorChange(marker);
                 }
                 catch (Exception exx)
                 {
@@ -296,7 +296,7 @@ namespace TelriTix
             ArticleEditHighlightGrid.FennevelImageGrid.Highlight.Focusable = true;
             // Right-click opens the menu only over a marker. The menu's DataContext becomes that
             // marker, and the menu items use it to find what to delete or recolour.
-            ArticleEditHighlightGrid.FennevelImageGrid.Highlight.MouseRightButtonDown += (e, s) =>     // 오른쪽 버튼 클릭
+            ArticleEditHighlightGrid.FennevelImageGrid.Highlight.MouseRightButtonDown += (s, e) =>     // 오른쪽 버튼 클릭
             {
                 for (int i = 0; i < ArticleEditHighlightGrid.FennevelImageGrid.Highlight.Items.Count; i++)
                 {
@@ -371,15 +371,15 @@ namespace TelriTix
                     MenuItem menuItem = s as MenuItem;
                     if (menuItem == null)
                         return;
-                    ArticleEditHighlightGrid menuarticle = menuItem.Parent is ContextMenu ? (menuItem.Parent as ContextMenu).PlacementTarget as ArticleEditHighlightGrid : null;
-                    if (menuarticle == null)
+                    ArticleEditHighlightGrid menuTarget = menuItem.Parent is ContextMenu ? (menuItem.Parent as ContextMenu).PlacementTarget as ArticleEditHighlightGrid : null;
+                    if (menuTarget == null)
                         return;
-                    ArticleEditHighlightGrid parentWindow = menuItem.Parent is ContextMenu ? FennevelTools.FindAncestor<ArticleEditHighlightGrid>(menuarticle) : null;
-                    if (parentWindow == null)
+                    ArticleEditHighlightGrid editorGrid = menuItem.Parent is ContextMenu ? FennevelTools.FindAncestor<ArticleEditHighlightGrid>(menuTarget) : null;
+                    if (editorGrid == null)
                         return;
                     Marker marker = (s as MenuItem).DataContext as Marker;
                     if (marker != null)
-                        parentWindow.MakerColorChange(marker);
+                        editorGrid.MakerColorChange(marker);
                 }
                 catch (Exception exx)
                 {
@@ -388,7 +388,7 @@ namespace TelriTix
             };
             cm.Items.Add(changeMenu);
             ArticleEditHighlightGrid.FennevelImageGrid.Highlight.Focusable = true;
-            ArticleEditHighlightGrid.FennevelImageGrid.Highlight.MouseRightButtonDown += (e, s) =>     // 오른쪽 버튼 클릭
+            ArticleEditHighlightGrid.FennevelImageGrid.Highlight.MouseRightButtonDown += (s, e) =>     // 오른쪽 버튼 클릭
             {
                 for (int i = 0; i < ArticleEditHighlightGrid.FennevelImageGrid.Highlight.Items.Count; i++)
                 {
