@@ -565,17 +565,17 @@ namespace TelriTix
 
                 Graphics g = Graphics.FromImage(dstImg);
 
-                CultureInfo mSibal = CultureInfo.CreateSpecificCulture("ko-KR");
+                CultureInfo koCulture = CultureInfo.CreateSpecificCulture("ko-KR");
 
                 // The first 8 characters of the serial are read as yyyyMMdd and shown as a Korean
                 // long date with the weekday.
-                string levelString = DateTime.ParseExact(strSerial.Substring(0, 8), "yyyyMMdd", mSibal).ToString("yyyy년 M월 d일 dddd", mSibal);
+                string headerText = DateTime.ParseExact(strSerial.Substring(0, 8), "yyyyMMdd", koCulture).ToString("yyyy년 M월 d일 dddd", koCulture);
 
-                levelString += $" {strPageName} {strCategory}";
+                headerText += $" {strPageName} {strCategory}";
 
                 Brush fillBrush = new SolidBrush(Color.Black);
 
-                Font failLevelFont = new Font(new FontFamily("맑은 고딕"), 25, FontStyle.Bold, GraphicsUnit.Pixel);
+                Font headerFont = new Font(new FontFamily("맑은 고딕"), 25, FontStyle.Bold, GraphicsUnit.Pixel);
 
                 StringFormat drawFormat = new StringFormat
                 {
@@ -583,22 +583,22 @@ namespace TelriTix
                     LineAlignment = StringAlignment.Far
                 };
 
-                SizeF fillTextSize = g.MeasureString(levelString, failLevelFont);
+                SizeF headerTextSize = g.MeasureString(headerText, headerFont);
 
                 var addHeight = 0;
                 var nCount = 1;
 
                 // When the text does not fit beside the 140-pixel logo, the bitmap is made again
-                // with extra rows of text height. Inside this branch the test on 541 always holds,
+                // with extra rows of text height. Inside this branch the inner width test always holds,
                 // so nCount is always 2 here. For example, with a clip height of 800 and a text
                 // height of 34, the bitmap is 800 + 68 + 40 = 908 pixels high.
-                if( (int)clipRect.Width < 140 + (int)fillTextSize.Width )
+                if( (int)clipRect.Width < 140 + (int)headerTextSize.Width )
                 {
                     if( dstImg != null )
                     {
                         dstImg = null;
 
-                        if( ( (int)clipRect.Width - 140 < (int)fillTextSize.Width ) == true )
+                        if( ( (int)clipRect.Width - 140 < (int)headerTextSize.Width ) == true )
                         {
                             nCount = 2;
                         }
@@ -607,7 +607,7 @@ namespace TelriTix
                             nCount = 1;
                         }
 
-                        addHeight = (int)fillTextSize.Height;
+                        addHeight = (int)headerTextSize.Height;
 
                         dstImg = new Bitmap((int)clipRect.Width, (int)clipRect.Height + addHeight * nCount + 40);
 
@@ -642,29 +642,29 @@ namespace TelriTix
                             new RectangleF(0, 0, logoImg.Width, logoImg.Height),
                             GraphicsUnit.Pixel);
 
-                if( (int)clipRect.Width - 140 < (int)fillTextSize.Width )
+                if( (int)clipRect.Width - 140 < (int)headerTextSize.Width )
                 {
                     // This finds the first prefix that is wider than the whole image. The text is
                     // split one character before it, so the first row fits and the rest goes on a
                     // second row.
                     bool textDrawn = false;
-                    for( int i = 0; i < levelString.Length + 1; ++i )
+                    for( int i = 0; i < headerText.Length + 1; ++i )
                     {
-                        SizeF size = g.MeasureString(levelString.Substring(0, i), failLevelFont);
+                        SizeF size = g.MeasureString(headerText.Substring(0, i), headerFont);
                         if( (int)clipRect.Width < (int)size.Width )
                         {
                             // With Far alignment on both axes, the x and y values are the
                             // bottom-right corner of the text. The text is therefore right-aligned
                             // to the image width, and each row ends at the given baseline.
-                            g.DrawString(levelString.Substring(0, i - 1),
-                                         failLevelFont,
+                            g.DrawString(headerText.Substring(0, i - 1),
+                                         headerFont,
                                          fillBrush,
                                          (int)clipRect.Width,
                                          (addHeight + 40),
                                          drawFormat);
 
-                            g.DrawString(levelString.Substring(i - 1, levelString.Length + 1 - i),
-                                         failLevelFont,
+                            g.DrawString(headerText.Substring(i - 1, headerText.Length + 1 - i),
+                                         headerFont,
                                          fillBrush,
                                          (int)clipRect.Width,
                                          (addHeight * nCount + 40),
@@ -677,8 +677,8 @@ namespace TelriTix
 
                     if( !textDrawn )
                     {
-                        g.DrawString(levelString,
-                                     failLevelFont,
+                        g.DrawString(headerText,
+                                     headerFont,
                                      fillBrush,
                                      (int)clipRect.Width,
                                      (addHeight + 40),
@@ -687,8 +687,8 @@ namespace TelriTix
                 }
                 else
                 {
-                    g.DrawString(levelString,
-                                 failLevelFont,
+                    g.DrawString(headerText,
+                                 headerFont,
                                  fillBrush,
                                  (int)clipRect.Width,
                                  (addHeight + 40),
