@@ -831,7 +831,7 @@ namespace TelriTix
                                 nArticleMode == ArticleMode.AirNewsArticle ||
                                 nArticleMode == ArticleMode.AefCompatibleArticle ) )
                             {
-                                double resolutionRatio, resizeRatio, scaledWidth, scaledHeight;
+                                double resolutionRatio, resizeRatio, imageLeft, imageTop;
 
                                 // resolutionRatio converts the rendered image size back to the
                                 // original pixel size, and resizeRatio fits the original into the
@@ -840,11 +840,11 @@ namespace TelriTix
                                 resolutionRatio = sizeOrgPixel.Width / imageData.Width;
                                 resizeRatio = Math.Min(( printableSize.Width / sizeOrgPixel.Width ),
                                                         ( printableSize.Height / sizeOrgPixel.Height ));
-                                scaledWidth = ( printableSize.Width - imageData.Width * resolutionRatio * resizeRatio ) / 2
-                                              + offSetSize.Width;
+                                imageLeft = ( printableSize.Width - imageData.Width * resolutionRatio * resizeRatio ) / 2
+                                            + offSetSize.Width;
                                 // In top-aligned mode the image is centered across the page only
                                 // and starts at the top margin.
-                                scaledHeight = 0 + offSetSize.Height;
+                                imageTop = 0 + offSetSize.Height;
 
                                 DrawingVisual dv = new DrawingVisual();
 
@@ -852,8 +852,8 @@ namespace TelriTix
                                 dc.DrawImage(imageData,
                                             new System.Windows.Rect
                                             {
-                                                X = scaledWidth,
-                                                Y = scaledHeight,
+                                                X = imageLeft,
+                                                Y = imageTop,
                                                 Width = imageData.Width * resolutionRatio * resizeRatio,
                                                 Height = imageData.Height * resolutionRatio * resizeRatio
                                             });
@@ -863,15 +863,15 @@ namespace TelriTix
                             }
                             else
                             {
-                                double resolutionRatio, resizeRatio, scaledWidth, scaledHeight;
+                                double resolutionRatio, resizeRatio, imageLeft, imageTop;
 
                                 resolutionRatio = sizeOrgPixel.Width / imageData.Width;
                                 resizeRatio = Math.Min(( printableSize.Width / sizeOrgPixel.Width ),
                                                         ( printableSize.Height / sizeOrgPixel.Height ));
-                                scaledWidth = ( printableSize.Width - imageData.Width * resolutionRatio * resizeRatio ) / 2
-                                              + offSetSize.Width;
-                                scaledHeight = ( printableSize.Height - imageData.Height * resolutionRatio * resizeRatio ) / 2
-                                               + offSetSize.Height;
+                                imageLeft = ( printableSize.Width - imageData.Width * resolutionRatio * resizeRatio ) / 2
+                                            + offSetSize.Width;
+                                imageTop = ( printableSize.Height - imageData.Height * resolutionRatio * resizeRatio ) / 2
+                                           + offSetSize.Height;
 
                                 DrawingVisual dv = new DrawingVisual();
 
@@ -879,8 +879,8 @@ namespace TelriTix
                                 dc.DrawImage(imageData,
                                              new System.Windows.Rect
                                              {
-                                                 X = scaledWidth,
-                                                 Y = scaledHeight,
+                                                 X = imageLeft,
+                                                 Y = imageTop,
                                                  Width = imageData.Width * resolutionRatio * resizeRatio,
                                                  Height = imageData.Height * resolutionRatio * resizeRatio
                                              });
@@ -897,15 +897,15 @@ namespace TelriTix
                             if( ( sizeOrgPixel.Width > sizeOrgPixel.Height && PrintableAreaRotate == true ) ||
                                ( sizeOrgPixel.Width < sizeOrgPixel.Height && PrintableAreaRotate == false ) )
                             {
-                                double resolutionRatio, resizeRatio, scaledWidth, scaledHeight;
+                                double resolutionRatio, resizeRatio, imageLeft, imageTop;
 
                                 resolutionRatio = sizeOrgPixel.Width / imageData.Width;
                                 resizeRatio = Math.Min(( printableSize.Width / sizeOrgPixel.Width ),
                                                         ( printableSize.Height / sizeOrgPixel.Height ));
-                                scaledWidth = ( printableSize.Width - imageData.Width * resolutionRatio * resizeRatio ) / 2
-                                              + offSetSize.Width;
-                                scaledHeight = ( printableSize.Height - imageData.Height * resolutionRatio * resizeRatio ) / 2
-                                               + offSetSize.Height;
+                                imageLeft = ( printableSize.Width - imageData.Width * resolutionRatio * resizeRatio ) / 2
+                                            + offSetSize.Width;
+                                imageTop = ( printableSize.Height - imageData.Height * resolutionRatio * resizeRatio ) / 2
+                                           + offSetSize.Height;
 
                                 DrawingVisual dv = new DrawingVisual();
 
@@ -913,8 +913,8 @@ namespace TelriTix
                                 dc.DrawImage(imageData,
                                              new System.Windows.Rect
                                              {
-                                                 X = scaledWidth,
-                                                 Y = scaledHeight,
+                                                 X = imageLeft,
+                                                 Y = imageTop,
                                                  Width = imageData.Width * resolutionRatio * resizeRatio,
                                                  Height = imageData.Height * resolutionRatio * resizeRatio
                                              });
@@ -924,7 +924,7 @@ namespace TelriTix
                             }
                             else
                             {
-                                double resolutionRatio, resizeRatio, scaledWidth, scaledHeight;
+                                double resolutionRatio, resizeRatio, imageLeft, imageTop;
 
                                 resolutionRatio = sizeOrgPixel.Width / imageData.Width;
                                 // For the rotated print, width and height are swapped in the fit
@@ -932,10 +932,10 @@ namespace TelriTix
                                 // degrees onto the page.
                                 resizeRatio = Math.Min(( printableSize.Height / sizeOrgPixel.Width ),
                                                         ( printableSize.Width / sizeOrgPixel.Height ));
-                                scaledWidth = ( printableSize.Height - imageData.Width * resolutionRatio * resizeRatio ) / 2
-                                              + offSetSize.Height;
-                                scaledHeight = ( printableSize.Width - imageData.Height * resolutionRatio * resizeRatio ) / 2
-                                               + offSetSize.Width;
+                                imageLeft = ( printableSize.Height - imageData.Width * resolutionRatio * resizeRatio ) / 2
+                                            + offSetSize.Height;
+                                imageTop = ( printableSize.Width - imageData.Height * resolutionRatio * resizeRatio ) / 2
+                                           + offSetSize.Width;
 
                                 DrawingVisual dv = new DrawingVisual();
 
@@ -943,8 +943,8 @@ namespace TelriTix
                                 dc.DrawImage(imageData,
                                              new System.Windows.Rect
                                              {
-                                                 X = scaledWidth,
-                                                 Y = scaledHeight,
+                                                 X = imageLeft,
+                                                 Y = imageTop,
                                                  Width = imageData.Width * resolutionRatio * resizeRatio,
                                                  Height = imageData.Height * resolutionRatio * resizeRatio
                                              });
