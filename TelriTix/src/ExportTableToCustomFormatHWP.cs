@@ -183,15 +183,12 @@ namespace TelriTix
 				string strInputStyleFileData = System.IO.File.ReadAllText(formfilepath);
 				//  Custom hwp 양식에 있는 treml 날짜 변경
 				strInputStyleFileData = strInputStyleFileData.Replace("SM_DATE2", DateTime.Today.ToString("yyyy년 MM월 dd일 (ddd)", new System.Globalization.CultureInfo("ko-KR")));
-				// #9964
 				strInputStyleFileData = strInputStyleFileData.Replace("SM_DATE3", DateTime.Today.ToString("MM.dd"));
-				// #9975
 				strInputStyleFileData = strInputStyleFileData.Replace("SM_DATE4", DateTime.Today.ToString("yyyy. MM. dd[ddd]", new System.Globalization.CultureInfo("ko-KR")));
 				strInputStyleFileData = strInputStyleFileData.Replace("SM_DATE5", DateTime.Today.ToString("yyyy. M. d(ddd)", new System.Globalization.CultureInfo("ko-KR")));
 				strInputStyleFileData = strInputStyleFileData.Replace("SM_DATE6", DateTime.Today.ToString("yyyy. MM. dd(ddd)", new System.Globalization.CultureInfo("ja-JP")));
 				strInputStyleFileData = strInputStyleFileData.Replace("SM_DATE7", DateTime.Today.ToString("yyyy-MM-dd(ddd)", new System.Globalization.CultureInfo("ko-KR")));
 				strInputStyleFileData = strInputStyleFileData.Replace("SM_DATE8", DateTime.Today.ToString("yyyy년 M월 d일(ddd)", new System.Globalization.CultureInfo("ko-KR")));
-				// #12106
 				strInputStyleFileData = strInputStyleFileData.Replace("SM_DATE9", DateTime.Today.ToString("yy. M. d. ddd", new System.Globalization.CultureInfo("ko-KR")));
 				strInputStyleFileData = strInputStyleFileData.Replace("&lt;SM_YYYY&gt;", DateTime.Today.ToString("yyyy"));
 				strInputStyleFileData = strInputStyleFileData.Replace("&lt;SM_YY&gt;", DateTime.Today.ToString("yy"));
