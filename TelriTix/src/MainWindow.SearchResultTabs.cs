@@ -66,8 +66,8 @@ namespace TelriTix
                                     }
                                     // Works on a copy so that setting bIsSelected cannot disturb
                                     // the live collection while it is being iterated.
-                                    var strictArray = new System.Collections.Generic.List<Article>(iSelectedPage.colSearchArticle);
-                                    foreach (var article in strictArray.GetRange(start, end - start + 1))
+                                    var pageArticlesCopy = new System.Collections.Generic.List<Article>(iSelectedPage.colSearchArticle);
+                                    foreach (var article in pageArticlesCopy.GetRange(start, end - start + 1))
                                     {
                                         article.bIsSelected = true;
                                     }
@@ -564,11 +564,11 @@ namespace TelriTix
                 // children b1 and b2 of B become A, B, b1, b2. First() throws if a child's parent
                 // is not on the page, and the exception is only traced.
                 ObservableCollection<Article> viewCollection = new ObservableCollection<Article>(view.Cast<Article>());
-                var array = viewCollection.Where(x => x.ParentIdx.Equals(-1)).ToList();
+                var groupedArticles = viewCollection.Where(x => x.ParentIdx.Equals(-1)).ToList();
                 foreach (var child in viewCollection.Where(x => !x.ParentIdx.Equals(-1)).ToList())
                 {
-                    array.Insert(
-                        array.LastIndexOf(array.First(x => x.uniqKey.Equals(child.ParentIdx))) + 1, child);
+                    groupedArticles.Insert(
+                        groupedArticles.LastIndexOf(groupedArticles.First(x => x.uniqKey.Equals(child.ParentIdx))) + 1, child);
                 }
 
                 if (page.colSearchArticleOrg == null)
@@ -586,7 +586,7 @@ namespace TelriTix
                     }
                 }
 
-                page.colSearchArticle = new ObservableCollection<Article>(array);
+                page.colSearchArticle = new ObservableCollection<Article>(groupedArticles);
             }
             catch (Exception ex)
             {
