@@ -183,22 +183,22 @@ namespace TelriTix
                 // The first 15 characters of the article serial identify its page. The page is
                 // found by an exact match against each page's strSerial.
                 string strFullPageSerial = _article.strSerial.Substring(0, 15);
-                Page curmori = null;
+                Page pageOfArticle = null;
 
                 foreach (Page m in mpaper.colPage)
                 {
                     if (m.strSerial == strFullPageSerial)
                     {
-                        curmori = m;
+                        pageOfArticle = m;
                         break;
                     }
                 }
 
-				if (curmori == null)
+				if (pageOfArticle == null)
 				{
 					return;
 				}
-                curPage = curmori;
+                curPage = pageOfArticle;
 
                 // The busy indicator is set before the page load is queued. OpenPageAsync clears
                 // it on each of its early exits.
