@@ -112,7 +112,7 @@ namespace TelriTix
                     return;                    
                 }
 
-                string bodystring = "";
+                string mediaHeaderHtml = "";
                 string strMedia = "";
 
                 // Premium mode takes the main media from the combo box editor, others from the
@@ -169,25 +169,25 @@ namespace TelriTix
                     }
                 }
 
-                bodystring = "";
+                mediaHeaderHtml = "";
                 int i = 0;
                 // Entries are joined with single spaces. An entry containing ".png" or ".jpg"
                 // anywhere, in any case, is emitted as a 74x26 img tag; anything else is inserted
                 // as raw text, unescaped.
                 foreach (string strMediaLogoPath in listMedia)
                 {
-                    string bodystring2 = strMediaLogoPath.ToLower();
+                    string lowerLogoPath = strMediaLogoPath.ToLower();
 
                     if (i > 0)
-                        bodystring += " ";
+                        mediaHeaderHtml += " ";
 
-                    if (bodystring2.IndexOf(".png") > -1 || bodystring2.IndexOf(".jpg") > -1)
+                    if (lowerLogoPath.IndexOf(".png") > -1 || lowerLogoPath.IndexOf(".jpg") > -1)
                     {
-                        bodystring += @"<img id=""logoimage"" src=""" + strMediaLogoPath + @""" width=""74"" height=""26"" alt="""" style=""border-width:0px;"" />";
+                        mediaHeaderHtml += @"<img id=""logoimage"" src=""" + strMediaLogoPath + @""" width=""74"" height=""26"" alt="""" style=""border-width:0px;"" />";
                     }
                     else
                     {
-                        bodystring += strMediaLogoPath;
+                        mediaHeaderHtml += strMediaLogoPath;
                     }
 
                     i++;
@@ -209,10 +209,10 @@ namespace TelriTix
                 // Only the first non-empty line of the title is kept, and it is written back to
                 // tbTitle, so a multi-line title is trimmed to one line as a side effect of
                 // refreshing.
-                string[] stT2 = tbTitle.Text.Trim().Replace("\r", "").Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+                string[] titleLines = tbTitle.Text.Trim().Replace("\r", "").Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
 
-                if (stT2.Length > 0)
-                    strTitle = stT2[0];
+                if (titleLines.Length > 0)
+                    strTitle = titleLines[0];
 
                 tbTitle.Text = strTitle.Trim();
 
@@ -254,7 +254,7 @@ body{width:590px}
                 // with attributes would not get the header.
                 strReplacestr = @"<body>
 <h1 class=""cs95E872D0"">
-<span class=""cs9974A64D"">" + bodystring + @"</span></h1>
+<span class=""cs9974A64D"">" + mediaHeaderHtml + @"</span></h1>
 <h1 class=""cs1157FFE2"">
 <span class=""cs42333351"">" + strDate + " " + strTime + @"</span></h1>
 <h1 class=""cs1157FFE2"">
@@ -779,10 +779,10 @@ body{width:590px}
         /// </summary>
         private System.Windows.Controls.Border MakeNewExMediaBorder(string medianame)
         {
-            System.Windows.Controls.Label label3 = new System.Windows.Controls.Label();
-            label3.Content = medianame;
-            label3.VerticalContentAlignment = System.Windows.VerticalAlignment.Center;
-            label3.Padding = new Thickness(5, 0, 5, 0);
+            System.Windows.Controls.Label mediaNameLabel = new System.Windows.Controls.Label();
+            mediaNameLabel.Content = medianame;
+            mediaNameLabel.VerticalContentAlignment = System.Windows.VerticalAlignment.Center;
+            mediaNameLabel.Padding = new Thickness(5, 0, 5, 0);
 
             System.Windows.Controls.Button buttonMediaDel = new System.Windows.Controls.Button();
             buttonMediaDel.Content = "X";
@@ -791,21 +791,21 @@ body{width:590px}
             buttonMediaDel.Margin = new Thickness(0, -1, -1, -1);
             buttonMediaDel.Click += new System.Windows.RoutedEventHandler(ButtonExMediaDel_Click);
 
-            System.Windows.Controls.StackPanel panel2 = new System.Windows.Controls.StackPanel();
-            panel2.Orientation = System.Windows.Controls.Orientation.Horizontal;
-            panel2.DataContext = label3;
-            panel2.Children.Add(label3);
-            panel2.Children.Add(buttonMediaDel);
+            System.Windows.Controls.StackPanel chipPanel = new System.Windows.Controls.StackPanel();
+            chipPanel.Orientation = System.Windows.Controls.Orientation.Horizontal;
+            chipPanel.DataContext = mediaNameLabel;
+            chipPanel.Children.Add(mediaNameLabel);
+            chipPanel.Children.Add(buttonMediaDel);
 
 
             System.Windows.Controls.Border border = new System.Windows.Controls.Border();
-            border.DataContext = label3;
+            border.DataContext = mediaNameLabel;
 
             border.Background = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.White);
             border.BorderThickness = new Thickness(1, 1, 1, 1);
             border.Margin = new Thickness(5, 3, 5, 3);
             
-            border.Child = panel2;
+            border.Child = chipPanel;
             buttonMediaDel.DataContext = border;
 
             return border;
