@@ -341,13 +341,13 @@ namespace TelriTix
                 findNode = ParentNode.SelectSingleNode("strOnlineArticleDateTime");
                 if (findNode != null)
                 {
-                    String spl = findNode.InnerText;
+                    String compactDateTime = findNode.InnerText;
                     // The separators are stripped to give a compact digit string. For example,
                     // "yyyy-MM-dd HH:mm:ss" becomes "yyyyMMddHHmmss".
-                    spl = spl.Replace(":", "");
-                    spl = spl.Replace("-", "");
-                    spl = spl.Replace(" ", "");
-                    ar.strOnlineArticleDateTime = spl;
+                    compactDateTime = compactDateTime.Replace(":", "");
+                    compactDateTime = compactDateTime.Replace("-", "");
+                    compactDateTime = compactDateTime.Replace(" ", "");
+                    ar.strOnlineArticleDateTime = compactDateTime;
                 }
 
                 findNode = ParentNode.SelectSingleNode("strOnlineArticleMediaCode");
@@ -404,7 +404,7 @@ namespace TelriTix
                         // "C:\x\TelriTix\Logo\a.png" becomes "C:\x\TelriTix\Logo".
                         string strLogoPath = strLogoSRC.Replace(Path.DirectorySeparatorChar + Path.GetFileName(strLogoSRC), "");
 
-                        string strSetURL = "";
+                        string strNewLogoPath = "";
                         // Rewriting happens only when the folder differs from both current logo
                         // folders. An HTML string that already points at this install is left
                         // unchanged.
@@ -412,16 +412,16 @@ namespace TelriTix
                         {
                             if (nLogoPos != -1)
                             {
-                                strSetURL = ar.window.li.strCustomLogoPath;
+                                strNewLogoPath = ar.window.li.strCustomLogoPath;
                             }
                             else if (nLogoPosDefault != -1)
                             {
-                                strSetURL = ar.window.li.strLogoPath;
+                                strNewLogoPath = ar.window.li.strLogoPath;
                             }
 
                             // Every occurrence of the old folder is replaced, so all logos in the
                             // HTML that share that folder are moved together.
-                            ar.strOnlineArticleHTML = ar.strOnlineArticleHTML.Replace(strLogoPath, strSetURL);
+                            ar.strOnlineArticleHTML = ar.strOnlineArticleHTML.Replace(strLogoPath, strNewLogoPath);
                         }
                     }
                 }
@@ -443,19 +443,19 @@ namespace TelriTix
                         string strLogoSRC = ar.strOnlineArticleViewHTML.Substring(sLogoPos + 1, (eLogoPos - sLogoPos) - 1);
                         string strLogoPath = strLogoSRC.Replace(Path.DirectorySeparatorChar + Path.GetFileName(strLogoSRC), "");
 
-                        string strSetURL = "";
+                        string strNewLogoPath = "";
                         if (strLogoPath != ar.window.li.strCustomLogoPath && strLogoPath != ar.window.li.strLogoPath)
                         {
                             if (nLogoPos != -1)
                             {
-                                strSetURL = ar.window.li.strCustomLogoPath;
+                                strNewLogoPath = ar.window.li.strCustomLogoPath;
                             }
                             else if (nLogoPosDefault != -1)
                             {
-                                strSetURL = ar.window.li.strLogoPath;
+                                strNewLogoPath = ar.window.li.strLogoPath;
                             }
 
-                            ar.strOnlineArticleViewHTML = ar.strOnlineArticleViewHTML.Replace(strLogoPath, strSetURL);
+                            ar.strOnlineArticleViewHTML = ar.strOnlineArticleViewHTML.Replace(strLogoPath, strNewLogoPath);
                         }
                     }
                 }
@@ -503,11 +503,11 @@ namespace TelriTix
                 findNode = ParentNode.SelectSingleNode("strOnlineArticleDateTime");
                 if (findNode != null)
                 {
-                    String spl = findNode.InnerText;
-                    spl = spl.Replace(":", "");
-                    spl = spl.Replace("-", "");
-                    spl = spl.Replace(" ", "");
-                    ar.strOnlineArticleDateTime = spl;
+                    String compactDateTime = findNode.InnerText;
+                    compactDateTime = compactDateTime.Replace(":", "");
+                    compactDateTime = compactDateTime.Replace("-", "");
+                    compactDateTime = compactDateTime.Replace(" ", "");
+                    ar.strOnlineArticleDateTime = compactDateTime;
                 }
 
                 findNode = ParentNode.SelectSingleNode("strOnlineArticleContents");
@@ -534,19 +534,19 @@ namespace TelriTix
                         string strLogoSRC = ar.strOnlineArticleHTML.Substring(sLogoPos + 1, (eLogoPos - sLogoPos) - 1);
                         string strLogoPath = strLogoSRC.Replace(Path.DirectorySeparatorChar + Path.GetFileName(strLogoSRC), "");
 
-                        string strSetURL = "";
+                        string strNewLogoPath = "";
                         if (strLogoPath != ar.window.li.strCustomLogoPath && strLogoPath != ar.window.li.strLogoPath)
                         {
                             if (nLogoPos != -1)
                             {
-                                strSetURL = ar.window.li.strCustomLogoPath;
+                                strNewLogoPath = ar.window.li.strCustomLogoPath;
                             }
                             else if (nLogoPosDefault != -1)
                             {
-                                strSetURL = ar.window.li.strLogoPath;
+                                strNewLogoPath = ar.window.li.strLogoPath;
                             }
 
-                            ar.strOnlineArticleHTML = ar.strOnlineArticleHTML.Replace(strLogoPath, strSetURL);
+                            ar.strOnlineArticleHTML = ar.strOnlineArticleHTML.Replace(strLogoPath, strNewLogoPath);
                         }
                     }
                 }
@@ -568,19 +568,19 @@ namespace TelriTix
                         string strLogoSRC = ar.strOnlineArticleViewHTML.Substring(sLogoPos + 1, (eLogoPos - sLogoPos) - 1);
                         string strLogoPath = strLogoSRC.Replace(Path.DirectorySeparatorChar + Path.GetFileName(strLogoSRC), "");
 
-                        string strSetURL = "";
+                        string strNewLogoPath = "";
                         if (strLogoPath != ar.window.li.strCustomLogoPath && strLogoPath != ar.window.li.strLogoPath)
                         {
                             if (nLogoPos != -1)
                             {
-                                strSetURL = ar.window.li.strCustomLogoPath;
+                                strNewLogoPath = ar.window.li.strCustomLogoPath;
                             }
                             else if (nLogoPosDefault != -1)
                             {
-                                strSetURL = ar.window.li.strLogoPath;
+                                strNewLogoPath = ar.window.li.strLogoPath;
                             }
 
-                            ar.strOnlineArticleViewHTML = ar.strOnlineArticleViewHTML.Replace(strLogoPath, strSetURL);
+                            ar.strOnlineArticleViewHTML = ar.strOnlineArticleViewHTML.Replace(strLogoPath, strNewLogoPath);
                         }
                     }
                 }
