@@ -323,7 +323,7 @@ namespace TelriTix
                         }
 
                         //정상적으로 표출
-                        int newPage = 0;
+                        int newPageIndex = 0;
                         // Every page is scanned. The last page whose name starts with `_page`
                         // becomes the selected index. At the same time, all page and article
                         // selection flags are reset, so no highlight carries over from an earlier
@@ -335,7 +335,7 @@ namespace TelriTix
                                 if (medium.colPage[a].strName.IndexOf(_page,
                                     StringComparison.InvariantCultureIgnoreCase) == 0)
                                 {
-                                    newPage = a;
+                                    newPageIndex = a;
                                 }
 
                                 medium.colPage[a].SetSelect(false);
@@ -353,7 +353,7 @@ namespace TelriTix
                         // last page. An empty request is therefore forced back to the first page.
                         if (_page == "")
                         {
-                            newPage = 0;
+                            newPageIndex = 0;
                         }
 
                         treeArticleList.SelectedItemChanged -= this.treeArticleList_SelectedItemChanged;
@@ -455,7 +455,7 @@ namespace TelriTix
                         {
                             // The requested page is selected only after the items and display path
                             // are set, so the index refers to the final list.
-                            newspaperPageComboBox.SelectedIndex = newPage;
+                            newspaperPageComboBox.SelectedIndex = newPageIndex;
                         }));
 
 
@@ -654,17 +654,17 @@ namespace TelriTix
 
                         if (_article != null)
                         {
-                            Article temp = _article;
+                            Article targetArticle = _article;
                             string serial = "";
                             // A paper article is found by its own serial. Otherwise,
                             // the serial of its matching paper article is used.
-                            if (temp.nArticleMode == ArticleMode.PaperArticle)
+                            if (targetArticle.nArticleMode == ArticleMode.PaperArticle)
                             {
-                                serial = temp.strSerial;
+                                serial = targetArticle.strSerial;
                             }
-                            else if (temp.strMatchingPaperArticleSerial != "")
+                            else if (targetArticle.strMatchingPaperArticleSerial != "")
                             {
-                                serial = temp.strMatchingPaperArticleSerial;
+                                serial = targetArticle.strMatchingPaperArticleSerial;
                             }
 
                             // Without a serial there is nothing to locate, so the paper stays open
@@ -752,7 +752,7 @@ namespace TelriTix
                         PaperMedium medium = _medium;
 
                         //정상적으로 표출
-                        int newPage = 0;
+                        int newPageIndex = 0;
                         // Only page selection flags are reset here. Article tree selections are
                         // left as they are.
                         for (int a = 0; a < medium.colPage.Count; a++)
@@ -762,7 +762,7 @@ namespace TelriTix
                                 if (medium.colPage[a].strName.IndexOf(_pagename,
                                     StringComparison.InvariantCultureIgnoreCase) == 0)
                                 {
-                                    newPage = a;
+                                    newPageIndex = a;
                                 }
 
                                 medium.colPage[a].SetSelect(false);
@@ -770,7 +770,7 @@ namespace TelriTix
                         }
                         if (_pagename == "")
                         {
-                            newPage = 0;
+                            newPageIndex = 0;
                         }
 
                         treeArticleList.SelectedItemChanged -= this.treeArticleList_SelectedItemChanged;
@@ -854,7 +854,7 @@ namespace TelriTix
                         }));
                         this.Dispatcher.Invoke((Action)(() =>
                         {
-                            newspaperPageComboBox.SelectedIndex = newPage;
+                            newspaperPageComboBox.SelectedIndex = newPageIndex;
                         }));
 
 
