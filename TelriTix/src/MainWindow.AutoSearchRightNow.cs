@@ -63,7 +63,7 @@ namespace TelriTix
             // Thursday.
             TimeSpan tSpanOneWeek = new TimeSpan(6, 0, 0, 0);
             // yyyyMMdd
-            string Today = TOMMOROW.ToString("yyyyMMdd");
+            string Tomorrow = TOMMOROW.ToString("yyyyMMdd");
 
             string strTodayOnlineSearchDateExtendBeginDate = string.Empty;
 
@@ -142,7 +142,7 @@ namespace TelriTix
 
             TimeSpan tSpanTodayOnlineSearchDateExtendDayReporter = new TimeSpan(ReporterTodayOnlineSearchDateExtendDay, 0, 0, 0);
             // yyyyMMdd
-            string ReporterToday = TOMMOROW.ToString("yyyyMMdd");
+            string ReporterTomorrow = TOMMOROW.ToString("yyyyMMdd");
 
             string strTodayOnlineSearchDateExtendBeginDateReporter = string.Empty;
 
@@ -481,8 +481,8 @@ namespace TelriTix
                     // EndDateString.
                     if (isExceptionDateMedia == true)
                     {
-                        realBeginDateString = Today;
-                        realEndDateString = Today;
+                        realBeginDateString = Tomorrow;
+                        realEndDateString = Tomorrow;
                     }
 
                     // With "all online" set, the key's own online list is replaced by every online
@@ -593,8 +593,8 @@ namespace TelriTix
                     // the shared reporter end date.
                     if (isExceptionDateMedia == true)
                     {
-                        realBeginDateString = ReporterToday;
-                        realEndDateString = ReporterToday;
+                        realBeginDateString = ReporterTomorrow;
+                        realEndDateString = ReporterTomorrow;
                     }
 
                     SearchGroup SGroup = GetSearchGroup(this.searchData, this, this.si, key, ReporterType, key.Option, key.OptionRM, realBeginDateString, realEndDateString, key.Media, key.bAllSearchOnline == true ? this.mediaData.GetAllOnlineMediaCodeString() : key.MediaOnline, key.MediaAirNews, key.Keyword, key.ExKeyword, key.CheckFieldTitle,  key.CheckFieldContents, key.CheckFieldReporter, key.CheckFieldExceptTitleAd, key.CheckFieldExceptPageAd, strTodayOnlineSearchDateExtendBeginDateReporter, tGroupName, key.PaperDisable, key.OnlineDisable, key.AirNewsDisable, key.IsMorpMode, key.IsCustomQueryMode, key.CustomQuery);
@@ -663,9 +663,9 @@ namespace TelriTix
                 {
                     // Images are copied only when no file of the same name exists in the scrap
                     // article folder, so an existing image always wins over the archived one.
-                    String[] arrangeData = Directory.GetFiles(scrapArticleDir);
+                    String[] scrapArticleFiles = Directory.GetFiles(scrapArticleDir);
 
-                    foreach (String file in arrangeData)
+                    foreach (String file in scrapArticleFiles)
                     {
                         String filename = Path.GetFileName(file);
                         String targetfilename = this.li.strScrapArticlePath + Path.DirectorySeparatorChar + filename;
@@ -708,37 +708,37 @@ namespace TelriTix
         {
             if (Check_number(input))
             {
-                int brs;
+                int hour;
 
                 if (input.Text == "" || input.Text == " ")
                 {
-                    brs = 0;
+                    hour = 0;
                     input.Text = "0";
                 }
                 else
                 {
-                    brs = int.Parse(input.Text);
+                    hour = int.Parse(input.Text);
                 }
 
-                if (brs < 0 || brs > 23)
+                if (hour < 0 || hour > 23)
                 {
                     input.Text = "";
                     return;
                 }
 
-                if (brs < 10)
+                if (hour < 10)
                 {
                     if (input.Name == "beginHour")
-                        this.beginHourStr = "0" + brs.ToString();
+                        this.beginHourStr = "0" + hour.ToString();
                     else
-                        this.endHourStr = "0" + brs.ToString();
+                        this.endHourStr = "0" + hour.ToString();
                 }
                 else
                 {
                     if (input.Name == "beginHour")
-                        this.beginHourStr = brs.ToString();
+                        this.beginHourStr = hour.ToString();
                     else
-                        this.endHourStr = brs.ToString();
+                        this.endHourStr = hour.ToString();
                 }
 
                 // On a single-day range a start hour later than the end swaps the hours, and the
@@ -781,30 +781,30 @@ namespace TelriTix
         {
             if (Check_number(input))
             {
-                int brs;
+                int minute;
 
                 if (input.Text == "" || input.Text == " ")
                 {
-                    brs = 0;
+                    minute = 0;
                     input.Text = "0";
                 }
                 else
                 {
-                    brs = int.Parse(input.Text);
+                    minute = int.Parse(input.Text);
                 }
 
-                if (brs < 0 || brs > 59)
+                if (minute < 0 || minute > 59)
                 {
                     input.Text = "";
                     return;
                 }
 
-                if (brs < 10)
+                if (minute < 10)
                 {
                     if (input.Name == "beginMin")
-                        this.beginMinStr = "0" + brs.ToString();
+                        this.beginMinStr = "0" + minute.ToString();
                     else
-                        this.endMinStr = "0" + brs.ToString();
+                        this.endMinStr = "0" + minute.ToString();
                 }
                 else
                 {
