@@ -185,14 +185,14 @@ namespace TelriTix
             // combo entry.
             if (list_fonts_final.IndexOf(title_font) == -1)
             {
-                FontFamily fff = new FontFamily(title_font);
-                if (fff.FamilyNames.ContainsKey(XmlLanguage.GetLanguage(System.Globalization.CultureInfo.CurrentUICulture.Name)))
+                FontFamily family = new FontFamily(title_font);
+                if (family.FamilyNames.ContainsKey(XmlLanguage.GetLanguage(System.Globalization.CultureInfo.CurrentUICulture.Name)))
                 {
-                    title_font = fff.FamilyNames[XmlLanguage.GetLanguage(System.Globalization.CultureInfo.CurrentUICulture.Name)];
+                    title_font = family.FamilyNames[XmlLanguage.GetLanguage(System.Globalization.CultureInfo.CurrentUICulture.Name)];
                 }
                 else
                 {
-                    title_font = fff.ToString();
+                    title_font = family.ToString();
                 }
             }
             cbFontTitle.Text = title_font;
@@ -212,14 +212,14 @@ namespace TelriTix
             string date_font = window.setting.strExtentedArticleDateDefaultFontName;
             if (list_fonts_final.IndexOf(date_font) == -1)
             {
-                FontFamily fff = new FontFamily(date_font);
-                if (fff.FamilyNames.ContainsKey(XmlLanguage.GetLanguage(System.Globalization.CultureInfo.CurrentUICulture.Name)))
+                FontFamily family = new FontFamily(date_font);
+                if (family.FamilyNames.ContainsKey(XmlLanguage.GetLanguage(System.Globalization.CultureInfo.CurrentUICulture.Name)))
                 {
-                    date_font = fff.FamilyNames[XmlLanguage.GetLanguage(System.Globalization.CultureInfo.CurrentUICulture.Name)];
+                    date_font = family.FamilyNames[XmlLanguage.GetLanguage(System.Globalization.CultureInfo.CurrentUICulture.Name)];
                 }
                 else
                 {
-                    date_font = fff.ToString();
+                    date_font = family.ToString();
                 }
             }
             cbFontDate.Text = date_font;
@@ -239,14 +239,14 @@ namespace TelriTix
             string contents_font = window.setting.strExtentedArticleContentsDefaultFontName;
             if (list_fonts_final.IndexOf(contents_font) == -1)
             {
-                FontFamily fff = new FontFamily(contents_font);
-                if (fff.FamilyNames.ContainsKey(XmlLanguage.GetLanguage(System.Globalization.CultureInfo.CurrentUICulture.Name)))
+                FontFamily family = new FontFamily(contents_font);
+                if (family.FamilyNames.ContainsKey(XmlLanguage.GetLanguage(System.Globalization.CultureInfo.CurrentUICulture.Name)))
                 {
-                    contents_font = fff.FamilyNames[XmlLanguage.GetLanguage(System.Globalization.CultureInfo.CurrentUICulture.Name)];
+                    contents_font = family.FamilyNames[XmlLanguage.GetLanguage(System.Globalization.CultureInfo.CurrentUICulture.Name)];
                 }
                 else
                 {
-                    contents_font = fff.ToString();
+                    contents_font = family.ToString();
                 }
             }
             cbFontContents.Text = contents_font;
@@ -272,8 +272,8 @@ namespace TelriTix
             }
             else
             {
-                Article ce = fennevelArticle.ParentArticle;
-                if (ce == null)
+                Article parentArticle = fennevelArticle.ParentArticle;
+                if (parentArticle == null)
                 {
                     nExtentedArticleTitleDefaultFontSize = window.setting.nExtentedArticleTitleDefaultFontSize;
                     strExtentedArticleTitleDefaultFontName = window.setting.strExtentedArticleTitleDefaultFontName;
@@ -286,13 +286,13 @@ namespace TelriTix
                 }
                 else
                 {
-                    nExtentedArticleTitleDefaultFontSize = ce.nExtentedArticleTitleDefaultFontSize;
-                    strExtentedArticleTitleDefaultFontName = ce.strExtentedArticleTitleDefaultFontName;
-                    colExtentedArticleTitleDefaultFontColor = ce.colExtentedArticleTitleDefaultFontColor;
-                    nExtentedArticleContentsDefaultFontSize = ce.nExtentedArticleContentsDefaultFontSize;
-                    strExtentedArticleContentsDefaultFontName = ce.strExtentedArticleContentsDefaultFontName;
-                    colExtentedArticleContentsDefaultFontColor = ce.colExtentedArticleContentsDefaultFontColor;
-                    nExtentedArticleContentsDefaultLineSpace = ce.nExtentedArticleContentsDefaultParagraphLineSpace;
+                    nExtentedArticleTitleDefaultFontSize = parentArticle.nExtentedArticleTitleDefaultFontSize;
+                    strExtentedArticleTitleDefaultFontName = parentArticle.strExtentedArticleTitleDefaultFontName;
+                    colExtentedArticleTitleDefaultFontColor = parentArticle.colExtentedArticleTitleDefaultFontColor;
+                    nExtentedArticleContentsDefaultFontSize = parentArticle.nExtentedArticleContentsDefaultFontSize;
+                    strExtentedArticleContentsDefaultFontName = parentArticle.strExtentedArticleContentsDefaultFontName;
+                    colExtentedArticleContentsDefaultFontColor = parentArticle.colExtentedArticleContentsDefaultFontColor;
+                    nExtentedArticleContentsDefaultLineSpace = parentArticle.nExtentedArticleContentsDefaultParagraphLineSpace;
                     // Paragraph spacing always comes from the global setting, even when the
                     // article supplies the other per-article values.
                     nExtentedArticleContentsDefaultParagraphSpace = window.setting.nExtentedArticleContentsDefaultParagraphSpace;
@@ -312,14 +312,14 @@ namespace TelriTix
             string title_font_A = strExtentedArticleTitleDefaultFontName;
             if (list_fonts_final.IndexOf(title_font_A) == -1)
             {
-                FontFamily fff = new FontFamily(title_font_A);
-                if (fff.FamilyNames.ContainsKey(XmlLanguage.GetLanguage(System.Globalization.CultureInfo.CurrentUICulture.Name)))
+                FontFamily family = new FontFamily(title_font_A);
+                if (family.FamilyNames.ContainsKey(XmlLanguage.GetLanguage(System.Globalization.CultureInfo.CurrentUICulture.Name)))
                 {
-                    title_font_A = fff.FamilyNames[XmlLanguage.GetLanguage(System.Globalization.CultureInfo.CurrentUICulture.Name)];
+                    title_font_A = family.FamilyNames[XmlLanguage.GetLanguage(System.Globalization.CultureInfo.CurrentUICulture.Name)];
                 }
                 else
                 {
-                    title_font_A = fff.ToString();
+                    title_font_A = family.ToString();
                 }
             }
             cbFontTitleA.Text = title_font_A;
@@ -335,20 +335,20 @@ namespace TelriTix
             {
                 cbFontContentsA.Items.Add(fontFamily);
             }
-            string title_font_B = strExtentedArticleContentsDefaultFontName;
-            if (list_fonts_final.IndexOf(title_font_B) == -1)
+            string contents_font_A = strExtentedArticleContentsDefaultFontName;
+            if (list_fonts_final.IndexOf(contents_font_A) == -1)
             {
-                FontFamily fff = new FontFamily(title_font_B);
-                if (fff.FamilyNames.ContainsKey(XmlLanguage.GetLanguage(System.Globalization.CultureInfo.CurrentUICulture.Name)))
+                FontFamily family = new FontFamily(contents_font_A);
+                if (family.FamilyNames.ContainsKey(XmlLanguage.GetLanguage(System.Globalization.CultureInfo.CurrentUICulture.Name)))
                 {
-                    title_font_B = fff.FamilyNames[XmlLanguage.GetLanguage(System.Globalization.CultureInfo.CurrentUICulture.Name)];
+                    contents_font_A = family.FamilyNames[XmlLanguage.GetLanguage(System.Globalization.CultureInfo.CurrentUICulture.Name)];
                 }
                 else
                 {
-                    title_font_B = fff.ToString();
+                    contents_font_A = family.ToString();
                 }
             }
-            cbFontContentsA.Text = title_font_B;
+            cbFontContentsA.Text = contents_font_A;
             this.ceFontContentsColorsA.Color = System.Windows.Media.Color.FromArgb(colExtentedArticleContentsDefaultFontColor.A, colExtentedArticleContentsDefaultFontColor.R, colExtentedArticleContentsDefaultFontColor.G, colExtentedArticleContentsDefaultFontColor.B);
 
             this.tbContentsParagraphLineSpaceA.Text = this.nExtentedArticleContentsDefaultLineSpace.ToString();
@@ -420,21 +420,21 @@ namespace TelriTix
                 strEAZFilepath = window.li.strScrapArticlePath + "\\" + this.strSerial + ".eaz";
                 string temppath = window.li.strTempPath + "\\" + strSerial;
                 string htmlfile = temppath + "\\" + "data.html";
-                string htmlfile2 = temppath + "\\" + "data.rtf";
+                string rtffile = temppath + "\\" + "data.rtf";
 
                 bool bNoSavedFile = false;
                 // Sources are tried in order. First comes the extracted data.rtf in the temp
                 // folder. Next the .eaz archive is unpacked to produce it. Then comes data.html in
                 // the temp folder, then an .html file beside the .eaz, and last the HTML string
                 // stored on the article.
-                if (File.Exists(strEAZFilepath) == false && File.Exists(htmlfile2) == false)
+                if (File.Exists(strEAZFilepath) == false && File.Exists(rtffile) == false)
                 {
                     bNoSavedFile = true;
                 }
                 bool bOpen = false;
                 if (bNoSavedFile == false)
                 {
-                    if (File.Exists(htmlfile2) == false)
+                    if (File.Exists(rtffile) == false)
                     {
                         if (File.Exists(strEAZFilepath) == true)
                         {
@@ -457,7 +457,7 @@ namespace TelriTix
                                 }
                                 // A successful unzip counts as opened only if data.rtf actually
                                 // came out of the archive.
-                                if (File.Exists(htmlfile2) == true) bOpen = true;
+                                if (File.Exists(rtffile) == true) bOpen = true;
                             }
                             catch (Exception e)
                             {
@@ -473,13 +473,13 @@ namespace TelriTix
                     // the fallback. It also loses its first three paragraphs.
                     if (bOpen)
                     {
-                        if (File.Exists(htmlfile2) == false)
+                        if (File.Exists(rtffile) == false)
                         {
                             bOpen = false;
                         }
                         else
                         {
-                            richEdit.LoadDocument(htmlfile2);
+                            richEdit.LoadDocument(rtffile);
                             // Up to three trailing paragraphs are removed, but only while each one
                             // holds just its paragraph mark (length 1). Paragraphs with text are
                             // never removed here.
@@ -665,9 +665,9 @@ namespace TelriTix
                 gh = "";
                 // Only the first non-empty line of the stored title is shown. Carriage returns are
                 // dropped first, so CRLF and LF titles split the same way.
-                string[] tam = fennevelArticle.ParentArticle.strTitle.Replace("\r", "").Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
-                if (tam.Length > 0)
-                    gh = tam[0];
+                string[] titleLines = fennevelArticle.ParentArticle.strTitle.Replace("\r", "").Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+                if (titleLines.Length > 0)
+                    gh = titleLines[0];
                 // The handler is detached while the title is set from code, so loading the article
                 // does not count as a user edit.
                 tbTitle.TextChanged -= tbTitle_TextChanged;
@@ -742,12 +742,12 @@ namespace TelriTix
                     }
                 }
 
-                string dts2 = "";
-                string[] mang = fennevelArticle.ParentArticle.strTitle.Replace("\r", "").Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
-                if (mang.Length > 0)
-                    dts2 = mang[0];
+                string firstTitleLine = "";
+                string[] titleLines = fennevelArticle.ParentArticle.strTitle.Replace("\r", "").Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+                if (titleLines.Length > 0)
+                    firstTitleLine = titleLines[0];
                 tbTitle.TextChanged -= tbTitle_TextChanged;
-                tbTitle.Text = dts2;
+                tbTitle.Text = firstTitleLine;
                 tbTitle.TextChanged += tbTitle_TextChanged;
 
                 // The AEF GUID is kept only in mode 2.
