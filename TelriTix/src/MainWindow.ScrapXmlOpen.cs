@@ -153,7 +153,7 @@ namespace TelriTix {
         public async void XmlOpenTo5mf(string strFilePath, bool RestoreMode = false, bool PremiumDownloadMode = false, bool defaultmode = false, bool AddToListOnly = false) {
             RECT rt_window;
 
-            bool bHowToAdd = false;
+            bool bInsertAtFront = false;
             Util u = new Util();
             bool IsFirstOpen = true;
             if (defaultmode) {
@@ -179,7 +179,7 @@ namespace TelriTix {
                                     IsFirstOpen = false;
                                 }
                                 if (t_isReturn[2]) {
-                                    bHowToAdd = true;
+                                    bInsertAtFront = true;
                                 }
                             } else {
                                 ScrapEditNewScrap(false, false, false);
@@ -196,14 +196,14 @@ namespace TelriTix {
                 }
             }
 
-            List<FennevelArticle> archive_ref_store = new List<FennevelArticle>();
+            List<FennevelArticle> listOldSubtitle = new List<FennevelArticle>();
             foreach (FennevelArticle da in scrapData.colSubtitle) {
-                archive_ref_store.Add(da);
+                listOldSubtitle.Add(da);
             }
 
-            bool authenticationEnable = false;
+            bool bAddScrapGroupDisable = false;
             if (setting.ScrapListCloudSyncEnable && AddToListOnly == false) {
-                authenticationEnable = true;
+                bAddScrapGroupDisable = true;
             }
 
 
@@ -254,15 +254,15 @@ namespace TelriTix {
             LoadingProcessing = true;
             XmlDocument xmldoc = new XmlDocument { XmlResolver = null };
 
-            bool issueError = false;
+            bool bLoadFailed = false;
             try {
                 xmldoc.Load(strFilePath);
             } catch (Exception e) {
                 Trace.WriteLine(e.Message);
-                issueError = true;
+                bLoadFailed = true;
             }
 
-            if (issueError) {
+            if (bLoadFailed) {
                 string s = File.ReadAllText(strFilePath);
                 int ifindbase = -1;
                 int ixold = 1;
@@ -309,10 +309,10 @@ namespace TelriTix {
                 if (found == false) {
                     if (setting.ScrapListCloudSyncEnable == false || (AddToListOnly == true)) {
                         if (setting.ScrapListCloudSyncEnable) {
-                            string rsvl = SyncToServerGroupAdd(tempgroupname);
-                            if (rsvl != "") {
+                            string serverFolderSeq = SyncToServerGroupAdd(tempgroupname);
+                            if (serverFolderSeq != "") {
                                 ScrapGroup sg = new ScrapGroup(tempgroupname, scrapData);
-                                sg.FolderServerSeq = rsvl;
+                                sg.FolderServerSeq = serverFolderSeq;
                                 sg.FolderServerOrder = scrapData.colScrapGroup.Count;
                                 scrapData.colScrapGroup.Add(sg);
                             }
@@ -327,7 +327,7 @@ namespace TelriTix {
             if (setting.ScrapListCloudSyncEnable == false || (AddToListOnly == true)) {
                 templist = xmldoc.SelectNodes("/Fennevel/Scrap/ScrapList/Article");
                 foreach (XmlNode n in templist) {
-                    Article tArticle = GetAritlceFromXml(n, true, true, authenticationEnable);
+                    Article tArticle = GetAritlceFromXml(n, true, true, bAddScrapGroupDisable);
                     if (tArticle != null) {
                         tArticle.Temp_ScrapGroup = tArticle.Parent_ScrapGroup;
                         tArticle.bIsScrapped = true;
@@ -346,7 +346,7 @@ namespace TelriTix {
           
             if (AddToListOnly == false) {
                 foreach (XmlNode n in templist) {
-                    Article tArticle = GetAritlceFromXml(n, false, false, authenticationEnable);
+                    Article tArticle = GetAritlceFromXml(n, false, false, bAddScrapGroupDisable);
              
                     if (tArticle != null) {
                         foreach (Article ta in scrapData.colScrapArticle) {
@@ -368,7 +368,7 @@ namespace TelriTix {
             List<FennevelArticle> templistFennevelArticle = new List<FennevelArticle>();
             if (AddToListOnly == false) {
                 foreach (XmlNode n in templist) {
-                    FennevelArticle tFennevelArticle = GetFennevelAritlceFromXml(n, null, null, authenticationEnable, true);
+                    FennevelArticle tFennevelArticle = GetFennevelAritlceFromXml(n, null, null, bAddScrapGroupDisable, true);
                     if (tFennevelArticle != null) {
                         try {
                             scrapData.colScrapTempBoxFennevelArticle.Add(tFennevelArticle);
@@ -382,43 +382,43 @@ namespace TelriTix {
             templist = xmldoc.SelectNodes("/Fennevel/Scrap/ScrapCanvas/FennevelArticle");
             if (AddToListOnly == false)
             foreach (XmlNode n in templist) {
-                GetFennevelAritlceFromXml(n, null, null, authenticationEnable, false);
+                GetFennevelAritlceFromXml(n, null, null, bAddScrapGroupDisable, false);
             }
 
-            int imaxpagewidth = 0;
-            int imaxpageheight = 0;
+            int ifirstpagewidth = 0;
+            int ifirstpageheight = 0;
             int fileorgpos = 0;
 
-            ScrapPage fisrtpage = null;
+            ScrapPage lastLoadedPage = null;
 
 
             if (AddToListOnly == false) {
                 templist = xmldoc.SelectNodes("/Fennevel/Scrap/ScrapPages/ScrapPage");
                 foreach (XmlNode n in templist) {
                     int temprot = 0;
-                    XmlNode lowestNode = n.SelectSingleNode("nRotate");
-                    if (lowestNode != null) {
-                        temprot = Convert.ToInt32(lowestNode.InnerText);
+                    XmlNode pageFieldNode = n.SelectSingleNode("nRotate");
+                    if (pageFieldNode != null) {
+                        temprot = Convert.ToInt32(pageFieldNode.InnerText);
                     }
                     bool isPageTemplateApply = false;
-                    lowestNode = n.SelectSingleNode("IsPageTemplateApply");
-                    if (lowestNode != null) {
-                        isPageTemplateApply = Boolean.Parse(lowestNode.InnerText);
+                    pageFieldNode = n.SelectSingleNode("IsPageTemplateApply");
+                    if (pageFieldNode != null) {
+                        isPageTemplateApply = Boolean.Parse(pageFieldNode.InnerText);
                     }
                     int page_width = 793;
-                    lowestNode = n.SelectSingleNode("nPageSizeWidth");
-                    if (lowestNode != null) {
-                        page_width = Convert.ToInt32(lowestNode.InnerText);
-                        if (imaxpagewidth == 0) {
-                            imaxpagewidth = page_width;
+                    pageFieldNode = n.SelectSingleNode("nPageSizeWidth");
+                    if (pageFieldNode != null) {
+                        page_width = Convert.ToInt32(pageFieldNode.InnerText);
+                        if (ifirstpagewidth == 0) {
+                            ifirstpagewidth = page_width;
                         }
                     }
                     int page_height = 1122;
-                    lowestNode = n.SelectSingleNode("nPageSizeHeight");
-                    if (lowestNode != null) {
-                        page_height = Convert.ToInt32(lowestNode.InnerText);
-                        if (imaxpageheight == 0) {
-                            imaxpageheight = page_height;
+                    pageFieldNode = n.SelectSingleNode("nPageSizeHeight");
+                    if (pageFieldNode != null) {
+                        page_height = Convert.ToInt32(pageFieldNode.InnerText);
+                        if (ifirstpageheight == 0) {
+                            ifirstpageheight = page_height;
                         }
                     }
 
@@ -427,53 +427,53 @@ namespace TelriTix {
                     int nMarginRight = setting.nPageOffsetRight;
                     int nMarginBottom = setting.nPageOffsetBottom;
                     ScrapPage tScrapPage = new ScrapPage(page_width, page_height, scrapData, nMarginLeft, nMarginTop, nMarginRight, nMarginBottom);
-                    fisrtpage = tScrapPage;
+                    lastLoadedPage = tScrapPage;
                     tScrapPage.nRotate = temprot;
                     tScrapPage.IsPageTemplateApply = isPageTemplateApply;
-                    lowestNode = n.SelectSingleNode("OffsetLeftTop");
-                    if (lowestNode != null) {
-                        tScrapPage.OffsetLeftTop = u.StringToSize(lowestNode.InnerText);
+                    pageFieldNode = n.SelectSingleNode("OffsetLeftTop");
+                    if (pageFieldNode != null) {
+                        tScrapPage.OffsetLeftTop = u.StringToSize(pageFieldNode.InnerText);
                     }
-                    lowestNode = n.SelectSingleNode("OffsetRightBottom");
-                    if (lowestNode != null) {
-                        tScrapPage.OffsetRightBottom = u.StringToSize(lowestNode.InnerText);
+                    pageFieldNode = n.SelectSingleNode("OffsetRightBottom");
+                    if (pageFieldNode != null) {
+                        tScrapPage.OffsetRightBottom = u.StringToSize(pageFieldNode.InnerText);
                     }
 
-                    lowestNode = n.SelectSingleNode("ScrapBackground");
-                    XmlNode xnsub = lowestNode.SelectSingleNode("strPageVerImagePath");
+                    pageFieldNode = n.SelectSingleNode("ScrapBackground");
+                    XmlNode xnsub = pageFieldNode.SelectSingleNode("strPageVerImagePath");
                     if (xnsub != null) {
                         tScrapPage.scrapPageBackground.strPageVerImagePath = xnsub.InnerText;
                         if (tScrapPage.scrapPageBackground.strPageVerImagePath != "") {
-                            string sort = Path.GetDirectoryName(tScrapPage.scrapPageBackground.strPageVerImagePath);
-                            if (!sort.Equals(li.strScrapArticlePath)) {
-                                tScrapPage.scrapPageBackground.strPageVerImagePath = tScrapPage.scrapPageBackground.strPageVerImagePath.Replace(sort, li.strScrapArticlePath);
+                            string imageDir = Path.GetDirectoryName(tScrapPage.scrapPageBackground.strPageVerImagePath);
+                            if (!imageDir.Equals(li.strScrapArticlePath)) {
+                                tScrapPage.scrapPageBackground.strPageVerImagePath = tScrapPage.scrapPageBackground.strPageVerImagePath.Replace(imageDir, li.strScrapArticlePath);
                             }
                         }
 
                     }
-                    xnsub = lowestNode.SelectSingleNode("strPageHorImagePath");
+                    xnsub = pageFieldNode.SelectSingleNode("strPageHorImagePath");
                     if (xnsub != null) {
                         tScrapPage.scrapPageBackground.strPageHorImagePath = xnsub.InnerText;
                         if (tScrapPage.scrapPageBackground.strPageHorImagePath != "") {
-                            string sort = Path.GetDirectoryName(tScrapPage.scrapPageBackground.strPageHorImagePath);
-                            if (!sort.Equals(li.strScrapArticlePath)) {
-                                tScrapPage.scrapPageBackground.strPageHorImagePath = tScrapPage.scrapPageBackground.strPageHorImagePath.Replace(sort, li.strScrapArticlePath);
+                            string imageDir = Path.GetDirectoryName(tScrapPage.scrapPageBackground.strPageHorImagePath);
+                            if (!imageDir.Equals(li.strScrapArticlePath)) {
+                                tScrapPage.scrapPageBackground.strPageHorImagePath = tScrapPage.scrapPageBackground.strPageHorImagePath.Replace(imageDir, li.strScrapArticlePath);
                             }
                         }
                     }
-                    xnsub = lowestNode.SelectSingleNode("ImageSizeRatio");
+                    xnsub = pageFieldNode.SelectSingleNode("ImageSizeRatio");
                     if (xnsub != null) {
                         tScrapPage.scrapPageBackground.ImageSizeRatio = Convert.ToInt32(xnsub.InnerText);
                     }
-                    xnsub = lowestNode.SelectSingleNode("ImageAlphaRatio");
+                    xnsub = pageFieldNode.SelectSingleNode("ImageAlphaRatio");
                     if (xnsub != null) {
                         tScrapPage.scrapPageBackground.ImageAlphaRatio = Convert.ToInt32(xnsub.InnerText);
                     }
-                    xnsub = lowestNode.SelectSingleNode("ImageDrawType");
+                    xnsub = pageFieldNode.SelectSingleNode("ImageDrawType");
                     if (xnsub != null) {
                         tScrapPage.scrapPageBackground.ImageDrawType = Convert.ToInt32(xnsub.InnerText);
                     }
-                    xnsub = lowestNode.SelectSingleNode("bOffsetBackground");
+                    xnsub = pageFieldNode.SelectSingleNode("bOffsetBackground");
                     if (xnsub != null) {
                         tScrapPage.scrapPageBackground.bOffsetBackground = Convert.ToBoolean(Convert.ToInt32(xnsub.InnerText));
                     }
@@ -481,7 +481,7 @@ namespace TelriTix {
 
                     XmlNodeList dahaiarticleList = n.SelectNodes("FennevelArticle");
                     foreach (XmlNode dxn in dahaiarticleList) {
-                        FennevelArticle da = GetFennevelAritlceFromXml(dxn, tScrapPage, null, authenticationEnable, false);
+                        FennevelArticle da = GetFennevelAritlceFromXml(dxn, tScrapPage, null, bAddScrapGroupDisable, false);
                         if (da == null) continue;
                         if (da.nSetHeaderMode != -1) {
                             da.SetFennevelArticleHeaderMode(true);
@@ -499,7 +499,7 @@ namespace TelriTix {
                         IsFirstOpen = true;
                     }
 
-                    if (bHowToAdd == false) {
+                    if (bInsertAtFront == false) {
                         scrapData.colScrapPage.Add(tScrapPage);
                     } else {
                         scrapData.colScrapPage.Insert(fileorgpos++, tScrapPage);
@@ -511,12 +511,12 @@ namespace TelriTix {
 
 
             if (AddToListOnly == false) {
-                if (imaxpagewidth < imaxpageheight) {
-                    scrapData.nDefaultPageSizeWidth = imaxpagewidth;
-                    scrapData.nDefaultPageSizeHeight = imaxpageheight;
+                if (ifirstpagewidth < ifirstpageheight) {
+                    scrapData.nDefaultPageSizeWidth = ifirstpagewidth;
+                    scrapData.nDefaultPageSizeHeight = ifirstpageheight;
                 } else {
-                    scrapData.nDefaultPageSizeWidth = imaxpageheight;
-                    scrapData.nDefaultPageSizeHeight = imaxpagewidth;
+                    scrapData.nDefaultPageSizeWidth = ifirstpageheight;
+                    scrapData.nDefaultPageSizeHeight = ifirstpagewidth;
                 }
             }
 
@@ -541,8 +541,8 @@ namespace TelriTix {
             }
 
             this.bIsLoading = false;
-            EstablishSubtitleLink(archive_ref_store);
-            archive_ref_store.Clear();
+            EstablishSubtitleLink(listOldSubtitle);
+            listOldSubtitle.Clear();
 
 
 
@@ -776,8 +776,8 @@ namespace TelriTix {
                 scrapData.OnPropertyChanged("colScrapPage");
                 scrapData.OnPropertyChanged("colScrapTempBoxArticle");
                 scrapData.OnPropertyChanged("colScrapGroup");
-                if (fisrtpage != null) {
-                    ScrapPageUtil.CurrentEditPage = fisrtpage;
+                if (lastLoadedPage != null) {
+                    ScrapPageUtil.CurrentEditPage = lastLoadedPage;
                 } else if (scrapData.colScrapPage.Count > 0) {
                     ScrapPageUtil.CurrentEditPage = scrapData.colScrapPage[0];
                 }
