@@ -173,27 +173,27 @@ namespace TelriTix
                 rootNode.AppendChild(rows);
                 #endregion
                 #region scrap year month day log
-                foreach (string psiDate in listScrapedArticle)
+                foreach (string serial in listScrapedArticle)
                 {
                     rows = doc.CreateNode(XmlNodeType.Element, "rows", null);
                     xmlUtil.ParentNodeToAddXmlNodeElement("table", "scrap", rows, doc);
                     xmlUtil.ParentNodeToAddXmlNodeElement("id", ui.strID, rows, doc);
                     xmlUtil.ParentNodeToAddXmlNodeElement("ver_info", ver_info, rows, doc);
                     xmlUtil.ParentNodeToAddXmlNodeElement("uip", uip, rows, doc);
-                    xmlUtil.ParentNodeToAddXmlNodeElement("serial", psiDate, rows, doc);
+                    xmlUtil.ParentNodeToAddXmlNodeElement("serial", serial, rows, doc);
 
                     rootNode.AppendChild(rows);
                 }
                 #endregion
                 #region page year month day log
-                foreach (string psiDate in listViewedPaperPage)
+                foreach (string serial in listViewedPaperPage)
                 {
                     rows = doc.CreateNode(XmlNodeType.Element, "rows", null);
                     xmlUtil.ParentNodeToAddXmlNodeElement("table", "page", rows, doc);
                     xmlUtil.ParentNodeToAddXmlNodeElement("id", ui.strID, rows, doc);
                     xmlUtil.ParentNodeToAddXmlNodeElement("ver_info", ver_info, rows, doc);
                     xmlUtil.ParentNodeToAddXmlNodeElement("uip", uip, rows, doc);
-                    xmlUtil.ParentNodeToAddXmlNodeElement("serial", psiDate, rows, doc);
+                    xmlUtil.ParentNodeToAddXmlNodeElement("serial", serial, rows, doc);
 
                     rootNode.AppendChild(rows);
                 }
@@ -400,22 +400,22 @@ namespace TelriTix
 
             double dpiRatioX = 1, dpiRatioY = 1;
             ScreenInfoTools.GetScreenDpiRatio(this, out dpiRatioX, out dpiRatioY);
-            WinForms.Screen screens = WinForms.Screen.FromPoint(WinForms.Cursor.Position);
-            if ((screens.WorkingArea.X * dpiRatioX) > Left || (screens.WorkingArea.Right * dpiRatioX) < Left)
+            WinForms.Screen curScreen = WinForms.Screen.FromPoint(WinForms.Cursor.Position);
+            if ((curScreen.WorkingArea.X * dpiRatioX) > Left || (curScreen.WorkingArea.Right * dpiRatioX) < Left)
             {
-                Left = (screens.WorkingArea.X * dpiRatioX) + 10;
+                Left = (curScreen.WorkingArea.X * dpiRatioX) + 10;
             }
-            if ((screens.WorkingArea.Y * dpiRatioY) > Top || (screens.WorkingArea.Bottom * dpiRatioY) < Top)
+            if ((curScreen.WorkingArea.Y * dpiRatioY) > Top || (curScreen.WorkingArea.Bottom * dpiRatioY) < Top)
             {
-                Top = (screens.WorkingArea.Y * dpiRatioY) + 10;
+                Top = (curScreen.WorkingArea.Y * dpiRatioY) + 10;
             }
-            if (screens.WorkingArea.Width * dpiRatioX - 20 < Width)
+            if (curScreen.WorkingArea.Width * dpiRatioX - 20 < Width)
             {
-                Width = (screens.WorkingArea.Width * dpiRatioX) - 20;
+                Width = (curScreen.WorkingArea.Width * dpiRatioX) - 20;
             }
-            if (screens.WorkingArea.Height * dpiRatioY - 20 < Height)
+            if (curScreen.WorkingArea.Height * dpiRatioY - 20 < Height)
             {
-                Height = (screens.WorkingArea.Height * dpiRatioY) - 20;
+                Height = (curScreen.WorkingArea.Height * dpiRatioY) - 20;
             }
             #endregion
 
@@ -641,11 +641,11 @@ namespace TelriTix
             #region 프로세스 정보 파일
             Process p = Process.GetCurrentProcess();
             handle = p.MainWindowHandle; // windows handle
-            string pID = handle.ToString();
+            string windowHandleString = handle.ToString();
             string appDataPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
             appDataPath = appDataPath + System.IO.Path.DirectorySeparatorChar + "Fennevel" + System.IO.Path.DirectorySeparatorChar + "TelriTix";
             appDataPath = appDataPath + System.IO.Path.DirectorySeparatorChar + "Temp";
-            string appTempPath = appDataPath + System.IO.Path.DirectorySeparatorChar + pID;
+            string appTempPath = appDataPath + System.IO.Path.DirectorySeparatorChar + windowHandleString;
             DirectoryInfo info = new DirectoryInfo(appTempPath);
             if (info.Exists == false)
             {
