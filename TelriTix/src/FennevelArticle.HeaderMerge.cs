@@ -41,36 +41,36 @@ public partial class FennevelArticle : Grid
         try
         {
             Image logoimg = null;
-            TextBlock dateimg = null;
+            TextBlock dateTextBlock = null;
             if (useRatio)
             {
-                var lastgrid = new Grid();
-                lastgrid.RowDefinitions.Add(new RowDefinition());
-                lastgrid.RowDefinitions.Last().Height = GridLength.Auto;
+                var layoutGrid = new Grid();
+                layoutGrid.RowDefinitions.Add(new RowDefinition());
+                layoutGrid.RowDefinitions.Last().Height = GridLength.Auto;
 
-                lastgrid.RowDefinitions.Add(new RowDefinition());
+                layoutGrid.RowDefinitions.Add(new RowDefinition());
                 var height = sizeOnPagePixel.Height;
                 // The middle row height is the page height minus the scaled cut offset and the
                 // scaled cut height. For example, a page 800 high over an original 1600 high gives
                 // a scale of 0.5, so a cut at Y 200 with height 1000 leaves 800 - 100 - 500 = 200.
                 var rectHeight = (height - rectArticleCut.Y * (sizeOnPagePixel.Height / ParentArticle.sizeOrgArticlePixel.Height)) -
                                  rectArticleCut.Height * (sizeOnPagePixel.Height / ParentArticle.sizeOrgArticlePixel.Height);
-                lastgrid.RowDefinitions.Last().Height = new GridLength(rectHeight);
-                lastgrid.RowDefinitions.Add(new RowDefinition());
-                lastgrid.RowDefinitions.Last().Height = GridLength.Auto;
+                layoutGrid.RowDefinitions.Last().Height = new GridLength(rectHeight);
+                layoutGrid.RowDefinitions.Add(new RowDefinition());
+                layoutGrid.RowDefinitions.Last().Height = GridLength.Auto;
 
-                lastgrid.ColumnDefinitions.Add(new ColumnDefinition());
-                lastgrid.ColumnDefinitions.Last().Width = GridLength.Auto;
+                layoutGrid.ColumnDefinitions.Add(new ColumnDefinition());
+                layoutGrid.ColumnDefinitions.Last().Width = GridLength.Auto;
 
-                lastgrid.ColumnDefinitions.Add(new ColumnDefinition());
+                layoutGrid.ColumnDefinitions.Add(new ColumnDefinition());
                 var width = sizeOnPagePixel.Width;
                 // This is the same calculation as the row height, applied to widths.
                 var rectWidth = (width - rectArticleCut.X *
                                  (sizeOnPagePixel.Width / ParentArticle.sizeOrgArticlePixel.Width)) -
                                 rectArticleCut.Width * (sizeOnPagePixel.Width / ParentArticle.sizeOrgArticlePixel.Width);
-                lastgrid.ColumnDefinitions.Last().Width = new GridLength(rectWidth);
-                lastgrid.ColumnDefinitions.Add(new ColumnDefinition());
-                lastgrid.ColumnDefinitions.Last().Width = GridLength.Auto;
+                layoutGrid.ColumnDefinitions.Last().Width = new GridLength(rectWidth);
+                layoutGrid.ColumnDefinitions.Add(new ColumnDefinition());
+                layoutGrid.ColumnDefinitions.Last().Width = GridLength.Auto;
                 var topgrid = new Grid();
                 topgrid.Name = "TopGridPanel";
                 topgrid.Height = double.NaN;
@@ -83,7 +83,7 @@ public partial class FennevelArticle : Grid
                 topgrid.RowDefinitions.Add(topRow2);
                 topgrid.SetValue(Grid.ColumnProperty, 1);
                 topgrid.SetValue(Grid.RowProperty, 0);
-                lastgrid.Children.Add(topgrid);
+                layoutGrid.Children.Add(topgrid);
                 var upperLogoPanel = new WrapPanel
                 {
                     Name = "LogoUpperFennevelPanel",
@@ -102,19 +102,19 @@ public partial class FennevelArticle : Grid
                 bottompanel.Orientation = Orientation.Vertical;
                 bottompanel.SetValue(Grid.ColumnProperty, 1);
                 bottompanel.SetValue(Grid.RowProperty, 2);
-                lastgrid.Children.Add(bottompanel);
+                layoutGrid.Children.Add(bottompanel);
 
                 var leftpanel = new FennevelPanel();
                 leftpanel.Orientation = Orientation.Horizontal;
                 leftpanel.SetValue(Grid.ColumnProperty, 0);
                 leftpanel.SetValue(Grid.RowProperty, 1);
-                lastgrid.Children.Add(leftpanel);
+                layoutGrid.Children.Add(leftpanel);
 
                 var rightpanel = new FennevelPanel();
                 rightpanel.Orientation = Orientation.Horizontal;
                 rightpanel.SetValue(Grid.ColumnProperty, 2);
                 rightpanel.SetValue(Grid.RowProperty, 1);
-                lastgrid.Children.Add(rightpanel);
+                layoutGrid.Children.Add(rightpanel);
 
                 // Only items with both a grid position and a data type are placed. Of the grid
                 // positions, only Top is laid out here.
@@ -139,7 +139,7 @@ public partial class FennevelArticle : Grid
                         else if (articleData is ArticleInfoData)
                         {
                             element = (articleData as ArticleInfoData).CloneTextBlock();
-                            dateimg = (TextBlock)element;
+                            dateTextBlock = (TextBlock)element;
                         }
 
                         FennevelPanel.SetFennevelPanelPosition(element, articleData.FennevelPanelPosition);
@@ -170,7 +170,7 @@ public partial class FennevelArticle : Grid
                 // below would still be zero.
                 var tempwin = new Window
                 {
-                    Content = lastgrid,
+                    Content = layoutGrid,
                     Left = 10000,
                     Top = 10000
                 };
@@ -188,11 +188,11 @@ public partial class FennevelArticle : Grid
                 double logowidth = 90;
                 double logoheight = 25;
 
-                var sText = dateimg.Text;
-                var sfontFamily = dateimg.FontFamily.ToString();
-                var sfontsize = dateimg.FontSize.ToString();
+                var sText = dateTextBlock.Text;
+                var sfontFamily = dateTextBlock.FontFamily.ToString();
+                var sfontsize = dateTextBlock.FontSize.ToString();
                 var sfontStyle = "normal";
-                if (dateimg.FontWeight == FontWeights.Bold || dateimg.FontWeight == FontWeights.SemiBold)
+                if (dateTextBlock.FontWeight == FontWeights.Bold || dateTextBlock.FontWeight == FontWeights.SemiBold)
                     sfontStyle = "bold";
 
                 // The delimited string stores the hide flag as "1" or "0", while the XML element
@@ -251,7 +251,7 @@ public partial class FennevelArticle : Grid
                 // The grid is detached from the window and emptied before the window closes, so
                 // the cloned elements are released from the throwaway visual tree.
                 tempwin.Content = null;
-                lastgrid.Children.Clear();
+                layoutGrid.Children.Clear();
                 tempwin.Close();
             }
             else
@@ -277,7 +277,7 @@ public partial class FennevelArticle : Grid
                         else if (articleData is ArticleInfoData)
                         {
                             element = (articleData as ArticleInfoData).CloneTextBlock();
-                            dateimg = (TextBlock)element;
+                            dateTextBlock = (TextBlock)element;
                         }
                     }
 
@@ -290,11 +290,11 @@ public partial class FennevelArticle : Grid
                 double logowidth = 90;
                 double logoheight = 25;
 
-                var sText = dateimg.Text;
-                var sfontFamily = dateimg.FontFamily.ToString();
-                var sfontsize = dateimg.FontSize.ToString();
+                var sText = dateTextBlock.Text;
+                var sfontFamily = dateTextBlock.FontFamily.ToString();
+                var sfontsize = dateTextBlock.FontSize.ToString();
                 var sfontStyle = "normal";
-                if (dateimg.FontWeight == FontWeights.Bold || dateimg.FontWeight == FontWeights.SemiBold)
+                if (dateTextBlock.FontWeight == FontWeights.Bold || dateTextBlock.FontWeight == FontWeights.SemiBold)
                     sfontStyle = "bold";
 
                 var hideval = "0";
@@ -378,9 +378,9 @@ public partial class FennevelArticle : Grid
             // The merged bitmap is forced to 96 DPI, so the saved file carries that resolution.
             if (mergedimage.VerticalResolution != 96 || mergedimage.HorizontalResolution != 96)
                 mergedimage.SetResolution(96, 96);
-            using (var dummy = System.Drawing.Graphics.FromImage(mergedimage))
+            using (var graphics = System.Drawing.Graphics.FromImage(mergedimage))
             {
-                dummy.DrawImage(imgheader, 0, 0, imgheader.Width, imgheader.Height);
+                graphics.DrawImage(imgheader, 0, 0, imgheader.Width, imgheader.Height);
                 if (todogamma)
                 {
                     var imageAttributes = new System.Drawing.Imaging.ImageAttributes();
@@ -396,13 +396,13 @@ public partial class FennevelArticle : Grid
                     var destinationRectangle =
                         new System.Drawing.Rectangle(0, 0, imgmain.Width, imgmain.Height);
                     var temp = new System.Drawing.Bitmap(imgmain.Width, imgmain.Height);
-                    dummy.DrawImage(imgmain, destPara,
+                    graphics.DrawImage(imgmain, destPara,
                         destinationRectangle, System.Drawing.GraphicsUnit.Pixel,
                         imageAttributes);
                 }
                 else
                 {
-                    dummy.DrawImage(imgmain, 0, imgheader.Height, imgmain.Width, imgmain.Height);
+                    graphics.DrawImage(imgmain, 0, imgheader.Height, imgmain.Width, imgmain.Height);
                 }
 
                 if (EnableHighlight)
@@ -412,8 +412,8 @@ public partial class FennevelArticle : Grid
                             new System.Drawing.Rectangle(marker.markerRect.X,
                                 marker.markerRect.Y + imgheader.Height, marker.markerRect.Width,
                                 marker.markerRect.Height);
-                        dummy.FillRectangle(new System.Drawing.SolidBrush(marker.colorMarkerFillColor), r1);
-                        dummy.DrawRectangle(
+                        graphics.FillRectangle(new System.Drawing.SolidBrush(marker.colorMarkerFillColor), r1);
+                        graphics.DrawRectangle(
                             new System.Drawing.Pen(marker.colorMarkerStrokeColor, (float)marker.dMarkerStrokeThickness),
                             r1);
                     }
@@ -438,7 +438,7 @@ public partial class FennevelArticle : Grid
                     Trace.WriteLine(ex.Message);
                 }
 
-                dummy.Dispose();
+                graphics.Dispose();
             }
 
             // Each call writes to a freshly generated name with no extension, and the content is
@@ -493,12 +493,12 @@ public partial class FennevelArticle : Grid
                 imgheader.Height + imgmain.Height + margin_top + margin_bottom);
             if (mergedimage.VerticalResolution != 96 || mergedimage.HorizontalResolution != 96)
                 mergedimage.SetResolution(96, 96);
-            using (var dummy = System.Drawing.Graphics.FromImage(mergedimage))
+            using (var graphics = System.Drawing.Graphics.FromImage(mergedimage))
             {
                 // The canvas is filled with white first so the margin areas are white. An
                 // untouched new Bitmap is transparent black.
-                dummy.Clear(System.Drawing.Color.White);
-                dummy.DrawImage(imgheader, margin_left, margin_top, imgheader.Width, imgheader.Height);
+                graphics.Clear(System.Drawing.Color.White);
+                graphics.DrawImage(imgheader, margin_left, margin_top, imgheader.Width, imgheader.Height);
                 if (todogamma)
                 {
                     var imageAttributes = new System.Drawing.Imaging.ImageAttributes();
@@ -512,13 +512,13 @@ public partial class FennevelArticle : Grid
                     var destinationRectangle =
                         new System.Drawing.Rectangle(0, 0, imgmain.Width, imgmain.Height);
                     var temp = new System.Drawing.Bitmap(imgmain.Width, imgmain.Height);
-                    dummy.DrawImage(imgmain, destPara,
+                    graphics.DrawImage(imgmain, destPara,
                         destinationRectangle, System.Drawing.GraphicsUnit.Pixel,
                         imageAttributes);
                 }
                 else
                 {
-                    dummy.DrawImage(imgmain, margin_left, imgheader.Height + margin_top, imgmain.Width,
+                    graphics.DrawImage(imgmain, margin_left, imgheader.Height + margin_top, imgmain.Width,
                         imgmain.Height);
                 }
 
@@ -529,8 +529,8 @@ public partial class FennevelArticle : Grid
                             new System.Drawing.Rectangle(marker.markerRect.X + margin_left,
                                 marker.markerRect.Y + imgheader.Height + margin_top, marker.markerRect.Width,
                                 marker.markerRect.Height);
-                        dummy.FillRectangle(new System.Drawing.SolidBrush(marker.colorMarkerFillColor), r1);
-                        dummy.DrawRectangle(
+                        graphics.FillRectangle(new System.Drawing.SolidBrush(marker.colorMarkerFillColor), r1);
+                        graphics.DrawRectangle(
                             new System.Drawing.Pen(marker.colorMarkerStrokeColor, (float)marker.dMarkerStrokeThickness),
                             r1);
                     }
@@ -544,7 +544,7 @@ public partial class FennevelArticle : Grid
                     // gives an inset of 3 and a rectangle 6 px narrower and shorter than the
                     // image.
                     var halfthickness = (int)(mainWindow.setting.fArticleOutlineThickness / 2);
-                    dummy.DrawRectangle(pen,
+                    graphics.DrawRectangle(pen,
                         new System.Drawing.Rectangle(halfthickness, halfthickness, mergedimage.Width - (int)mainWindow.setting.fArticleOutlineThickness,
                             mergedimage.Height - (int)mainWindow.setting.fArticleOutlineThickness));
                 }
@@ -569,7 +569,7 @@ public partial class FennevelArticle : Grid
                     Trace.WriteLine(ex.Message);
                 }
 
-                dummy.Dispose();
+                graphics.Dispose();
             }
 
             // PNG is the default encoder for any extension not matched below.
@@ -643,7 +643,7 @@ public partial class FennevelArticle : Grid
                 90L);
             var eps = new System.Drawing.Imaging.EncoderParameters(1);
             eps.Param[0] = ep;
-            using (var dummy = System.Drawing.Graphics.FromImage(bitmap))
+            using (var graphics = System.Drawing.Graphics.FromImage(bitmap))
             {
                 foreach (var marker in colMarker)
                 {
@@ -668,19 +668,19 @@ public partial class FennevelArticle : Grid
                     switch (marker.mode)
                     {
                         case Marker.MakerMode.FillMode:
-                            dummy.FillRectangle(b1, r1);
+                            graphics.FillRectangle(b1, r1);
                             break;
                         case Marker.MakerMode.StrokeMode:
-                            dummy.DrawRectangle(p1, r1);
+                            graphics.DrawRectangle(p1, r1);
                             break;
                         case Marker.MakerMode.LineMode:
-                            dummy.FillRectangle(b2, r1);
+                            graphics.FillRectangle(b2, r1);
                             break;
                     }
                 }
 
                 bitmap.Save(filename, ici, eps);
-                dummy.Dispose();
+                graphics.Dispose();
                 bitmap.Dispose();
                 bitmap = null;
             }
@@ -727,8 +727,8 @@ public partial class FennevelArticle : Grid
                 filename = mainWindow.li.strScrapArticlePath + Path.DirectorySeparatorChar + NewGuid;
                 strGUID = NewGuid;
             }
-            var makearticle = SaveToImageFile(filename, ext, quality, DrawHighlight, DrawArticleInfo);
-            if (makearticle != null)
+            var savedSize = SaveToImageFile(filename, ext, quality, DrawHighlight, DrawArticleInfo);
+            if (savedSize != null)
             {
                 strScrapImageFilePath = filename;
                 // For text-box articles, the rendered scrap image also becomes the article's own
@@ -746,9 +746,9 @@ public partial class FennevelArticle : Grid
         {
             Trace.WriteLine(ex.Message);
             // The HResult is formatted as eight hex digits, for example 0x80070005.
-            var temp =
+            var strErrMsg =
                 $"FennevelArticle.MakeScrapImageFile() Error Mgs: {ex.Message} (code : 0x{ex.HResult:X8})";
-            Log4NetUtil.LogMessageToFile(LogLevel.Error, temp);
+            Log4NetUtil.LogMessageToFile(LogLevel.Error, strErrMsg);
             Log4NetUtil.LogMessageToFile(LogLevel.Error, " - HelpLink : " + ex.HelpLink);
             Log4NetUtil.LogMessageToFile(LogLevel.Error, " - Source : " + ex.Source);
             Log4NetUtil.LogMessageToFile(LogLevel.Error, " - StackTrace  : " + ex.StackTrace);
