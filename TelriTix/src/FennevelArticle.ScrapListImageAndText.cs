@@ -18,7 +18,7 @@ namespace TelriTix
         {
             if (ParentArticle.nArticleMode == ArticleMode.RectArticle || ParentArticle.nArticleMode == ArticleMode.LineArticle)
                 return null;
-            bool movestart = true;
+            bool bAddArticleInfo = true;
             bool ishighlightenable = !mainWindow.setting.bDisableScrapArticleHighlightDataWhenSaveOrPrint;
             try
             {
@@ -31,7 +31,7 @@ namespace TelriTix
 
                 if (ParentArticle.nArticleMode != ArticleMode.PaperArticle && ParentArticle.nArticleMode != ArticleMode.CropPaperArticle)
                 {
-                    string articlefilurl = "";
+                    string articleFilePath = "";
 
                     bool filedownloaded = false;
 
@@ -39,7 +39,7 @@ namespace TelriTix
                     if (ParentArticle.strArticleImageLocalPath != "" && File.Exists(ParentArticle.strArticleImageLocalPath))
                     {
                         filedownloaded = true;
-                        articlefilurl = ParentArticle.strArticleImageLocalPath;
+                        articleFilePath = ParentArticle.strArticleImageLocalPath;
                     }
 
                     if (!filedownloaded)
@@ -68,7 +68,7 @@ namespace TelriTix
                     if (ParentArticle.strArticleImageLocalPath != "" && File.Exists(ParentArticle.strArticleImageLocalPath))
                     {
                         filedownloaded = true;
-                        articlefilurl = ParentArticle.strArticleImageLocalPath;
+                        articleFilePath = ParentArticle.strArticleImageLocalPath;
                     }
 
                     if (!filedownloaded)
@@ -80,7 +80,7 @@ namespace TelriTix
                     //파일 기사 스크랩 안됨이슈 조치(2017-12-27)
                     if (ext == "png")
                     {   //파일 복사
-                        File.Copy(articlefilurl, filepath, true);
+                        File.Copy(articleFilePath, filepath, true);
                         return new Size(sizeOnPagePixel.Width, sizeOnPagePixel.Height);
                     }
                     else if (ext == "jpg")
@@ -88,7 +88,7 @@ namespace TelriTix
                         // Get a bitmap. The using statement ensures objects  
                         // are automatically disposed from memory after use.
 
-                        using (Bitmap bmp1 = (Bitmap)System.Drawing.Image.FromFile(articlefilurl))
+                        using (Bitmap bmp1 = (Bitmap)System.Drawing.Image.FromFile(articleFilePath))
                         {
 
                             Size articleimgsize = new Size(bmp1.Width, bmp1.Height);//2022-11-19 추가
@@ -118,20 +118,20 @@ namespace TelriTix
                 }
                 else
                 {
-                    string articlefilurl = ParentArticle.strArticleImageLocalPath;
+                    string articleFilePath = ParentArticle.strArticleImageLocalPath;
 
-                    if (!System.IO.File.Exists(articlefilurl)) return null;
-                    if (File.Exists(articlefilurl + ".gamma"))
+                    if (!System.IO.File.Exists(articleFilePath)) return null;
+                    if (File.Exists(articleFilePath + ".gamma"))
                     {
-                        articlefilurl += ".gamma";
+                        articleFilePath += ".gamma";
                     }
 
                     float fCurGamma = fGammaValue;
                     BitmapImage bmpImageArticle = null;
 
-                    if (fCurGamma != 0 && fCurGamma != 1 && articlefilurl.IndexOf(".gamma") == -1)
+                    if (fCurGamma != 0 && fCurGamma != 1 && articleFilePath.IndexOf(".gamma") == -1)
                     {
-                        var bitmap = ImageTools.AdjustGammaFileToBitmap(articlefilurl, fGammaValue);
+                        var bitmap = ImageTools.AdjustGammaFileToBitmap(articleFilePath, fGammaValue);
 
                         bmpImageArticle = ImageTools.BitmapToImageSource(bitmap);
                         bitmap.Dispose();
@@ -139,7 +139,7 @@ namespace TelriTix
                     else
                     {
 
-                        bmpImageArticle = ImageTools.BitmapImageFromUri(new Uri(articlefilurl));
+                        bmpImageArticle = ImageTools.BitmapImageFromUri(new Uri(articleFilePath));
                     }
 
                     if (bmpImageArticle == null) return null;
@@ -154,36 +154,36 @@ namespace TelriTix
                     Size articleimgsize = articleoriginalsize;//2022-11-19 추가
 
 
-                    int addheight = 0;//위
-                    int otherheight = 0;//아래
-                    int addwidthside = 0;//왼쪽
-                    int sidebottom = 0;//오른쪽
+                    int topHeight = 0;//위
+                    int bottomHeight = 0;//아래
+                    int leftWidth = 0;//왼쪽
+                    int rightWidth = 0;//오른쪽
                     int drawleft = (int)(-rectArticleCut.X);
                     int drawtop = (int)(-rectArticleCut.Y);
 
                     articleoriginalsize.Width = (int)(articleoriginalsize.Width);
                     articleoriginalsize.Height = (int)(articleoriginalsize.Height);
 
-                    if (movestart)
+                    if (bAddArticleInfo)
                     {//기사 정보 추가
                         System.Windows.Media.VisualBrush[] colarticledatabrush = GetArticleDataVisualBrush();
                         if (colarticledatabrush != null)
                         {
 
-                            addheight = (int)((bmpImageArticle.PixelHeight - articleoriginalsize.Height) + ((colarticledatabrush[0].Visual as System.Windows.Controls.Grid).ActualHeight * pixelheightratio));
+                            topHeight = (int)((bmpImageArticle.PixelHeight - articleoriginalsize.Height) + ((colarticledatabrush[0].Visual as System.Windows.Controls.Grid).ActualHeight * pixelheightratio));
 
-                            otherheight = (int)((bmpImageArticle.PixelHeight - articleoriginalsize.Height) + ((colarticledatabrush[1].Visual as System.Windows.Controls.Panel).ActualHeight * pixelheightratio));
+                            bottomHeight = (int)((bmpImageArticle.PixelHeight - articleoriginalsize.Height) + ((colarticledatabrush[1].Visual as System.Windows.Controls.Panel).ActualHeight * pixelheightratio));
 
-                            addwidthside = (int)((bmpImageArticle.PixelWidth - articleoriginalsize.Width) + ((colarticledatabrush[2].Visual as System.Windows.Controls.Panel).ActualWidth * pixelwidthratio));
+                            leftWidth = (int)((bmpImageArticle.PixelWidth - articleoriginalsize.Width) + ((colarticledatabrush[2].Visual as System.Windows.Controls.Panel).ActualWidth * pixelwidthratio));
 
-                            sidebottom = (int)((bmpImageArticle.PixelWidth - articleoriginalsize.Width) + ((colarticledatabrush[3].Visual as System.Windows.Controls.Panel).ActualWidth * pixelwidthratio));
+                            rightWidth = (int)((bmpImageArticle.PixelWidth - articleoriginalsize.Width) + ((colarticledatabrush[3].Visual as System.Windows.Controls.Panel).ActualWidth * pixelwidthratio));
 
 
-                            articleimgsize.Width = (int)(articleimgsize.Width + addwidthside + sidebottom);
-                            articleimgsize.Height = (int)(articleimgsize.Height + addheight + otherheight);
+                            articleimgsize.Width = (int)(articleimgsize.Width + leftWidth + rightWidth);
+                            articleimgsize.Height = (int)(articleimgsize.Height + topHeight + bottomHeight);
 
-                            drawleft = (int)(-rectArticleCut.X + addwidthside);
-                            drawtop = (int)(-rectArticleCut.Y + addheight);
+                            drawleft = (int)(-rectArticleCut.X + leftWidth);
+                            drawtop = (int)(-rectArticleCut.Y + topHeight);
 
                             drawingContext.DrawRectangle(new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.White), null, new Rect(0, 0, articleimgsize.Width, articleimgsize.Height));
 
@@ -191,27 +191,27 @@ namespace TelriTix
                             if (articleimgsize.Height > 0) drawingContext.DrawImage(bmpImageArticle, new Rect(drawleft, drawtop, bmpImageArticle.PixelWidth, bmpImageArticle.PixelHeight));
 
                             //2022-07-16 헤더의 경우 잘려진 기사의 데이터가 프리미엄에 하연 하연 표시됨 이슈 발생
-                            if (addheight > 0)
+                            if (topHeight > 0)
                             {
-                                drawingContext.DrawRectangle(new SolidColorBrush(Colors.White), null, new Rect(addwidthside, 0, articleimgsize.Width - addwidthside - sidebottom, addheight));
-                                drawingContext.DrawRectangle(colarticledatabrush[0], null, new Rect(addwidthside, 0, articleimgsize.Width - addwidthside - sidebottom, addheight));
+                                drawingContext.DrawRectangle(new SolidColorBrush(Colors.White), null, new Rect(leftWidth, 0, articleimgsize.Width - leftWidth - rightWidth, topHeight));
+                                drawingContext.DrawRectangle(colarticledatabrush[0], null, new Rect(leftWidth, 0, articleimgsize.Width - leftWidth - rightWidth, topHeight));
                             }
 
                             //2022-07-16 헤더의 경우 잘려진 기사의 데이터가 프리미엄에 하연 하연 표시됨 이슈 발생
-                            if (otherheight > 0)
+                            if (bottomHeight > 0)
                             {
-                                drawingContext.DrawRectangle(new SolidColorBrush(Colors.White), null, new Rect(addwidthside, articleimgsize.Height - otherheight, articleimgsize.Width - addwidthside - sidebottom,otherheight));
-                                drawingContext.DrawRectangle(colarticledatabrush[1], null, new Rect(addwidthside, articleimgsize.Height - otherheight, articleimgsize.Width - addwidthside - sidebottom, otherheight));
+                                drawingContext.DrawRectangle(new SolidColorBrush(Colors.White), null, new Rect(leftWidth, articleimgsize.Height - bottomHeight, articleimgsize.Width - leftWidth - rightWidth,bottomHeight));
+                                drawingContext.DrawRectangle(colarticledatabrush[1], null, new Rect(leftWidth, articleimgsize.Height - bottomHeight, articleimgsize.Width - leftWidth - rightWidth, bottomHeight));
                             }
-                            if (addwidthside > 0)
+                            if (leftWidth > 0)
                             {
-                                drawingContext.DrawRectangle(new SolidColorBrush(Colors.White), null, new Rect(0, addheight, addwidthside, articleimgsize.Height - addheight - otherheight));
-                                drawingContext.DrawRectangle(colarticledatabrush[2], null, new Rect(0, addheight, addwidthside, articleimgsize.Height - addheight - otherheight));
+                                drawingContext.DrawRectangle(new SolidColorBrush(Colors.White), null, new Rect(0, topHeight, leftWidth, articleimgsize.Height - topHeight - bottomHeight));
+                                drawingContext.DrawRectangle(colarticledatabrush[2], null, new Rect(0, topHeight, leftWidth, articleimgsize.Height - topHeight - bottomHeight));
                             }
-                            if (sidebottom > 0)
+                            if (rightWidth > 0)
                             {
-                                drawingContext.DrawRectangle(new SolidColorBrush(Colors.White), null, new Rect(articleimgsize.Width - sidebottom, addheight, sidebottom, articleimgsize.Height - addheight - otherheight));
-                                drawingContext.DrawRectangle(colarticledatabrush[3], null, new Rect(articleimgsize.Width - sidebottom, addheight, sidebottom, articleimgsize.Height - addheight - otherheight));
+                                drawingContext.DrawRectangle(new SolidColorBrush(Colors.White), null, new Rect(articleimgsize.Width - rightWidth, topHeight, rightWidth, articleimgsize.Height - topHeight - bottomHeight));
+                                drawingContext.DrawRectangle(colarticledatabrush[3], null, new Rect(articleimgsize.Width - rightWidth, topHeight, rightWidth, articleimgsize.Height - topHeight - bottomHeight));
                             }
                             
                         }
@@ -222,7 +222,7 @@ namespace TelriTix
                         drawingContext.DrawRectangle(new SolidColorBrush(System.Windows.Media.Colors.White), null, new Rect(0, 0, sizeOnPagePixel.Width, sizeOnPagePixel.Height));
                     }
 
-                    if (movestart)
+                    if (bAddArticleInfo)
                     {
                     }
                     else
@@ -253,7 +253,7 @@ namespace TelriTix
 
                     rtb.Render(drawingVisual);
 
-                    Size rettwosize = new Size(0, 0);
+                    Size savedSize = new Size(0, 0);
                     MemoryStream stream = new MemoryStream();
                     JpegBitmapEncoder jpegenc = new JpegBitmapEncoder();
                     jpegenc.QualityLevel = 90;
@@ -262,7 +262,7 @@ namespace TelriTix
                     using (Stream mstream = System.IO.File.Create(filepath))
                     {
                         jpegenc.Save(mstream);
-                        rettwosize = new Size(rtb.PixelWidth, rtb.PixelHeight);
+                        savedSize = new Size(rtb.PixelWidth, rtb.PixelHeight);
                     }
 
                     rtb.Clear();
@@ -270,7 +270,7 @@ namespace TelriTix
                     stream = null;
 
                     GC.Collect();
-                    return rettwosize;
+                    return savedSize;
                 }
 
             }
@@ -296,24 +296,24 @@ namespace TelriTix
 
         public bool CopyOnlineImageToClipboard(bool DrawArticleInfo, bool DrawHighlight, string TempFilePath)
         {
-            bool rettwo = false;
+            bool bCopied = false;
 
 
             try
             {
                 Clipboard.SetImage(ImageTools.BitmapImageFromUri(new Uri(TempFilePath)));
-                rettwo = true;
+                bCopied = true;
             }
             catch (Exception Ex)
             {
                 Trace.WriteLine(Ex.Message);
             }
-            return rettwo;
+            return bCopied;
         }
 
         public bool CopyImageToClipboard(bool DrawArticleInfo, bool DrawHighlight)
         {
-            bool rettwo = false;
+            bool bCopied = false;
 
             if (ParentArticle.nArticleMode != ArticleMode.PaperArticle)
             {
@@ -330,8 +330,8 @@ namespace TelriTix
                 DrawingContext drawingContext = drawingVisual.RenderOpen();
 
                 {
-                    string articlefilurl = ParentArticle.strArticleImageLocalPath;
-                    if (!File.Exists(articlefilurl)) return false;
+                    string articleFilePath = ParentArticle.strArticleImageLocalPath;
+                    if (!File.Exists(articleFilePath)) return false;
 
                     BitmapImage ImageArticle = ImageTools.BitmapImageFromUri(new Uri(ParentArticle.strArticleImageLocalPath));
                     float fCurGamma = fGammaValue;
@@ -356,10 +356,10 @@ namespace TelriTix
                     Size articleimgsize = new Size(ImageArticle.PixelWidth - rectArticleCut.X - rectArticleCut.Width, ImageArticle.PixelHeight - rectArticleCut.Y - rectArticleCut.Height);
 
 
-                    int addheight = 0;//위
-                    int otherheight = 0;//아래
-                    int addwidthside = 0;//왼쪽
-                    int sidebottom = 0;//오른쪽
+                    int topHeight = 0;//위
+                    int bottomHeight = 0;//아래
+                    int leftWidth = 0;//왼쪽
+                    int rightWidth = 0;//오른쪽
                     int drawleft = (int)(-rectArticleCut.X);
                     int drawtop = (int)(-rectArticleCut.Y);
 
@@ -374,47 +374,47 @@ namespace TelriTix
                         if (colarticledatabrush != null)
                         {
 
-                            addheight = (int)((colarticledatabrush[0].Visual as System.Windows.Controls.Grid).ActualHeight * pixelheightratio);
+                            topHeight = (int)((colarticledatabrush[0].Visual as System.Windows.Controls.Grid).ActualHeight * pixelheightratio);
 
-                            otherheight = (int)((colarticledatabrush[1].Visual as System.Windows.Controls.Panel).ActualHeight * pixelheightratio);
+                            bottomHeight = (int)((colarticledatabrush[1].Visual as System.Windows.Controls.Panel).ActualHeight * pixelheightratio);
 
-                            addwidthside = (int)((colarticledatabrush[2].Visual as System.Windows.Controls.Panel).ActualWidth * pixelwidthratio);
+                            leftWidth = (int)((colarticledatabrush[2].Visual as System.Windows.Controls.Panel).ActualWidth * pixelwidthratio);
 
-                            sidebottom = (int)((colarticledatabrush[3].Visual as System.Windows.Controls.Panel).ActualWidth * pixelwidthratio);
-
-
-                            articleimgsize.Width = (int)(articleimgsize.Width + addwidthside + sidebottom);
-                            articleimgsize.Height = (int)(articleimgsize.Height + addheight + otherheight);
+                            rightWidth = (int)((colarticledatabrush[3].Visual as System.Windows.Controls.Panel).ActualWidth * pixelwidthratio);
 
 
-                            drawleft = (int)(-rectArticleCut.X + addwidthside);
-                            drawtop = (int)(-rectArticleCut.Y + addheight);
+                            articleimgsize.Width = (int)(articleimgsize.Width + leftWidth + rightWidth);
+                            articleimgsize.Height = (int)(articleimgsize.Height + topHeight + bottomHeight);
+
+
+                            drawleft = (int)(-rectArticleCut.X + leftWidth);
+                            drawtop = (int)(-rectArticleCut.Y + topHeight);
 
                             drawingContext.DrawRectangle(new SolidColorBrush(System.Windows.Media.Colors.White), null, new Rect(0, 0, articleimgsize.Width, articleimgsize.Height));
                             drawingContext.DrawImage(ImageArticle, new Rect(drawleft, drawtop, ImageArticle.PixelWidth, ImageArticle.PixelHeight));
 
 
-                            if (addheight > 0)
+                            if (topHeight > 0)
                             {
-                                drawingContext.DrawRectangle(new SolidColorBrush(System.Windows.Media.Colors.White), null, new Rect(addwidthside, 0, articleimgsize.Width - addwidthside - sidebottom, addheight));
-                                drawingContext.DrawRectangle(colarticledatabrush[0], null, new Rect(addwidthside, 0, articleimgsize.Width - addwidthside - sidebottom, addheight));
+                                drawingContext.DrawRectangle(new SolidColorBrush(System.Windows.Media.Colors.White), null, new Rect(leftWidth, 0, articleimgsize.Width - leftWidth - rightWidth, topHeight));
+                                drawingContext.DrawRectangle(colarticledatabrush[0], null, new Rect(leftWidth, 0, articleimgsize.Width - leftWidth - rightWidth, topHeight));
                             }
 
-                            if (otherheight > 0)
+                            if (bottomHeight > 0)
                             {
-                                drawingContext.DrawRectangle(new SolidColorBrush(System.Windows.Media.Colors.White), null, new Rect(addwidthside, articleimgsize.Height - otherheight, articleimgsize.Width - addwidthside - sidebottom,otherheight));
-                                drawingContext.DrawRectangle(colarticledatabrush[1], null, new Rect(addwidthside, articleimgsize.Height - otherheight, articleimgsize.Width - addwidthside - sidebottom, otherheight));
+                                drawingContext.DrawRectangle(new SolidColorBrush(System.Windows.Media.Colors.White), null, new Rect(leftWidth, articleimgsize.Height - bottomHeight, articleimgsize.Width - leftWidth - rightWidth,bottomHeight));
+                                drawingContext.DrawRectangle(colarticledatabrush[1], null, new Rect(leftWidth, articleimgsize.Height - bottomHeight, articleimgsize.Width - leftWidth - rightWidth, bottomHeight));
                             }
-                            if (addwidthside > 0)
+                            if (leftWidth > 0)
                             {
-                                drawingContext.DrawRectangle(new SolidColorBrush(System.Windows.Media.Colors.White), null, new Rect(0, addheight, addwidthside, articleimgsize.Height - addheight - otherheight));
-                                drawingContext.DrawRectangle(colarticledatabrush[2], null, new Rect(0, addheight, addwidthside, articleimgsize.Height - addheight - otherheight));
+                                drawingContext.DrawRectangle(new SolidColorBrush(System.Windows.Media.Colors.White), null, new Rect(0, topHeight, leftWidth, articleimgsize.Height - topHeight - bottomHeight));
+                                drawingContext.DrawRectangle(colarticledatabrush[2], null, new Rect(0, topHeight, leftWidth, articleimgsize.Height - topHeight - bottomHeight));
                             }
 
-                            if (sidebottom > 0)
+                            if (rightWidth > 0)
                             {
-                                drawingContext.DrawRectangle(new SolidColorBrush(System.Windows.Media.Colors.White), null, new Rect(articleimgsize.Width - sidebottom, addheight, sidebottom, articleimgsize.Height - addheight - otherheight));
-                                drawingContext.DrawRectangle(colarticledatabrush[3], null, new Rect(articleimgsize.Width - sidebottom, addheight, sidebottom, articleimgsize.Height - addheight - otherheight));
+                                drawingContext.DrawRectangle(new SolidColorBrush(System.Windows.Media.Colors.White), null, new Rect(articleimgsize.Width - rightWidth, topHeight, rightWidth, articleimgsize.Height - topHeight - bottomHeight));
+                                drawingContext.DrawRectangle(colarticledatabrush[3], null, new Rect(articleimgsize.Width - rightWidth, topHeight, rightWidth, articleimgsize.Height - topHeight - bottomHeight));
                             }
 
                         }
@@ -467,18 +467,18 @@ namespace TelriTix
 
                     Clipboard.SetImage(retimg);
 
-                    rettwo = true;
+                    bCopied = true;
 
                 }
             }
             catch (Exception Ex)
             {
                 Trace.WriteLine(Ex.Message);
-                rettwo = false;
+                bCopied = false;
             }
 
 
-            return rettwo;
+            return bCopied;
         }
 
         public static ImageCodecInfo GetEncoderInfo(String mimeType)
@@ -549,28 +549,28 @@ namespace TelriTix
                 pss = "&rectHeader=" + rectheaderleft.ToString() + "," + rectheadertop.ToString() + "," + rectheaderright.ToString() + "," + rectheaderbottom.ToString() + "=";
                 retval += pss;
 
-                int headleft = rectheaderleft, headtop = rectheadertop, headright = rectheaderright, headbottom = rectheaderbottom;
+                int articleleft = rectheaderleft, articletop = rectheadertop, articleright = rectheaderright, articlebottom = rectheaderbottom;
 
                 switch (this.nRotateArticle)
                 {
                     case 0:
                     case 2:
 
-                        headleft = (int)(this.pointOnPagePixel.X * zoomration);
-                        headtop = (int)((this.pointOnPagePixel.Y + this.HeadHeightPixel) * zoomration);//2022-07-10 
-                        headright = (int)((this.pointOnPagePixel.X + (int)sizeOnPagePixel.Width) * zoomration);
-                        headbottom = (int)(((int)this.pointOnPagePixel.Y + (int)sizeOnPagePixel.Height) * zoomration);
+                        articleleft = (int)(this.pointOnPagePixel.X * zoomration);
+                        articletop = (int)((this.pointOnPagePixel.Y + this.HeadHeightPixel) * zoomration);//2022-07-10 
+                        articleright = (int)((this.pointOnPagePixel.X + (int)sizeOnPagePixel.Width) * zoomration);
+                        articlebottom = (int)(((int)this.pointOnPagePixel.Y + (int)sizeOnPagePixel.Height) * zoomration);
                         break;
                     case 1:
                     case 3:
-                        headleft = (int)((this.pointOnPagePixel.X) * zoomration);
-                        headtop = (int)((this.pointOnPagePixel.Y) * zoomration);//2022-07-10 
-                        headright = (int)((this.pointOnPagePixel.X + HeadHeightPixel + sizeOnPagePixel.Height) * zoomration);//2022-10-14 여기 조치 
-                        headbottom = (int)(((int)this.pointOnPagePixel.Y + (int)sizeOnPagePixel.Width) * zoomration);
+                        articleleft = (int)((this.pointOnPagePixel.X) * zoomration);
+                        articletop = (int)((this.pointOnPagePixel.Y) * zoomration);//2022-07-10 
+                        articleright = (int)((this.pointOnPagePixel.X + HeadHeightPixel + sizeOnPagePixel.Height) * zoomration);//2022-10-14 여기 조치 
+                        articlebottom = (int)(((int)this.pointOnPagePixel.Y + (int)sizeOnPagePixel.Width) * zoomration);
                         break;
                 }
 
-                pss = "&rectArticle=" + headleft.ToString() + "," + headtop.ToString() + "," + headright.ToString() + "," + headbottom.ToString() + "=";
+                pss = "&rectArticle=" + articleleft.ToString() + "," + articletop.ToString() + "," + articleright.ToString() + "," + articlebottom.ToString() + "=";
                 retval += pss;
 
                 pss = "&articleSize=0=";
