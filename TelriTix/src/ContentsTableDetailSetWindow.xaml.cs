@@ -272,15 +272,15 @@ namespace TelriTix
             {
                 ListAll.Add(ff.Name);
             }
-            foreach (string Fonts in ListAll)
+            foreach (string installedName in ListAll)
             {
-                if (isContainHangul(Fonts))
+                if (isContainHangul(installedName))
                 {
-                    ListKo.Add(Fonts);
+                    ListKo.Add(installedName);
                 }
                 else
                 {
-                    ListEn.Add(Fonts);
+                    ListEn.Add(installedName);
                 }
             }
             // Names with such letters are listed first and the rest after; each group is sorted
@@ -341,14 +341,14 @@ namespace TelriTix
             // name stored in English can be matched to the localized name that the list holds.
             if (FinalList.IndexOf(FontName) == -1)
             {
-                FontFamily fonts = new FontFamily(FontName);
-                if (fonts.FamilyNames.ContainsKey(System.Windows.Markup.XmlLanguage.GetLanguage(System.Globalization.CultureInfo.CurrentUICulture.Name)))
+                FontFamily family = new FontFamily(FontName);
+                if (family.FamilyNames.ContainsKey(System.Windows.Markup.XmlLanguage.GetLanguage(System.Globalization.CultureInfo.CurrentUICulture.Name)))
                 {
-                    FontName = fonts.FamilyNames[System.Windows.Markup.XmlLanguage.GetLanguage(System.Globalization.CultureInfo.CurrentUICulture.Name)];
+                    FontName = family.FamilyNames[System.Windows.Markup.XmlLanguage.GetLanguage(System.Globalization.CultureInfo.CurrentUICulture.Name)];
                 }
                 else
                 {
-                    FontName = fonts.ToString();
+                    FontName = family.ToString();
                 }
             }
 
