@@ -99,11 +99,11 @@ namespace TelriTix
             //한글 폰트 정렬된 목록 만들기..
             InstalledFontCollection col = new InstalledFontCollection();
 
-            List<string> fontNameListOrigin;
+            List<string> fontNameListNonHangul;
             List<string> fontNameListHangul;
             List<string> fontNameListAll;
             List<String> sortedFontNameList;
-            fontNameListOrigin = new List<string>();
+            fontNameListNonHangul = new List<string>();
             fontNameListHangul = new List<string>();
             fontNameListAll = new List<string>();
             sortedFontNameList = new List<String>();
@@ -123,29 +123,29 @@ namespace TelriTix
                 }
                 else
                 {
-                    fontNameListOrigin.Add(s);
+                    fontNameListNonHangul.Add(s);
                 }
             }
 
             // Names with such letters are listed first, then the rest. Each group is sorted with
             // the default string comparer.
             fontNameListHangul.Sort(); //정렬..
-            fontNameListOrigin.Sort(); //정렬..
+            fontNameListNonHangul.Sort(); //정렬..
                                        //한글 폰트 추가..
             foreach (string s in fontNameListHangul)
             {
                 sortedFontNameList.Add(s);
             }
             //나머지 추가..
-            foreach (string s in fontNameListOrigin)
+            foreach (string s in fontNameListNonHangul)
             {
                 sortedFontNameList.Add(s);
             }
 
             //컴보 박스에 추가..
-            foreach (String families in sortedFontNameList)
+            foreach (String fontName in sortedFontNameList)
             {
-                this.comboFonts.Items.Add(families);
+                this.comboFonts.Items.Add(fontName);
             }
 
 
