@@ -16,11 +16,11 @@ namespace TelriTix
 	{
         public object Convert(object[] values, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            // The grid image is produced only when the wizard flag is present and false; a missing
+            // The grid image is produced only when the page-view flag is present and false; a missing
             // or true flag yields no image.
-            var bWizard = values[4] as bool?;
-            if (bWizard == null) return null;
-            if (bWizard == true) return null;
+            var bPageViewMode = values[4] as bool?;
+            if (bPageViewMode == null) return null;
+            if (bPageViewMode == true) return null;
 
             Article article = values[0] as Article;
             FennevelArticle darticle = values[3] as FennevelArticle;
@@ -205,30 +205,30 @@ namespace TelriTix
                 // only when bShowHighlight is set.
                 if(IsEnlrage == false && article.colMarker.Count > 0 && article.bHideMarker == false)
                 {
-                    System.Drawing.Image bmSrc = null;
+                    System.Drawing.Image bmMarked = null;
                     System.Drawing.Graphics gfx = null;
                     try
                     {
 
                         // Drawing onto a new 24bpp white canvas gives an editable RGB surface even
                         // when the decoded image is indexed or has transparency.
-                        bmSrc = new System.Drawing.Bitmap(bitMap.Width, bitMap.Height,
+                        bmMarked = new System.Drawing.Bitmap(bitMap.Width, bitMap.Height,
                             System.Drawing.Imaging.PixelFormat.Format24bppRgb);
-                        gfx = System.Drawing.Graphics.FromImage(bmSrc);
+                        gfx = System.Drawing.Graphics.FromImage(bmMarked);
                
                         gfx.Clear(System.Drawing.Color.White);
 
                         gfx.DrawImage(bitMap, new System.Drawing.Rectangle(0, 0, bitMap.Width, bitMap.Height)
                             , new System.Drawing.Rectangle(0, 0, bitMap.Width, bitMap.Height), System.Drawing.GraphicsUnit.Pixel);
 
-                        foreach (var i in article.colMarker)
+                        foreach (var marker in article.colMarker)
                         {
-                            gfx.FillRectangle(new System.Drawing.SolidBrush(i.colorMarkerFillColor), i.markerRect);
-                            gfx.DrawRectangle(new System.Drawing.Pen(i.colorMarkerStrokeColor, (float)i.dMarkerStrokeThickness), i.markerRect);
+                            gfx.FillRectangle(new System.Drawing.SolidBrush(marker.colorMarkerFillColor), marker.markerRect);
+                            gfx.DrawRectangle(new System.Drawing.Pen(marker.colorMarkerStrokeColor, (float)marker.dMarkerStrokeThickness), marker.markerRect);
                         }
 
                         bitMap.Dispose();
-                        bitMap = bmSrc;
+                        bitMap = bmMarked;
                         // Recording the marker count lets the reuse check above notice added or
                         // removed markers.
                         grid.MarkerCount = article.colMarker.Count;
@@ -240,9 +240,9 @@ namespace TelriTix
                             bitMap.Dispose();
                             bitMap = null;
                         }
-                        if (bmSrc != null)
+                        if (bmMarked != null)
                         {
-                            bmSrc = null;
+                            bmMarked = null;
                         }
                         System.Diagnostics.Trace.WriteLine("bmPhoto " + ex.ToString());
                         return null;
@@ -252,28 +252,28 @@ namespace TelriTix
                 else if(IsEnlrage == true && darticle.colMarker.Count > 0 &&
                     darticle.bShowHighlight == true)
                 {
-                    System.Drawing.Image bmSrc = null;
+                    System.Drawing.Image bmMarked = null;
                     System.Drawing.Graphics gfx = null;
                     try
                     {
 
-                        bmSrc = new System.Drawing.Bitmap(bitMap.Width, bitMap.Height,
+                        bmMarked = new System.Drawing.Bitmap(bitMap.Width, bitMap.Height,
                             System.Drawing.Imaging.PixelFormat.Format24bppRgb);
-                        gfx = System.Drawing.Graphics.FromImage(bmSrc);
+                        gfx = System.Drawing.Graphics.FromImage(bmMarked);
 
                         gfx.Clear(System.Drawing.Color.White);
 
                         gfx.DrawImage(bitMap, new System.Drawing.Rectangle(0, 0, bitMap.Width, bitMap.Height)
                             , new System.Drawing.Rectangle(0, 0, bitMap.Width, bitMap.Height), System.Drawing.GraphicsUnit.Pixel);
 
-                        foreach (var i in darticle.colMarker)
+                        foreach (var marker in darticle.colMarker)
                         {
-                            gfx.FillRectangle(new System.Drawing.SolidBrush(i.colorMarkerFillColor), i.markerRect);
-                            gfx.DrawRectangle(new System.Drawing.Pen(i.colorMarkerStrokeColor , (float)i.dMarkerStrokeThickness), i.markerRect);
+                            gfx.FillRectangle(new System.Drawing.SolidBrush(marker.colorMarkerFillColor), marker.markerRect);
+                            gfx.DrawRectangle(new System.Drawing.Pen(marker.colorMarkerStrokeColor , (float)marker.dMarkerStrokeThickness), marker.markerRect);
                         }
 
                         bitMap.Dispose();
-                        bitMap = bmSrc;
+                        bitMap = bmMarked;
                         // The count stored here is article's, even though darticle's markers were
                         // drawn.
                         grid.MarkerCount = article.colMarker.Count;
@@ -285,9 +285,9 @@ namespace TelriTix
                             bitMap.Dispose();
                             bitMap = null;
                         }
-                        if (bmSrc != null)
+                        if (bmMarked != null)
                         {
-                            bmSrc = null;
+                            bmMarked = null;
                         }
                         System.Diagnostics.Trace.WriteLine("bmPhoto " + ex.ToString());
                         return null;
