@@ -125,7 +125,7 @@ namespace TelriTix
 
                     bool bSubArticleChecked = setting.bExcelIncludeSubArticle;
 
-                    int tmpSerial = 0;
+                    int nSkippedRows = 0;
                     bool bEvening = false;
                     bool bGapan = false;
 
@@ -169,7 +169,7 @@ namespace TelriTix
                         string titleTmpString = "";
                         string medianameTmpString = "";
 
-                        // This pass only counts skipped rows into tmpSerial and, when sub-articles
+                        // This pass only counts skipped rows into nSkippedRows and, when sub-articles
                         // are included, attaches subtitle entries to their parent's collection.
                         // Consecutive rows with the same date, title and media name count as one
                         // entry, so only the first of a run is kept.
@@ -179,14 +179,14 @@ namespace TelriTix
                             {
                                 if (fennevelArticle.IsHideInTable || fennevelArticle.ParentArticle.nArticleMode == ArticleMode.SubTitle)
                                 {
-                                    tmpSerial++;
+                                    nSkippedRows++;
                                 }
 
                                 else if (dateTmpString == fennevelArticle.date_table
                                     && titleTmpString == fennevelArticle.title_table
                                     && medianameTmpString == fennevelArticle.medianame_table)
                                 {
-                                    tmpSerial++;
+                                    nSkippedRows++;
                                 }
                                 else
                                 {
@@ -204,14 +204,14 @@ namespace TelriTix
 
                                 if (fennevelArticle.IsHideInTable)
                                 {
-                                    tmpSerial++;
+                                    nSkippedRows++;
                                 }
                                 else if (dateTmpString == fennevelArticle.date_table
                                     && titleTmpString == fennevelArticle.title_table
                                     && medianameTmpString == fennevelArticle.medianame_table
                                     && fennevelArticle.ParentArticle.nArticleMode != ArticleMode.SubTitle)
                                 {
-                                    tmpSerial++;
+                                    nSkippedRows++;
                                 }
                                 else
                                 {
@@ -268,8 +268,8 @@ namespace TelriTix
                             }
                         }
 
-                        ExcelExportUtil ex = new ExcelExportUtil(this);
-                        ex.CustomMessage = "목차";
+                        ExcelExportUtil excelExport = new ExcelExportUtil(this);
+                        excelExport.CustomMessage = "목차";
 
 
                         switch (sfd.FilterIndex)
@@ -280,13 +280,13 @@ namespace TelriTix
                                 // (the same as CSV), 3 is the custom Excel format. Any other value
                                 // leaves bSaveSuccessed false and reports a failure.
                                 if (nExcelSaveType == 1)
-                                    bSaveSuccessed = ex.OnPageArticleExportToExcel(strFileName, bEvening, bGapan);
+                                    bSaveSuccessed = excelExport.OnPageArticleExportToExcel(strFileName, bEvening, bGapan);
                                 else if (nExcelSaveType == 2)
-                                    bSaveSuccessed = ex.ArticleListToExcelFileOnBackground_Added(
+                                    bSaveSuccessed = excelExport.ArticleListToExcelFileOnBackground_Added(
                                   colArticles, strFileName, setting.bOnlieArticleSaveExcelUrlInTitle,
                                   setting.bExcelIncludeStatistic, bEvening, bGapan);
                                 else if (nExcelSaveType == 3)
-                                    bSaveSuccessed = ex.OnPageArticleExportToCustomFormatExcel(strFileName, bEvening, bGapan);
+                                    bSaveSuccessed = excelExport.OnPageArticleExportToCustomFormatExcel(strFileName, bEvening, bGapan);
 
                                 break;
 
@@ -347,7 +347,7 @@ namespace TelriTix
 
                             case 2:
 
-                                bSaveSuccessed = ex.ArticleListToExcelFileOnBackground_Added(
+                                bSaveSuccessed = excelExport.ArticleListToExcelFileOnBackground_Added(
                                  colArticles, strFileName, setting.bOnlieArticleSaveExcelUrlInTitle,
                                  setting.bExcelIncludeStatistic, bEvening, bGapan);
 
@@ -362,7 +362,7 @@ namespace TelriTix
 
 
                         }
-                        ex = null;
+                        excelExport = null;
 
                     }
                     else
