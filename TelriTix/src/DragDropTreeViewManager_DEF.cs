@@ -148,14 +148,14 @@ namespace TelriTix
       {
         Point mouseOver = MouseUtilities.GetMousePosition(TreeView);
 
-        System.Windows.Media.HitTestResult test = System.Windows.Media.VisualTreeHelper.HitTest(TreeView, mouseOver);
+        System.Windows.Media.HitTestResult hitResult = System.Windows.Media.VisualTreeHelper.HitTest(TreeView, mouseOver);
 
-        if (test == null)
+        if (hitResult == null)
         {
           return false;
         }
 
-        DependencyObject visualHit = test.VisualHit;
+        DependencyObject visualHit = hitResult.VisualHit;
 
         while (visualHit != null)
         {
@@ -506,7 +506,7 @@ namespace TelriTix
       }
 
       // The backup is scheduled even when the move threw, but not when the drop returned early.
-      StartBackipTimer();
+      StartBackupTimer();
     }
 
     void TreeView_PreviewMouseMove(object sender, MouseEventArgs e)
@@ -1133,7 +1133,7 @@ namespace TelriTix
     /// <summary>
     /// Restarting the timer debounces backups: several drops within 100 ms lead to one backup.
     /// </summary>
-    private void StartBackipTimer()
+    private void StartBackupTimer()
     {
       if (BackupTimer == null)
       {
