@@ -987,15 +987,15 @@ namespace TelriTix
 
         private void Hour_LostFocus(object sender, RoutedEventArgs e)
         {
-            ComboBoxEdit temp = (ComboBoxEdit)sender;
+            ComboBoxEdit cbHour = (ComboBoxEdit)sender;
 
-            checkHour(temp);
+            checkHour(cbHour);
         }
 
         private void Min_LostFocus(object sender, RoutedEventArgs e)
         {
-            ComboBoxEdit temp = (ComboBoxEdit)sender;
-            checkMin(temp);
+            ComboBoxEdit cbMin = (ComboBoxEdit)sender;
+            checkMin(cbMin);
         }
 
         /// <summary>
@@ -1004,10 +1004,10 @@ namespace TelriTix
         /// </summary>
         public bool Check_number(ComboBoxEdit input)
         {
-            string temp = input.Text;
-            for (int i = 0; i < temp.Length; i++)
+            string strText = input.Text;
+            for (int i = 0; i < strText.Length; i++)
             {
-                if (char.IsDigit(temp[i]) == false)
+                if (char.IsDigit(strText[i]) == false)
                 {
                     input.Text = "0";
                     return false;
