@@ -504,20 +504,20 @@ namespace TelriTix
         /// </summary>
         private double GetPolygonTop(Polygon polygon)
         {
-            double dTmp = -1;
+            double dMinY = -1;
             foreach (var pt in polygon.Points)
             {
-                if (dTmp > pt.Y || dTmp == -1)
+                if (dMinY > pt.Y || dMinY == -1)
                 {
-                    dTmp = pt.Y;
+                    dMinY = pt.Y;
                 }
             }
-            if (dTmp == -1)
+            if (dMinY == -1)
             {
                 return 0;
             }
 
-            return (dTmp * this.dPaperViewRatio);
+            return (dMinY * this.dPaperViewRatio);
         }
 
         private void btnPageViewArticleListExpand_Click(object sender, RoutedEventArgs e)
