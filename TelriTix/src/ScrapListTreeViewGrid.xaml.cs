@@ -198,10 +198,10 @@ namespace TelriTix
 
 				try
 				{
-					Binding bindingHisVisible = new Binding("bUserMediaOrderEnable");
-					bindingHisVisible.Source = window.setting;
-					bindingHisVisible.Converter = new BoolToVisibilityConverter();
-					this.buttonSortByUserMediaOrder.SetBinding(UIElement.VisibilityProperty, bindingHisVisible);
+					Binding bindingUserMediaOrderVisible = new Binding("bUserMediaOrderEnable");
+					bindingUserMediaOrderVisible.Source = window.setting;
+					bindingUserMediaOrderVisible.Converter = new BoolToVisibilityConverter();
+					this.buttonSortByUserMediaOrder.SetBinding(UIElement.VisibilityProperty, bindingUserMediaOrderVisible);
 				}
 				catch (Exception e2)
 				{
@@ -807,11 +807,11 @@ namespace TelriTix
 
 					if (isExists)
 					{
-						var imageForTest = ImageTools.BitmapImageFromUri(new Uri(rArticle.strArticleImageLocalPath));
+						var articleImage = ImageTools.BitmapImageFromUri(new Uri(rArticle.strArticleImageLocalPath));
 						// Source is cleared before the new image is assigned so the control
 						// refreshes even when the same path is loaded again.
 						imgArticleThmView.Source = null;
-						imgArticleThmView.Source = imageForTest;
+						imgArticleThmView.Source = articleImage;
 
 						imgArticleThmView.Visibility = Visibility.Visible;
 						tbgArticleTextView.Visibility = Visibility.Collapsed;
@@ -881,9 +881,9 @@ namespace TelriTix
 
 						if (isExists)
 						{
-							var imageForTest = ImageTools.BitmapImageFromUri(new Uri(rArticle.strArticleImageLocalPath));
+							var articleImage = ImageTools.BitmapImageFromUri(new Uri(rArticle.strArticleImageLocalPath));
 							imgArticleThmView.Source = null;
-							imgArticleThmView.Source = imageForTest;
+							imgArticleThmView.Source = articleImage;
 
 							imgArticleThmView.Visibility = Visibility.Visible;
 							tbgArticleTextView.Visibility = Visibility.Collapsed;
