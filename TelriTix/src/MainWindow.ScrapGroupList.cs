@@ -388,8 +388,8 @@ namespace TelriTix
                         return;
 
 
-                    SortedDictionary<int, Article> colTemp = e.Data.GetData(typeof(SortedDictionary<int, Article>)) as SortedDictionary<int, Article>;
-                    if (colTemp == null || sg == null)
+                    SortedDictionary<int, Article> colDroppedArticles = e.Data.GetData(typeof(SortedDictionary<int, Article>)) as SortedDictionary<int, Article>;
+                    if (colDroppedArticles == null || sg == null)
                     {
                         CustomMessageBox.Show("올바르지 않은 포멧입니다.", Default.MESSAGEBOX_HEADER, true);
                         return;
@@ -400,7 +400,7 @@ namespace TelriTix
                     // two dropped become order 4 and 5.
                     string strOrder = "";
                     int nOrder = sg.colScrapArticle.Count + 1;
-                    foreach (Article a in colTemp.Values)
+                    foreach (Article a in colDroppedArticles.Values)
                     {
                         if (a != null)
                         {
@@ -416,7 +416,7 @@ namespace TelriTix
                     // between the local collections.
                     this.ScrapListTreeViewGrid.ScrapGroupArticleOrderChange(strOrder);
 
-                    foreach (Article at in colTemp.Values)
+                    foreach (Article at in colDroppedArticles.Values)
                     {
                         // Each article is taken out of its old group, and its parent and group
                         // name are pointed at the target, so the article belongs to exactly one
@@ -433,7 +433,7 @@ namespace TelriTix
                         // pending sync count grows by the number of dropped articles.
                         if (sg.IsSyncToServerFinish == false)
                         {
-                            sg.nArticleServerSyncCount += colTemp.Values.Count;
+                            sg.nArticleServerSyncCount += colDroppedArticles.Values.Count;
                         }
                     }
 
@@ -589,7 +589,7 @@ namespace TelriTix
             double dOffsetY = viewer.VerticalOffset;
 
             // 스크롤의 끝지점
-            double dViewableY = viewer.ScrollableHeight;
+            double dScrollableY = viewer.ScrollableHeight;
 
 
             // 스크롤 바 UP 버튼에 대한 활성/비활성화
@@ -606,7 +606,7 @@ namespace TelriTix
             }
 
             // 스크롤 바 DOWN 버튼에 대한 활성/비활성화
-            if (dViewableY == 0 || dOffsetY == dViewableY)
+            if (dScrollableY == 0 || dOffsetY == dScrollableY)
             {
                 //The user is at the bottom of the scroll view.
                 // 비활성화
