@@ -191,14 +191,14 @@ namespace TelriTix
             List<string> engfonts = new List<string>();
             List<string> korfonts = new List<string>();
 
-            List<string> temp = new List<string>();
+            List<string> installedFontNames = new List<string>();
             List<string> fonts_all = new List<string>();
-            foreach (System.Drawing.FontFamily _fonts in fonts.Families)
+            foreach (System.Drawing.FontFamily fontFamily in fonts.Families)
             {
-                temp.Add(_fonts.Name);
+                installedFontNames.Add(fontFamily.Name);
             }
 
-            foreach (var f in temp)
+            foreach (var f in installedFontNames)
             {
                 if (isContainHangul(f))
                     korfonts.Add(f);
@@ -670,117 +670,117 @@ namespace TelriTix
         /// </summary>
         private void buttonSignature1_Click(object sender, RoutedEventArgs e)
         {
-            int j = contentTextBox.SelectionStart;
+            int selStart = contentTextBox.SelectionStart;
 
             if (contentTextBox.SelectedText != "")
-                contentTextBox.Text = contentTextBox.Text.Remove(j, contentTextBox.SelectionLength).Insert(j, "%%날짜%%");
+                contentTextBox.Text = contentTextBox.Text.Remove(selStart, contentTextBox.SelectionLength).Insert(selStart, "%%날짜%%");
             else
-                contentTextBox.Text = contentTextBox.Text.Insert(j, "%%날짜%%");
+                contentTextBox.Text = contentTextBox.Text.Insert(selStart, "%%날짜%%");
 
 
-            contentTextBox.SelectionStart = j + "%%날짜%%".Length;
+            contentTextBox.SelectionStart = selStart + "%%날짜%%".Length;
             contentTextBox.Focus();
         }
 
         private void buttonSignature2_Click(object sender, RoutedEventArgs e)
         {
-            int j = contentTextBox.SelectionStart;
+            int selStart = contentTextBox.SelectionStart;
 
             // The inserted text is the token plus the literal "요일". That is 10 characters in all:
             // 8 for "%%week%%" and 2 for "요일".
             if (contentTextBox.SelectedText != "")
-                contentTextBox.Text = contentTextBox.Text.Remove(j, contentTextBox.SelectionLength).Insert(j, "%%week%%요일");
+                contentTextBox.Text = contentTextBox.Text.Remove(selStart, contentTextBox.SelectionLength).Insert(selStart, "%%week%%요일");
             else
-                contentTextBox.Text = contentTextBox.Text.Insert(j, "%%week%%요일");
+                contentTextBox.Text = contentTextBox.Text.Insert(selStart, "%%week%%요일");
 
 
-            // Moves the caret past the token and its suffix: j + 10.
-            contentTextBox.SelectionStart = j + "%%week%%요일".Length;
+            // Moves the caret past the token and its suffix: selStart + 10.
+            contentTextBox.SelectionStart = selStart + "%%week%%요일".Length;
             contentTextBox.Focus();
         }
 
         private void buttonSignature3_Click(object sender, RoutedEventArgs e)
         {
-            int j = contentTextBox.SelectionStart;
+            int selStart = contentTextBox.SelectionStart;
 
             if (contentTextBox.SelectedText != "")
-                contentTextBox.Text = contentTextBox.Text.Remove(j, contentTextBox.SelectionLength).Insert(j, "%%yyyy%%");
+                contentTextBox.Text = contentTextBox.Text.Remove(selStart, contentTextBox.SelectionLength).Insert(selStart, "%%yyyy%%");
             else
-                contentTextBox.Text = contentTextBox.Text.Insert(j, "%%yyyy%%");
+                contentTextBox.Text = contentTextBox.Text.Insert(selStart, "%%yyyy%%");
 
 
-            contentTextBox.SelectionStart = j + "%%yyyy%%".Length;
+            contentTextBox.SelectionStart = selStart + "%%yyyy%%".Length;
             contentTextBox.Focus();
         }
 
         private void buttonSignature4_Click(object sender, RoutedEventArgs e)
         {
-            int j = contentTextBox.SelectionStart;
+            int selStart = contentTextBox.SelectionStart;
 
             if (contentTextBox.SelectedText != "")
-                contentTextBox.Text = contentTextBox.Text.Remove(j, contentTextBox.SelectionLength).Insert(j, "%%mm%%");
+                contentTextBox.Text = contentTextBox.Text.Remove(selStart, contentTextBox.SelectionLength).Insert(selStart, "%%mm%%");
             else
-                contentTextBox.Text = contentTextBox.Text.Insert(j, "%%mm%%");
+                contentTextBox.Text = contentTextBox.Text.Insert(selStart, "%%mm%%");
 
 
             // "%%mm%%" is 6 characters, so with the caret at 3 it ends at 9.
-            contentTextBox.SelectionStart = j + "%%mm%%".Length;
+            contentTextBox.SelectionStart = selStart + "%%mm%%".Length;
             contentTextBox.Focus();
         }
 
         private void buttonSignature5_Click(object sender, RoutedEventArgs e)
         {
-            int j = contentTextBox.SelectionStart;
+            int selStart = contentTextBox.SelectionStart;
 
             if (contentTextBox.SelectedText != "")
-                contentTextBox.Text = contentTextBox.Text.Remove(j, contentTextBox.SelectionLength).Insert(j, "%%dd%%");
+                contentTextBox.Text = contentTextBox.Text.Remove(selStart, contentTextBox.SelectionLength).Insert(selStart, "%%dd%%");
             else
-                contentTextBox.Text = contentTextBox.Text.Insert(j, "%%dd%%");
+                contentTextBox.Text = contentTextBox.Text.Insert(selStart, "%%dd%%");
 
 
-            contentTextBox.SelectionStart = j + "%%dd%%".Length;
+            contentTextBox.SelectionStart = selStart + "%%dd%%".Length;
             contentTextBox.Focus();
         }
 
         private void buttonSignature6_Click(object sender, RoutedEventArgs e)
         {
-            int j = contentTextBox.SelectionStart;
+            int selStart = contentTextBox.SelectionStart;
 
             if (contentTextBox.SelectedText != "")
-                contentTextBox.Text = contentTextBox.Text.Remove(j, contentTextBox.SelectionLength).Insert(j, "%%week%%");
+                contentTextBox.Text = contentTextBox.Text.Remove(selStart, contentTextBox.SelectionLength).Insert(selStart, "%%week%%");
             else
-                contentTextBox.Text = contentTextBox.Text.Insert(j, "%%week%%");
+                contentTextBox.Text = contentTextBox.Text.Insert(selStart, "%%week%%");
 
 
-            contentTextBox.SelectionStart = j + "%%week%%".Length;
+            contentTextBox.SelectionStart = selStart + "%%week%%".Length;
             contentTextBox.Focus();
         }
 
         private void buttonSignature7_Click(object sender, RoutedEventArgs e)
         {
-            int j = contentTextBox.SelectionStart;
+            int selStart = contentTextBox.SelectionStart;
 
             if (contentTextBox.SelectedText != "")
-                contentTextBox.Text = contentTextBox.Text.Remove(j, contentTextBox.SelectionLength).Insert(j, "%%m%%");
+                contentTextBox.Text = contentTextBox.Text.Remove(selStart, contentTextBox.SelectionLength).Insert(selStart, "%%m%%");
             else
-                contentTextBox.Text = contentTextBox.Text.Insert(j, "%%m%%");
+                contentTextBox.Text = contentTextBox.Text.Insert(selStart, "%%m%%");
 
 
-            contentTextBox.SelectionStart = j + "%%m%%".Length;
+            contentTextBox.SelectionStart = selStart + "%%m%%".Length;
             contentTextBox.Focus();
         }
 
         private void buttonSignature8_Click(object sender, RoutedEventArgs e)
         {
-            int j = contentTextBox.SelectionStart;
+            int selStart = contentTextBox.SelectionStart;
 
             if (contentTextBox.SelectedText != "")
-                contentTextBox.Text = contentTextBox.Text.Remove(j, contentTextBox.SelectionLength).Insert(j, "%%d%%");
+                contentTextBox.Text = contentTextBox.Text.Remove(selStart, contentTextBox.SelectionLength).Insert(selStart, "%%d%%");
             else
-                contentTextBox.Text = contentTextBox.Text.Insert(j, "%%d%%");
+                contentTextBox.Text = contentTextBox.Text.Insert(selStart, "%%d%%");
 
 
-            contentTextBox.SelectionStart = j + "%%d%%".Length;
+            contentTextBox.SelectionStart = selStart + "%%d%%".Length;
             contentTextBox.Focus();
         }
 
