@@ -500,10 +500,10 @@ namespace TelriTix
 					
 					foreach(XmlNode node in list)
 					{
-						string[] temp = node.InnerText.Split(new char[]{'|'}, StringSplitOptions.RemoveEmptyEntries);
-						string catename = temp[0];
-						int catecode = int.Parse(temp[1]);
-						string update = temp[2];
+						string[] fields = node.InnerText.Split(new char[]{'|'}, StringSplitOptions.RemoveEmptyEntries);
+						string catename = fields[0];
+						int catecode = int.Parse(fields[1]);
+						string update = fields[2];
 						
 						PremiumData curr_pd = null;
 						
