@@ -143,14 +143,14 @@ namespace TelriTix
 
                 var sfd = new Microsoft.Win32.SaveFileDialog();
                 sfd.InitialDirectory = window.li.strAppPath;
-                // When several pages are selected, no file name is suggested and bDirectTransform
+                // When several pages are selected, no file name is suggested and bMakeFolder
                 // stays true; only a single selected page sets it to false.
-                bool bDirectTransform = true;
+                bool bMakeFolder = true;
 
                 //파일명 만들기
                 if (ScrapPageUtil.CurrentEditPage_SelectedPages.Count == 1)
                 {
-                    bDirectTransform = false;
+                    bMakeFolder = false;
                     if (window.setting.nTypeArticleSaveFileName == 0)
                     {
                         // Only a selected page with exactly one article gives a default name; with
@@ -312,7 +312,7 @@ namespace TelriTix
                     // this handler.
                     var fsw = new FileSaveWindow(window, window.scrapData);
                     fsw.Show();
-                    fsw.SaveSelectedScrapPage(nFileType, sfd.FileName, bDirectTransform);
+                    fsw.SaveSelectedScrapPage(nFileType, sfd.FileName, bMakeFolder);
                     fsw.Close();
                 }
             }
