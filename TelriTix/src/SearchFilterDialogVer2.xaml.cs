@@ -117,10 +117,10 @@ namespace TelriTix
             // because empty pieces are dropped. Codes missing from dicCodeMediaName are filtered
             // out through the default KeyValuePair check. A code repeated in the string would make
             // ToDictionary throw.
-            var temp = this.sg_main.strMediaSearchData.Split(new[] { '_' }, StringSplitOptions.RemoveEmptyEntries).ToList();
-            if (temp.Count > 0)
+            var paperCodes = this.sg_main.strMediaSearchData.Split(new[] { '_' }, StringSplitOptions.RemoveEmptyEntries).ToList();
+            if (paperCodes.Count > 0)
             {
-                dicMediaCode2 = (from x in temp
+                dicMediaCode2 = (from x in paperCodes
                                  select this.sg_main.window.MediaData.dicCodeMediaName.ContainsKey(x) == true
                                      ? new KeyValuePair<object, string>(x, this.sg_main.window.MediaData.dicCodeMediaName[x])
                                      : default(KeyValuePair<object, string>)
@@ -169,10 +169,10 @@ namespace TelriTix
             // The online combo is built the same way as the paper combo, from
             // strMediaSearchDataOnline and dicOnlineCodeMediaName. It is never disabled here, so
             // Confirm always saves it.
-            var temp2 = this.sg_main.strMediaSearchDataOnline.Split(new[] { '_' }, StringSplitOptions.RemoveEmptyEntries).ToList();
-            if (temp2.Count > 0)
+            var onlineCodes = this.sg_main.strMediaSearchDataOnline.Split(new[] { '_' }, StringSplitOptions.RemoveEmptyEntries).ToList();
+            if (onlineCodes.Count > 0)
             {
-                dicMediaCode2_2 = (from x in temp2
+                dicMediaCode2_2 = (from x in onlineCodes
                                    select this.sg_main.window.MediaData.dicOnlineCodeMediaName.ContainsKey(x) == true
                                        ? new KeyValuePair<object, string>(x, this.sg_main.window.MediaData.dicOnlineCodeMediaName[x])
                                        : default(KeyValuePair<object, string>)
@@ -202,10 +202,10 @@ namespace TelriTix
                 Dictionary<object, string> dicMediaCode1_2_airnews = new Dictionary<object, string>();
                 dicMediaCode1_2_airnews.Add("선택안함", "선택안함");
                 Dictionary<object, string> dicMediaCode2_2_airnews = new Dictionary<object, string>();
-                var temp2_airnews = this.sg_main.strMediaSearchDataAirNews.Split(new[] { '_' }, StringSplitOptions.RemoveEmptyEntries).ToList();
-                if (temp2_airnews.Count > 0)
+                var airNewsCodes = this.sg_main.strMediaSearchDataAirNews.Split(new[] { '_' }, StringSplitOptions.RemoveEmptyEntries).ToList();
+                if (airNewsCodes.Count > 0)
                 {
-                    dicMediaCode2_2_airnews = (from x in temp2_airnews
+                    dicMediaCode2_2_airnews = (from x in airNewsCodes
                                                select this.sg_main.window.MediaData.dicAirNewsCodeMediaName.ContainsKey(x) == true
                                                    ? new KeyValuePair<object, string>(x, this.sg_main.window.MediaData.dicAirNewsCodeMediaName[x])
                                                    : default(KeyValuePair<object, string>)
