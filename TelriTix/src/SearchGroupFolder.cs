@@ -99,9 +99,9 @@ namespace TelriTix
 
                 this._colSearchGroupTypeTotal = new ObservableCollection<SearchGroupTypeTotal>();
 
-                foreach (var _page in searchdata.listSearchTypeOrder)
+                foreach (var searchType in searchdata.listSearchTypeOrder)
                 {
-                    SearchGroupTypeTotal sgpt = new SearchGroupTypeTotal(this, _page);
+                    SearchGroupTypeTotal sgpt = new SearchGroupTypeTotal(this, searchType);
                     this._colSearchGroupTypeTotal.Add(sgpt);
 
                 }
