@@ -106,19 +106,19 @@ namespace TelriTix
                         {
                             if (!item.HeaderHide)
                             {
-                                double dTempHeight = 0;
+                                double dCellWidth = 0;
 
 
                                 if (nCountHeader < colHeader.Count)
                                 {
-                                    dTempHeight = item.HeaderWidth * dWidthUnit - HeaderSeparatorThickness.Left * dLineThickness - HeaderSeparatorThickness.Right * dLineThickness;
+                                    dCellWidth = item.HeaderWidth * dWidthUnit - HeaderSeparatorThickness.Left * dLineThickness - HeaderSeparatorThickness.Right * dLineThickness;
                                 }
                                 else
                                 {
-                                    dTempHeight = item.HeaderWidth * dWidthUnit;
+                                    dCellWidth = item.HeaderWidth * dWidthUnit;
                                 }
-                                if (dTempHeight <= -1)
-                                    dTempHeight = 0;
+                                if (dCellWidth <= -1)
+                                    dCellWidth = 0;
 
                                 nCountHeader++;
                             }
@@ -207,22 +207,22 @@ namespace TelriTix
                             nCountHeader = 1;
                             foreach (var item in colArticleCell)
                             {
-                                double dTempHeight = 0;
+                                double dCellWidth = 0;
 
                                 // Every cell except the last loses the separator thickness on both
                                 // sides. The loop ends once the cell count reaches the number of
                                 // header columns, so extra cells are ignored.
                                 if (nCountHeader < colHeader.Count)
                                 {
-                                    dTempHeight = item.CellWidth * dWidthUnit - ContentsSeparatorThickness.Left * dLineThickness - ContentsSeparatorThickness.Right * dLineThickness;
+                                    dCellWidth = item.CellWidth * dWidthUnit - ContentsSeparatorThickness.Left * dLineThickness - ContentsSeparatorThickness.Right * dLineThickness;
                                 }
                                 else
                                 {
-                                    dTempHeight = item.CellWidth * dWidthUnit;
+                                    dCellWidth = item.CellWidth * dWidthUnit;
                                 }
 
-                                if (dTempHeight <= -1)
-                                    dTempHeight = 0;
+                                if (dCellWidth <= -1)
+                                    dCellWidth = 0;
 
 
                                 if (nCountHeader < colHeader.Count)
