@@ -1120,11 +1120,11 @@ namespace TelriTix
                             PDFCoverTablePageCount = window.pdfState.PDFCoverTablePageCount
                         };
                         // The PDFInfo block is copied into unmanaged memory and handed to the main
-                        // window with message 1092. Nothing in this method frees that block, so
+                        // window with WM_USER_PDF_RETRY. Nothing in this method frees that block, so
                         // the receiver of the message owns it.
                         IntPtr infoPtr = Marshal.AllocHGlobal(Marshal.SizeOf<PDFInfo>(info));
                         Marshal.StructureToPtr<PDFInfo>(info, infoPtr, false);
-                        Util.PostMessage(window.MainWinHandle, 1092u, infoPtr, IntPtr.Zero);
+                        Util.PostMessage(window.MainWinHandle, MainWindow.WM_USER_PDF_RETRY, infoPtr, IntPtr.Zero);
                     }
                     else
                     {

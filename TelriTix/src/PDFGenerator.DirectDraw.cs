@@ -311,11 +311,11 @@ namespace TelriTix
                         pdfinfo.PDFCoverTablePageCount = window.pdfState.PDFCoverTablePageCount;
                         // The unmanaged block is handed to the main window with the posted
                         // message; nothing here frees it, so ownership passes to whoever handles
-                        // message 1092.
+                        // WM_USER_PDF_RETRY.
                         IntPtr ptrInfo = Marshal.AllocHGlobal(Marshal.SizeOf(pdfinfo));
                         Marshal.StructureToPtr(pdfinfo, ptrInfo, false);
 
-                        Util.PostMessage(window.MainWinHandle, 1092u, ptrInfo, IntPtr.Zero);
+                        Util.PostMessage(window.MainWinHandle, MainWindow.WM_USER_PDF_RETRY, ptrInfo, IntPtr.Zero);
                     }
                     else
                     {
