@@ -395,7 +395,7 @@ namespace TelriTix
                 // Offsets are scaled by new/old ratio so the same image point stays at the
                 // top-left. Example: offset 300 at 0.5, zoomed to 1.0, becomes 600. This must run
                 // before dArticlePageViewRatio is updated below.
-                var colPaperViewScrollRatio = new Point(PaperViewPageScroll.HorizontalOffset * dRate / dArticlePageViewRatio, PaperViewPageScroll.VerticalOffset * dRate / dArticlePageViewRatio);
+                var ptScaledScrollOffset = new Point(PaperViewPageScroll.HorizontalOffset * dRate / dArticlePageViewRatio, PaperViewPageScroll.VerticalOffset * dRate / dArticlePageViewRatio);
 
                 dArticlePageViewRatio = dRate;
                 PaperViewPageImage.Width = dArticlePageViewImageOgnWidth * dArticlePageViewRatio;
@@ -536,8 +536,8 @@ namespace TelriTix
 
                 if (!bWheel)
                 {
-                    PaperViewPageScroll.ScrollToHorizontalOffset(colPaperViewScrollRatio.X);
-                    PaperViewPageScroll.ScrollToVerticalOffset(colPaperViewScrollRatio.Y);
+                    PaperViewPageScroll.ScrollToHorizontalOffset(ptScaledScrollOffset.X);
+                    PaperViewPageScroll.ScrollToVerticalOffset(ptScaledScrollOffset.Y);
                 }
             }
             catch (Exception ex)
