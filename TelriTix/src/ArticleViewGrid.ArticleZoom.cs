@@ -362,9 +362,9 @@ namespace TelriTix
                 }
 
                 //마우스의 현재 화면상 위치
-                Point _point;
+                Point ptMouse;
 
-                Point p2;
+                Point ptScaledScrollOffset;
 
 
                 Size ogn;
@@ -424,7 +424,7 @@ namespace TelriTix
                 }
 
                 //현재의 위치를 저장
-                p2 = new Point(ArticleViewScroll.HorizontalOffset * dRate / dArticleViewRatio, ArticleViewScroll.VerticalOffset * dRate / dArticleViewRatio);
+                ptScaledScrollOffset = new Point(ArticleViewScroll.HorizontalOffset * dRate / dArticleViewRatio, ArticleViewScroll.VerticalOffset * dRate / dArticleViewRatio);
 
                 dArticleViewRatio = dRate;
 
@@ -434,11 +434,11 @@ namespace TelriTix
                 ArticleImagePanel.Width = dArticleViewImageOgnWidth * _dArticleViewRatio;
                 ArticleImagePanel.Height = dArticleViewImageOgnHeight * _dArticleViewRatio;
 
-                _point = Mouse.GetPosition(ArticleViewScroll);
+                ptMouse = Mouse.GetPosition(ArticleViewScroll);
 
                 // This position is taken before UpdateLayout, so it is still measured against the
                 // panel at its previous size. That is what the scaling below relies on.
-                Point pp2 = Mouse.GetPosition(ArticleImagePanel as IInputElement);
+                Point ptPanelMouse = Mouse.GetPosition(ArticleImagePanel as IInputElement);
 
                 ogn = new Size(ArticleImagePanel.ActualWidth, ArticleImagePanel.ActualHeight);
                 ignoreSize = new Size(0, 0);
@@ -480,8 +480,8 @@ namespace TelriTix
                 // For example, the mouse at panel x 300 when the panel grows from 1000 to 1500
                 // gives 450. Subtracting the mouse's viewport x then keeps that image point under
                 // the cursor.
-                x = pp2.X * ignoreHratio;
-                y = pp2.Y * ignoreVratio;
+                x = ptPanelMouse.X * ignoreHratio;
+                y = ptPanelMouse.Y * ignoreVratio;
 
                 // The layout must be updated so the scroll viewer knows the new extent before the
                 // offsets are set. Otherwise the offsets are clamped to the old size.
@@ -490,20 +490,20 @@ namespace TelriTix
                 // The non-short-circuit & evaluates both sides. The result is the same as with &&.
                 if (x > 0 & bWheel)
                 {
-                    x = x - _point.X;
+                    x = x - ptMouse.X;
                     ArticleViewScroll.ScrollToHorizontalOffset(x);
                 }
 
                 if (y > 0 & bWheel)
                 {
-                    y = y - _point.Y;
+                    y = y - ptMouse.Y;
                     ArticleViewScroll.ScrollToVerticalOffset(y);
                 }
 
                 if (!bWheel)
                 {
-                    ArticleViewScroll.ScrollToHorizontalOffset(p2.X);
-                    ArticleViewScroll.ScrollToVerticalOffset(p2.Y);
+                    ArticleViewScroll.ScrollToHorizontalOffset(ptScaledScrollOffset.X);
+                    ArticleViewScroll.ScrollToVerticalOffset(ptScaledScrollOffset.Y);
                 }
             }
             catch (Exception ex)
