@@ -200,20 +200,20 @@ namespace TelriTix
                 string nameOnly = strFileName.Substring(strFileName.LastIndexOf('\\') + 1);
 
                 Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait;
-                bool bExistShouldInSeoulDaily = false;  //석간신문 기사 포함 여부 체크
-                bool bExistInCover = false;             // 전면 기사 여부 체크
+                bool bSeokganArticleExist = false;  //석간신문 기사 포함 여부 체크
+                bool bKagpanArticleExist = false;   // 가판 기사 여부 체크
                 foreach (var article in this.scrapData.colOnScrapPageArticle)
                 {
                     if (article.ParentArticle.nArticleMode == ArticleMode.PaperArticle)
                     {
-                        // Serial characters 10 to 11 equal to "01" mark a front-page article. The
+                        // Serial characters 10 to 11 equal to "01" mark an early-edition article. The
                         // serial must be at least 12 characters long or Substring throws, and
                         // nothing here catches that.
-                        if (bExistInCover == false && article.ParentArticle.strSerial.Substring(10, 2) == "01")
+                        if (bKagpanArticleExist == false && article.ParentArticle.strSerial.Substring(10, 2) == "01")
                         {
-                            bExistInCover = true;
+                            bKagpanArticleExist = true;
                         }
-                        else if (bExistShouldInSeoulDaily == false)
+                        else if (bSeokganArticleExist == false)
                         {
                             // Characters 8 to 11 of the serial are the media code. An unknown code
                             // or media name makes the dictionary lookup throw, and the save aborts
@@ -223,7 +223,7 @@ namespace TelriTix
                             string strMediaKind = MediaData.dicMediaNameKind[strMediaName];
                             if (strMediaKind.IndexOf("석간") != -1)
                             {
-                                bExistShouldInSeoulDaily = true;
+                                bSeokganArticleExist = true;
                             }
                         }
                     }
@@ -264,7 +264,7 @@ namespace TelriTix
                     PPTExportUtil pptExport = new PPTExportUtil(this, scrapData);
                     // Both print counters are always 0 and the output folder is empty on the save
                     // path; PPTFileOnBackground receives them as unused print parameters.
-                    pptExport.PPTFileOnBackground(nFilterIndex, strFileName, true, nPageToPrint, nCoverPageCountToPrint, strOutputFolderPath, bExistShouldInSeoulDaily, bExistInCover);
+                    pptExport.PPTFileOnBackground(nFilterIndex, strFileName, true, nPageToPrint, nCoverPageCountToPrint, strOutputFolderPath, bSeokganArticleExist, bKagpanArticleExist);
                 }
                 else if (nFilterIndex == nODTIdx)
                 {
@@ -299,7 +299,7 @@ namespace TelriTix
                     WordExportUtil wordExport = new WordExportUtil(this, scrapData);
                     // The "odt" argument makes the Word exporter write ODT; the Word branch below
                     // passes "" for docx.
-                    wordExport.WordFileOnBackground(nFilterIndex, strFileName, true, 0, 0, "odt", bExistShouldInSeoulDaily, bExistInCover);
+                    wordExport.WordFileOnBackground(nFilterIndex, strFileName, true, 0, 0, "odt", bSeokganArticleExist, bKagpanArticleExist);
                 }
                 else if (nFilterIndex == nWordIdx && bPossibleWord != false)
                 {
@@ -330,13 +330,13 @@ namespace TelriTix
                         }
                     }
                     WordExportUtil wordExport = new WordExportUtil(this, scrapData);
-                    wordExport.WordFileOnBackground(nFilterIndex, strFileName, true, 0, 0, "", bExistShouldInSeoulDaily, bExistInCover);
+                    wordExport.WordFileOnBackground(nFilterIndex, strFileName, true, 0, 0, "", bSeokganArticleExist, bKagpanArticleExist);
                 }
                 else
                 {
                     try
                     {
-                        bool result = fileSaveWindow.SaveFile(nFilterIndex, strFileName, true, bExistShouldInSeoulDaily, bExistInCover);
+                        bool result = fileSaveWindow.SaveFile(nFilterIndex, strFileName, true, bSeokganArticleExist, bKagpanArticleExist);
                         string strMsgText = fileSaveWindow.strOutput;
                         fileSaveWindow.Close();
                         Mouse.OverrideCursor = null;
