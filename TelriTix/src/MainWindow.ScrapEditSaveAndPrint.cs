@@ -238,8 +238,8 @@ namespace TelriTix
                         CustomMessageBox.Show("스크랩된 기사를 용지에 작업을 진행후 저장을 해주시기 바랍니다.", "스크랩마스터 5", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                         return;
                     }
-                    System.Diagnostics.Process[] process2Cs = System.Diagnostics.Process.GetProcessesByName("powerpnt");
-                    if (process2Cs.Length > 0)
+                    System.Diagnostics.Process[] powerPointProcesses = System.Diagnostics.Process.GetProcessesByName("powerpnt");
+                    if (powerPointProcesses.Length > 0)
                     {
                         if (CustomMessageBox.Show("PowerPoint 프로그램이 실행되어 있는 경우 저장할 수 없습니다.\n현재 실행된 PowerPoint 프로그램을 강제로 종료하고 저장을 하시겠습니까?", Default.MESSAGEBOX_HEADER, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
                         {
@@ -248,7 +248,7 @@ namespace TelriTix
                                 // Only the first process found is ended, so with several
                                 // PowerPoint instances open one may still hold files during the
                                 // export.
-                                process2Cs[0].Kill();
+                                powerPointProcesses[0].Kill();
                             }
                             catch (System.Exception ex)
                             {
@@ -274,8 +274,8 @@ namespace TelriTix
                         CustomMessageBox.Show("스크랩된 기사를 용지에 작업을 진행후 저장을 해주시기 바랍니다.", "스크랩마스터 5", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                         return;
                     }
-                    System.Diagnostics.Process[] process2Cs = System.Diagnostics.Process.GetProcessesByName("WINWORD");
-                    if (process2Cs.Length > 0)
+                    System.Diagnostics.Process[] wordProcesses = System.Diagnostics.Process.GetProcessesByName("WINWORD");
+                    if (wordProcesses.Length > 0)
                     {
                         if (CustomMessageBox.Show("Word 프로그램이 실행되어 있는 경우 저장할 수 없습니다.\n현재 실행된 Word 프로그램을 강제로 종료하고 저장을 하시겠습니까?", Default.MESSAGEBOX_HEADER, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
                         {
@@ -283,7 +283,7 @@ namespace TelriTix
                             {
                                 // Only the first WINWORD process found is ended; any other Word
                                 // instance keeps running during the export.
-                                process2Cs[0].Kill();
+                                wordProcesses[0].Kill();
                             }
                             catch (System.Exception ex)
                             {
@@ -309,14 +309,14 @@ namespace TelriTix
                         CustomMessageBox.Show("스크랩된 기사를 용지에 작업을 진행후 저장을 해주시기 바랍니다.", "스크랩마스터 5", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                         return;
                     }
-                    System.Diagnostics.Process[] process2Cs = System.Diagnostics.Process.GetProcessesByName("WINWORD");
-                    if (process2Cs.Length > 0)
+                    System.Diagnostics.Process[] wordProcesses = System.Diagnostics.Process.GetProcessesByName("WINWORD");
+                    if (wordProcesses.Length > 0)
                     {
                         if (CustomMessageBox.Show("Word 프로그램이 실행되어 있는 경우 저장할 수 없습니다.\n현재 실행된 Word 프로그램을 강제로 종료하고 저장을 하시겠습니까?", Default.MESSAGEBOX_HEADER, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
                         {
                             try
                             {
-                                process2Cs[0].Kill();
+                                wordProcesses[0].Kill();
                             }
                             catch (System.Exception ex)
                             {
