@@ -383,16 +383,16 @@ namespace TelriTix
                             // The characters at positions 8 to 11 of the Serial are the media
                             // code. If an article has no Serial, dateTime is empty and this line
                             // throws.
-                            string yyyy = dateTime.Substring(8, 4);
-                            string strMediaCode = "";
+                            string strMediaCode = dateTime.Substring(8, 4);
+                            string strMediaName = "";
 
                             // Articles whose media code is not in the known media table are
                             // dropped and are never added to the page.
-                            if (this.SearchGroup.window.MediaData.dicCodeMediaName.ContainsKey(yyyy))
+                            if (this.SearchGroup.window.MediaData.dicCodeMediaName.ContainsKey(strMediaCode))
                             {
-                                strMediaCode = this.SearchGroup.window.MediaData.dicCodeMediaName[yyyy];
+                                strMediaName = this.SearchGroup.window.MediaData.dicCodeMediaName[strMediaCode];
 
-                                article.strMediaData = strMediaCode;
+                                article.strMediaData = strMediaName;
 
                                 if (this.SearchGroup.SearchResultGroupingEnable && IS_EXIST_GROUP_NO)
                                 {
