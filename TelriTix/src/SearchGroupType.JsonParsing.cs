@@ -823,32 +823,32 @@ namespace TelriTix
                                                 break;
                                             }
 
-                                            string dd = online_article.strOnlineArticleDateTime;
-                                            dd = dd.Replace(":", "");
-                                            dd = dd.Replace("-", "");
-                                            dd = dd.Replace(" ", "");
+                                            string strDigits = online_article.strOnlineArticleDateTime;
+                                            strDigits = strDigits.Replace(":", "");
+                                            strDigits = strDigits.Replace("-", "");
+                                            strDigits = strDigits.Replace(" ", "");
 
                                             // Each timestamp is rebuilt from its yyyyMMddHHmmss
                                             // digits. An out-of-range part throws an exception
                                             // that is not caught here.
-                                            DateTime tt = new DateTime(int.Parse(dd.Substring(0, 4)), int.Parse(dd.Substring(4, 2)), int.Parse(dd.Substring(6, 2)),
-                                                     int.Parse(dd.Substring(8, 2)), int.Parse(dd.Substring(10, 2)), int.Parse(dd.Substring(12, 2)));
+                                            DateTime listedTime = new DateTime(int.Parse(strDigits.Substring(0, 4)), int.Parse(strDigits.Substring(4, 2)), int.Parse(strDigits.Substring(6, 2)),
+                                                     int.Parse(strDigits.Substring(8, 2)), int.Parse(strDigits.Substring(10, 2)), int.Parse(strDigits.Substring(12, 2)));
 
 
-                                            dd = article.strOnlineArticleDateTime;
-                                            dd = dd.Replace(":", "");
-                                            dd = dd.Replace("-", "");
-                                            dd = dd.Replace(" ", "");
+                                            strDigits = article.strOnlineArticleDateTime;
+                                            strDigits = strDigits.Replace(":", "");
+                                            strDigits = strDigits.Replace("-", "");
+                                            strDigits = strDigits.Replace(" ", "");
 
-                                            DateTime tt2 = new DateTime(int.Parse(dd.Substring(0, 4)), int.Parse(dd.Substring(4, 2)), int.Parse(dd.Substring(6, 2)),
-                                                     int.Parse(dd.Substring(8, 2)), int.Parse(dd.Substring(10, 2)), int.Parse(dd.Substring(12, 2)));
+                                            DateTime newTime = new DateTime(int.Parse(strDigits.Substring(0, 4)), int.Parse(strDigits.Substring(4, 2)), int.Parse(strDigits.Substring(6, 2)),
+                                                     int.Parse(strDigits.Substring(8, 2)), int.Parse(strDigits.Substring(10, 2)), int.Parse(strDigits.Substring(12, 2)));
 
 
                                             // The later story is hidden, and on a tie the new one
                                             // is hidden. Unlike the portal cases, this branch has
                                             // no break, so the loop keeps going and can hide
                                             // further matches.
-                                            if (tt2 > tt)
+                                            if (newTime > listedTime)
                                                 online_article.IsHideInSearchList = true;
                                             else
                                                 article.IsHideInSearchList = true;
