@@ -402,7 +402,7 @@ namespace TelriTix
                                     // there is no match, the pair stays (0, 0).
                                     var relative_articles = page.colSearchArticle.Where(x => x.Index.Equals(article.GroupNo)).ToList();
 
-                                    KeyValuePair<int, int> bb = new KeyValuePair<int, int>();
+                                    KeyValuePair<int, int> groupAnchor = new KeyValuePair<int, int>();
 
                                     if (relative_articles.Count > 0)
                                     {
@@ -413,10 +413,10 @@ namespace TelriTix
                                             // ToDictionary throws if two matches share the same
                                             // uniqKey. First() takes the first match in the order
                                             // of colSearchArticle.
-                                            bb = relative_articles.Select(x => new KeyValuePair<int, int>(x.uniqKey, relative_articles.Count)).ToDictionary(x => x.Key, x => x.Value).First();
+                                            groupAnchor = relative_articles.Select(x => new KeyValuePair<int, int>(x.uniqKey, relative_articles.Count)).ToDictionary(x => x.Key, x => x.Value).First();
                                         }
                                     }
-                                    AddArticleAndRemoveSearchPaperArticle(article, bb, page);
+                                    AddArticleAndRemoveSearchPaperArticle(article, groupAnchor, page);
                                 }
                                 else
                                     AddArticleAndRemoveSearchPaperArticle(article, new KeyValuePair<int, int>(0, 0), page);
@@ -862,17 +862,17 @@ namespace TelriTix
                                 {
                                     var relative_articles = page.colSearchArticle.Where(x => x.Index.Equals(article.GroupNo)).ToList();
 
-                                    KeyValuePair<int, int> bb = new KeyValuePair<int, int>();
+                                    KeyValuePair<int, int> groupAnchor = new KeyValuePair<int, int>();
 
                                     if (relative_articles.Count > 0)
                                     {
                                         int nCount = relative_articles.Count;
                                         if (nCount.Equals(0) == false)
                                         {
-                                            bb = relative_articles.Select(x => new KeyValuePair<int, int>(x.uniqKey, relative_articles.Count)).ToDictionary(x => x.Key, x => x.Value).First();
+                                            groupAnchor = relative_articles.Select(x => new KeyValuePair<int, int>(x.uniqKey, relative_articles.Count)).ToDictionary(x => x.Key, x => x.Value).First();
                                         }
                                     }
-                                    AddArticleAndRemoveSearchOnlineArticle(article, bb, page);
+                                    AddArticleAndRemoveSearchOnlineArticle(article, groupAnchor, page);
                                 }
                                 else
                                     AddArticleAndRemoveSearchOnlineArticle(article, new KeyValuePair<int, int>(0, 0), page);
