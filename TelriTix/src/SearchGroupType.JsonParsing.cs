@@ -229,10 +229,10 @@ namespace TelriTix
 
                                             foreach (string CoordItem in CoordStrArrays)
                                             {
-                                                int width = int.Parse(CoordItem.Substring(0, CoordItem.IndexOf(",")));
-                                                int height = int.Parse(CoordItem.Substring(CoordItem.IndexOf(",") + 1));
+                                                int posX = int.Parse(CoordItem.Substring(0, CoordItem.IndexOf(",")));
+                                                int posY = int.Parse(CoordItem.Substring(CoordItem.IndexOf(",") + 1));
 
-                                                System.Drawing.Point PosPoint = new System.Drawing.Point(width, height);
+                                                System.Drawing.Point PosPoint = new System.Drawing.Point(posX, posY);
                                                 CoordPoints.Add(PosPoint);
                                             }
 
