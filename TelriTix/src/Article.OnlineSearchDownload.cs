@@ -257,7 +257,7 @@ namespace TelriTix
 
                     string[] strList = strKeyword.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 
-                    List<String> mStr = new List<string>();
+                    List<String> replacements = new List<string>();
 
                     int keyIndex = 0;
 
@@ -270,7 +270,7 @@ namespace TelriTix
                         content1_text = content1_text.Replace(keyText, search);
 
                         string concat = search + "◈" + change;
-                        mStr.Add(concat);
+                        replacements.Add(concat);
 
                         if (!keyText.Equals(keyText.ToUpper()))
                         {
@@ -280,19 +280,19 @@ namespace TelriTix
 
                             content1_text = content1_text.Replace(keyText.ToUpper(), search);
                             concat = search + "◈" + change;
-                            mStr.Add(concat);
+                            replacements.Add(concat);
                         }
 
                         keyIndex++;
 
                     }
 
-                    foreach (string change in mStr)
+                    foreach (string change in replacements)
                     {
-                        string[] guide = change.Split(new char[] { '◈' }, StringSplitOptions.RemoveEmptyEntries);
-                        if (guide.Length == 2)
+                        string[] placeholderAndSpan = change.Split(new char[] { '◈' }, StringSplitOptions.RemoveEmptyEntries);
+                        if (placeholderAndSpan.Length == 2)
                         {
-                            content1_text = content1_text.Replace(guide[0], guide[1]);
+                            content1_text = content1_text.Replace(placeholderAndSpan[0], placeholderAndSpan[1]);
                         }
                     }
                 }
