@@ -844,7 +844,7 @@ namespace TelriTix
                                                      int.Parse(strDigits.Substring(8, 2)), int.Parse(strDigits.Substring(10, 2)), int.Parse(strDigits.Substring(12, 2)));
 
 
-                                            // The later story is hidden, and on a tie the new one
+                                            // The earlier story is hidden, and on a tie the new one
                                             // is hidden. Unlike the portal cases, this branch has
                                             // no break, so the loop keeps going and can hide
                                             // further matches.
