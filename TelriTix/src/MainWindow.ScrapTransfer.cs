@@ -321,9 +321,9 @@ namespace TelriTix
             fennevelArticle.colArticleData.Clear();
 
             XmlNodeList articleDataNodeList = ParentNode.SelectNodes("ArticleData");
-            foreach (XmlNode cdtaNode in articleDataNodeList)
+            foreach (XmlNode articleDataNode in articleDataNodeList)
             {
-                ArticleData articleData = GetAritlceDataFromXml(cdtaNode, fennevelArticle);
+                ArticleData articleData = GetAritlceDataFromXml(articleDataNode, fennevelArticle);
                 // Entries of an unknown type, or that failed to parse, come back null and are left
                 // out.
                 if (articleData != null)
@@ -338,9 +338,9 @@ namespace TelriTix
             XmlNodeList ChildFennevelArticleNodeList = ParentNode.SelectNodes("FennevelArticle");
             if (ChildFennevelArticleNodeList != null && ChildFennevelArticleNodeList.Count > 0)
             {
-                foreach (XmlNode dhtNode in ChildFennevelArticleNodeList)
+                foreach (XmlNode childFennevelArticleNode in ChildFennevelArticleNodeList)
                 {
-                    GetFennevelAritlceFromXml(dhtNode, null, fennevelArticle, AddScrapGroupDisable, IsTempArticle);
+                    GetFennevelAritlceFromXml(childFennevelArticleNode, null, fennevelArticle, AddScrapGroupDisable, IsTempArticle);
                 }
             }
 
@@ -775,14 +775,14 @@ namespace TelriTix
         private void TextBox_LostFocus(object sender, RoutedEventArgs e)
         {
             ScrapGroup scrapgroup = (sender as TextBox).DataContext as ScrapGroup;
-            bool sameExist = false;
+            bool nameIsFree = false;
             // The name lookup runs only when the name was actually changed. An unchanged name
             // always ends the edit with false.
             if (!scrapgroup.strName.Equals(scrapgroup.strName_Changing))
             {
-                sameExist = CheckScrapGroupName_Same(scrapgroup);
+                nameIsFree = CheckScrapGroupName_Same(scrapgroup);
             }
-            scrapgroup.EndCurGroupEditName(sameExist);
+            scrapgroup.EndCurGroupEditName(nameIsFree);
         }
 
 
@@ -791,13 +791,13 @@ namespace TelriTix
             ScrapGroup scrapgroup = (sender as TextBox).DataContext as ScrapGroup;
             if (e.Key == Key.Return)
             {
-                bool sameExist = false;
+                bool nameIsFree = false;
                 if (!scrapgroup.strName.Equals(scrapgroup.strName_Changing))
                 {
-                    sameExist = CheckScrapGroupName_Same(scrapgroup);
-                    scrapgroup.EndCurGroupEditName(sameExist);
+                    nameIsFree = CheckScrapGroupName_Same(scrapgroup);
+                    scrapgroup.EndCurGroupEditName(nameIsFree);
                 }
-                scrapgroup.EndCurGroupEditName(sameExist);
+                scrapgroup.EndCurGroupEditName(nameIsFree);
             }
             else if (e.Key == Key.Escape)
             {
