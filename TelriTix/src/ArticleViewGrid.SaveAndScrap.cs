@@ -237,10 +237,10 @@ namespace TelriTix
                                         // extension, for example "jpg"; "NO_DATA" ends the save
                                         // with no message, and an empty result means the image
                                         // must be built by the fallback window below.
-                                        string option = ImageTools.ArticleHtmlToImageFile(article, ext.Replace(".", "").ToLower(), fileName, send_param);
-                                        if (option == "NO_DATA")
+                                        string resultFile = ImageTools.ArticleHtmlToImageFile(article, ext.Replace(".", "").ToLower(), fileName, send_param);
+                                        if (resultFile == "NO_DATA")
                                             return;
-                                        if (option == "")
+                                        if (resultFile == "")
                                         {
                                             // The fallback window is opened far below the screen,
                                             // at Top 5000, so it can render the article off sight
