@@ -400,7 +400,7 @@ namespace TelriTix
             object lockobj = rt_window;
             // The progress window runs on its own STA thread with its own dispatcher, so it keeps
             // painting while this UI thread is blocked in the HTTP call below.
-            Thread task = new Thread(() =>
+            Thread progressThread = new Thread(() =>
             {
                 ProgressWindow win = null;
 
@@ -425,8 +425,8 @@ namespace TelriTix
             });
             // WPF windows can only be created on an STA thread. The thread must be set to STA
             // before Start, or the ProgressWindow constructor throws.
-            task.SetApartmentState(ApartmentState.STA);
-            task.Start();
+            progressThread.SetApartmentState(ApartmentState.STA);
+            progressThread.Start();
 
             // This waits up to 2000 ms for the lock object to be pulsed. It returns false if no
             // pulse arrives in that time, so the HTTP call below starts after 2 seconds at most
@@ -718,7 +718,7 @@ namespace TelriTix
             // The same boxing trick is used as in SyncAutoSearchKeyword. The boxed RECT is a fresh
             // object on each call, so calls do not share a lock.
             object lockobj = rt_window;
-            Thread ask = new Thread(() =>
+            Thread progressThread = new Thread(() =>
             {
                 ProgressWindow win = null;
 
@@ -735,8 +735,8 @@ namespace TelriTix
 
                 System.Windows.Threading.Dispatcher.Run();
             });
-            ask.SetApartmentState(ApartmentState.STA);
-            ask.Start();
+            progressThread.SetApartmentState(ApartmentState.STA);
+            progressThread.Start();
 
             lock (lockobj)
             {
