@@ -590,16 +590,16 @@ namespace TelriTix
             try
             {
                 // ID 전송
-                string strXML = window.si.GetHttpData(strURL, strPostData, 1);
-                strXML = strXML.Trim();
+                string strJSON = window.si.GetHttpData(strURL, strPostData, 1);
+                strJSON = strJSON.Trim();
 
                 // The reply is JSON, and success is found by a plain text search. The JSON is then
                 // read as XML so the same node lookups work.
-                if (strXML.IndexOf("\"success\":true,") > -1)
+                if (strJSON.IndexOf("\"success\":true,") > -1)
                 {
                     colMobileScrapDevice.Clear();
 
-                    var bytes = System.Text.Encoding.UTF8.GetBytes(strXML);
+                    var bytes = System.Text.Encoding.UTF8.GetBytes(strJSON);
                     System.Xml.XmlDictionaryReader jsonReader = System.Runtime.Serialization.Json.JsonReaderWriterFactory.CreateJsonReader(bytes, System.Xml.XmlDictionaryReaderQuotas.Max);
                     System.Xml.XmlDocument xml = new System.Xml.XmlDocument();
                     if (jsonReader.IsEmptyElement) return false;
@@ -652,13 +652,13 @@ namespace TelriTix
             try
             {
                 MobileScrapDevice target = null;
-                foreach (MobileScrapDevice shareWorkFile in colMobileScrapDevice)
+                foreach (MobileScrapDevice device in colMobileScrapDevice)
                 {
                     // Reselects the device picked before the refresh. With no match, target stays
                     // null and the selection is cleared.
-                    if (CurKey != "" && shareWorkFile.deviceKey == CurKey)
+                    if (CurKey != "" && device.deviceKey == CurKey)
                     {
-                        target = shareWorkFile;
+                        target = device;
                         break;
                     }
                 }
@@ -750,11 +750,11 @@ namespace TelriTix
             string strPostData = "smId=" + window.ui.strID + "&deviceKey=" + scrap.deviceKey + "&mode=read";
 
             // ID 전송
-            string html = si.GetHttpData(strURL, strPostData, 1);
+            string json = si.GetHttpData(strURL, strPostData, 1);
             try
             {
-                html = html.Trim();
-                byte[] bin = System.Text.Encoding.UTF8.GetBytes(html);
+                json = json.Trim();
+                byte[] bin = System.Text.Encoding.UTF8.GetBytes(json);
                 System.Xml.XmlDocument xml = new System.Xml.XmlDocument();
                 System.Xml.XmlDictionaryReader jsonReader = System.Runtime.Serialization.Json.JsonReaderWriterFactory.CreateJsonReader(bin, System.Xml.XmlDictionaryReaderQuotas.Max);
                 try
