@@ -790,42 +790,42 @@ namespace TelriTix
         {
             // A zero ElementSize.Height or a zero h makes these ratios infinite or NaN, and the
             // comparison below then gives no usable correction.
-            double orgSize = ElementSize.Width / ElementSize.Height;
+            double orgRatio = ElementSize.Width / ElementSize.Height;
 
-            bool wPlus = false;
+            bool wNegative = false;
             if (w < 0)
             {
-                wPlus = true;
+                wNegative = true;
                 w = -w;
             }
 
             
-            bool hPlus = false;
+            bool hNegative = false;
             if(h < 0)
             {
-                hPlus = true;
+                hNegative = true;
                 h = -h;
             }
-            double changeSize = w / h;
+            double changeRatio = w / h;
 
-            if (orgSize != changeSize)
+            if (orgRatio != changeRatio)
             {
-                if (orgSize > changeSize)
+                if (orgRatio > changeRatio)
                 {
-                    w = h * orgSize;
+                    w = h * orgRatio;
                 }
                 else
                 {
-                    h = w / orgSize;
+                    h = w / orgRatio;
                 }
             }
 
-            if (hPlus)
+            if (hNegative)
                 h = -h;
 
             
 
-            if (wPlus)
+            if (wNegative)
                 w = -w;
             if(Top == true)
                 ChangeSize.Y = (ElementSize.Height - h);
