@@ -488,7 +488,7 @@ namespace TelriTix
                 w *= ratioWidth;
                 h *= ratioHeight;
 
-                //Bug3382 실제 이미지의 크기 보다 작은 크기로 자르기를 할 경우 0.2 추가 증가 되는 문제
+                //실제 이미지의 크기 보다 작은 크기로 자르기를 할 경우 0.2 추가 증가 되는 문제
                 fennevelArticle.MovePoint(new Point(SizeCutObject.RenderTransform.Value.OffsetX, SizeCutObject.RenderTransform.Value.OffsetY),false);
                 Rect rArticleCut = fennevelArticle.rectArticleCut;
                 // The new left and top margins are the old crop origin plus the preview offset,
@@ -699,7 +699,7 @@ namespace TelriTix
         private void CheckMaxMinSizebyLeftCut(ref Point ChangeSize)
         {
             if ((Keyboard.Modifiers & ModifierKeys.Shift) == 0) return;
-            //Bug3298 ctrl + shift가 아닌 shift로 자르도록 변경
+            //ctrl + shift가 아닌 shift로 자르도록 변경
 
             if ((fennevelArticle.ArticleCutLeftOnPage + fennevelArticle.ArticleCutRightOnPage + ChangeSize.X / ScrapEditViewRatio) < 0)
             {
@@ -721,7 +721,7 @@ namespace TelriTix
         private void CheckMaxMinSizebyRightCut(ref Point ChangeSize)
         {
             if ((Keyboard.Modifiers & ModifierKeys.Shift) == 0) return;
-            //Bug3298 ctrl + shift가 아닌 shift로 자르도록 변경
+            //ctrl + shift가 아닌 shift로 자르도록 변경
             if ((fennevelArticle.ArticleCutLeftOnPage + fennevelArticle.ArticleCutRightOnPage - ChangeSize.X / ScrapEditViewRatio) < 0)
                 ChangeSize.X = (fennevelArticle.ArticleCutLeftOnPage + fennevelArticle.ArticleCutRightOnPage) * ScrapEditViewRatio;
 
@@ -741,7 +741,7 @@ namespace TelriTix
         private void CheckMaxMinSizebyTopCut(ref Point ChangeSize)
         {
             if ((Keyboard.Modifiers & ModifierKeys.Shift) == 0) return;
-            //Bug3298 ctrl + shift가 아닌 shift로 자르도록 변경
+            //ctrl + shift가 아닌 shift로 자르도록 변경
             if ((fennevelArticle.ArticleCutTopOnPage + fennevelArticle.ArticleCutBottomOnPage + ChangeSize.Y / ScrapEditViewRatio) < 0)
             {
                 ChangeSize.Y = -(fennevelArticle.ArticleCutTopOnPage + fennevelArticle.ArticleCutBottomOnPage) * ScrapEditViewRatio;
@@ -762,7 +762,7 @@ namespace TelriTix
         {
 
             if ((Keyboard.Modifiers & ModifierKeys.Shift) == 0) return;
-            //Bug3298 ctrl + shift가 아닌 shift로 자르도록 변경
+            //ctrl + shift가 아닌 shift로 자르도록 변경
             if ((fennevelArticle.ArticleCutTopOnPage + fennevelArticle.ArticleCutBottomOnPage - ChangeSize.Y / ScrapEditViewRatio) < 0)
             {
                 ChangeSize.Y = (fennevelArticle.ArticleCutTopOnPage + fennevelArticle.ArticleCutBottomOnPage) * ScrapEditViewRatio;
