@@ -792,7 +792,7 @@ namespace TelriTix
                 else if (article.nArticleMode == ArticleMode.AirNewsArticle)
                     nGroupType = SearchGroup.searchData.listSearchTypeOrder.IndexOf(SearchGroupPageType.AirNews);
 
-                bool bFindSameFolder = false;
+                bool bFoundSameGroup = false;
 
                 // Groups are walked at two levels: groups inside subfolders first, then groups
                 // directly under each top folder.
@@ -804,7 +804,7 @@ namespace TelriTix
                         {
                             if (searchGroup.IsEqualSearchGroupEx(SearchGroup))
                             {
-                                bFindSameFolder = true;
+                                bFoundSameGroup = true;
                                 // A refresh search marks the article as new; it is cleared below
                                 // if the serial was in the previous result.
                                 if(searchGroup.colSearchGroupType[nGroupType].IsRefresh)
@@ -831,7 +831,7 @@ namespace TelriTix
                                         // Once this group's own entry has been found, matches in
                                         // later groups are no longer flagged as duplicates, so
                                         // only groups walked before it can mark the article.
-                                        if (bFindSameFolder == true)
+                                        if (bFoundSameGroup == true)
                                         {
                                             break;
                                         }
@@ -847,7 +847,7 @@ namespace TelriTix
                     {
                         if (searchGroup.IsEqualSearchGroupEx(SearchGroup))
                         {
-                            bFindSameFolder = true;
+                            bFoundSameGroup = true;
                             if (searchGroup.colSearchGroupType[nGroupType].IsRefresh)
                             {
                                 //새로고침 검색이면 새기사로 표시한다.
@@ -867,7 +867,7 @@ namespace TelriTix
                         {
                             if (article.strSerial == ar.strSerial)
                             {
-                                if (bFindSameFolder == true)
+                                if (bFoundSameGroup == true)
                                 {
                                     break;
                                 }
