@@ -703,10 +703,10 @@ namespace TelriTix
 
                 String _apiurl = "http://wordcloud.example/custom/xmlUpload.jsp";
 
-                List<String> _response = new List<String>();
+                List<String> _postParams = new List<String>();
 
                 String _optPostData = "smID=" + ui.strID;
-                _response.Add(_optPostData);
+                _postParams.Add(_optPostData);
 
                 String result = _si.UploadFile(_apiurl, "", _xmlfile, "xml", "application/file", Path.GetFileName(_xmlfile));
                 result = result.Trim();
