@@ -385,17 +385,17 @@ namespace TelriTix
                                 var textPos2 = strArrNext[1].Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                                 if (textPos.Count() == 4 && textPos2.Count() == 4)
                                 {
-                                    var Xtop = Convert.ToInt32(textPos[0]);
-                                    var Xbottom = Convert.ToInt32(textPos[1]);
-                                    var Ytop = Convert.ToInt32(textPos[2]);
-                                    var Ybottom = Convert.ToInt32(textPos[3]);
+                                    var x1 = Convert.ToInt32(textPos[0]);
+                                    var y1 = Convert.ToInt32(textPos[1]);
+                                    var x2 = Convert.ToInt32(textPos[2]);
+                                    var y2 = Convert.ToInt32(textPos[3]);
 
-                                    var Xtop2 = Convert.ToInt32(textPos2[0]);
-                                    var Xbottom2 = Convert.ToInt32(textPos2[1]);
-                                    var Ytop2 = Convert.ToInt32(textPos2[2]);
-                                    var Ybottom2 = Convert.ToInt32(textPos2[3]);
+                                    var nextX1 = Convert.ToInt32(textPos2[0]);
+                                    var nextY1 = Convert.ToInt32(textPos2[1]);
+                                    var nextX2 = Convert.ToInt32(textPos2[2]);
+                                    var nextY2 = Convert.ToInt32(textPos2[3]);
 
-                                    if (Xtop == Xtop2 && Xbottom == Xbottom2 && Ytop == Ytop2 && Ybottom == Ybottom2)
+                                    if (x1 == nextX1 && y1 == nextY1 && x2 == nextX2 && y2 == nextY2)
                                     {
                                         onlyTextPiece.Append(strArr[0]);
                                         continue;
@@ -412,8 +412,8 @@ namespace TelriTix
                                         // and the next box starts inside the current one, the
                                         // current box's third value is cut back to the next box's
                                         // first value, so the two words do not overlap.
-                                        if (Xbottom == Xbottom2 && Ybottom == Ybottom2
-                                            && Ytop > Xtop2 && Xtop < Xtop2)
+                                        if (y1 == nextY1 && y2 == nextY2
+                                            && x2 > nextX1 && x1 < nextX1)
                                         {
                                             textPos[2] = textPos2[0];
                                             strArr[1] = textPos[0] + "," + textPos[1] + "," + textPos[2] + "," + textPos[3];
