@@ -109,7 +109,6 @@ namespace TelriTix
             {
                 return null;
             }
-            //##6.9
             fennevelArticle.bAddScrapPageWork = false;
 
             // Each node below is optional. A missing node keeps whatever value the new placement
