@@ -325,14 +325,14 @@ namespace TelriTix
             }
 
             string media_name_final = "";
-            int img_exists_count = 0;
+            int media_count = 0;
 
             foreach (string strmedia in listExtMediaEx)
             {
                 string vmedia = strmedia.ToLower();
 
                 // Entries after the first are separated by a space.
-                if (img_exists_count > 0)
+                if (media_count > 0)
                 {
                     media_name_final += " ";
                 }
@@ -348,7 +348,7 @@ namespace TelriTix
                     media_name_final += strmedia;
                 }
 
-                img_exists_count++;
+                media_count++;
             }
 
             #endregion
@@ -523,29 +523,29 @@ namespace TelriTix
                     // Page height in image pixels is image width times the page's usable
                     // height/width ratio. Example: a usable area of 180×252 gives ratio 1.4, so a
                     // 600px-wide preview gets pages 840px tall.
-                    int total_height = (int)(target_Image.Width * target_ratio);
+                    int page_height = (int)(target_Image.Width * target_ratio);
 
                     int margin_checker = (int)(target_Image.Width * 0.1);
 
 
                     // Each pass of this loop marks one full page: a red 2px line at the bottom of
                     // the page band and a centred page number inside it. The loop stops at page 99
-                    // at most. If total_height is 0 (zero-width image or a zero ratio), the first
+                    // at most. If page_height is 0 (zero-width image or a zero ratio), the first
                     // test never fires and all 99 passes run.
                     for (int i = 1; i < 100; i++)
                     {
                         // The loop stops once the next page would run past the image, or once less
                         // than a tenth of the image width would be left below it. In the second
                         // case that short leftover is counted as the last page. Example: width
-                        // 600, ratio 1.4 gives total_height 840 and margin_checker 60. With an
+                        // 600, ratio 1.4 gives page_height 840 and margin_checker 60. With an
                         // image height of 1700, page 2 ends at 1680, so only 20 is left; 60 > 20
                         // stops the loop at i=2, and that page runs to the bottom of the image.
-                        if ((i * total_height > target_Image.Height) || (margin_checker > target_Image.Height - (i * total_height)))
+                        if ((i * page_height > target_Image.Height) || (margin_checker > target_Image.Height - (i * page_height)))
                         {
                             // The gap centres the 30px number in whatever height is left after the
                             // full pages already marked. A negative result is clamped to 0 on the
                             // next line.
-                            int add_gap = (((int)target_Image.Height) - (total_height * (i - 1)) - 30) / 2;
+                            int add_gap = (((int)target_Image.Height) - (page_height * (i - 1)) - 30) / 2;
                             if (add_gap < 1) { add_gap = 0; }
 
 
@@ -570,18 +570,18 @@ namespace TelriTix
                         rect.Width = target_Image.Width;
                         rect.Height = 2;
                         // Each rectangle is stacked in spPreviewImage, so a top margin of
-                        // total_height-1 puts each red line just above the next page's start. This
+                        // page_height-1 puts each red line just above the next page's start. This
                         // only lines up with the image because the rectangles are added one per
                         // full page.
-                        rect.Margin = new Thickness(0, total_height - 1, 0, 0);
+                        rect.Margin = new Thickness(0, page_height - 1, 0, 0);
 
                         spPreviewImage.Children.Add(rect);
 
 
                         // The numbers in spPreviewImagePage are also stacked. Top and bottom
-                        // margins of (total_height-30)/2 plus the 30px height add up to exactly
+                        // margins of (page_height-30)/2 plus the 30px height add up to exactly
                         // one page band, which keeps each number centred in its page.
-                        int add_gap_ex = (total_height - 30) / 2;
+                        int add_gap_ex = (page_height - 30) / 2;
 
                         TextBlock tbEx = new TextBlock();
                         tbEx.Foreground = new SolidColorBrush(System.Windows.Media.Color.FromArgb(180, 0, 0, 255));
@@ -643,16 +643,16 @@ namespace TelriTix
                     }
 
 
-                    int total_height = (int)(target_Image.Width * target_ratio);
+                    int page_height = (int)(target_Image.Width * target_ratio);
 
                     int margin_checker = (int)(target_Image.Width * 0.1);
 
 
                     for (int i = 1; i < 100; i++)
                     {
-                        if ((i * total_height > target_Image.Height) || (margin_checker > target_Image.Height - (i * total_height)))
+                        if ((i * page_height > target_Image.Height) || (margin_checker > target_Image.Height - (i * page_height)))
                         {
-                            int add_gap = (((int)target_Image.Height) - (total_height * (i - 1)) - 30) / 2;
+                            int add_gap = (((int)target_Image.Height) - (page_height * (i - 1)) - 30) / 2;
                             if (add_gap < 1) { add_gap = 0; }
 
 
@@ -679,12 +679,12 @@ namespace TelriTix
                         rect.Fill = new SolidColorBrush(System.Windows.Media.Colors.Red);
                         rect.Width = target_Image.Width;
                         rect.Height = 2;
-                        rect.Margin = new Thickness(0, total_height - 1, 0, 0);
+                        rect.Margin = new Thickness(0, page_height - 1, 0, 0);
 
                         spPreviewImage.Children.Add(rect);
 
 
-                        int add_gap_ex = (total_height - 30) / 2;
+                        int add_gap_ex = (page_height - 30) / 2;
 
                         TextBlock tbEx = new TextBlock();
                         tbEx.Foreground = new SolidColorBrush(System.Windows.Media.Color.FromArgb(180, 0, 0, 255));
