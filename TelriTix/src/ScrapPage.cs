@@ -450,10 +450,10 @@ namespace TelriTix
             if (PageNumberPrintEnable && nCurPage > 0 && nTotalPage > 0)
             {
                 double fRate = 1;
-                float fImageGabOffset, fActualTEXTWidth, fActualTEXTHeight, fTEXTOffset;
-                System.Drawing.StringFormat pageText = new System.Drawing.StringFormat();
-                pageText.Alignment = StringAlignment.Center;
-                pageText.LineAlignment = StringAlignment.Near;
+                float fImageGabOffset, fActualTEXTWidth, fActualTEXTTop, fTEXTOffset;
+                System.Drawing.StringFormat pageNumFormat = new System.Drawing.StringFormat();
+                pageNumFormat.Alignment = StringAlignment.Center;
+                pageNumFormat.LineAlignment = StringAlignment.Near;
 
                 string pageNumText, FontName;
                 int nFontSize;
@@ -468,7 +468,7 @@ namespace TelriTix
                     fRate = (double)szImageSize.Height / (double)1122;
                     fImageGabOffset = (float)(_setting.PageNumberBottomMargin * 0.6f * fRate);  // 페이지넘버 입력구간 간격 (화면 흰색구간)
                     fActualTEXTWidth = (float)(szPntbleArea.Width - fImageGabOffset * 2 - szGabOffsetSize.Width * 2); // 페이지 폭으로 좌 우 마진 제거
-                    fActualTEXTHeight = (float)(szPntbleArea.Height - fImageGabOffset);  // 페이지넘버 입력위치의 진짜 상단을 구하기 위해서 필요
+                    fActualTEXTTop = (float)(szPntbleArea.Height - fImageGabOffset);  // 페이지넘버 입력위치의 진짜 상단을 구하기 위해서 필요
                     fTEXTOffset = (float)((szPntbleArea.Width - fActualTEXTWidth) / 2);
 
                     pageNumText = _setting.PageNumberFormat;
@@ -480,17 +480,17 @@ namespace TelriTix
                     nFontSize = _setting.PageNumberFontSize;
 
                     pageNumFont = new System.Drawing.Font(FontName, (float)((float)nFontSize * fRate));
-                    pageNumRect = new RectangleF(fTEXTOffset+fLeftMargin, fActualTEXTHeight, fActualTEXTWidth, fImageGabOffset);
+                    pageNumRect = new RectangleF(fTEXTOffset+fLeftMargin, fActualTEXTTop, fActualTEXTWidth, fImageGabOffset);
                     pageNumBrush = new SolidBrush(_setting.PageNumberFontColor);
 
-                    g.DrawString(pageNumText, pageNumFont, pageNumBrush, pageNumRect, pageText);
+                    g.DrawString(pageNumText, pageNumFont, pageNumBrush, pageNumRect, pageNumFormat);
                 }
                 else
                 {
                     fRate = (double)szImageSize.Width / (double)1122;
                     fImageGabOffset = (float)(_setting.PageNumberBottomMargin * 0.6f * fRate);  // 페이지넘버 입력구간 간격 (화면 흰색구간)
                     fActualTEXTWidth = (float)(szPntbleArea.Height - fImageGabOffset * 2 - szGabOffsetSize.Height * 2); // 페이지 폭으로 좌 우 마진 제거
-                    fActualTEXTHeight = (float)(szPntbleArea.Width - fImageGabOffset);  // 페이지넘버 입력위치의 진짜 상단을 구하기 위해서 필요
+                    fActualTEXTTop = (float)(szPntbleArea.Width - fImageGabOffset);  // 페이지넘버 입력위치의 진짜 상단을 구하기 위해서 필요
                     fTEXTOffset = (float)((szPntbleArea.Height - fActualTEXTWidth) / 2);
 
                     pageNumText = _setting.PageNumberFormat;
@@ -500,7 +500,7 @@ namespace TelriTix
                     nFontSize = _setting.PageNumberFontSize;
 
                     pageNumFont = new System.Drawing.Font(FontName, (float)((float)nFontSize * fRate));
-                    pageNumRect = new RectangleF(fTEXTOffset + fLeftMargin, fActualTEXTHeight, fActualTEXTWidth, fImageGabOffset);
+                    pageNumRect = new RectangleF(fTEXTOffset + fLeftMargin, fActualTEXTTop, fActualTEXTWidth, fImageGabOffset);
                     pageNumBrush = new SolidBrush(_setting.PageNumberFontColor);
 
                     // 세로형이면 페이지 번호 회전
@@ -523,7 +523,7 @@ namespace TelriTix
                         g.TranslateTransform(0, -(float)(szPntbleArea.Width + fImageGabOffset));
                     }
 
-                    g.DrawString(pageNumText, pageNumFont, pageNumBrush, pageNumRect, pageText);
+                    g.DrawString(pageNumText, pageNumFont, pageNumBrush, pageNumRect, pageNumFormat);
                     // g is shared with the caller and with anything drawn later on this page.
                     // Leaving the rotation in place would skew every later draw call.
                     g.ResetTransform();
