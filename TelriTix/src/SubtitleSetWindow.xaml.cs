@@ -93,13 +93,13 @@ namespace TelriTix
                     Math.Abs(diff.Y) > SystemParameters.MinimumVerticalDragDistance)
                 {
                     // Get the dragged ListBoxItem
-                    ListBoxItem listViewItem =
+                    ListBoxItem listBoxItem =
                         FindVisualParent<ListBoxItem>(((DependencyObject)e.OriginalSource));
 
 
-                    if (listViewItem != null)
+                    if (listBoxItem != null)
                     {
-                        DragDrop.DoDragDrop(listViewItem, listViewItem.DataContext, DragDropEffects.Move);
+                        DragDrop.DoDragDrop(listBoxItem, listBoxItem.DataContext, DragDropEffects.Move);
                     }
                 }
             }
