@@ -555,10 +555,10 @@ namespace TelriTix
 										if (docContentString == "")
 											continue;
 										byte[] base64EncodedBytes = System.Convert.FromBase64String(docContentString);
-										string missingPiecesXmlDoc = Encoding.UTF8.GetString(base64EncodedBytes);
+										string articleXml = Encoding.UTF8.GetString(base64EncodedBytes);
 
 										XmlDocument articleDocument = new XmlDocument();
-										articleDocument.LoadXml(missingPiecesXmlDoc);
+										articleDocument.LoadXml(articleXml);
 
 										XmlNode nodearticle = articleDocument.SelectSingleNode("/Fennevel/Scrap/Article");
 										Article ar = null;
@@ -847,13 +847,13 @@ namespace TelriTix
 											ObservableCollection<Marker> colMarker = new ObservableCollection<Marker>();
 
 											byte[] base64EncodedBytes1 = System.Convert.FromBase64String(markerNode.InnerText);
-											string missingPiecesXmlMarker = Encoding.UTF8.GetString(base64EncodedBytes1);
+											string markerText = Encoding.UTF8.GetString(base64EncodedBytes1);
 
 											// The decoded marker text is a list of entries
 											// separated by '◆'. Blank pieces and markers without a
 											// word are dropped, so "a◆◆b" gives at most two
 											// markers.
-											foreach (string str in missingPiecesXmlMarker.Split(new char[] { '◆' }, StringSplitOptions.RemoveEmptyEntries))
+											foreach (string str in markerText.Split(new char[] { '◆' }, StringSplitOptions.RemoveEmptyEntries))
 											{
 												string txt = str.Trim();
 
@@ -882,9 +882,9 @@ namespace TelriTix
 										// The match is by serial, not by reference, because the
 										// article object may have been rebuilt from XML or swapped
 										// for the editor's instance above.
-										foreach (Article sstr in _sg.colScrapArticle)
+										foreach (Article groupArticle in _sg.colScrapArticle)
 										{
-											if (sstr.strSerial == ar.strSerial)
+											if (groupArticle.strSerial == ar.strSerial)
 											{
 												bExist1 = true;
 												break;
@@ -913,9 +913,9 @@ namespace TelriTix
 										// The same serial can appear in several server folders.
 										// This check keeps the global collection to one entry per
 										// serial.
-										foreach (Article sstr in mainWnd.scrapData.colScrapArticle)
+										foreach (Article scrapArticle in mainWnd.scrapData.colScrapArticle)
 										{
-											if (sstr.strSerial == ar.strSerial)
+											if (scrapArticle.strSerial == ar.strSerial)
 											{
 												bExist2 = true;
 												break;
