@@ -586,9 +586,9 @@ namespace TelriTix
                 return;
             }
             // An unparsable value is ignored, and the previous thickness stays in the settings.
-            string strTemp = tbArticleOutlineThickness.Text.Trim();
+            string strThickness = tbArticleOutlineThickness.Text.Trim();
             float arttholineThick = 1.0f;
-            if (float.TryParse(strTemp, out arttholineThick))
+            if (float.TryParse(strThickness, out arttholineThick))
             {
                 // The value is rounded to one decimal by formatting and parsing again. For
                 // example, "2.37" becomes 2.4 and "0.26" becomes 0.3, which then passes the 0.3 to
@@ -607,10 +607,10 @@ namespace TelriTix
             {
                 return;
             }
-            string strTemp = tbArticleOutlineThicknessOnPage.Text.Trim();
+            string strThickness = tbArticleOutlineThicknessOnPage.Text.Trim();
             int arttholineThick = 1;
             // Only whole numbers from 1 to 10 are accepted. "2.5" fails TryParse and is ignored.
-            if (int.TryParse(strTemp, out arttholineThick))
+            if (int.TryParse(strThickness, out arttholineThick))
             {
                 if (arttholineThick >= 1 && arttholineThick <= 10)
                 {
