@@ -47,7 +47,7 @@ namespace TelriTix
             object _lockobj = rt_window;
             // The progress window runs on its own STA thread with its own dispatcher loop, so it
             // keeps animating while this UI thread is blocked on the server call below.
-            Thread ds = new Thread(() =>
+            Thread progressThread = new Thread(() =>
             {
                 ProgressWindow progressWindow = null;
                 progressWindow = new ProgressWindow(0, "지면 새로고침 중...", "");
@@ -66,8 +66,8 @@ namespace TelriTix
                 // down. Without it the window would have no message loop.
                 System.Windows.Threading.Dispatcher.Run();
             });
-            ds.SetApartmentState(ApartmentState.STA);
-            ds.Start();
+            progressThread.SetApartmentState(ApartmentState.STA);
+            progressThread.Start();
 
             lock (_lockobj)
             {
@@ -588,19 +588,19 @@ namespace TelriTix
                     // the custom template. Any other value falls back to the page serial.
                     if (setting.nTypeArticleSaveFileName == 0)
                     {
-                        string tempPathBuffer = mediaName + "_";
-                        tempPathBuffer += paperDate + "_";
-                        tempPathBuffer += _page.strName.ToUpper();
-                        tempPathBuffer = new Util().CleanFileName(tempPathBuffer);
-                        _filename = tempPathBuffer;
+                        string pageFileName = mediaName + "_";
+                        pageFileName += paperDate + "_";
+                        pageFileName += _page.strName.ToUpper();
+                        pageFileName = new Util().CleanFileName(pageFileName);
+                        _filename = pageFileName;
                     }
                     else if (setting.nTypeArticleSaveFileName == 1)
                     {
-                        string tempPathBuffer = paperDate + "_";
-                        tempPathBuffer += mediaName + "_";
-                        tempPathBuffer += _page.strName.ToUpper();
-                        tempPathBuffer = new Util().CleanFileName(tempPathBuffer);
-                        _filename = tempPathBuffer;
+                        string pageFileName = paperDate + "_";
+                        pageFileName += mediaName + "_";
+                        pageFileName += _page.strName.ToUpper();
+                        pageFileName = new Util().CleanFileName(pageFileName);
+                        _filename = pageFileName;
                     }
                     else if (setting.nTypeArticleSaveFileName == 3)
                     {
@@ -996,9 +996,9 @@ namespace TelriTix
 
         private void Grid_MouseLeave_Visibility_Collapsed(object sender, MouseEventArgs e)
         {
-            Grid tmp = sender as Grid;
-            if (tmp != null)
-                tmp.Visibility = Visibility.Hidden;
+            Grid grid = sender as Grid;
+            if (grid != null)
+                grid.Visibility = Visibility.Hidden;
         }
 
         private void tbPaperGammaValue_KeyDown(object sender, KeyEventArgs e)
