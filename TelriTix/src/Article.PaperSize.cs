@@ -909,31 +909,31 @@ namespace TelriTix
                         {
                             try
                             {
-                                Marker asst = new Marker();
+                                Marker marker = new Marker();
 
-                                asst.strWord = keyword;
+                                marker.strWord = keyword;
 
                                 if (window.setting.nMarkerDefaultMode == (int)Setting.HIGHLIGHT_MODE.FILLCOLOR)
                                 {
-                                    asst.colorMarkerFillColor = _fillColor;
+                                    marker.colorMarkerFillColor = _fillColor;
                                     // The stroke's alpha is set to 0, so in fill mode only the
                                     // fill is visible.
-                                    asst.colorMarkerStrokeColor = System.Drawing.Color.FromArgb(0, _strokeColor.R, _strokeColor.G, _strokeColor.B);
+                                    marker.colorMarkerStrokeColor = System.Drawing.Color.FromArgb(0, _strokeColor.R, _strokeColor.G, _strokeColor.B);
                                 }
                                 else if (window.setting.nMarkerDefaultMode == (int)Setting.HIGHLIGHT_MODE.SUBRAYLINE)
                                 {
-                                    asst.colorMarkerFillColor = _strokeColor;
-                                    asst.colorMarkerStrokeColor = System.Drawing.Color.FromArgb(0, _strokeColor.R, _strokeColor.G, _strokeColor.B);
-                                    asst.mode = Marker.MakerMode.LineMode;
+                                    marker.colorMarkerFillColor = _strokeColor;
+                                    marker.colorMarkerStrokeColor = System.Drawing.Color.FromArgb(0, _strokeColor.R, _strokeColor.G, _strokeColor.B);
+                                    marker.mode = Marker.MakerMode.LineMode;
                                     // Line mode replaces the box with a 4 px bar starting one
                                     // pixel above the bottom edge, which gives an underline.
                                     rt1 = new System.Drawing.Rectangle(rt1.Left, rt1.Bottom - 1, rt1.Width, 4);
                                 }
 
-                                asst.dMarkerStrokeThickness = 4;
-                                asst.markerRect = rt1;
+                                marker.dMarkerStrokeThickness = 4;
+                                marker.markerRect = rt1;
 
-                                this.colMarker.Add(asst);
+                                this.colMarker.Add(marker);
                             }
                             catch(Exception ex)
                             {
@@ -957,25 +957,25 @@ namespace TelriTix
 
                         if (!bExist)
                         {
-                            Marker asst = new Marker();
+                            Marker marker = new Marker();
                             
-                            asst.strWord = keyword;
+                            marker.strWord = keyword;
                             
                             if (window.setting.nMarkerDefaultMode == (int)Setting.HIGHLIGHT_MODE.FILLCOLOR)
                             {
-                                asst.colorMarkerFillColor = _fillColor;
-                                asst.colorMarkerStrokeColor = System.Drawing.Color.FromArgb(0, _strokeColor.R, _strokeColor.G, _strokeColor.B);
+                                marker.colorMarkerFillColor = _fillColor;
+                                marker.colorMarkerStrokeColor = System.Drawing.Color.FromArgb(0, _strokeColor.R, _strokeColor.G, _strokeColor.B);
                             }
                             else if (window.setting.nMarkerDefaultMode == (int)Setting.HIGHLIGHT_MODE.SUBRAYLINE)
                             {
-                                asst.colorMarkerFillColor = _strokeColor;
-                                asst.colorMarkerStrokeColor = System.Drawing.Color.FromArgb(0, _strokeColor.R, _strokeColor.G, _strokeColor.B);
-                                asst.mode = Marker.MakerMode.LineMode;
+                                marker.colorMarkerFillColor = _strokeColor;
+                                marker.colorMarkerStrokeColor = System.Drawing.Color.FromArgb(0, _strokeColor.R, _strokeColor.G, _strokeColor.B);
+                                marker.mode = Marker.MakerMode.LineMode;
                                 rt2 = new System.Drawing.Rectangle(rt2.Left, rt2.Bottom - 1, rt2.Width, 4);
                             }
-                            asst.dMarkerStrokeThickness = 4;
-                            asst.markerRect = rt2;
-                            this.colMarker.Add(asst);
+                            marker.dMarkerStrokeThickness = 4;
+                            marker.markerRect = rt2;
+                            this.colMarker.Add(marker);
                         }
                     }
 
@@ -994,25 +994,25 @@ namespace TelriTix
 
                         if (!bExist)
                         {
-                            Marker asst = new Marker();
+                            Marker marker = new Marker();
                             
-                            asst.strWord = keyword;
+                            marker.strWord = keyword;
                             
                             if (window.setting.nMarkerDefaultMode == (int)Setting.HIGHLIGHT_MODE.FILLCOLOR)
                             {
-                                asst.colorMarkerFillColor = _fillColor;
-                                asst.colorMarkerStrokeColor = System.Drawing.Color.FromArgb(0, _strokeColor.R, _strokeColor.G, _strokeColor.B);
+                                marker.colorMarkerFillColor = _fillColor;
+                                marker.colorMarkerStrokeColor = System.Drawing.Color.FromArgb(0, _strokeColor.R, _strokeColor.G, _strokeColor.B);
                             }
                             else if (window.setting.nMarkerDefaultMode == (int)Setting.HIGHLIGHT_MODE.SUBRAYLINE)
                             {
-                                asst.colorMarkerFillColor = _strokeColor;
-                                asst.colorMarkerStrokeColor = System.Drawing.Color.FromArgb(0, _strokeColor.R, _strokeColor.G, _strokeColor.B);
-                                asst.mode = Marker.MakerMode.LineMode;
+                                marker.colorMarkerFillColor = _strokeColor;
+                                marker.colorMarkerStrokeColor = System.Drawing.Color.FromArgb(0, _strokeColor.R, _strokeColor.G, _strokeColor.B);
+                                marker.mode = Marker.MakerMode.LineMode;
                                 rt3 = new System.Drawing.Rectangle(rt3.Left, rt3.Bottom - 1, rt3.Width, 4);
                             }
-                            asst.dMarkerStrokeThickness = 4;
-                            asst.markerRect = rt3;
-                            this.colMarker.Add(asst);
+                            marker.dMarkerStrokeThickness = 4;
+                            marker.markerRect = rt3;
+                            this.colMarker.Add(marker);
                         }
                     }
 
