@@ -345,17 +345,17 @@ namespace TelriTix
             // The box is not rewritten with the rounded value, so it can show more digits than are
             // stored.
             string strThickness = tbArticleOutlineThickness.Text.Trim();
-            float nThickness = 1.0f;
+            float fThickness = 1.0f;
 
-            if (float.TryParse(strThickness, out nThickness))
+            if (float.TryParse(strThickness, out fThickness))
             {
                 // Rounds to one decimal before the range check. For example, 2.46 becomes 2.5. The
                 // accepted range is 0.3..10, and values outside it are ignored without a message.
-                nThickness = float.Parse(nThickness.ToString("F1"));
+                fThickness = float.Parse(fThickness.ToString("F1"));
 
-                if (nThickness >= 0.3 && nThickness <= 10)
+                if (fThickness >= 0.3 && fThickness <= 10)
                 {
-                    mainWindow.setting.fArticleOutlineThickness = nThickness;
+                    mainWindow.setting.fArticleOutlineThickness = fThickness;
                 }
             }
         }
