@@ -33,9 +33,9 @@ namespace TelriTix
 		/// with no group, and articles whose serialization throws are skipped without stopping the
 		/// batch.
 		/// </summary>
-		public async void AddArticlesToScrapGroupSync(List<Article> listTemp)
+		public async void AddArticlesToScrapGroupSync(List<Article> articles)
 		{
-			if (listTemp.Count == 0)
+			if (articles.Count == 0)
 				return;
 
 			// Mouse cursor에 Waiting 효과 적용
@@ -58,7 +58,7 @@ namespace TelriTix
 			// leave no gaps. For example, with three articles where the second has no group, the
 			// orders are 1 and 2.
 			int order = 1;
-			foreach (Article article in listTemp)
+			foreach (Article article in articles)
 			{
 				if (article != null)
 				{
@@ -515,7 +515,7 @@ namespace TelriTix
 			return bRet;
 		}
 
-		public async void DelArticlesToScrapGroupSync(List<Article> listTemp)
+		public async void DelArticlesToScrapGroupSync(List<Article> articles)
 		{
 			// Mouse cursor에 Waiting 효과 적용
 			Mouse.OverrideCursor = Cursors.Wait;
@@ -525,7 +525,7 @@ namespace TelriTix
 			try
 			{
 				string strSerialPairs = "";
-				foreach (Article ar in listTemp)
+				foreach (Article ar in articles)
 				{
 					// Each pair is written as serial@folderSeq followed by '/', so two articles
 					// give "s1@f1/s2@f2/". Every article must have a parent group.
@@ -555,17 +555,17 @@ namespace TelriTix
 
 						if (nodeFolderSeq != null && nodeArticleSerial != null)
 						{
-							foreach (Article ar in listTemp)
+							foreach (Article ar in articles)
 							{
 								if (ar.strSerial == nodeArticleSerial.InnerText
 									&& ar.Parent_ScrapGroup.FolderServerSeq == nodeFolderSeq.InnerText)
 								{
 									listDeleted.Add(ar);
-									// Removing from listTemp while iterating it is only possible
+									// Removing from articles while iterating it is only possible
 									// because of the break right after. Each matched article
 									// leaves the list, so a later info entry cannot claim it
 									// again. The caller's list is changed by this.
-									listTemp.Remove(ar);
+									articles.Remove(ar);
 									break;
 								}
 							}
