@@ -556,7 +556,7 @@ namespace TelriTix
                 // The work runs in the Loaded handler, so it starts only once the modal loading
                 // window is shown. ShowDialog below blocks until the handler itself closes the
                 // window.
-                loading.Loaded += async (ev, r) => {
+                loading.Loaded += async (s, args) => {
                     string script = "http://service.example/server/areaCheck.php";
                     string query = "id=" + ui.strPremiumID;
                     string res = await this.si.GetHttpDataAsync(script, query, 1, false, 0);
@@ -801,7 +801,7 @@ namespace TelriTix
                 pw.Tag = _lockobj;
                 pw.Show();
                 send_param = (new WindowInteropHelper(pw)).Handle;
-                Util.SendMessage(send_param, Constants.WM_USER + 2, IntPtr.Zero, IntPtr.Zero);
+                Util.SendMessage(send_param, Default.WM_THREAD_START, IntPtr.Zero, IntPtr.Zero);
                 Dispatcher.Run();
             }));
             thr.SetApartmentState(ApartmentState.STA);
