@@ -293,12 +293,12 @@ namespace TelriTix
                             nPubCheck = int.Parse(pubCheckNode.InnerText);
 
                         // time check
-                        CultureInfo enUS = CultureInfo.InvariantCulture;
+                        CultureInfo invariant = CultureInfo.InvariantCulture;
                         DateTime now = DateTime.Now;
 
                         if (curTimeNode != null)
                         {
-                            DateTime date = DateTime.ParseExact(curTimeNode.InnerText, "yyyy-MM-dd HH:mm:ss", enUS);
+                            DateTime date = DateTime.ParseExact(curTimeNode.InnerText, "yyyy-MM-dd HH:mm:ss", invariant);
                             TimeSpan span = date - now;
                             // Warns only when the server clock is ahead of the local one by at
                             // least a day or by more than 5 hours. A local clock that runs ahead
@@ -311,7 +311,7 @@ namespace TelriTix
                         }
 
                         // pub date
-                        dttmPubDate = DateTime.ParseExact(strCurrentPageSerial.Substring(0, 8), "yyyyMMdd", enUS);
+                        dttmPubDate = DateTime.ParseExact(strCurrentPageSerial.Substring(0, 8), "yyyyMMdd", invariant);
 
                     }
                     catch (XmlException e)
@@ -498,7 +498,7 @@ namespace TelriTix
         // 헤드라인 지면 xml 스트링 파싱
         public bool SetHeadlineMediumFromString(string strData)
         {
-            string strTemp = strData.Trim();
+            string strXml = strData.Trim();
             colPage.Clear();
 
             try
@@ -507,7 +507,7 @@ namespace TelriTix
                 bool bError = false;
                 try
                 {                                        
-                    doc.LoadXml(strTemp);
+                    doc.LoadXml(strXml);
                 }
                 catch (Exception e)
                 {
@@ -522,29 +522,29 @@ namespace TelriTix
                 if (bError)
                 {
                     int bIdx = -1;
-                    int bIdx2 = 1;
-                    int eIdx = 0;
+                    int eIdx = 1;
+                    int writerLength = 0;
 
                     while (true)
                     {
-                        if (bIdx2 < 0 || strTemp.Length < bIdx2)
+                        if (eIdx < 0 || strXml.Length < eIdx)
                             break;
 
-                        bIdx = strTemp.IndexOf("<writer>", bIdx2);
-                        bIdx2 = strTemp.IndexOf("</writer>", bIdx + 8);
+                        bIdx = strXml.IndexOf("<writer>", eIdx);
+                        eIdx = strXml.IndexOf("</writer>", bIdx + 8);
 
-                        eIdx = bIdx2 - bIdx - 8;
+                        writerLength = eIdx - bIdx - 8;
 
-                        if (bIdx > -1 && bIdx2 > -1 && eIdx >= 0)
+                        if (bIdx > -1 && eIdx > -1 && writerLength >= 0)
                         {
-                            strTemp = strTemp.Remove(bIdx + 8, eIdx);
-                            bIdx2 = bIdx2 - eIdx;
+                            strXml = strXml.Remove(bIdx + 8, writerLength);
+                            eIdx = eIdx - writerLength;
                         }
                         else
                             break;
                                                 
                     }
-                    doc.LoadXml(strTemp);
+                    doc.LoadXml(strXml);
                 }
                 
                 XmlElement root = doc.DocumentElement;                
@@ -624,7 +624,7 @@ namespace TelriTix
                             }
                         }
                             
-                        bool bTemp = false;
+                        bool bPageFound = false;
                         Page page;
                         foreach (Page p in colPage)
                         {
@@ -632,11 +632,11 @@ namespace TelriTix
                             {
                                 ar.Parent_Page = p;
                                 p.colArticle.Add(ar);
-                                bTemp = true;
+                                bPageFound = true;
                                 break;
                             }
                         }
-                        if (!bTemp)
+                        if (!bPageFound)
                         {
                             page = new Page(window, this);
                             page.strSerial = PageSerial;
