@@ -521,11 +521,11 @@ namespace TelriTix
 
             try
             {
-                int nIndex = (int)cb_text_count.SelectedValue;
+                int nMaxCount = (int)cb_text_count.SelectedValue;
                 // The value is written only when it differs from the stored one.
-                if (this.mainWindow.setting.dText_MaxCount != nIndex)
+                if (this.mainWindow.setting.dText_MaxCount != nMaxCount)
                 {
-                    this.mainWindow.setting.dText_MaxCount = nIndex;
+                    this.mainWindow.setting.dText_MaxCount = nMaxCount;
                 }
             }
             catch (Exception ex)
