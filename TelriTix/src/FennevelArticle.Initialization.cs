@@ -134,8 +134,8 @@ namespace TelriTix
                             // -2).
                             if ( ParentArticle.window.setting.fArticleOutlineThicknessOnPage > 0)
                             {
-                                double nPlus = -ParentArticle.window.setting.fArticleOutlineThicknessOnPage;
-                                ArticleOutlineRectangle.Margin = new Thickness(nPlus, nPlus - 1, nPlus, nPlus);
+                                double dOutlineMargin = -ParentArticle.window.setting.fArticleOutlineThicknessOnPage;
+                                ArticleOutlineRectangle.Margin = new Thickness(dOutlineMargin, dOutlineMargin - 1, dOutlineMargin, dOutlineMargin);
                             } else
                             {
                                 ArticleOutlineRectangle.Margin = new Thickness(0, 0, 0, 0);
