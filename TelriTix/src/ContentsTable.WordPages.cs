@@ -159,16 +159,16 @@ namespace TelriTix
 
                     //4. colScrap의 기사는 모두 삭제하고 srotedArticles의 순서대로 정렬을 한 후 unmatchedArticles 순서로 정렬한다.
                     this.colScrap.Clear();
-                    foreach (var printArticles in srotedArticles)
-                        this.colScrap.Add(printArticles);
+                    foreach (var printArticle in srotedArticles)
+                        this.colScrap.Add(printArticle);
 
-                    foreach (var printArticles in unMatchedArticles)
+                    foreach (var printArticle in unMatchedArticles)
                     {
                         // Subtitle rows are dropped only from the unmatched group. Subtitle rows
                         // whose outlet name is in the user order stay in the output.
-                        if (printArticles.bIsSubtitle == true)
+                        if (printArticle.bIsSubtitle == true)
                             continue;
-                        this.colScrap.Add(printArticles);
+                        this.colScrap.Add(printArticle);
                     }
 
                     matchedArticles.Clear();
@@ -191,14 +191,14 @@ namespace TelriTix
                     backupArticles.Sort(new FennevelArticleMediaNameComparer());
 
                     this.colScrap.Clear();
-                    foreach (var sortedArticles in backupArticles)
+                    foreach (var sortedArticle in backupArticles)
                     {
                         // Subtitle rows are dropped here too, so after this default sort only
                         // article rows remain.
-                        if (sortedArticles.bIsSubtitle == true)
+                        if (sortedArticle.bIsSubtitle == true)
                             continue;
 
-                        this.colScrap.Add(sortedArticles);
+                        this.colScrap.Add(sortedArticle);
                     }
                     backupArticles.Clear();
                     backupArticles = null;
