@@ -449,8 +449,8 @@ namespace TelriTix
             string selected_cover = ini.GetString("SelectCover", "Name"); //표지에서 선택된 것
             for (int i = 0; i < ncount; i++)
             {
-                string test = ini.GetString("CoverList" + (i / 10).ToString() + (i % 10).ToString(), "Name");
-                if (selected_cover.Equals(test))
+                string coverName = ini.GetString("CoverList" + (i / 10).ToString() + (i % 10).ToString(), "Name");
+                if (selected_cover.Equals(coverName))
                 {
                     string cover_file = ini.GetString("CoverList" + (i / 10).ToString() + (i % 10).ToString(), "File");
 
@@ -589,7 +589,7 @@ namespace TelriTix
                                     {
                                         current_page.Canvas.DrawRectangle(new PdfSolidBrush(new PdfRGBColor(255, 255, 255)), curTextRect);
                                     }
-                                    string testStr = m.article.GetTextBoxArticleString("",null,sukgan_exist,gapan_exist);
+                                    string textBoxText = m.article.GetTextBoxArticleString("",null,sukgan_exist,gapan_exist);
                                     PdfTextAlignment pta = PdfTextAlignment.Left;
                                     if (m.article.alignHorTBTextBox == System.Windows.HorizontalAlignment.Center)
                                     {
@@ -608,7 +608,7 @@ namespace TelriTix
                                     {
                                         pva = PdfVerticalAlignment.Bottom;
                                     }
-                                    current_page.Canvas.DrawString(testStr, trueType, new PdfSolidBrush(new PdfRGBColor(System.Drawing.Color.FromArgb((int)m.article.colTBText.R,(int)m.article.colTBText.G, (int)m.article.colTBText.B))), curTextRect, new PdfStringFormat(pta, pva) { WordWrap = PdfWordWrapType.Word, LineLimit = false }); 
+                                    current_page.Canvas.DrawString(textBoxText, trueType, new PdfSolidBrush(new PdfRGBColor(System.Drawing.Color.FromArgb((int)m.article.colTBText.R,(int)m.article.colTBText.G, (int)m.article.colTBText.B))), curTextRect, new PdfStringFormat(pta, pva) { WordWrap = PdfWordWrapType.Word, LineLimit = false }); 
 
                                     if (m.article.dTBBorderLineThickness > 0 && m.article.colTBBorder != System.Windows.Media.Colors.White)
                                     {
