@@ -267,21 +267,21 @@ namespace TelriTix
 
                     // Ungrouping returns the separated articles, which the opposite step needs in
                     // order to regroup them.
-                    ICollection<FennevelArticle> temp = ScrapPageUtil.GroupingCancelFennevelArticle(work.bGroupingCancel_FennevelArticle);
-                    if (temp == null)
+                    ICollection<FennevelArticle> ungroupedArticles = ScrapPageUtil.GroupingCancelFennevelArticle(work.GroupingCancel_FennevelArticle);
+                    if (ungroupedArticles == null)
                     {
                         ScrapWorkUtil.bAddScrapWork = true;
                         return;
                     }
-                    work.bGrouping_colFennevelArticle = temp;
+                    work.Grouping_colFennevelArticle = ungroupedArticles;
                 }
                 else if(work.bGroupingCancel)
                 {
                     work.bGrouping = true;
                     work.bGroupingCancel = false;
 
-                    FennevelArticle temp = ScrapPageUtil.GroupingFennevelArticle(work.bGrouping_colFennevelArticle, false);
-                    if (temp == null)
+                    FennevelArticle groupArticle = ScrapPageUtil.GroupingFennevelArticle(work.Grouping_colFennevelArticle, false);
+                    if (groupArticle == null)
                     {
                         ScrapWorkUtil.bAddScrapWork = true;
                         return;
@@ -291,12 +291,12 @@ namespace TelriTix
                     // a live article.
                     foreach(var a in remove)
                     {
-                        if(a.fennevelArticle == work.bGroupingCancel_FennevelArticle)
+                        if(a.fennevelArticle == work.GroupingCancel_FennevelArticle)
                         {
-                            a.fennevelArticle = temp;
+                            a.fennevelArticle = groupArticle;
                         }
                     }
-                    work.bGroupingCancel_FennevelArticle = temp;
+                    work.GroupingCancel_FennevelArticle = groupArticle;
                 }
                 else if(work.ArticleRotateMode_Prev != -1)
                 {
@@ -323,7 +323,7 @@ namespace TelriTix
         /// </summary>
         public static void AddScrapFennevelArticleWork(FennevelArticle fennevelArticle, bool? bShowFennevelArticleData = null, 
             Size? sizeOnPagePixel = null, Point? pointOnPagePixel = null, Rect? rectArticleCut = null, bool? bAddorDelete = null, ScrapPage movePage = null, bool? bShowHighlight = null, bool? bCuttedRectAdd = null, FennevelArticle.CuttedRect curRect = null,
-            bool? bGrouping = null, ICollection<FennevelArticle> bGroupingCancel = null, int nRotateArticle = -1)
+            bool? bGrouping = null, ICollection<FennevelArticle> colUngroupedArticle = null, int nRotateArticle = -1)
         {
             // Edits made in thumbnail mode are never recorded.
             if (fennevelArticle.IsThumbMode)
@@ -423,12 +423,12 @@ namespace TelriTix
                     if (bGrouping.Value)
                     {
                         work.bGrouping = true;
-                        work.bGroupingCancel_FennevelArticle = fennevelArticle;
+                        work.GroupingCancel_FennevelArticle = fennevelArticle;
                     }
                     else
                     {
                         work.bGroupingCancel = true;
-                        work.bGrouping_colFennevelArticle = bGroupingCancel;
+                        work.Grouping_colFennevelArticle = colUngroupedArticle;
                     }
                 }
                 if (nRotateArticle != -1)
@@ -531,8 +531,8 @@ namespace TelriTix
 
             public bool bGrouping;
             public bool bGroupingCancel;
-            public ICollection<FennevelArticle> bGrouping_colFennevelArticle;
-            public FennevelArticle bGroupingCancel_FennevelArticle;
+            public ICollection<FennevelArticle> Grouping_colFennevelArticle;
+            public FennevelArticle GroupingCancel_FennevelArticle;
 
             public bool bRotatePage;
             public int ScrapPageIndex_Prev;
