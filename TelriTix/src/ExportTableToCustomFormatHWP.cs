@@ -127,17 +127,17 @@ namespace TelriTix
 					{
 						serverUrl = "http://" + window.si.GetServerAddress("SM_SERVICE_DB_SERVER") + "/ver/ScrapMaster3/xlsx/" + xlsxfilename.Replace(@"xlsx\", "") + "?dummy=" + new Util().MakeGUID();
 
-						bool dl = false;
+						bool bFormUpToDate = false;
 						if (File.Exists(formfilepath))
 						{
 							if (new Util().GetCRCFromFile(formfilepath).ToUpper() == crc.ToUpper())
-								dl = true;
+								bFormUpToDate = true;
 							else
 							{
 								File.Delete(formfilepath);
 							}
 						}
-						if (dl == false)
+						if (bFormUpToDate == false)
 						{
 							webClient.DownloadFile(serverUrl, formfilepath);
 						}
@@ -200,57 +200,57 @@ namespace TelriTix
 				strInputStyleFileData = strInputStyleFileData.Replace("&lt;SM_WH&gt;", DateTime.Today.ToString("ddd", new System.Globalization.CultureInfo("ja-JP")));
 				strInputStyleFileData = strInputStyleFileData.Replace("&lt;SM_WE&gt;", DateTime.Today.ToString("ddd", new System.Globalization.CultureInfo("en-US")));
 				int start = -1;
-				int start2 = -1;
+				int end = -1;
 
 				// Replace table
 				while (true)
 				{
-					start = strInputStyleFileData.IndexOf("<TABLE ", start2 + 1);
+					start = strInputStyleFileData.IndexOf("<TABLE ", end + 1);
 					if (start < 0)
 					{
 						break;
 					}
 
-					start2 = strInputStyleFileData.IndexOf("</TABLE>", start);
-					if (start2 < 0)
+					end = strInputStyleFileData.IndexOf("</TABLE>", start);
+					if (end < 0)
 					{
 						break;
 					}
 
-					string target = strInputStyleFileData.Substring(start, start2 - start + "</TABLE>".Length);
+					string target = strInputStyleFileData.Substring(start, end - start + "</TABLE>".Length);
 					if (target.IndexOf("SM_TITLE") != -1)
 					{
 						strInputStyleFileData = strInputStyleFileData.Remove(start, target.Length);
 						target = ReplaceTableRow(target);
 						strInputStyleFileData = strInputStyleFileData.Insert(start, target);
-						start2 = start + target.Length;
+						end = start + target.Length;
 					}
 				}
 
 				// Replace <P>
 				start = -1;
-				start2 = -1;
+				end = -1;
 				while (true)
 				{
-					start = strInputStyleFileData.IndexOf("<P ", start2 + 1);
+					start = strInputStyleFileData.IndexOf("<P ", end + 1);
 					if (start < 0)
 					{
 						break;
 					}
 
-					start2 = strInputStyleFileData.IndexOf("</P>", start);
-					if (start2 < 0)
+					end = strInputStyleFileData.IndexOf("</P>", start);
+					if (end < 0)
 					{
 						break;
 					}
 
-					string target = strInputStyleFileData.Substring(start, start2 - start + "</P>".Length);
+					string target = strInputStyleFileData.Substring(start, end - start + "</P>".Length);
 					if (target.IndexOf("SM_TITLE") != -1)
 					{
 						strInputStyleFileData = strInputStyleFileData.Remove(start, target.Length);
 						target = ReplaceP(target);
 						strInputStyleFileData = strInputStyleFileData.Insert(start, target);
-						start2 = start + target.Length;
+						end = start + target.Length;
 					}
 				}
 
@@ -278,25 +278,25 @@ namespace TelriTix
 		private string ReplaceTableRow(string tablestring)
 		{
 			string strOutString = tablestring;
-			int iCSearchKeywordStart = -1;
-			int iCSearchKeywordEnd = -1;
+			int iRowTagStart = -1;
+			int iRowTagEnd = -1;
 			string forStyle = "";
 			string rowAddrStyle = "";
 			while (true)
 			{
 				///<Row> ~ </Row> 찾음
-				iCSearchKeywordStart = strOutString.IndexOf("<ROW>", iCSearchKeywordEnd + 1);
-				if (iCSearchKeywordStart == -1)
+				iRowTagStart = strOutString.IndexOf("<ROW>", iRowTagEnd + 1);
+				if (iRowTagStart == -1)
 				{
 					break;
 				}
 				// if exist, need replace.
-				iCSearchKeywordEnd = strOutString.IndexOf("</ROW>", iCSearchKeywordStart);
-				if (iCSearchKeywordEnd == -1)
+				iRowTagEnd = strOutString.IndexOf("</ROW>", iRowTagStart);
+				if (iRowTagEnd == -1)
 				{
 					break;
 				}
-				string eachRow = strOutString.Substring(iCSearchKeywordStart, iCSearchKeywordEnd - iCSearchKeywordStart + "</ROW>".Length);
+				string eachRow = strOutString.Substring(iRowTagStart, iRowTagEnd - iRowTagStart + "</ROW>".Length);
 				if (eachRow.IndexOf("SM_TITLE") > -1)
 				{
 					forStyle = eachRow;
@@ -328,7 +328,7 @@ namespace TelriTix
 
 					strOutString = strOutString.Remove(iIndex, iRowEnd - iIndex + 1);
 					strOutString = strOutString.Insert(iIndex, newRowCount);
-					iCSearchKeywordStart += (newRowCount.Length - (iRowEnd - iIndex + 1));
+					iRowTagStart += (newRowCount.Length - (iRowEnd - iIndex + 1));
 				}
 				XmlUtil util = new XmlUtil();
 				int order = 0;
@@ -411,8 +411,8 @@ namespace TelriTix
 						string contentRowStyle = "RowAddr=\"" + (order + increaseRowCount).ToString() + "\"";
 						replacestyle = replacestyle.Replace(rowAddrStyle, contentRowStyle);
 
-						strOutString = strOutString.Insert(iCSearchKeywordStart, replacestyle);
-						iCSearchKeywordStart += replacestyle.Length;
+						strOutString = strOutString.Insert(iRowTagStart, replacestyle);
+						iRowTagStart += replacestyle.Length;
 						order++;
 					}
 					catch (Exception ex)
