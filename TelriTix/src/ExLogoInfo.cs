@@ -35,22 +35,22 @@ namespace TelriTix
             // key before '=' are ignored.
             foreach (var item in strResult.Split(new char[] { '\n' }))
             {
-                string tmp = item.Trim();
-                tmp = tmp.Replace("\r", "");
-                if (tmp == "[OPTION]")
+                string line = item.Trim();
+                line = line.Replace("\r", "");
+                if (line == "[OPTION]")
                     continue;
-                if (tmp.IndexOf("HEIGHT=") > -1)
+                if (line.IndexOf("HEIGHT=") > -1)
                     continue;
-                if (tmp == "[MediaLogoInfo]")
+                if (line == "[MediaLogoInfo]")
                     continue;
-                int nPos = tmp.IndexOf("=");
+                int nPos = line.IndexOf("=");
                 if (nPos <= 0)
                     continue;
-                string key = tmp.Substring(0, nPos);
+                string key = line.Substring(0, nPos);
                 string logofilename = "";
                 string logodownloadpath = "";
 
-                string[] arrValue = tmp.Substring(nPos + 1).Split(new char[] { '◆' });
+                string[] arrValue = line.Substring(nPos + 1).Split(new char[] { '◆' });
                 // Only values with exactly four '◆' fields are used. Any other count leaves the
                 // file name empty, so the line is skipped.
                 if (arrValue.Count() == 4)
@@ -95,7 +95,7 @@ namespace TelriTix
                         if (File.Exists(fp))
                             File.Delete(fp);
 
-                        bool redownload = false;
+                        bool bDownloaded = false;
                         try
                         {
                             webClient.DownloadFile(item, fp);
@@ -106,7 +106,7 @@ namespace TelriTix
                             // handler.
                             if (File.Exists(fp) && new System.IO.FileInfo(fp).Length > 300)
                             {
-                                redownload = true;
+                                bDownloaded = true;
                             }
                         }
                         catch (Exception e)
@@ -114,7 +114,7 @@ namespace TelriTix
                             System.Diagnostics.Trace.WriteLine(e.Message);
                         }
 
-                        if (!redownload)
+                        if (!bDownloaded)
                         {
                             webClient.DownloadFile(item, fp);
                         }
@@ -143,22 +143,22 @@ namespace TelriTix
             this.listLogoFiles.Clear();
             foreach (var item in strResult.Split(new char[] { '\n' }))
             {
-                string tmp = item.Trim();
-                tmp = tmp.Replace("\r", "");
-                if (tmp == "[OPTION]")
+                string line = item.Trim();
+                line = line.Replace("\r", "");
+                if (line == "[OPTION]")
                     continue;
-                if (tmp.IndexOf("HEIGHT=") > -1)
+                if (line.IndexOf("HEIGHT=") > -1)
                     continue;
-                if (tmp == "[MediaLogoInfo]")
+                if (line == "[MediaLogoInfo]")
                     continue;
-                int nPos = tmp.IndexOf("=");
+                int nPos = line.IndexOf("=");
                 if (nPos <= 0)
                     continue;
-                string key = tmp.Substring(0, nPos);
+                string key = line.Substring(0, nPos);
                 string logofilename = "";
                 string logodownloadpath = "";
 
-                string[] arrValue = tmp.Substring(nPos + 1).Split(new char[] { '◆' });
+                string[] arrValue = line.Substring(nPos + 1).Split(new char[] { '◆' });
                 if (arrValue.Count() == 4)
                 {
                     logofilename = arrValue[0];
