@@ -22,10 +22,10 @@ namespace TelriTix
         {
             double current_height = current_Size.Height / 1000.0;
 
-            int LV = 1;
+            int nPageCount = 1;
             int nMax = table.colScrap.Count;
             int n = 0;
-            bool RELV = false;
+            bool bNextPage = false;
             bool RERUN = true;
             while (RERUN)
             {
@@ -38,17 +38,17 @@ namespace TelriTix
                 if (!RERUN)
                     break;
 
-                RELV = false;
+                bNextPage = false;
 
                 double chk_height = 0;
 
-                if (LV == 1 || table.MainTitleFirstPageOnly == false)
+                if (nPageCount == 1 || table.MainTitleFirstPageOnly == false)
                 {
                     chk_height += table.MainTitleHeight * current_height;
                 }
 
 
-                if (LV == 1 || table.DateFirstPageOnly == false)
+                if (nPageCount == 1 || table.DateFirstPageOnly == false)
                 {
                     chk_height += (table.DateHeight * current_height);
                 }
@@ -61,13 +61,13 @@ namespace TelriTix
 
                 if (table.HeaderVisible)
                 {
-                    if (LV == 1 || table.HeaderFirstPageOnly == false)
+                    if (nPageCount == 1 || table.HeaderFirstPageOnly == false)
                     {
                         chk_height += (table.HeaderHeight * current_height);
                         if (chk_height > endPixel)
                         {
-                            LV++;
-                            RELV = true;
+                            nPageCount++;
+                            bNextPage = true;
                             continue;
 
                         }
@@ -99,8 +99,8 @@ namespace TelriTix
 
                         if (chk_height > endPixel)
                         {
-                            LV++;
-                            RELV = true;
+                            nPageCount++;
+                            bNextPage = true;
                             break;
                         }
 
@@ -119,8 +119,8 @@ namespace TelriTix
 
                         if (chk_height > endPixel)
                         {
-                            LV++;
-                            RELV = true;
+                            nPageCount++;
+                            bNextPage = true;
                             break;
                         }
 
@@ -131,11 +131,11 @@ namespace TelriTix
                 if (!RERUN)
                     break;
 
-                if (RELV)
+                if (bNextPage)
                     continue;
             }
 
-            return LV;
+            return nPageCount;
         }
 
 
