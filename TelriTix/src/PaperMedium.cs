@@ -410,7 +410,7 @@ namespace TelriTix
             if (window.setting.bPaperPageReOrder)
             {
                 // 지면 재정렬
-                List<Page> PageReOrderTemp = new List<Page>();
+                List<Page> listMovedPage = new List<Page>();
                 foreach (Page p in colPage)
                 {
                     switch (p.strName.Substring(0, 1).ToUpper())
@@ -425,16 +425,16 @@ namespace TelriTix
                         case "I":
                         case "J":
                         case "P":
-                            PageReOrderTemp.Add(p);
+                            listMovedPage.Add(p);
                             break;
                         case "A":
                             if (strMediumCode == "bs00" || strMediumCode == "kj00")
-                                PageReOrderTemp.Add(p);
+                                listMovedPage.Add(p);
                             break;
                     }
                 }
 
-                foreach (Page p in PageReOrderTemp)
+                foreach (Page p in listMovedPage)
                 {
                     colPage.Remove(p);
                 }
@@ -443,9 +443,9 @@ namespace TelriTix
 
                 // Moved pages are reinserted in reverse, each one directly after its match. This
                 // keeps several pages bound to the same anchor in their original relative order.
-                for (int x = PageReOrderTemp.Count - 1; x > -1; x--)
+                for (int x = listMovedPage.Count - 1; x > -1; x--)
                 {
-                    Page addPage = PageReOrderTemp[x];
+                    Page addPage = listMovedPage[x];
                     for (int j = 0; j < colPage.Count; j++)
                     {
                         if (colPage[j].strName.Substring(1, 2) == addPage.strName.Substring(1, 2))
@@ -455,7 +455,7 @@ namespace TelriTix
                         }
                     }
                 }
-                PageReOrderTemp.Clear();
+                listMovedPage.Clear();
             }
 
 
@@ -463,30 +463,30 @@ namespace TelriTix
             // skipped, and articles not in the list keep their load order and go at the end.
             foreach (Page p in colPage)
             {
-                List<Article> ArTemp = new List<Article>();
+                List<Article> listUnorderedArticle = new List<Article>();
                 if (p.listArticleOrder.Count > 0)
                 {
-                    ArTemp = p.colArticle.ToList();
+                    listUnorderedArticle = p.colArticle.ToList();
                     p.colArticle.Clear();
 
                     foreach (string serial in p.listArticleOrder)
                     {
-                        Article ar = ArTemp.Find(x => x.strSerial == serial);
+                        Article ar = listUnorderedArticle.Find(x => x.strSerial == serial);
                         if (ar != null)
                         {
                             p.colArticle.Add(ar);
-                            ArTemp.Remove(ar);
+                            listUnorderedArticle.Remove(ar);
                         }
 
                     }
 
-                    if (ArTemp.Count > 0)
+                    if (listUnorderedArticle.Count > 0)
                     {
-                        foreach (Article ar in ArTemp)
+                        foreach (Article ar in listUnorderedArticle)
                         {
                             p.colArticle.Add(ar);
                         }
-                        ArTemp.Clear();
+                        listUnorderedArticle.Clear();
                     }
                 }
                  
