@@ -441,12 +441,12 @@ namespace TelriTix
                 // The row index comes from the right-hand splitter's name, which is why names must
                 // match rows.
                 var row = Int32.Parse(clickSplitter.Name.Split(new[] {@"splitterR"}, StringSplitOptions.None)[1]);
-                var topRowHeight = mainGrid.RowDefinitions[row].ActualHeight;
+                var splitterRowHeight = mainGrid.RowDefinitions[row].ActualHeight;
                 var bottomRowHeight = mainGrid.RowDefinitions[row + 1].ActualHeight;
                 // For example, deleting the splitter in row 3 of rows 0 to 6 makes row 2 as tall
                 // as rows 2 + 3 + 4. Rows 5 and 6 then become rows 3 and 4.
                 mainGrid.RowDefinitions[row - 1].Height =
-                    new GridLength(mainGrid.RowDefinitions[row - 1].ActualHeight + topRowHeight +
+                    new GridLength(mainGrid.RowDefinitions[row - 1].ActualHeight + splitterRowHeight +
                                    bottomRowHeight, GridUnitType.Star);
                 // The higher index is removed first, so the lower index still points at the
                 // splitter row.
