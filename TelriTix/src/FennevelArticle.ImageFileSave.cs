@@ -121,7 +121,7 @@ namespace TelriTix
                     BitmapImage bitmap = ImageTools.BitmapImageFromUri(new Uri(da.strScrapImageFilePath));
 
                     // This value is read here but is not used in the composite loop.
-                    float sizeratio_w = da.fGammaValue;
+                    float gammaValue = da.fGammaValue;
 
                     double deffw = da.sizeOnPagePixel.Width / da.ParentArticle.sizeOrgArticlePixel.Width;
                     double deffh = da.sizeOnPagePixel.Height / da.ParentArticle.sizeOrgArticlePixel.Height;
@@ -730,11 +730,11 @@ namespace TelriTix
                         filepathstr = filepathstr + ".gamma";
                     }
 
-                    float sizeratio_w = fGammaValue;
+                    float gammaValue = fGammaValue;
                     BitmapImage bitmap = null;
                     // Gamma is applied in memory only when the value is neither 0 nor 1 and no
                     // ".gamma" file is in use.
-                    if (sizeratio_w != 0.0f && sizeratio_w != 1.0f && filepathstr.IndexOf(".gamma") == -1)
+                    if (gammaValue != 0.0f && gammaValue != 1.0f && filepathstr.IndexOf(".gamma") == -1)
                     {
                         System.Drawing.Bitmap result = ImageTools.AdjustGammaFileToBitmap(filepathstr, fGammaValue);
                         bitmap = ImageTools.BitmapToImageSource(result);
