@@ -386,7 +386,7 @@ namespace TelriTix
                             // highlight, format, quality, byte length, then cut count and cut
                             // rect. Index 1 is never compared.
                             string[] strArr = File.ReadAllText(strInfoPath).Split(new char[] { '+' }, StringSplitOptions.RemoveEmptyEntries);
-                            bool bWriteSetInfo = false;
+                            bool bSetInfoMatches = false;
                             if (bEnableHighlight == (bool.Parse(strArr[0]))
                                 && quality == (int.Parse(strArr[2])))
                             {
@@ -405,17 +405,17 @@ namespace TelriTix
                                         {
                                             if (colCuttedRect.Count == int.Parse(strArr1[0]) && rectArticleCut == Rect.Parse(strArr1[1]))
                                             {
-                                                bWriteSetInfo = true;
+                                                bSetInfoMatches = true;
                                             }
                                         }
                                     }
                                     else
                                     {
-                                        bWriteSetInfo = true;
+                                        bSetInfoMatches = true;
                                     }
                                 }
                             }
-                            if(bWriteSetInfo)
+                            if(bSetInfoMatches)
                             {
                                 filePath = this.strScrapImageFilePath;
                                 return filePath;
@@ -447,7 +447,7 @@ namespace TelriTix
                             {
                                 //생성된 이미지 파일의 정보를 확인한다.  
                                 string[] strArr1 = File.ReadAllText(strInfoPath).Split(new char[] { '+' }, StringSplitOptions.RemoveEmptyEntries);
-                                bool bWriteSetInfo = false;
+                                bool bSetInfoMatches = false;
                                 if (bEnableHighlight == (bool.Parse(strArr1[0]))
                                     && quality == (int.Parse(strArr1[2])))
                                 {
@@ -463,17 +463,17 @@ namespace TelriTix
                                             {
                                                 if (colCuttedRect.Count == int.Parse(strArr2[0]) && rectArticleCut == Rect.Parse(strArr2[1]))
                                                 {
-                                                    bWriteSetInfo = true;
+                                                    bSetInfoMatches = true;
                                                 }
                                             }
                                         }
                                         else
                                         {
-                                            bWriteSetInfo = true;
+                                            bSetInfoMatches = true;
                                         }
                                     }
                                 }
-                                if (bWriteSetInfo)
+                                if (bSetInfoMatches)
                                 {
                                     filePath = this.strScrapImageFilePathX2;
                                     return filePath;
