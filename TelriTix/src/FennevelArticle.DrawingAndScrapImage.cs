@@ -677,8 +677,8 @@ namespace TelriTix
 
                         // 이미지가 출력 정보를 파일에 기록한다. 
                         string strArticleInfo = colCuttedRect.Count.ToString() + "|" + rectArticleCut.ToString();
-                        string strArticleInfo1 = bEnableHighlight.ToString() + "+jpg+" + quality.ToString() + "+" + fi.Length.ToString() + "+" + strArticleInfo;
-                        File.WriteAllText(strInfoPath, strArticleInfo1);
+                        string strImageInfo = bEnableHighlight.ToString() + "+jpg+" + quality.ToString() + "+" + fi.Length.ToString() + "+" + strArticleInfo;
+                        File.WriteAllText(strInfoPath, strImageInfo);
 
                         this.ScrapImageSize = szScrapImage.Value;
                     }
