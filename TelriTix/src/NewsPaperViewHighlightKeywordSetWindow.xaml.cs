@@ -137,7 +137,7 @@ namespace TelriTix
         {
             bool enable = false;
             string keywords = "";
-            string syncKeywords = "";
+            string enabledKeywords = "";
 
             // Each slot has its own try block, so a failure in one slot is traced and the
             // remaining slots are still saved.
@@ -164,7 +164,7 @@ namespace TelriTix
                 {
                     if (enable)
                     {
-                        syncKeywords += keywords;
+                        enabledKeywords += keywords;
                     }
                 }
             }
@@ -191,7 +191,7 @@ namespace TelriTix
                 {
                     if (enable)
                     {
-                        syncKeywords += keywords;
+                        enabledKeywords += keywords;
                     }
                 }
             }
@@ -216,7 +216,7 @@ namespace TelriTix
                 {
                     if (enable)
                     {
-                        syncKeywords += keywords;
+                        enabledKeywords += keywords;
                     }
                 }
             }
@@ -241,7 +241,7 @@ namespace TelriTix
                 {
                     if (enable)
                     {
-                        syncKeywords += keywords;
+                        enabledKeywords += keywords;
                     }
                 }
             }
@@ -266,7 +266,7 @@ namespace TelriTix
                 {
                     if (enable)
                     {
-                        syncKeywords += keywords;
+                        enabledKeywords += keywords;
                     }
                 }
             }
@@ -291,7 +291,7 @@ namespace TelriTix
                 {
                     if (enable)
                     {
-                        syncKeywords += keywords;
+                        enabledKeywords += keywords;
                     }
                 }
             }
@@ -316,7 +316,7 @@ namespace TelriTix
                 {
                     if (enable)
                     {
-                        syncKeywords += keywords;
+                        enabledKeywords += keywords;
                     }
                 }
             }
@@ -341,7 +341,7 @@ namespace TelriTix
                 {
                     if (enable)
                     {
-                        syncKeywords += keywords;
+                        enabledKeywords += keywords;
                     }
                 }
             }
@@ -366,7 +366,7 @@ namespace TelriTix
                 {
                     if (enable)
                     {
-                        syncKeywords += keywords;
+                        enabledKeywords += keywords;
                     }
                 }
             }
@@ -391,7 +391,7 @@ namespace TelriTix
                 {
                     if (enable)
                     {
-                        syncKeywords += keywords;
+                        enabledKeywords += keywords;
                     }
                 }
             }
@@ -402,7 +402,7 @@ namespace TelriTix
 
             // This is replaced even when every slot is empty or disabled, which clears the
             // highlight keywords.
-            window.setting.PaperViewHighlightKeyword = syncKeywords;
+            window.setting.PaperViewHighlightKeyword = enabledKeywords;
         }
 
         /// <summary>
