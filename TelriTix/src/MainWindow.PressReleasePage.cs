@@ -230,8 +230,8 @@ namespace TelriTix
             RECT rect = new RECT() { };
             Util.GetWindowRect(new WindowInteropHelper(this).Handle, out rect);
             SearchGroup DataContextSearchGroup = CurPressRelease.RelatedArticleSearchGroup;
-            SearchOrderDialog searchFilterDialog = new SearchOrderDialog(this, DataContextSearchGroup, true) { Owner = this, Left = (double)rect.Left + p.X, Top = (double)rect.Top + p.Y + btnPressReleaseResultOrder.Height };
-            searchFilterDialog.ShowDialog();
+            SearchOrderDialog searchOrderDialog = new SearchOrderDialog(this, DataContextSearchGroup, true) { Owner = this, Left = (double)rect.Left + p.X, Top = (double)rect.Top + p.Y + btnPressReleaseResultOrder.Height };
+            searchOrderDialog.ShowDialog();
             btnPressReleaseResultOrder.IsEnabled = true;
         }
 
@@ -423,20 +423,20 @@ namespace TelriTix
                 btnPressReleaseResultFilterE.DataContext = _pr.RelatedArticleSearchGroup;
                 this.PressReleaseArticleSearchKeywordGrid.SearchGroup = _pr.RelatedArticleSearchGroup;
 
-                var ii = new Binding("IsFilterSetted");
-                ii.Source = _pr.RelatedArticleSearchGroup;
-                ii.Converter = new DevExpress.Xpf.Core.BoolToVisibilityInverseConverter();
-                btnPressReleaseResultFilter.SetBinding(Button.VisibilityProperty, ii);
+                var filterSetBinding = new Binding("IsFilterSetted");
+                filterSetBinding.Source = _pr.RelatedArticleSearchGroup;
+                filterSetBinding.Converter = new DevExpress.Xpf.Core.BoolToVisibilityInverseConverter();
+                btnPressReleaseResultFilter.SetBinding(Button.VisibilityProperty, filterSetBinding);
 
-                ii = new Binding("IsFilterSetted");
-                ii.Source = _pr.RelatedArticleSearchGroup;
-                ii.Converter = new BoolToVisibilityConverter();
-                btnPressReleaseResultFilterE.SetBinding(Button.VisibilityProperty, ii);
+                filterSetBinding = new Binding("IsFilterSetted");
+                filterSetBinding.Source = _pr.RelatedArticleSearchGroup;
+                filterSetBinding.Converter = new BoolToVisibilityConverter();
+                btnPressReleaseResultFilterE.SetBinding(Button.VisibilityProperty, filterSetBinding);
 
-                ii = new Binding("IsFilterSetted");
-                ii.Source = _pr.RelatedArticleSearchGroup;
-                ii.Converter = new BoolToVisibilityConverter();
-                btnPressReleaseResultFilterE.SetBinding(Button.VisibilityProperty, ii);
+                filterSetBinding = new Binding("IsFilterSetted");
+                filterSetBinding.Source = _pr.RelatedArticleSearchGroup;
+                filterSetBinding.Converter = new BoolToVisibilityConverter();
+                btnPressReleaseResultFilterE.SetBinding(Button.VisibilityProperty, filterSetBinding);
 
 
                 // PubDate must start with yyyy-MM-dd, and strBeginDate and strEndDate must be
