@@ -476,9 +476,9 @@ namespace TelriTix
                     return;
                 }
             }
-            catch (Exception exxx)
+            catch (Exception ex)
             {
-                Trace.WriteLine(exxx.Message);
+                Trace.WriteLine(ex.Message);
             }
         }
 
