@@ -325,16 +325,16 @@ namespace TelriTix
                 return;
             }
 
-            // sInit becomes true only on the "No" button, which is labelled "add to scrap list",
-            // so it does not mean "clear first". The Yes button, labelled "clear and load", leaves
-            // it false. The value is passed on as is.
-            bool sInit = false;
+            // bAddMode becomes true only on the "No" button, which is labelled "add to scrap
+            // list". The Yes button, labelled "clear and load", leaves it false. The value is
+            // passed on as is.
+            bool bAddMode = false;
             if (this.window.scrapData.colScrapArticle.Count > 0)
             {
                 MessageBoxResult mResult = CustomMessageBox.ShowYesNoCancel("현재의 스크랩된 기사목록을 초기화하고 서버에서 목록을 불러 오시겠습니까?", Default.MESSAGEBOX_HEADER, "초기화하고 불러오기", "스크랩 목록에 추가하기", "취소", true);
                 if (mResult == MessageBoxResult.No)
                 {
-                    sInit = true;
+                    bAddMode = true;
                 }
                 else if (mResult == MessageBoxResult.Cancel)
                 {
@@ -368,7 +368,7 @@ namespace TelriTix
             //E-042-B-0010
             Log4NetUtil.ActionLogWriteToFile("E-042-B-0010");
 
-            this.window.scrapData.DownloadScrapBook(sInit, sBook, downloadDate);
+            this.window.scrapData.DownloadScrapBook(bAddMode, sBook, downloadDate);
             this.DialogResult = true;
             this.Close();
         }
