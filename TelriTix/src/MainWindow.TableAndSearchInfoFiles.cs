@@ -15,7 +15,7 @@ namespace TelriTix
 
         public bool DownloadTableTemplateFile()
         {
-            string serverMd5 = "";
+            string serverCrc = "";
             string url1 = "http://" + si.GetServerAddress("SM5_SERVICE_SERVER") + "/scrap_list/sm5_file_check.php";
             string parameter1 = "name=Table.ini&dummy=" + new Util().MakeGUID();
             string returnHttp1 = "";
@@ -26,8 +26,8 @@ namespace TelriTix
                 if (returnHttp1.IndexOf("SUCCESS::") != -1)
                 {
                     returnHttp1 = returnHttp1.Replace("SUCCESS::", "");
-                    serverMd5 = returnHttp1.Trim();
-                    if (new Util().GetCRCFromFile(li.strTableTemplatePath + Path.DirectorySeparatorChar + "Table.ini") == serverMd5)
+                    serverCrc = returnHttp1.Trim();
+                    if (new Util().GetCRCFromFile(li.strTableTemplatePath + Path.DirectorySeparatorChar + "Table.ini") == serverCrc)
                     {
                         return true;
                     }
@@ -57,7 +57,7 @@ namespace TelriTix
             try
             {
                 client.DownloadFile("http://" + si.GetServerAddress("SM5_SERVICE_SERVER") + "/scrap_list/sm5_file_out.php?" + parameter, filePath);
-                if (File.Exists(filePath) && serverMd5 != "" && new Util().GetCRCFromFile(filePath) == serverMd5)
+                if (File.Exists(filePath) && serverCrc != "" && new Util().GetCRCFromFile(filePath) == serverCrc)
                 {
                     File.Delete(filePath.Replace(".new", ""));
                     File.Copy(filePath, filePath.Replace(".new", ""));
@@ -81,7 +81,7 @@ namespace TelriTix
                 return false;
             }
 
-            serverMd5 = "";
+            serverCrc = "";
             url1 = "http://" + si.GetServerAddress("SM5_SERVICE_SERVER") + "/scrap_list/sm5_file_check.php";
             parameter1 = "name=Table.zip&dummy=" + new Util().MakeGUID();
             returnHttp1 = "";
@@ -92,7 +92,7 @@ namespace TelriTix
                 if (returnHttp1.IndexOf("SUCCESS::") != -1)
                 {
                     returnHttp1 = returnHttp1.Replace("SUCCESS::", "");
-                    serverMd5 = returnHttp1.Trim();
+                    serverCrc = returnHttp1.Trim();
                 }
             }
             catch (Exception ex)
@@ -110,7 +110,7 @@ namespace TelriTix
             try
             {
                 client.DownloadFile("http://" + si.GetServerAddress("SM5_SERVICE_SERVER") + "/scrap_list/sm5_file_out.php?" + parameter, filePath);
-                if (File.Exists(filePath) && serverMd5 != "" && new Util().GetCRCFromFile(filePath) == serverMd5)
+                if (File.Exists(filePath) && serverCrc != "" && new Util().GetCRCFromFile(filePath) == serverCrc)
                 {
                     templateZipVerified = true;
                 }
