@@ -492,12 +492,12 @@ namespace TelriTix {
                 int totalcount = 0;
                 int inTotalCateCount = 0;
 
-                MediumName castSearchedPaper = null;
+                MediumName firstSearchedPaper = null;
                 foreach (MediumGroup oGroup in this.mediaData.colServiceMedium) {
                     foreach (MediumKind oMediumKind in oGroup.colServicePaper) {
                         foreach (MediumName oName in oMediumKind.colServicePaperExceptSearchOnlyPaper) {
                             if (oName.strName.ToUpper().IndexOf(strSearch) != -1) {
-                                if (castSearchedPaper == null) castSearchedPaper = oName;
+                                if (firstSearchedPaper == null) firstSearchedPaper = oName;
 
                                 oName.bIsSearched = true;
                                 totalcount++;
@@ -505,14 +505,14 @@ namespace TelriTix {
 
                             // Counts rows, outlets and kind headers, passed before the first
                             // match, so its position can be compared with the group ranges.
-                            if(castSearchedPaper == null) inTotalCateCount++;
+                            if(firstSearchedPaper == null) inTotalCateCount++;
                         }
 
-                        if(castSearchedPaper == null) inTotalCateCount++;
+                        if(firstSearchedPaper == null) inTotalCateCount++;
                     }
                 }
 
-                if (castSearchedPaper != null) {
+                if (firstSearchedPaper != null) {
 
                     // A position beyond the first two groups' rows means the first match lies in
                     // the third group, which is expanded while the others collapse. Example:
@@ -535,7 +535,7 @@ namespace TelriTix {
                             treeMediumList.UpdateLayout();
                         }
 
-                        GetVirtualTreeViewItem(tmpTvi2, castSearchedPaper);
+                        GetVirtualTreeViewItem(tmpTvi2, firstSearchedPaper);
                     } else if (inPaperCount1 < inTotalCateCount) { // 중앙or지역 언론사 검색일때
                         tvi.IsExpanded = false; // 서버지역 카테고리 언론사 contract
                         treeMediumList.UpdateLayout();
@@ -545,9 +545,9 @@ namespace TelriTix {
                             tmpTvi.IsExpanded = true; // 주요언론사 카테고리 언론사 expand
                             treeMediumList.UpdateLayout();
                         }
-                        GetVirtualTreeViewItem(tmpTvi, castSearchedPaper);
+                        GetVirtualTreeViewItem(tmpTvi, firstSearchedPaper);
                     } else {
-                        GetVirtualTreeViewItem(tvi, castSearchedPaper);
+                        GetVirtualTreeViewItem(tvi, firstSearchedPaper);
                     }
                 } else if (firstPaper != null) {
                     GetVirtualTreeViewItem(tvi, firstPaper);
