@@ -185,31 +185,31 @@ namespace TelriTix
 
                 ScrapGroup topSg = null;
                 Article topArticle = null;
-                // The ctrl value records where the anchor came from. A value of 1 means the first
+                // The moveCase value records where the anchor came from. A value of 1 means the first
                 // selected article is already at the top and stays where it is while the others
                 // follow it. Values 2 and 4 mean the block goes in front of the preceding article
                 // in the same group, and 3 means it follows on from the last article of an earlier
                 // group.
-                int ctrl = -1;
+                int moveCase = -1;
                 int CurScrapGroupIndex = window.scrapData.colScrapGroup.IndexOf(sgTop);
                 if (CurScrapGroupIndex == 0)
                 {
                     if (i == 0)
                     {
                         topArticle = ScrapListSelectedNew[0];
-                        ctrl = 1;
+                        moveCase = 1;
                     }
                     else
                     {
                         topArticle = sgTop.colScrapArticle[i - 1];
-                        ctrl = 2;
+                        moveCase = 2;
                     }
                 }
                 else
                 {
                     if (i == 0)
                     {
-                        ctrl = 3;
+                        moveCase = 3;
                         for (int k2 = CurScrapGroupIndex - 1; k2 >= 0; k2--)
                         {
                             if (window.scrapData.colScrapGroup[k2].colScrapArticle.Count > 0)
@@ -221,17 +221,17 @@ namespace TelriTix
                             {
                                 // An empty group above means there is nothing to move past yet, so
                                 // the first selected article anchors itself. A later non-empty
-                                // group overwrites this with its last article and leaves ctrl at
+                                // group overwrites this with its last article and leaves moveCase at
                                 // 1, while the next branch only replaces topArticle.
                                 topArticle = topArticle = ScrapListSelectedNew[0];
-                                ctrl = 1;
+                                moveCase = 1;
                             }
                         }
                     }
                     else
                     {
                         topArticle = sgTop.colScrapArticle[i - 1];
-                        ctrl = 4;
+                        moveCase = 4;
                     }
                 }
 
@@ -240,7 +240,7 @@ namespace TelriTix
                 foreach (Article article in ScrapListSelected)
                 {
                     ScrapGroup sg = article.Parent_ScrapGroup;
-                    if (ctrl == 1)
+                    if (moveCase == 1)
                     {
                         if (article != topArticle)
                         {
@@ -261,7 +261,7 @@ namespace TelriTix
                 int IndexScrapList = topSg.colScrapArticle.IndexOf(topArticle);
                 foreach (Article article in ScrapListSelectedNew)
                 {
-                    if (ctrl == 1)
+                    if (moveCase == 1)
                     {
                         if (article != topArticle)
                         {
@@ -302,11 +302,11 @@ namespace TelriTix
                 ScrapGroup sgBottom = ScrapListSelectedNew.Last<Article>().Parent_ScrapGroup;
                 int i = sgBottom.colScrapArticle.IndexOf(ScrapListSelectedNew.Last<Article>());
 
-                // The ctrl values mirror the Up handler. A value of 1 means the last selected
+                // The moveCase values mirror the Up handler. A value of 1 means the last selected
                 // article is already at the very bottom. Values 2 and 4 mean the block goes after
                 // the following article in the same group, and 3 means it goes to the head of the
                 // next non-empty group.
-                int ctrl = -1;
+                int moveCase = -1;
                 int CurScrapGroupIndex = window.scrapData.colScrapGroup.IndexOf(sgBottom);
                 int ScrapGroupCount = window.scrapData.colScrapGroup.Count;
                 Article bottomArticle = null;
@@ -316,12 +316,12 @@ namespace TelriTix
                     if (sgBottom.colScrapArticle.Last<Article>() == ScrapListSelectedNew.Last<Article>())
                     {
                         bottomArticle = ScrapListSelectedNew.Last<Article>();
-                        ctrl = 1;
+                        moveCase = 1;
                     }
                     else
                     {
                         bottomArticle = sgBottom.colScrapArticle[i + 1];
-                        ctrl = 2;
+                        moveCase = 2;
                     }
                 }
                 else
@@ -331,7 +331,7 @@ namespace TelriTix
                         if ((window.scrapData.colScrapGroup.Count - 1) == window.scrapData.colScrapGroup.IndexOf(sgBottom)) //스크랩그룹의 마지막이면
                         {
                             bottomArticle = ScrapListSelectedNew.Last<Article>();
-                            ctrl = 1;
+                            moveCase = 1;
                         }
                         else
                         {
@@ -340,13 +340,13 @@ namespace TelriTix
                                 if (window.scrapData.colScrapGroup[k2].colScrapArticle.Count > 0)
                                 {
                                     bottomArticle = window.scrapData.colScrapGroup[k2].colScrapArticle[0];
-                                    ctrl = 3;
+                                    moveCase = 3;
                                     break;
                                 }
                                 else
                                 {
                                     bottomArticle = ScrapListSelectedNew.Last<Article>();
-                                    ctrl = 1;
+                                    moveCase = 1;
                                 }
                             }
                         }
@@ -354,7 +354,7 @@ namespace TelriTix
                     else
                     {
                         bottomArticle = sgBottom.colScrapArticle[i + 1];
-                        ctrl = 4;
+                        moveCase = 4;
                     }
                 }
 
@@ -363,7 +363,7 @@ namespace TelriTix
                 foreach (Article article in ScrapListSelected)
                 {
                     ScrapGroup sg = article.Parent_ScrapGroup;
-                    if(ctrl == 1)
+                    if(moveCase == 1)
                     {
                         if (article != bottomArticle)
                         {
@@ -382,7 +382,7 @@ namespace TelriTix
                 int j2 = bottomSg.colScrapArticle.IndexOf(bottomArticle) + 1;
                 foreach (Article article in ScrapListSelectedNew)
                 {
-                    if (ctrl == 1)
+                    if (moveCase == 1)
                     {
                         if (article != bottomArticle)
                         {
