@@ -142,7 +142,7 @@ namespace TelriTix
                 // The resulting exception is caught below and the move does nothing.
                 ScrapGroup sgTop = firstArticle.Parent_ScrapGroup;
 
-                int i2 = 0;
+                int insertIndex = 0;
                 foreach (Article article in ScrapListSelected)
                 {
                     ScrapGroup sg = article.Parent_ScrapGroup;
@@ -151,9 +151,9 @@ namespace TelriTix
 
                 foreach (Article article in ScrapListSelectedNew)
                 {
-                    sgTop.colScrapArticle.Insert(i2, article);
+                    sgTop.colScrapArticle.Insert(insertIndex, article);
                     article.Parent_ScrapGroup = sgTop;
-                    i2++;
+                    insertIndex++;
                 }
 
                 // Every group is re-notified because the moved articles may have left any group,
@@ -378,8 +378,8 @@ namespace TelriTix
 
                 // In every mode except 1 the block is inserted right after the anchor, in its
                 // original order. For example, with A B C D and B selected, the anchor is C at
-                // index 1 after the removal, so j2 is 2 and the result is A C B D.
-                int j2 = bottomSg.colScrapArticle.IndexOf(bottomArticle) + 1;
+                // index 1 after the removal, so insertIndex is 2 and the result is A C B D.
+                int insertIndex = bottomSg.colScrapArticle.IndexOf(bottomArticle) + 1;
                 foreach (Article article in ScrapListSelectedNew)
                 {
                     if (moveCase == 1)
@@ -389,16 +389,16 @@ namespace TelriTix
                             // When the last selected article stays put as the anchor, each other
                             // article goes directly in front of it. This keeps the selected block
                             // contiguous and ending at the anchor.
-                            j2 = bottomSg.colScrapArticle.IndexOf(bottomArticle);
-                            bottomSg.colScrapArticle.Insert(j2, article);
+                            insertIndex = bottomSg.colScrapArticle.IndexOf(bottomArticle);
+                            bottomSg.colScrapArticle.Insert(insertIndex, article);
                             article.Parent_ScrapGroup = bottomSg;
                         }
                     }
                     else
                     {
-                        bottomSg.colScrapArticle.Insert(j2, article);
+                        bottomSg.colScrapArticle.Insert(insertIndex, article);
                         article.Parent_ScrapGroup = bottomSg;
-                        j2++;
+                        insertIndex++;
                     }
                 }
 
