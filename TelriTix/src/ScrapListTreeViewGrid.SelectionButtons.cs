@@ -223,7 +223,7 @@ namespace TelriTix
                                 // the first selected article anchors itself. A later non-empty
                                 // group overwrites this with its last article and leaves moveCase at
                                 // 1, while the next branch only replaces topArticle.
-                                topArticle = topArticle = ScrapListSelectedNew[0];
+                                topArticle = ScrapListSelectedNew[0];
                                 moveCase = 1;
                             }
                         }
