@@ -633,10 +633,10 @@ namespace TelriTix
 
             try
             {
-                List<Article> listScrapGroup = new List<Article>();
+                List<Article> listSelectedArticle = new List<Article>();
                 foreach (Article article in ScrapListSelected)
                 {
-                    listScrapGroup.Add(article);
+                    listSelectedArticle.Add(article);
                 }
 
                 string lastPath = TelriTix.Properties.Settings.Default.LastFileSavePath;
@@ -651,7 +651,7 @@ namespace TelriTix
                     lastPath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
                 }
 
-                if (listScrapGroup.Count > 0)
+                if (listSelectedArticle.Count > 0)
                 {
                     scrapGroupToExcel = true;
 
@@ -675,7 +675,7 @@ namespace TelriTix
                     if (result == true)
                     {
                         ExcelExportUtil ee = new ExcelExportUtil(window);
-                        ee.ArticleListToExcelFileOnBackground(listScrapGroup, fileDlg.FileName, window.setting.bOnlieArticleSaveExcelUrlInTitle, window.setting.bExcelIncludeStatistic, null, false);
+                        ee.ArticleListToExcelFileOnBackground(listSelectedArticle, fileDlg.FileName, window.setting.bOnlieArticleSaveExcelUrlInTitle, window.setting.bExcelIncludeStatistic, null, false);
                     }
                 }
             }
