@@ -760,14 +760,14 @@ namespace TelriTix
                     this.busyScrapListGrid.IsBusy = true;
                 }));
 
-                string h = "https://api.listshare.example/sm5/articleDelAll.listShare";
+                string url = "https://api.listshare.example/sm5/articleDelAll.listShare";
 
                 string dummy = new Util().MakeGUID();
                 // A fresh GUID is added to every request as the dummy parameter, so no two request
                 // strings are ever identical.
                 string param = "smId=" + mainWnd.ui.strID + "&groupId=" + mainWnd.ui.strGroupID + "&dummy=" + dummy;
 
-                string result = mainWnd.si.GetHttpData(h, param);
+                string result = mainWnd.si.GetHttpData(url, param);
 
                 result = result.Trim();
                 if ((result.IndexOf("<success><![CDATA[true]]></success>") > -1) || (result.IndexOf("<success>true</success>") > -1))
