@@ -407,7 +407,7 @@ namespace TelriTix {
 
             bool bOnlyMode = false;
 
-            int nStartPageOriginal = 0;
+            int nCoverPageCount = 0;
 
             // nEndCoverPage is 1 when a cover is printed, otherwise 0. It is both a count and the
             // last cover page number.
@@ -443,7 +443,7 @@ namespace TelriTix {
                 nEndTablePage = nTablePageCount;
             }
 
-            nStartPageOriginal = nEndCoverPage;
+            nCoverPageCount = nEndCoverPage;
 
             // The range the user typed uses document numbering: cover first, then the table pages,
             // then the content. This splits that range into cover, table and content parts.
@@ -458,15 +458,15 @@ namespace TelriTix {
                     }
                 }
 
-                // Page 1 is the cover. If it is outside the range, nStartPageOriginal turns to 0
+                // Page 1 is the cover. If it is outside the range, nCoverPageCount turns to 0
                 // and the cover is left out.
                 if (nEndCoverPage == 1) {
                     int nCoverPage = 1;
                     if (pages.Contains(nCoverPage)) {
                         pages.Remove(nCoverPage);
-                        nStartPageOriginal = 1;
+                        nCoverPageCount = 1;
                     } else {
-                        nStartPageOriginal = 0;
+                        nCoverPageCount = 0;
                     }
 
                     if (nTablePageCount > 0) {
@@ -538,7 +538,7 @@ namespace TelriTix {
             if (nMode != 3) {
                 mainWindow.PreviewPrintPage(pntDlg, nMode,
                     nStartPage - 1, nEndPage - 1,
-                    nStartPageOriginal, nStartTablePage - 1, nEndTablePage - 1,
+                    nCoverPageCount, nStartTablePage - 1, nEndTablePage - 1,
                     nCopyCount, bOnlyMode, radioTableHorizontal.IsChecked.Value);
             } else {
                 // For the current page, a one-page range mode is used, with no cover offset and no
@@ -633,7 +633,7 @@ namespace TelriTix {
 
             bool bOnlyMode = false;
 
-            int nStartPageOriginal = 0;
+            int nCoverPageCount = 0;
 
             if (mainWindow.setting.bCoverPrintEnable || bOnlyCover) {
                 nEndCoverPage = 1;
@@ -663,7 +663,7 @@ namespace TelriTix {
                 nEndTablePage = nTablePageCount;
             }
 
-            nStartPageOriginal = nEndCoverPage;
+            nCoverPageCount = nEndCoverPage;
 
             if (mainWindow.setting.bPrintPageCountAddPrePage == true) {
                 Collection<int> pages = new Collection<int>();
@@ -678,9 +678,9 @@ namespace TelriTix {
                     int nCoverPage = 1;
                     if (pages.Contains(nCoverPage)) {
                         pages.Remove(nCoverPage);
-                        nStartPageOriginal = 1;
+                        nCoverPageCount = 1;
                     } else {
-                        nStartPageOriginal = 0;
+                        nCoverPageCount = 0;
                     }
 
                     if (nTablePageCount > 0) {
@@ -740,7 +740,7 @@ namespace TelriTix {
             if (nMode != 3) {
                 mainWindow.CreatePrintDocumentAndPrintExecute(pntDlg, nMode,
                     nStartPage - 1, nEndPage - 1,
-                    nStartPageOriginal, nStartTablePage - 1, nEndTablePage - 1,
+                    nCoverPageCount, nStartTablePage - 1, nEndTablePage - 1,
                     nCopyCount, bOnlyMode, radioTableHorizontal.IsChecked.Value);
             } else {
                 mainWindow.CreatePrintDocumentAndPrintExecute(pntDlg, 1,
