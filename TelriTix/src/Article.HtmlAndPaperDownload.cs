@@ -420,10 +420,10 @@ namespace TelriTix
                 {
                     if (new FileInfo(this.strArticleImageLocalPath).Length <= 1000)
                     {
-                        string tempsr = this.strArticleImageLocalPath;
+                        string strImagePath = this.strArticleImageLocalPath;
                         this.strArticleImageLocalPath = "";
-                        File.Delete(tempsr);
-                        this.strArticleImageLocalPath = tempsr;
+                        File.Delete(strImagePath);
+                        this.strArticleImageLocalPath = strImagePath;
                     }
                     else
                     {
@@ -437,9 +437,9 @@ namespace TelriTix
 
                         if (CheckCRCToServer(strArticleImageLocalPath) != 1)
                         {
-                            string strFielName = this.strArticleImageLocalPath;
+                            string strImagePath = this.strArticleImageLocalPath;
                             strArticleImageLocalPath = "";
-                            File.Delete(strFielName);
+                            File.Delete(strImagePath);
                             if (File.Exists(this.strThmImageLocalPath))
                             {
                                 try
@@ -452,18 +452,18 @@ namespace TelriTix
                                 }
                             }
 
-                            if (File.Exists(strFielName + ".gamma"))
+                            if (File.Exists(strImagePath + ".gamma"))
                             {
                                 try
                                 {
-                                    File.Delete(strFielName + ".gamma");
+                                    File.Delete(strImagePath + ".gamma");
                                 }
                                 catch(Exception ex)
                                 {
                                     Trace.WriteLine(ex.Message);
                                 }
                             }
-                            strArticleImageLocalPath = strFielName;
+                            strArticleImageLocalPath = strImagePath;
 
                         }
                         else
