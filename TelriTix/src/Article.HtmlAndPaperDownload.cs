@@ -624,7 +624,7 @@ namespace TelriTix
                 XmlDocument doc = new XmlDocument();
                 doc.LoadXml(responseStr);
 
-                XmlElement order = doc.DocumentElement;
+                XmlElement rootElement = doc.DocumentElement;
 
                 XmlNode node = doc.SelectSingleNode("/response");
 
@@ -772,7 +772,7 @@ namespace TelriTix
                 XmlDocument doc = new XmlDocument();
                 doc.LoadXml(responseStr);
 
-                XmlElement order = doc.DocumentElement;
+                XmlElement rootElement = doc.DocumentElement;
 
                 XmlNode node = doc.SelectSingleNode("/response");
 
