@@ -781,8 +781,8 @@ namespace TelriTix
 
 
 
-                    string strxtime = "";
-                    bool bup = false;
+                    string strNewUpdateDateTime = "";
+                    bool bUpdated = false;
 
                     XmlNode attribNode;
 
@@ -820,15 +820,15 @@ namespace TelriTix
                         {
 
 
-                            strxtime = attribNode.InnerText;
-                            bup = true;
+                            strNewUpdateDateTime = attribNode.InnerText;
+                            bUpdated = true;
 
                         }
                     }
 
-                    if (bup)
+                    if (bUpdated)
                     {
-                        this.strPaperArticleLastUpdateDateTime = strxtime;
+                        this.strPaperArticleLastUpdateDateTime = strNewUpdateDateTime;
 
                         if (CheckCRCToServer("") == -1)
                         {
