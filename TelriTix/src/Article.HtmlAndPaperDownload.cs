@@ -193,18 +193,18 @@ namespace TelriTix
                     }
                 }
 
-                string strAirNewsImage = "";
+                string strBodyHtml = "";
 
                 if (this.strAirNewsImageUrl == "")
-                    strAirNewsImage = "<p class=\"cont\">" + strVCont + "</p>\r\n</div>\r\n</body>\r\n</html>";
+                    strBodyHtml = "<p class=\"cont\">" + strVCont + "</p>\r\n</div>\r\n</body>\r\n</html>";
                 else
-                    strAirNewsImage = "<p class=\"contimg\"><img src=\"" + this.strAirNewsImageUrl + "\" style=\"display:block;margin-left:auto;margin-right:auto;max-width:300;max-height:600;\" onError = \"this.src='http://203.0.113.10/AEF/Logo/messages/default.jpg'\" /></p><p class=\"cont\">" + strVCont + "</p>\r\n</div>\r\n</body>\r\n</html>";
+                    strBodyHtml = "<p class=\"contimg\"><img src=\"" + this.strAirNewsImageUrl + "\" style=\"display:block;margin-left:auto;margin-right:auto;max-width:300;max-height:600;\" onError = \"this.src='http://203.0.113.10/AEF/Logo/messages/default.jpg'\" /></p><p class=\"cont\">" + strVCont + "</p>\r\n</div>\r\n</body>\r\n</html>";
 
-                strAirNewsImage = strAirNewsImage.Replace("<BR><BR>", "</p>\r\n<p class=\"cont\">");
-                strAirNewsImage = strAirNewsImage.Replace("<BR>", "</p>\r\n<p class=\"cont\">");
+                strBodyHtml = strBodyHtml.Replace("<BR><BR>", "</p>\r\n<p class=\"cont\">");
+                strBodyHtml = strBodyHtml.Replace("<BR>", "</p>\r\n<p class=\"cont\">");
 
-                this.strOnlineArticleViewHTML = s2 + strMedia + strTitle1 + strLink + strAirNewsImage;
-                this.strOnlineArticleHTML = s + strMedia + strTitle1 + strAirNewsImage;
+                this.strOnlineArticleViewHTML = s2 + strMedia + strTitle1 + strLink + strBodyHtml;
+                this.strOnlineArticleHTML = s + strMedia + strTitle1 + strBodyHtml;
 
                 this.colOnlineArticleViewContents.Clear();
                 string strText = strVCont.Replace("<BR>", "\r\n");
@@ -242,13 +242,13 @@ namespace TelriTix
                         string strImageTag = strText.Substring(nIndex2, nIndex3 - nIndex2 + 1);
                         int nTempIndex = strImageTag.IndexOf("src=\"");
                         int nTempIndex2 = strImageTag.IndexOf("\"", nTempIndex + 5);
-                        string strTemp2 = strImageTag.Substring(nTempIndex + 5, nTempIndex2 - nTempIndex - 5);
+                        string strImageSrc = strImageTag.Substring(nTempIndex + 5, nTempIndex2 - nTempIndex - 5);
 
-                        if (strTemp2 != "" && this.strAirNewsImageUrl == "")
-                            this.strAirNewsImageUrl = strTemp2;
+                        if (strImageSrc != "" && this.strAirNewsImageUrl == "")
+                            this.strAirNewsImageUrl = strImageSrc;
 
-                        if (strTemp2 != "")
-                            this.colOnlineArticleViewContents.Add("<img>" + strTemp2);
+                        if (strImageSrc != "")
+                            this.colOnlineArticleViewContents.Add("<img>" + strImageSrc);
 
                     }
                     catch (Exception ex)
