@@ -865,16 +865,16 @@ namespace TelriTix
         {
             int nResult = 0;
 
-            string strTargetArticle = strFilePath;
+            string strTargetFilePath = strFilePath;
 
 
 
-            if (strTargetArticle == "")
+            if (strTargetFilePath == "")
             {
-                strTargetArticle = this.strArticleImageLocalPath;
+                strTargetFilePath = this.strArticleImageLocalPath;
             }
 
-            string strCRC = new Util().GetCRCFromFile(strTargetArticle);
+            string strCRC = new Util().GetCRCFromFile(strTargetFilePath);
 
 
             if (strCRC == "")
@@ -889,8 +889,8 @@ namespace TelriTix
             string strURL = "http://" + si.GetServerAddress("SEARCH_API_SERVER") + "/nsearch/paperCrc";
             string chkData = "chk_serial=" + this.strSerial + "&dummy=" + new Util().MakeGUID();
 
-            INI temp_ini = new INI(window.li.strApplicationDataPath + Path.DirectorySeparatorChar.ToString() + "Server.ini", true);
-            if (temp_ini.GetString("UserServer", "SEARCH_API_PATH") is string strSearchApiPath && strSearchApiPath != "")
+            INI serverIni = new INI(window.li.strApplicationDataPath + Path.DirectorySeparatorChar.ToString() + "Server.ini", true);
+            if (serverIni.GetString("UserServer", "SEARCH_API_PATH") is string strSearchApiPath && strSearchApiPath != "")
                 strURL = strURL.Replace("/nsearch/", strSearchApiPath);
             try
             {
