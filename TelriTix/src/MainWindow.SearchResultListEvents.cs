@@ -276,11 +276,11 @@ namespace TelriTix
                             // The default view is read so the loop covers the rows in the list's
                             // own collection view; with a filter applied, only items in the view
                             // are changed.
-                            ListCollectionView item = System.Windows.Data.CollectionViewSource.GetDefaultView(lv.ItemsSource as ObservableCollection<Article>) as ListCollectionView;
+                            ListCollectionView collectionView = System.Windows.Data.CollectionViewSource.GetDefaultView(lv.ItemsSource as ObservableCollection<Article>) as ListCollectionView;
 
-                            for (int i = 0; i < item.Count; i++)
+                            for (int i = 0; i < collectionView.Count; i++)
                             {
-                                var article = item.GetItemAt(i) as Article;
+                                var article = collectionView.GetItemAt(i) as Article;
                                 if (article.bIsSelected == false)
                                     article.bIsSelected = true;
                             }
@@ -300,11 +300,11 @@ namespace TelriTix
 
                         if (lv != null && lv.IsMouseOver == true)
                         {
-                            ListCollectionView item = System.Windows.Data.CollectionViewSource.GetDefaultView(lv.ItemsSource as ObservableCollection<Article>) as ListCollectionView;
+                            ListCollectionView collectionView = System.Windows.Data.CollectionViewSource.GetDefaultView(lv.ItemsSource as ObservableCollection<Article>) as ListCollectionView;
 
-                            for (int i = 0; i < item.Count; i++)
+                            for (int i = 0; i < collectionView.Count; i++)
                             {
-                                var article = item.GetItemAt(i) as Article;
+                                var article = collectionView.GetItemAt(i) as Article;
                                 if (article.bIsSelected == true)
                                     article.bIsSelected = false;
                             }
@@ -324,11 +324,11 @@ namespace TelriTix
 
                         if (lv != null && lv.IsMouseOver == true)
                         {
-                            ListCollectionView item = System.Windows.Data.CollectionViewSource.GetDefaultView(lv.ItemsSource as ObservableCollection<Article>) as ListCollectionView;
+                            ListCollectionView collectionView = System.Windows.Data.CollectionViewSource.GetDefaultView(lv.ItemsSource as ObservableCollection<Article>) as ListCollectionView;
 
-                            for (int i = 0; i < item.Count; i++)
+                            for (int i = 0; i < collectionView.Count; i++)
                             {
-                                var article = item.GetItemAt(i) as Article;
+                                var article = collectionView.GetItemAt(i) as Article;
                                 // Ctrl+S scraps only the checked viewable articles in the list.
                                 if (article.bIsSelected == true && article.ShowPaperSearchArticleContextViewEnable == true
                                         && article.bIsScrapped == false)
@@ -472,11 +472,11 @@ namespace TelriTix
 
                         if (lv != null && lv.IsMouseOver == true)
                         {
-                            ListCollectionView item = System.Windows.Data.CollectionViewSource.GetDefaultView(lv.ItemsSource as ObservableCollection<Article>) as ListCollectionView;
+                            ListCollectionView collectionView = System.Windows.Data.CollectionViewSource.GetDefaultView(lv.ItemsSource as ObservableCollection<Article>) as ListCollectionView;
 
-                            for (int i = 0; i < item.Count; i++)
+                            for (int i = 0; i < collectionView.Count; i++)
                             {
-                                var article = item.GetItemAt(i) as Article;
+                                var article = collectionView.GetItemAt(i) as Article;
                                 if (article.bIsSelected == false)
                                     article.bIsSelected = true;
                             }
@@ -494,11 +494,11 @@ namespace TelriTix
 
                         if (lv != null && lv.IsMouseOver == true)
                         {
-                            ListCollectionView item = System.Windows.Data.CollectionViewSource.GetDefaultView(lv.ItemsSource as ObservableCollection<Article>) as ListCollectionView;
+                            ListCollectionView collectionView = System.Windows.Data.CollectionViewSource.GetDefaultView(lv.ItemsSource as ObservableCollection<Article>) as ListCollectionView;
 
-                            for (int i = 0; i < item.Count; i++)
+                            for (int i = 0; i < collectionView.Count; i++)
                             {
-                                var article = item.GetItemAt(i) as Article;
+                                var article = collectionView.GetItemAt(i) as Article;
                                 if (article.bIsSelected == true)
                                     article.bIsSelected = false;
                             }
@@ -515,11 +515,11 @@ namespace TelriTix
 
                         if (lv != null && lv.IsMouseOver == true)
                         {
-                            ListCollectionView item = System.Windows.Data.CollectionViewSource.GetDefaultView(lv.ItemsSource as ObservableCollection<Article>) as ListCollectionView;
+                            ListCollectionView collectionView = System.Windows.Data.CollectionViewSource.GetDefaultView(lv.ItemsSource as ObservableCollection<Article>) as ListCollectionView;
 
-                            for (int i = 0; i < item.Count; i++)
+                            for (int i = 0; i < collectionView.Count; i++)
                             {
-                                var article = item.GetItemAt(i) as Article;
+                                var article = collectionView.GetItemAt(i) as Article;
                                 
                                 if (article.bIsSelected == true && article.ShowPaperSearchArticleContextViewEnable == true
                                         && article.bIsScrapped == false)
