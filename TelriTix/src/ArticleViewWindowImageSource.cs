@@ -165,27 +165,27 @@ namespace TelriTix
 
 				if (article.colMarker.Count > 0 && article.bHideMarker == false)
 				{
-					System.Drawing.Image bmSrc = null;
+					System.Drawing.Image bmMarked = null;
 					System.Drawing.Graphics gfx = null;
 					try
 					{
-						bmSrc = new System.Drawing.Bitmap(bitMap.Width, bitMap.Height,
+						bmMarked = new System.Drawing.Bitmap(bitMap.Width, bitMap.Height,
 							System.Drawing.Imaging.PixelFormat.Format24bppRgb);
-						gfx = System.Drawing.Graphics.FromImage(bmSrc);
+						gfx = System.Drawing.Graphics.FromImage(bmMarked);
 
 						gfx.Clear(System.Drawing.Color.White);
 
 						gfx.DrawImage(bitMap, new System.Drawing.Rectangle(0, 0, bitMap.Width, bitMap.Height)
 							, new System.Drawing.Rectangle(0, 0, bitMap.Width, bitMap.Height), System.Drawing.GraphicsUnit.Pixel);
 
-						foreach (var i in article.colMarker)
+						foreach (var marker in article.colMarker)
 						{
-							gfx.FillRectangle(new System.Drawing.SolidBrush(i.colorMarkerFillColor), i.markerRect);
-							gfx.DrawRectangle(new System.Drawing.Pen(i.colorMarkerStrokeColor, (float)i.dMarkerStrokeThickness), i.markerRect);
+							gfx.FillRectangle(new System.Drawing.SolidBrush(marker.colorMarkerFillColor), marker.markerRect);
+							gfx.DrawRectangle(new System.Drawing.Pen(marker.colorMarkerStrokeColor, (float)marker.dMarkerStrokeThickness), marker.markerRect);
 						}
 
 						bitMap.Dispose();
-						bitMap = bmSrc;
+						bitMap = bmMarked;
 						window.MarkerCount = article.colMarker.Count;
 					}
 					catch (Exception ex)
@@ -195,9 +195,9 @@ namespace TelriTix
 							bitMap.Dispose();
 							bitMap = null;
 						}
-						if (bmSrc != null)
+						if (bmMarked != null)
 						{
-							bmSrc = null;
+							bmMarked = null;
 						}
 						System.Diagnostics.Trace.WriteLine("bmPhoto " + ex.ToString());
 						return null;
