@@ -617,7 +617,7 @@ namespace TelriTix
 
         /// <summary>
         /// Makes the folder at index_ current and paints its tree item; the previously highlighted
-        /// folder in listTemp is repainted grey.
+        /// folder in listHighlightedGroup is repainted grey.
         /// </summary>
         public void ChangedScrapGroupIndex(int index_)
         {
@@ -629,12 +629,12 @@ namespace TelriTix
                 treeItem.Background = new SolidColorBrush(Color.FromArgb(255, 6, 133, 244));
 
                 // Already highlighted: CurScrapGroup stays set and the repaint is skipped.
-                if (listTemp.Contains(CurScrapGroup))
+                if (listHighlightedGroup.Contains(CurScrapGroup))
                 {
                     return;
                 }
 
-                foreach (var item in listTemp)
+                foreach (var item in listHighlightedGroup)
                 {
                     int nIndex = treeScrapArticleList.Items.IndexOf(item);
                     try
@@ -647,8 +647,8 @@ namespace TelriTix
                         Trace.WriteLine(ex.Message);
                     }
                 }
-                listTemp.Clear();
-                listTemp.Add(CurScrapGroup);
+                listHighlightedGroup.Clear();
+                listHighlightedGroup.Add(CurScrapGroup);
             }
             catch (Exception ex)
             {

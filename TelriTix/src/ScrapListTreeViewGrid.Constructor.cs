@@ -97,7 +97,7 @@ namespace TelriTix
 
 		private SortAdorner? sortAdorner;
 
-		private List<ScrapGroup> listTemp = new List<ScrapGroup>();
+		private List<ScrapGroup> listHighlightedGroup = new List<ScrapGroup>();
 
 		private List<string> listOrder = new List<string>();
 		public ScrapListTreeViewGrid()

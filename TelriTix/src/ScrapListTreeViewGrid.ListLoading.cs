@@ -176,9 +176,9 @@ namespace TelriTix
 				}
 				// If the highlighted group is already the previous one, the old highlights are
 				// kept. A null container throws here and is caught.
-				if (listTemp.Contains(container.Header as ScrapGroup))
+				if (listHighlightedGroup.Contains(container.Header as ScrapGroup))
 					return;
-				foreach (ScrapGroup sg in listTemp)
+				foreach (ScrapGroup sg in listHighlightedGroup)
 				{
 					int i = treeScrapArticleList.Items.IndexOf(sg);
 					try
@@ -190,8 +190,8 @@ namespace TelriTix
 						Trace.WriteLine(ex.Message);
 					}
 				}
-				listTemp.Clear();
-				listTemp.Add(CurScrapGroup);
+				listHighlightedGroup.Clear();
+				listHighlightedGroup.Add(CurScrapGroup);
 			}
 			catch (Exception ex)
 			{
@@ -951,7 +951,7 @@ namespace TelriTix
 
 							// bRtn is true only when the response reported success and parsed.
 							// Failures inside a single item are logged but do not change it.
-							listTemp.Clear();
+							listHighlightedGroup.Clear();
 							bRtn = true;
 						}
 					}

@@ -186,7 +186,7 @@ namespace TelriTix
 					// The first group is highlighted and recorded as selected; this throws if
 					// colScrapGroup is empty or the first container is not generated yet, and the
 					// catch below swallows it so loading continues.
-					listTemp.Add(window.scrapData.colScrapGroup[0]);
+					listHighlightedGroup.Add(window.scrapData.colScrapGroup[0]);
 					(treeScrapArticleList.ItemContainerGenerator.ContainerFromIndex(0) as TreeViewItem).Background
 						= new SolidColorBrush(Color.FromArgb(255, (byte)6, (byte)133, (byte)244));
 				}
