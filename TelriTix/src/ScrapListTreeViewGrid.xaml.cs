@@ -145,24 +145,24 @@ namespace TelriTix
 					// pass on the first load.
 					if (FennevelTools.FindVisualChild<TreeViewItem>(treeScrapArticleList, 0) != null)
 					{
-						ScrollViewer scrollViewer = FennevelTools.FindVisualChild<ScrollViewer>(treeScrapArticleList, 0);
-						if (scrollViewer != null)
+						ScrollViewer treeScrollViewer = FennevelTools.FindVisualChild<ScrollViewer>(treeScrapArticleList, 0);
+						if (treeScrollViewer != null)
 						{
-							ScrollBar verticalBar = FennevelTools.FindVisualChild<ScrollBar>(scrollViewer, 0);
+							ScrollBar verticalBar = FennevelTools.FindVisualChild<ScrollBar>(treeScrollViewer, 0);
 							if (verticalBar != null)
 							{
 								// The second ScrollBar is found by searching past verticalBar, so
 								// verticalBar is the first bar in visual order and horizontalBar is
 								// the next one; the two handlers depend on that order being vertical
 								// first, horizontal second.
-								ScrollBar horizontalBar = FennevelTools.FindVisualChild<ScrollBar>(scrollViewer, verticalBar);
+								ScrollBar horizontalBar = FennevelTools.FindVisualChild<ScrollBar>(treeScrollViewer, verticalBar);
 								if (horizontalBar != null)
 								{
 									// The horizontal scrollbar's offset is mirrored onto the
 									// header grid's left margin so the column headers scroll
 									// sideways in step with the tree rows.
 									horizontalBar.ValueChanged += delegate (object s, RoutedPropertyChangedEventArgs<double> e1) {
-										this.scraplistDataGrid.Margin = new Thickness(-scrollViewer.HorizontalOffset, 0, 0, 0);
+										this.scraplistDataGrid.Margin = new Thickness(-treeScrollViewer.HorizontalOffset, 0, 0, 0);
 									};
 
 									// The vertical scrollbar walks every nested
