@@ -379,6 +379,10 @@ namespace SM5Restore
 					}
 
 					wc.DownloadFile(url, destfile);
+					if (!GetCRCFromFile(destfile).ToUpper().Equals(uf.fileCRC))
+					{
+						throw new Exception("CRC 정보 불일치_" + uf.fileName + " 원본 CRC : " + uf.fileCRC);
+					}
 					(sender as BackgroundWorker).ReportProgress(procEntryCount * 2 - 1);
 
 
