@@ -156,15 +156,12 @@ namespace TelriTix
                                 dUsedHeight += (data_CT.se_subtitle.nSubLevel.Equals(1) ? this.SubtitleGroupHeight: this.SubtitleHeight) * dHeightUnit;//사용한 행의 길이 계산
                                 if (dUsedHeight > dAvailableRowHeight)
                                 {
-                                    // The count is recorded under the already-incremented page
-                                    // number, so it is stored against the next page's number, not
-                                    // the page that just filled up.
-                                    nPage++;
                                     jump = true;
                                     if (bHeader)
                                         pPPTSlide.AddCountInfo(nPage, nContentSet + 1);
                                     else
                                         pPPTSlide.AddCountInfo(nPage, nContentSet);
+                                    nPage++;
                                     nContentSet = 0;
                                     break;
                                 }
@@ -194,12 +191,12 @@ namespace TelriTix
                             // advanced, so it becomes the first row of the next slide.
                             if (dUsedHeight > dAvailableRowHeight)
                             {
-                                nPage++;
                                 jump = true;
                                 if (bHeader)
                                     pPPTSlide.AddCountInfo(nPage, nContentSet + 1);
                                 else
                                     pPPTSlide.AddCountInfo(nPage, nContentSet);
+                                nPage++;
                                 nContentSet = 0;
                                 break;
                             }
