@@ -45,7 +45,11 @@ namespace TelriTix
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            // Unchecking a toggle also reaches here and returns the parameter.
+            // Unchecking a toggle changes nothing. Only the checked toggle writes its parameter back.
+            if (true.Equals(value) == false)
+            {
+                return Binding.DoNothing;
+            }
             if (Enum.IsDefined(parameter.GetType(), parameter))
             {
                 return parameter;
