@@ -24,7 +24,7 @@ namespace TelriTix
         {
             // An enum-typed parameter is compared directly. A string parameter such as "Two" is
             // parsed below against the value's enum type.
-            if (Enum.IsDefined(value.GetType(), parameter) && Enum.IsDefined(value.GetType(), value))
+            if (parameter is Enum && Enum.IsDefined(value.GetType(), parameter) && Enum.IsDefined(value.GetType(), value))
             {
                 return parameter.Equals(value);
             }
