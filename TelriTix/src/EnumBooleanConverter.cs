@@ -50,7 +50,7 @@ namespace TelriTix
             {
                 return Binding.DoNothing;
             }
-            if (Enum.IsDefined(parameter.GetType(), parameter))
+            if (parameter is Enum && Enum.IsDefined(parameter.GetType(), parameter))
             {
                 return parameter;
             }
