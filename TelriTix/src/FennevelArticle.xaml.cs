@@ -171,8 +171,7 @@ namespace TelriTix
                             // The adorner layer can re-add this adorner on its own after a layout
                             // change, and GetAdorners would then return two copies (one
                             // collapsed), so adding again is skipped once it is already present.
-                            if (adorners != null && adorners.Contains(_resizingAdorner)) return;    //이미 추가되어진 경우, Adorner LayoutChange에 의해 또 자동으로 추가되는 경우가 발생시, Adorner가 두개 리턴됨(하나는 Visibility Collapse상태)
-                            layer.Add(_resizingAdorner);
+                            if (adorners == null || adorners.Contains(_resizingAdorner) == false) layer.Add(_resizingAdorner);    //이미 추가되어진 경우, Adorner LayoutChange에 의해 또 자동으로 추가되는 경우가 발생시, Adorner가 두개 리턴됨(하나는 Visibility Collapse상태)
                         }
                         catch (Exception ex)
                         {
@@ -194,8 +193,6 @@ namespace TelriTix
                     }
                     
                     OnPropertyChanged("Selected");
-                    // The early return above skips this call and the font panel updates below when
-                    // the adorner is already on the layer.
                     _resizingAdorner.UpdateLocation();
 
                     //Rich Text Box, TextBoxArticle로 Set
