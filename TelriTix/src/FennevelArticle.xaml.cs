@@ -268,8 +268,7 @@ namespace TelriTix
                         try
                         {
                             Adorner[] adorners = layer.GetAdorners(this);
-                            if (adorners != null && adorners.Contains(_resizingCoverAdorner)) return;    //이미 추가되어진 경우, Adorner LayoutChange에 의해 또 자동으로 추가되는 경우가 발생시, Adorner가 두개 리턴됨(하나는 Visibility Collapse상태)
-                            layer.Add(_resizingCoverAdorner);
+                            if (adorners == null || adorners.Contains(_resizingCoverAdorner) == false) layer.Add(_resizingCoverAdorner);    //이미 추가되어진 경우, Adorner LayoutChange에 의해 또 자동으로 추가되는 경우가 발생시, Adorner가 두개 리턴됨(하나는 Visibility Collapse상태)
                         }
                         catch (Exception ex)
                         {
@@ -319,8 +318,7 @@ namespace TelriTix
                             try
                             {
                                 Adorner[] adorners = layer.GetAdorners(this);
-                                if (adorners != null && adorners.Contains(_resizingPageTemplateAdorner)) return;    //이미 추가되어진 경우, Adorner LayoutChange에 의해 또 자동으로 추가되는 경우가 발생시, Adorner가 두개 리턴됨(하나는 Visibility Collapse상태)
-                                layer.Add(_resizingPageTemplateAdorner);
+                                if (adorners == null || adorners.Contains(_resizingPageTemplateAdorner) == false) layer.Add(_resizingPageTemplateAdorner);    //이미 추가되어진 경우, Adorner LayoutChange에 의해 또 자동으로 추가되는 경우가 발생시, Adorner가 두개 리턴됨(하나는 Visibility Collapse상태)
                             }
                             catch (Exception ex)
                             {
