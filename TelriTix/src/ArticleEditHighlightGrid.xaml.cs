@@ -136,14 +136,18 @@ namespace TelriTix
             {
                 foreach (Marker m in article.colMarker)
                 {
-                    colMarker.Add(m);
+                    Marker marker = m.Clone();
+                    marker.mode = m.mode;
+                    colMarker.Add(marker);
                 }
             }
             else
             {
                 foreach (Marker m in da.colMarker)
                 {
-                    colMarker.Add(m);
+                    Marker marker = m.Clone();
+                    marker.mode = m.mode;
+                    colMarker.Add(marker);
                 }
             }
             this.FennevelImageGrid.Highlight.ItemsSource = colMarker;
