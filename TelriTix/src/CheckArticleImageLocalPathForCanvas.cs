@@ -75,9 +75,9 @@ namespace TelriTix
 
                 if (article != null)
                 {
-                    // This condition holds for every mode, since no mode equals both values, so
-                    // bOriImage is always cleared when an article is bound.
-                    if (article.ParentArticle.nArticleMode != ArticleMode.PaperArticle || article.ParentArticle.nArticleMode != ArticleMode.CropPaperArticle)
+                    // Only paper and crop articles keep bOriImage; for every other mode it is
+                    // cleared.
+                    if (article.ParentArticle.nArticleMode != ArticleMode.PaperArticle && article.ParentArticle.nArticleMode != ArticleMode.CropPaperArticle)
                     {
                         bOriImage = false;
                     }
