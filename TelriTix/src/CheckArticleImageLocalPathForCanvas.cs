@@ -107,6 +107,9 @@ namespace TelriTix
                                 weak_gamma_bmp = new WeakReference(
                                         ImageTools.AdjustGamma((System.Drawing.Image)weak_bmp.Target
                                         , gamma, 1));
+                                // The source is disposed before saving so the file handle from
+                                // FromFile is released.
+                                ((System.Drawing.Image)weak_bmp.Target).Dispose();
                                 ImageCodecInfo encoderInfo = ImageTools.GetEncoderInfo("image/jpeg");
                                 EncoderParameters encoderParam = new EncoderParameters(1);
                                 EncoderParameter encoderCT = new EncoderParameter(Encoder.Quality, 90L);
@@ -114,6 +117,7 @@ namespace TelriTix
                                 encoderParam.Param[0] = encoderCT;
 
                                 ((System.Drawing.Bitmap)weak_gamma_bmp.Target).Save(gammaChangefilePath, encoderInfo, encoderParam);
+                                ((System.Drawing.Bitmap)weak_gamma_bmp.Target).Dispose();
 
                                 if (article != null)
                                 {
