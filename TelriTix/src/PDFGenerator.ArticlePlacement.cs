@@ -87,6 +87,7 @@ namespace TelriTix
                             weak_bmp = new WeakReference(System.Drawing.Image.FromFile(filename));
 
                             weak_gamma_bmp = new WeakReference(ImageTools.AdjustGamma((System.Drawing.Image)weak_bmp.Target, da.fGammaValue, 2));
+                            ((System.Drawing.Image)weak_bmp.Target).Dispose();
                             
 
 
@@ -112,6 +113,7 @@ namespace TelriTix
                             myEncoderParameter = new EncoderParameter(myEncoder, 90L);
                             myEncoderParameters.Param[0] = myEncoderParameter;
                             ((Bitmap)weak_gamma_bmp.Target).Save(fn, myImageCodecInfo, myEncoderParameters);
+                            ((Bitmap)weak_gamma_bmp.Target).Dispose();
 
                             if (File.Exists(fn))
                             {
@@ -147,6 +149,7 @@ namespace TelriTix
 
                             weak_bmp = new WeakReference(System.Drawing.Image.FromFile(filename));
                             weak_gamma_bmp = new WeakReference(ImageTools.AdjustGamma((System.Drawing.Image)weak_bmp.Target, da.fGammaValue));
+                            ((System.Drawing.Image)weak_bmp.Target).Dispose();
 
 
                             // Get an ImageCodecInfo object that represents the JPEG codec.
@@ -172,6 +175,7 @@ namespace TelriTix
                             myEncoderParameter = new EncoderParameter(myEncoder, 90L);
                             myEncoderParameters.Param[0] = myEncoderParameter;
                             ((Bitmap)weak_gamma_bmp.Target).Save(fn, myImageCodecInfo, myEncoderParameters);
+                            ((Bitmap)weak_gamma_bmp.Target).Dispose();
 
                             if (File.Exists(fn))
                             {
@@ -539,6 +543,7 @@ namespace TelriTix
 
                                     weak_bmp = new WeakReference(System.Drawing.Image.FromFile(filename2));
                                     weak_gamma_bmp = new WeakReference(ImageTools.AdjustGamma((System.Drawing.Image)weak_bmp.Target, da.fGammaValue));
+                                    ((System.Drawing.Image)weak_bmp.Target).Dispose();
 
                                     // Get an ImageCodecInfo object that represents the JPEG codec.
                                     ImageCodecInfo myImageCodecInfo = GetEncoder(ImageFormat.Jpeg);
@@ -553,6 +558,7 @@ namespace TelriTix
                                     EncoderParameter myEncoderParameter = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, 90L);
                                     myEncoderParameters.Param[0] = myEncoderParameter;
                                     ((Bitmap)weak_gamma_bmp.Target).Save(fn, myImageCodecInfo, myEncoderParameters);
+                                    ((Bitmap)weak_gamma_bmp.Target).Dispose();
 
                                     if (File.Exists(fn))
                                     {
