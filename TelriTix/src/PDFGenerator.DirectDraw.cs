@@ -99,10 +99,9 @@ namespace TelriTix
                             str_PDFMoveToTableButtonImageHeightRatio = "0.019";
                         }
 
-                        // float.Parse follows the current culture, so a ratio written as "0.019"
-                        // can fail to parse under a locale that uses a comma as the decimal
-                        // separator.
-                        float PDFMoveToTableButtonImageHeightRatio = float.Parse(str_PDFMoveToTableButtonImageHeightRatio);
+                        // The ratio is always written with a dot, as "0.019", so it is parsed
+                        // culture-independently.
+                        float PDFMoveToTableButtonImageHeightRatio = float.Parse(str_PDFMoveToTableButtonImageHeightRatio, System.Globalization.CultureInfo.InvariantCulture);
 
                         PdfImage pdfImage = PdfImage.FromFile(window.li.strSkinPath + Path.DirectorySeparatorChar + "button" + Path.DirectorySeparatorChar + PDFMoveToTableButtonImageName);
                         if (pdfImage != null && pdfImage.Width > 0 && pdfImage.Height > 0)
