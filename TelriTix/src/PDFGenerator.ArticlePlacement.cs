@@ -324,7 +324,7 @@ namespace TelriTix
                         // The button height is this fraction of the longer page side. Example: 842
                         // × 0.019 gives about 16 units, and the width follows the image aspect
                         // ratio.
-                        float height_ratio = float.Parse(h_ratio);
+                        float height_ratio = float.Parse(h_ratio, System.Globalization.CultureInfo.InvariantCulture);
 
                         PdfImage button = Spire.Pdf.Graphics.PdfImage.FromFile(window.li.strSkinPath + Path.DirectorySeparatorChar + "button" + Path.DirectorySeparatorChar + buttonimagename);
 
