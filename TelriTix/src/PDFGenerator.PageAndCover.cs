@@ -579,7 +579,7 @@ namespace TelriTix
                                     PdfTrueTypeFont trueType = new PdfTrueTypeFont(new System.Drawing.Font(m.article.ftTBFont.FontFamily, (float)(m.article.ftTBFont.Size * adj_dpi_x * adjFont), fontstyle, GraphicsUnit.Point), true);
 
                                     string os_version = Environment.OSVersion.Version.Major.ToString() + "." + Environment.OSVersion.Version.Minor.ToString();
-                                    if (double.Parse(os_version) < 6.2 && m.article.ftTBFont.Name.Equals("맑은 고딕"))
+                                    if (double.Parse(os_version, CultureInfo.InvariantCulture) < 6.2 && m.article.ftTBFont.Name.Equals("맑은 고딕"))
                                     {
                                         trueType = new PdfTrueTypeFont(AppDomain.CurrentDomain.BaseDirectory + "font" + Path.DirectorySeparatorChar + (m.article.ftTBFont.Bold ? "MalgunGothicBold_TelriTix.TTF" : "MalgunGothic_TelriTix.TTF"), (float)(m.article.ftTBFont.Size * adj_dpi_x * adjFont));
                                         Log4NetUtil.LogMessageToFile(LogLevel.Info, "Use Windows 10 Font[MALGUN]");

@@ -310,7 +310,7 @@ namespace TelriTix
                     // Builds a "major.minor" number such as 6.1. Below 6.2, Malgun Gothic is
                     // loaded from the font files shipped in the program folder instead of the
                     // installed system font.
-                    double nOsVer = double.Parse(nMajor.ToString() + "." + Environment.OSVersion.Version.Minor.ToString());
+                    double nOsVer = double.Parse(nMajor.ToString() + "." + Environment.OSVersion.Version.Minor.ToString(), CultureInfo.InvariantCulture);
 
                     // One font and one brush per header, kept in header order. They are later
                     // indexed by the same position as the visible header cells.

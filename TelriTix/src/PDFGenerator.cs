@@ -268,7 +268,7 @@ namespace TelriTix
                     // program.
                     int majorVersion = Environment.OSVersion.Version.Major;
                     int minorVersion = Environment.OSVersion.Version.Minor;
-                    double windowsVersion = double.Parse(majorVersion.ToString() + "." + minorVersion.ToString());
+                    double windowsVersion = double.Parse(majorVersion.ToString() + "." + minorVersion.ToString(), CultureInfo.InvariantCulture);
                     
                     List<PdfTrueTypeFont> phFont = new List<PdfTrueTypeFont>();
                     List<PdfBrush> phBrush = new List<PdfBrush>();
