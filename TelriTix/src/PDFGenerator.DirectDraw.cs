@@ -133,6 +133,11 @@ namespace TelriTix
                     double width = (da.sizeOnPagePixel.Width - (da.rectArticleCut.Left + da.rectArticleCut.Width) * resize_rate) * adj_dpi_x * fZoom;
                     double height = (da.sizeOnPagePixel.Height + da.HeaderHeightPixel - (da.rectArticleCut.Top + da.rectArticleCut.Height) * resize_rateH) * adj_dpi_y * fZoom;
 
+                    // The link annotations and the bookmark are added on the unrotated page, so
+                    // they take the article's area there; a 90 or 270 degree turn swaps its width
+                    // and height.
+                    RectangleF rectOnPage = (da.nRotateArticle == 1 || da.nRotateArticle == 3) ? new RectangleF((float)x2, (float)y2, (float)height, (float)width) : new RectangleF((float)x2, (float)y2, (float)width, (float)height);
+
                     Spire.Pdf.Graphics.PdfGraphicsState savedCanvasState = null;
                     switch (da.nRotateArticle)
                     {
@@ -183,8 +188,7 @@ namespace TelriTix
                             break;
                     }
                     // The rect is in rotated canvas space, so the searchable text, outline and
-                    // image share it, and the link annotations and bookmark below reuse the same
-                    // numbers as unrotated page coordinates.
+                    // image share it.
                     RectangleF rect = new RectangleF((float)x2, (float)y2, (float)width, (float)height);
 
                     if (window.setting.EnablePDFArticleTextSearchEnable == true)
@@ -245,7 +249,7 @@ namespace TelriTix
 
                         if (strURL != "")
                         {
-                            PdfUriAnnotation link = new PdfUriAnnotation(rect, strURL);
+                            PdfUriAnnotation link = new PdfUriAnnotation(rectOnPage, strURL);
                             link.Border = new PdfAnnotationBorder(0);
                             link.Color = PdfRGBColor.Empty;
                             (current_page as PdfNewPage).Annotations.Add(link);
@@ -255,7 +259,7 @@ namespace TelriTix
                     {
                         if (da.ParentArticle.strArticleUserURLLink != "")
                         {
-                            PdfUriAnnotation link = new PdfUriAnnotation(rect, da.ParentArticle.strArticleUserURLLink);
+                            PdfUriAnnotation link = new PdfUriAnnotation(rectOnPage, da.ParentArticle.strArticleUserURLLink);
                             link.Border = new PdfAnnotationBorder(0);
                             link.Color = PdfRGBColor.Empty;
                             (current_page as PdfNewPage).Annotations.Add(link);
@@ -264,7 +268,7 @@ namespace TelriTix
 
                     if (PDFBookmarkMake == true)
                     {
-                        PdfDestination dest = new PdfDestination((current_page as PdfNewPage), new PointF(rect.X, rect.Y));
+                        PdfDestination dest = new PdfDestination((current_page as PdfNewPage), new PointF(rectOnPage.X, rectOnPage.Y));
 
                         // Bookmarks are numbered by _index and point to the article's top-left
                         // corner.
