@@ -1100,13 +1100,13 @@ namespace TelriTix
             }
 
             // Covers the parent articles of the articles placed on pages. A placed article with no
-            // parent ends this loop (break), so the articles after it are skipped.
+            // parent is skipped.
             foreach (FennevelArticle da in windowMain.scrapData.colOnScrapPageArticle)
             {
                 Article scrapData_articles = da.ParentArticle;
 
                 if (scrapData_articles == null)
-                    break;
+                    continue;
 
                 if (scrapData_articles.nArticleMode == ArticleMode.OnlineArticle || scrapData_articles.nArticleMode == ArticleMode.UserMakeArticle || scrapData_articles.nArticleMode == ArticleMode.AirNewsArticle)
                 {
@@ -1168,7 +1168,7 @@ namespace TelriTix
                 Article scrapData_articles = da.ParentArticle;
 
                 if (scrapData_articles == null)
-                    break;
+                    continue;
 
                 if (scrapData_articles.nArticleMode == ArticleMode.OnlineArticle || scrapData_articles.nArticleMode == ArticleMode.UserMakeArticle || scrapData_articles.nArticleMode == ArticleMode.AirNewsArticle)
                 {
