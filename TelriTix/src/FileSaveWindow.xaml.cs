@@ -2358,11 +2358,12 @@ namespace TelriTix
                             System.Threading.Thread.Sleep(100);
                         }
                     }
+                    filepath = _newfile;
                     Mouse.OverrideCursor = null;
                 }
 
-                // Waits again for filepath (the temp name when pages were rotated) before the file
-                // is opened.
+                // Waits again for filepath (the converted final name when pages were rotated)
+                // before the file is opened.
                 for (i = 0; i <= 100000; i++)
                 {
                     if (File.Exists(filepath))
