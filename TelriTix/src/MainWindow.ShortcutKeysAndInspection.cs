@@ -149,10 +149,11 @@ namespace TelriTix
 
                                     bool bAllOriginalArticle = true;
                                     bool bSameScrapPage = true;
-                                    // Stops at the first article from a different scrap page or
-                                    // parent article. Grouping runs only when every article is on
-                                    // the same page. The info-on-top question is asked only when
-                                    // all share one original or crop-paper parent article.
+                                    // Stops at the first article from a different scrap page, and
+                                    // goes on past a different parent article so that every page is
+                                    // checked. Grouping runs only when every article is on the same
+                                    // page. The info-on-top question is asked only when all share one
+                                    // original or crop-paper parent article.
                                     foreach (FennevelArticle da in dlist)
                                     {
                                         if (SP != da.ParentScrapPage)
@@ -164,13 +165,13 @@ namespace TelriTix
                                         if (AR != da.ParentArticle)
                                         {
                                             bAllOriginalArticle = false;
-                                            break;
+                                            continue;
                                         }
 
                                         if (da.ParentArticle.nArticleMode != ArticleMode.PaperArticle && da.ParentArticle.nArticleMode != ArticleMode.CropPaperArticle)
                                         {
                                             bAllOriginalArticle = false;
-                                            break;
+                                            continue;
                                         }
 
                                         AR = da.ParentArticle;
