@@ -744,7 +744,7 @@ namespace TelriTix
                 inspectionData = Convert.ToBase64String(Encoding.Default.GetBytes(inspectionData));
                 String host = "http://" + si.GetServerAddress("PAST_DB_SERVER") + "/SmCkLog/PutLog.php";
                 // The GUID dummy parameter makes each request URL unique.
-                String query = ("sm_ck_data=" + inspectionData + "&dummy=" + (new Util()).MakeGUID());
+                String query = ("sm_ck_data=" + System.Web.HttpUtility.UrlEncode(inspectionData) + "&dummy=" + (new Util()).MakeGUID());
                 String result = si.GetHttpData(host, query, 1, false);
                 if (result.Trim() == "ok") {
                     CustomMessageBox.Show("검수정보 전송 완료", Default.MESSAGEBOX_HEADER, MessageBoxButton.OK, MessageBoxImage.Asterisk, true);
