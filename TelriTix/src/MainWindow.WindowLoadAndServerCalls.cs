@@ -241,7 +241,7 @@ namespace TelriTix
                 string strReqURL = "http://" + si.GetServerAddress("SM_SERVICE_DB_SERVER") + "/scrapmaster/logout.php";
                 string strPostParam = "member_num=" + ui.nMemberNumber.ToString()
                                     + "&userid=" + ui.strID
-                                    + "&rg_smstr=" + strData
+                                    + "&rg_smstr=" + System.Web.HttpUtility.UrlEncode(strData)
                                     + "&dummy=" + new Util().MakeGUID();
 
                 string strResponse = si.GetHttpData(strReqURL, strPostParam, 1, false, 5000);
