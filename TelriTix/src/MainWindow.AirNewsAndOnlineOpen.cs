@@ -448,11 +448,10 @@ namespace TelriTix
             tbOnlineArticleListCount.Text = "0";
 
             // The filter handler is detached while the text is reset, so clearing the filter does
-            // not run a filter pass over the old list. Note that the handler attached here is the
-            // AI news filter handler.
-            tbOnlineArticleListFilter.TextChanged -= tbAirNewsArticleListFilter_TextChanged;
+            // not run a filter pass over the old list.
+            tbOnlineArticleListFilter.TextChanged -= tbOnlineArticleListFilter_TextChanged;
             tbOnlineArticleListFilter.Text = "";
-            tbOnlineArticleListFilter.TextChanged += tbAirNewsArticleListFilter_TextChanged;
+            tbOnlineArticleListFilter.TextChanged += tbOnlineArticleListFilter_TextChanged;
 
             OnlineArticleListFilterCountPanel.Visibility = Visibility.Collapsed;
 
