@@ -224,6 +224,15 @@ namespace TelriTix
             }
             //== [끝] 사용자 표 ==//
 
+            // 저장된 기본 표가 어느 목록에도 없으면 목차양식 편집 창처럼 첫 번째 회사 표를 기본으로 씀
+            if (ScrapContentsTable == null && nCompanyCount > 0 && CompanyTable.GetString("Table01", "Name") != "" && CompanyTable.GetString("Table01", "TableID") != "")
+            {
+                DefaultTableID = CompanyTable.GetString("Table01", "TableID");
+                UserTable.SetString("Table", "Default", DefaultTableID);
+                ScrapContentsTable = new ContentsTable(window, DefaultTableID, CompanyTable.GetString("Table01", "Name"));
+                ScrapContentsTable.IsUserMakeTable = false;
+            }
+
             ScrapContentsTable.LoadTableFile(!ScrapContentsTable.IsUserMakeTable, false);
             ScrapContentsTable.MakePages(nDefaultPageSizeWidth, nDefaultPageSizeHeight, true, bRotate, bPrint);
         }
