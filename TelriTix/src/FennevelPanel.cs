@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
@@ -43,7 +44,8 @@ namespace TelriTix
 		/// <summary>
 		/// Measures every child with the full available size and returns the panel's extent. Along
 		/// the stacking axis that extent is the sum of each column's or row's widest slot. Across
-		/// it the size is the available size, or zero when that size is infinite.
+		/// it the size is the available size or, when that size is infinite, the most that any
+		/// column or row needs for its slots to pass the tests below.
 		/// </summary>
 		protected override Size MeasureOverride(Size availableSize)
 		{
@@ -53,18 +55,17 @@ namespace TelriTix
 			Size 좌측또는상단 = new Size(0.0, 0.0);
 			Size 가운데 = new Size(0.0, 0.0);
 			Size 우측또는하단 = new Size(0.0, 0.0);
+			// Across the panel, a column needs its centre plus twice its larger side slot,
+			// or both side slots when it has no centre: a start of 20, a centre of 10 and an end
+			// of 30 need 10 + 2 * 30 = 70.
+			double 교차축 = 0.0;
 
 			if (기준 == Orientation.Horizontal)
 			{
 				// For a horizontal panel, the width builds up column by column, so it starts at
 				// zero. The height stays the available height because the slot tests below divide
-				// it.
+				// it. An infinite height fits every slot, so a column closes only on a taken slot.
 				x = 0.0;
-
-				if (double.IsInfinity(y))
-				{
-					y = 0.0;
-				}
 			}
 			else
 			{
@@ -126,6 +127,7 @@ namespace TelriTix
 						}
 
 						x += max;
+						교차축 = Math.Max(교차축, 가운데.Height > 0.0 ? 가운데.Height + 2.0 * Math.Max(좌측또는상단.Height, 우측또는하단.Height) : 좌측또는상단.Height + 우측또는하단.Height);
 						좌측또는상단 = new Size(child.DesiredSize.Width, child.DesiredSize.Height);
 						가운데 = new Size(0.0, 0.0);
 						우측또는하단 = new Size(0.0, 0.0);
@@ -159,6 +161,7 @@ namespace TelriTix
 						}
 
 						x += max;
+						교차축 = Math.Max(교차축, 가운데.Height > 0.0 ? 가운데.Height + 2.0 * Math.Max(좌측또는상단.Height, 우측또는하단.Height) : 좌측또는상단.Height + 우측또는하단.Height);
 						좌측또는상단 = new Size(0.0, 0.0);
 						가운데 = new Size(child.DesiredSize.Width, child.DesiredSize.Height);
 						우측또는하단 = new Size(0.0, 0.0);
@@ -195,6 +198,7 @@ namespace TelriTix
 						}
 
 						x += max;
+						교차축 = Math.Max(교차축, 가운데.Height > 0.0 ? 가운데.Height + 2.0 * Math.Max(좌측또는상단.Height, 우측또는하단.Height) : 좌측또는상단.Height + 우측또는하단.Height);
 						좌측또는상단 = new Size(0.0, 0.0);
 						가운데 = new Size(0.0, 0.0);
 						우측또는하단 = new Size(child.DesiredSize.Width, child.DesiredSize.Height);
@@ -326,6 +330,7 @@ namespace TelriTix
 				}
 
 				x += max;
+				교차축 = Math.Max(교차축, 가운데.Height > 0.0 ? 가운데.Height + 2.0 * Math.Max(좌측또는상단.Height, 우측또는하단.Height) : 좌측또는상단.Height + 우측또는하단.Height);
 			}
 			else
 			{
@@ -343,7 +348,7 @@ namespace TelriTix
 				y += max;
 			}
 
-			return new Size(x, y);
+			return new Size(x, double.IsInfinity(y) ? 교차축 : y);
 		}
 
 		/// <summary>
