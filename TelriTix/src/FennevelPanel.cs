@@ -55,7 +55,7 @@ namespace TelriTix
 			Size 좌측또는상단 = new Size(0.0, 0.0);
 			Size 가운데 = new Size(0.0, 0.0);
 			Size 우측또는하단 = new Size(0.0, 0.0);
-			// Across the panel, a column needs its centre plus twice its larger side slot,
+			// Across the panel, a column or row needs its centre plus twice its larger side slot,
 			// or both side slots when it has no centre: a start of 20, a centre of 10 and an end
 			// of 30 need 10 + 2 * 30 = 70.
 			double 교차축 = 0.0;
@@ -70,11 +70,6 @@ namespace TelriTix
 			else
 			{
 				y = 0.0;
-
-				if (double.IsInfinity(x))
-				{
-					x = 0.0;
-				}
 			}
 
 			foreach (UIElement child in Children)
@@ -240,6 +235,7 @@ namespace TelriTix
 						}
 
 						y += max;
+						교차축 = Math.Max(교차축, 가운데.Width > 0.0 ? 가운데.Width + 2.0 * Math.Max(좌측또는상단.Width, 우측또는하단.Width) : 좌측또는상단.Width + 우측또는하단.Width);
 						좌측또는상단 = new Size(child.DesiredSize.Width, child.DesiredSize.Height);
 						가운데 = new Size(0.0, 0.0);
 						우측또는하단 = new Size(0.0, 0.0);
@@ -270,6 +266,7 @@ namespace TelriTix
 						}
 
 						y += max;
+						교차축 = Math.Max(교차축, 가운데.Width > 0.0 ? 가운데.Width + 2.0 * Math.Max(좌측또는상단.Width, 우측또는하단.Width) : 좌측또는상단.Width + 우측또는하단.Width);
 						좌측또는상단 = new Size(0.0, 0.0);
 						가운데 = new Size(child.DesiredSize.Width, child.DesiredSize.Height);
 						우측또는하단 = new Size(0.0, 0.0);
@@ -306,6 +303,7 @@ namespace TelriTix
 						}
 
 						y += max;
+						교차축 = Math.Max(교차축, 가운데.Width > 0.0 ? 가운데.Width + 2.0 * Math.Max(좌측또는상단.Width, 우측또는하단.Width) : 좌측또는상단.Width + 우측또는하단.Width);
 						좌측또는상단 = new Size(0.0, 0.0);
 						가운데 = new Size(0.0, 0.0);
 						우측또는하단 = new Size(child.DesiredSize.Width, child.DesiredSize.Height);
@@ -346,9 +344,10 @@ namespace TelriTix
 				}
 
 				y += max;
+				교차축 = Math.Max(교차축, 가운데.Width > 0.0 ? 가운데.Width + 2.0 * Math.Max(좌측또는상단.Width, 우측또는하단.Width) : 좌측또는상단.Width + 우측또는하단.Width);
 			}
 
-			return new Size(x, double.IsInfinity(y) ? 교차축 : y);
+			return new Size(double.IsInfinity(x) ? 교차축 : x, double.IsInfinity(y) ? 교차축 : y);
 		}
 
 		/// <summary>
