@@ -405,8 +405,8 @@ namespace TelriTix
             // Optional reordering. Pages whose name starts with one of the listed letters, or with
             // "A" for bs00 and kj00, are taken out and reinserted right after the first remaining
             // page that has the same two characters at positions 1 and 2. For example, "Z03" goes
-            // after "03"-matching "A03". A moved page with no match is lost from colPage. Names
-            // shorter than 3 characters throw.
+            // after "03"-matching "A03". A moved page with no match goes back at the end of colPage,
+            // in its original order. Names shorter than 3 characters throw.
             if (window.setting.bPaperPageReOrder)
             {
                 // 지면 재정렬
@@ -454,6 +454,11 @@ namespace TelriTix
                             break;
                         }
                     }
+                }
+                foreach (Page p in listMovedPage)
+                {
+                    if (!colPage.Contains(p))
+                        colPage.Add(p);
                 }
                 listMovedPage.Clear();
             }
