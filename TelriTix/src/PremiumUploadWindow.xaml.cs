@@ -1833,10 +1833,9 @@ namespace TelriTix
                             case 2:
                                 headerX = (int)(da.pointOnPagePixel.X * scale);
                                 headerY = (int)((double)(da.pointOnPagePixel.Y + da.HeadHeightPixel) * scale);
-                                // headerX is already scaled at this point, and the sum is scaled
-                                // again together with the unscaled width. The two rotation cases
-                                // therefore do not use the same formula for the right edge.
-                                headerX2 = (int)((headerX + (int)(da.sizeOnPagePixel.Width)) * scale);
+                                // The right edge is scaled from the unscaled X plus the width,
+                                // as in the rotated case.
+                                headerX2 = (int)(((int)(da.pointOnPagePixel.X) + (int)(da.sizeOnPagePixel.Width)) * scale);
                                 headerY2 = (int)(((int)(da.pointOnPagePixel.Y) + (int)(da.sizeOnPagePixel.Height)) * scale);
                                 break;
                             case 1:
@@ -2455,7 +2454,7 @@ namespace TelriTix
                         case 2:
                             headerX = (int)(da.pointOnPagePixel.X * scale);
                             headerY = (int)((double)(da.pointOnPagePixel.Y + da.HeadHeightPixel) * scale);
-                            headerX2 = (int)((headerX + (int)(da.sizeOnPagePixel.Width)) * scale);
+                            headerX2 = (int)(((int)(da.pointOnPagePixel.X) + (int)(da.sizeOnPagePixel.Width)) * scale);
                             headerY2 = (int)(((int)(da.pointOnPagePixel.Y) + (int)(da.sizeOnPagePixel.Height)) * scale);
                             break;
                         case 1:
