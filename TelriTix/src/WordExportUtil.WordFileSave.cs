@@ -339,8 +339,8 @@ namespace TelriTix
                     }
 
                     // ctTable stays null if no template or user table matched, and the first
-                    // access then throws. The enclosing catch only traces the message, so the
-                    // export goes on without a contents page.
+                    // access then throws. The enclosing catch tells the user, and the export goes
+                    // on without a contents page (a table-only save fails).
                     gen.tkTableMargin = new Thickness(ctTable.TableMargin.Left * rate_wid, ctTable.TableMargin.Top * rate_hei, ctTable.TableMargin.Right * rate_wid, ctTable.TableMargin.Bottom * rate_hei);
                     
                     int index = 1;
@@ -2607,6 +2607,16 @@ namespace TelriTix
             catch (Exception ee)
             {
                 Trace.WriteLine(ee.Message);
+
+                // A table-only save is not written and fails below, and its caller reports that.
+                // Otherwise the user is told, on the UI thread, that the file has no contents page.
+                if (!bTableOnly)
+                {
+                    this.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                    {
+                        CustomMessageBox.Show("목차를 만들지 못해 목차 없이 저장합니다.", Default.MESSAGEBOX_HEADER, MessageBoxButton.OK, MessageBoxImage.Warning, true);
+                    }));
+                }
             }
 
 
@@ -2896,8 +2906,9 @@ namespace TelriTix
             }
             
             // The save result goes to bSaveRet. The method's own return value is ret, set to false
-            // at the start.
-            bSaveRet = gen.WordSaveAS(strFilePath);
+            // at the start. A table-only save without its table page is not written, so it fails
+            // and the moved original file is put back.
+            bSaveRet = (!bTableOnly || gen.nTablePagesCount > 0) && gen.WordSaveAS(strFilePath);
             try
             {
                 if (File.Exists(TempFileMovePath))
