@@ -368,8 +368,9 @@ namespace TelriTix
             
             #endregion
 
-            // Unlike SavePPTFile, this method returns the save result directly.
-            bSaveRet = gen.SaveOnlyPPTTable(strFilePath);
+            // Unlike SavePPTFile, this method returns the save result directly. Without its table
+            // slide nothing is written, so the save fails and the moved original file is put back.
+            bSaveRet = gen.nTablePagesCount > 0 && gen.SaveOnlyPPTTable(strFilePath);
             try
             {
                 if (System.IO.File.Exists(strDelFilePath))
@@ -590,7 +591,7 @@ namespace TelriTix
                     {
                         // The contents table is rebuilt from the current collection each time, and
                         // its size is taken from the first page. An empty page list throws here,
-                        // and the catch then skips the table.
+                        // and the catch then tells the user and skips the table.
                         scrapData.MakeContentsTable(false, false);
 
                         TelriTix.FileGenerator.PresentationGenerator.CPPTSlide Slide;
@@ -612,6 +613,12 @@ namespace TelriTix
                 catch (Exception ex)
                 {
                     Trace.WriteLine(ex.Message);
+
+                    // The user is told, on the UI thread, that the file has no contents slide.
+                    this.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                    {
+                        CustomMessageBox.Show("목차를 만들지 못해 목차 없이 저장합니다.", Default.MESSAGEBOX_HEADER, MessageBoxButton.OK, MessageBoxImage.Warning, true);
+                    }));
                 }
             }
 
