@@ -3056,6 +3056,8 @@ namespace TelriTix
                 Log4NetUtil.LogMessageToFile(LogLevel.Error, " - Source : " + ex.Source);
                 Log4NetUtil.LogMessageToFile(LogLevel.Error, " - StackTrace  : " + ex.StackTrace);
                 Log4NetUtil.LogMessageToFile(LogLevel.Error, " - TargetSite  : " + ex.TargetSite?.ToString());
+
+                CustomMessageBox.Show("목차를 만들지 못해 목차 없이 저장합니다.", Default.MESSAGEBOX_HEADER, MessageBoxButton.OK, MessageBoxImage.Warning);
             }
 
             {
@@ -3388,7 +3390,7 @@ namespace TelriTix
         #region [ SaveArticleListAsHML ]
         /// <summary>
         /// Writes an HML holding only the contents table, on a portrait page of the given paper
-        /// size. A table failure is only traced and an empty document is still generated.
+        /// size. A table failure is traced and returns false without writing the file.
         /// </summary>
         public bool SaveArticleListAsHML(string filepath, int papersize, bool sukgan_exist, bool gapan_exist)
         {
@@ -3451,6 +3453,7 @@ namespace TelriTix
             catch(Exception ex)
             {
                 Trace.WriteLine(ex.Message);
+                return false;
             }
 
             return _hml.Generate(filepath);
