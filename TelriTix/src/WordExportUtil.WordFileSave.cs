@@ -121,8 +121,9 @@ namespace TelriTix
                         System.Diagnostics.Trace.WriteLine(ee.Message);
                         
                         // The move failed, so the user may save under the _new name instead.
-                        // Cancel aborts the export.
-                        if(CustomMessageBox.Show(strFilename + " 파일을 다른 프로그램에서 사용중입니다.\n" + filename + " 파일로 저장하시려면 '확인' 취소하시려면 '취소'를 클릭해주세요", Default.MESSAGEBOX_HEADER, MessageBoxButton.OKCancel, true) == MessageBoxResult.Cancel)
+                        // Cancel aborts the export. The prompt goes through the dispatcher, as the
+                        // background save's thread cannot open a window.
+                        if(this.Dispatcher.Invoke(() => CustomMessageBox.Show(strFilename + " 파일을 다른 프로그램에서 사용중입니다.\n" + filename + " 파일로 저장하시려면 '확인' 취소하시려면 '취소'를 클릭해주세요", Default.MESSAGEBOX_HEADER, MessageBoxButton.OKCancel, true)) == MessageBoxResult.Cancel)
                         {
                             return ret;
                         }
@@ -147,8 +148,8 @@ namespace TelriTix
                 // The name is taken after the last backslash only.
                 string strfilenamewithoutPath = strFilePath.Substring(strFilePath.LastIndexOf('\\')+1);
 
-                if (CustomMessageBox.Show("'" + strfilenamewithoutPath +"' 파일이 존재합니다. 덮어 쓰시겠습니까?",
-                    Default.MESSAGEBOX_HEADER, MessageBoxButton.OKCancel, true) == MessageBoxResult.Cancel)
+                if (this.Dispatcher.Invoke(() => CustomMessageBox.Show("'" + strfilenamewithoutPath +"' 파일이 존재합니다. 덮어 쓰시겠습니까?",
+                    Default.MESSAGEBOX_HEADER, MessageBoxButton.OKCancel, true)) == MessageBoxResult.Cancel)
                 {
                     return false;
                 }
