@@ -481,7 +481,7 @@ namespace TelriTix
                     {
                         Trace.WriteLine(ex.Message);
 
-                        if (CustomMessageBox.Show(fileName + " 파일을 다른 프로그램에서 사용중입니다.\n" + fileName2 + " 파일로 저장하시려면 '확인' 취소하시려면 '취소'를 클릭해주세요", Default.MESSAGEBOX_HEADER, MessageBoxButton.OKCancel, true) == MessageBoxResult.Cancel)
+                        if (this.Dispatcher.Invoke(() => CustomMessageBox.Show(fileName + " 파일을 다른 프로그램에서 사용중입니다.\n" + fileName2 + " 파일로 저장하시려면 '확인' 취소하시려면 '취소'를 클릭해주세요", Default.MESSAGEBOX_HEADER, MessageBoxButton.OKCancel, true)) == MessageBoxResult.Cancel)
                         {
                             return bRet;
                         }
@@ -505,7 +505,7 @@ namespace TelriTix
                 // 파일이 존재할 때
                 string strShortFileName = strFilePath.Substring(strFilePath.LastIndexOf('\\') + 1);
 
-                if (CustomMessageBox.Show("'" + strShortFileName + "' 파일이 존재합니다. 덮어 쓰시겠습니까?", Default.MESSAGEBOX_HEADER, MessageBoxButton.OKCancel, true) == MessageBoxResult.Cancel)
+                if (this.Dispatcher.Invoke(() => CustomMessageBox.Show("'" + strShortFileName + "' 파일이 존재합니다. 덮어 쓰시겠습니까?", Default.MESSAGEBOX_HEADER, MessageBoxButton.OKCancel, true)) == MessageBoxResult.Cancel)
                 {
                     return false;
                 }
